@@ -69,10 +69,10 @@ namespace Selnevel.elroVo.Browser.Output.BinderEditor
             // ステータスバーのバインダ編集モードアイコン
             m_commandList = new Collection<DtCommandId>() {
                 DtCommandId.OutputIconExecute,
-                DtCommandId.ID_605103,
-                DtCommandId.ID_601210,
+                DtCommandId.OutputIconDrop,
+                DtCommandId.OutputIconDropSortPrint,
                 DtCommandId.ID_605107,
-                DtCommandId.ID_601211,
+                DtCommandId.OutputIconDropCancel,
                 DtCommandId.OutputIconAdd,
                 DtCommandId.OutputIconRemove,
                 DtCommandId.OpenBinder
@@ -220,8 +220,8 @@ namespace Selnevel.elroVo.Browser.Output.BinderEditor
             {
                 // ステータスバー：バインダモードアイコンのコマンド実行
                 case DtCommandId.OutputIconExecute:
-                case DtCommandId.ID_605103:
-                case DtCommandId.ID_601210:
+                case DtCommandId.OutputIconDrop:
+                case DtCommandId.OutputIconDropSortPrint:
                 case DtCommandId.ID_605107:
                     // The command runs only when an icon is placed, the caller's icon info matches
                     // it, and the targets pass the check with the second argument true. Otherwise
@@ -229,7 +229,7 @@ namespace Selnevel.elroVo.Browser.Output.BinderEditor
                     if (m_icon != null && m_icon.IconInfo.EqualsItem(i_iconInfo as CDtOutputIconInfo) && m_icon.CanExecute(i_targetItems, true))
                     {
                         // コマンドの実行情報の編集
-                        bool isNewWnd = (i_commandId == DtCommandId.ID_601210);
+                        bool isNewWnd = (i_commandId == DtCommandId.OutputIconDropSortPrint);
                         // Measurement is on for ID_605107, or for any of these four commands while
                         // the browser is in edit preview.
                         bool isMeasuringPoint = (i_commandId == DtCommandId.ID_605107 || m_logicVM.Agent.Browser.Status.IsEditPreview);
@@ -274,7 +274,7 @@ namespace Selnevel.elroVo.Browser.Output.BinderEditor
         public bool CanExecute(object i_iconInfo, IList<IDtViewItemInfo> i_targetItems, DtCommandId i_commandId)
         {
             // ID_605107 has no branch here, so it reports false, even though Execute handles it.
-            if (i_commandId == DtCommandId.OutputIconExecute || i_commandId == DtCommandId.ID_605103)
+            if (i_commandId == DtCommandId.OutputIconExecute || i_commandId == DtCommandId.OutputIconDrop)
             {
                 // ステータスバー：バインダモードアイコンのコマンド実行可否の判定
                 if (m_icon != null)
@@ -299,11 +299,11 @@ namespace Selnevel.elroVo.Browser.Output.BinderEditor
                     return true;
                 }
             }
-            else if (i_commandId == DtCommandId.ID_601210)
+            else if (i_commandId == DtCommandId.OutputIconDropSortPrint)
             {
                 return true;
             }
-            else if (i_commandId == DtCommandId.ID_601211)
+            else if (i_commandId == DtCommandId.OutputIconDropCancel)
             {
                 return true;
             }

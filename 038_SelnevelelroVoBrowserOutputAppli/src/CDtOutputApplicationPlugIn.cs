@@ -47,13 +47,13 @@ namespace Selnevel.elroVo.Browser.Output.Application
             this.m_iconList = new System.Collections.ObjectModel.Collection<CDtOutputApplicationIconViewModel>();
             this.m_commandList = new System.Collections.ObjectModel.Collection<DtCommandId>()
             {
-                DtCommandId.ExecuteApplicationMenuDescription,
-                DtCommandId.ExecuteDoubleClicked,
-                DtCommandId.AddApplicationDirectoryMenuDescription,
-                DtCommandId.AddApplicationMenuDescription,
-                DtCommandId.ErrorAlertGettingInfoApplicationMenuDescription,
-                DtCommandId.RemoveApplicationMenuDescription,
-                DtCommandId.EditIconColor,
+                DtCommandId.OutputIconExecute,
+                DtCommandId.OutputIconDrop,
+                DtCommandId.AddFileIcon,
+                DtCommandId.OutputIconAdd,
+                DtCommandId.OutputIconEdit,
+                DtCommandId.OutputIconRemove,
+                DtCommandId.OutputIconColorEdit,
             };
             return this.m_commandList;
         }
@@ -70,7 +70,7 @@ namespace Selnevel.elroVo.Browser.Output.Application
         [System.Security.SecurityCriticalAttribute]
         public object AddIcon(IXPathNavigable io_userXmlNode, IXPathNavigable i_basicXmlNode, string i_fileName, DtCommandId i_commandId)
         {
-            if (i_commandId == DtCommandId.AddApplicationMenuDescription)
+            if (i_commandId == DtCommandId.OutputIconAdd)
             {
                 // Opens the dialog with blank icon info (no path) and the flag true. EditIcon
                 // passes false.
@@ -88,7 +88,7 @@ namespace Selnevel.elroVo.Browser.Output.Application
                     return item;
                 }
             }
-            else if(i_commandId == DtCommandId.AddApplicationDirectoryMenuDescription)
+            else if(i_commandId == DtCommandId.AddFileIcon)
             {
                 if (i_fileName != null)
                 {
@@ -161,7 +161,7 @@ namespace Selnevel.elroVo.Browser.Output.Application
         public bool EditIcon(object io_iconInfo, IXPathNavigable i_userXmlNode, DtCommandId i_commandId)
         {
             CDtOutputIconInfo iconInfo = io_iconInfo as CDtOutputIconInfo;
-            if(i_commandId == DtCommandId.ErrorAlertGettingInfoApplicationMenuDescription)
+            if(i_commandId == DtCommandId.OutputIconEdit)
             {
                 // Edit mode: the dialog shows the existing icon info with the flag false.
                 var data = new CDtDialogData(this.m_logicVM.Agent.OwnerWindow, null, null, new object[] { (io_iconInfo as CDtOutputApplicationIconInfo), false });
@@ -183,7 +183,7 @@ namespace Selnevel.elroVo.Browser.Output.Application
                     return true;
                 }
             }
-            else if(i_commandId == DtCommandId.AdditionalAlertGettingInfoApplicationMenuDescription)
+            else if(i_commandId == DtCommandId.ApplyIcon || i_commandId == DtCommandId.CreateNewNameIcon)
             {
                 try
                 {
@@ -195,7 +195,7 @@ namespace Selnevel.elroVo.Browser.Output.Application
                 }
                 return true;
             }
-            else if (i_commandId == DtCommandId.EditIconColor)
+            else if (i_commandId == DtCommandId.OutputIconColorEdit)
             {
                 return CDtOutputIconColorEditor.Edit(iconInfo, i_userXmlNode, this.m_manager, this.m_logicVM.Agent.OwnerWindow);
             }
@@ -207,7 +207,7 @@ namespace Selnevel.elroVo.Browser.Output.Application
         /// </summary>
         public bool RemoveIcon(object io_iconInfo, DtCommandId i_commandId)
         {
-            if(i_commandId == DtCommandId.RemoveApplicationMenuDescription)
+            if(i_commandId == DtCommandId.OutputIconRemove)
             {
                 return CDtOutputIconHelper.RemoveIcon(this.m_iconList, io_iconInfo as CDtOutputIconInfo);
             }
@@ -217,8 +217,8 @@ namespace Selnevel.elroVo.Browser.Output.Application
         [System.Security.SecurityCriticalAttribute]
         public DtOutputExecuteCommandResult Execute(object i_iconInfo, IList<IDtViewItemInfo> i_targetItems, DtCommandId i_commandId, IXPathNavigable io_userXmlNode)
         {
-            if (i_commandId == DtCommandId.ExecuteApplicationMenuDescription ||
-                i_commandId == DtCommandId.ExecuteDoubleClicked)
+            if (i_commandId == DtCommandId.OutputIconExecute ||
+                i_commandId == DtCommandId.OutputIconDrop)
             {
                 // An icon that was never registered through GetIcon or AddIcon yields NotExecuted.
                 var icon = CDtOutputIconHelper.GetIcon(this.m_iconList, i_iconInfo as CDtOutputIconInfo);
@@ -240,12 +240,12 @@ namespace Selnevel.elroVo.Browser.Output.Application
         public bool CanExecute(object i_iconInfo, IList<IDtViewItemInfo> i_targetItems, DtCommandId i_commandId)
         {
             // AddApplicationDirectoryMenuDescription is not listed here, so it reports false.
-            if(i_commandId == DtCommandId.ExecuteApplicationMenuDescription ||
-               i_commandId == DtCommandId.ExecuteDoubleClicked)
+            if(i_commandId == DtCommandId.OutputIconExecute ||
+               i_commandId == DtCommandId.OutputIconDrop)
             {
                 return CDtOutputApplicationIconViewModel.CanExecute(i_targetItems);
             }
-            else if (i_commandId == DtCommandId.AddApplicationMenuDescription)
+            else if (i_commandId == DtCommandId.OutputIconAdd)
             {
                 return true;
             }

@@ -1578,7 +1578,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
     {
       // Execute only records the command id and closes the menus. contextMenuClosedEventHandler
       // sends the id after the menu has closed. Every command handler below follows the same rule.
-      m_executeCommandId = Convert.ToInt32(DtCommandId.PdfDivide, Thread.CurrentThread.CurrentCulture);
+      m_executeCommandId = Convert.ToInt32(DtCommandId.PDFPageDivide, Thread.CurrentThread.CurrentCulture);
 
       // メニューを閉じる
       if (m_previewImage.ContextMenu != null && m_previewImage.ContextMenu.IsOpen == true)

@@ -238,5 +238,26 @@ namespace Selnevel.elroVo.Binder.Common
 
         /// <summary>タブ文字のページ書式</summary>
         TabTextPageFormat,
+
+        /// <summary>チャプターのページレイアウト</summary>
+        ChapterPageLayout,
+
+        /// <summary>ページのページレイアウト</summary>
+        PagePageLayout,
+
+        /// <summary>見開きコピーの範囲</summary>
+        OutlookCopyRange,
+
+        /// <summary>シフト(オフセット・回転)</summary>
+        Shift2,
+
+        /// <summary>余白(インチ)の初期値 長辺</summary>
+        FreeSpaceUnitInchInitialValueLongEdge,
+
+        /// <summary>余白(インチ)の初期値 短辺</summary>
+        FreeSpaceUnitInchInitialValueShortEdge,
+
+        /// <summary>未定義</summary>
+        Undefined,
     }
 }

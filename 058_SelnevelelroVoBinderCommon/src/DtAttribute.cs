@@ -610,5 +610,149 @@ namespace Selnevel.elroVo.Binder.Common
 
         /// <summary>基準線(帯)の位置(IWD)</summary>
         STRIPPOSITION = 200,
+
+        /// <summary>Duplex (key used by the binder editor)</summary>
+        Duplex = 201,
+
+        /// <summary>MergeOutputPaper (key used by the binder editor)</summary>
+        MergeOutputPaper = 202,
+
+        /// <summary>CoverPageNum (key used by the binder editor)</summary>
+        CoverPageNum = 203,
+
+        /// <summary>BookletBindMargin (key used by the binder editor)</summary>
+        BookletBindMargin = 204,
+
+        /// <summary>PaperSizeUnit (key used by the binder editor)</summary>
+        PaperSizeUnit = 206,
+
+        /// <summary>SpecifyBookletSheetNumberMin (key used by the binder editor)</summary>
+        SpecifyBookletSheetNumberMin = 207,
+
+        /// <summary>SpecifyBookletSheetNumberMax (key used by the binder editor)</summary>
+        SpecifyBookletSheetNumberMax = 208,
+
+        /// <summary>SpecifyBookletSheetNumberOffset (key used by the binder editor)</summary>
+        SpecifyBookletSheetNumberOffset = 209,
+
+        /// <summary>SpecifyBookletSheetNumberPagesPerSheet (key used by the binder editor)</summary>
+        SpecifyBookletSheetNumberPagesPerSheet = 210,
+
+        /// <summary>PrintPageNumberList_Displayed_PrintSetting (key used by the binder editor)</summary>
+        PrintPageNumberList_Displayed_PrintSetting = 211,
+
+        /// <summary>DirectCopyNup (key used by the binder editor)</summary>
+        DirectCopyNup = 212,
+
+        /// <summary>FixedPageNup (key used by the binder editor)</summary>
+        FixedPageNup = 213,
+
+        /// <summary>WatermarkIsEnable (key used by the binder editor)</summary>
+        WatermarkIsEnable = 214,
+
+        /// <summary>Watermark (key used by the binder editor)</summary>
+        Watermark = 215,
+
+        /// <summary>FrontCoverInserterFeedUse (key used by the binder editor)</summary>
+        FrontCoverInserterFeedUse = 216,
+
+        /// <summary>BackCoverInserterFeedUse (key used by the binder editor)</summary>
+        BackCoverInserterFeedUse = 217,
+
+        /// <summary>FrontCoverInserterName (key used by the binder editor)</summary>
+        FrontCoverInserterName = 218,
+
+        /// <summary>BackCoverInserterName (key used by the binder editor)</summary>
+        BackCoverInserterName = 219,
+
+        /// <summary>InstallStateOfCoverInserter (key used by the binder editor)</summary>
+        InstallStateOfCoverInserter = 220,
+
+        /// <summary>InstallStateOfTabPaperInserter (key used by the binder editor)</summary>
+        InstallStateOfTabPaperInserter = 221,
+
+        /// <summary>IsEnablePageMargin (key used by the binder editor)</summary>
+        IsEnablePageMargin = 224,
+
+        /// <summary>PageOutput (key used by the binder editor)</summary>
+        PageOutput = 226,
+
+        /// <summary>DocumentSpreadOutput (key used by the binder editor)</summary>
+        DocumentSpreadOutput = 227,
+
+        /// <summary>BindingResolutions (key used by the binder editor)</summary>
+        BindingResolutions = 229,
+
+        /// <summary>IsPrintUserSettingsProcessingResultMessage (key used by the binder editor)</summary>
+        IsPrintUserSettingsProcessingResultMessage = 230,
+
+        /// <summary>Cover_HeaderFooterBottom (key used by the binder editor)</summary>
+        Cover_HeaderFooterBottom = 231,
+
+        /// <summary>FrontOfInsertDoc_PageNoType (key used by the binder editor)</summary>
+        FrontOfInsertDoc_PageNoType = 232,
+
+        /// <summary>FrontOfInsertDoc_IsPrint (key used by the binder editor)</summary>
+        FrontOfInsertDoc_IsPrint = 233,
+
+        /// <summary>FrontOfInsertDoc_InsertFrequency (key used by the binder editor)</summary>
+        FrontOfInsertDoc_InsertFrequency = 234,
+
+        /// <summary>FrontOfInsertDoc_DistributionSettings (key used by the binder editor)</summary>
+        FrontOfInsertDoc_DistributionSettings = 235,
+
+        /// <summary>BackOfInsertDoc_PageNoType (key used by the binder editor)</summary>
+        BackOfInsertDoc_PageNoType = 236,
+
+        /// <summary>BackOfInsertDoc_IsPrint (key used by the binder editor)</summary>
+        BackOfInsertDoc_IsPrint = 237,
+
+        /// <summary>BlankInsertDoc_InsertFrequency (key used by the binder editor)</summary>
+        BlankInsertDoc_InsertFrequency = 238,
+
+        /// <summary>BlankInsertDoc_DistributionSettings (key used by the binder editor)</summary>
+        BlankInsertDoc_DistributionSettings = 239,
+
+        /// <summary>Tab_PageNoType (key used by the binder editor)</summary>
+        Tab_PageNoType = 240,
+
+        /// <summary>Tab_IsPrint (key used by the binder editor)</summary>
+        Tab_IsPrint = 241,
+
+        /// <summary>Tab_InsertFrequency (key used by the binder editor)</summary>
+        Tab_InsertFrequency = 242,
+
+        /// <summary>Tab_DistributionSettings (key used by the binder editor)</summary>
+        Tab_DistributionSettings = 243,
+
+        /// <summary>AttachedOnLeft_PageNoType (key used by the binder editor)</summary>
+        AttachedOnLeft_PageNoType = 244,
+
+        /// <summary>AttachedOnLeft_PageNoTarget (key used by the binder editor)</summary>
+        AttachedOnLeft_PageNoTarget = 245,
+
+        /// <summary>AttachedOnLeft_IsPrint (key used by the binder editor)</summary>
+        AttachedOnLeft_IsPrint = 246,
+
+        /// <summary>AttachedOnLeft_InsertFrequency (key used by the binder editor)</summary>
+        AttachedOnLeft_InsertFrequency = 247,
+
+        /// <summary>AttachedOnLeft_DistributionSettings (key used by the binder editor)</summary>
+        AttachedOnLeft_DistributionSettings = 248,
+
+        /// <summary>AttachedOnRight_PageNoType (key used by the binder editor)</summary>
+        AttachedOnRight_PageNoType = 249,
+
+        /// <summary>AttachedOnRight_IsPrint (key used by the binder editor)</summary>
+        AttachedOnRight_IsPrint = 250,
+
+        /// <summary>AttachedOnTop_PageNoType (key used by the binder editor)</summary>
+        AttachedOnTop_PageNoType = 251,
+
+        /// <summary>AttachedOnTop_IsPrint (key used by the binder editor)</summary>
+        AttachedOnTop_IsPrint = 252,
+
+        /// <summary>AttachedOnBottom_PageNoType (key used by the binder editor)</summary>
+        AttachedOnBottom_PageNoType = 253,
     }
 }

@@ -233,7 +233,12 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// 製本レイアウト
         /// </summary>
-        Dt_PAGE_LAYOUT_BOOKLET = 20
+        Dt_PAGE_LAYOUT_BOOKLET = 20,
+
+        /// <summary>
+        /// 分割ページ(左右に分けて表示するページ)
+        /// </summary>
+        Divided = 21
     }
 
     /// <summary>

@@ -111,7 +111,7 @@ namespace Selnevel.elroVo.Browser.Output.UniFlowFolder
 			// 発行可能なコマンドを生成して返す
 			IList<DtCommandId> commandList = new Collection<DtCommandId>
 					{
-							DtCommandId.UniFlowFolderAddAndExecute,//UniFlowフォルダ並び順送信コマンド
+							DtCommandId.OutputIconDrop,//UniFlowフォルダ並び順送信コマンド
 							DtCommandId.OutputIconExecute,//コマンド実行コマンド
 							DtCommandId.OutputIconOpenFolder,//フォルダを開くコマンド
 							DtCommandId.OutputIconAdd,//UniFlowフォルダ追加コマンド
@@ -324,7 +324,7 @@ namespace Selnevel.elroVo.Browser.Output.UniFlowFolder
 				DtCommandId i_commandId,
 				IXPathNavigable io_userXmlNode)
         {
-            if (i_commandId == DtCommandId.UniFlowFolderAddAndExecute || i_commandId == DtCommandId.OutputIconExecute)
+            if (i_commandId == DtCommandId.OutputIconDrop || i_commandId == DtCommandId.OutputIconExecute)
 			{
 				//処理するアイコン情報をiWDTのアイコン情報から取得する
 				CDtUniFlowFolderIconViewModel iconViewModel = CDtOutputIconHelper.GetIcon(m_iconList, i_iconInfo as CDtOutputIconInfo);
@@ -356,7 +356,7 @@ namespace Selnevel.elroVo.Browser.Output.UniFlowFolder
 		{
             // The icon itself is not consulted; only the command and the target items decide the
             // result.
-            return ((i_commandId == DtCommandId.UniFlowFolderAddAndExecute) || (i_commandId == DtCommandId.OutputIconExecute))
+            return ((i_commandId == DtCommandId.OutputIconDrop) || (i_commandId == DtCommandId.OutputIconExecute))
                    && CDtUniFlowFolderIconViewModel.CanExecute(i_targetItems);	
 		}
 

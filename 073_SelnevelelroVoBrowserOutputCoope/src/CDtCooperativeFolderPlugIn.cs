@@ -91,15 +91,15 @@ namespace Selnevel.elroVo.Browser.Output.CooperativeFolder
 
 			// These are the command ids reported to the host as owned by this plug-in.
 			m_commandList = new Collection<DtCommandId> { 
-				DtCommandId.COOPERATIVE_FOLDER_OPEN_BY_APP,
-				DtCommandId.COOPERATIVE_FOLDER_OPEN_BY_EXPLORER, 
-				DtCommandId.COOPERATIVE_FOLDER_ADD, 
-				DtCommandId.COOPERATIVE_FOLDER_ADD_SINGLE, 
-				DtCommandId.COOPERATIVE_FOLDER_SET, 
-				DtCommandId.COOPERATIVE_FOLDER_REMOVE, 
-				DtCommandId.COOPERATIVE_FOLDER_ADD_PLURAL,
-				DtCommandId.COOPERATIVE_FOLDER_POPUP_LIST, 
-				DtCommandId.COOPERATIVE_FOLDER_EDIT_COLOR
+				DtCommandId.OutputIconExecute,
+				DtCommandId.OutputIconDrop, 
+				DtCommandId.AddFileIcon, 
+				DtCommandId.OutputIconAdd, 
+				DtCommandId.OutputIconEdit, 
+				DtCommandId.OutputIconRemove, 
+				DtCommandId.OutputIconPluralAdd,
+				DtCommandId.CooperativeFolder_ChkDir, 
+				DtCommandId.OutputIconColorEdit
 			};
 			return m_commandList;
 		}
@@ -136,7 +136,7 @@ namespace Selnevel.elroVo.Browser.Output.CooperativeFolder
 		public object AddIcon(IXPathNavigable io_userXmlNode, IXPathNavigable i_basicXmlNode, string i_fileName, DtCommandId i_commandId)
 		{
 			// 1つ追加
-			if (i_commandId == DtCommandId.COOPERATIVE_FOLDER_ADD_SINGLE)
+			if (i_commandId == DtCommandId.OutputIconAdd)
 			{
 				// 共用フォルダ情報を新規作成します。
 				CDtDialogData dialogData = new CDtDialogData(m_logicVM.Agent.OwnerWindow, null, null, new object[] { m_manager.CreateIconInfo(null, i_basicXmlNode), true });
@@ -161,7 +161,7 @@ namespace Selnevel.elroVo.Browser.Output.CooperativeFolder
 				}
 			}
 			// 複数追加
-			else if (i_commandId == DtCommandId.COOPERATIVE_FOLDER_ADD_PLURAL)
+			else if (i_commandId == DtCommandId.OutputIconPluralAdd)
 			{
 				// アイコン最大数を超えている場合はエラーを返します。
 				if (m_logicVM.OutputBarManager.Controller.GetIconCount() >= CDtOutputBarData.GetInstance().GetNumericData(DtOutputBarNumericData.MaxIconCount))
@@ -199,10 +199,10 @@ namespace Selnevel.elroVo.Browser.Output.CooperativeFolder
 								index++;
 							}
 							// The chosen paths are not registered here. They go back to the
-							// controller under COOPERATIVE_FOLDER_ADD, the command id this method
+							// controller under AddFileIcon, the command id this method
 							// handles one path at a time below. After a confirmed dialog this
 							// branch always returns null.
-							m_logicVM.OutputBarManager.Controller.AddIcons(files, DtCommandId.COOPERATIVE_FOLDER_ADD);
+							m_logicVM.OutputBarManager.Controller.AddIcons(files, DtCommandId.AddFileIcon);
 						}
 
 						return null;
@@ -210,7 +210,7 @@ namespace Selnevel.elroVo.Browser.Output.CooperativeFolder
 				}
 			}
 			// 選択したフォルダ、ファイル、ショートカットファイルからアイコンを登録
-			else if ((i_commandId == DtCommandId.COOPERATIVE_FOLDER_ADD) && i_fileName != null)
+			else if ((i_commandId == DtCommandId.AddFileIcon) && i_fileName != null)
 			{
 				// folderPath stays null unless the name is an existing directory or a shortcut to
 				// one. Every other outcome returns or throws before the registration step.
@@ -299,7 +299,7 @@ namespace Selnevel.elroVo.Browser.Output.CooperativeFolder
 		{
 			CDtOutputIconInfo iconInfo = io_iconInfo as CDtOutputIconInfo;
 			// フォルダ設定変更
-			if (i_commandId == DtCommandId.COOPERATIVE_FOLDER_SET)
+			if (i_commandId == DtCommandId.OutputIconEdit)
 			{
 				// プロパティダイアログの編集を行います。
 				CDtDialogData dialogData = new CDtDialogData(m_logicVM.Agent.OwnerWindow, null, null, new object[] { iconInfo as CDtCooperativeFolderIconInfo, false });
@@ -324,7 +324,7 @@ namespace Selnevel.elroVo.Browser.Output.CooperativeFolder
 				}
 			}
 			// プロパティ
-			else if (i_commandId == DtCommandId.COOPERATIVE_FOLDER_PROPERTIES)
+			else if (i_commandId == DtCommandId.ApplyIcon || i_commandId == DtCommandId.CreateNewNameIcon)
 			{
 				try
 				{
@@ -340,7 +340,7 @@ namespace Selnevel.elroVo.Browser.Output.CooperativeFolder
 				return true;
 			}
 			// アイコンの色編集
-			else if (i_commandId == DtCommandId.COOPERATIVE_FOLDER_EDIT_COLOR)
+			else if (i_commandId == DtCommandId.OutputIconColorEdit)
 			{
 				return CDtOutputIconColorEditor.Edit(iconInfo, i_userXmlNode, m_manager, m_logicVM.Agent.OwnerWindow);
 			}
@@ -356,7 +356,7 @@ namespace Selnevel.elroVo.Browser.Output.CooperativeFolder
 		/// <returns>true:削除成功　false:削除失敗</returns>
 		public bool RemoveIcon(object io_iconInfo, DtCommandId i_commandId)
 		{
-			if (i_commandId == DtCommandId.COOPERATIVE_FOLDER_REMOVE)
+			if (i_commandId == DtCommandId.OutputIconRemove)
 			{
 				// No XML node is passed here, so this only affects m_iconList.
 				return CDtOutputIconHelper.RemoveIcon<CDtCooperativeFolderIconViewModel>(m_iconList, io_iconInfo as CDtOutputIconInfo);
@@ -377,7 +377,7 @@ namespace Selnevel.elroVo.Browser.Output.CooperativeFolder
 		{
 			CDtOutputIconInfo iconInfo = i_iconInfo as CDtOutputIconInfo;
 
-			if (i_commandId == DtCommandId.COOPERATIVE_FOLDER_OPEN_BY_APP || i_commandId == DtCommandId.COOPERATIVE_FOLDER_OPEN_BY_EXPLORER)
+			if (i_commandId == DtCommandId.OutputIconExecute || i_commandId == DtCommandId.OutputIconDrop)
 			{
 				CDtCooperativeFolderIconViewModel iconVM = CDtOutputIconHelper.GetIcon<CDtCooperativeFolderIconViewModel>(m_iconList, iconInfo);
 				// The icon must be found in m_iconList and the items must pass the same check
@@ -391,7 +391,7 @@ namespace Selnevel.elroVo.Browser.Output.CooperativeFolder
 				}
 			}
 			// 階層上書き・統合で使用
-			else if (i_commandId == DtCommandId.COOPERATIVE_FOLDER_POPUP_LIST)
+			else if (i_commandId == DtCommandId.CooperativeFolder_ChkDir)
 			{
 				// Anything other than a non-empty string in Tag falls through to Process.
 				string optionPath = iconInfo.Tag as string;
@@ -458,15 +458,15 @@ namespace Selnevel.elroVo.Browser.Output.CooperativeFolder
 		{
 			// アイテムの個数チェック
 			// アプリ関連付きで開く、エクスプローラで開く
-			if( i_commandId == DtCommandId.COOPERATIVE_FOLDER_OPEN_BY_APP ||
-				i_commandId == DtCommandId.COOPERATIVE_FOLDER_OPEN_BY_EXPLORER )
+			if( i_commandId == DtCommandId.OutputIconExecute ||
+				i_commandId == DtCommandId.OutputIconDrop )
 			{
 				return CDtCooperativeFolderIconViewModel.CanExecute(i_targetItems);
 			}
 			// 1つ追加、複数追加
 			else if(
-				i_commandId == DtCommandId.COOPERATIVE_FOLDER_ADD_PLURAL ||
-				i_commandId == DtCommandId.COOPERATIVE_FOLDER_ADD_SINGLE)
+				i_commandId == DtCommandId.OutputIconPluralAdd ||
+				i_commandId == DtCommandId.OutputIconAdd)
 			{
 				return true;
 			}

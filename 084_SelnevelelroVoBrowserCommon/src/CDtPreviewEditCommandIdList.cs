@@ -63,12 +63,12 @@ namespace Selnevel.elroVo.Browser.Common
                 DtCommandId.SelectCategorySynonymDictionarySearch, DtCommandId.SelectPropertyChange,
                 DtCommandId.ClearSearchCondition, DtCommandId.CancelSearch,
                 DtCommandId.OutputIconAdd, DtCommandId.OutputIconCheckCommandId,
-                DtCommandId.OutputIconColorEdit, DtCommandId.OutputIconDropPageCommandId,
+                DtCommandId.OutputIconColorEdit, DtCommandId.OutputIconDrop,
                 DtCommandId.OutputIconEdit, DtCommandId.OutputIconExecute,
                 DtCommandId.OutputIconOuterRemoveCommandId, DtCommandId.OutputIconPluralAdd,
                 DtCommandId.OutputIconRemove, DtCommandId.SaveIconSetting,
-                DtCommandId.OutputIconShowRemoteUI, DtCommandId.OutputIconSortCommandId,
-                DtCommandId.OutputPrinterDropCommandId
+                DtCommandId.OutputIconShowRemoteUI, DtCommandId.OutputIconSort,
+                DtCommandId.AddPrinterIcon
             };
         }
     }

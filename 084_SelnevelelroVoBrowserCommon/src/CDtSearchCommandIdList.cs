@@ -45,7 +45,7 @@ namespace Selnevel.elroVo.Browser.Common
             // that list.
             s_needToCheckForMainWindow = new List<DtCommandId>()
             {
-                DtCommandId.ItemOpenCommandId,                    DtCommandId.OpenReadonly,
+                DtCommandId.OpenLocalFile,                    DtCommandId.OpenReadonly,
                 DtCommandId.OpenPdfApplication,          DtCommandId.LocationOfFileOpen,
                 DtCommandId.OpenAnnotation,          DtCommandId.OpenBinder,
                 DtCommandId.Print,                       DtCommandId.FileCheckout,

@@ -56,9 +56,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                         ((CDtTextAnnotationDrawingInfo)result).RichTextInfo = new CDtRichTextInfo();
                         result.ShapeSettings = new CDtShapePropertySettings();
                         break;
-                    case AnnotationTypes.TextStamp:
-                    case AnnotationTypes.AlphaTextStamp:
-                        // TextStamp and AlphaTextStamp share one class and get both text and shape
+                    case AnnotationTypes.HorizontalTextStampV410:
+                    case AnnotationTypes.VerticalTextStampV410:
+                        // The horizontal and vertical text stamps share one class and get both text and shape
                         // settings.
                         result = new CDtTextStampAnnotationDrawingInfo(i_annotationType, PAGE_NUMBER);
                         result.TextSettings = new CDtTextPropertySettings();
@@ -179,8 +179,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                         result = textBoxAnnotationSettings;
                         break;
                     // Both stamp kinds share one init, which accepts either type.
-                    case AnnotationTypes.TextStamp:
-                    case AnnotationTypes.AlphaTextStamp:
+                    case AnnotationTypes.HorizontalTextStampV410:
+                    case AnnotationTypes.VerticalTextStampV410:
                         CDtTextStampAnnotationSettings textStampAnnotationSettings = new CDtTextStampAnnotationSettings(i_annotationType);
                         initTextStampAnnotationSettings(textStampAnnotationSettings);
                         result = textStampAnnotationSettings;
@@ -386,8 +386,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                     case AnnotationTypes.StickyNoteL:
                         result = createTextAnnotationViewModel(i_drawingInfo);
                         break;
-                    case AnnotationTypes.TextStamp:
-                    case AnnotationTypes.AlphaTextStamp:
+                    case AnnotationTypes.HorizontalTextStampV410:
+                    case AnnotationTypes.VerticalTextStampV410:
                         result = createTextStampAnnotationViewModel(i_drawingInfo);
                         break;
                     // DateStamp needs a CDtStampAnnotationDrawingInfo, which is the class
@@ -1129,8 +1129,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
 
                 // Both stamp kinds pass this guard. The branch below picks the font by the exact
                 // type.
-                if (io_settings.AnnotationType == AnnotationTypes.TextStamp
-                    || io_settings.AnnotationType == AnnotationTypes.AlphaTextStamp)
+                if (io_settings.AnnotationType == AnnotationTypes.HorizontalTextStampV410
+                    || io_settings.AnnotationType == AnnotationTypes.VerticalTextStampV410)
                 {
                     // ブロック設定
                     CDtStampBlockSetting newBlockSetting = new CDtStampBlockSetting();
@@ -1138,9 +1138,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                     // own TextSettings is left as the constructor made it.
                     CDtTextPropertySettings textProperty = new CDtTextPropertySettings();
 
-                    // Only TextStamp takes this branch. Its font name is null, not an exception,
+                    // Only the horizontal text stamp takes this branch. Its font name is null, not an exception,
                     // when the resource exists but is not a string.
-                    if (io_settings.AnnotationType == AnnotationTypes.TextStamp)
+                    if (io_settings.AnnotationType == AnnotationTypes.HorizontalTextStampV410)
                     {
                         textProperty.FontName = System.Windows.Application.Current.FindResource(@"GL_ANO_1003_0003") as string;
                         SolidColorBrush foregroundColor = new SolidColorBrush((Color)System.Windows.Application.Current.FindResource(@"TextStampBeginData_ForegroundColor"));
@@ -1165,7 +1165,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                                 textProperty.IsUnderline = true;
                                 textProperty.IsStrikethrough = false;
                                 break;
-                            case StampTextDecorations.UnderlineStrikethrough:
+                            case StampTextDecorations.StrikethroughAndUnderline:
                                 textProperty.IsUnderline = true;
                                 textProperty.IsStrikethrough = true;
                                 break;
@@ -1179,7 +1179,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                     }
                     else
                     {
-                        // The TextStamp branch reads GL_ANO_1003_0003 with "as string". This
+                        // The horizontal branch reads GL_ANO_1003_0003 with "as string". This
                         // branch instead prefixes "@" to the StampDefaultFont resource, which
                         // string concatenation converts with ToString. All other text style keys
                         // are the same TextStampBeginData ones in both branches.
@@ -1193,7 +1193,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                         textProperty.IsItalic = (bool)System.Windows.Application.Current.FindResource(@"TextStampBeginData_IsItalic");
                         textProperty.IsBold = (bool)System.Windows.Application.Current.FindResource(@"TextStampBeginData_IsBold");
                         StampTextDecorations stampTextDecorations = (StampTextDecorations)System.Windows.Application.Current.FindResource(@"TextStampBeginData_StampTextDecorations");
-                        // This is the same decoration mapping as the TextStamp branch, read from
+                        // This is the same decoration mapping as the horizontal branch, read from
                         // the same TextStampBeginData_StampTextDecorations key.
                         switch (stampTextDecorations)
                         {
@@ -1205,7 +1205,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                                 textProperty.IsUnderline = true;
                                 textProperty.IsStrikethrough = false;
                                 break;
-                            case StampTextDecorations.UnderlineStrikethrough:
+                            case StampTextDecorations.StrikethroughAndUnderline:
                                 textProperty.IsUnderline = true;
                                 textProperty.IsStrikethrough = true;
                                 break;
@@ -1218,7 +1218,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                         newBlockSetting.TextProperty = textProperty;
                     }
 
-                    // This line applies to both branches. In the AlphaTextStamp branch it
+                    // This line applies to both branches. In the vertical branch it
                     // overwrites the value already set from the same key, so the result is the
                     // same either way.
                     newBlockSetting.TextAlignment = (DtTextStampAlignment)System.Windows.Application.Current.FindResource(@"TextStampBeginData_TextStampAlignment");
@@ -1261,7 +1261,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                     io_settings.StampID = string.Empty;
 
                     // ブロックごとの位置種類の初期値取得
-                    io_settings.StampBoxType = StampBoxTypes.Left;
+                    io_settings.StampBoxType = StampBoxTypes.None;
 
                     // ブロックの上下余白の初期値取得
                     io_settings.PaddingTopBottom = 0;
@@ -1273,7 +1273,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                     io_settings.BoxSize = new System.Windows.Size();
 
                     // スタンプ種類の初期値取得
-                    io_settings.StampType = DtStampStyles.Single;
+                    io_settings.StampType = DtStampStyles.Text;
 
                     // 丸角の初期値取得
                     io_settings.RoundRatio = (double)System.Windows.Application.Current.FindResource(@"TextStampBeginData_RoundRatio");
@@ -1338,7 +1338,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                             textProperty.IsUnderline = true;
                             textProperty.IsStrikethrough = false;
                             break;
-                        case StampTextDecorations.UnderlineStrikethrough:
+                        case StampTextDecorations.StrikethroughAndUnderline:
                             textProperty.IsUnderline = true;
                             textProperty.IsStrikethrough = true;
                             break;
@@ -1499,7 +1499,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                             io_settings.TextProperty.IsUnderline = true;
                             io_settings.TextProperty.IsStrikethrough = false;
                             break;
-                        case StampTextDecorations.UnderlineStrikethrough:
+                        case StampTextDecorations.StrikethroughAndUnderline:
                             io_settings.TextProperty.IsUnderline = true;
                             io_settings.TextProperty.IsStrikethrough = true;
                             break;
@@ -1583,7 +1583,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                             io_settings.TextProperty.IsUnderline = true;
                             io_settings.TextProperty.IsStrikethrough = false;
                             break;
-                        case StampTextDecorations.UnderlineStrikethrough:
+                        case StampTextDecorations.StrikethroughAndUnderline:
                             io_settings.TextProperty.IsUnderline = true;
                             io_settings.TextProperty.IsStrikethrough = true;
                             break;
@@ -1736,7 +1736,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                             io_settings.TextProperty.IsUnderline = true;
                             io_settings.TextProperty.IsStrikethrough = false;
                             break;
-                        case StampTextDecorations.UnderlineStrikethrough:
+                        case StampTextDecorations.StrikethroughAndUnderline:
                             io_settings.TextProperty.IsUnderline = true;
                             io_settings.TextProperty.IsStrikethrough = true;
                             break;

@@ -81,5 +81,20 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
         /// ロガー
         /// </summary>
         public static readonly CIwLogger LOGGER = CIwLogManager.GetLogger(MODULE_ID);
+
+        /// <summary>
+        /// 注釈データ取得時の除外指定なし（全データを取得する）
+        /// </summary>
+        internal const Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon.DtDataExclusion DATA_EXCLUSION_NONE = Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon.DtDataExclusion.None;
+
+        /// <summary>
+        /// ページ回転角：半回転（度）
+        /// </summary>
+        internal const int PAGE_ROTATE_HALF_CIRCLE = 180;
+
+        /// <summary>
+        /// ページ回転角：四半回転（度）
+        /// </summary>
+        internal const int PAGE_ROTATE_QUARTER_CIRCLE = 90;
     }
 }

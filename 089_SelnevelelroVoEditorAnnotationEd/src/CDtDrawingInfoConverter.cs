@@ -162,7 +162,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                         // Selection is only ever set to true here, so an annotation that is not
                         // listed keeps whatever Selected value it already had. A null ID list
                         // selects every grouped annotation.
-                        if (annotationInfo.GroupInfo != null && i_groupDrawingMode == DtGroupDrawingMode.Selected)
+                        if (annotationInfo.GroupInfo != null && i_groupDrawingMode == DtGroupDrawingMode.GroupInnerSelect)
                         {
                             if (i_annotationIDs != null)
                             {
@@ -187,9 +187,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                             {
                                 drawingInfo.TextSettings.FontSize = getAdjustAcceptableRichTextFontSize(drawingInfo.TextSettings.FontSize);
                             }
-                            // Run sizes are clamped only when the annotation itself is a Popup.
-                            // Popups attached to other annotation types keep their run sizes.
-                            if(drawingInfo.AnnotationType == AnnotationTypes.Popup)
+                            // Popup run sizes are clamped only for a text note, the kind that carries its text in a popup.
+                            // Popups of other annotation types keep their run sizes.
+                            if(drawingInfo.AnnotationType == AnnotationTypes.TextNote)
                             {
                                 var popupInfo = drawingInfo.PopupInfo;
                                 if (popupInfo != null && popupInfo.RichTextInfo != null)
@@ -210,7 +210,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                     }
 
                     //グループ化モードが空でない場合はグループ情報を最適化する
-                    if (i_groupDrawingMode != DtGroupDrawingMode.Empty)
+                    if (i_groupDrawingMode != DtGroupDrawingMode.None)
                     {
                         updateGroupInfo(i_groupDrawingMode, io_annotationDrawingInfoList);
                     }
@@ -366,12 +366,12 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                     // the first call on it then throws NullReferenceException.
                     switch (i_drawingInfo.AnnotationType)
                     {
-                        case AnnotationTypes.Square:
-                        case AnnotationTypes.Circle:
-                        case AnnotationTypes.Highlight:
-                        case AnnotationTypes.Underline:
-                        case AnnotationTypes.Strikethrough:
-                        case AnnotationTypes.Squiggly:
+                        case AnnotationTypes.MaskRectAngle:
+                        case AnnotationTypes.Ellipse:
+                        case AnnotationTypes.Marker:
+                        case AnnotationTypes.RectAngle:
+                        case AnnotationTypes.MaskEllipse:
+                        case AnnotationTypes.Polygon:
                             var shapeInfo = i_drawingInfo as CDtShapeAnnotationDrawingInfo;
 
                             returnValue = getRestrictOperation(
@@ -384,8 +384,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                                 , shapeInfo.CanGroupCancel()
                                 );
                             break;
-                        case AnnotationTypes.Straight:
-                        case AnnotationTypes.Arrow:
+                        case AnnotationTypes.Line:
+                        case AnnotationTypes.Polyline:
                             var lineInfo = i_drawingInfo as CDtLineAnnotationDrawingInfo;
 
                             returnValue = getRestrictOperation(
@@ -398,10 +398,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                                 , lineInfo.CanGroupCancel()
                                 );
                             break;
-                        case AnnotationTypes.Comment:
-                        case AnnotationTypes.StickyNote:
+                        case AnnotationTypes.TextBox:
+                        case AnnotationTypes.StickyNoteM:
                         case AnnotationTypes.Text:
-                        case AnnotationTypes.InsertText:
+                        case AnnotationTypes.StickyNoteL:
                             var textInfo = i_drawingInfo as CDtTextAnnotationDrawingInfo;
 
                             returnValue = getRestrictOperation(
@@ -414,7 +414,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                                 , textInfo.CanGroupCancel()
                                 );
                             break;
-                        case AnnotationTypes.FreeText:
+                        case AnnotationTypes.TextMemo:
                             var textMemoInfo = i_drawingInfo as CDtTextMemoAnnotationDrawingInfo;
 
                             returnValue = getRestrictOperation(
@@ -428,7 +428,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                                 );
                             break;
                         case AnnotationTypes.Image:
-                        case AnnotationTypes.Stamp:
+                        case AnnotationTypes.ImageStamp:
                             var imageInfo = i_drawingInfo as CDtImageAnnotationDrawingInfo;
 
                             returnValue = getRestrictOperation(
@@ -441,9 +441,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                                 , imageInfo.CanGroupCancel()
                                 );
                             break;
+                        case AnnotationTypes.VerticalTextStampV410:
+                        case AnnotationTypes.HorizontalTextStampV410:
                         case AnnotationTypes.DateStamp:
-                        case AnnotationTypes.TextStamp:
-                        case AnnotationTypes.DateAndTextStamp:
                             var stampInfo = i_drawingInfo as CDtStampAnnotationDrawingInfo;
 
                             returnValue = getRestrictOperation(
@@ -482,10 +482,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                                 , unknownInfo.CanGroupCancel()
                                 );
                             break;
-                        case AnnotationTypes.FileAttachment:
-                        case AnnotationTypes.Sound:
-                        case AnnotationTypes.Movie:
-                        case AnnotationTypes.Popup:
+                        case AnnotationTypes.Highlight:
+                        case AnnotationTypes.Underline:
+                        case AnnotationTypes.Strikethrough:
+                        case AnnotationTypes.TextNote:
                             var manuscriptInfo = i_drawingInfo as CDtManuscriptTextAnnotationDrawingInfo;
 
                             returnValue = getRestrictOperation(
@@ -698,8 +698,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                         //注釈種別
                         switch (io_annotationDrawing.AnnotationType)
                         {
-                            case AnnotationTypes.Straight:
-                            case AnnotationTypes.Arrow:
+                            case AnnotationTypes.Line:
+                            case AnnotationTypes.Polyline:
                                 var lineInfo = io_annotationDrawing as CDtLineAnnotationDrawingInfo;
                                 if (lineInfo != null)
                                 {
@@ -726,9 +726,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                                     lineInfo.ShapeSettings.FillColor.Opacity = opacity;
                                 }
                                 break;
-                            case AnnotationTypes.Circle:
-                            case AnnotationTypes.Squiggly:
-                            case AnnotationTypes.Underline:
+                            case AnnotationTypes.Ellipse:
+                            case AnnotationTypes.Polygon:
+                            case AnnotationTypes.RectAngle:
                                 var shapeInfo = io_annotationDrawing as CDtShapeAnnotationDrawingInfo;
                                 if (shapeInfo != null)
                                 {
@@ -739,7 +739,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                                 }
                                 break;
                             case AnnotationTypes.Image:
-                            case AnnotationTypes.Stamp:
+                            case AnnotationTypes.ImageStamp:
                                 //画像系は画像ファイルの取得／サイズの取得 失敗したら不可
                                 var imageInfo = io_annotationDrawing as CDtImageAnnotationDrawingInfo;
                                 if (imageInfo != null)
@@ -762,13 +762,13 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                                 }
 
                                 break;
-                            case AnnotationTypes.DateStamp:
-                            case AnnotationTypes.TextStamp:
+                            case AnnotationTypes.VerticalTextStampV410:
+                            case AnnotationTypes.HorizontalTextStampV410:
                                 // The helper is called first, so it always runs. It always returns
                                 // true, so returnValue stays as it was set above.
                                 returnValue = reflectFavoriteChildDataForTextStamp(i_childData, io_annotationDrawing) && returnValue;
                                 break;
-                            case AnnotationTypes.DateAndTextStamp:
+                            case AnnotationTypes.DateStamp:
                                 //テキストスタンプJudgementどおりだが、UIのサイズを取得する必要がある
                                 var stampInfo = io_annotationDrawing as CDtStampAnnotationDrawingInfo;
                                 if (stampInfo != null)
@@ -847,10 +847,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                                     }
                                 }
                                 break;
-                            case AnnotationTypes.Comment:
-                            case AnnotationTypes.StickyNote:
+                            case AnnotationTypes.TextBox:
+                            case AnnotationTypes.StickyNoteM:
                             case AnnotationTypes.Text:
-                            case AnnotationTypes.InsertText:
+                            case AnnotationTypes.StickyNoteL:
                                 var textInfo = io_annotationDrawing as CDtTextAnnotationDrawingInfo;
                                 if (textInfo != null)
                                 {
@@ -874,7 +874,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                                     textInfo.OriginalHeight = textInfo.Width;
                                 }
                                 break;
-                            case AnnotationTypes.FreeText:
+                            case AnnotationTypes.TextMemo:
                                 var textMemoDrawingInfo = io_annotationDrawing as CDtTextMemoAnnotationDrawingInfo;
                                 if (textMemoDrawingInfo != null)
                                 {
@@ -998,7 +998,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                         // IsFixedTime is read from the drawing info, not from the settings.
                         foreach (var blockInfo in drawingInfo.BlockInfoList)
                         {
-                            if (blockInfo.IsUse == true && blockInfo.BlockType == DtBlockType.Fixed)
+                            if (blockInfo.IsUse == true && blockInfo.BlockType == DtBlockType.Normal)
                             {
                                 flagFixedDateExist = false;
                                 break;
@@ -1015,7 +1015,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                     }
                     else
                     {
-                        drawingInfo.StampSizings = DtTextStampSizings.AutomaticChange;
+                        drawingInfo.StampSizings = DtTextStampSizings.SpecifiedFontSize;
                     }
 
                     //テキストスタンプのスタンプサイズ情報を計算
@@ -1158,21 +1158,21 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
 
                         switch (i_annotationSettings.AnnotationType)
                         {
-                            case AnnotationTypes.Circle:
-                            case AnnotationTypes.Square:
-                            case AnnotationTypes.Squiggly:
-                            case AnnotationTypes.Underline:
+                            case AnnotationTypes.Ellipse:
+                            case AnnotationTypes.MaskRectAngle:
+                            case AnnotationTypes.Polygon:
+                            case AnnotationTypes.RectAngle:
+                            case AnnotationTypes.Marker:
+                            case AnnotationTypes.MaskEllipse:
                             case AnnotationTypes.Highlight:
+                            case AnnotationTypes.Underline:
                             case AnnotationTypes.Strikethrough:
-                            case AnnotationTypes.FileAttachment:
-                            case AnnotationTypes.Sound:
-                            case AnnotationTypes.Movie:
-                            case AnnotationTypes.Popup:
+                            case AnnotationTypes.TextNote:
                             case AnnotationTypes.Ink:
                                 //処理なし
                                 break;
-                            case AnnotationTypes.Straight:
-                            case AnnotationTypes.Arrow:
+                            case AnnotationTypes.Line:
+                            case AnnotationTypes.Polyline:
                                 var lineAns = ans as CDtLineAnnotationDrawingInfo;
                                 var lineAlSttins = i_annotationSettings as CDtLineAnnotationSettings;
 
@@ -1180,7 +1180,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                                 lineAns.EndLineType = lineAlSttins.LineEndType;
                                 break;
                             case AnnotationTypes.Image:
-                            case AnnotationTypes.Stamp:
+                            case AnnotationTypes.ImageStamp:
                                 var imageSttins = i_annotationSettings as CDtImageAnnotationSettings;
                                 var imageAns = ans as CDtImageAnnotationDrawingInfo;
 
@@ -1199,9 +1199,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                                 imageAns.StampID = imageSttins.StampID;
 
                                 break;
-                            case AnnotationTypes.Comment:
-                            case AnnotationTypes.InsertText:
-                            case AnnotationTypes.StickyNote:
+                            case AnnotationTypes.TextBox:
+                            case AnnotationTypes.StickyNoteL:
+                            case AnnotationTypes.StickyNoteM:
                             case AnnotationTypes.Text:
                                 //結構共通部分があるようだ
                                 var txtAns = manuscriptTextAnnotationDrawingInfo;
@@ -1221,8 +1221,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
 
                                 txtAns.RichTextInfo.ParagraphList.Add(textParagraphInfo);
                                 break;
-                            case AnnotationTypes.DateStamp:
-                            case AnnotationTypes.TextStamp:
+                            case AnnotationTypes.VerticalTextStampV410:
+                            case AnnotationTypes.HorizontalTextStampV410:
                                 var textStampAns = ans as CDtTextStampAnnotationDrawingInfo;
                                 //文字列系共通処理
 
@@ -1295,14 +1295,14 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                                 textStampAns.StampID = textStampAnnotationSettings.StampID;
 
                                 break;
-                            case AnnotationTypes.DateAndTextStamp:
+                            case AnnotationTypes.DateStamp:
                                 var stampAns = ans as CDtStampAnnotationDrawingInfo;
                                 var stampSttins = i_annotationSettings as CDtStampAnnotationSettings;
 
                                 stampAns.ShapeSettings.LineColor = stampSttins.ShapeSettings.LineColor.CloneCurrentValue();
 
                                 //先頭が固定ブロックの場合のみブロック情報を作成
-                                if (stampSttins.BlockSettingList.Count > 0 && stampSttins.BlockSettingList[0].BlockType == DtBlockType.Fixed)
+                                if (stampSttins.BlockSettingList.Count > 0 && stampSttins.BlockSettingList[0].BlockType == DtBlockType.Normal)
                                 {
                                     // Blocks are rebuilt only when the first block is Fixed.
                                     // Otherwise the drawing info keeps the block list it was
@@ -1346,9 +1346,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
 
                                 // Always automatic here. Only the favourite path for date and text
                                 // stamps can choose SizeSpecified.
-                                stampAns.StampSizings = DtTextStampSizings.AutomaticChange;
+                                stampAns.StampSizings = DtTextStampSizings.SpecifiedFontSize;
                                 break;
-                            case AnnotationTypes.FreeText:
+                            case AnnotationTypes.TextMemo:
                                 var txtMemoAns = ans as CDtTextMemoAnnotationDrawingInfo;
                                 var txtMemoAl = i_annotationSettings as CDtTextMemoAnnotationSettings;
 

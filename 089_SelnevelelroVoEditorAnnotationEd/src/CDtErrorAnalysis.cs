@@ -294,17 +294,17 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
             switch (cpdflErrorCode)
             {
                 // アクセスできない場合
-                case IwErrorCode.NO_ACCESS:
+                case IwErrorCode.DalviniaErrorNoAccess:
                     errorData = getCPDFLNoAccessErrorMessageData(i_exception, i_state, i_filePath);
                     break;
 
                 // 機能は未サポート、PDFは暗号化されている、パスワードが異なる場合
-                case IwErrorCode.NOT_SUPPORT:
+                case IwErrorCode.DalviniaErrorUnsupportedApi:
                 // These codes always give the generic message, whatever the action, and skip the
                 // memory check.
-                case IwErrorCode.FILE_HAS_NO_SECURITY:
-                case IwErrorCode.DIFFERENT_PASSWORD:
-                case IwErrorCode.ILLEGAL_FORMAT:
+                case IwErrorCode.DalviniaErrorUnsupportedSecurityHandler:
+                case IwErrorCode.DalviniaErrorPasswordWrong:
+                case IwErrorCode.DalviniaErrorIllegalPdfFile:
                     errorData = new CDtErrorMessageData(CAN_NOT_CONCLUDE_ERROR_KEY, CDtEAnalysis.GetCIwAPIExceptionErrorCode(i_exception));
                     break;
 

@@ -1083,14 +1083,14 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                 // Only None and types not listed here fall through to the text-cursor logic.
                 switch (cursorInfo.OperationType)
                 {
-                    case AnnotationOperationType.Resize:
-                        cursorInfo.CursorState = DtCursorState.Resize;
+                    case AnnotationOperationType.CanSelect:
+                        cursorInfo.CursorState = DtCursorState.None;
                         break;
-                    case AnnotationOperationType.Move:
-                        cursorInfo.CursorState = DtCursorState.Link;
+                    case AnnotationOperationType.CanMove:
+                        cursorInfo.CursorState = DtCursorState.MovableAnnotation;
                         break;
-                    case AnnotationOperationType.TextEdit:
-                        cursorInfo.CursorState = DtCursorState.Edit;
+                    case AnnotationOperationType.CanTextEdit:
+                        cursorInfo.CursorState = DtCursorState.AnnotationText;
                         break;
                     case AnnotationOperationType.None:
                     default:
@@ -1204,7 +1204,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                 CDtModelTaskFactory.RunNew(this.m_modelTaskScheduler, getAnnotationAction);
 
                 // 描画情報に変換
-                CDtDrawingInfoConverter.ConvertToAnnotationDrawingInfoList(annotationDataList, null, DtGroupDrawingMode.AllGroup, drawingInfoList);
+                CDtDrawingInfoConverter.ConvertToAnnotationDrawingInfoList(annotationDataList, null, DtGroupDrawingMode.Group, drawingInfoList);
 
                 // 編集可否設定の変更
                 modifyAnnotationEditingProperty(drawingInfoList, i_isEditableDocument);
@@ -1258,7 +1258,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                 CDtModelTaskFactory.RunNew(this.m_modelTaskScheduler, getAnnotationAction);
 
                 // 描画情報に変換
-                CDtDrawingInfoConverter.ConvertToAnnotationDrawingInfoList(annotationDataList, null, DtGroupDrawingMode.AllGroup, drawingInfoList);
+                CDtDrawingInfoConverter.ConvertToAnnotationDrawingInfoList(annotationDataList, null, DtGroupDrawingMode.Group, drawingInfoList);
 
                 // 編集可否設定の変更
                 modifyAnnotationEditingProperty(drawingInfoList, i_isEditableDocument);
@@ -1310,11 +1310,11 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                     }
                 };
                 // Unlike the other GetAnnotation overloads, this point hit passes
-                // DtGroupDrawingMode.Undefine to the converter below.
+                // DtGroupDrawingMode.None to the converter below.
                 CDtModelTaskFactory.RunNew(this.m_modelTaskScheduler, getAnnotationAction);
 
                 // 描画情報に変換
-                CDtDrawingInfoConverter.ConvertToAnnotationDrawingInfoList(annotationDataList, null, DtGroupDrawingMode.Undefine, drawingInfoList);
+                CDtDrawingInfoConverter.ConvertToAnnotationDrawingInfoList(annotationDataList, null, DtGroupDrawingMode.None, drawingInfoList);
 
                 // 編集可否設定の変更
                 modifyAnnotationEditingProperty(drawingInfoList, i_isEditableDocument);
@@ -1371,7 +1371,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                 CDtModelTaskFactory.RunNew(this.m_modelTaskScheduler, getAnnotationAction);
 
                 // 描画情報に変換
-                CDtDrawingInfoConverter.ConvertToAnnotationDrawingInfoList(annotationDataList, null, DtGroupDrawingMode.AllGroup, drawingInfoList);
+                CDtDrawingInfoConverter.ConvertToAnnotationDrawingInfoList(annotationDataList, null, DtGroupDrawingMode.Group, drawingInfoList);
 
                 // 編集可否設定の変更
                 modifyAnnotationEditingProperty(drawingInfoList, i_isEditableDocument);
@@ -1412,7 +1412,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                 CDtModelTaskFactory.RunNew(this.m_modelTaskScheduler, getAnnotationAction);
 
                 // 描画情報に変換
-                CDtDrawingInfoConverter.ConvertToAnnotationDrawingInfoList(annotationDataList, null, DtGroupDrawingMode.AllGroup, drawingInfoList);
+                CDtDrawingInfoConverter.ConvertToAnnotationDrawingInfoList(annotationDataList, null, DtGroupDrawingMode.Group, drawingInfoList);
 
                 // 編集可否設定の変更
                 modifyAnnotationEditingProperty(drawingInfoList, i_isEditableDocument);
@@ -1458,7 +1458,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                 drawingInfoList = new List<CDtAbstractAnnotationDrawingInfo>();
 
                 // 描画情報に変換
-                CDtDrawingInfoConverter.ConvertToAnnotationDrawingInfoList(annotationInfo, i_annotationIDs, DtGroupDrawingMode.PartialDrawingGroup, drawingInfoList);
+                CDtDrawingInfoConverter.ConvertToAnnotationDrawingInfoList(annotationInfo, i_annotationIDs, DtGroupDrawingMode.GroupInnerSelect, drawingInfoList);
 
                 // 編集可否設定の変更
                 modifyAnnotationEditingProperty(drawingInfoList, i_isEditableDocument);
@@ -1691,8 +1691,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                     switch (annotationList[0].AppAnnotationType)
                     {
                         case AnnotationTypes.Stamp:
-                        case AnnotationTypes.Present:
-                        case AnnotationTypes.PdfSignature:
+                        case AnnotationTypes.ImageStamp:
+                        case AnnotationTypes.DateStamp:
                             // Stamp, Present and PdfSignature take their logo path from
                             // CDtStampAnnotationInfo; PdfLogSignature takes it from
                             // CDtSignatureAnnotationInfo.
@@ -1703,7 +1703,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                             }
 
                             break;
-                        case AnnotationTypes.PdfLogSignature:
+                        case AnnotationTypes.ESeal:
                             CDtSignatureAnnotationInfo signatureInfo = annotationList[0] as CDtSignatureAnnotationInfo;
                             if (null != signatureInfo)
                             {
@@ -1858,8 +1858,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                     {
                         // Only curved cloud lines, solid or dashed, get Bezier points; all other
                         // view models are left as they are.
-                        if (LineTypes.CurvedCloudLine == annotationViewModel.LineType ||
-                            LineTypes.CurvedCloudDashedLine == annotationViewModel.LineType)
+                        if (LineTypes.Cloud == annotationViewModel.LineType ||
+                            LineTypes.LargeCloud == annotationViewModel.LineType)
                         {
                             IList<Point> bezierPoints = this.m_pdfAnnotationIF.GetCloudBezierPoints(i_targetPageNumber, annotationViewModel.ID);
                         
@@ -2047,7 +2047,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                 if (null != io_drawingInfoList)
                 {
                     // PDFで注釈一覧取得で使用する共通の注釈編集可否設定情報
-                    DtRestrictOperationFlags editableInfo = DtRestrictOperationFlags.RESTRICTION_NONE;
+                    DtRestrictOperationFlags editableInfo = DtRestrictOperationFlags.None;
 
                     // エディットモードでない場合は、全ての操作を不可とする設定を有効化
                     // ビューモードの場合は読み込み時の設定で制御済み
@@ -2055,12 +2055,12 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                     {
                         // In a non-editable document every operation listed here is marked
                         // improper. In an editable one, editableInfo stays RESTRICTION_NONE.
-                        editableInfo |= DtRestrictOperationFlags.IMPROPER_MOVE;
-                        editableInfo |= DtRestrictOperationFlags.IMPROPER_DELETE;
-                        editableInfo |= DtRestrictOperationFlags.IMPROPER_ROTATION_CHANGE;
-                        editableInfo |= DtRestrictOperationFlags.IMPROPER_TITLE_CHANGE;
-                        editableInfo |= DtRestrictOperationFlags.IMPROPER_ANNOTATION_DATA_CHANGE;
-                        editableInfo |= DtRestrictOperationFlags.IMPROPER_ANNOTATION_OPACITY_CHANGE;
+                        editableInfo |= DtRestrictOperationFlags.Move;
+                        editableInfo |= DtRestrictOperationFlags.Remove;
+                        editableInfo |= DtRestrictOperationFlags.Resize;
+                        editableInfo |= DtRestrictOperationFlags.ChangeZindex;
+                        editableInfo |= DtRestrictOperationFlags.Cut;
+                        editableInfo |= DtRestrictOperationFlags.Copy;
                     }
 
                     // 個別に存在するものにも編集可否を付与(エディットモードではない場合、一律編集不可に)
@@ -2105,7 +2105,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
         /// <returns>カーソルの情報</returns>
         private DtCursorState getMouseCursorState(int i_pageNumber, Point i_ptPosition, bool i_isTargetToManuscript)
         {
-            DtCursorState cursorState = DtCursorState.Normal;
+            DtCursorState cursorState = DtCursorState.None;
 
             // Without manuscript targeting the result is always Normal, and the model is not asked
             // at all.
@@ -2171,22 +2171,22 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                     // agree, in either orientation, the cursor is horizontal.
                     if ((true == hitText.isHorizonCharcter && false == isHorizon) || (false == hitText.isHorizonCharcter && true == isHorizon))
                     {
-                        cursorState = DtCursorState.ManuScriptTextVertical;
+                        cursorState = DtCursorState.ManuscriptTextVertical;
                     }
                     else
                     {
-                        cursorState = DtCursorState.ManuScriptTextHorizontal;
+                        cursorState = DtCursorState.ManuscriptTextHorizon;
                     }
                 }
                 else
                 {
                     // Manuscript text is targeted, but no character lies under the point.
-                    cursorState = DtCursorState.ManuScriptTextNormal;
+                    cursorState = DtCursorState.ManuscriptText;
                 }
             }
             else
             {
-                cursorState = DtCursorState.Normal;
+                cursorState = DtCursorState.None;
             }
 
             return cursorState;

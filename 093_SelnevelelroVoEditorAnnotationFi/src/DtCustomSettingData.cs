@@ -8,5 +8,8 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl
     {
         /// <summary>テキストスタンプの角丸の比率</summary>
         TextStampRoundRatio,
+
+        /// <summary>注釈一覧の絞込みを始めるまでの待ち時間 (ミリ秒)</summary>
+        ANNOTATION_FILTER_VALIDITY_TIME,
     }
 }

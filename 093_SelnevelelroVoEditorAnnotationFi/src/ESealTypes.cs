@@ -11,5 +11,8 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl
 
         /// <summary>イメージ印影</summary>
         ImageESeal,
+
+        /// <summary>不明 (プリンタ印鑑情報など、形式を持たない印影)</summary>
+        Unknown,
     }
 }

@@ -18,6 +18,8 @@ namespace Selnevel.elroVo.DocumentModel.Common
             Delete,
             Update,
             Move,
+            /// <summary>ページのレイアウトを任意のレイアウトに変更した（統合原稿の変更結果）</summary>
+            CustomPageLayout,
         }
 
 

@@ -25,5 +25,8 @@ namespace Selnevel.elroVo.DocumentModel.Common
 
         /// <summary>オリジナルファイルの取込</summary>
         OriginalFile,
+
+        /// <summary>画像の取込</summary>
+        Picture,
     }
 }

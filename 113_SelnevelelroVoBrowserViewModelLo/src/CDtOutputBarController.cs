@@ -1281,7 +1281,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 }
 
                 CDtOutputIconViewModel viewModel = m_manager.AddIconWithMutex(
-                    i_functionName, DtCommandId.AddCommandIcon);
+                    i_functionName, DtCommandId.OutputIconAdd);
 
                 if (null != viewModel && null != viewModel.OuterIconData)
                 {
@@ -1448,7 +1448,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     if (null != iconViewModel)
                     {
                         bool removeResult = m_manager.RemoveIcon(
-                            iconViewModel, DtCommandId.RemoveIconOuter);
+                            iconViewModel, DtCommandId.OutputIconRemove);
 
                         if (removeResult)
                         {

@@ -80,6 +80,14 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
         TextStampDetailSettingsAndText = 28,
         AuthorName = 29,
         MoveVerticesPosition = 30,
+        /// <summary>Text content of a stamp or text annotation (editor property change that refits the frame).</summary>
+        TextData = 31,
+        /// <summary>Visual image of an image annotation (editor property change that refits the frame).</summary>
+        VisualImage = 32,
+        /// <summary>Whole annotation data replaced (editor property change that refits the frame).</summary>
+        AnnotationData = 33,
+        /// <summary>Image file name of an image annotation (editor property change that refits the frame).</summary>
+        ImageName = 34,
     }
 
     /// <summary>
@@ -1047,6 +1055,10 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
         Signature_CT_PKCS7 = 1,
         Signature_CT_X509 = 2,
         Signature_CT_None = 3,
+        /// <summary>仮押印 (確定前の電子印鑑)</summary>
+        TemporarySign = 4,
+        /// <summary>デジタルスタンプ</summary>
+        DigitalStamp = 5,
     }
 
     /// <summary>

@@ -403,7 +403,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                     m_logicVM.OutputBarManager.Controller.ExecuteCommand(
                         "CooperativeFolder",
                         checkingParameter)
-                    == DtOutputExecuteCommandResult.NG)
+                    == DtOutputExecuteCommandResult.Invalid)
                 {
                     CDtMessageData errorWarningMessageData =
                         CDtBrowserMessageBoxHelper.GetMessageData("MG_HFM_0021", CDtBrowserErrorCodeManager.Instance.GetProperty("011"));

@@ -22,6 +22,7 @@ using Selnevel.elroVo.Common.Configuration.Import;
 using Selnevel.elroVo.Common.Configuration.Upgrade;
 using Selnevel.elroVo.Common.PDF;
 using Selnevel.elroVo.CommonUI.Controls.Ribbon;
+using Selnevel.elroVo.CommonUI.Controls.Ribbon.Dialog;
 using Selnevel.elroVo.DMS.DBManager.Utility;
 using Selnevel.elroVo.DMS.Utility.DBManager.Fax;
 using Selnevel.elroVo.Library.UI;
@@ -174,6 +175,7 @@ namespace Selnevel.elroVo.Browser.Main
                 s_mainWindowViewModel = new CDtMainWindowViewModel();
                 s_mainWindow = new CDtMainWindow(s_mainWindowViewModel);
                 s_mainWindowViewModel.Initialize(s_mainWindow, s_logicViewModel);
+                initializeRibbon(s_mainWindowViewModel.RibbonViewModel);
 
                 // 6. 遅延起動処理と終了処理が呼ぶ処理
                 setMainBrowserController(s_logicViewModel.Agent.MainBrowserController);
@@ -418,6 +420,91 @@ namespace Selnevel.elroVo.Browser.Main
             {
                 s_mainWindowViewModel.StatusBarViewModel.SetCustomer(licenseInfo.Customer);
             }
+        }
+
+        #endregion
+
+        #region リボン
+
+        /// <summary>
+        /// リボンのタブを作るデリゲートを渡し、ユーザのリボン構成 (なければ既定の構成) の順にタブを並べます
+        /// (ウィンドウを表示する前に。リボンの読み込み時 (LoadedCommand) に各タブが構成に合わせて更新される)。
+        /// </summary>
+        /// <param name="i_ribbonViewModel">リボンのビューモデル</param>
+        private static void initializeRibbon(CDtRibbonViewModel i_ribbonViewModel)
+        {
+            i_ribbonViewModel.SetCreateRibbonTabDelegate(createRibbonTab);
+            CDtRibbonCustomizeRibbonInfo ribbonInfo = i_ribbonViewModel.RibbonTabCustomizeRootInfo;
+            foreach (CDtRibbonCustomizeTabInfo tabInfo in ribbonInfo.Tabs)
+            {
+                i_ribbonViewModel.AddRibbonTab(tabInfo.ID, i_ribbonViewModel.RibbonTabList.Count, false);
+            }
+            // 前回のリボンの最小化状態
+            i_ribbonViewModel.IsMinimized = ribbonInfo.IsMinimized;
+        }
+
+        /// <summary>
+        /// キーのリボンタブのビュー (190) を作り、そのタブのビューモデル (177) と結びます。
+        /// </summary>
+        /// <param name="i_key">リボンタブのキー (タブのビューモデルの RibbonTabID)</param>
+        /// <returns>リボンタブ。ユーザが作ったタブのキーは null (リボンのビューモデルがリボン構成から作る)</returns>
+        private static RibbonTab createRibbonTab(string i_key)
+        {
+            CDtRibbonViewModel ribbonViewModel = s_mainWindowViewModel.RibbonViewModel;
+            RibbonTab tab;
+            CDtRibbonTabViewModelBase tabViewModel;
+            switch (i_key)
+            {
+                case CDtRibbonConstants.HOME_TAB_KEY:
+                    tab = new CDtRibbonHomeTab();
+                    tabViewModel = ribbonViewModel.RibbonHomeTabViewModel;
+                    break;
+                case CDtRibbonConstants.FAX_TAB_KEY:
+                    tab = new CDtRibbonFaxTab();
+                    tabViewModel = ribbonViewModel.RibbonFaxTabViewModel;
+                    break;
+                case CDtRibbonConstants.PRINT_DOCUMENT_TAB_KEY:
+                    tab = new CDtRibbonPrintDocumentTab();
+                    tabViewModel = ribbonViewModel.RibbonPrintDocumentTabViewModel;
+                    break;
+                case CDtRibbonConstants.PREVIEW_TAB_KEY:
+                    tab = new CDtRibbonPreviewTab();
+                    tabViewModel = ribbonViewModel.RibbonPreviewTabViewModel;
+                    break;
+                case CDtRibbonConstants.SHARE_LIBRARY_TAB_KEY:
+                    tab = new CDtRibbonShareLibraryTab();
+                    tabViewModel = ribbonViewModel.RibbonShareLibraryTabViewModel;
+                    break;
+                case CDtRibbonConstants.RECYCLE_BIN_TAB_KEY:
+                    tab = new CDtRibbonRecycleBinTab();
+                    tabViewModel = ribbonViewModel.RibbonRecycleBinTabViewModel;
+                    break;
+                case CDtRibbonConstants.CATEGORY_RECYCLE_BIN_TAB_KEY:
+                    tab = new CDtRibbonCategoryRecycleBinTab();
+                    tabViewModel = ribbonViewModel.RibbonCategoryRecycleBinTabViewModel;
+                    break;
+                case CDtRibbonConstants.FAX_LIBRARY_TAB_KEY:
+                    tab = new CDtRibbonFaxLibraryTab();
+                    tabViewModel = ribbonViewModel.RibbonFaxLibraryTabViewModel;
+                    break;
+                case CDtRibbonConstants.MY_TRAY_TAB_KEY:
+                    tab = new CDtRibbonMyTrayTab();
+                    tabViewModel = ribbonViewModel.RibbonMyTrayTabViewModel;
+                    break;
+                case CDtRibbonConstants.SEARCH_TAB_KEY:
+                    tab = new CDtRibbonSearchTab();
+                    tabViewModel = ribbonViewModel.RibbonSearchTabViewModel;
+                    break;
+                default:
+                    return null;
+            }
+
+            // タブのビューモデルはビューのリソースからグループを取り出す (RibbonTabResource)
+            tabViewModel.View = tab;
+            tab.DataContext = tabViewModel;
+            // コンテキストタブ・モーダルタブの表示はビューモデルの IsVisible に従う
+            CDtUIViewModelUtility.SetBindingVisibility(tab);
+            return tab;
         }
 
         #endregion

@@ -77,7 +77,7 @@ namespace Selnevel.elroVo.Browser.Output.ActionFolder
             m_commandList = new Collection<DtCommandId>
             {
                 DtCommandId.OutputIconExecute,
-                DtCommandId.CmdOutputFullExecuteOutput,
+                DtCommandId.OutputIconDrop,
                 DtCommandId.CmdOutputFeederExecuteOutput,
                 DtCommandId.OutputIconAdd,
                 DtCommandId.OutputIconEdit,
@@ -352,7 +352,7 @@ namespace Selnevel.elroVo.Browser.Output.ActionFolder
             CDtOutputIconInfo iconInfo = i_iconInfo as CDtOutputIconInfo;
 
             if (i_commandId == DtCommandId.OutputIconExecute ||
-                i_commandId == DtCommandId.CmdOutputFullExecuteOutput)
+                i_commandId == DtCommandId.OutputIconDrop)
             {
                 CDtActionFolderIconViewModel iconVM = CDtOutputIconHelper.GetIcon<CDtActionFolderIconViewModel>(m_iconList, iconInfo);
                 // Success only when the icon is tracked and accepts the items. Otherwise this
@@ -424,7 +424,7 @@ namespace Selnevel.elroVo.Browser.Output.ActionFolder
             CDtOutputIconInfo iconInfo = i_iconInfo as CDtOutputIconInfo;
 
             if (i_commandId == DtCommandId.OutputIconExecute ||
-                i_commandId == DtCommandId.CmdOutputFullExecuteOutput)
+                i_commandId == DtCommandId.OutputIconDrop)
             {
                 // An untracked icon, or another command id, yields false.
                 CDtActionFolderIconViewModel iconVM = CDtOutputIconHelper.GetIcon<CDtActionFolderIconViewModel>(m_iconList, iconInfo);

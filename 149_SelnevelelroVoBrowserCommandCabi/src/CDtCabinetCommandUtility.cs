@@ -2147,7 +2147,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // The controller's result is returned as is. False from it stops the list caller's
                 // icon pass.
                 return i_logicViewModel.OutputBarManager.Controller.FollowIcons(
-                    i_outputIconViewModelList, DtCommandId.FollowOutputIconCommandId, oldNewPathList);
+                    i_outputIconViewModelList, DtCommandId.CmdFolderRelocationUpdateIcon, oldNewPathList);
             }
             catch (CDtOutputBarException cDtOutputBarException)
             {
@@ -2712,6 +2712,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         /// <returns>表示しない項目一覧</returns>
         private static IList<DtCommandId> getContextMenuCollapseList(CDtCabinet cabinet)
         {
+            // The ids are matched against the commandId of each context menu item
+            // (CDtMenuItemCreater.SetContextMenuItem), so an item the menus show carries its menu id.
             IList<DtCommandId> commandIDs = new List<DtCommandId>();
 
             if ((null != cabinet) && cabinet.IsConnected)
@@ -2733,7 +2735,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (!cabinet.CanCreateFolder)
                 {
                     // フォルダ作成
-                    commandIDs.Add(DtCommandId.CreateFolderCommandId);
+                    commandIDs.Add(DtCommandId.CommandId_101001);
                 }
 
                 // Cabinets with direct file reference hide the import command.
@@ -2747,7 +2749,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (!cabinet.CanUpload)
                 {
                     // ファイル貼り付け
-                    commandIDs.Add(DtCommandId.FileListViewContextMenuPasteCommandId);
+                    commandIDs.Add(DtCommandId.CommandId_102003);
 
                     // 名前を付けて保存
                     commandIDs.Add(DtCommandId.FileListViewContextMenuSaveAsCommandId);
@@ -2800,7 +2802,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (!cabinet.CanEditNameProperty)
                 {
                     // ツリービューコンテキストメニュー：名前変更
-                    commandIDs.Add(DtCommandId.RenameCommandId);
+                    commandIDs.Add(DtCommandId.CommandId_101005);
                 }
 
                 if (!cabinet.CanEditProperty) ///プロパティー編集
@@ -2809,7 +2811,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     commandIDs.Add(DtCommandId.ConnectPropertiesCommandId);
 
                     // ファイルリスト表示エリアコンテキストメニュー：プロパティー
-                    commandIDs.Add(DtCommandId.ShowPropertyCommandId);
+                    commandIDs.Add(DtCommandId.CommandId_101022);
                 }
 
                 if (!cabinet.IsCanMemo)
@@ -2821,13 +2823,13 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (!cabinet.IsCanMemo)
                 {
                     // ファイルリスト表示エリアコンテキストメニュー：メモ付加
-                    commandIDs.Add(DtCommandId.EditItemMemoCommandId);
+                    commandIDs.Add(DtCommandId.CommandId_101030);
                 }
 
                 if (!cabinet.RecycleBinManagement)
                 {
                     // ツリービューコンテキストメニュー:復元操作
-                    commandIDs.Add(DtCommandId.RestoreCommandId);
+                    commandIDs.Add(DtCommandId.CommandId_101010);
                     // ツリービューコンテキストメニュー:完了操作
                     commandIDs.Add(DtCommandId.DeleteCompletelyCommandId);
                 }
@@ -2836,22 +2838,22 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     !cabinet.CanSpecifyFolderColorProperty)
                 {
                     // ツリービューコンテキストメニュー:ハイライト色操作
-                    commandIDs.Add(DtCommandId.SetTabColorCommandId);
+                    commandIDs.Add(DtCommandId.CommandId_103007);
                 }
 
                 if (!cabinet.CheckinManagement)
                 {
                     // ファイルリスト表示エリアコンテキストメニュー：保留
-                    commandIDs.Add(DtCommandId.BlockCheckInCommandId);
+                    commandIDs.Add(DtCommandId.CommandId_104003);
                     // ファイルリスト表示エリアコンテキストメニュー：保留解除
-                    commandIDs.Add(DtCommandId.CheckInCommandId);
+                    commandIDs.Add(DtCommandId.CommandId_104004);
                     // ファイルリスト表示エリアコンテキストメニュー：バージョンアップ
-                    commandIDs.Add(DtCommandId.VersionUpCommandId);
+                    commandIDs.Add(DtCommandId.CommandId_104005);
                 }
                 else if (cabinet.CheckinManagement && !cabinet.UndoCheckoutManagement)
                 {
                     // ファイルリスト表示エリアコンテキストメニュー：保留解除
-                    commandIDs.Add(DtCommandId.CheckInCommandId);
+                    commandIDs.Add(DtCommandId.CommandId_104004);
                 }
 
                 // When history is managed on the server, the detail view is hidden.

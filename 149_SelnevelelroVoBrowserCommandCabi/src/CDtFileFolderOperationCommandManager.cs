@@ -79,7 +79,10 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 return null;
             }
 
-            if ((DtCommandId.DocumentImport.Equals(i_commandParameter.Id) || DtCommandId.DtFunc_ExecuteImport.Equals(i_commandParameter.Id)))
+            // CanScanExec is the input manager's check before a scan registers its files into the
+            // current folder (CDtScanExecuteCommand.isImport repeats this import rule).
+            if ((DtCommandId.DocumentImport.Equals(i_commandParameter.Id) || DtCommandId.DtFunc_ExecuteImport.Equals(i_commandParameter.Id)
+                || DtCommandId.CanScanExec.Equals(i_commandParameter.Id)))
             {
                 result = this.canExecuteImportCommand(i_commandParameter);
             }

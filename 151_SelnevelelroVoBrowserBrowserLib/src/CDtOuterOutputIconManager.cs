@@ -193,7 +193,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
                 m_logicViewModel.OutputBarManager.Controller.SetOutputBarItem(m_logicViewModel);
                 // Edit and colour edit share EditOuterIconData and differ only in the command id
                 // passed.
-                resultData = m_logicViewModel.OutputBarManager.Controller.EditOuterIconData(i_outerIconData, DtCommandId.OuterIconManagementEdit);
+                resultData = m_logicViewModel.OutputBarManager.Controller.EditOuterIconData(i_outerIconData, DtCommandId.OutputIconEdit);
                 if (DtResultType.Failure.Equals(resultData.Result) == true
                     && resultData.ErrorMessage == null)
                 {
@@ -233,7 +233,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
                 CDtDefines.Logger.LogFunctionStart(GetType().Name + "." + CIwLogger.GetMethodName("EditIconColor"), "Argument1 = {0}", i_outerIconData);
 
                 m_logicViewModel.OutputBarManager.Controller.SetOutputBarItem(m_logicViewModel);
-                resultData = m_logicViewModel.OutputBarManager.Controller.EditOuterIconData(i_outerIconData, DtCommandId.OuterIconManagementEditColor);
+                resultData = m_logicViewModel.OutputBarManager.Controller.EditOuterIconData(i_outerIconData, DtCommandId.OutputIconColorEdit);
                 if (DtResultType.Failure.Equals(resultData.Result) == true
                     && resultData.ErrorMessage == null)
                 {

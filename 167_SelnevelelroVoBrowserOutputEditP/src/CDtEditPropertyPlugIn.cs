@@ -76,7 +76,7 @@ namespace Selnevel.elroVo.Browser.Output.EditProperty
             this.m_commandList = new Collection<DtCommandId>()
                                      {
                                          DtCommandId.OutputIconExecute,
-                                         DtCommandId.ExecuteContextMenu,
+                                         DtCommandId.OutputIconDrop,
                                          DtCommandId.OutputIconAdd,
                                          DtCommandId.OutputIconEdit,
                                          DtCommandId.OutputIconRemove,
@@ -296,7 +296,7 @@ namespace Selnevel.elroVo.Browser.Output.EditProperty
             object i_iconInfo, IList<IDtViewItemInfo> i_targetItems, DtCommandId i_commandId, IXPathNavigable io_userXmlNode)
         {
             CDtOutputIconInfo iconInfo = i_iconInfo as CDtOutputIconInfo;
-            if (DtCommandId.OutputIconExecute == i_commandId || DtCommandId.ExecuteContextMenu == i_commandId)
+            if (DtCommandId.OutputIconExecute == i_commandId || DtCommandId.OutputIconDrop == i_commandId)
             {
                 // Outer icons are built with i_isOuter true and never registered, so they and
                 // unknown icons give null here and the call returns NoChange.
@@ -329,7 +329,7 @@ namespace Selnevel.elroVo.Browser.Output.EditProperty
         public bool CanExecute(object i_iconInfo, IList<IDtViewItemInfo> i_targetItems, DtCommandId i_commandId)
         {
             // 実行の場合、アイテムが存在してレコードが同じ場合のみ実行可能とする
-            if (DtCommandId.OutputIconExecute == i_commandId || DtCommandId.ExecuteContextMenu == i_commandId)
+            if (DtCommandId.OutputIconExecute == i_commandId || DtCommandId.OutputIconDrop == i_commandId)
             {
                 // This is the same selection check that Execute repeats before running.
                 return CDtEditPropertyIconViewModel.CanExecute(i_targetItems);

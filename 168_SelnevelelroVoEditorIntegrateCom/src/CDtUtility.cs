@@ -179,6 +179,21 @@ namespace Selnevel.elroVo.Editor.Integrate.Common
             return builder.ToString();
         }
 
+        /// <summary>
+        /// PDF ライブラリ (CPDFL) で開くことができる画像ファイルかを判定する
+        /// </summary>
+        /// <param name="i_imageFile">画像ファイルのパス</param>
+        /// <returns>開くことができれば true</returns>
+        public static bool CheckCPDFLSupportImage(string i_imageFile)
+        {
+            bool isSupported = false;
+            using (Selnevel.iW.Wrapper.CPDFL.Managed.CIwDALVINIADocument document = new Selnevel.iW.Wrapper.CPDFL.Managed.CIwDALVINIADocument())
+            {
+                document.CheckSupportImage(i_imageFile, ref isSupported);
+            }
+            return isSupported;
+        }
+
         #endregion
 
         #region 内部メソッド

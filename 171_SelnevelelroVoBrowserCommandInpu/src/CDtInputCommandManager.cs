@@ -69,19 +69,19 @@ namespace Selnevel.elroVo.Browser.Command.Input
             }
 
             // 送信ボタン追加コマンドの場合
-            if (DtCommandId.SendButtonAdd
+            if (DtCommandId.SendIconAdd
                     .Equals(i_commandParameter.Id))
             {
                 // 送信ボタン追加コマンドの実行可能判定
                 canExecute = canExecuteSendButtonAddCommand();
             }
-            else if (DtCommandId.SendButtonUpdate
+            else if (DtCommandId.SendIcon
                 .Equals(i_commandParameter.Id))
             {
                 // 送信ボタン変更コマンドの実行可能判定
                 canExecute = canExecuteSendButtonEditCommand();
             }
-            else if (DtCommandId.SendButtonDelete
+            else if (DtCommandId.SendIconRemove
                 .Equals(i_commandParameter.Id))
             {
                 // 送信ボタン削除コマンドの実行可能判定
@@ -169,7 +169,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
                     = i_commandParameter as CDtCommandParameter<CDtInputIconViewModel>;
 
                 // 送信ボタン追加コマンドの場合
-                if (DtCommandId.SendButtonAdd.Equals(i_commandParameter.Id))
+                if (DtCommandId.SendIconAdd.Equals(i_commandParameter.Id))
                 {
                     // commandArgParameter is the result of an "as" cast, so it is null when the
                     // caller passed a non-generic parameter. In that case the edit and remove
@@ -178,12 +178,12 @@ namespace Selnevel.elroVo.Browser.Command.Input
                     o_status = executeSendButtonAddCommand(i_commandParameter);
                 }
                 // 送信ボタン変更コマンドの場合
-                else if (DtCommandId.SendButtonUpdate.Equals(i_commandParameter.Id))
+                else if (DtCommandId.SendIcon.Equals(i_commandParameter.Id))
                 {
                     o_status = executeSendButtonEditCommand(commandArgParameter);
                 }
                 // 送信ボタン削除コマンドの場合
-                else if (DtCommandId.SendButtonDelete.Equals(i_commandParameter.Id))
+                else if (DtCommandId.SendIconRemove.Equals(i_commandParameter.Id))
                 {
                     o_status = executeSendButtonRemoveCommand(commandArgParameter);
                 }

@@ -1024,7 +1024,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         private CDtCommandParameter createItemOpenCommandParameter(DtCommandId i_commandId, bool i_isSync, params object[] i_args)
         {
             CDtCommandParameter parameter = null;
-            if (i_commandId == DtCommandId.ItemOpenQueued)
+            if (i_commandId == DtCommandId.OpenLocalFile)
             {
                 var openArg = new CDtOpenArgs();
                 // An optional second argument sets the trigger type; otherwise the args keep their
@@ -1316,6 +1316,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                     }
                 }
             }
+            else if (i_commandId == DtCommandId.id103021 && i_args.Length == 1 && i_args[0] is string)
+            {
+                // 列見出しのソート: 引数は列の ID (ソートキー)
+                parameter = new CDtCommandParameter<String>(i_commandId, m_browserType, i_isSync, i_args[0] as String);
+            }
             return parameter;
         }
 
@@ -1484,7 +1489,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         private CDtCommandParameter createInputCommandParameter(DtCommandId i_commandId, bool i_isSync, params object[] i_args)
         {
             CDtCommandParameter parameter = null;
-            if (i_commandId == DtCommandId.MakePartsIO || i_commandId == DtCommandId.MakePartsDI)
+            if (i_commandId == DtCommandId.SendIcon || i_commandId == DtCommandId.SendIconRemove)
             {
                 // A null first argument throws ArgumentException. A non-null value of another type
                 // becomes a null icon view model.
@@ -1548,10 +1553,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
             }
             else if (i_commandId == DtCommandId.OutputIconDrop ||
                      i_commandId == DtCommandId.OutputIconSort ||
-                     i_commandId == DtCommandId.OutputIconDropAdd ||
-                     i_commandId == DtCommandId.AddGeneralPartsToLeft ||
-                     i_commandId == DtCommandId.AddGeneralPartsToRight ||
-                     i_commandId == DtCommandId.AddMemoParts ||
+                     i_commandId == DtCommandId.AddFileIcon ||
+                     i_commandId == DtCommandId.AddPrinterIcon ||
+                     i_commandId == DtCommandId.OutputIconDropSortPrint ||
+                     i_commandId == DtCommandId.OutputIconDropCancel ||
                      i_commandId == DtCommandId.AddMergeDrawMemoParts)
             {
                 // Anything other than a single drag-drop argument throws ArgumentException.
@@ -1560,8 +1565,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                     CDtDragDropArgs arg = (CDtDragDropArgs)i_args[0];
                     parameter = new CDtCommandParameter<CDtDragDropArgs>(i_commandId, m_browserType, i_isSync, arg);
                     if (i_commandId == DtCommandId.OutputIconDrop ||
-                        i_commandId == DtCommandId.AddMemoParts ||
-                        i_commandId == DtCommandId.AddGeneralPartsToRight)
+                        i_commandId == DtCommandId.OutputIconDropCancel ||
+                        i_commandId == DtCommandId.OutputIconDropSortPrint)
                     {
                         // These commands act only on the items actually dragged. A mismatch
                         // between the selection and the dragged data throws ArgumentException, so
@@ -1833,10 +1838,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                     }
                     else
                     {
-                        // ListSortColumn is asked again once the rename has ended, and it is
+                        // The column sort (id103021) is asked again once the rename has ended, and it is
                         // dropped if it can no longer run. CanExecute does not go through
                         // checkBrowserStatus, so this check cannot loop back here.
-                        if (i_commandId == DtCommandId.ListSortColumn && (!this.CanExecute(i_commandId)))
+                        if (i_commandId == DtCommandId.id103021 && (!this.CanExecute(i_commandId)))
                         {
                             return false;
                         }

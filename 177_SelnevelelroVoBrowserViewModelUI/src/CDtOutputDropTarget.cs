@@ -42,7 +42,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
             {
                 return DragDropEffects.Move;
             }
-            DtCommandId commandId = getDropCommandId(i_dataContext);
+            DtCommandId commandId = getDropCommandId(i_dataContext, i_e);
             if (m_ownerViewModel.CommandPublisher.CanExecute(commandId, createArgs(i_dataContext, i_e)))
             {
                 return DragDropEffects.Copy;
@@ -73,7 +73,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                 // 並べ替えは挿入位置付きのドロップで行う
                 return;
             }
-            m_ownerViewModel.CommandPublisher.Execute(getDropCommandId(i_dataContext), createArgs(i_dataContext, i_e));
+            m_ownerViewModel.CommandPublisher.Execute(getDropCommandId(i_dataContext, i_e), createArgs(i_dataContext, i_e));
         }
 
         /// <summary>
@@ -97,7 +97,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
             }
             else
             {
-                m_ownerViewModel.CommandPublisher.Execute(getDropCommandId(i_dataContext), args);
+                m_ownerViewModel.CommandPublisher.Execute(getDropCommandId(i_dataContext, i_e), args);
             }
         }
 
@@ -115,10 +115,15 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         /// ドロップのコマンドを決める
         /// </summary>
         /// <param name="i_dataContext">ドロップ先</param>
-        /// <returns>アイコンへのドロップはその出力、出力バーへのドロップはアイコンの追加</returns>
-        private static DtCommandId getDropCommandId(object i_dataContext)
+        /// <param name="i_e">ドラッグのイベント</param>
+        /// <returns>アイコンへのドロップはその出力、出力バーへのドロップはアイコンの追加（ファイルはファイルのアイコン、それ以外はプリンタのアイコン）</returns>
+        private static DtCommandId getDropCommandId(object i_dataContext, DragEventArgs i_e)
         {
-            return (i_dataContext is CDtOutputIconViewModel) ? DtCommandId.OutputIconDrop : DtCommandId.OutputIconDropAdd;
+            if (i_dataContext is CDtOutputIconViewModel)
+            {
+                return DtCommandId.OutputIconDrop;
+            }
+            return i_e.Data.GetDataPresent(DataFormats.FileDrop) ? DtCommandId.AddFileIcon : DtCommandId.AddPrinterIcon;
         }
 
         /// <summary>

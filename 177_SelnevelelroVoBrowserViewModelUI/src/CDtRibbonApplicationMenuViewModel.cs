@@ -200,7 +200,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         {
             // Scan-and-register and scanner settings are separate ids. Keep each execute paired
             // with the CanExecute that uses the same id.
-            OwnerViewModel.CommandPublisher.Execute(DtCommandId.UI_DocumentScanAndRegist);
+            OwnerViewModel.CommandPublisher.Execute(DtCommandId.ScanExec);
 
         }   // end executeItemScanCommand()
 
@@ -210,7 +210,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         /// <param name="param"></param>
         private bool canExecuteItemScanCommand(object param)
         {
-            return OwnerViewModel.CommandPublisher.CanExecute(DtCommandId.UI_DocumentScanAndRegist);
+            return OwnerViewModel.CommandPublisher.CanExecute(DtCommandId.ScanExec);
         }   // end canExecuteItemScanCommand()
 
         #endregion ItemScan
@@ -244,8 +244,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         /// <param name="param"></param>
         private void executeSettingScanCommand(object param)
         {
-            // Scanner settings map to UI_ScannerSetting.
-            OwnerViewModel.CommandPublisher.Execute(DtCommandId.UI_ScannerSetting);
+            // Scanner settings map to ScannerSetting (171 input command manager).
+            OwnerViewModel.CommandPublisher.Execute(DtCommandId.ScannerSetting);
 
         }   // end executeSettingScanCommand()
 
@@ -255,7 +255,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         /// <param name="param"></param>
         private bool canExecuteSettingScanCommand(object param)
         {
-            return OwnerViewModel.CommandPublisher.CanExecute(DtCommandId.UI_ScannerSetting);
+            return OwnerViewModel.CommandPublisher.CanExecute(DtCommandId.ScannerSetting);
         }   // end canExecuteSettingScanCommand()
 
         #endregion SettingScan
@@ -336,9 +336,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         /// <param name="param"></param>
         private void executeWorkingFolderSettingCommand(object param)
         {
-            // Registering a working folder maps to UI_WorkingDestinationEdit. Removing one maps to
-            // UI_WorkingDestinationDelete below.
-            OwnerViewModel.CommandPublisher.Execute(DtCommandId.UI_WorkingDestinationEdit);
+            // Registering a working folder maps to WorkingFolderSetting. Removing one maps to
+            // WorkingFolderFileRemoval below.
+            OwnerViewModel.CommandPublisher.Execute(DtCommandId.WorkingFolderSetting);
 
         }   // end executeWorkingFolderSettingCommand()
 
@@ -348,7 +348,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         /// <param name="param"></param>
         private bool canExecuteWorkingFolderSettingCommand(object param)
         {
-            return OwnerViewModel.CommandPublisher.CanExecute(DtCommandId.UI_WorkingDestinationEdit);
+            return OwnerViewModel.CommandPublisher.CanExecute(DtCommandId.WorkingFolderSetting);
         }   // end canExecuteWorkingFolderSettingCommand()
 
         #endregion WorkingFolderSetting
@@ -384,7 +384,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         {
             // This only requests the delete through the publisher. Nothing is removed in this
             // class.
-            OwnerViewModel.CommandPublisher.Execute(DtCommandId.UI_WorkingDestinationDelete);
+            OwnerViewModel.CommandPublisher.Execute(DtCommandId.WorkingFolderFileRemoval);
 
         }   // end executeWorkingFolderRemoveCommand()
 
@@ -394,7 +394,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         /// <param name="param"></param>
         private bool canExecuteWorkingFolderRemoveCommand(object param)
         {
-            return OwnerViewModel.CommandPublisher.CanExecute(DtCommandId.UI_WorkingDestinationDelete);
+            return OwnerViewModel.CommandPublisher.CanExecute(DtCommandId.WorkingFolderFileRemoval);
         }   // end canExecuteWorkingFolderRemoveCommand()
 
         #endregion WorkingFolderRemove
@@ -434,8 +434,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         private void executeHotFolderSettingCommand(object param)
         {
             // Hot, monitor, extract-list and auto-execution folder settings each have their own
-            // UI_ id. They are not interchangeable even though the menu items sit together.
-            OwnerViewModel.CommandPublisher.Execute(DtCommandId.UI_HotFolderSetting);
+            // id. They are not interchangeable even though the menu items sit together.
+            OwnerViewModel.CommandPublisher.Execute(DtCommandId.HotFolderSetting);
 
         }   // end executeHotFolderSettingCommand()
 
@@ -446,7 +446,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         private bool canHotFolderSettingCommand(object param)
         {
             return OwnerViewModel.CommandPublisher.CanExecute(
-                DtCommandId.UI_HotFolderSetting);
+                DtCommandId.HotFolderSetting);
 
         }   // end canHotFolderSettingCommand()
 

@@ -1351,7 +1351,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
 
         public ICommand ItemScanCommand
         {
-            // Created on first read and reused. It sends DtFunc_ExecuteScan.
+            // Created on first read and reused. It sends ScanExec.
             get
             {
                 if (m_itemScanCommand == null)
@@ -1364,12 +1364,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
 
         private void executeItemScanCommand(object param)
         {
-            OwnerViewModel.CommandPublisher.Execute(DtCommandId.DtFunc_ExecuteScan);
+            OwnerViewModel.CommandPublisher.Execute(DtCommandId.ScanExec);
         }
 
         private bool canExecuteItemScanCommand(object param)
         {
-            return OwnerViewModel.CommandPublisher.CanExecute(DtCommandId.DtFunc_ExecuteScan);
+            return OwnerViewModel.CommandPublisher.CanExecute(DtCommandId.ScanExec);
         }
 
         #endregion
@@ -1391,14 +1391,14 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
 
         private void executeSettingScanCommand(object param)
         {
-            // Opens the scan settings through DtFunc_ShowSettingScanDialog; the parameter is not
+            // Opens the scan settings through ScannerSetting; the parameter is not
             // used.
-            OwnerViewModel.CommandPublisher.Execute(DtCommandId.DtFunc_ShowSettingScanDialog);
+            OwnerViewModel.CommandPublisher.Execute(DtCommandId.ScannerSetting);
         }
 
         private bool canExecuteSettingScanCommand(object param)
         {
-            return OwnerViewModel.CommandPublisher.CanExecute(DtCommandId.DtFunc_ShowSettingScanDialog);
+            return OwnerViewModel.CommandPublisher.CanExecute(DtCommandId.ScannerSetting);
         }
 
         #endregion
@@ -1420,17 +1420,17 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
 
         private void executeHotFolderSettingCommand(object param)
         {
-            // The hot folder setting is sent as DtFunc_SettingMonitorTarget; no separate hot
-            // folder id is used.
-            OwnerViewModel.CommandPublisher.Execute(DtCommandId.DtFunc_SettingMonitorTarget);
+            // The hot folder list (the ribbon twin of the application menu's item) is sent as
+            // HotFolderSetting, which the input command manager handles.
+            OwnerViewModel.CommandPublisher.Execute(DtCommandId.HotFolderSetting);
         }
 
         /// <summary>
-        /// Checks the same DtFunc_SettingMonitorTarget id that execute sends.
+        /// Checks the same HotFolderSetting id that execute sends.
         /// </summary>
         private bool canHotFolderSettingCommand(object param)
         {
-            return OwnerViewModel.CommandPublisher.CanExecute(DtCommandId.DtFunc_SettingMonitorTarget);
+            return OwnerViewModel.CommandPublisher.CanExecute(DtCommandId.HotFolderSetting);
         }
 
         #endregion

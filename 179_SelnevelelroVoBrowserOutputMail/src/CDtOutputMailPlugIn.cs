@@ -82,14 +82,14 @@ namespace Selnevel.elroVo.Browser.Output.Mail
 
             this.m_commandList = new Collection<DtCommandId>
                {
-                    DtCommandId.OutputBarCommandExecuteMail,
-                    DtCommandId.OutputBarCommandExecuteMailWithConvertOriginal,
+                    DtCommandId.OutputIconExecute,
+                    DtCommandId.OutputIconDrop,
                     DtCommandId.OutputBarCommandExecuteMailWithIcon,
-                    DtCommandId.OutputBarCommandMenuExecuteMail,
-                    DtCommandId.OutputBarCommandMenuExecuteShortcutMail,
-                    DtCommandId.OutputBarCommandMenuSettingMail,
-                    DtCommandId.OutputBarCommandMenuEditMail,
-                    DtCommandId.OutputBarCommandMenuDeleteMail,
+                    DtCommandId.DtFunc_ExecuteMail,
+                    DtCommandId.DtFunc_ExecuteMailShortcut,
+                    DtCommandId.OutputIconAdd,
+                    DtCommandId.OutputIconEdit,
+                    DtCommandId.OutputIconRemove,
                };
             return this.m_commandList;
         }
@@ -123,7 +123,7 @@ namespace Selnevel.elroVo.Browser.Output.Mail
         [System.Security.SecurityCritical]
         public object AddIcon(IXPathNavigable io_userXmlNode, IXPathNavigable i_basicXmlNode, string i_fileName, DtCommandId i_commandId)
         {
-            if (DtCommandId.OutputBarCommandMenuSettingMail == i_commandId)
+            if (DtCommandId.OutputIconAdd == i_commandId)
             {
                 // Passing false opens the dialog in edit mode. It therefore preselects the convert
                 // type of the basic settings instead of always starting at Original.
@@ -154,7 +154,7 @@ namespace Selnevel.elroVo.Browser.Output.Mail
         public bool EditIcon(object io_iconInfo, IXPathNavigable i_userXmlNode, DtCommandId i_commandId)
         {
             var iconInfo = io_iconInfo as CDtOutputIconInfo;
-            if (DtCommandId.OutputBarCommandMenuEditMail == i_commandId)
+            if (DtCommandId.OutputIconEdit == i_commandId)
             {
                 // 編集ダイアログを表示する.
                 CDtDialogData dialogData = new CDtDialogData(this.m_logicVM.Agent.OwnerWindow, null, null, new object[] { iconInfo, false });
@@ -180,7 +180,7 @@ namespace Selnevel.elroVo.Browser.Output.Mail
                     return true;
                 }
             }
-            else if (DtCommandId.OutputBarCommandMenuDefaultEditMail == i_commandId)
+            else if (DtCommandId.ApplyIcon == i_commandId || DtCommandId.CreateNewNameIcon == i_commandId)
             {
                 // 出力バー設定ファイルに反映する
                 try
@@ -207,7 +207,7 @@ namespace Selnevel.elroVo.Browser.Output.Mail
         public bool RemoveIcon(object io_iconInfo, DtCommandId i_commandId)
         {
             // Any other command returns false without touching the list.
-            return i_commandId == DtCommandId.OutputBarCommandMenuDeleteMail && CDtOutputIconHelper.RemoveIcon(this.m_iconList, io_iconInfo as CDtOutputIconInfo);
+            return i_commandId == DtCommandId.OutputIconRemove && CDtOutputIconHelper.RemoveIcon(this.m_iconList, io_iconInfo as CDtOutputIconInfo);
         }
 
         /// <summary>
@@ -225,8 +225,8 @@ namespace Selnevel.elroVo.Browser.Output.Mail
                                                     DtCommandId i_commandId,
                                                     IXPathNavigable io_userXmlNode)
         {
-            if (i_commandId == DtCommandId.OutputBarCommandExecuteMail
-                || i_commandId == DtCommandId.OutputBarCommandExecuteMailWithConvertOriginal
+            if (i_commandId == DtCommandId.OutputIconExecute
+                || i_commandId == DtCommandId.OutputIconDrop
                 || i_commandId == DtCommandId.OutputBarCommandExecuteMailWithIcon)
             {
                 CDtOutputMailIconViewModel iconVM = CDtOutputIconHelper.GetIcon(this.m_iconList, i_iconInfo as CDtOutputIconInfo);
@@ -237,14 +237,14 @@ namespace Selnevel.elroVo.Browser.Output.Mail
                     return this.executeMailIcon(iconVM, i_targetItems, isPage);
                 }
             }
-            else if (i_commandId == DtCommandId.OutputBarCommandMenuExecuteMail)
+            else if (i_commandId == DtCommandId.DtFunc_ExecuteMail)
             {
                 // Menu commands use a shared menu icon rather than a bar icon, so they work even
                 // when no mail icon is placed.
                 this.setMenuIcon();
                 return this.executeMailIcon(this.m_menuIcon, i_targetItems, false);
             }
-            else if (i_commandId == DtCommandId.OutputBarCommandMenuExecuteShortcutMail)
+            else if (i_commandId == DtCommandId.DtFunc_ExecuteMailShortcut)
             {
                 this.setMenuIcon();
                 if (CDtOutputMailIconViewModel.CanMailByShortcut(i_targetItems))
@@ -272,21 +272,21 @@ namespace Selnevel.elroVo.Browser.Output.Mail
         public bool CanExecute(object i_iconInfo, IList<IDtViewItemInfo> i_targetItems, DtCommandId i_commandId)
         {
             // OutputBarCommandExecuteMailWithIcon is not checked here and falls through to false.
-            if (i_commandId == DtCommandId.OutputBarCommandMenuExecuteMail)
+            if (i_commandId == DtCommandId.DtFunc_ExecuteMail)
             {
                 return CDtOutputMailIconViewModel.CanMail(i_targetItems);
             }
-            else if (i_commandId == DtCommandId.OutputBarCommandMenuExecuteShortcutMail)
+            else if (i_commandId == DtCommandId.DtFunc_ExecuteMailShortcut)
             {
                 return CDtOutputMailIconViewModel.CanMailByShortcut(i_targetItems);
             }
-            else if (i_commandId == DtCommandId.OutputBarCommandExecuteMail
-                || i_commandId == DtCommandId.OutputBarCommandExecuteMailWithConvertOriginal)
+            else if (i_commandId == DtCommandId.OutputIconExecute
+                || i_commandId == DtCommandId.OutputIconDrop)
             {
                 CDtOutputMailIconViewModel iconVM = CDtOutputIconHelper.GetIcon(this.m_iconList, i_iconInfo as CDtOutputIconInfo);
                 return iconVM != null && iconVM.CanExecute(i_targetItems);
             }
-            else if (i_commandId == DtCommandId.OutputBarCommandMenuSettingMail)
+            else if (i_commandId == DtCommandId.OutputIconAdd)
             {
                 // The setting menu is enabled only while no regular mail icon exists, which keeps
                 // it to at most one.

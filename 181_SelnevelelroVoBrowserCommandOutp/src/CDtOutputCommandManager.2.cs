@@ -50,8 +50,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 {
                     // アイコン追加
                     case DtCommandId.OutputIconAdd:
-                    case DtCommandId.OutputIconArchiveAdd:
-                        // The plain and archive add ids share one handler; the id is passed on so
+                    case DtCommandId.OutputIconPluralAdd:
+                        // The single and plural add ids share one handler; the id is passed on so
                         // the controller can tell them apart. This handler needs a
                         // CDtCommandParameter<string> and returns true even when the cast gives
                         // null.
@@ -59,8 +59,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         break;
 
                     // アイコンドロップ追加
-                    case DtCommandId.OutputIconDropAdd:
-                    case DtCommandId.OutputIconArchiveDropAdd:
+                    case DtCommandId.AddFileIcon:
+                    case DtCommandId.AddPrinterIcon:
                         result = executeOutputIconDropAddCommand(p_dragDropCommandParameter);
                         break;
 
@@ -80,19 +80,19 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         break;
 
 					// 出力バー設定エクスポート
-					case DtCommandId.OutputBarExport:
+					case DtCommandId.SaveIconSetting:
 						// Export ignores the parameter and works on the current output bar
 						// settings.
 						result = executeOutputIconSettingExportCommand();
 						break;
 
-                    case DtCommandId.Open:
+                    case DtCommandId.OpenLocalFile:
                         result = executeItemOpenCommand(i_commandParameter as CDtCommandParameter<CDtOpenArgs>);
                         break;                  
-                    case DtCommandId.FileOpenReadOnly:
+                    case DtCommandId.OpenReadonly:
                         result = executeFileOpenReadOnlyCommand(i_commandParameter);
                         break;                 
-                    case DtCommandId.PdfViewer:
+                    case DtCommandId.OpenPdfApplication:
                         result = executePdfApplicationOpenCommand(i_commandParameter);
                         break;
 
@@ -108,7 +108,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         result = executeExportCommand(i_commandParameter);
                         break;
 
-                    case DtCommandId.PdfDivide:
+                    case DtCommandId.PDFPageDivide:
                         result = executePdfDivideCommand(i_commandParameter);
                         break;
 
@@ -116,7 +116,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         result = executePdfOnePageDivideCommand(i_commandParameter);
                         break;
 
-                    case DtCommandId.PdfReversal:
+                    case DtCommandId.PDFReversalConvert:
                         result = executePdfReversalCommand(i_commandParameter);
                         break;
 
@@ -153,7 +153,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         result = executePdfConvertToOneCommand(i_commandParameter);
                         break;
 
-                    case DtCommandId.PdfConvertSetDetails:
+                    case DtCommandId.DisplayPDFConvertSetDialog:
                         result = executePdfConvertSetDetailsCommand(i_commandParameter);
                         break;
 
@@ -225,25 +225,25 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     case DtCommandId.FaxResend:
                         result = executeFaxResendCommand(i_commandParameter);
                         break;
-                    case DtCommandId.FaxRecipientList:
+                    case DtCommandId.DisplayFaxDetailsDialog:
                         result = executeFaxRecipientListCommand(i_commandParameter);
                         break;
-					// Open, close and archive open share one handler, which reads the id from the
+					// Execute, remote UI and open folder share one handler, which reads the id from the
 					// parameter.
 					case DtCommandId.OutputIconExecute:
-					case DtCommandId.OutputIconClose:
-					case DtCommandId.OutputIconArchiveOpen:
+					case DtCommandId.OutputIconShowRemoteUI:
+					case DtCommandId.OutputIconOpenFolder:
 						result = executeOutputIconCommand(p_outputCommandParameter);
 						break;
 					// All four drop ids share one handler and need a
 					// CDtCommandParameter<CDtDragDropArgs>.
 					case DtCommandId.OutputIconDrop:
-					case DtCommandId.OutputIconArchiveDrop:
-					case DtCommandId.OutputIconArchiveDocumentDrop:
+					case DtCommandId.OutputIconDropSortPrint:
+					case DtCommandId.OutputIconDropCancel:
 					case DtCommandId.OutputIconArchivePdfDrop:
 						result = executeOutputIconDropCommand(p_dragDropCommandParameter);
 						break;
-                    case DtCommandId.ItemPrint:
+                    case DtCommandId.Print:
                         result = executePrintCommand(i_commandParameter);
                         break;
                     case DtCommandId.Mail:

@@ -98,14 +98,14 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
             // アウトプットコマンド
             if (DtCommandId.OutputIconAdd.Equals(i_commandParameter.Id)
-                || DtCommandId.OutputIconArchiveAdd.Equals(i_commandParameter.Id))
+                || DtCommandId.OutputIconPluralAdd.Equals(i_commandParameter.Id))
             {
                 // If the parameter is not a CDtCommandParameter<string>, the "as" cast passes null
                 // to the add check.
                 return this.canExecuteOutputIconAddCommand(i_commandParameter as CDtCommandParameter<string>);
             }
-            else if (DtCommandId.OutputIconDropAdd.Equals(i_commandParameter.Id)
-                || DtCommandId.OutputIconArchiveDropAdd.Equals(i_commandParameter.Id))
+            else if (DtCommandId.AddFileIcon.Equals(i_commandParameter.Id)
+                || DtCommandId.AddPrinterIcon.Equals(i_commandParameter.Id))
             {
                 // These checks take no parameter, so their result depends only on manager or
                 // view-model state and never on which item the command targets.
@@ -115,7 +115,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 || DtCommandId.OutputIconColorEdit.Equals(i_commandParameter.Id)
                 || DtCommandId.OutputIconArchiveEditAdd.Equals(i_commandParameter.Id))
             {
-                // The add and edit pairs (OutputIconAdd/OutputIconArchiveAdd and OutputIconEdit/OutputIconColorEdit/OutputIconArchiveEditAdd) each share a single
+                // The add and edit pairs (OutputIconAdd/OutputIconPluralAdd and OutputIconEdit/OutputIconColorEdit/OutputIconArchiveEditAdd) each share a single
                 // check. Both ids of a pair must therefore keep the same enabling rule.
                 return this.canExecuteOutputIconEditCommand(outputIconViewModel);
             }
@@ -127,19 +127,19 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 return this.canExecuteOutputIconRemoveCommand(outputIconViewModel);
             }
-            else if (DtCommandId.OutputBarExport.Equals(i_commandParameter.Id))
+            else if (DtCommandId.SaveIconSetting.Equals(i_commandParameter.Id))
             {
                 return this.canExecuteOutputIconSettingExportCommand();
             }
-            else if (DtCommandId.Open.Equals(i_commandParameter.Id))
+            else if (DtCommandId.OpenLocalFile.Equals(i_commandParameter.Id))
             {
                 return this.canExecuteItemOpenCommand(i_commandParameter);
             }
-            else if (DtCommandId.FileOpenReadOnly.Equals(i_commandParameter.Id))
+            else if (DtCommandId.OpenReadonly.Equals(i_commandParameter.Id))
             {
                 return this.canExecuteFileOpenReadOnlyCommand(i_commandParameter);
             }
-            else if (DtCommandId.PdfViewer.Equals(i_commandParameter.Id))
+            else if (DtCommandId.OpenPdfApplication.Equals(i_commandParameter.Id))
             {
                 return this.canExecutePdfApplicationOpenCommand(i_commandParameter);
             }
@@ -155,7 +155,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 return this.canExecuteExportCommand(i_commandParameter);
             }
-            else if (DtCommandId.PdfDivide.Equals(i_commandParameter.Id))
+            else if (DtCommandId.PDFPageDivide.Equals(i_commandParameter.Id))
             {
                 return this.canExecutePdfDivideCommand(i_commandParameter);
             }
@@ -163,7 +163,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 return this.canExecutePdfOnePageDivideCommand(i_commandParameter);
             }
-            else if (DtCommandId.PdfReversal.Equals(i_commandParameter.Id))
+            else if (DtCommandId.PDFReversalConvert.Equals(i_commandParameter.Id))
             {
                 return this.canExecutePdfReversalCommand(i_commandParameter);
             }
@@ -195,7 +195,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 return this.canExecutePdfConvertToOneCommand(i_commandParameter);
             }
-            else if (DtCommandId.PdfConvertSetDetails.Equals(i_commandParameter.Id))
+            else if (DtCommandId.DisplayPDFConvertSetDialog.Equals(i_commandParameter.Id))
             {
                 return this.canExecutePdfConvertSetDetailsCommand(i_commandParameter);
             }
@@ -263,28 +263,28 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 return this.canExecuteFaxResendCommand(i_commandParameter);
             }
-            else if (DtCommandId.FaxRecipientList.Equals(i_commandParameter.Id))
+            else if (DtCommandId.DisplayFaxDetailsDialog.Equals(i_commandParameter.Id))
             {
                 return this.canExecuteFaxRecipientListCommand(i_commandParameter);
             }
             else if (DtCommandId.OutputIconExecute.Equals(i_commandParameter.Id)
-                || DtCommandId.OutputIconClose.Equals(i_commandParameter.Id)
-                || DtCommandId.OutputIconArchiveOpen.Equals(i_commandParameter.Id))
+                || DtCommandId.OutputIconShowRemoteUI.Equals(i_commandParameter.Id)
+                || DtCommandId.OutputIconOpenFolder.Equals(i_commandParameter.Id))
             {
                 // Three separate ids share one check, so all three are always enabled or disabled
                 // together for a given icon.
                 return this.canExecuteOutputIconCommand(outputIconViewModel);
             }
             else if (DtCommandId.OutputIconDrop.Equals(i_commandParameter.Id)
-                || DtCommandId.OutputIconArchiveDrop.Equals(i_commandParameter.Id)
-                || DtCommandId.OutputIconArchiveDocumentDrop.Equals(i_commandParameter.Id)
+                || DtCommandId.OutputIconDropSortPrint.Equals(i_commandParameter.Id)
+                || DtCommandId.OutputIconDropCancel.Equals(i_commandParameter.Id)
                 || DtCommandId.OutputIconArchivePdfDrop.Equals(i_commandParameter.Id))
             {
                 // If the parameter does not carry CDtDragDropArgs, the "as" cast passes null to
                 // the drop check.
                 return this.canExecuteOutputIconDropCommand(i_commandParameter as CDtCommandParameter<CDtDragDropArgs>);
             }
-            else if (DtCommandId.ItemPrint.Equals(i_commandParameter.Id))
+            else if (DtCommandId.Print.Equals(i_commandParameter.Id))
             {
                 return this.canExecutePrintCommand(i_commandParameter);
             }

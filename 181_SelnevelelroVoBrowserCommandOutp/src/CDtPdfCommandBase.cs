@@ -965,7 +965,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 {
                     CDtDefines.Logger.LogPerformanceEnd("PdfConvertCommand");
                 }
-                else if (DtCommandId.PdfConvertSetDetails.Equals(this.CommandParameter.Id))
+                else if (DtCommandId.DisplayPDFConvertSetDialog.Equals(this.CommandParameter.Id))
                 {
                     CDtDefines.Logger.LogPerformanceEnd("PdfConvertSetDetailsCommand");
                 }

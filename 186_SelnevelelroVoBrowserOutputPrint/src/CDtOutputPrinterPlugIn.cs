@@ -95,19 +95,19 @@ namespace Selnevel.elroVo.Browser.Output.Printer
 
             m_commandList = new Collection<DtCommandId>()
             {
-                DtCommandId.PrinterIconPrint,
-                DtCommandId.PrinterIconSetting,
-                DtCommandId.PrinterNewCurrentConfiguration,
-                DtCommandId.PrinterNew,
-                DtCommandId.PrinterEdit,
-                DtCommandId.PrinterRemove,
-                DtCommandId.FilePrint,
-                DtCommandId.PrinterUndo,
-                DtCommandId.PrinterIconErrQuery,
-                DtCommandId.IconPrint,
+                DtCommandId.OutputIconExecute,
+                DtCommandId.OutputIconDrop,
+                DtCommandId.AddPrinterIcon,
+                DtCommandId.OutputIconAdd,
+                DtCommandId.OutputIconEdit,
+                DtCommandId.OutputIconRemove,
+                DtCommandId.Print,
+                DtCommandId.ThreadCancelPrinter,
+                DtCommandId.OutputIconShowRemoteUI,
+                DtCommandId.OutputIconDropSortPrint,
                 DtCommandId.OptionSettingWithCurrentIcon,
-                DtCommandId.IconPaste,
-                DtCommandId.PrinterIconColor
+                DtCommandId.OutputIconDropCancel,
+                DtCommandId.OutputIconColorEdit
             };
 
             return m_commandList;
@@ -148,7 +148,7 @@ namespace Selnevel.elroVo.Browser.Output.Printer
         public object AddIcon(IXPathNavigable io_userXmlNode, IXPathNavigable i_basicXmlNode, string i_fileName, DtCommandId i_commandId)
         {
             // マルチ印刷アイコンの場合
-            if (i_commandId == DtCommandId.PrinterNew)
+            if (i_commandId == DtCommandId.OutputIconAdd)
             {
                 // インストールされているプリンタの取得
                 IList<string> printerNames = CDtOutputPrinterManager.GetPrinterNames();
@@ -215,7 +215,7 @@ namespace Selnevel.elroVo.Browser.Output.Printer
                 }
             }
             // 印刷アイコンを追加するか、アプリケーションから開いた際の印刷アイコンを追加する場合
-            else if ((i_commandId == DtCommandId.PrinterNewCurrentConfiguration) && (i_fileName != null))
+            else if ((i_commandId == DtCommandId.AddPrinterIcon) && (i_fileName != null))
             {
                 CDtOutputPrinterIconInfo iconInfo = null;
 
@@ -266,7 +266,7 @@ namespace Selnevel.elroVo.Browser.Output.Printer
         public bool EditIcon(object io_iconInfo, IXPathNavigable i_userXmlNode, DtCommandId i_commandId)
         {
             CDtOutputIconInfo iconInfo = io_iconInfo as CDtOutputIconInfo;
-            if (i_commandId == DtCommandId.PrinterEdit)
+            if (i_commandId == DtCommandId.OutputIconEdit)
             {
                 var printerIconInfo = iconInfo as CDtOutputPrinterIconInfo;
                 if (printerIconInfo == null)
@@ -343,7 +343,7 @@ namespace Selnevel.elroVo.Browser.Output.Printer
                     }
                 }
             }
-            else if (i_commandId == DtCommandId.PrinterSaveBack)
+            else if (i_commandId == DtCommandId.ApplyIcon || i_commandId == DtCommandId.CreateNewNameIcon)
             {
                 try
                 {
@@ -356,7 +356,7 @@ namespace Selnevel.elroVo.Browser.Output.Printer
                     return false;
                 }
             }
-            else if (i_commandId == DtCommandId.PrinterIconColor)
+            else if (i_commandId == DtCommandId.OutputIconColorEdit)
             {
                 // Colour changes are handled entirely by the shared editor, which also saves them.
                 return CDtOutputIconColorEditor.Edit(iconInfo, i_userXmlNode, m_manager, m_logicVM.Agent.OwnerWindow);
@@ -372,7 +372,7 @@ namespace Selnevel.elroVo.Browser.Output.Printer
         /// <returns>処理成功：True。処理失敗：False。</returns>
         public bool RemoveIcon(object io_iconInfo, DtCommandId i_commandId)
         {
-            if (i_commandId == DtCommandId.PrinterRemove)
+            if (i_commandId == DtCommandId.OutputIconRemove)
             {
                 // Only PrinterRemove removes an icon. Any other command returns false without
                 // changing anything.
@@ -404,9 +404,9 @@ namespace Selnevel.elroVo.Browser.Output.Printer
             // iconInfo is null when the argument is not a CDtOutputIconInfo. In that case, lookups
             // by icon find no view model.
             CDtOutputIconInfo iconInfo = i_iconInfo as CDtOutputIconInfo;
-            if (i_commandId == DtCommandId.PrinterIconPrint||
-                i_commandId == DtCommandId.PrinterIconSetting ||
-                i_commandId == DtCommandId.IconPrint ||
+            if (i_commandId == DtCommandId.OutputIconExecute||
+                i_commandId == DtCommandId.OutputIconDrop ||
+                i_commandId == DtCommandId.OutputIconDropSortPrint ||
                 i_commandId == DtCommandId.OptionSettingWithCurrentIcon)
             {
                 CDtOutputPrinterIconViewModel printerIconVM = CDtOutputIconHelper.GetIcon(m_iconList, iconInfo);
@@ -417,7 +417,7 @@ namespace Selnevel.elroVo.Browser.Output.Printer
                     if (printerIconVM.CanExecute(i_targetItems, true))
                     {
                         // 印刷の場合はダイアログを表示する
-                        var showDialog = i_commandId == DtCommandId.IconPrint;
+                        var showDialog = i_commandId == DtCommandId.OutputIconDropSortPrint;
 
                         // 設定コマンドまたはプレビュー編集中の場合は設定画面を表示する
                         var showSettingDialog = i_commandId == DtCommandId.OptionSettingWithCurrentIcon || m_logicVM.Agent.Browser.Status.IsEditPreview;
@@ -520,14 +520,14 @@ namespace Selnevel.elroVo.Browser.Output.Printer
                 }
             }
             // 印刷メニュー押下
-            else if (i_commandId == DtCommandId.FilePrint)
+            else if (i_commandId == DtCommandId.Print)
             {
                 if (executePrintMenu(i_targetItems))
                 {
                     returnValue = DtOutputExecuteCommandResult.Success;
                 }
             }
-            else if (i_commandId == DtCommandId.PrinterUndo)
+            else if (i_commandId == DtCommandId.ThreadCancelPrinter)
             {
                 if (m_menuPrintIcon != null)
                 {
@@ -536,7 +536,7 @@ namespace Selnevel.elroVo.Browser.Output.Printer
                 }
             }
             // 出力エラー照会アイコンが押下された場合
-            else if (i_commandId == DtCommandId.PrinterIconErrQuery)
+            else if (i_commandId == DtCommandId.OutputIconShowRemoteUI)
             {
                 CDtOutputPrinterIconViewModel printerIconVM = CDtOutputIconHelper.GetIcon(m_iconList, iconInfo);
                 if (printerIconVM != null)
@@ -562,9 +562,9 @@ namespace Selnevel.elroVo.Browser.Output.Printer
         public bool CanExecute(object i_iconInfo, IList<IDtViewItemInfo> i_targetItems, DtCommandId i_commandId)
         {
             CDtOutputIconInfo iconInfo = i_iconInfo as CDtOutputIconInfo;
-            // Only these two commands ask the icon view model. IconPrint is always enabled here,
+            // Only these two commands ask the icon view model. OutputIconDropSortPrint is always enabled here,
             // but Execute still checks the view model before printing.
-            if (i_commandId == DtCommandId.PrinterIconPrint || i_commandId == DtCommandId.PrinterIconSetting)
+            if (i_commandId == DtCommandId.OutputIconExecute || i_commandId == DtCommandId.OutputIconDrop)
             {
                 CDtOutputPrinterIconViewModel printerIconVM = CDtOutputIconHelper.GetIcon(m_iconList, iconInfo);
                 if (printerIconVM != null)
@@ -572,7 +572,7 @@ namespace Selnevel.elroVo.Browser.Output.Printer
                     return printerIconVM.CanExecute(i_targetItems);
                 }
             }
-            else if (i_commandId == DtCommandId.FilePrint)
+            else if (i_commandId == DtCommandId.Print)
             {
                 // The print menu needs exactly one target. Null or several items disable it.
                 if (i_targetItems != null &&
@@ -601,24 +601,24 @@ namespace Selnevel.elroVo.Browser.Output.Printer
                 }
             }
             // パソコン側出力機器の出力エラー照会コマンドは、リモートUIを表示できる場合に実行可能です。
-            else if (i_commandId == DtCommandId.PrinterIconErrQuery)
+            else if (i_commandId == DtCommandId.OutputIconShowRemoteUI)
             {
                 CDtOutputPrinterIconViewModel printerIconVM = CDtOutputIconHelper.GetIcon(m_iconList, iconInfo);
                 // This is false when the icon has no view model as well as when the remote UI
                 // cannot be shown.
                 return printerIconVM != null && printerIconVM.CanShowRemoteUI();
             }
-            else if (i_commandId == DtCommandId.PrinterNew)
+            else if (i_commandId == DtCommandId.OutputIconAdd)
             {
                 // 常に新規アイコン作成するコマンドは実行可能です。
                 return true;
             }
-            else if (i_commandId == DtCommandId.IconPrint)
+            else if (i_commandId == DtCommandId.OutputIconDropSortPrint)
             {
                 // 常に実行可能です。
                 return true;
             }
-            else if (i_commandId == DtCommandId.IconPaste)
+            else if (i_commandId == DtCommandId.OutputIconDropCancel)
             {
                 // 常に実行可能です。
                 return true;
@@ -771,7 +771,7 @@ namespace Selnevel.elroVo.Browser.Output.Printer
                     if (m_menuPrintIcon != null)
                     {
                         // This finally block clears the field whether Execute returns or throws.
-                        // PrinterUndo can therefore reach this view model only while the Execute
+                        // ThreadCancelPrinter can therefore reach this view model only while the Execute
                         // call above is still running; once that call returns, Undo finds null and
                         // reports failure.
                         m_menuPrintIcon = null;

@@ -54,9 +54,9 @@ namespace Selnevel.elroVo.Browser.View
 
             if (io_columnInfo.ID.Equals("Selnevel.elroVo.FileLeafName", StringComparison.Ordinal))
             {
-                // Commands are looked up by the enum's integer written as plain decimal digits
-                // ("d"), so the registry key must use the same form.
-                style.Setters.Add(new Setter(Button.CommandProperty, CDtMenuItemCommandsManager.GetMenuItemCommand(((int)DtCommandId.FILE_NAME_SORT).ToString("d"))));
+                // Commands are looked up by the enum member's name, the form the command binding list
+                // (CommandBindingList.xml) registers their handlers under.
+                style.Setters.Add(new Setter(Button.CommandProperty, CDtMenuItemCommandsManager.GetMenuItemCommand(DtCommandId.SortByFileName.ToString())));
             }
             else if (io_columnInfo.ID.Equals("Selnevel.elroVo.Modified", StringComparison.Ordinal))
             {
@@ -66,28 +66,28 @@ namespace Selnevel.elroVo.Browser.View
                 // the key is absent, unlike the TryFindResource calls in getStyle.
                 if ((" " + i_listView.FindResource("GL_PTY_0001_0010")).Equals(io_columnInfo.Header, StringComparison.OrdinalIgnoreCase))
                 {
-                    style.Setters.Add(new Setter(Button.CommandProperty, CDtMenuItemCommandsManager.GetMenuItemCommand(((int)DtCommandId.C_MODIFIED_DATE_SORT).ToString("d"))));
+                    style.Setters.Add(new Setter(Button.CommandProperty, CDtMenuItemCommandsManager.GetMenuItemCommand(DtCommandId.SortByUpdateDateTime.ToString())));
                 }
                 else
                 {
-                    style.Setters.Add(new Setter(Button.CommandProperty, CDtMenuItemCommandsManager.GetMenuItemCommand(((int)DtCommandId.COMMON_COLUMN_SORT).ToString("d"))));
+                    style.Setters.Add(new Setter(Button.CommandProperty, CDtMenuItemCommandsManager.GetMenuItemCommand(DtCommandId.id103021.ToString())));
                 }
             }
             else if (io_columnInfo.ID.Equals("Selnevel.elroVo.FileSize", StringComparison.Ordinal))
             {
-                style.Setters.Add(new Setter(Button.CommandProperty, CDtMenuItemCommandsManager.GetMenuItemCommand(((int)DtCommandId.FILE_SIZE_SORT).ToString("d"))));
+                style.Setters.Add(new Setter(Button.CommandProperty, CDtMenuItemCommandsManager.GetMenuItemCommand(DtCommandId.SortByFileSize.ToString())));
             }
             else if (io_columnInfo.ID.Equals("Selnevel.elroVo.FileExtension", StringComparison.Ordinal))
             {
-                style.Setters.Add(new Setter(Button.CommandProperty, CDtMenuItemCommandsManager.GetMenuItemCommand(((int)DtCommandId.FILE_EXTENSION_SORT).ToString("d"))));
+                style.Setters.Add(new Setter(Button.CommandProperty, CDtMenuItemCommandsManager.GetMenuItemCommand(DtCommandId.SortByFileType.ToString())));
             }
             else
             {
-                style.Setters.Add(new Setter(Button.CommandProperty, CDtMenuItemCommandsManager.GetMenuItemCommand(((int)DtCommandId.COMMON_COLUMN_SORT).ToString("d"))));
+                style.Setters.Add(new Setter(Button.CommandProperty, CDtMenuItemCommandsManager.GetMenuItemCommand(DtCommandId.id103021.ToString())));
             }
 
-            // The column ID is the command parameter. The shared COMMON_COLUMN_SORT command relies
-            // on it to know which column to sort.
+            // The column ID is the command parameter. The shared column sort command (id103021)
+            // relies on it to know which column to sort.
             style.Setters.Add(new Setter(Button.CommandParameterProperty, io_columnInfo.ID));
 
             io_gridViewColumn.HeaderContainerStyle = style;

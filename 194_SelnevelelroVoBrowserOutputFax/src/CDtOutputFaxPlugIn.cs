@@ -59,28 +59,28 @@ namespace Selnevel.elroVo.Browser.Output.Fax
       // コマンドリスト作成
       m_commandList = new Collection<DtCommandId> {
         // 実行
-        DtCommandId.OutputBarFaxSend,
+        DtCommandId.OutputIconExecute,
         // ページ実行
-        DtCommandId.OutputBarFaxSendPage,
+        DtCommandId.OutputIconDrop,
         // ドロップによるアイコン登録
-        DtCommandId.OutputBarFaxFileRegist,
+        DtCommandId.AddPrinterIcon,
         // アイコン登録
-        DtCommandId.OutputBarFaxSet,
+        DtCommandId.OutputIconAdd,
         // アイコン編集
-        DtCommandId.OutputBarFaxEdit,
+        DtCommandId.OutputIconEdit,
         // アイコン削除
-        DtCommandId.OutputBarFaxDelete,
+        DtCommandId.OutputIconRemove,
         // リモートUI表示
-        DtCommandId.OutputBarFaxColor,
+        DtCommandId.OutputIconShowRemoteUI,
         // 履歴付き実行
         DtCommandId.OutputBarFaxSendPageWithHistory,
         // 再印刷
         DtCommandId.EditPrintWithoutHistory,
         DtCommandId.OutputBarFaxColorChange,
         // 印刷＞カラー
-        DtCommandId.EditPrintFaxColor,
+        DtCommandId.FaxResend,
         // アイコンの色を編集
-        DtCommandId.OutputBarIconColorEdit
+        DtCommandId.OutputIconColorEdit
       };
 
       return m_commandList;
@@ -118,7 +118,7 @@ namespace Selnevel.elroVo.Browser.Output.Fax
     [SecurityCritical]
     public object AddIcon(IXPathNavigable io_userXmlNode, IXPathNavigable i_basicXmlNode, string i_fileName,
       DtCommandId i_commandId) {
-      if (i_commandId == DtCommandId.OutputBarFaxSet) {
+      if (i_commandId == DtCommandId.OutputIconAdd) {
         // FAX名称リストを取得
         IList<String> faxNameList = CDtOutputFaxManager.GetFaxNames();
         // A null list ends quietly with no icon. An empty list means no fax device is installed
@@ -152,7 +152,7 @@ namespace Selnevel.elroVo.Browser.Output.Fax
           m_iconList.Add(iconView);
           return iconView;
         }
-      } else if (i_commandId == DtCommandId.OutputBarFaxFileRegist && i_fileName != null) {
+      } else if (i_commandId == DtCommandId.AddPrinterIcon && i_fileName != null) {
         // ドロップアイコンの場合
         CDtOutputFaxIconInfo iconInfo = null;
         // The lookup has three outcomes. Null returns null with no error, true builds icon info
@@ -188,7 +188,7 @@ namespace Selnevel.elroVo.Browser.Output.Fax
     [SecurityCritical]
     public bool EditIcon(object io_iconInfo, IXPathNavigable i_userXmlNode, DtCommandId i_commandId) {
       CDtOutputIconInfo iconInfo = io_iconInfo as CDtOutputIconInfo;
-      if (i_commandId == DtCommandId.OutputBarFaxEdit) {
+      if (i_commandId == DtCommandId.OutputIconEdit) {
         CDtOutputFaxIconInfo conditionIconInfo = iconInfo as CDtOutputFaxIconInfo;
         if (conditionIconInfo == null) {
           return false;
@@ -232,7 +232,7 @@ namespace Selnevel.elroVo.Browser.Output.Fax
 
           return true;
         }
-      } else if (i_commandId == DtCommandId.OutputBarConditionExecSelectEdit) {
+      } else if (i_commandId == DtCommandId.ApplyIcon || i_commandId == DtCommandId.CreateNewNameIcon) {
         // 実行選択編集
         try {
           // Here the icon info is saved as given, with no dialog and no check that it is a fax
@@ -244,7 +244,7 @@ namespace Selnevel.elroVo.Browser.Output.Fax
         }
 
         return true;
-      } else if (i_commandId == DtCommandId.OutputBarIconColorEdit) {
+      } else if (i_commandId == DtCommandId.OutputIconColorEdit) {
         // アイコンの色編集
         return CDtOutputIconColorEditor.Edit(iconInfo, i_userXmlNode, m_manager, this.m_logicVM.Agent.OwnerWindow);
       }
@@ -260,7 +260,7 @@ namespace Selnevel.elroVo.Browser.Output.Fax
     /// <returns>結果</returns>
     public bool RemoveIcon(object io_iconInfo, DtCommandId i_commandId) {
       // The && means other command IDs never remove anything. Removal only affects m_iconList.
-      return i_commandId == DtCommandId.OutputBarFaxDelete &&
+      return i_commandId == DtCommandId.OutputIconRemove &&
         CDtOutputIconHelper.RemoveIcon<CDtOutputFaxIconViewModel>(m_iconList, io_iconInfo as CDtOutputIconInfo);
     }
 
@@ -282,7 +282,7 @@ namespace Selnevel.elroVo.Browser.Output.Fax
         i_targetItems = CDtBrowserUtility.ValidateArgument<IList<IDtViewItemInfo>>(i_targetItems, "i_targetItems");
       }
 
-      if (i_commandId == DtCommandId.OutputBarFaxSend || i_commandId == DtCommandId.OutputBarFaxSendPage ||
+      if (i_commandId == DtCommandId.OutputIconExecute || i_commandId == DtCommandId.OutputIconDrop ||
           i_commandId == DtCommandId.OutputBarFaxSendPageWithHistory || i_commandId == DtCommandId.EditPrintWithoutHistory) {
         CDtOutputFaxIconViewModel iconView = CDtOutputIconHelper.GetIcon<CDtOutputFaxIconViewModel>(m_iconList, iconInfo);
         if (iconView != null && iconView.CanExecute(i_targetItems, true)) {
@@ -300,11 +300,11 @@ namespace Selnevel.elroVo.Browser.Output.Fax
           iconView.Execute(i_targetItems, faxHistory, reprint);
           return DtOutputExecuteCommandResult.Success;
         }
-      } else if (i_commandId == DtCommandId.EditPrintFaxColor) {
+      } else if (i_commandId == DtCommandId.FaxResend) {
         if (executeResendMenu(i_targetItems)) {
           return DtOutputExecuteCommandResult.Success;
         }
-      } else if (i_commandId == DtCommandId.OutputBarFaxColor) {
+      } else if (i_commandId == DtCommandId.OutputIconShowRemoteUI) {
         // リモートUI表示
         CDtOutputFaxIconViewModel iconView = CDtOutputIconHelper.GetIcon<CDtOutputFaxIconViewModel>(m_iconList, iconInfo);
         if (iconView != null) {
@@ -328,22 +328,22 @@ namespace Selnevel.elroVo.Browser.Output.Fax
     public bool CanExecute(object i_iconInfo, IList<IDtViewItemInfo> i_targetItems, DtCommandId i_commandId) {
       CDtOutputIconInfo iconInfo = i_iconInfo as CDtOutputIconInfo;
 
-      if (i_commandId == DtCommandId.OutputBarFaxSend || i_commandId == DtCommandId.OutputBarFaxSendPage) {
+      if (i_commandId == DtCommandId.OutputIconExecute || i_commandId == DtCommandId.OutputIconDrop) {
         CDtOutputFaxIconViewModel iconView = CDtOutputIconHelper.GetIcon<CDtOutputFaxIconViewModel>(m_iconList, iconInfo);
         if (iconView != null) {
           return iconView.CanExecute(i_targetItems);
         }
-      } else if (i_commandId == DtCommandId.EditPrintFaxColor) {
+      } else if (i_commandId == DtCommandId.FaxResend) {
         // FAXアイテムが1件選択されている場合のみ実行可能。
         if (i_targetItems != null && i_targetItems.Count == 1 && i_targetItems[0] != null &&
             i_targetItems[0].ItemInfo is CDtFaxItem) {
           return true;
         }
-      } else if (i_commandId == DtCommandId.OutputBarFaxColor) {
+      } else if (i_commandId == DtCommandId.OutputIconShowRemoteUI) {
         // リモートUI表示
         CDtOutputFaxIconViewModel iconView = CDtOutputIconHelper.GetIcon<CDtOutputFaxIconViewModel>(m_iconList, iconInfo);
         return iconView != null && iconView.CanShowRemoteUI();
-      } else if (i_commandId == DtCommandId.OutputBarFaxSet) {
+      } else if (i_commandId == DtCommandId.OutputIconAdd) {
         return true;
       } else if (i_commandId == DtCommandId.OutputBarFaxSendPageWithHistory) {
         // 対象がFAXアイテムの場合は無効

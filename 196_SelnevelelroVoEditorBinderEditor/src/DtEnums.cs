@@ -62,4 +62,13 @@ namespace Selnevel.elroVo.Editor.Binder.Editor
         RightToLeft,
 
     }
+
+    /// <summary>
+    /// 印刷設定 BindingResolutions の値（綴じ代のパンチ穴チェックは Low 以外で行う）
+    /// </summary>
+    public enum DtBindingResolution
+    {
+        /// <summary>低解像度</summary>
+        Low,
+    }
 }

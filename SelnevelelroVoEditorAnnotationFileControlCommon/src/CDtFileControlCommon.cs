@@ -173,6 +173,41 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl.Common
 
         #endregion
 
+        #region ユーザーファイルへの反映
+
+        /// <summary>
+        /// 作業用ファイルの内容をユーザーファイルへ反映する。<br/>
+        /// Folds the working copies in the editor's temporary folder into the user's files: the
+        /// e-seal working copy (its seals with their authors and image file names, and the placed
+        /// impressions) when any flag is set, and the stamp working copy (its placed impressions)
+        /// with AddImpressionList. Each merge writes the impressions to the user's impression file.
+        /// </summary>
+        /// <param name="i_mergeFlags">反映する内容</param>
+        /// <param name="i_temporaryFolderPath">作業用フォルダ</param>
+        public static void MergeData(DtMergeSystemFile i_mergeFlags, string i_temporaryFolderPath)
+        {
+            if (i_temporaryFolderPath == null)
+            {
+                throw new ArgumentNullException("i_temporaryFolderPath");
+            }
+
+            if (i_mergeFlags != DtMergeSystemFile.None)
+            {
+                IDtESealControl eSealControl = new CDtESealControl();
+                eSealControl.Initialize(i_temporaryFolderPath);
+                eSealControl.MergeESealData(null);
+            }
+
+            if ((i_mergeFlags & DtMergeSystemFile.AddImpressionList) == DtMergeSystemFile.AddImpressionList)
+            {
+                IDtStampControl stampControl = new CDtStampControl();
+                stampControl.Initialize(i_temporaryFolderPath);
+                stampControl.MergeStampData(null);
+            }
+        }
+
+        #endregion
+
         #region 非公開メソッド
 
         /// <summary>

@@ -31,6 +31,20 @@ namespace Microsoft.Expression.Interactivity.Core
         public static readonly DependencyProperty IncrementProperty =
             DependencyProperty.Register("Increment", typeof(bool), typeof(ChangePropertyAction), new FrameworkPropertyMetadata(false));
 
+        /// <summary>The name of the property to change.</summary>
+        public string PropertyName
+        {
+            get { return (string)GetValue(PropertyNameProperty); }
+            set { SetValue(PropertyNameProperty, value); }
+        }
+
+        /// <summary>The value to set.</summary>
+        public object Value
+        {
+            get { return GetValue(ValueProperty); }
+            set { SetValue(ValueProperty, value); }
+        }
+
         /// <summary>
         /// Sets (or increments) the target's property.
         /// </summary>

@@ -18,6 +18,13 @@ namespace Microsoft.Expression.Interactivity.Core
         public static readonly DependencyProperty BindingProperty =
             DependencyProperty.Register("Binding", typeof(object), typeof(PropertyChangedTrigger), new FrameworkPropertyMetadata(null, bindingChanged));
 
+        /// <summary>The watched value (usually bound).</summary>
+        public object Binding
+        {
+            get { return GetValue(BindingProperty); }
+            set { SetValue(BindingProperty, value); }
+        }
+
         /// <summary>
         /// Called when the watched value changes: runs the actions.
         /// </summary>
@@ -42,6 +49,13 @@ namespace Microsoft.Expression.Interactivity.Core
         /// <summary>The value compared with the watched value.</summary>
         public static readonly DependencyProperty ValueProperty =
             DependencyProperty.Register("Value", typeof(object), typeof(DataTrigger), new FrameworkPropertyMetadata(null, valueChanged));
+
+        /// <summary>The value compared with the watched value.</summary>
+        public object Value
+        {
+            get { return GetValue(ValueProperty); }
+            set { SetValue(ValueProperty, value); }
+        }
 
         /// <summary>
         /// Runs the actions when the watched value equals Value.

@@ -18,6 +18,20 @@ namespace System.Windows.Interactivity
         public static readonly DependencyProperty SourceNameProperty =
             DependencyProperty.Register("SourceName", typeof(string), typeof(EventTriggerBase), new FrameworkPropertyMetadata(null, sourceChanged));
 
+        /// <summary>The object whose event is listened to (else SourceName, else the object attached to).</summary>
+        public object SourceObject
+        {
+            get { return GetValue(SourceObjectProperty); }
+            set { SetValue(SourceObjectProperty, value); }
+        }
+
+        /// <summary>The name of the element whose event is listened to, when SourceObject is not set.</summary>
+        public string SourceName
+        {
+            get { return (string)GetValue(SourceNameProperty); }
+            set { SetValue(SourceNameProperty, value); }
+        }
+
         /// <summary>The method every event handler runs.</summary>
         private static readonly MethodInfo s_onEventImplMethod =
             typeof(EventTriggerBase).GetMethod("onEventImpl", BindingFlags.NonPublic | BindingFlags.Instance);

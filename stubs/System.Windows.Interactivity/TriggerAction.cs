@@ -144,6 +144,20 @@ namespace System.Windows.Interactivity
         public static readonly DependencyProperty TargetNameProperty =
             DependencyProperty.Register("TargetName", typeof(string), typeof(TargetedTriggerAction), new FrameworkPropertyMetadata(null));
 
+        /// <summary>The target object.</summary>
+        public object TargetObject
+        {
+            get { return GetValue(TargetObjectProperty); }
+            set { SetValue(TargetObjectProperty, value); }
+        }
+
+        /// <summary>The name of the target element.</summary>
+        public string TargetName
+        {
+            get { return (string)GetValue(TargetNameProperty); }
+            set { SetValue(TargetNameProperty, value); }
+        }
+
         /// <summary>The object the action works on.</summary>
         protected object Target
         {

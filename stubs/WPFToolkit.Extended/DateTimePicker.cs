@@ -2,7 +2,7 @@
 // popup. Written from the core's calls only: a text box (TextBox), the part holding it and the popup's
 // toggle button (Spinner, with "_calendarToggleButton"), a popup whose Border holds a StackPanel with the
 // Calendar "Part_Calendar" and the TimePicker "Part_TimeUpDown", and Value, Text, Format, FormatString and
-// IsOpen kept in step: a value is shown as text in the format, committed text is read back as the value,
+// IsOpen kept in step, ValueChanged raised after the value changes: a value is shown as text in the format, committed text is read back as the value,
 // a day picked in the calendar becomes the value. There are no spin buttons, so ShowButtonSpinner is only kept.
 using System;
 using System.Globalization;
@@ -43,6 +43,10 @@ namespace Microsoft.Windows.Controls
         public static readonly DependencyProperty IsOpenProperty = DependencyProperty.Register(
             "IsOpen", typeof(bool), typeof(DateTimePicker),
             new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+
+        /// <summary>Raised after the value has changed.</summary>
+        public static readonly RoutedEvent ValueChangedEvent = EventManager.RegisterRoutedEvent(
+            "ValueChanged", RoutingStrategy.Bubble, typeof(RoutedPropertyChangedEventHandler<object>), typeof(DateTimePicker));
 
         /// <summary>The calendar of the popup.</summary>
         private readonly Calendar m_calendar;
@@ -137,6 +141,13 @@ namespace Microsoft.Windows.Controls
 
         /// <summary>The part holding the text box and the popup's toggle button.</summary>
         protected FrameworkElement Spinner { get; private set; }
+
+        /// <summary>Raised after the value has changed (ValueChangedEvent).</summary>
+        public event RoutedPropertyChangedEventHandler<object> ValueChanged
+        {
+            add { this.AddHandler(ValueChangedEvent, value); }
+            remove { this.RemoveHandler(ValueChangedEvent, value); }
+        }
 
         /// <summary>
         /// Shows the new value as text in the format and selects its day in the calendar.
@@ -238,7 +249,9 @@ namespace Microsoft.Windows.Controls
 
         private static void onValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            ((DateTimePicker)d).OnValueChanged((DateTime?)e.OldValue, (DateTime?)e.NewValue);
+            DateTimePicker picker = (DateTimePicker)d;
+            picker.OnValueChanged((DateTime?)e.OldValue, (DateTime?)e.NewValue);
+            picker.RaiseEvent(new RoutedPropertyChangedEventArgs<object>(e.OldValue, e.NewValue, ValueChangedEvent));
         }
 
         private static void onTextChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)

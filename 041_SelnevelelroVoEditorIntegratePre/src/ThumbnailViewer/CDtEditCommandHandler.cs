@@ -46,7 +46,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer
                 {
                     // 分割
                     i_commandBindingCollection.Add(new CommandBinding(CDtMainWindow.PdfDivideCommand,
-                        (sender, e) => this.executeCommand(DtCommandId.PdfDivide),
+                        (sender, e) => this.executeCommand(DtCommandId.PDFPageDivide),
                         (sender, e) => e.CanExecute = m_canExecuteCommands.CanExecutePdfDivide));
                     // 抜き出し
                     i_commandBindingCollection.Add(new CommandBinding(CDtMainWindow.PdfExtractCommand,

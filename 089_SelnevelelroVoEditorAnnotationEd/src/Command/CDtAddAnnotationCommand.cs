@@ -203,7 +203,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                         case AnnotationTypes.Text:
                         // elroVoRef is treated as plain text here. TextBox and elroVoRefTextBox fall
                         // to default, so they are converted without rich-text data.
-                        case AnnotationTypes.elroVoRef:
+                        case AnnotationTypes.StickyNoteM:
                             CDtTextAnnotationViewModel l_textAnnotationViewModel = m_annotationViewModel as CDtTextAnnotationViewModel;
                             if (l_textAnnotationViewModel != null)
                             {
@@ -270,7 +270,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                         // 注釈追加時設定で処理を変更。
                         if (l_stampAnnotationInfo.AppAnnotationType == AnnotationTypes.Stamp ||
                             l_stampAnnotationInfo.AppAnnotationType == AnnotationTypes.StickyNote ||
-                            l_stampAnnotationInfo.AppAnnotationType == AnnotationTypes.Template)
+                            l_stampAnnotationInfo.AppAnnotationType == AnnotationTypes.ImageStamp)
                         {
                             // Stamp, Note and Template images are also resized to the current crop
                             // box. Exceptions from this resize are not caught, but finally still
@@ -301,12 +301,12 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                     CDtDefines.LOGGER.LogInformation("[CDtAddAnnotationCommand.DoAction]Create Annotation Infomation :{0}", l_pdfAnnotation);
                     // PDFModel exceptions raised while creating text are reported through the
                     // handler passed to the constructor.
-                    l_newPdfAnnotation = PdfModelFacade.CreateAnnotation(l_pdfAnnotation, this.m_createTextExceptionParentHandler);
+                    l_newPdfAnnotation = PdfModelFacade.CreateAnnotation(l_pdfAnnotation, this.m_createTextExceptionParentHandler, null);
                 }
                 else
                 {
                     CDtDefines.LOGGER.LogInformation("[CDtAddAnnotationCommand.DoAction]Create Immediately Signature Infomation :{0}", l_pdfAnnotation);
-                    l_newPdfAnnotation = PdfModelFacade.CreateImmediatelySignature(l_pdfAnnotation, this.m_createTextExceptionParentHandler);
+                    l_newPdfAnnotation = PdfModelFacade.CreateImmediatelySignature(l_pdfAnnotation, this.m_createTextExceptionParentHandler, null);
                 }
 
 
@@ -395,7 +395,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                 PdfModelFacade.Redo(false, out l_pageAnnotationList);
 
                 // No drawing mode is passed here, unlike the favourites command, which marks its
-                // redo result with DtGroupDrawingMode.Add.
+                // redo result with DtGroupDrawingMode.Group.
                 l_result = new CDtAnnotationUndoRedoCommandResult(this.ModeKey, TargetPageNumber, l_pageAnnotationList);
             }
             finally
@@ -418,7 +418,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
         private static void decideTextAlignment(CDtAbstractAnnotationDrawingInfo i_annotationDrawingInfo, Rect i_pageRect)
         {
             // 該当注釈タイプ
-            if (i_annotationDrawingInfo.AnnotationType == AnnotationTypes.TextBox || i_annotationDrawingInfo.AnnotationType == AnnotationTypes.elroVoRefTextBox)
+            if (i_annotationDrawingInfo.AnnotationType == AnnotationTypes.TextBox || i_annotationDrawingInfo.AnnotationType == AnnotationTypes.StickyNoteL)
             {
                 // 追加情報では左寄せ
                 TextAlignment l_textAlignment = TextAlignment.Left;

@@ -188,7 +188,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
 
                 // All annotations are created in one call. PDFModel exceptions raised while
                 // creating text are reported through the handler passed to the constructor.
-                IList<CDtAbstractAnnotationInfo> l_newPdfAnnotationList = PdfModelFacade.CreateAnnotations(l_pdfAnnotaionList, true, m_createTextExceptionParentHandler);
+                IList<CDtAbstractAnnotationInfo> l_newPdfAnnotationList = PdfModelFacade.CreateAnnotations(l_pdfAnnotaionList, true, m_createTextExceptionParentHandler, null);
 
                 l_result = new CDtAnnotationUndoRedoCommandResult(this.ModeKey, TargetPageNumber, l_newPdfAnnotationList);
                 
@@ -273,9 +273,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                 IList<CDtAbstractAnnotationInfo> l_pageAnnotationList = null;
                 PdfModelFacade.Redo(false, out l_pageAnnotationList);
 
-                // Here the result is marked with DtGroupDrawingMode.Add. The single-annotation
+                // Here the result is marked with DtGroupDrawingMode.Group. The single-annotation
                 // command's redo builds its result without a drawing mode.
-                l_result = new CDtAnnotationUndoRedoCommandResult(this.ModeKey, TargetPageNumber, l_pageAnnotationList, DtGroupDrawingMode.Add);
+                l_result = new CDtAnnotationUndoRedoCommandResult(this.ModeKey, TargetPageNumber, l_pageAnnotationList, DtGroupDrawingMode.Group);
             }
             finally
             {
@@ -345,10 +345,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                     }
                     break;
                 // テキストボックス注釈の場合
-                case AnnotationTypes.elroVoRef:
+                case AnnotationTypes.StickyNoteM:
                 // Here elroVoRef is laid out like a text box and limited to the page area. In
                 // CDtAddAnnotationCommand it is grouped with Text instead.
-                case AnnotationTypes.elroVoRefTextBox:
+                case AnnotationTypes.StickyNoteL:
                 case AnnotationTypes.TextBox:
                     // テキストボックス注釈をテキストビューモデルに変換
                     l_annotationViewModel = CDtTextAnnotationDrawer.GetTextBoxAnnotationViewModel(l_textAnnotationDrawingInfo, i_residentWindowManger, i_restrictRect);

@@ -184,7 +184,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
 
                 // When selected IDs are given, DrawingGroupped always replaces the group mode,
                 // whatever the base constructor left there.
-                this.GroupDrawingMode = DtGroupDrawingMode.DrawingGroupped;
+                this.GroupDrawingMode = DtGroupDrawingMode.GroupInnerSelect;
                 this.SelectedAnnotationIDList = i_selectedAnnotationIDList;
             }
             finally
@@ -208,7 +208,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                 this.CurrentPageIndex = i_pageIndex;
                 this.UpdateAnnotationInfoList = i_updateAnnotationList;
                 this.SelectedAnnotationInfoList = i_selectedAnnotationList;
-                this.GroupDrawingMode = DtGroupDrawingMode.DrawingGroupping;
+                this.GroupDrawingMode = DtGroupDrawingMode.Group;
             }
             finally
             {
@@ -229,7 +229,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
 
                 // Supplying selected IDs overrides the DrawingGroupping set by the chained
                 // constructor with DrawingGroupped.
-                this.GroupDrawingMode = DtGroupDrawingMode.DrawingGroupped;
+                this.GroupDrawingMode = DtGroupDrawingMode.GroupInnerSelect;
                 this.SelectedAnnotationIDList = i_selectedAnnotationIDList;
             }
             finally
@@ -292,7 +292,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                 this.SelectedAnnotationInfoList = i_selectedAnnotationList;
                 // A delete result with a selection asks for the group outline to be drawn as
                 // grouping.
-                this.GroupDrawingMode = DtGroupDrawingMode.DrawingGroupping;
+                this.GroupDrawingMode = DtGroupDrawingMode.Group;
             }
             finally
             {
@@ -313,7 +313,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
 
                 // This overrides the DrawingGroupping set by the chained constructor, and the
                 // selected IDs are kept next to the selected annotation list.
-                this.GroupDrawingMode = DtGroupDrawingMode.DrawingGroupped;
+                this.GroupDrawingMode = DtGroupDrawingMode.GroupInnerSelect;
                 this.SelectedAnnotationIDList = i_selectedAnnotationIDList;
             }
             finally
@@ -438,7 +438,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                 // drawn as grouping.
                 this.PdfModelFacade.Undo(true, out updateAnnotationInfoList);
 
-                r = new CDtAnnotationUndoRedoCommandResult(this.ModeKey, this.TargetPageNumber, updateAnnotationInfoList, DtGroupDrawingMode.DrawingGroupping);
+                r = new CDtAnnotationUndoRedoCommandResult(this.ModeKey, this.TargetPageNumber, updateAnnotationInfoList, DtGroupDrawingMode.Group);
 
                 return r;
             }
@@ -568,7 +568,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                 // outline for the affected annotations.
                 this.PdfModelFacade.Undo(true, out updateAnnotationInfoList);
 
-                r = new CDtAnnotationUndoRedoCommandResult(this.ModeKey, this.TargetPageNumber, updateAnnotationInfoList, DtGroupDrawingMode.DrawingGroupping);
+                r = new CDtAnnotationUndoRedoCommandResult(this.ModeKey, this.TargetPageNumber, updateAnnotationInfoList, DtGroupDrawingMode.Group);
 
 
                 return r;
@@ -594,7 +594,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                 this.PdfModelFacade.Redo(true, out updateAnnotationInfoList);
 
 
-                r = new CDtAnnotationUndoRedoCommandResult(this.ModeKey, this.TargetPageNumber, updateAnnotationInfoList, DtGroupDrawingMode.DrawingGroupping);
+                r = new CDtAnnotationUndoRedoCommandResult(this.ModeKey, this.TargetPageNumber, updateAnnotationInfoList, DtGroupDrawingMode.Group);
 
 
 
@@ -736,7 +736,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                 // DrawingGroupped.
                 if (m_groupInfoList != null && 0 < m_groupInfoList.Count)
                 {
-                    r = new CDtAnnotationUndoRedoCommandResult(this.ModeKey, this.TargetPageNumber, updateAnnotationInfoList, DtGroupDrawingMode.DrawingGroupping);
+                    r = new CDtAnnotationUndoRedoCommandResult(this.ModeKey, this.TargetPageNumber, updateAnnotationInfoList, DtGroupDrawingMode.Group);
                 }
                 else
                 {

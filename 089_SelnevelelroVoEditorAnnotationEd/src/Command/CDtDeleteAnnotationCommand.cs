@@ -124,7 +124,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                 {
                     // For a group delete, every restored annotation is redrawn in
                     // AllTargetGrouping mode and no ID list is passed for selection.
-                    returnResult = new CDtAnnotationUndoRedoCommandResult(ModeKey, TargetPageNumber, deleteAnnotations, DtGroupDrawingMode.AllTargetGrouping);
+                    returnResult = new CDtAnnotationUndoRedoCommandResult(ModeKey, TargetPageNumber, deleteAnnotations, DtGroupDrawingMode.Group);
                 }
                 else
                 {

@@ -331,7 +331,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                 // 対象グループ化が何であるかの判断
                 DtGroupDrawingMode groupDrawingMode = CDtAnnotationUIUtility.GetGroupDrawingMode(m_isBelongsToGroup, m_groupInfoList);
                 // グループ化以外の場合
-                if (groupDrawingMode == DtGroupDrawingMode.NoGrouping)
+                if (groupDrawingMode == DtGroupDrawingMode.None)
                 {
                     // Without grouping, the selection is worked out again from the stored
                     // pre-duplicate IDs, as in DoAction. With grouping, the drawing mode is passed

@@ -219,9 +219,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                 // for any other view model type, and the next member access then throws
                 // NullReferenceException.
                 case AnnotationTypes.Text:
-                case AnnotationTypes.Substitute:
-                case AnnotationTypes.Barcode:
-                case AnnotationTypes.QRCode:
+                case AnnotationTypes.TextBox:
+                case AnnotationTypes.StickyNoteM:
+                case AnnotationTypes.StickyNoteL:
                     // テキストボックス
                     CDtTextAnnotationViewModel textMemoViewModel = i_targetAnnotationViewModel as CDtTextAnnotationViewModel;
                     textData = new CDtRichTextData();
@@ -255,7 +255,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                     textData.TextboxActualWidth = noteViewModel.OriginalWidth;
                     break;
 
-                case AnnotationTypes.Memo:
+                case AnnotationTypes.TextNote:
                     // 付箋
                     CDtManuscriptTextAnnotationViewModel memoViewModel = i_targetAnnotationViewModel as CDtManuscriptTextAnnotationViewModel;
                     textData = new CDtRichTextData();

@@ -154,7 +154,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                 // page. m_groupInfoList is kept after DoAction for this check.
                 if ((this.m_groupInfoList != null) && (0 < this.m_groupInfoList.Count))
                 {
-                    returnValue = new CDtAnnotationUndoRedoCommandResult(this.ModeKey, this.TargetPageNumber, updatedAnnotationInfoList, DtGroupDrawingMode.Move);
+                    returnValue = new CDtAnnotationUndoRedoCommandResult(this.ModeKey, this.TargetPageNumber, updatedAnnotationInfoList, DtGroupDrawingMode.Group);
                 }
                 else
                 {
@@ -190,7 +190,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                 // it reverses.
                 if ((this.m_groupInfoList != null) && (0 < this.m_groupInfoList.Count))
                 {
-                    returnValue = new CDtAnnotationUndoRedoCommandResult(this.ModeKey, this.TargetPageNumber, updatedAnnotationInfoList, DtGroupDrawingMode.Move);
+                    returnValue = new CDtAnnotationUndoRedoCommandResult(this.ModeKey, this.TargetPageNumber, updatedAnnotationInfoList, DtGroupDrawingMode.Group);
                 }
                 else
                 {

@@ -196,7 +196,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                                     this.ModeKey,
                                     this.TargetPageNumber,
                                     updatedAnnotationInfoList,
-                                    DataConvert.DtGroupDrawingMode.Move);
+                                    DataConvert.DtGroupDrawingMode.Group);
             }
             finally
             {

@@ -184,7 +184,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
 				if(m_targetGroupInfoList != null && 0 < m_targetGroupInfoList.Count)
 				{
 					undoResult = new CDtAnnotationUndoRedoCommandResult(
-																		ModeKey, TargetPageNumber, redoAnnotationReverse, DtGroupDrawingMode.ViewUpdate);
+																		ModeKey, TargetPageNumber, redoAnnotationReverse, DtGroupDrawingMode.Group);
 				}
 				else
 				{
@@ -218,7 +218,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
 				// from the redo result for this page are used.
 				if(m_targetGroupInfoList != null && 0 < m_targetGroupInfoList.Count)
 				{
-					redoResult = new CDtAnnotationUndoRedoCommandResult(ModeKey, TargetPageNumber, redoAnnotationList, DtGroupDrawingMode.ViewUpdate);
+					redoResult = new CDtAnnotationUndoRedoCommandResult(ModeKey, TargetPageNumber, redoAnnotationList, DtGroupDrawingMode.Group);
 				}
 				else
 				{

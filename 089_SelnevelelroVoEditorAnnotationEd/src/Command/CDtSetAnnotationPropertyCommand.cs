@@ -210,8 +210,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                                 case AnnotationTypes.Text:
                                 case AnnotationTypes.TextBox:
                                 case AnnotationTypes.TextMemo:
-                                case AnnotationTypes.TextRectangle:
-                                case AnnotationTypes.TextTriangle:
+                                case AnnotationTypes.StickyNoteM:
+                                case AnnotationTypes.StickyNoteL:
                                     // Text types go through a view model to get the rendered text
                                     // size. The result is null when no view model or rich text
                                     // data is built, and that null is still added to the list.
@@ -251,8 +251,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
 
                     if (annotationInfoList[0].AppAnnotationType == AnnotationTypes.TextBox ||
                         annotationInfoList[0].AppAnnotationType == AnnotationTypes.TextMemo ||
-                        annotationInfoList[0].AppAnnotationType == AnnotationTypes.TextRectangle ||
-                        annotationInfoList[0].AppAnnotationType == AnnotationTypes.TextTriangle)
+                        annotationInfoList[0].AppAnnotationType == AnnotationTypes.StickyNoteM ||
+                        annotationInfoList[0].AppAnnotationType == AnnotationTypes.StickyNoteL)
                     {
                         // Line thickness or line type on a text box, memo, rectangle or triangle
                         // goes through SetTextEditData with the IDs. Every other case uses
@@ -423,21 +423,21 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                     case AnnotationPropertyType.Italic:
                     case AnnotationPropertyType.Underline:
                     case AnnotationPropertyType.Strikethrough:
-                    case AnnotationPropertyType.BaseColor:
+                    case AnnotationPropertyType.StampColor:
                     case AnnotationPropertyType.TextData:
                     case AnnotationPropertyType.VisualImage:
                     case AnnotationPropertyType.AnnotationData:
                     case AnnotationPropertyType.ImageName:
-                    case AnnotationPropertyType.StampUpdateNoIcon:
-                    case AnnotationPropertyType.StampDateUpdateNoIcon:
-                    case AnnotationPropertyType.StampDateUpdate:
-                    case AnnotationPropertyType.StampBlockUpdate:
-                    case AnnotationPropertyType.StampUpdate:
+                    case AnnotationPropertyType.TextStampDetailSettings:
+                    case AnnotationPropertyType.DateDetailSettings:
+                    case AnnotationPropertyType.DateDetailSettingsAndText:
+                    case AnnotationPropertyType.Unknown:
+                    case AnnotationPropertyType.TextStampDetailSettingsAndText:
                         // A base colour change fits the frame only for text stamps; other types
                         // stop after the common adjustments.
-                        if (i_propertyType == AnnotationPropertyType.BaseColor
-                            && io_drawingInfo.AnnotationType != AnnotationTypes.TextStampTopDown
-                            && io_drawingInfo.AnnotationType != AnnotationTypes.TextStampLeftRight)
+                        if (i_propertyType == AnnotationPropertyType.StampColor
+                            && io_drawingInfo.AnnotationType != AnnotationTypes.VerticalTextStampV410
+                            && io_drawingInfo.AnnotationType != AnnotationTypes.HorizontalTextStampV410)
                         {
                             break;
                         }
@@ -518,7 +518,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                     case DtAnnotationPropertyTypes.BaseColor:
                         // The reported type is set even when the annotation is not a stamp and
                         // nothing is changed.
-                        convertedPropertyType = AnnotationPropertyType.BaseColor;
+                        convertedPropertyType = AnnotationPropertyType.StampColor;
                         updateBaseColor(colorbrush, io_drawingInfo);
                         break;
 
@@ -539,7 +539,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                             }
                             else
                             {
-                                stampAnnotationDrawingInfo.StampSizings = DtTextStampSizings.NoneResize;
+                                stampAnnotationDrawingInfo.StampSizings = DtTextStampSizings.None;
                             }
                         }
                         break;
@@ -673,7 +673,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
             // StampDateUpdateNoIcon is kept when nothing is applied or when no date block's text
             // changes. StampDateUpdate is returned only when at least one date block gets a new
             // string.
-            AnnotationPropertyType convertedPropertyType = AnnotationPropertyType.StampDateUpdateNoIcon;
+            AnnotationPropertyType convertedPropertyType = AnnotationPropertyType.DateDetailSettings;
             CDtStampAnnotationDrawingInfo stampAnnotationDrawingInfo = io_drawingInfo as CDtStampAnnotationDrawingInfo;
             if ((null != stampAnnotationDrawingInfo) && (null != i_stampUpdateSettings))
             {
@@ -706,7 +706,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                     if (stampBlockDesc.BlockType == DtBlockType.Date
                         && !stampBlockDesc.Text.Equals(dateString, StringComparison.Ordinal))
                     {
-                        convertedPropertyType = AnnotationPropertyType.StampDateUpdate;
+                        convertedPropertyType = AnnotationPropertyType.DateDetailSettingsAndText;
                         stampBlockDesc.Text = dateString;
                     }
                 }
@@ -791,13 +791,13 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
             }
 
             // 表示形式の適用設定を反映
-            if (i_updateSettingsFlg.HasFlag(DtUpdateDateSettingsFlags.Format))
+            if (i_updateSettingsFlg.HasFlag(DtUpdateDateSettingsFlags.DateFormat))
             {
                 io_stampAnnotationDrawingInfo.DatePatternFormat = i_dateSettings.DateFormat;
             }
 
             // AM/PM設定を反映
-            if (i_updateSettingsFlg.HasFlag(DtUpdateDateSettingsFlags.AmPm))
+            if (i_updateSettingsFlg.HasFlag(DtUpdateDateSettingsFlags.AmPmDesignator))
             {
                 // Both designators change together under one flag.
                 io_stampAnnotationDrawingInfo.AMDesignator = i_dateSettings.AMDesignator;
@@ -805,7 +805,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
             }
 
             // カレンダー情報設定を反映
-            if (i_updateSettingsFlg.HasFlag(DtUpdateDateSettingsFlags.CalendarInfo))
+            if (i_updateSettingsFlg.HasFlag(DtUpdateDateSettingsFlags.Calendar))
             {
                 // Calendar name and type change together under one flag.
                 io_stampAnnotationDrawingInfo.DatePatternCalendarInfo = i_dateSettings.CalendarName;
@@ -839,7 +839,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
         {
             // StampBlockUpdate is returned when the annotation is not a text stamp, when the data
             // is null, or when no applied change reports anything else.
-            AnnotationPropertyType convertedPropertyType = AnnotationPropertyType.StampBlockUpdate;
+            AnnotationPropertyType convertedPropertyType = AnnotationPropertyType.Unknown;
             CDtTextStampAnnotationDrawingInfo textStampAnnotationDrawingInfo = io_drawingInfo as CDtTextStampAnnotationDrawingInfo;
             if ((null != textStampAnnotationDrawingInfo) && (null != i_updateSettingsData))
             {
@@ -853,7 +853,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                 bool isUpdateDateText = false;
                 // Starts at NoneResize. Each later change that affects layout raises it to
                 // ResizeStampOnlyFont, and nothing lowers it again.
-                textStampAnnotationDrawingInfo.StampSizings = DtTextStampSizings.NoneResize;
+                textStampAnnotationDrawingInfo.StampSizings = DtTextStampSizings.None;
 
                 // 時刻属性の適用設定を反映
                 if (i_updateSettingsType.UpdatedPropertyTypes.HasFlag(DtUpdateTextStampSettingsFlags.IsFixedTime))
@@ -913,14 +913,14 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                 }
 
                 // 表示形式の適用設定を反映
-                if (i_updateSettingsType.UpdatedPropertyTypes.HasFlag(DtUpdateTextStampSettingsFlags.Format))
+                if (i_updateSettingsType.UpdatedPropertyTypes.HasFlag(DtUpdateTextStampSettingsFlags.DateFormat))
                 {
                     textStampAnnotationDrawingInfo.DatePatternFormat = updateSettings.DatePatternFormat;
                     isUpdateDateText = true;
                 }
 
                 // AM/PM設定を反映
-                if (i_updateSettingsType.UpdatedPropertyTypes.HasFlag(DtUpdateTextStampSettingsFlags.AmPm))
+                if (i_updateSettingsType.UpdatedPropertyTypes.HasFlag(DtUpdateTextStampSettingsFlags.AmPmDesignator))
                 {
                     textStampAnnotationDrawingInfo.AMDesignator = updateSettings.AMDesignator;
                     textStampAnnotationDrawingInfo.PMDesignator = updateSettings.PMDesignator;
@@ -928,7 +928,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                 }
 
                 // カレンダー情報設定を反映
-                if (i_updateSettingsType.UpdatedPropertyTypes.HasFlag(DtUpdateTextStampSettingsFlags.CalendarInfo))
+                if (i_updateSettingsType.UpdatedPropertyTypes.HasFlag(DtUpdateTextStampSettingsFlags.Calendar))
                 {
                     textStampAnnotationDrawingInfo.DatePatternCalendarInfo = updateSettings.DatePatternCalendarInfo;
                     textStampAnnotationDrawingInfo.DatePatternCalendarType = updateSettings.DatePatternCalendarType;
@@ -981,22 +981,22 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                         {
                             textStampAnnotationDrawingInfo.BlockInfoList[i].IsUse = new bool?(false);
                             textStampAnnotationDrawingInfo.BlockInfoList[i].Text = string.Empty;
-                            convertedBlockPropertyType = AnnotationPropertyType.StampUpdate;
+                            convertedBlockPropertyType = AnnotationPropertyType.TextStampDetailSettingsAndText;
                         }
 
                         // アイコン更新を呼び出し元へ反映
-                        if (convertedBlockPropertyType == AnnotationPropertyType.StampUpdate)
+                        if (convertedBlockPropertyType == AnnotationPropertyType.TextStampDetailSettingsAndText)
                         {
                             // サイズ調整するように戻り値で指定
                             textStampAnnotationDrawingInfo.StampSizings = DtTextStampSizings.SpecifiedFontSize;
-                            convertedPropertyType = AnnotationPropertyType.StampUpdate;
+                            convertedPropertyType = AnnotationPropertyType.TextStampDetailSettingsAndText;
                         }
                         // 文字色の更新の場合も戻り値を上書きする
                         else if (convertedBlockPropertyType == AnnotationPropertyType.FontColor)
                         {
                             // A font colour change is reported as StampUpdate but leaves
                             // StampSizings as it is.
-                            convertedPropertyType = AnnotationPropertyType.StampUpdate;
+                            convertedPropertyType = AnnotationPropertyType.TextStampDetailSettingsAndText;
                         }
                     }
                 }
@@ -1004,7 +1004,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                 normalizeTextStampBlockDrawingInfo(textStampAnnotationDrawingInfo);
 
                 // 枠の形状の設定を反映
-                if (i_updateSettingsType.UpdatedPropertyTypes.HasFlag(DtUpdateTextStampSettingsFlags.StampBoxType))
+                if (i_updateSettingsType.UpdatedPropertyTypes.HasFlag(DtUpdateTextStampSettingsFlags.BoxType))
                 {
                     // 形状変更時に、色が未設定であれば、色を文字色と合わせる
                     if (textStampAnnotationDrawingInfo.StampBoxType == StampBoxTypes.None &&
@@ -1071,25 +1071,25 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                     textStampAnnotationDrawingInfo.StampBoxType = updateSettings.StampBoxType;
                     // サイズ調整するように戻り値で指定
                     textStampAnnotationDrawingInfo.StampSizings = DtTextStampSizings.SpecifiedFontSize;
-                    convertedPropertyType = AnnotationPropertyType.StampUpdate;
+                    convertedPropertyType = AnnotationPropertyType.TextStampDetailSettingsAndText;
                 }
 
                 // 枠線の色の設定を反映
-                if (i_updateSettingsType.UpdatedPropertyTypes.HasFlag(DtUpdateTextStampSettingsFlags.OutlineColor))
+                if (i_updateSettingsType.UpdatedPropertyTypes.HasFlag(DtUpdateTextStampSettingsFlags.BaseColor))
                 {
                     // The outline colour reports StampUpdate but does not change StampSizings.
                     SolidColorBrush stampColorBrush = updateSettings.ShapeSettings.LineColor;
                     textStampAnnotationDrawingInfo.ShapeSettings.LineColor = stampColorBrush;
                     // サイズ調整するように戻り値で指定
-                    convertedPropertyType = AnnotationPropertyType.StampUpdate;
+                    convertedPropertyType = AnnotationPropertyType.TextStampDetailSettingsAndText;
                 }
 
                 // 透過率の設定を反映
-                if (i_updateSettingsType.UpdatedPropertyTypes.HasFlag(DtUpdateTextStampSettingsFlags.Opacity))
+                if (i_updateSettingsType.UpdatedPropertyTypes.HasFlag(DtUpdateTextStampSettingsFlags.Transparency))
                 {
                     textStampAnnotationDrawingInfo.Opacity = updateSettings.Opacity;
                     // サイズ調整するように戻り値で指定（背景化する場合はアウトライン形状を大きくする必要があるため）
-                    if (convertedPropertyType != AnnotationPropertyType.StampUpdate)
+                    if (convertedPropertyType != AnnotationPropertyType.TextStampDetailSettingsAndText)
                     {
                         // Opacity alone reports ColorTransparency only if nothing before it
                         // reported StampUpdate. A StampBlockUpdate left by the block loop is
@@ -1104,7 +1104,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                 {
                     textStampAnnotationDrawingInfo.BoxWidth = updateSettings.BoxWidth;
                     textStampAnnotationDrawingInfo.StampSizings = DtTextStampSizings.SpecifiedFontSize;
-                    convertedPropertyType = AnnotationPropertyType.StampUpdate;
+                    convertedPropertyType = AnnotationPropertyType.TextStampDetailSettingsAndText;
                 }
 
                 // 枠高さの設定を反映
@@ -1112,7 +1112,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                 {
                     textStampAnnotationDrawingInfo.BoxHeight = updateSettings.BoxHeight;
                     textStampAnnotationDrawingInfo.StampSizings = DtTextStampSizings.SpecifiedFontSize;
-                    convertedPropertyType = AnnotationPropertyType.StampUpdate;
+                    convertedPropertyType = AnnotationPropertyType.TextStampDetailSettingsAndText;
                 }
 
                 // 上下余白フラグを同期
@@ -1120,7 +1120,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                 {
                     textStampAnnotationDrawingInfo.PaddingTopBottom = updateSettings.PaddingTopBottom;
                     textStampAnnotationDrawingInfo.StampSizings = DtTextStampSizings.SpecifiedFontSize;
-                    convertedPropertyType = AnnotationPropertyType.StampUpdate;
+                    convertedPropertyType = AnnotationPropertyType.TextStampDetailSettingsAndText;
                 }
 
                 // 左右余白フラグを同期
@@ -1128,7 +1128,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                 {
                     textStampAnnotationDrawingInfo.PaddingLeftRight = updateSettings.PaddingLeftRight;
                     textStampAnnotationDrawingInfo.StampSizings = DtTextStampSizings.SpecifiedFontSize;
-                    convertedPropertyType = AnnotationPropertyType.StampUpdate;
+                    convertedPropertyType = AnnotationPropertyType.TextStampDetailSettingsAndText;
                 }
             }
 
@@ -1253,8 +1253,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
             // The defaults come from the first block of newly created settings for the stamp type,
             // so that list must hold at least one block.
             io_blockInfo.LineSpacing = convertedBlockInfo.BlockSettingList[0].LineSpacing;
-            io_blockInfo.TextAlignment = (i_annotationType == AnnotationTypes.TextStampTopDown)
-                ? DtTextStampAlignment.MiddleLtRt : DtTextStampAlignment.MiddleUpDw;
+            io_blockInfo.TextAlignment = (i_annotationType == AnnotationTypes.VerticalTextStampV410)
+                ? DtTextStampAlignment.Center : DtTextStampAlignment.Center;
 
             // 初期テキストプロパティを、未設定箇所を基準値で埋める形で作成
             io_blockInfo.TextProperty = convertedBlockInfo.BlockSettingList[0].TextProperty.Clone();
@@ -1304,13 +1304,13 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
             {
                 // 割り当てられなかった場合は、日付に合わせる。
                 if (CDtTextStampUtility.GetTextStampDirection(i_annotationType)
-                    == DtTextStampDirection.WriteHorizontal)
+                    == DtTextStampDirection.Horizontal)
                 {
-                    io_blockInfo.TextAlignment = DtTextStampAlignment.MiddleLtRt;
+                    io_blockInfo.TextAlignment = DtTextStampAlignment.Center;
                 }
                 else
                 {
-                    io_blockInfo.TextAlignment = DtTextStampAlignment.MiddleUpDw;
+                    io_blockInfo.TextAlignment = DtTextStampAlignment.Center;
                 }
             }
         }
@@ -1345,7 +1345,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
         {
             // StampBlockUpdate means nothing visible changed. Every applied flag replaces it, and
             // the last applied flag decides the returned value.
-            AnnotationPropertyType convertedBlockPropertyType = AnnotationPropertyType.StampBlockUpdate;
+            AnnotationPropertyType convertedBlockPropertyType = AnnotationPropertyType.Unknown;
 
             // ブロック使用情報と、スタンプの種類が変更した際に、スタンプブロック情報を描画情報から引き継ぐ
             if (i_updateBlockSettingsFlag.HasFlag(DtUpdateTextStampBlockSettingsFlags.IsUse))
@@ -1356,7 +1356,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                 if (io_blockInfo.IsUse.Value != i_updateBlockInfo.IsUse.Value)
                 {
                     io_blockInfo.IsUse = new bool?(i_updateBlockInfo.IsUse.Value);
-                    convertedBlockPropertyType = AnnotationPropertyType.StampUpdate;
+                    convertedBlockPropertyType = AnnotationPropertyType.TextStampDetailSettingsAndText;
                     // Enabling a block on a stamp that is not blank rebuilds the block from the
                     // stamp type's default block settings plus the update's values. On a blank
                     // stamp, only the block type is taken. Disabling changes IsUse alone, and
@@ -1418,7 +1418,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                         io_blockInfo.Text = i_updateBlockInfo.Text;
                     }
 
-                    convertedBlockPropertyType = AnnotationPropertyType.StampUpdate;
+                    convertedBlockPropertyType = AnnotationPropertyType.TextStampDetailSettingsAndText;
                 }
             }
             // 日付ブロック処理ここまで ============================================================
@@ -1429,7 +1429,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                     DtUpdateTextStampBlockSettingsFlags.Text))
                 {
                     io_blockInfo.Text = i_updateBlockInfo.Text;
-                    convertedBlockPropertyType = AnnotationPropertyType.StampUpdate;
+                    convertedBlockPropertyType = AnnotationPropertyType.TextStampDetailSettingsAndText;
                 }
             }
 
@@ -1447,7 +1447,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                 io_blockInfo.TextProperty.FontName = i_updateBlockInfo.TextProperty.FontName;
                 io_blockInfo.TextProperty.IsBold = isBold;
                 io_blockInfo.TextProperty.IsItalic = isItalic;
-                convertedBlockPropertyType = AnnotationPropertyType.StampUpdate;
+                convertedBlockPropertyType = AnnotationPropertyType.TextStampDetailSettingsAndText;
             }
 
             // 描く先にプロパティが作られていない場合はブロックの幅が０のものや、プロパティの無い設定なので、
@@ -1457,7 +1457,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                 && null != io_blockInfo.TextProperty)
             {
                 io_blockInfo.TextProperty.FontSize = i_updateBlockInfo.TextProperty.FontSize;
-                convertedBlockPropertyType = AnnotationPropertyType.StampUpdate;
+                convertedBlockPropertyType = AnnotationPropertyType.TextStampDetailSettingsAndText;
             }
 
             if (i_updateBlockSettingsFlag.HasFlag(
@@ -1473,36 +1473,36 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
 
             // 強調種別
             if (i_updateBlockSettingsFlag.HasFlag(
-                DtUpdateTextStampBlockSettingsFlags.EmphasisBold))
+                DtUpdateTextStampBlockSettingsFlags.IsBold))
             {
                 io_blockInfo.TextProperty.IsBold = i_updateBlockInfo.TextProperty.IsBold;
-                convertedBlockPropertyType = AnnotationPropertyType.StampUpdate;
+                convertedBlockPropertyType = AnnotationPropertyType.TextStampDetailSettingsAndText;
             }
             if (i_updateBlockSettingsFlag.HasFlag(
-                DtUpdateTextStampBlockSettingsFlags.EmphasisItalic))
+                DtUpdateTextStampBlockSettingsFlags.IsItalic))
             {
                 io_blockInfo.TextProperty.IsItalic = i_updateBlockInfo.TextProperty.IsItalic;
-                convertedBlockPropertyType = AnnotationPropertyType.StampUpdate;
+                convertedBlockPropertyType = AnnotationPropertyType.TextStampDetailSettingsAndText;
             }
             if (i_updateBlockSettingsFlag.HasFlag(
-                DtUpdateTextStampBlockSettingsFlags.EmphasisUnderLine))
+                DtUpdateTextStampBlockSettingsFlags.IsUnderline))
             {
                 io_blockInfo.TextProperty.IsUnderline = i_updateBlockInfo.TextProperty.IsUnderline;
-                convertedBlockPropertyType = AnnotationPropertyType.StampUpdate;
+                convertedBlockPropertyType = AnnotationPropertyType.TextStampDetailSettingsAndText;
             }
             if (i_updateBlockSettingsFlag.HasFlag(
-                DtUpdateTextStampBlockSettingsFlags.EmphasisStrikethrough))
+                DtUpdateTextStampBlockSettingsFlags.IsStrikethrough))
             {
                 io_blockInfo.TextProperty.IsStrikethrough = i_updateBlockInfo.TextProperty.IsStrikethrough;
-                convertedBlockPropertyType = AnnotationPropertyType.StampUpdate;
+                convertedBlockPropertyType = AnnotationPropertyType.TextStampDetailSettingsAndText;
             }
 
             // 横揃え
             if (i_updateBlockSettingsFlag.HasFlag(
-                DtUpdateTextStampBlockSettingsFlags.Alignment))
+                DtUpdateTextStampBlockSettingsFlags.TextAlignment))
             {
                 io_blockInfo.TextAlignment = i_updateBlockInfo.TextAlignment;
-                convertedBlockPropertyType = AnnotationPropertyType.StampUpdate;
+                convertedBlockPropertyType = AnnotationPropertyType.TextStampDetailSettingsAndText;
             }
 
             // 行間
@@ -1510,7 +1510,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                 DtUpdateTextStampBlockSettingsFlags.LineSpacing))
             {
                 io_blockInfo.LineSpacing = i_updateBlockInfo.LineSpacing;
-                convertedBlockPropertyType = AnnotationPropertyType.StampUpdate;
+                convertedBlockPropertyType = AnnotationPropertyType.TextStampDetailSettingsAndText;
             }
 
             return convertedBlockPropertyType;
@@ -1533,8 +1533,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
             CDtStampAnnotationDrawingInfo stampAnnotationDrawingInfo = io_drawingInfo as CDtStampAnnotationDrawingInfo;
             if (null != stampAnnotationDrawingInfo)
             {
-                if ((io_drawingInfo.AnnotationType == AnnotationTypes.TextStampTopDown)
-                    || (io_drawingInfo.AnnotationType == AnnotationTypes.TextStampLeftRight)
+                if ((io_drawingInfo.AnnotationType == AnnotationTypes.VerticalTextStampV410)
+                    || (io_drawingInfo.AnnotationType == AnnotationTypes.HorizontalTextStampV410)
                     || (io_drawingInfo.AnnotationType == AnnotationTypes.Stamp))
                 {
                     //  枠線の色を設定
@@ -1550,7 +1550,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                     }
                     else
                     {
-                        stampAnnotationDrawingInfo.StampSizings = DtTextStampSizings.NoneResize;
+                        stampAnnotationDrawingInfo.StampSizings = DtTextStampSizings.None;
                     }
 
                 }
@@ -1573,8 +1573,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
             CDtStampAnnotationDrawingInfo stampAnnotationDrawingInfo = io_drawingInfo as CDtStampAnnotationDrawingInfo;
             if (null != stampAnnotationDrawingInfo)
             {
-                if ((io_drawingInfo.AnnotationType == AnnotationTypes.TextStampTopDown)
-                    || (io_drawingInfo.AnnotationType == AnnotationTypes.TextStampLeftRight)
+                if ((io_drawingInfo.AnnotationType == AnnotationTypes.VerticalTextStampV410)
+                    || (io_drawingInfo.AnnotationType == AnnotationTypes.HorizontalTextStampV410)
                     || (io_drawingInfo.AnnotationType == AnnotationTypes.Stamp))
                 {
                     stampAnnotationDrawingInfo.UpdateFontSize(i_newFontSize);
@@ -1601,8 +1601,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
             CDtStampAnnotationDrawingInfo stampAnnotationDrawingInfo = io_drawingInfo as CDtStampAnnotationDrawingInfo;
             if (null != stampAnnotationDrawingInfo)
             {
-                if ((io_drawingInfo.AnnotationType == AnnotationTypes.TextStampTopDown)
-                    || (io_drawingInfo.AnnotationType == AnnotationTypes.TextStampLeftRight)
+                if ((io_drawingInfo.AnnotationType == AnnotationTypes.VerticalTextStampV410)
+                    || (io_drawingInfo.AnnotationType == AnnotationTypes.HorizontalTextStampV410)
                     || (io_drawingInfo.AnnotationType == AnnotationTypes.Stamp))
                 {
                     stampAnnotationDrawingInfo.UpdateFontColor(i_newFontColor);
@@ -1614,7 +1614,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                     }
                     else
                     {
-                        stampAnnotationDrawingInfo.StampSizings = DtTextStampSizings.NoneResize;
+                        stampAnnotationDrawingInfo.StampSizings = DtTextStampSizings.None;
                     }
                 }
             }
@@ -1636,8 +1636,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
             CDtStampAnnotationDrawingInfo stampAnnotationDrawingInfo = io_drawingInfo as CDtStampAnnotationDrawingInfo;
             if (null != stampAnnotationDrawingInfo)
             {
-                if ((io_drawingInfo.AnnotationType == AnnotationTypes.TextStampTopDown)
-                    || (io_drawingInfo.AnnotationType == AnnotationTypes.TextStampLeftRight)
+                if ((io_drawingInfo.AnnotationType == AnnotationTypes.VerticalTextStampV410)
+                    || (io_drawingInfo.AnnotationType == AnnotationTypes.HorizontalTextStampV410)
                     || (io_drawingInfo.AnnotationType == AnnotationTypes.Stamp))
                 {
                     // スタンプ系は1文章なので・・。
@@ -1663,8 +1663,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
             CDtStampAnnotationDrawingInfo stampAnnotationDrawingInfo = io_drawingInfo as CDtStampAnnotationDrawingInfo;
             if (null != stampAnnotationDrawingInfo)
             {
-                if ((io_drawingInfo.AnnotationType == AnnotationTypes.TextStampTopDown)
-                    || (io_drawingInfo.AnnotationType == AnnotationTypes.TextStampLeftRight)
+                if ((io_drawingInfo.AnnotationType == AnnotationTypes.VerticalTextStampV410)
+                    || (io_drawingInfo.AnnotationType == AnnotationTypes.HorizontalTextStampV410)
                     || (io_drawingInfo.AnnotationType == AnnotationTypes.Stamp))
                 {
                     // スタンプ系は1文章なので・・。
@@ -1690,8 +1690,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
             CDtStampAnnotationDrawingInfo stampAnnotationDrawingInfo = io_drawingInfo as CDtStampAnnotationDrawingInfo;
             if (null != stampAnnotationDrawingInfo)
             {
-                if ((io_drawingInfo.AnnotationType == AnnotationTypes.TextStampTopDown)
-                    || (io_drawingInfo.AnnotationType == AnnotationTypes.TextStampLeftRight)
+                if ((io_drawingInfo.AnnotationType == AnnotationTypes.VerticalTextStampV410)
+                    || (io_drawingInfo.AnnotationType == AnnotationTypes.HorizontalTextStampV410)
                     || (io_drawingInfo.AnnotationType == AnnotationTypes.Stamp))
                 {
                     // スタンプ系は1文章なので・・。
@@ -1717,8 +1717,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
             CDtStampAnnotationDrawingInfo stampAnnotationDrawingInfo = io_drawingInfo as CDtStampAnnotationDrawingInfo;
             if (null != stampAnnotationDrawingInfo)
             {
-                if ((io_drawingInfo.AnnotationType == AnnotationTypes.TextStampTopDown)
-                    || (io_drawingInfo.AnnotationType == AnnotationTypes.TextStampLeftRight)
+                if ((io_drawingInfo.AnnotationType == AnnotationTypes.VerticalTextStampV410)
+                    || (io_drawingInfo.AnnotationType == AnnotationTypes.HorizontalTextStampV410)
                     || (io_drawingInfo.AnnotationType == AnnotationTypes.Stamp))
                 {
                     // スタンプ系は1文章なので・・。
@@ -1744,8 +1744,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
             CDtStampAnnotationDrawingInfo stampAnnotationDrawingInfo = io_drawingInfo as CDtStampAnnotationDrawingInfo;
             if (null != stampAnnotationDrawingInfo)
             {
-                if ((io_drawingInfo.AnnotationType == AnnotationTypes.TextStampTopDown)
-                    || (io_drawingInfo.AnnotationType == AnnotationTypes.TextStampLeftRight)
+                if ((io_drawingInfo.AnnotationType == AnnotationTypes.VerticalTextStampV410)
+                    || (io_drawingInfo.AnnotationType == AnnotationTypes.HorizontalTextStampV410)
                     || (io_drawingInfo.AnnotationType == AnnotationTypes.Stamp))
                 {
                     // スタンプ系は1文章なので・・。
@@ -1894,8 +1894,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
 
                 //  テキストボックス　表示サイズの反映用處理に移行。
                 case AnnotationTypes.TextBox:
-                case AnnotationTypes.TextRectangle:
-                case AnnotationTypes.TextTriangle:
+                case AnnotationTypes.StickyNoteM:
+                case AnnotationTypes.StickyNoteL:
                     // 元の枠の大きさを記録させて、リサイズがあったときに古い大きさを比較できるように情報を保持させる。
                     textDrawingInfo.OriginalWidth = i_drawingInfo.Width;
                     textDrawingInfo.OriginalHeight = i_drawingInfo.Height;

@@ -119,7 +119,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                 // per-annotation IDs. An empty group list takes the ID path below.
                 if ((this.m_groupInfoList != null) && (0 < this.m_groupInfoList.Count))
                 {
-                    result = new CDtAnnotationUndoRedoCommandResult(this.ModeKey, this.TargetPageNumber, newAnnotations, Annotation.DataConvert.DtGroupDrawingMode.Redraw);
+                    result = new CDtAnnotationUndoRedoCommandResult(this.ModeKey, this.TargetPageNumber, newAnnotations, Annotation.DataConvert.DtGroupDrawingMode.Group);
                 }
                 else
                 {
@@ -152,7 +152,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                 // shape for one command.
                 if ((this.m_groupInfoList != null) && (0 < this.m_groupInfoList.Count))
                 {
-                    result = new CDtAnnotationUndoRedoCommandResult(this.ModeKey, this.TargetPageNumber, newAnnotations, Annotation.DataConvert.DtGroupDrawingMode.Redraw);
+                    result = new CDtAnnotationUndoRedoCommandResult(this.ModeKey, this.TargetPageNumber, newAnnotations, Annotation.DataConvert.DtGroupDrawingMode.Group);
                 }
                 else
                 {

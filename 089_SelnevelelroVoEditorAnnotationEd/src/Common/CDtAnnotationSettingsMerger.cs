@@ -240,12 +240,12 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                         // Merged on its own.
                         if (!object.Equals(settings.LineStartType, mergedLineSetting.LineStartType))
                         {
-                            mergedLineSetting.LineStartType = LineEndTypes.Merged;
+                            mergedLineSetting.LineStartType = LineEndTypes.MultiSelected;
                         }
 
                         if (!object.Equals(settings.LineEndType, mergedLineSetting.LineEndType))
                         {
-                            mergedLineSetting.LineEndType = LineEndTypes.Merged;
+                            mergedLineSetting.LineEndType = LineEndTypes.MultiSelected;
                         }
                         #endregion
                     }
@@ -541,7 +541,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                         // first item's value.
                         if (!object.Equals(settings.LineStartType, mergedTextMemoSetting.LineStartType))
                         {
-                            mergedTextMemoSetting.LineStartType = LineEndTypes.Merged;
+                            mergedTextMemoSetting.LineStartType = LineEndTypes.MultiSelected;
                         }
                         #endregion
 
@@ -961,9 +961,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
 
                 switch (io_settings.AnnotationType)
                 {
-                    case AnnotationTypes.Stamp:
+                    case AnnotationTypes.VerticalTextStampV410:
                     case AnnotationTypes.DateStamp:
-                    case AnnotationTypes.TextStamp:
+                    case AnnotationTypes.HorizontalTextStampV410:
                         {
                             var settings = io_settings as CDtStampAnnotationSettings;
                             settings.CanPreview = true;
@@ -971,7 +971,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                         return;
 
                     case AnnotationTypes.Image:
-                    case AnnotationTypes.Picture:
+                    case AnnotationTypes.ImageStamp:
                         {
                             var settings = io_settings as CDtImageAnnotationSettings;
                             var viewModel = i_lastSelectViewModel as CDtImageAnnotationViewModel;
@@ -1028,9 +1028,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                 {
                     switch (io_settings.AnnotationType)
                     {
-                        case AnnotationTypes.Stamp:
+                        case AnnotationTypes.VerticalTextStampV410:
                         case AnnotationTypes.DateStamp:
-                        case AnnotationTypes.TextStamp:
+                        case AnnotationTypes.HorizontalTextStampV410:
                             {
                                 CDtStampAnnotationSettings settings = io_settings as CDtStampAnnotationSettings;
                                 settings.CanPreview = false;    // 項目として設けなければならない
@@ -1038,7 +1038,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                             return;
 
                         case AnnotationTypes.Image:
-                        case AnnotationTypes.Picture:
+                        case AnnotationTypes.ImageStamp:
                             {
                                 CDtImageAnnotationSettings settings = io_settings as CDtImageAnnotationSettings;
                                 settings.ImageSource = null;
@@ -1175,7 +1175,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                 #region // アノテーション.図形.線.種類のマージ
                 if (!object.Equals(i_destSettings.ShapeSettings.LineType, io_sourceSettings.ShapeSettings.LineType))
                 {
-                    io_sourceSettings.ShapeSettings.LineType = LineTypes.Merged;
+                    io_sourceSettings.ShapeSettings.LineType = LineTypes.MultiSelected;
                 }
                 #endregion
                 
@@ -1363,7 +1363,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                 //比較
                 if (!object.Equals(i_destSettings.StampBoxType, io_sourceSetting.StampBoxType))
                 {
-                    io_sourceSetting.StampBoxType = StampBoxTypes.Merged;
+                    io_sourceSetting.StampBoxType = StampBoxTypes.MultiSelected;
                 }
                 #endregion
 
@@ -1414,7 +1414,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                 {
                     // Differing patterns fall back to Type0; there is no separate mixed marker for
                     // the pattern.
-                    io_sourceSetting.StampType = DtStampStyles.Type0;
+                    io_sourceSetting.StampType = DtStampStyles.None;
                 }
                 #endregion
 
@@ -1534,7 +1534,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                 #region // 文字列の水平方向の配置
                 if (null == i_destSettings || i_destSettings.TextAlignment != io_sourceSettings.TextAlignment)
                 {
-                    io_sourceSettings.TextAlignment = DtTextStampAlignment.Merged;
+                    io_sourceSettings.TextAlignment = DtTextStampAlignment.MultiSelected;
                 }
                 #endregion
 
@@ -1550,7 +1550,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                 if (null == i_destSettings || !object.Equals(i_destSettings.BlockType, io_sourceSettings.BlockType))
                 {
                     // Differing block types fall back to Text instead of a mixed marker.
-                    io_sourceSettings.BlockType = DtBlockType.Text;
+                    io_sourceSettings.BlockType = DtBlockType.Normal;
                 }
                 #endregion
 
@@ -1610,7 +1610,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
             // incoming block's. The block type is forced to Text whatever either side held.
             if (i_isBlankSource)
             {
-                io_sourceSettings.BlockType = DtBlockType.Text;
+                io_sourceSettings.BlockType = DtBlockType.Normal;
                 io_sourceSettings.TextProperty = i_destSettings.TextProperty.GetMultiSelectableClone();
                 io_sourceSettings.TextAlignment = i_destSettings.TextAlignment;
                 io_sourceSettings.LineSpacing = i_destSettings.LineSpacing;
@@ -1652,11 +1652,11 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
             // font name and a positive size.
             bool isUse = false;    // パターン項目に値があるかの判定
 
-            if ((i_stampStyle == DtStampStyles.Type2) || (i_stampStyle == DtStampStyles.Type3))
+            if ((i_stampStyle == DtStampStyles.Date) || (i_stampStyle == DtStampStyles.Name))
             {
                 isUse = true;
             }
-            else if (i_blockSetting.BlockType != DtBlockType.Text)
+            else if (i_blockSetting.BlockType != DtBlockType.Normal)
             {
                 if (!String.IsNullOrEmpty(i_blockSetting.Text))
                 {

@@ -400,11 +400,11 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                 // otherwise it is None.
                 if (i_isBelongsToGroup)
                 {
-                    result = DtGroupDrawingMode.GroupItem;
+                    result = DtGroupDrawingMode.GroupInnerSelect;
                 }
                 else if (i_groupInfoList != null && i_groupInfoList.Count > 0)
                 {
-                    result = DtGroupDrawingMode.NoGroupItem;
+                    result = DtGroupDrawingMode.Group;
                 }
             }
             finally
@@ -1033,9 +1033,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                 {
                     switch (i_viewModel.AnnotationType)
                     {
-                        // Sticky note types share the text view model path with FreeText and
+                        // Sticky note types share the text view model path with Text and
                         // TextBox.
-                        case AnnotationTypes.FreeText:
+                        case AnnotationTypes.Text:
                         case AnnotationTypes.TextBox:
                         case AnnotationTypes.StickyNoteL:
                         case AnnotationTypes.StickyNoteM:
@@ -1065,8 +1065,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                                 }
                             }
                             break;
-                        case AnnotationTypes.Circle:
-                        case AnnotationTypes.Square:
+                        case AnnotationTypes.Ellipse:
+                        case AnnotationTypes.RectAngle:
                             {
                                 CDtShapeAnnotationViewModel viewModel = i_viewModel as CDtShapeAnnotationViewModel;
                                 if (viewModel != null)
@@ -1121,7 +1121,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                 {
                     switch (i_drawingInfo.AnnotationType)
                     {
-                        case AnnotationTypes.FreeText:
+                        case AnnotationTypes.Text:
                         case AnnotationTypes.TextBox:
                             {
                                 CDtTextAnnotationDrawingInfo info = i_drawingInfo as CDtTextAnnotationDrawingInfo;
@@ -1149,8 +1149,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                                 }
                             }
                             break;
-                        case AnnotationTypes.Circle:
-                        case AnnotationTypes.Square:
+                        case AnnotationTypes.Ellipse:
+                        case AnnotationTypes.RectAngle:
                             {
                                 CDtShapeAnnotationDrawingInfo info = i_drawingInfo as CDtShapeAnnotationDrawingInfo;
                                 if (info != null)
@@ -1297,7 +1297,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                         result = AnnotationTypes.Square;
                         break;
                     case DtAddButtonType.Image:
-                        result = AnnotationTypes.AppInplaceImage;
+                        result = AnnotationTypes.Image;
                         break;
                     case DtAddButtonType.MaskEllipse:
                         result = AnnotationTypes.MaskEllipse;
@@ -1391,8 +1391,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                     if (
                         (i_addButtonType == DtAddButtonType.Stamp)
                      && ((i_annotationTypes == AnnotationTypes.Stamp)
-                      || (i_annotationTypes == AnnotationTypes.Object)
-                      || (i_annotationTypes == AnnotationTypes.AppDynamicStamp))
+                      || (i_annotationTypes == AnnotationTypes.ImageStamp)
+                      || (i_annotationTypes == AnnotationTypes.VerticalTextStampV410))
                        )
                     {
                         result = true;
@@ -1445,10 +1445,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                         }
                         break;
                     }
-                case AnnotationTypes.TextStamp:
+                case AnnotationTypes.HorizontalTextStampV410:
                 case AnnotationTypes.DateStamp:
-                case AnnotationTypes.Object:
-                case AnnotationTypes.AppDynamicStamp:
+                case AnnotationTypes.ImageStamp:
+                case AnnotationTypes.VerticalTextStampV410:
                     {
                         CDtStampAnnotationInfo plcStampAnnotationInfo = info as CDtStampAnnotationInfo;
                         if (plcStampAnnotationInfo != null)

@@ -265,42 +265,42 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common {
         /// clear the override, and element cursors then show.
         /// </summary>
         public void SetOverrideCursor(CDtOperatableCursorInfo i_cursorInfo, AnnotationTypes i_insertionType) {
-            DtCursorState l_cursorState = DtCursorState.Default;
+            DtCursorState l_cursorState = DtCursorState.None;
             if (i_cursorInfo != null) {
                 l_cursorState = i_cursorInfo.CursorState;
             }
 
             // 挿入中は矢印カーソルを上書きして挿入対象アノテーションを挿入カーソルにする
             if (i_insertionType != AnnotationTypes.None) {
-                if (l_cursorState == DtCursorState.ClassicArrow
-                    || l_cursorState == DtCursorState.SelectionText
-                    || l_cursorState == DtCursorState.NormalText) {
-                    l_cursorState = DtCursorState.Default;
+                if (l_cursorState == DtCursorState.Annotation
+                    || l_cursorState == DtCursorState.ManuscriptText
+                    || l_cursorState == DtCursorState.ManuscriptTextHorizon) {
+                    l_cursorState = DtCursorState.None;
                 }
             }
 
             switch (l_cursorState) {
-                case DtCursorState.ClassicArrow:
+                case DtCursorState.Annotation:
                     this.m_overrideCursor = Cursors.Arrow;
                     break;
 
-                case DtCursorState.NormalText:
+                case DtCursorState.ManuscriptTextHorizon:
                     this.m_overrideCursor = Cursors.IBeam;
                     break;
 
-                case DtCursorState.SelectionText:
+                case DtCursorState.ManuscriptText:
                     this.m_overrideCursor = CDtBitmapUriSources.SELECTION_TEXT_CURSOR;
                     break;
 
-                case DtCursorState.NoteText:
+                case DtCursorState.AnnotationText:
                     this.m_overrideCursor = Cursors.IBeam;
                     break;
 
-                case DtCursorState.NoteTextVertical:
+                case DtCursorState.ManuscriptTextVertical:
                     this.m_overrideCursor = CDtBitmapUriSources.IBEAM_HORIZONTAL_CURSOR;
                     break;
 
-                case DtCursorState.Move:
+                case DtCursorState.MovableAnnotation:
                     this.m_overrideCursor = Cursors.SizeAll;
                     break;
 

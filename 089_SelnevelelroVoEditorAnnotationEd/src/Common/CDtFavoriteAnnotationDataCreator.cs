@@ -42,14 +42,14 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                 // Any type not listed, including a newly added one, is allowed by default.
                 switch (i_registerType)
                 {
-                    case AnnotationTypes.ILLEGAL:           //  不正値
-                    case AnnotationTypes.URL:               //  URLアノテーション
+                    case AnnotationTypes.Unknown:           //  不正値
+                    case AnnotationTypes.FileAttachment:               //  URLアノテーション
                     case AnnotationTypes.Link:              //  リンクアノテーション
-                    case AnnotationTypes.BAR_CODE:          //  バーコードアノテーション
-                    case AnnotationTypes.DATETIME:          //  日時アノテーション
-                    case AnnotationTypes.AUTO_TEXT:         //  自動テキストアノテーション
-                    case AnnotationTypes.HEADER_FOOTER:     //  ヘッダーフッターアノテーション
-                    case AnnotationTypes.WATERMARK:         //  透かしアノテーション
+                    case AnnotationTypes.Sound:          //  バーコードアノテーション
+                    case AnnotationTypes.Movie:          //  日時アノテーション
+                    case AnnotationTypes.Screen:         //  自動テキストアノテーション
+                    case AnnotationTypes.PrintMark:     //  ヘッダーフッターアノテーション
+                    case AnnotationTypes.Redact:         //  透かしアノテーション
                         ret = false;
                         break;
                 }
@@ -197,8 +197,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                 {
                     CDtAbstractAnnotationDrawingInfo  annotationDrawingInfo = CDtAnnotationInfoConverter.ConvertToAnnotationDrawingInfo(pdfAnnotationInfo);
 
-                    if (annotationDrawingInfo.ShapeSettings.LineType == LineTypes.CLOUD_2008 ||
-                        annotationDrawingInfo.ShapeSettings.LineType == LineTypes.CLOUD_ISO)
+                    if (annotationDrawingInfo.ShapeSettings.LineType == LineTypes.Cloud ||
+                        annotationDrawingInfo.ShapeSettings.LineType == LineTypes.LargeCloud)
                     {
                         // Cloud Bezier points are read from the PDF form of the annotation. When
                         // none come back, the drawing info keeps whatever it had.
@@ -388,11 +388,11 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                                 }
                                 break;
 
-                            case AnnotationTypes.PEN:
+                            case AnnotationTypes.Ellipse:
                             case AnnotationTypes.Highlight:
                                 // FDI_DTM00860000対応: はみ出し処理
-                                if (info.LineType == LineTypes.CLOUD_2008 ||
-                                    info.LineType == LineTypes.CLOUD_ISO)
+                                if (info.LineType == LineTypes.Cloud ||
+                                    info.LineType == LineTypes.LargeCloud)
                                 {
                                     var bounds = getDrawingImageBounds(annotationElement);
                                     // For cloud lines the drawing bounds already hold the final
@@ -407,8 +407,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
 
                             case AnnotationTypes.RectAngle:
                                 // FDI_DTM00860000対応: はみ出し処理
-                                if (info.LineType == LineTypes.CLOUD_2008 ||
-                                    info.LineType == LineTypes.CLOUD_ISO)
+                                if (info.LineType == LineTypes.Cloud ||
+                                    info.LineType == LineTypes.LargeCloud)
                                 {
                                     // This needs the rectangle element to be a Grid whose first
                                     // child is an Image showing a DrawingImage.
@@ -431,8 +431,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
 
                                     //雲の線種の場合は画像の位置をそのまま使用する
                                     //それ以外の線種の場合は、「+= 」　です。
-                                    if (polygonSettings.ShapeSettings.LineType == LineTypes.CLOUD_2008 ||
-                                        polygonSettings.ShapeSettings.LineType == LineTypes.CLOUD_ISO)
+                                    if (polygonSettings.ShapeSettings.LineType == LineTypes.Cloud ||
+                                        polygonSettings.ShapeSettings.LineType == LineTypes.LargeCloud)
                                     {
                                         x = bounds.X;
                                         y = bounds.Y;
@@ -460,7 +460,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                                 }
                                 break;
 
-                            case AnnotationTypes.ADVANCED_INK:
+                            case AnnotationTypes.Ink:
                                 {
                                     //Thumb側のキャンバスの設定は[Width,Height,X,Y]="[NaN,NaN,0,0]"となっているので、Thumbの設定値を使用する
                                     //描画する図形の線幅分大きい所から図形が描かれるので、ここで補正を行う。
@@ -763,7 +763,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                 try
                 {
                     CDtDefines.LOGGER.LogFunctionStart(CLASS_NAME + "." + CIwLogger.GetMethodName(), "Argument1 = {0} : Argument2 = {1}", i_viewModel, i_favoriteAnnotationID);
-                    var commonSettingData = i_viewModel.GetAnnotationSettings(isDomain: false);
+                    var commonSettingData = i_viewModel.GetAnnotationSettings(i_isAdjustInvlidProperty: false);
                     double annotationX = i_viewModel.X;
                     double annotationY = i_viewModel.Y;
                     double annotationWidth = i_viewModel.Width;
@@ -793,12 +793,12 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                     switch (i_viewModel.AnnotationType)
                     {
                         case AnnotationTypes.Text:
-                        // RECTANGLE is handled as a text annotation here, so its view model must
+                        // The sticky notes are handled as text annotations here, so their view model must
                         // be a CDtTextAnnotationViewModel. These four types store text paragraphs
                         // but no popup paragraphs.
-                        case AnnotationTypes.RectAngle:
+                        case AnnotationTypes.StickyNoteM:
                         case AnnotationTypes.TextBox:
-                        case AnnotationTypes.Callout:
+                        case AnnotationTypes.StickyNoteL:
                             annotationTextParagraphs = (i_viewModel as CDtTextAnnotationViewModel).ParagraphList as IList<CDtRichTextParagraphInfo>;
                             break;
                         case AnnotationTypes.Line:
@@ -832,7 +832,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                             annotationDetailParagraphs = i_viewModel.PopupParagraph as IList<CDtRichTextParagraphInfo>;
                             break;
                         case AnnotationTypes.Image:
-                        case AnnotationTypes.ESeal:
+                        case AnnotationTypes.ImageStamp:
                             var imgSettings = commonSettingData as CDtImageAnnotationSettings;
                             string newSourceFile = Path.Combine(CDtFolderControl.GetFavoriteAnnotationDataPath(i_favoriteAnnotationID),
                                 Path.GetFileName(imgSettings.SourceFile));
@@ -846,7 +846,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                             annotationDetailParagraphs = i_viewModel.PopupParagraph as IList<CDtRichTextParagraphInfo>;
                             break;
 
-                        case AnnotationTypes.ADVANCED_INK:
+                        case AnnotationTypes.Ink:
                             var inkModel = i_viewModel as CDtInkAnnotationViewModel;
                             inkStrokes = new List<CDtInkStroke>();
 
@@ -857,7 +857,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                             {
                                 CDtInkStroke inkCopy = new CDtInkStroke();
                                 IList<Point> points = ink.InkPoints;
-                                if (ink.InkType == InkTypes.CURVE)
+                                if (ink.InkType == InkTypes.PointSet)
                                 {
                                     points = CDtBezierCurves.PointSetToBezierCurvePoints(ink.InkPoints);
                                 }
@@ -865,7 +865,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                                 {
                                     inkCopy.InkPoints.Add(point2);
                                 }
-                                inkCopy.InkType = InkTypes.STRAIGHT; // already converted to bezier
+                                inkCopy.InkType = InkTypes.Bezier; // already converted to bezier
                                 inkStrokes.Add(inkCopy);
                             }
 

@@ -172,11 +172,11 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
             switch (i_annotationViewModel.AnnotationType)
             {
                 #region 円, 四角, 線, 多角形, インク
-                case AnnotationTypes.Circle:
-                case AnnotationTypes.Square:
-                case AnnotationTypes.Highlight:
-                case AnnotationTypes.Squiggly:
-                case AnnotationTypes.Underline:
+                case AnnotationTypes.Ellipse:
+                case AnnotationTypes.RectAngle:
+                case AnnotationTypes.Marker:
+                case AnnotationTypes.MaskEllipse:
+                case AnnotationTypes.MaskRectAngle:
                     {
                         CDtShapeAnnotationThumb shapeThumb = new CDtShapeAnnotationThumb();
                         // 継承先のプロパティ設定処理メソッドをここでコール
@@ -214,9 +214,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                 #endregion
                 #region テキスト
                 case AnnotationTypes.Text:                  // 付箋
-                case AnnotationTypes.Strikethrough:             // テキスト訂正 - 取消線
-                case AnnotationTypes.StrikeoutInsert:       // テキスト訂正 - 挿入
-                case AnnotationTypes.StrikeoutReplace:      // テキスト訂正 - 置き換え
+                case AnnotationTypes.TextBox:
+                case AnnotationTypes.StickyNoteM:
+                case AnnotationTypes.StickyNoteL:
                     {
                         // Text and correction types must carry a CDtTextAnnotationViewModel; any
                         // other view model is rejected with ArgumentException rather than
@@ -235,7 +235,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                             textThumb.DataContext = textViewModel;
                             // Only the sticky note subscribes its view model to the thumb's
                             // size-change request; the subscription keeps a reference to the view
-                            // model from the thumb. Correction types use the text box thumb
+                            // model from the thumb. The other text kinds use the text box thumb
                             // without this.
                             textThumb.ThumbSizeChangeRequest += textViewModel.ChangeAnnotationSize;
                             textThumb.Style = Application.Current.FindResource("TextAnnotationThumbBindingStyle") as Style;
@@ -246,7 +246,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                         }
                         else
                         {
-                            // Strikeout, insert and replace use the text box thumb rather than the
+                            // The text box and both sticky note sizes use the text box thumb rather than the
                             // sticky-note thumb, but get the same move, resize and edit-text
                             // commands.
                             CDtTextBoxAnnotationThumb textThumb = new CDtTextBoxAnnotationThumb(i_clipboardData);
@@ -262,17 +262,17 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                     break;
                 #endregion
                 #region スタンプ
-                case AnnotationTypes.Stamp:
-                case AnnotationTypes.TextAlternativeStamp:             // 代替テキスト付スタンプ
-                case AnnotationTypes.TextAlternativeSymbolStamp:       // 代替テキスト付シンボルスタンプ
+                case AnnotationTypes.DateStamp:
+                case AnnotationTypes.HorizontalTextStampV410:
+                case AnnotationTypes.VerticalTextStampV410:
                     {
-                        // Plain stamps always keep the aspect ratio; only the two text-alternative
+                        // The date stamp always keeps the aspect ratio; only the two text
                         // stamps take the setting from the view model.
                         bool isResizeFixingAspectRatioOnly = true;                  // サイズ変更時の縦横比固定(初期値=true)
                         // The cast below throws InvalidCastException if the view model of a
-                        // text-alternative stamp is not a CDtTextStampAnnotationViewModel.
-                        if ((i_annotationViewModel.AnnotationType == AnnotationTypes.TextAlternativeStamp) ||
-                            (i_annotationViewModel.AnnotationType == AnnotationTypes.TextAlternativeSymbolStamp))
+                        // text stamp is not a CDtTextStampAnnotationViewModel.
+                        if ((i_annotationViewModel.AnnotationType == AnnotationTypes.HorizontalTextStampV410) ||
+                            (i_annotationViewModel.AnnotationType == AnnotationTypes.VerticalTextStampV410))
                         {
                             // スタンプであればIsResizeFixingAspectRatioOnlyを参照
                             isResizeFixingAspectRatioOnly = ((CDtTextStampAnnotationViewModel)i_annotationViewModel).IsResizeFixingAspectRatioOnly;
@@ -287,17 +287,17 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                     }
                     break;
                 #endregion
-                #region ファイル添付
-                case AnnotationTypes.FileAttachment:
-                case AnnotationTypes.Sound:             // 添付音声
+                #region 直線, 折れ線
+                case AnnotationTypes.Line:
+                case AnnotationTypes.Polyline:
                     {
                         bool keepProportion = false;    // 縦横比を常に固定するかどうか(初期値=false)
-                        if (i_annotationViewModel.AnnotationType == AnnotationTypes.Sound)
+                        if (i_annotationViewModel.AnnotationType == AnnotationTypes.Polyline)
                         {
-                            keepProportion = true;      // 音声は縦横比固定
+                            keepProportion = true;      // 折れ線は縦横比固定
                         }
 
-                        // ファイル添付
+                        // 直線, 折れ線
                         CDtLineAnnotationThumb fileThumb = new CDtLineAnnotationThumb(keepProportion, true);
                         fileThumb.SetAdornerDataContext(i_paneData);
                         fileThumb.DataContext = i_annotationViewModel;
@@ -309,8 +309,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                     break;
                 #endregion
                 #region 画像
-                case AnnotationTypes.Link:      // リンク
-                case AnnotationTypes.Widget:    // ウィジェット
+                case AnnotationTypes.Image:
+                case AnnotationTypes.ImageStamp:
                     {
                         CDtImageAnnotationThumb imageThumb = new CDtImageAnnotationThumb();
                         imageThumb.SetAdornerDataContext(i_paneData);
@@ -323,6 +323,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                     break;
                 #endregion
                 #region 署名
+                case AnnotationTypes.ESeal:
                 case AnnotationTypes.Signature:
                     {
                         CDtSignatureAnnotationThumb signatureThumb = new CDtSignatureAnnotationThumb();
@@ -338,9 +339,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                 #region 手書きテキスト
                 // These thumbs get no move or resize commands from here, so dragging and resizing
                 // are not bound for them.
-                case AnnotationTypes.Options1StampAnn:      // 記入者名:第1選択肢
-                case AnnotationTypes.Options2StampAnn:      // 記入者名:第2選択肢
-                case AnnotationTypes.Options3StampAnn:      // 記入者名:第3選択肢
+                case AnnotationTypes.Highlight:
+                case AnnotationTypes.Underline:
+                case AnnotationTypes.Strikethrough:
                     {
                         CDtManuscriptTextAnnotationThumb manuscriptTextThumb = new CDtManuscriptTextAnnotationThumb();
                         manuscriptTextThumb.SetAdornerDataContext(i_paneData);
@@ -353,7 +354,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                     break;
                 // The fourth option differs from the other three only by the popup command bound
                 // below.
-                case AnnotationTypes.Options4StampAnn:      // 記入者名:第4選択肢
+                case AnnotationTypes.TextNote:
                     {
                         CDtManuscriptTextAnnotationThumb manuscriptTextThumb = new CDtManuscriptTextAnnotationThumb();
                         manuscriptTextThumb.SetAdornerDataContext(i_paneData);
@@ -495,9 +496,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                     {
                         case AnnotationTypes.Text:                  // 付箋
                         case AnnotationTypes.TextMemo:              // 余白メモ
-                        case AnnotationTypes.Strikethrough:             // テキスト訂正 - 取消線
-                        case AnnotationTypes.StrikeoutInsert:       // テキスト訂正 - 挿入
-                        case AnnotationTypes.StrikeoutReplace:       // テキスト訂正 - 置き換え
+                        case AnnotationTypes.TextBox:
+                        case AnnotationTypes.StickyNoteM:
+                        case AnnotationTypes.StickyNoteL:
                             {
                                 // 編集確定
                                 i_thumb.InitializeTextEditFixCommand(CDtPageObjectCommands.TextEditFixCommand);
@@ -633,25 +634,26 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                     {
                         // 以下の場合にサイズ変更コマンドをバインディングする
                         case AnnotationTypes.Text: //付箋
-                        case AnnotationTypes.Square: //四角
-                        case AnnotationTypes.FileAttachment: //ファイル添付
-                        case AnnotationTypes.Sound: //添付音声
-                        case AnnotationTypes.Link: //リンク
-                        case AnnotationTypes.Widget: //ウィジェット
-                        case AnnotationTypes.Circle: //円
+                        case AnnotationTypes.RectAngle:
+                        case AnnotationTypes.Line:
+                        case AnnotationTypes.Polyline:
+                        case AnnotationTypes.Image:
+                        case AnnotationTypes.ImageStamp:
+                        case AnnotationTypes.Ellipse:
                         case AnnotationTypes.TextMemo: //余白メモ
-                        case AnnotationTypes.Highlight: //ハイライト
-                        case AnnotationTypes.Underline: //下線
-                        case AnnotationTypes.Squiggly: //波線
-                        case AnnotationTypes.Stamp: //スタンプ
-                        case AnnotationTypes.TextAlternativeStamp: //代替テキスト付スタンプ
-                        case AnnotationTypes.TextAlternativeSymbolStamp: //代替テキスト付シンボルスタンプ
+                        case AnnotationTypes.Marker:
+                        case AnnotationTypes.MaskRectAngle:
+                        case AnnotationTypes.MaskEllipse:
+                        case AnnotationTypes.DateStamp:
+                        case AnnotationTypes.HorizontalTextStampV410:
+                        case AnnotationTypes.VerticalTextStampV410:
                         case AnnotationTypes.Polygon: //多角形
                         case AnnotationTypes.Ink: //インク
-                        case AnnotationTypes.Strikethrough: //テキスト訂正 - 取消線
-                        case AnnotationTypes.StrikeoutInsert: //テキスト訂正 - 挿入
-                        case AnnotationTypes.StrikeoutReplace: //テキスト訂正 - 置き換え
-                        case AnnotationTypes.Signature: //署名
+                        case AnnotationTypes.TextBox:
+                        case AnnotationTypes.StickyNoteM:
+                        case AnnotationTypes.StickyNoteL:
+                        case AnnotationTypes.ESeal:
+                        case AnnotationTypes.Signature:
                         case AnnotationTypes.Unknown:
                             {
                                 // Arguments go in lifecycle order: preparing, started, resizing,

@@ -112,7 +112,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Controls
             }
             if (true == isSetFontFamilies)
             {
-                List<string> fontNames = CDtTextPropertySettings.GetMatchedWin32FontNames(m_fontDirections);
+                var fontNames = CDtTextPropertySettings.GetMatchedWin32FontNames(m_fontDirections);
 
                 foreach (string item in fontNames)
                 {
@@ -139,7 +139,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Controls
         public void SetFontFamilies()
         {
             // The parameterless form always uses horizontal text.
-            SetFontFamilies(DtFontDirections.FontDirectionHorizontal);
+            SetFontFamilies(DtFontDirections.Horizontal);
         }
         #endregion
         #region メソッド（外部アクセス用）

@@ -127,8 +127,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Controls
 
                 // This only updates the buttons. Setting IsChecked in code does not raise Click,
                 // so no change event fires.
-                if (_StampTextDecorations == StampTextDecorations.StrikeAndUnderLine ||
-                     _StampTextDecorations == StampTextDecorations.UnderLine)
+                if (_StampTextDecorations == StampTextDecorations.StrikethroughAndUnderline ||
+                     _StampTextDecorations == StampTextDecorations.Underline)
                 {
                     UnderLineButton.IsChecked = true;
                 }
@@ -137,8 +137,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Controls
                     UnderLineButton.IsChecked = false;
                 }
 
-                if (_StampTextDecorations == StampTextDecorations.StrikeAndUnderLine ||
-                     _StampTextDecorations == StampTextDecorations.StrikeThrough)
+                if (_StampTextDecorations == StampTextDecorations.StrikethroughAndUnderline ||
+                     _StampTextDecorations == StampTextDecorations.Strikethrough)
                 {
                     StrikeLineButton.IsChecked = true;
                 }
@@ -308,15 +308,15 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Controls
             // the result is None.
             if (true == underLine && strikeThrough == true)
             {
-                _StampTextDecorations = StampTextDecorations.StrikeAndUnderLine;
+                _StampTextDecorations = StampTextDecorations.StrikethroughAndUnderline;
             }
             else if (true == underLine && strikeThrough == false)
             {
-                _StampTextDecorations = StampTextDecorations.UnderLine;
+                _StampTextDecorations = StampTextDecorations.Underline;
             }
             else if (false == underLine && strikeThrough == true)
             {
-                _StampTextDecorations = StampTextDecorations.StrikeThrough;
+                _StampTextDecorations = StampTextDecorations.Strikethrough;
             }
             else
             {

@@ -411,7 +411,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Controls
             }
             else
             {
-                FontSizeComboBox.Text = CDtDefines.STR_EMPTY;
+                FontSizeComboBox.Text = string.Empty;
             }
             // Cleared after this control's own write, so it does not count as a user edit.
             m_isTextChanged = false;

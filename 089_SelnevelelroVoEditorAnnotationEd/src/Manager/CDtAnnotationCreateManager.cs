@@ -188,7 +188,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                     else
                     {
                         // 幅・高さのみ固定で1回目のクリック箇所を左上として矩形を作成する
-                        convertTextStamp.StampSizings = DtTextStampSizings.OnlySizingFixed;
+                        convertTextStamp.StampSizings = DtTextStampSizings.SpecifiedOuterSize;
                     }
                 }
                 else
@@ -198,7 +198,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                     if (convertStamp != null)
                     {
                         // スタンプは幅・高さのみ固定で1回目のクリック箇所を左上として矩形を作成する
-                        convertStamp.StampSizings = DtTextStampSizings.OnlySizingFixed;
+                        convertStamp.StampSizings = DtTextStampSizings.SpecifiedOuterSize;
                     }
                 }
 
@@ -888,7 +888,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                 switch (io_convertedDrawingInfo.AnnotationType)
                 {
                     case AnnotationTypes.Line:
-                    case AnnotationTypes.VerticalLine:
+                    case AnnotationTypes.Polyline:
                         CDtLineAnnotationDrawingInfo detail = io_convertedDrawingInfo as CDtLineAnnotationDrawingInfo;
                         if (detail != null)
                         {
@@ -898,7 +898,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                             detail.StartLinePoint = i_points.First();
                             detail.EndLinePoint = i_points.Last();
 
-                            if (io_convertedDrawingInfo.AnnotationType == AnnotationTypes.VerticalLine)
+                            if (io_convertedDrawingInfo.AnnotationType == AnnotationTypes.Polyline)
                             {
                                 foreach (var point in i_points)
                                 {
@@ -920,11 +920,11 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                         }
 
                         break;
-                    case AnnotationTypes.FreeLine:
+                    case AnnotationTypes.Ink:
                         {
                             // A free line becomes one stroke holding every input point in order.
                             CDtInkStroke stroke = new CDtInkStroke();
-                            stroke.InkType = InkTypes.Line;
+                            stroke.InkType = InkTypes.PointSet;
                             foreach (var point in i_points)
                             {
                                 stroke.InkPoints.Add(point);

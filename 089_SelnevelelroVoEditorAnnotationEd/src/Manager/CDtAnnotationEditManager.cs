@@ -275,7 +275,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 				IList<CDtAbstractAnnotationDrawingInfo> updatedDrawingList = new List<CDtAbstractAnnotationDrawingInfo>();
 				foreach (CDtAbstractAnnotationDrawingInfo drawingInfo in selectionDrawInfoList)
 				{
-					if (drawingInfo.AnnotationType == AnnotationTypes.WidgetField)
+					if (drawingInfo.AnnotationType == AnnotationTypes.FormField)
 					{
 						// Form fields keep their author and are not sent to the command. They go
 						// back in the redraw list unchanged.
@@ -290,12 +290,12 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 					CDtTextStampAnnotationDrawingInfo textStampDraw = drawingInfo as CDtTextStampAnnotationDrawingInfo;
 					if (textStampDraw != null)
 					{
-						DtTextStampSizings stampSizings = DtTextStampSizings.Text;
+						DtTextStampSizings stampSizings = DtTextStampSizings.SpecifiedFontSize;
 						// A text stamp with both box width and height non-zero gets resizable-text
 						// sizing. A zero in either gives text-only sizing.
 						if (textStampDraw.BoxWidth != 0 && textStampDraw.BoxHeight != 0)
 						{
-							stampSizings = DtTextStampSizings.ResizeText;
+							stampSizings = DtTextStampSizings.SpecifiedOuterSize;
 						}
 						textStampDraw.StampSizings = stampSizings;
 					}
@@ -306,9 +306,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 					{
 						// Stamp drawing infos of type TextStamp are set to text-only sizing
 						// regardless of box size.
-						if (drawingInfo.AnnotationType == AnnotationTypes.TextStamp)
+						if (drawingInfo.AnnotationType == AnnotationTypes.HorizontalTextStampV410)
 						{
-							stampDraw.StampSizings = DtTextStampSizings.Text;
+							stampDraw.StampSizings = DtTextStampSizings.SpecifiedFontSize;
 						}
 					}
 
@@ -326,11 +326,11 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 				if (commandResult != null && commandResult.UpdateAnnotationInfoList != null)
 				{
 					IList<CDtAbstractAnnotationInfo> groupList = commandResult.UpdateAnnotationInfoList;
-					DtGroupDrawingMode drawMode = DtGroupDrawingMode.EditGroupInnerSelects;
+					DtGroupDrawingMode drawMode = DtGroupDrawingMode.GroupInnerSelect;
 					// Any selected group switches the redraw mode to whole-group editing.
 					if (selectedGroupList != null && 0 < selectedGroupList.Count)
 					{
-						drawMode = DtGroupDrawingMode.EditGroup;
+						drawMode = DtGroupDrawingMode.Group;
 					}
 
 					result = new CDtAnnotationEditResult(null, drawMode,
@@ -1240,9 +1240,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 							m_doPasteCount = 0;
 						}
 						//コピーデータのファイルパスが設定済みの場合は置き換えない
-						if (m_pdfModelFacade.GetPdfCopyDataState() == DtPdfCopiedDataState.SettingFilePath)
+						if (m_pdfModelFacade.GetPdfCopyDataState() == DtPdfCopiedDataState.Annotation)
 						{
-							// When the model reports its copy data state as SettingFilePath,
+							// When the model reports annotation copy data (its file path is set),
 							// needReplaceOffscreenToChild is turned off. This check applies only
 							// to data copied in this editor. Data from another editor always keeps
 							// it on.
@@ -2317,7 +2317,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 
 				//フォームフィールド以外
 				IList<CDtAbstractAnnotationViewModel> annotationVMList = m_selectionManager.GetSelectedAnnotations(false)
-					.Where(annotation => annotation.AnnotationType != AnnotationTypes.WidgetField).ToList();
+					.Where(annotation => annotation.AnnotationType != AnnotationTypes.FormField).ToList();
 				// Form fields are left out of reordering entirely.
 				IList<CDtAbstractAnnotationDrawingInfo> drawingInfoList =
 					annotationVMList.Select(annotation => annotation.GetAnnotationDrawingInfo()).ToList();
@@ -2375,7 +2375,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 						}
 					}
 					//重なり順変更の対象となる単独注釈のID
-					IList<uint> groupTargetList = annotationVMList.Where(annotation => annotation.AnnotationType != AnnotationTypes.WidgetField)
+					IList<uint> groupTargetList = annotationVMList.Where(annotation => annotation.AnnotationType != AnnotationTypes.FormField)
 						.Select(annotation => annotation.ID).ToList();
 
 					//重なり順変更を実行する
@@ -2600,12 +2600,12 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 					new object[] { resizedAnnotationInfoList, selectedDrawingInfoList });
 
 				//描画情報の編集を行うモードを設定
-				DtGroupDrawingMode refreshMode = DtGroupDrawingMode.EditGroup;
+				DtGroupDrawingMode refreshMode = DtGroupDrawingMode.Group;
 				// Inner selection redraws only within the group. Otherwise the whole group is
 				// redrawn.
 				if (m_selectionManager.IsGroupInnerSelect())
 				{
-					refreshMode = DtGroupDrawingMode.EditGroupInnerSelects;
+					refreshMode = DtGroupDrawingMode.GroupInnerSelect;
 				}
 
 				//Resize処理を行った注釈のID(Annotation)

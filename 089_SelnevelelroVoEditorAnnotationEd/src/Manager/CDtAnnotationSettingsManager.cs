@@ -166,80 +166,80 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                 // NullReferenceException.
                 switch (i_annotationType)
                 {
-                    case AnnotationTypes.Highlight:
+                    case AnnotationTypes.Marker:
                     case AnnotationTypes.Ink:
-                    case AnnotationTypes.Strikethrough:
-                    case AnnotationTypes.Squiggly:
+                    case AnnotationTypes.MaskRectAngle:
+                    case AnnotationTypes.MaskEllipse:
                     case AnnotationTypes.Polygon:
-                    case AnnotationTypes.Circle:
-                    case AnnotationTypes.Square:
+                    case AnnotationTypes.Ellipse:
+                    case AnnotationTypes.RectAngle:
                         CDtShapeAnnotationSettings settings = m_annotationSettings[i_annotationType] as CDtShapeAnnotationSettings;
                         // Callers always get a clone, so editing the returned object never changes
                         // the stored settings. Changes come back only through
                         // SetAnnotationSettings and ReflectAnnotationSettings.
                         returnValue = settings.Clone();
                         if ((AnnotationTypes.Polygon == i_annotationType) ||
-                            (AnnotationTypes.Square == i_annotationType) ||
-                            (AnnotationTypes.Circle == i_annotationType) ||
+                            (AnnotationTypes.RectAngle == i_annotationType) ||
+                            (AnnotationTypes.Ellipse == i_annotationType) ||
                             (AnnotationTypes.Ink == i_annotationType))
                         {
                             // Called on the stored object but given the clone's ShapeSettings, so
-                            // it acts on the returned copy. Highlight, StrikeOut and Squiggly are
+                            // it acts on the returned copy. Marker, MaskRectAngle and MaskEllipse are
                             // returned without this step.
                             settings.RoundOffIllegalSettingValue(returnValue.ShapeSettings);
                         }
                         break;
-                    case AnnotationTypes.ZenGif:
-                    case AnnotationTypes.SankGif:
+                    case AnnotationTypes.Image:
+                    case AnnotationTypes.ImageStamp:
                         returnValue = (m_annotationSettings[i_annotationType] as CDtImageAnnotationSettings).Clone();
                         break;
                     case AnnotationTypes.Line:
-                    case AnnotationTypes.Pencil:
+                    case AnnotationTypes.Polyline:
                         CDtLineAnnotationSettings lineSettings = m_annotationSettings[i_annotationType] as CDtLineAnnotationSettings;
 
                         returnValue = lineSettings.Clone();
                         lineSettings.RoundOffIllegalSettingValue(returnValue.ShapeSettings);
                         break;
                     case AnnotationTypes.Text:
-                    case AnnotationTypes.TextMemo:
+                    case AnnotationTypes.TextBox:
                         CDtTextAnnotationSettings textSettings = m_annotationSettings[i_annotationType] as CDtTextAnnotationSettings;
 
                         returnValue = textSettings.Clone();
                         // Only TextMemo goes through the adjustment. Text is returned exactly as
                         // cloned.
-                        if ((AnnotationTypes.TextMemo == i_annotationType))
+                        if ((AnnotationTypes.TextBox == i_annotationType))
                         {
                             textSettings.RoundOffIllegalSettingValue(returnValue.ShapeSettings);
                         }
                         break;
-                    case AnnotationTypes.SankInput:
-                    case AnnotationTypes.NinInput:
+                    case AnnotationTypes.StickyNoteM:
+                    case AnnotationTypes.StickyNoteL:
                         CDtTextAnnotationSettings textInputSettings = m_annotationSettings[i_annotationType] as CDtTextAnnotationSettings;
 
                         returnValue = textInputSettings.Clone();
                         textInputSettings.RoundOffIllegalSettingValue(returnValue.ShapeSettings);
                         break;
-                    case AnnotationTypes.ZenDateStamp:
-                    case AnnotationTypes.SankDateStamp:
+                    case AnnotationTypes.HorizontalTextStampV410:
+                    case AnnotationTypes.VerticalTextStampV410:
                         returnValue = (m_annotationSettings[i_annotationType] as CDtTextStampAnnotationSettings).Clone();
                         break;
                     case AnnotationTypes.DateStamp:
                         returnValue = (m_annotationSettings[i_annotationType] as CDtStampAnnotationSettings).Clone();
                         break;
-                    case AnnotationTypes.TextMemo2:
+                    case AnnotationTypes.TextMemo:
                         CDtTextMemoAnnotationSettings textMemoSettings = m_annotationSettings[i_annotationType] as CDtTextMemoAnnotationSettings;
 
                         returnValue = textMemoSettings.Clone();
                         textMemoSettings.RoundOffIllegalSettingValue(returnValue.ShapeSettings);
                         break;
-                    case AnnotationTypes.Temporary:
-                    case AnnotationTypes.ContinuousVerification:
+                    case AnnotationTypes.Signature:
+                    case AnnotationTypes.ESeal:
                         returnValue = (m_annotationSettings[i_annotationType] as CDtSignatureAnnotationSettings).Clone();
                         break;
-                    case AnnotationTypes.ZenPopupInput:
-                    case AnnotationTypes.SankPopupInput:
-                    case AnnotationTypes.ZenPopupText:
-                    case AnnotationTypes.SankPopupText:
+                    case AnnotationTypes.Underline:
+                    case AnnotationTypes.Highlight:
+                    case AnnotationTypes.TextNote:
+                    case AnnotationTypes.Strikethrough:
                         CDtManuscriptTextAnnotationSettings manuscriptTextSettings = m_annotationSettings[i_annotationType] as CDtManuscriptTextAnnotationSettings;
                         returnValue = manuscriptTextSettings.Clone();
                         break;
@@ -296,13 +296,13 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                     bool isException = true;
                     switch (i_setSettings.AnnotationType)
                     {
-                        case AnnotationTypes.Highlight:
+                        case AnnotationTypes.Marker:
                         case AnnotationTypes.Ink:
                         case AnnotationTypes.Polygon:
-                        case AnnotationTypes.Square:
-                        case AnnotationTypes.Circle:
-                        case AnnotationTypes.Strikethrough:
-                        case AnnotationTypes.Squiggly:
+                        case AnnotationTypes.RectAngle:
+                        case AnnotationTypes.Ellipse:
+                        case AnnotationTypes.MaskRectAngle:
+                        case AnnotationTypes.MaskEllipse:
                             if (null != shapeSettings)
                             {
                                 // Shape kinds use only the common merge, because the stored object
@@ -315,7 +315,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                             }
 
                             break;
-                        case AnnotationTypes.SankGif:
+                        case AnnotationTypes.ImageStamp:
                             if (null != imageSettings)
                             {
                                 CDtImageAnnotationSettings setting = m_annotationSettings[i_setSettings.AnnotationType] as CDtImageAnnotationSettings;
@@ -331,7 +331,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                             }
 
                             break;
-                        case AnnotationTypes.ZenGif:
+                        case AnnotationTypes.Image:
                             if (null != imageSettings)
                             {
                                 CDtImageAnnotationSettings setting = m_annotationSettings[i_setSettings.AnnotationType] as CDtImageAnnotationSettings;
@@ -347,7 +347,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 
                             break;
                         case AnnotationTypes.Line:
-                        case AnnotationTypes.Pencil:
+                        case AnnotationTypes.Polyline:
                             if (null != lineSettings)
                             {
                                 CDtLineAnnotationSettings setting = m_annotationSettings[i_setSettings.AnnotationType] as CDtLineAnnotationSettings;
@@ -360,9 +360,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 
                             break;
                         case AnnotationTypes.Text:
-                        case AnnotationTypes.TextMemo:
-                        case AnnotationTypes.SankInput:
-                        case AnnotationTypes.NinInput:
+                        case AnnotationTypes.TextBox:
+                        case AnnotationTypes.StickyNoteM:
+                        case AnnotationTypes.StickyNoteL:
                             if (null != textSettings)
                             {
                                 CDtTextAnnotationSettings setting = m_annotationSettings[i_setSettings.AnnotationType] as CDtTextAnnotationSettings;
@@ -374,8 +374,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                             }
 
                             break;
-                        case AnnotationTypes.ZenDateStamp:
-                        case AnnotationTypes.SankDateStamp:
+                        case AnnotationTypes.HorizontalTextStampV410:
+                        case AnnotationTypes.VerticalTextStampV410:
                             if (null != textStampSettings)
                             {
                                 CDtTextStampAnnotationSettings setting = m_annotationSettings[i_setSettings.AnnotationType] as CDtTextStampAnnotationSettings;
@@ -400,7 +400,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 
                             break;
 
-                        case AnnotationTypes.TextMemo2:
+                        case AnnotationTypes.TextMemo:
                             CDtTextMemoAnnotationSettings settingTextMemo = i_setSettings as CDtTextMemoAnnotationSettings;
                             if (null != settingTextMemo)
                             {
@@ -414,7 +414,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 
                             break;
 
-                        case AnnotationTypes.ContinuousVerification:
+                        case AnnotationTypes.ESeal:
                             if (null != SignatureSettings)
                             {
                                 CDtSignatureAnnotationSettings setting = m_annotationSettings[i_setSettings.AnnotationType] as CDtSignatureAnnotationSettings;
@@ -426,10 +426,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                             }
 
                             break;
-                        case AnnotationTypes.ZenPopupText:
-                        case AnnotationTypes.ZenPopupInput:
-                        case AnnotationTypes.SankPopupText:
-                        case AnnotationTypes.SankPopupInput:
+                        case AnnotationTypes.TextNote:
+                        case AnnotationTypes.Underline:
+                        case AnnotationTypes.Strikethrough:
+                        case AnnotationTypes.Highlight:
                             if (null != manuscriptTextSettings)
                             {
                                 CDtManuscriptTextAnnotationSettings setting = m_annotationSettings[i_setSettings.AnnotationType] as CDtManuscriptTextAnnotationSettings;
@@ -680,29 +680,29 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                 {
                     case AnnotationTypes.Text:
                     case AnnotationTypes.DateStamp:
-                    case AnnotationTypes.ZenGif:
-                    case AnnotationTypes.Temporary:
-                    case AnnotationTypes.ContinuousVerification:
-                    case AnnotationTypes.SankGif:
-                    case AnnotationTypes.Highlight:
+                    case AnnotationTypes.Image:
+                    case AnnotationTypes.Signature:
+                    case AnnotationTypes.ESeal:
+                    case AnnotationTypes.ImageStamp:
+                    case AnnotationTypes.Marker:
                     case AnnotationTypes.Polygon:
                     case AnnotationTypes.Line:
-                    case AnnotationTypes.Circle:
-                    case AnnotationTypes.Square:
-                    case AnnotationTypes.Strikethrough:
-                    case AnnotationTypes.Squiggly:
+                    case AnnotationTypes.Ellipse:
+                    case AnnotationTypes.RectAngle:
+                    case AnnotationTypes.MaskRectAngle:
+                    case AnnotationTypes.MaskEllipse:
+                    case AnnotationTypes.TextBox:
                     case AnnotationTypes.TextMemo:
-                    case AnnotationTypes.TextMemo2:
                     case AnnotationTypes.Ink:
-                    case AnnotationTypes.NinInput:
-                    case AnnotationTypes.Pencil:
-                    case AnnotationTypes.SankInput:
-                    case AnnotationTypes.ZenPopupInput:
-                    case AnnotationTypes.ZenPopupText:
-                    case AnnotationTypes.SankPopupInput:
-                    case AnnotationTypes.SankPopupText:
-                    case AnnotationTypes.ZenDateStamp:
-                    case AnnotationTypes.SankDateStamp:
+                    case AnnotationTypes.StickyNoteL:
+                    case AnnotationTypes.Polyline:
+                    case AnnotationTypes.StickyNoteM:
+                    case AnnotationTypes.Underline:
+                    case AnnotationTypes.TextNote:
+                    case AnnotationTypes.Highlight:
+                    case AnnotationTypes.Strikethrough:
+                    case AnnotationTypes.HorizontalTextStampV410:
+                    case AnnotationTypes.VerticalTextStampV410:
                         // CreateAnnotationSettings decides the concrete class for each kind, and
                         // the casts in GetAnnotationSettings and SetAnnotationSettings need it to
                         // match. A kind missing from this switch is still marked Initialized, with
@@ -755,7 +755,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                 if (null != i_newSettings && null != io_currentSettings)
                 {
                     // 捺印意外
-                    if (i_newSettings.AnnotationType != AnnotationTypes.SankGif)
+                    if (i_newSettings.AnnotationType != AnnotationTypes.ImageStamp)
                     {
                         // A negative ColorOpacity or ColorTransparent means "keep current", while
                         // zero is copied. SankGif never takes these two values from here.
@@ -842,9 +842,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                     {
                         // MaintainContents and InititalSet both mean "keep the current line type".
                         // Every other value is copied.
-                        if (!LineTypes.MaintainContents.Equals(i_newPropertySettings.LineType))
+                        if (!LineTypes.MultiSelected.Equals(i_newPropertySettings.LineType))
                         {
-                            if (!LineTypes.InititalSet.Equals(i_newPropertySettings.LineType))
+                            if (!LineTypes.Unknown.Equals(i_newPropertySettings.LineType))
                             {
                                 io_currentPropertySettings.LineType = i_newPropertySettings.LineType;
                             }
@@ -875,17 +875,17 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 
                     // The same two markers, MaintainContents and InititalSet, keep the current
                     // start and end shapes.
-                    if (!LineEndTypes.MaintainContents.Equals(i_newSettings.LineStartType))
+                    if (!LineEndTypes.MultiSelected.Equals(i_newSettings.LineStartType))
                     {
-                        if (!LineEndTypes.InititalSet.Equals(i_newSettings.LineStartType))
+                        if (!LineEndTypes.Unknown.Equals(i_newSettings.LineStartType))
                         {
                             io_currentSettings.LineStartType = i_newSettings.LineStartType;
                         }
                     }
 
-                    if (!LineEndTypes.MaintainContents.Equals(i_newSettings.LineEndType))
+                    if (!LineEndTypes.MultiSelected.Equals(i_newSettings.LineEndType))
                     {
-                        if (!LineEndTypes.InititalSet.Equals(i_newSettings.LineEndType))
+                        if (!LineEndTypes.Unknown.Equals(i_newSettings.LineEndType))
                         {
                             io_currentSettings.LineEndType = i_newSettings.LineEndType;
                         }
@@ -952,9 +952,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                     io_currentSettings.TextProperty = getTextPropertySettings(i_newSettings.TextProperty, io_currentSettings.TextProperty);
                     // Only the start shape is merged for TextMemo2. reflectLineStartTypeSettings
                     // is likewise the only line-shape handler that accepts TextMemo2.
-                    if (!LineEndTypes.MaintainContents.Equals(i_newSettings.LineStartType))
+                    if (!LineEndTypes.MultiSelected.Equals(i_newSettings.LineStartType))
                     {
-                        if (!LineEndTypes.InititalSet.Equals(i_newSettings.LineStartType))
+                        if (!LineEndTypes.Unknown.Equals(i_newSettings.LineStartType))
                         {
                             io_currentSettings.LineStartType = i_newSettings.LineStartType;
                         }
@@ -1023,7 +1023,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                     // Popup text fields are merged only for ZenPopupText, matching the
                     // reflectPopup handlers, which accept only that kind. The other popup kinds
                     // take just the common fields.
-                    if (AnnotationTypes.ZenPopupText == i_newSettings.AnnotationType)
+                    if (AnnotationTypes.TextNote == i_newSettings.AnnotationType)
                     {
                         io_currentSettings.PopupTextProperty = getTextPropertySettings(i_newSettings.PopupTextProperty, io_currentSettings.PopupTextProperty);
                         if (i_newSettings.PopupTextAlignment.HasValue)
@@ -1243,7 +1243,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                     io_currentSettings.DateData = i_newSettings.DateData.Clone();
 
                     // スタンプ設定
-                    if (!StampBoxTypes.MaintainContents.Equals(i_newSettings.StampBoxType))
+                    if (!StampBoxTypes.MultiSelected.Equals(i_newSettings.StampBoxType))
                     {
                         io_currentSettings.StampBoxType = i_newSettings.StampBoxType;
                     }
@@ -1289,7 +1289,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 
                     // MaintainContents keeps the current StampType, as it does for StampBoxType
                     // above.
-                    if (!DtStampStyles.MaintainContents.Equals(i_newSettings.StampType))
+                    if (!DtStampStyles.None.Equals(i_newSettings.StampType))
                     {
                         io_currentSettings.StampType = i_newSettings.StampType;
                     }
@@ -1364,7 +1364,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                         // Each block field has its own "keep" marker: MaintainContents for
                         // TextAlignment and BlockType, null for IsUse and Text, and NaN for
                         // LineSpacing. An empty Text string is still copied.
-                        if (DtTextStampAlignment.MaintainContents != selected.TextAlignment)
+                        if (DtTextStampAlignment.MultiSelected != selected.TextAlignment)
                         {
                             current.TextAlignment = selected.TextAlignment;
                         }
@@ -1374,7 +1374,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                             current.IsUse = selected.IsUse;
                         }
 
-                        if (DtBlockType.MaintainContents != selected.BlockType)
+                        if (DtBlockType.None != selected.BlockType)
                         {
                             current.BlockType = selected.BlockType;
                         }
@@ -1513,7 +1513,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                 // For a seal that is not Url, the image file is written to ESealDataImagePath,
                 // which both callers set to a fresh path just before. For a Url seal, no file is
                 // made and the path is replaced by the clone's ImageSource.
-                if (sealData.ESealType != ESealTypes.Url)
+                if (sealData.ESealType != ESealTypes.ImageESeal)
                 {
                     // キャンセルコードビットマップの作成・保存(一時ファイル)
                     CDtSignatureLogoCreator.MakeSignatureLogoImage(io_signatureSettings.ESealDataImagePath, sealData, i_callerMethod);
@@ -1529,7 +1529,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                     // Reached only when an image can be read from the path. A Box seal keeps the
                     // BaseSizeForFixed it already has, and every other seal takes the size of that
                     // image.
-                    if (io_signatureSettings.ESealData.ESeal != ESeals.Box)
+                    if (io_signatureSettings.ESealData.ESeal != ESeals.Document)
                     {
                         // イメージ参照のために、表示サイズをセットする。
                         io_signatureSettings.BaseSizeForFixed = CDtAnnotationUIUtility.GetImageSize(io_signatureSettings.ESealDataImagePath);
@@ -1572,8 +1572,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                         }
 
                         break;
-                    case AnnotationTypes.ZenDateStamp:
-                    case AnnotationTypes.SankDateStamp:
+                    case AnnotationTypes.HorizontalTextStampV410:
+                    case AnnotationTypes.VerticalTextStampV410:
                         {
                             CDtTextStampAnnotationSettings annotationSettings = io_annotationSettings as CDtTextStampAnnotationSettings;
                             setDateDetailSettings(updatedData, annotationSettings.DateData);
@@ -1593,7 +1593,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                         }
 
                         break;
-                    case AnnotationTypes.ContinuousVerification:
+                    case AnnotationTypes.ESeal:
                         {
                             CDtSignatureAnnotationSettings annotationSettings = io_annotationSettings as CDtSignatureAnnotationSettings;
                             setDateDetailSettings(updatedData, annotationSettings.ESealData.DateData);
@@ -1637,8 +1637,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 
                 switch (io_annotationSettings.AnnotationType)
                 {
-                    case AnnotationTypes.ZenDateStamp:
-                    case AnnotationTypes.SankDateStamp:
+                    case AnnotationTypes.HorizontalTextStampV410:
+                    case AnnotationTypes.VerticalTextStampV410:
                         {
                             // The payload must be a CDtTextStampAnnotationSettings. Any other type
                             // gives null, and the merge then changes nothing.
@@ -1672,7 +1672,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                 CDtDefines.LOGGER.LogLocalFunctionStart("CDtAnnotationSettingsManager.reflectSignatureSettings", "Argument1 = {0} : Argument2 = {1}", i_changedValue, io_annotationSettings);
                 switch (io_annotationSettings.AnnotationType)
                 {
-                    case AnnotationTypes.ContinuousVerification:
+                    case AnnotationTypes.ESeal:
                         {
                             CDtSignatureAnnotationSettings annotationSettings = io_annotationSettings as CDtSignatureAnnotationSettings;
                             setSignatureAnnotationSettings(i_changedValue, annotationSettings);
@@ -1782,9 +1782,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                 switch (io_annotationSettings.AnnotationType)
                 {
                     case AnnotationTypes.Text:
-                    case AnnotationTypes.TextMemo:
-                    case AnnotationTypes.SankInput:
-                    case AnnotationTypes.NinInput:
+                    case AnnotationTypes.TextBox:
+                    case AnnotationTypes.StickyNoteM:
+                    case AnnotationTypes.StickyNoteL:
                         {
                             CDtTextAnnotationSettings settings = io_annotationSettings as CDtTextAnnotationSettings;
                             // The name is stored as given, null included. The merge in
@@ -1794,7 +1794,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                         }
 
                         break;
-                    case AnnotationTypes.TextMemo2:
+                    case AnnotationTypes.TextMemo:
                         {
                             CDtTextMemoAnnotationSettings settings = io_annotationSettings as CDtTextMemoAnnotationSettings;
                             settings.TextProperty.FontName = i_changedValue;
@@ -1802,8 +1802,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 
                         break;
                     case AnnotationTypes.DateStamp:
-                    case AnnotationTypes.ZenDateStamp:
-                    case AnnotationTypes.SankDateStamp:
+                    case AnnotationTypes.HorizontalTextStampV410:
+                    case AnnotationTypes.VerticalTextStampV410:
                         {
                             // DateStamp and the two text-stamp kinds are all read as
                             // CDtStampAnnotationSettings here. Blocks without a TextProperty are
@@ -1856,9 +1856,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                 switch (io_annotationSettings.AnnotationType)
                 {
                     case AnnotationTypes.Text:
-                    case AnnotationTypes.TextMemo:
-                    case AnnotationTypes.SankInput:
-                    case AnnotationTypes.NinInput:
+                    case AnnotationTypes.TextBox:
+                    case AnnotationTypes.StickyNoteM:
+                    case AnnotationTypes.StickyNoteL:
                         {
                             CDtTextAnnotationSettings settings = io_annotationSettings as CDtTextAnnotationSettings;
                             // Any value is stored here, including zero or a negative, unlike the
@@ -1867,7 +1867,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                         }
 
                         break;
-                    case AnnotationTypes.TextMemo2:
+                    case AnnotationTypes.TextMemo:
                         {
                             CDtTextMemoAnnotationSettings settings = io_annotationSettings as CDtTextMemoAnnotationSettings;
                             settings.TextProperty.FontSize = i_changedValue;
@@ -1875,8 +1875,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 
                         break;
                     case AnnotationTypes.DateStamp:
-                    case AnnotationTypes.ZenDateStamp:
-                    case AnnotationTypes.SankDateStamp:
+                    case AnnotationTypes.HorizontalTextStampV410:
+                    case AnnotationTypes.VerticalTextStampV410:
                         {
                             CDtStampAnnotationSettings settings = io_annotationSettings as CDtStampAnnotationSettings;
                             foreach (CDtStampBlockSetting setting in settings.BlockSettingList)
@@ -1922,16 +1922,16 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                 switch (io_annotationSettings.AnnotationType)
                 {
                     case AnnotationTypes.Text:
-                    case AnnotationTypes.TextMemo:
-                    case AnnotationTypes.SankInput:
-                    case AnnotationTypes.NinInput:
+                    case AnnotationTypes.TextBox:
+                    case AnnotationTypes.StickyNoteM:
+                    case AnnotationTypes.StickyNoteL:
                         {
                             CDtTextAnnotationSettings settings = io_annotationSettings as CDtTextAnnotationSettings;
                             settings.TextProperty.IsBold = i_changedValue;
                         }
 
                         break;
-                    case AnnotationTypes.TextMemo2:
+                    case AnnotationTypes.TextMemo:
                         {
                             CDtTextMemoAnnotationSettings settings = io_annotationSettings as CDtTextMemoAnnotationSettings;
                             settings.TextProperty.IsBold = i_changedValue;
@@ -1939,8 +1939,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 
                         break;
                     case AnnotationTypes.DateStamp:
-                    case AnnotationTypes.ZenDateStamp:
-                    case AnnotationTypes.SankDateStamp:
+                    case AnnotationTypes.HorizontalTextStampV410:
+                    case AnnotationTypes.VerticalTextStampV410:
                         {
                             CDtStampAnnotationSettings settings = io_annotationSettings as CDtStampAnnotationSettings;
                             foreach (CDtStampBlockSetting setting in settings.BlockSettingList)
@@ -1986,16 +1986,16 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                 switch (io_annotationSettings.AnnotationType)
                 {
                     case AnnotationTypes.Text:
-                    case AnnotationTypes.TextMemo:
-                    case AnnotationTypes.SankInput:
-                    case AnnotationTypes.NinInput:
+                    case AnnotationTypes.TextBox:
+                    case AnnotationTypes.StickyNoteM:
+                    case AnnotationTypes.StickyNoteL:
                         {
                             CDtTextAnnotationSettings settings = io_annotationSettings as CDtTextAnnotationSettings;
                             settings.TextProperty.IsItalic = i_changedValue;
                         }
 
                         break;
-                    case AnnotationTypes.TextMemo2:
+                    case AnnotationTypes.TextMemo:
                         {
                             CDtTextMemoAnnotationSettings settings = io_annotationSettings as CDtTextMemoAnnotationSettings;
                             settings.TextProperty.IsItalic = i_changedValue;
@@ -2003,8 +2003,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 
                         break;
                     case AnnotationTypes.DateStamp:
-                    case AnnotationTypes.ZenDateStamp:
-                    case AnnotationTypes.SankDateStamp:
+                    case AnnotationTypes.HorizontalTextStampV410:
+                    case AnnotationTypes.VerticalTextStampV410:
                         {
                             CDtStampAnnotationSettings settings = io_annotationSettings as CDtStampAnnotationSettings;
                             foreach (CDtStampBlockSetting setting in settings.BlockSettingList)
@@ -2050,16 +2050,16 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                 switch (io_annotationSettings.AnnotationType)
                 {
                     case AnnotationTypes.Text:
-                    case AnnotationTypes.TextMemo:
-                    case AnnotationTypes.SankInput:
-                    case AnnotationTypes.NinInput:
+                    case AnnotationTypes.TextBox:
+                    case AnnotationTypes.StickyNoteM:
+                    case AnnotationTypes.StickyNoteL:
                         {
                             CDtTextAnnotationSettings settings = io_annotationSettings as CDtTextAnnotationSettings;
                             settings.TextProperty.IsUnderline = i_changedValue;
                         }
 
                         break;
-                    case AnnotationTypes.TextMemo2:
+                    case AnnotationTypes.TextMemo:
                         {
                             CDtTextMemoAnnotationSettings settings = io_annotationSettings as CDtTextMemoAnnotationSettings;
                             settings.TextProperty.IsUnderline = i_changedValue;
@@ -2067,8 +2067,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 
                         break;
                     case AnnotationTypes.DateStamp:
-                    case AnnotationTypes.ZenDateStamp:
-                    case AnnotationTypes.SankDateStamp:
+                    case AnnotationTypes.HorizontalTextStampV410:
+                    case AnnotationTypes.VerticalTextStampV410:
                         {
                             CDtStampAnnotationSettings settings = io_annotationSettings as CDtStampAnnotationSettings;
                             foreach (CDtStampBlockSetting setting in settings.BlockSettingList)
@@ -2114,16 +2114,16 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                 switch (io_annotationSettings.AnnotationType)
                 {
                     case AnnotationTypes.Text:
-                    case AnnotationTypes.TextMemo:
-                    case AnnotationTypes.SankInput:
-                    case AnnotationTypes.NinInput:
+                    case AnnotationTypes.TextBox:
+                    case AnnotationTypes.StickyNoteM:
+                    case AnnotationTypes.StickyNoteL:
                         {
                             CDtTextAnnotationSettings settings = io_annotationSettings as CDtTextAnnotationSettings;
                             settings.TextProperty.IsStrikethrough = i_changedValue;
                         }
 
                         break;
-                    case AnnotationTypes.TextMemo2:
+                    case AnnotationTypes.TextMemo:
                         {
                             CDtTextMemoAnnotationSettings settings = io_annotationSettings as CDtTextMemoAnnotationSettings;
                             settings.TextProperty.IsStrikethrough = i_changedValue;
@@ -2131,8 +2131,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 
                         break;
                     case AnnotationTypes.DateStamp:
-                    case AnnotationTypes.ZenDateStamp:
-                    case AnnotationTypes.SankDateStamp:
+                    case AnnotationTypes.HorizontalTextStampV410:
+                    case AnnotationTypes.VerticalTextStampV410:
                         {
                             CDtStampAnnotationSettings settings = io_annotationSettings as CDtStampAnnotationSettings;
                             foreach (CDtStampBlockSetting setting in settings.BlockSettingList)
@@ -2178,9 +2178,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                 switch (io_annotationSettings.AnnotationType)
                 {
                     case AnnotationTypes.Text:
-                    case AnnotationTypes.TextMemo:
-                    case AnnotationTypes.SankInput:
-                    case AnnotationTypes.NinInput:
+                    case AnnotationTypes.TextBox:
+                    case AnnotationTypes.StickyNoteM:
+                    case AnnotationTypes.StickyNoteL:
                         {
                             CDtTextAnnotationSettings settings = io_annotationSettings as CDtTextAnnotationSettings;
                             // CloneCurrentValue gives the settings their own brush, so a later
@@ -2189,7 +2189,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                         }
 
                         break;
-                    case AnnotationTypes.TextMemo2:
+                    case AnnotationTypes.TextMemo:
                         {
                             CDtTextMemoAnnotationSettings settings = io_annotationSettings as CDtTextMemoAnnotationSettings;
                             settings.TextProperty.FontColor = i_changedValue.CloneCurrentValue();
@@ -2198,8 +2198,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                         break;
                     // DateStamp is not accepted here; its text colour is set through BaseColor.
                     // Colour changes leave BoxSize as it is.
-                    case AnnotationTypes.ZenDateStamp:
-                    case AnnotationTypes.SankDateStamp:
+                    case AnnotationTypes.HorizontalTextStampV410:
+                    case AnnotationTypes.VerticalTextStampV410:
                         {
                             CDtStampAnnotationSettings settings = io_annotationSettings as CDtStampAnnotationSettings;
                             foreach (CDtStampBlockSetting setting in settings.BlockSettingList)
@@ -2241,16 +2241,16 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                 switch (io_annotationSettings.AnnotationType)
                 {
                     case AnnotationTypes.Text:
-                    case AnnotationTypes.TextMemo:
-                    case AnnotationTypes.SankInput:
-                    case AnnotationTypes.NinInput:
+                    case AnnotationTypes.TextBox:
+                    case AnnotationTypes.StickyNoteM:
+                    case AnnotationTypes.StickyNoteL:
                         {
                             CDtTextAnnotationSettings settings = io_annotationSettings as CDtTextAnnotationSettings;
                             settings.TextAlignment = i_changedValue;
                         }
 
                         break;
-                    case AnnotationTypes.TextMemo2:
+                    case AnnotationTypes.TextMemo:
                         {
                             CDtTextMemoAnnotationSettings settings = io_annotationSettings as CDtTextMemoAnnotationSettings;
                             settings.TextAlignment = i_changedValue;
@@ -2284,9 +2284,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                 switch (io_annotationSettings.AnnotationType)
                 {
                     case AnnotationTypes.Text:
-                    case AnnotationTypes.TextMemo:
-                    case AnnotationTypes.SankInput:
-                    case AnnotationTypes.NinInput:
+                    case AnnotationTypes.TextBox:
+                    case AnnotationTypes.StickyNoteM:
+                    case AnnotationTypes.StickyNoteL:
                         {
                             CDtTextAnnotationSettings settings = io_annotationSettings as CDtTextAnnotationSettings;
                             // Any value is stored here, while the merge in
@@ -2296,7 +2296,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                         }
 
                         break;
-                    case AnnotationTypes.TextMemo2:
+                    case AnnotationTypes.TextMemo:
                         {
                             CDtTextMemoAnnotationSettings settings = io_annotationSettings as CDtTextMemoAnnotationSettings;
                             settings.TextLineHeight = i_changedValue;
@@ -2327,13 +2327,13 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
             {
                 CDtDefines.LOGGER.LogLocalFunctionStart("CDtAnnotationSettingsManager.reflectLineThicknessSettings", "Argument1 = {0} : Argument2 = {1}", i_changedValue, io_annotationSettings);
 
-                // Highlight, StrikeOut, Squiggly and Text are rejected with an ArgumentException.
+                // Marker, MaskRectAngle, MaskEllipse and Text are rejected with an ArgumentException.
                 switch (io_annotationSettings.AnnotationType)
                 {
                     case AnnotationTypes.Polygon:
                     case AnnotationTypes.Ink:
-                    case AnnotationTypes.Square:
-                    case AnnotationTypes.Circle:
+                    case AnnotationTypes.RectAngle:
+                    case AnnotationTypes.Ellipse:
                         {
                             CDtShapeAnnotationSettings settings = io_annotationSettings as CDtShapeAnnotationSettings;
                             settings.ShapeSettings.LineThickness = i_changedValue;
@@ -2341,23 +2341,23 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 
                         break;
                     case AnnotationTypes.Line:
-                    case AnnotationTypes.Pencil:
+                    case AnnotationTypes.Polyline:
                         {
                             CDtLineAnnotationSettings settings = io_annotationSettings as CDtLineAnnotationSettings;
                             settings.ShapeSettings.LineThickness = i_changedValue;
                         }
 
                         break;
-                    case AnnotationTypes.TextMemo:
-                    case AnnotationTypes.SankInput:
-                    case AnnotationTypes.NinInput:
+                    case AnnotationTypes.TextBox:
+                    case AnnotationTypes.StickyNoteM:
+                    case AnnotationTypes.StickyNoteL:
                         {
                             CDtTextAnnotationSettings settings = io_annotationSettings as CDtTextAnnotationSettings;
                             settings.ShapeSettings.LineThickness = i_changedValue;
                         }
 
                         break;
-                    case AnnotationTypes.TextMemo2:
+                    case AnnotationTypes.TextMemo:
                         {
                             CDtTextMemoAnnotationSettings settings = io_annotationSettings as CDtTextMemoAnnotationSettings;
                             settings.ShapeSettings.LineThickness = i_changedValue;
@@ -2391,8 +2391,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                 switch (io_annotationSettings.AnnotationType)
                 {
                     case AnnotationTypes.Polygon:
-                    case AnnotationTypes.Circle:
-                    case AnnotationTypes.Square:
+                    case AnnotationTypes.Ellipse:
+                    case AnnotationTypes.RectAngle:
                         {
                             CDtShapeAnnotationSettings settings = io_annotationSettings as CDtShapeAnnotationSettings;
                             settings.ShapeSettings.LineType = i_changedValue;
@@ -2400,23 +2400,23 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 
                         break;
                     case AnnotationTypes.Line:
-                    case AnnotationTypes.Pencil:
+                    case AnnotationTypes.Polyline:
                         {
                             CDtLineAnnotationSettings settings = io_annotationSettings as CDtLineAnnotationSettings;
                             settings.ShapeSettings.LineType = i_changedValue;
                         }
 
                         break;
-                    case AnnotationTypes.TextMemo:
-                    case AnnotationTypes.SankInput:
-                    case AnnotationTypes.NinInput:
+                    case AnnotationTypes.TextBox:
+                    case AnnotationTypes.StickyNoteM:
+                    case AnnotationTypes.StickyNoteL:
                         {
                             CDtTextAnnotationSettings settings = io_annotationSettings as CDtTextAnnotationSettings;
                             settings.ShapeSettings.LineType = i_changedValue;
                         }
 
                         break;
-                    case AnnotationTypes.TextMemo2:
+                    case AnnotationTypes.TextMemo:
                         {
                             CDtTextMemoAnnotationSettings settings = io_annotationSettings as CDtTextMemoAnnotationSettings;
                             settings.ShapeSettings.LineType = i_changedValue;
@@ -2455,7 +2455,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                 switch (io_annotationSettings.AnnotationType)
                 {
                     case AnnotationTypes.Line:
-                    case AnnotationTypes.Pencil:
+                    case AnnotationTypes.Polyline:
                         {
                             CDtLineAnnotationSettings settings = io_annotationSettings as CDtLineAnnotationSettings;
                             settings.LineEndType = i_changedValue;
@@ -2489,7 +2489,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                 switch (io_annotationSettings.AnnotationType)
                 {
                     case AnnotationTypes.Line:
-                    case AnnotationTypes.Pencil:
+                    case AnnotationTypes.Polyline:
                         {
                             CDtLineAnnotationSettings settings = io_annotationSettings as CDtLineAnnotationSettings;
                             settings.LineStartType = i_changedValue;
@@ -2498,7 +2498,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                         break;
                     // TextMemo2 accepts a start shape but is rejected by
                     // reflectLineEndTypeSettings.
-                    case AnnotationTypes.TextMemo2:
+                    case AnnotationTypes.TextMemo:
                         {
                             CDtTextMemoAnnotationSettings settings = io_annotationSettings as CDtTextMemoAnnotationSettings;
                             settings.LineStartType = i_changedValue;
@@ -2531,12 +2531,12 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 
                 switch (io_annotationSettings.AnnotationType)
                 {
-                    case AnnotationTypes.Highlight:
+                    case AnnotationTypes.Marker:
                     case AnnotationTypes.Polygon:
-                    case AnnotationTypes.Circle:
-                    case AnnotationTypes.Square:
-                    case AnnotationTypes.Strikethrough:
-                    case AnnotationTypes.Squiggly:
+                    case AnnotationTypes.Ellipse:
+                    case AnnotationTypes.RectAngle:
+                    case AnnotationTypes.MaskRectAngle:
+                    case AnnotationTypes.MaskEllipse:
                     case AnnotationTypes.Ink:
                         {
                             CDtShapeAnnotationSettings settings = io_annotationSettings as CDtShapeAnnotationSettings;
@@ -2545,23 +2545,23 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 
                         break;
                     case AnnotationTypes.Line:
-                    case AnnotationTypes.Pencil:
+                    case AnnotationTypes.Polyline:
                         {
                             CDtLineAnnotationSettings settings = io_annotationSettings as CDtLineAnnotationSettings;
                             settings.ShapeSettings.LineColor = i_changedValue.CloneCurrentValue();
                         }
 
                         break;
-                    case AnnotationTypes.NinInput:
-                    case AnnotationTypes.SankInput:
-                    case AnnotationTypes.TextMemo:
+                    case AnnotationTypes.StickyNoteL:
+                    case AnnotationTypes.StickyNoteM:
+                    case AnnotationTypes.TextBox:
                         {
                             CDtTextAnnotationSettings settings = io_annotationSettings as CDtTextAnnotationSettings;
                             settings.ShapeSettings.LineColor = i_changedValue.CloneCurrentValue();
                         }
 
                         break;
-                    case AnnotationTypes.TextMemo2:
+                    case AnnotationTypes.TextMemo:
                         {
                             CDtTextMemoAnnotationSettings settings = io_annotationSettings as CDtTextMemoAnnotationSettings;
                             settings.ShapeSettings.LineColor = i_changedValue.CloneCurrentValue();
@@ -2570,8 +2570,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                         break;
                     // Among the popup kinds, only the two input kinds take a line colour. The text
                     // kinds take a fill colour in reflectFillColorSettings.
-                    case AnnotationTypes.ZenPopupInput:
-                    case AnnotationTypes.SankPopupInput:
+                    case AnnotationTypes.Underline:
+                    case AnnotationTypes.Highlight:
                         {
                             CDtManuscriptTextAnnotationSettings settings = io_annotationSettings as CDtManuscriptTextAnnotationSettings;
                             settings.ShapeSettings.LineColor = i_changedValue.CloneCurrentValue();
@@ -2604,28 +2604,28 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 
                 switch (io_annotationSettings.AnnotationType)
                 {
-                    case AnnotationTypes.Highlight:
+                    case AnnotationTypes.Marker:
                     case AnnotationTypes.Polygon:
-                    case AnnotationTypes.Circle:
-                    case AnnotationTypes.Square:
-                    case AnnotationTypes.Strikethrough:
-                    case AnnotationTypes.Squiggly:
+                    case AnnotationTypes.Ellipse:
+                    case AnnotationTypes.RectAngle:
+                    case AnnotationTypes.MaskRectAngle:
+                    case AnnotationTypes.MaskEllipse:
                         {
                             CDtShapeAnnotationSettings settings = io_annotationSettings as CDtShapeAnnotationSettings;
                             settings.ShapeSettings.FillColor = i_changedValue.CloneCurrentValue();
                         }
 
                         break;
-                    case AnnotationTypes.TextMemo:
-                    case AnnotationTypes.SankInput:
-                    case AnnotationTypes.NinInput:
+                    case AnnotationTypes.TextBox:
+                    case AnnotationTypes.StickyNoteM:
+                    case AnnotationTypes.StickyNoteL:
                         {
                             CDtTextAnnotationSettings settings = io_annotationSettings as CDtTextAnnotationSettings;
                             settings.ShapeSettings.FillColor = i_changedValue.CloneCurrentValue();
                         }
 
                         break;
-                    case AnnotationTypes.TextMemo2:
+                    case AnnotationTypes.TextMemo:
                         {
                             CDtTextMemoAnnotationSettings settings = io_annotationSettings as CDtTextMemoAnnotationSettings;
                             settings.ShapeSettings.FillColor = i_changedValue.CloneCurrentValue();
@@ -2634,15 +2634,15 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                         break;
                     // Line and Pencil also carry a fill colour in their ShapeSettings.
                     case AnnotationTypes.Line:
-                    case AnnotationTypes.Pencil:
+                    case AnnotationTypes.Polyline:
                         {
                             CDtLineAnnotationSettings settings = io_annotationSettings as CDtLineAnnotationSettings;
                             settings.ShapeSettings.FillColor = i_changedValue.CloneCurrentValue();
                         }
 
                         break;
-                    case AnnotationTypes.ZenPopupText:
-                    case AnnotationTypes.SankPopupText:
+                    case AnnotationTypes.TextNote:
+                    case AnnotationTypes.Strikethrough:
                         {
                             CDtManuscriptTextAnnotationSettings settings = io_annotationSettings as CDtManuscriptTextAnnotationSettings;
                             settings.ShapeSettings.FillColor = i_changedValue.CloneCurrentValue();
@@ -2685,8 +2685,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 
                         break;
 
-                    case AnnotationTypes.ZenDateStamp:
-                    case AnnotationTypes.SankDateStamp:
+                    case AnnotationTypes.HorizontalTextStampV410:
+                    case AnnotationTypes.VerticalTextStampV410:
                         // The frame LineColor takes the caller's brush instance, not a clone. A
                         // Brush that is not a SolidColorBrush leaves LineColor and the block font
                         // colours null.
@@ -2728,18 +2728,18 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                 // signature kinds, throw an ArgumentException.
                 switch (io_annotationSettings.AnnotationType)
                 {
-                    case AnnotationTypes.ZenDateStamp:
-                    case AnnotationTypes.SankDateStamp:
+                    case AnnotationTypes.HorizontalTextStampV410:
+                    case AnnotationTypes.VerticalTextStampV410:
                         {
                             CDtTextStampAnnotationSettings settings = io_annotationSettings as CDtTextStampAnnotationSettings;
                             settings.ColorTransparent = i_changedValue;
                         }
 
                         break;
-                    case AnnotationTypes.ZenPopupInput:
-                    case AnnotationTypes.SankPopupInput:
-                    case AnnotationTypes.ZenPopupText:
-                    case AnnotationTypes.SankPopupText:
+                    case AnnotationTypes.Underline:
+                    case AnnotationTypes.Highlight:
+                    case AnnotationTypes.TextNote:
+                    case AnnotationTypes.Strikethrough:
                         {
                             CDtManuscriptTextAnnotationSettings settings = io_annotationSettings as CDtManuscriptTextAnnotationSettings;
                             settings.ColorTransparent = i_changedValue;
@@ -2747,7 +2747,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 
                         break;
                     case AnnotationTypes.Text:
-                    case AnnotationTypes.TextMemo:
+                    case AnnotationTypes.TextBox:
                         {
                             CDtTextAnnotationSettings settings = io_annotationSettings as CDtTextAnnotationSettings;
                             settings.ColorTransparent = i_changedValue;
@@ -2763,19 +2763,19 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                         break;
                     // Both image kinds accept transparency here, even though SetAnnotationSettings
                     // never copies it for SankGif.
-                    case AnnotationTypes.ZenGif:
-                    case AnnotationTypes.SankGif:
+                    case AnnotationTypes.Image:
+                    case AnnotationTypes.ImageStamp:
                         {
                             CDtImageAnnotationSettings settings = io_annotationSettings as CDtImageAnnotationSettings;
                             settings.ColorTransparent = i_changedValue;
                         }
 
                         break;
-                    case AnnotationTypes.Highlight:
+                    case AnnotationTypes.Marker:
                     case AnnotationTypes.Ink:
                     case AnnotationTypes.Polygon:
-                    case AnnotationTypes.Square:
-                    case AnnotationTypes.Circle:
+                    case AnnotationTypes.RectAngle:
+                    case AnnotationTypes.Ellipse:
                         {
                             CDtShapeAnnotationSettings settings = io_annotationSettings as CDtShapeAnnotationSettings;
                             settings.ColorTransparent = i_changedValue;
@@ -2783,14 +2783,14 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 
                         break;
                     case AnnotationTypes.Line:
-                    case AnnotationTypes.Pencil:
+                    case AnnotationTypes.Polyline:
                         {
                             CDtLineAnnotationSettings settings = io_annotationSettings as CDtLineAnnotationSettings;
                             settings.ColorTransparent = i_changedValue;
                         }
 
                         break;
-                    case AnnotationTypes.TextMemo2:
+                    case AnnotationTypes.TextMemo:
                         {
                             CDtTextMemoAnnotationSettings settings = io_annotationSettings as CDtTextMemoAnnotationSettings;
                             settings.ColorTransparent = i_changedValue;
@@ -2823,7 +2823,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 
                 switch (io_annotationSettings.AnnotationType)
                 {
-                    case AnnotationTypes.ZenPopupText:
+                    case AnnotationTypes.TextNote:
                         {
                             CDtManuscriptTextAnnotationSettings settings = io_annotationSettings as CDtManuscriptTextAnnotationSettings;
                             settings.PopupTextProperty.FontName = i_changedValue;
@@ -2856,7 +2856,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 
                 switch (io_annotationSettings.AnnotationType)
                 {
-                    case AnnotationTypes.ZenPopupText:
+                    case AnnotationTypes.TextNote:
                         {
                             CDtManuscriptTextAnnotationSettings settings = io_annotationSettings as CDtManuscriptTextAnnotationSettings;
                             settings.PopupTextProperty.FontSize = i_changedValue;
@@ -2889,7 +2889,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 
                 switch (io_annotationSettings.AnnotationType)
                 {
-                    case AnnotationTypes.ZenPopupText:
+                    case AnnotationTypes.TextNote:
                         {
                             CDtManuscriptTextAnnotationSettings settings = io_annotationSettings as CDtManuscriptTextAnnotationSettings;
                             settings.PopupTextProperty.IsBold = i_changedValue;
@@ -2922,7 +2922,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 
                 switch (io_annotationSettings.AnnotationType)
                 {
-                    case AnnotationTypes.ZenPopupText:
+                    case AnnotationTypes.TextNote:
                         {
                             CDtManuscriptTextAnnotationSettings settings = io_annotationSettings as CDtManuscriptTextAnnotationSettings;
                             settings.PopupTextProperty.IsItalic = i_changedValue;
@@ -2955,7 +2955,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 
                 switch (io_annotationSettings.AnnotationType)
                 {
-                    case AnnotationTypes.ZenPopupText:
+                    case AnnotationTypes.TextNote:
                         {
                             CDtManuscriptTextAnnotationSettings settings = io_annotationSettings as CDtManuscriptTextAnnotationSettings;
                             // The brush is stored as the caller's instance, while the other colour
@@ -2990,7 +2990,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 
                 switch (io_annotationSettings.AnnotationType)
                 {
-                    case AnnotationTypes.ZenPopupText:
+                    case AnnotationTypes.TextNote:
                         {
                             CDtManuscriptTextAnnotationSettings settings = io_annotationSettings as CDtManuscriptTextAnnotationSettings;
                             settings.PopupTextAlignment = i_changedValue;
@@ -3023,7 +3023,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 
                 switch (io_annotationSettings.AnnotationType)
                 {
-                    case AnnotationTypes.ZenPopupText:
+                    case AnnotationTypes.TextNote:
                         {
                             CDtManuscriptTextAnnotationSettings settings = io_annotationSettings as CDtManuscriptTextAnnotationSettings;
                             settings.PopupTextLineHeight = i_changedValue;

@@ -348,11 +348,11 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                         string resourceKey = "ESealStatusIcon_DigitalStamp";
                         if (i_iconSource.CertificateType != SignatureCertificateType.DigitalStamp)
                         {
-                            if (i_iconSource.Verify == SignatureValidState.Invalid)
+                            if (i_iconSource.Verify == SignatureValidState.Valid_INVALID)
                             {
                                 resourceKey = "ESealStatusIcon_Tampered";
                             }
-                            else if (i_iconSource.Verify == SignatureValidState.Valid || i_iconSource.Verify == SignatureValidState.SelfSigned)
+                            else if (i_iconSource.Verify == SignatureValidState.Valid_VALID || i_iconSource.Verify == SignatureValidState.Valid_UNKNOWN)
                             {
                                 resourceKey = "ESealStatusIcon_NotTampered";
                             }

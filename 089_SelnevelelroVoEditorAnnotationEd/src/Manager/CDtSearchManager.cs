@@ -795,7 +795,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 					targets.Remove(DtSearchTargets.None);
 
 					// もし手書きテキストをチェックしない場合は追加しない
-					if ((i_searchOption & DtSearchOption.EasySearchHandWrite) == 0)
+					if ((i_searchOption & DtSearchOption.IncludeAnnotation) == 0)
 					{
 						// Annotation stays a target only when EasySearchHandWrite is set.
 						targets.Remove(DtSearchTargets.Annotation);
@@ -1641,7 +1641,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 					DtSearchOption optimizedOption = i_searchData.SearchOption;
 
 					// アノテーションの場合は, 追加処理
-					optimizedOption &= ~DtSearchOption.EasySearchHandWrite;
+					optimizedOption &= ~DtSearchOption.IncludeAnnotation;
 
 					if (m_pdfModelFacade != null)
 					{
@@ -1720,7 +1720,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 				if (i_searchData != null)
 				{
 					IList<string> searchWordList = new List<string>();
-					if (i_searchData.SearchMode == DtSearchMode.Simple)
+					if (i_searchData.SearchMode == DtSearchMode.Exact)
 					{
 						searchWordList.Add(i_searchData.SearchWord);
 					}
@@ -1735,13 +1735,13 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 					}
 
 					// カタカナの区別
-					if (!i_searchData.SearchOption.HasFlag(DtSearchOption.KanaSensitive))
+					if (!i_searchData.SearchOption.HasFlag(DtSearchOption.NotIgnoreKanaType))
 					{
 						compareOptions |= CompareOptions.IgnoreKanaType;
 					}
 
 					// 全角と半角の区別
-					if (!i_searchData.SearchOption.HasFlag(DtSearchOption.WidthSensitive))
+					if (!i_searchData.SearchOption.HasFlag(DtSearchOption.NotIgnoreWidth))
 					{
 						compareOptions |= CompareOptions.IgnoreWidth;
 					}
@@ -1749,8 +1749,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 					// 手書きテキスト 及び ハイライトは, 除外する
 					IList<AnnotationTypes> excludeAnnotationTypes = new List<AnnotationTypes>
 						{
-							AnnotationTypes.PenStraightColored,
-							AnnotationTypes.HighlighterStraightColored,
+							AnnotationTypes.Ink,
+							AnnotationTypes.Marker,
 						};
 
 					// Comparison follows the current UI culture.

@@ -201,9 +201,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                     }
 
                     // 文字スタンプは種類が違ったらfalse
-                    if ((checkAnnotationType == AnnotationTypes.TextStamp) || (checkAnnotationType == AnnotationTypes.ImageStamp))
+                    if ((checkAnnotationType == AnnotationTypes.HorizontalTextStampV410) || (checkAnnotationType == AnnotationTypes.VerticalTextStampV410))
                     {
-                        // For text and image stamps an equal AnnotationType is not enough; every
+                        // For horizontal and vertical text stamps an equal AnnotationType is not enough; every
                         // selected item must also share one StampType. IsSameTextStampType returns
                         // false as soon as an item is not a CDtTextStampAnnotationViewModel.
                         if (ret)
@@ -796,7 +796,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                 // group are not.
                 foreach (CDtAbstractAnnotationViewModel anno in GetSelectedAnnotations(false))
                 {
-                    if (anno.AnnotationType == AnnotationTypes.DateStamp || anno.AnnotationType == AnnotationTypes.TextStamp || anno.AnnotationType == AnnotationTypes.ImageStamp)
+                    if (anno.AnnotationType == AnnotationTypes.DateStamp || anno.AnnotationType == AnnotationTypes.HorizontalTextStampV410 || anno.AnnotationType == AnnotationTypes.VerticalTextStampV410)
                     {
                         CDtStampAnnotationViewModel stampVM = anno as CDtStampAnnotationViewModel;
                         if (stampVM.HasDateDetailDefault == true)
@@ -1832,7 +1832,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                         switch (annotationGroupMode)
                         {
                             case DtGroupDrawingMode.Group:
-                            case DtGroupDrawingMode.Popup:
+                            case DtGroupDrawingMode.GroupInnerSelect:
                                 if (isIndividualSelect)
                                 {
                                     annotationGroupMode = DtGroupDrawingMode.None;
@@ -1841,7 +1841,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                             case DtGroupDrawingMode.None:
                                 if (!isIndividualSelect)
                                 {
-                                    annotationGroupMode = DtGroupDrawingMode.All;
+                                    annotationGroupMode = DtGroupDrawingMode.UI;
                                 }
                                 break;
                             default:
@@ -1983,7 +1983,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                     }
                     else
                     {
-                        completedEventArgs.SetProperty(DtChangeSelectedEventCallRequest.SynchronousForThumb, false, true, false);
+                        completedEventArgs.SetProperty(DtChangeSelectedEventCallRequest.SynchronousForThumb, false, true, false, null);
                     }
                 }
                 else
@@ -2027,7 +2027,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                 {
                     // Synchronous is sent with AnnotationTypes.Unknown as its second value, where
                     // the other completed events pass a bool or null.
-                    completedEventArgs.SetProperty(DtChangeSelectedEventCallRequest.Synchronous, AnnotationTypes.Unknown, true, false);
+                    completedEventArgs.SetProperty(DtChangeSelectedEventCallRequest.Synchronous, AnnotationTypes.Unknown, true, false, null);
                 }
                 else
                 {
@@ -2089,7 +2089,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                         case AnnotationTypes.Square:
                         case AnnotationTypes.Circle:
                         case AnnotationTypes.Polygon:
-                        case AnnotationTypes.Cloud:
+                        case AnnotationTypes.MaskRectAngle:
                             ret = CDtAnnotationSettingsMerger.MergeRectangleSettingsList(settingsList);
                             break;
                         case AnnotationTypes.Ellipse:
@@ -2100,13 +2100,13 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                             ret = CDtAnnotationSettingsMerger.MergeInkSettingsList(settingsList);
                             break;
                         case AnnotationTypes.Text:
-                        case AnnotationTypes.Others:
-                        case AnnotationTypes.Balloon:
-                        case AnnotationTypes.QueryBalloon:
+                        case AnnotationTypes.TextBox:
+                        case AnnotationTypes.StickyNoteM:
+                        case AnnotationTypes.StickyNoteL:
                             ret = CDtAnnotationSettingsMerger.MergeTextSettingsList(settingsList);
                             break;
-                        case AnnotationTypes.TextStamp:
-                        case AnnotationTypes.ImageStamp:
+                        case AnnotationTypes.HorizontalTextStampV410:
+                        case AnnotationTypes.VerticalTextStampV410:
                             ret = CDtAnnotationSettingsMerger.MergeTextStampSettingsList(settingsList);
 
                             // 単独選択でない場合はプレビュー設定を解除する
@@ -2129,7 +2129,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                             }
 
                             break;
-                        case AnnotationTypes.ESeal:
+                        case AnnotationTypes.ImageStamp:
                         case AnnotationTypes.Image:
                             ret = CDtAnnotationSettingsMerger.MergeImageSettingsList(settingsList);
                             // 単独選択でない場合はプレビュー設定を解除する
@@ -2153,10 +2153,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                                 IsHack = false;
                             }
                             break;
-                        case AnnotationTypes.ManuscriptTextChange:
-                        case AnnotationTypes.ManuscriptTextInsert:
-                        case AnnotationTypes.ManuscriptTextCancel:
-                        case AnnotationTypes.ManuscriptTextDelete:
+                        case AnnotationTypes.ManuscriptText:
+                        case AnnotationTypes.Underline:
+                        case AnnotationTypes.TextNote:
+                        case AnnotationTypes.Strikethrough:
                             ret = CDtAnnotationSettingsMerger.MergeManuscriptTextSettingsList(settingsList);
                             break;
                         // For a type with no case, ret stays null and is still handed to
@@ -2506,7 +2506,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                             }
 
                             // 新規選択するアノテーションの領域選択状態が確定のとき
-                            DtGroupDrawingMode drawingMode = DtGroupDrawingMode.All;
+                            DtGroupDrawingMode drawingMode = DtGroupDrawingMode.UI;
                             if (!drawingMode.Equals(i_groupMode))
                             {
                                 createAddAnnotationResult = true;
@@ -2649,7 +2649,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                                 // 追加選択している必要はない。選択状態が反転するときは追加する必要なし
                                 // Group表示。Group未選択で１件選択済みの動作で、かつ選択対象がGroupに入ってないアノテーションのときは、
                                 // ポップアップメニュー状態。右クリックのみ選択状態を変更しない
-                                DtGroupDrawingMode drawingMode = DtGroupDrawingMode.All;
+                                DtGroupDrawingMode drawingMode = DtGroupDrawingMode.UI;
                                 // This branch is reached only when the target's group is the sole
                                 // selected group and there are no individual selections, or some
                                 // selected group has an inner one. If that fails, the else branch
@@ -2785,7 +2785,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                             {
                                 // オプションからのグループ表示設定の場合は、イベント直前の動作がOptionAnnotation即時操作
                                 // 追加選択している必要はない
-                                DtGroupDrawingMode drawingMode = DtGroupDrawingMode.All;
+                                DtGroupDrawingMode drawingMode = DtGroupDrawingMode.UI;
                                 // This is reached only when the target's group is the sole
                                 // selected group and either nothing is individually selected or
                                 // some inner selection exists. Unlike Ctrl-click, when that fails
@@ -2861,7 +2861,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                 // through unchanged.
                 if (DtGroupDrawingMode.None.Equals(defGroupMode))
                 {
-                    defGroupMode = DtGroupDrawingMode.All;
+                    defGroupMode = DtGroupDrawingMode.UI;
                 }
 
                 ret = getSelectionResultOfAdding(i_targetDrawingInfo, defGroupMode, i_isReserveOnly);
@@ -3652,7 +3652,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                     foreach (CDtAbstractAnnotationDrawingInfo drawingInfo in i_drawingInfoList)
                     {
                         // 選択結果がグループであれば選択状態にあるグループ内アノテーションは対象外にする(設計上の仕様)
-                        DtGroupDrawingMode drawingMode = DtGroupDrawingMode.Popup;
+                        DtGroupDrawingMode drawingMode = DtGroupDrawingMode.GroupInnerSelect;
                         // Ungrouped items go in as Popup, and grouped ones use their group's
                         // DrawingMode. AddingGroup then widens None to All.
                         if (null != drawingInfo.GroupInfo)
@@ -3850,9 +3850,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
             switch (i_viewModel.AnnotationType)
             {
                 case AnnotationTypes.Text:
-                case AnnotationTypes.Others:
-                case AnnotationTypes.Balloon:
-                case AnnotationTypes.QueryBalloon:
+                case AnnotationTypes.TextBox:
+                case AnnotationTypes.StickyNoteM:
+                case AnnotationTypes.StickyNoteL:
                     CDtTextAnnotationViewModel textAnnotation = i_viewModel as CDtTextAnnotationViewModel;
                     if (null == textAnnotation)
                     {
@@ -3908,10 +3908,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                         }
                     }
                     break;
-                case AnnotationTypes.ESeal:
+                case AnnotationTypes.ImageStamp:
                 case AnnotationTypes.Image:
                     CDtImageAnnotationViewModel imageStampViewModel = i_viewModel as CDtImageAnnotationViewModel;
-                    // Images and seals are allowed only while IsImageStampEditingPreview is set,
+                    // Images and image stamps are allowed only while IsImageStampEditingPreview is set,
                     // or when the view model is not a CDtImageAnnotationViewModel.
                     if ((null == imageStampViewModel) || imageStampViewModel.IsImageStampEditingPreview)
                     {
@@ -3973,20 +3973,20 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                     case AnnotationTypes.Polyline:
                     case AnnotationTypes.DateStamp:
                     case AnnotationTypes.Text:
-                    case AnnotationTypes.ESeal:
+                    case AnnotationTypes.ImageStamp:
                     case AnnotationTypes.Ellipse:
                     case AnnotationTypes.Image:
-                    case AnnotationTypes.ImageStamp:
+                    case AnnotationTypes.VerticalTextStampV410:
                     case AnnotationTypes.Highlight:
-                    case AnnotationTypes.Others:
+                    case AnnotationTypes.TextBox:
                     case AnnotationTypes.TextMemo:
-                    case AnnotationTypes.History:
-                    case AnnotationTypes.ManuscriptTextChange:
-                    case AnnotationTypes.ManuscriptTextInsert:
-                    case AnnotationTypes.ManuscriptTextCancel:
-                    case AnnotationTypes.ManuscriptTextDelete:
-                    case AnnotationTypes.TextStamp:
-                    case AnnotationTypes.Cloud:
+                    case AnnotationTypes.Marker:
+                    case AnnotationTypes.ManuscriptText:
+                    case AnnotationTypes.Underline:
+                    case AnnotationTypes.TextNote:
+                    case AnnotationTypes.Strikethrough:
+                    case AnnotationTypes.HorizontalTextStampV410:
+                    case AnnotationTypes.MaskRectAngle:
                         if (i_targetGroup.Equals(DtAnnotationTypeGroup.Normal))
                         {
                             ret = true;
@@ -4028,20 +4028,20 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                     case AnnotationTypes.Polyline:
                     case AnnotationTypes.DateStamp:
                     case AnnotationTypes.Text:
-                    case AnnotationTypes.ESeal:
+                    case AnnotationTypes.ImageStamp:
                     case AnnotationTypes.Ellipse:
                     case AnnotationTypes.Image:
-                    case AnnotationTypes.ImageStamp:
+                    case AnnotationTypes.VerticalTextStampV410:
                     case AnnotationTypes.Highlight:
-                    case AnnotationTypes.Others:
+                    case AnnotationTypes.TextBox:
                     case AnnotationTypes.TextMemo:
-                    case AnnotationTypes.History:
-                    case AnnotationTypes.ManuscriptTextChange:
-                    case AnnotationTypes.ManuscriptTextInsert:
-                    case AnnotationTypes.ManuscriptTextCancel:
-                    case AnnotationTypes.ManuscriptTextDelete:
-                    case AnnotationTypes.TextStamp:
-                    case AnnotationTypes.Cloud:
+                    case AnnotationTypes.Marker:
+                    case AnnotationTypes.ManuscriptText:
+                    case AnnotationTypes.Underline:
+                    case AnnotationTypes.TextNote:
+                    case AnnotationTypes.Strikethrough:
+                    case AnnotationTypes.HorizontalTextStampV410:
+                    case AnnotationTypes.MaskRectAngle:
                         if (i_targetGroup.Equals(DtAnnotationTypeGroup.Normal))
                         {
                             ret = true;
@@ -4165,7 +4165,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                 // runs.
                 bool ret = false;
 
-                DtStampStyles checkedType = DtStampStyles.Unknown;
+                DtStampStyles checkedType = DtStampStyles.None;
 
                 // 対象のテキストスタンプスタンプのタイプが一つになるか確認する
                 for (int i = 0; i < i_checkedViewModelList.Count; i++)

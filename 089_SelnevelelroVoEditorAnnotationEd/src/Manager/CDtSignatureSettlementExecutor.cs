@@ -381,7 +381,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                             // The first restored annotation is passed as the focus ID, so
                             // restoreInfo must be non-empty here, which the enclosing check
                             // ensures.
-                            m_selectionManager.Select(restoreInfo, DtGroupDrawingMode.Normal, false, true, true, null, (uint?)restoreInfo[0].ID, true);
+                            m_selectionManager.Select(restoreInfo, DtGroupDrawingMode.None, false, true, true, null, (uint?)restoreInfo[0].ID, true);
                         }
                         finally
                         {
@@ -557,7 +557,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                 CDtDefines.LOGGER.LogLocalFunctionStart("CDtSignatureSettlementExecutor.settledSignatureTakeOverSaveEventHandler", "Argument1 = {0}", i_owner);
 
                 // 印鑑の確定処理取得
-                isSettled = settledSignatureTakeOverEventHandler(i_owner, null, DtDocumentType.INVALID, null);
+                isSettled = settledSignatureTakeOverEventHandler(i_owner, null, DtDocumentType.None, null);
             }
             finally
             {
@@ -652,11 +652,11 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                             // the given type and settings.
                             if (i_filePath != null)
                             {
-                                documentModel.SaveAs(i_filePath, i_documentType, i_saveSettings, DtSaveMode.SaveForAddSignature);
+                                documentModel.SaveAs(i_filePath, i_documentType, i_saveSettings, DtSaveMode.ExcuteSigning);
                             }
                             else
                             {
-                                documentModel.Save(DtSaveMode.SaveForAddSignature);
+                                documentModel.Save(DtSaveMode.ExcuteSigning);
                             }
                         }
                     }
@@ -853,7 +853,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                                     CDtAbstractAnnotationInfo targetInfo = null;
                                     try
                                     {
-                                        targetInfo = m_pdfModelFacade.GetPageAnnotationData(g.Key, new List<uint> { o.TemporaryStampID }, DtDataExclusion.ExcludePage).FirstOrDefault();
+                                        targetInfo = m_pdfModelFacade.GetPageAnnotationData(g.Key, new List<uint> { o.TemporaryStampID }, DtDataExclusion.None).FirstOrDefault();
                                     }
                                     catch (Exception)
                                     {
@@ -994,7 +994,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 
                     if (nativeSignatureData != null)
                     {
-                        IList<CDtAbstractAnnotationInfo> addedAnnotationInfo = m_pdfModelFacade.GetPageAnnotationData(g.Key, DtDataExclusion.ExcludePage);
+                        IList<CDtAbstractAnnotationInfo> addedAnnotationInfo = m_pdfModelFacade.GetPageAnnotationData(g.Key, DtDataExclusion.None);
 
                         foreach (CDtSignatureData data in nativeSignatureData)
                         {

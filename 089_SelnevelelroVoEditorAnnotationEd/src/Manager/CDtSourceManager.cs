@@ -737,7 +737,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                         // and their signature data are deleted, and every later page up to the
                         // highest dirty page gets -1. Removing pages 2 and 5 with annotations up
                         // to page 8 gives page 8 a total of -2, so it ends on page 6.
-                        foreach (var page in i_pageSettingsList.Where(a => a.Kind.Equals(CDtPageChangeSettings.DtKind.Remove))
+                        foreach (var page in i_pageSettingsList.Where(a => a.Kind.Equals(CDtPageChangeSettings.DtKind.Delete))
                                                                .Select(a => a.OldPageIndex)
                                                                .OrderByDescending(a => a))
                         {
@@ -751,7 +751,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 
                         #region 挿入ページの確保
                         // Insert positions are new indices, taken in ascending order.
-                        var insertIndexList = i_pageSettingsList.Where(a => a.Kind.Equals(CDtPageChangeSettings.DtKind.Insert))
+                        var insertIndexList = i_pageSettingsList.Where(a => a.Kind.Equals(CDtPageChangeSettings.DtKind.Add))
                                                                 .Select(a => a.NewPageIndex)
                                                                 .OrderBy(a => a);
                         var insertOffset = 0;
@@ -1425,16 +1425,16 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                     var request = cacheState.Request;
                     var annotType = DtDataExclusion.None;
 
-                    // Without WithLogoPath, form and form-text annotations are excluded. Groups
-                    // and comments are always excluded.
+                    // Without WithLogoPath, the image stamps' logo file paths are left out. The
+                    // model has no other exclusion for these requests.
                     if (!request.OptionFlag.HasFlag(DtRequestOptionFlags.WithLogoPath))
                     {
-                        annotType |= DtDataExclusion.Form;
-                        annotType |= DtDataExclusion.FormText;
+                        annotType |= DtDataExclusion.ImageStampLogoFilePath;
+                        annotType |= DtDataExclusion.None;
                     }
 
-                    annotType |= DtDataExclusion.Group;
-                    annotType |= DtDataExclusion.Comment;
+                    annotType |= DtDataExclusion.None;
+                    annotType |= DtDataExclusion.None;
 
                     // An annotation ID list takes precedence over a signature ID list. With
                     // neither, the whole page is fetched.

@@ -688,7 +688,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 
                         // For Visit image stamps, the base stamp's image is kept in place of the
                         // impression's.
-                        if (temp[i].Stamp == Stamps.Visit && temp[i].StampType == StampTypes.ImageStamp)
+                        if (temp[i].Stamp == Stamps.Default && temp[i].StampType == StampTypes.ImageStamp)
                         {
                             temporaryData.ImageSource = temp[i].ImageSource;
                         }
@@ -804,7 +804,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                         temporaryData = beingPlacedSignatureData[temporaryData.BaseID].OrderByDescending(a => a.ImpressionDate).First();
 
                         // For text seals, the base entry's image is kept.
-                        if (temp[i].ESeal == ESeals.Text)
+                        if (temp[i].ESealType == ESealTypes.TextESeal)
                         {
                             temporaryData.ImageSource = temp[i].ImageSource;
                         }

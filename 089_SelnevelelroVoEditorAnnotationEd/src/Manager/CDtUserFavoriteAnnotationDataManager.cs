@@ -26,6 +26,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
     using Selnevel.elroVo.Library.UI;
     using Selnevel.iW.Common.Library.Log;
     using CDtDefines = Selnevel.elroVo.Editor.Annotation.Editor.CDtDefines;
+    using CDtShowMessageBox = Selnevel.elroVo.Editor.Annotation.Editor.CDtShowMessageBox;
 
     /// <summary>
     /// クイック入力 お気に入りエリア データマネージャ クラス
@@ -709,7 +710,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                                 do
                                 {
                                     newFavoriteID = Guid.NewGuid().ToString();
-                                    newPath = Path.Combine(CDtFolderControl.GetFolderPath(FolderControls.UserFolder), "Favorite", newFavoriteID);
+                                    newPath = Path.Combine(CDtFolderControl.GetFolderPath(FolderControls.LocalApplicationDataNeutral), "Favorite", newFavoriteID);
                                 }
                                 while (Directory.Exists(newPath));
 
@@ -1125,7 +1126,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                 favFileControl.Initialize();
                 // First throws when the ID has disappeared from storage. The exception is logged
                 // and rethrown to the export code.
-                CDtAbstractAnnotationViewModel viewModel = CDtFavoriteAnnotationDataCreator.ConvertFavoriteAnnotationToAnnotationViewModel(favFileControl.GetFavoriteAnnotationData(new List<string> { i_id }).First());
+                IList<CDtAbstractAnnotationViewModel> viewModel = CDtFavoriteAnnotationDataCreator.ConvertFavoriteAnnotationToAnnotationViewModel(favFileControl.GetFavoriteAnnotationData(new List<string> { i_id }).First());
 
                 // エクスポート用にイメージデータを作成
                 imageSource = CDtFavoriteAnnotationDataCreator.CreateFavoriteImage(viewModel, i_size);

@@ -347,10 +347,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
 
                 // テキスト系アノテーションだった場合
                 if ((AnnotationTypes.Text == m_annotationStatusViewModel.CurrentAnnotationType) ||
-                    (AnnotationTypes.TextWithRightBottomAnchor == m_annotationStatusViewModel.CurrentAnnotationType) ||
+                    (AnnotationTypes.TextBox == m_annotationStatusViewModel.CurrentAnnotationType) ||
                     (AnnotationTypes.TextMemo == m_annotationStatusViewModel.CurrentAnnotationType) ||
-                    (AnnotationTypes.InfoText == m_annotationStatusViewModel.CurrentAnnotationType) ||
-                    (AnnotationTypes.InfoTextWithRightBottomAnchor == m_annotationStatusViewModel.CurrentAnnotationType))
+                    (AnnotationTypes.StickyNoteM == m_annotationStatusViewModel.CurrentAnnotationType) ||
+                    (AnnotationTypes.StickyNoteL == m_annotationStatusViewModel.CurrentAnnotationType))
                 {
                     // 変更対象プロパティがテキスト寄せ以外の場合は、他の装飾プロパティ変更フラグの状態を参照
                     if (DtAnnotationPropertyTypes.TextAlignment ==
@@ -420,9 +420,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                             // テキスト系を以下で分ける
                             // テキスト、右下基準テキスト、TODOアノテ、右下基準TODOアノテ
                             if ((AnnotationTypes.Text == _tavm.AnnotationType) ||
-                                (AnnotationTypes.TextWithRightBottomAnchor == _tavm.AnnotationType) ||
-                                (AnnotationTypes.InfoText == _tavm.AnnotationType) ||
-                                (AnnotationTypes.InfoTextWithRightBottomAnchor == _tavm.AnnotationType))
+                                (AnnotationTypes.TextBox == _tavm.AnnotationType) ||
+                                (AnnotationTypes.StickyNoteM == _tavm.AnnotationType) ||
+                                (AnnotationTypes.StickyNoteL == _tavm.AnnotationType))
                             {
                                 // These four types are read through the text annotation view
                                 // model. Text memo is handled separately below because it is read

@@ -78,7 +78,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                 //テキスト系のアノテーション以外は処理を行わない
                 if (i_viewModel != null && (i_viewModel.AnnotationType == AnnotationTypes.TextBox ||
                    i_viewModel.AnnotationType == AnnotationTypes.ManuscriptText || i_viewModel.AnnotationType == AnnotationTypes.TextMemo ||
-                   i_viewModel.AnnotationType == AnnotationTypes.ImageText || i_viewModel.AnnotationType == AnnotationTypes.Callout))
+                   i_viewModel.AnnotationType == AnnotationTypes.Text || i_viewModel.AnnotationType == AnnotationTypes.Callout))
                 {
                     // Only TextBox, ManuscriptText, MemoText, ImageText and Callout annotations
                     // are checked against the last edited annotation.

@@ -1131,7 +1131,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
             }
             // 注釈タイプが電子署名の場合は選択モードを確認
             else if ((this._annotationType == AnnotationTypes.Signature) ||
-                     (this._annotationType == AnnotationTypes.AnnotationPDFDirectSignature))
+                     (this._annotationType == AnnotationTypes.ESeal))
             {
                 // 電子署名の追加モードの場合のみ編集可能
                 if (this._annotationStatusViewModel.CurrentEditMode == DtEditMode.InsertTemporarySignature)
@@ -1212,14 +1212,14 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
 
             // 注釈タイプの確認
             if ((this._annotationType == AnnotationTypes.Signature) ||
-                (this._annotationType == AnnotationTypes.AnnotationPDFDirectSignature))
+                (this._annotationType == AnnotationTypes.ESeal))
             {
                 // 電子署名の追加モードの確認
                 if (this._annotationStatusViewModel.CurrentEditMode == DtEditMode.InsertTemporarySignature)
                 {
                     var settings = this._annotationSettings as CDtSignatureAnnotationSettings;
                     if ((settings != null) &&
-                        (settings.ESealData.ESealType != ESealTypes.ImageImport))
+                        (settings.ESealData.ESealType != ESealTypes.ImageESeal))
                     {
                         result = this.IsPropertyPanelEnabled;
                     }
@@ -2057,8 +2057,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                         this.ImageStampPreviewOpacity = this._annotationSettings.ColorOpacity;
                     }
                     else if ((this._annotationType == AnnotationTypes.Signature) ||
-                             (this._annotationType == AnnotationTypes.AnnotationPDFDirectSignature) ||
-                             (this._annotationType == AnnotationTypes.AnnotationInkSignature))
+                             (this._annotationType == AnnotationTypes.ESeal) ||
+                             (this._annotationType == AnnotationTypes.TemporaryESeal))
                     {
                         // 電子署名
                         CDtSignatureAnnotationSettings settings = this._annotationSettings as CDtSignatureAnnotationSettings;
@@ -2111,16 +2111,16 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                 new CDtLineTypeData(LineTypes.Solid, Application.Current.TryFindResource("GL_ANO_8000_0004") as string),
                 new CDtLineTypeData(LineTypes.Dash, Application.Current.TryFindResource("GL_ANO_8000_0005") as string),
                 new CDtLineTypeData(LineTypes.Dot, Application.Current.TryFindResource("GL_ANO_8000_0006") as string),
-                new CDtLineTypeData(LineTypes.HighlighterFluorescent, Application.Current.TryFindResource("GL_ANO_8000_0007") as string),
-                new CDtLineTypeData(LineTypes.HighlighterColored, Application.Current.TryFindResource("GL_ANO_8000_0008") as string),
+                new CDtLineTypeData(LineTypes.Cloud, Application.Current.TryFindResource("GL_ANO_8000_0007") as string),
+                new CDtLineTypeData(LineTypes.LargeCloud, Application.Current.TryFindResource("GL_ANO_8000_0008") as string),
                 new CDtLineTypeData(LineTypes.DashDot, Application.Current.TryFindResource("GL_ANO_8000_0009") as string),
-                new CDtLineTypeData(LineTypes.LongDash, Application.Current.TryFindResource("GL_ANO_8000_0010") as string),
-                new CDtLineTypeData(LineTypes.LongDashDot, Application.Current.TryFindResource("GL_ANO_8000_0011") as string),
-                new CDtLineTypeData(LineTypes.LongDashDotDot, Application.Current.TryFindResource("GL_ANO_8000_0012") as string),
-                new CDtLineTypeData(LineTypes.LongDot, Application.Current.TryFindResource("GL_ANO_8000_0013") as string),
-                new CDtLineTypeData(LineTypes.ShortDash, Application.Current.TryFindResource("GL_ANO_8000_0014") as string),
-                new CDtLineTypeData(LineTypes.ShortDashDot, Application.Current.TryFindResource("GL_ANO_8000_0015") as string),
-                new CDtLineTypeData(LineTypes.ShortDashDotDot, Application.Current.TryFindResource("GL_ANO_8000_0016") as string),
+                new CDtLineTypeData(LineTypes.DotLongDash, Application.Current.TryFindResource("GL_ANO_8000_0010") as string),
+                new CDtLineTypeData(LineTypes.DashDotLarge, Application.Current.TryFindResource("GL_ANO_8000_0011") as string),
+                new CDtLineTypeData(LineTypes.DashDotDot, Application.Current.TryFindResource("GL_ANO_8000_0012") as string),
+                new CDtLineTypeData(LineTypes.DotLarge, Application.Current.TryFindResource("GL_ANO_8000_0013") as string),
+                new CDtLineTypeData(LineTypes.DotMiddle, Application.Current.TryFindResource("GL_ANO_8000_0014") as string),
+                new CDtLineTypeData(LineTypes.DashDotMiddle, Application.Current.TryFindResource("GL_ANO_8000_0015") as string),
+                new CDtLineTypeData(LineTypes.DashDotDot, Application.Current.TryFindResource("GL_ANO_8000_0016") as string),
                 new CDtLineTypeData(LineTypes.Unknown, Application.Current.TryFindResource("GL_ANO_8000_0017") as string)
             };
 
@@ -2145,7 +2145,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                     LineEndTypes.Allow),
                 new CDtLineEndTypeData(
                     Application.Current.TryFindResource("GL_ANO_8000_0022") as string,
-                    LineEndTypes.SquareArrow),
+                    LineEndTypes.Triangle),
                 new CDtLineEndTypeData(
                     Application.Current.TryFindResource("GL_ANO_8000_0023") as string,
                     LineEndTypes.Circle),
@@ -2154,19 +2154,19 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                     LineEndTypes.Diamond),
                 new CDtLineEndTypeData(
                     Application.Current.TryFindResource("GL_ANO_8000_0025") as string,
-                    LineEndTypes.RoundArrow),
+                    LineEndTypes.ReverseArrow),
                 new CDtLineEndTypeData(
                     Application.Current.TryFindResource("GL_ANO_8000_0026") as string,
-                    LineEndTypes.BlackDot),
+                    LineEndTypes.Square),
                 new CDtLineEndTypeData(
                     Application.Current.TryFindResource("GL_ANO_8000_0027") as string,
-                    LineEndTypes.DiamondArrow),
+                    LineEndTypes.ReverseTriangle),
                 new CDtLineEndTypeData(
                     Application.Current.TryFindResource("GL_ANO_8000_0028") as string,
-                    LineEndTypes.ParallelLine),
+                    LineEndTypes.Butt),
                 new CDtLineEndTypeData(
                     Application.Current.TryFindResource("GL_ANO_8000_0029") as string,
-                    LineEndTypes.LoopedArrow),
+                    LineEndTypes.Slash),
                 new CDtLineEndTypeData(
                     Application.Current.TryFindResource("GL_ANO_8000_0030") as string,
                     LineEndTypes.Unknown)
@@ -2188,7 +2188,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
 
             // Unknown and inline text annotations never store a colour.
             if ((this.AnnotationType == AnnotationTypes.Unknown) ||
-                (this.AnnotationType == AnnotationTypes.AnnotationInlineText))
+                (this.AnnotationType == AnnotationTypes.Text))
             {
                 return;
             }
@@ -2262,7 +2262,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                 this._imageStampPreviewSource = null;
             }
             else if ((i_annotationType == AnnotationTypes.Signature) ||
-                    (i_annotationType == AnnotationTypes.AnnotationInkSignature))
+                    (i_annotationType == AnnotationTypes.TemporaryESeal))
             {
                 this.SignaturePreviewCollection.Clear();
             }
@@ -2733,19 +2733,19 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
             else if (item.LineType == LineTypes.Solid)
             {
                 if ((this.AnnotationType == AnnotationTypes.Arrow) ||
-                    (this.AnnotationType == AnnotationTypes.AnnotationCloud) ||
-                    (this.AnnotationType == AnnotationTypes.AnnotationBalloon))
+                    (this.AnnotationType == AnnotationTypes.MaskRectAngle) ||
+                    (this.AnnotationType == AnnotationTypes.Callout))
                 {
                     flag = false;
                 }
             }
-            else if ((item.LineType == LineTypes.ShortDashDot) ||
-                     (item.LineType == LineTypes.ShortDashDotDot))
+            else if ((item.LineType == LineTypes.DashDotMiddle) ||
+                     (item.LineType == LineTypes.DashDotDot))
             {
                 // 該当線種設定が存在しないモードの選択の確認
 
                 if ((this.AnnotationType == AnnotationTypes.Arrow) ||
-                     (this.AnnotationType == AnnotationTypes.AnnotationCloud) ||
+                     (this.AnnotationType == AnnotationTypes.MaskRectAngle) ||
                      (this.AnnotationType == AnnotationTypes.Ellipse) ||
                      (this.AnnotationType == AnnotationTypes.Stamp))
                 {
@@ -2754,13 +2754,13 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
             }
             else if ((item.LineType == LineTypes.Dot) ||
                      (item.LineType == LineTypes.DashDot) ||
-                     (item.LineType == LineTypes.LongDash) ||
-                     (item.LineType == LineTypes.ShortDash) ||
-                     (item.LineType == LineTypes.HighlighterFluorescent) ||
-                     (item.LineType == LineTypes.HighlighterColored) ||
-                     (item.LineType == LineTypes.LongDashDot) ||
-                     (item.LineType == LineTypes.LongDashDotDot) ||
-                     (item.LineType == LineTypes.LongDot))
+                     (item.LineType == LineTypes.DotLongDash) ||
+                     (item.LineType == LineTypes.DotMiddle) ||
+                     (item.LineType == LineTypes.Cloud) ||
+                     (item.LineType == LineTypes.LargeCloud) ||
+                     (item.LineType == LineTypes.DashDotLarge) ||
+                     (item.LineType == LineTypes.DashDotDot) ||
+                     (item.LineType == LineTypes.DotLarge))
             {
                 // 一部の線種設定が存在しないモードの選択の確認
 

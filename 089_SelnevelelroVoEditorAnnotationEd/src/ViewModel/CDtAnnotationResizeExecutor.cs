@@ -167,7 +167,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                         // Both text annotation types must be backed by CDtTextAnnotationViewModel,
                         // because the result of the as-cast below is used without a null check.
                         if (iavm.AnnotationType == PDFModelCommon.AnnotationTypes.Text
-                            || iavm.AnnotationType == PDFModelCommon.AnnotationTypes.TextAnnotationOnManuscript)
+                            || iavm.AnnotationType == PDFModelCommon.AnnotationTypes.TextBox)
                         {
                             // 付箋と原稿扉は外枠とリサイズ枠の座標が一致しないため、Resize出来る最大値を算出して、ViewModelに渡す
                             Rect displayPageRect = CDtAnnotationUIUtility.GetMaxDisplayPageRect(this.m_annotationStatusViewModel.Common.Zoom,
@@ -232,11 +232,11 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                         case PDFModelCommon.AnnotationTypes.Strikethrough:                          // 下線（取消線）
                         case PDFModelCommon.AnnotationTypes.Squiggly:                           // 下線（波線）
                         case PDFModelCommon.AnnotationTypes.Stamp:                              // 押印（自社開発品タスク#06285:電子印鑑対応）
-                        case PDFModelCommon.AnnotationTypes.RegionDeletion:                     // 部分削除
-                        case PDFModelCommon.AnnotationTypes.FreehandHighlight:                  // ハイライト（フリーハンド）
-                        case PDFModelCommon.AnnotationTypes.AreaMask:                           // 隠し塗り
-                        case PDFModelCommon.AnnotationTypes.TextAnnotationOnManuscript:         // 原稿扉領域テキスト
-                        case PDFModelCommon.AnnotationTypes.PolygonCloud:                       // 雲
+                        case PDFModelCommon.AnnotationTypes.Redact:                     // 部分削除
+                        case PDFModelCommon.AnnotationTypes.Ink:                  // ハイライト（フリーハンド）
+                        case PDFModelCommon.AnnotationTypes.MaskRectAngle:                           // 隠し塗り
+                        case PDFModelCommon.AnnotationTypes.TextBox:         // 原稿扉領域テキスト
+                        case PDFModelCommon.AnnotationTypes.MaskEllipse:                       // 雲
                             iavm.ResizeAnnotation(rcd.HorizontalChange, rcd.VerticalChange, rcd.HandleType, rcd.IsShiftKeyDown);
                             break;
                         case PDFModelCommon.AnnotationTypes.TextMemo:                           // テキスト付箋
@@ -316,10 +316,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                             case PDFModelCommon.AnnotationTypes.Strikethrough:                      // 下線（取消線）
                             case PDFModelCommon.AnnotationTypes.Squiggly:                       // 下線（波線）
                             case PDFModelCommon.AnnotationTypes.Stamp:                          // 押印（自社開発品タスク#06285:電子印鑑対応）
-                            case PDFModelCommon.AnnotationTypes.RegionDeletion:                 // 部分削除
-                            case PDFModelCommon.AnnotationTypes.FreehandHighlight:              // ハイライト（フリーハンド）
-                            case PDFModelCommon.AnnotationTypes.AreaMask:                       // 隠し塗り 
-                            case PDFModelCommon.AnnotationTypes.PolygonCloud:                   // 雲
+                            case PDFModelCommon.AnnotationTypes.Redact:                 // 部分削除
+                            case PDFModelCommon.AnnotationTypes.Ink:              // ハイライト（フリーハンド）
+                            case PDFModelCommon.AnnotationTypes.MaskRectAngle:                       // 隠し塗り 
+                            case PDFModelCommon.AnnotationTypes.MaskEllipse:                   // 雲
                             case PDFModelCommon.AnnotationTypes.Arrow:                      // 矢印(開始点指定)
                                 // Polyline2 is committed through the shape path, which needs a
                                 // corner adorner. Line uses the line adorner path.
@@ -336,7 +336,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                                 break;
                             case PDFModelCommon.AnnotationTypes.Text:                 // テキスト
                             case PDFModelCommon.AnnotationTypes.FileAttachment:       // 添付ファイル
-                            case PDFModelCommon.AnnotationTypes.TextAnnotationOnManuscript:     // 原稿扉領域テキスト
+                            case PDFModelCommon.AnnotationTypes.TextBox:     // 原稿扉領域テキスト
                             case PDFModelCommon.AnnotationTypes.FreehandLine:                       // フリーハンド
                                 // Freehand and file attachment are committed through the text
                                 // path, which only acts on a CDtTextAnnotationThumb.

@@ -957,7 +957,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                         this.AnnotationStatusViewModel.CancelAddAnnotation();
                         this.AnnotationStatusViewModel.CancelSelectAreaMode();
                         this.AnnotationStatusViewModel.Selection.UnSelectAll(false);
-                        this.AnnotationStatusViewModel.Selection.Select(group, DtGroupDrawingMode.Virtual);
+                        this.AnnotationStatusViewModel.Selection.Select(group, DtGroupDrawingMode.Group, true, true);
                         this.AnnotationStatusViewModel.Selection.BringIntoView
                             (DtBringIntoViewSearchMethod.ID, DtTargetType.Annotation, annotationID, DtBringIntoViewTrigger.UserSelect);
 
@@ -1463,7 +1463,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
         private static IList<AnnotationTypes> s_excludeAnnotationTypes
             = new List<AnnotationTypes>
                 {
-                    AnnotationTypes.StampError,
+                    AnnotationTypes.Signature,
                     AnnotationTypes.Stamp
                 };
 
@@ -1475,20 +1475,20 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                 {
                     { AnnotationFilterTypes.Text, new AnnotationTypes[] { AnnotationTypes.Text } },
                     { AnnotationFilterTypes.TextBox, new AnnotationTypes[] { AnnotationTypes.FreeText } },
-                    { AnnotationFilterTypes.TextMemo, new AnnotationTypes[] { AnnotationTypes.Balloon } },
+                    { AnnotationFilterTypes.TextMemo, new AnnotationTypes[] { AnnotationTypes.StickyNoteM } },
                     { AnnotationFilterTypes.Line, new AnnotationTypes[] { AnnotationTypes.Line } },
                     { AnnotationFilterTypes.RectAngle, new AnnotationTypes[] { AnnotationTypes.Square } },
                     { AnnotationFilterTypes.Ellipse, new AnnotationTypes[] { AnnotationTypes.Circle } },
                     { AnnotationFilterTypes.Polygon, new AnnotationTypes[] { AnnotationTypes.Polygon } },
                     { AnnotationFilterTypes.Polyline, new AnnotationTypes[] { AnnotationTypes.Polyline } },
                     { AnnotationFilterTypes.Ink, new AnnotationTypes[] { AnnotationTypes.Ink } },
-                    { AnnotationFilterTypes.Marker, new AnnotationTypes[] { AnnotationTypes.MaskText } },
+                    { AnnotationFilterTypes.Marker, new AnnotationTypes[] { AnnotationTypes.TextBox } },
                     { AnnotationFilterTypes.MaskRectAngle, new AnnotationTypes[] { AnnotationTypes.MaskRectAngle } },
                     { AnnotationFilterTypes.MaskEllipse, new AnnotationTypes[] { AnnotationTypes.MaskEllipse } },
-                    { AnnotationFilterTypes.Image, new AnnotationTypes[] { AnnotationTypes.Stamp_Picture } },
+                    { AnnotationFilterTypes.Image, new AnnotationTypes[] { AnnotationTypes.Image } },
                     { AnnotationFilterTypes.SimpleDateStamp, new AnnotationTypes[] { AnnotationTypes.DateStamp } },
                     { AnnotationFilterTypes.ImageStamp, new AnnotationTypes[] { AnnotationTypes.ImageStamp } },
-                    { AnnotationFilterTypes.StickyNote, new AnnotationTypes[] { AnnotationTypes.Stamp_Memo, AnnotationTypes.StickyNote } },
+                    { AnnotationFilterTypes.StickyNote, new AnnotationTypes[] { AnnotationTypes.TextMemo, AnnotationTypes.StickyNote } },
                     { AnnotationFilterTypes.Highlight, new AnnotationTypes[] { AnnotationTypes.Highlight } },
                     { AnnotationFilterTypes.Underline, new AnnotationTypes[] { AnnotationTypes.Underline } },
                     { AnnotationFilterTypes.Strikethrough, new AnnotationTypes[] { AnnotationTypes.Strikethrough } },
@@ -1619,7 +1619,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
 			{
 				get
 				{
-					DtStampStyles returnValue = DtStampStyles.Unknown;
+					DtStampStyles returnValue = DtStampStyles.None;
 					// Non-stamp items report Unknown, which no stamp-style filter button maps to.
 					CDtStampAnnotationInfo stampInfo = this.SourceItem as CDtStampAnnotationInfo;
 					if (stampInfo != null)
@@ -1778,7 +1778,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                 switch (AppAnnotationType)
                 {
                     case AnnotationTypes.ImageStamp:
-                    case AnnotationTypes.Stamp_Picture:
+                    case AnnotationTypes.Image:
                         // 印面（画像印面、画像）は詳細があるので生成しておく
                         m_detailItems = new List<CDtNavigationDisplayItemBase<CDtAbstractAnnotationInfo>>()
                         {

@@ -530,7 +530,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
 							AnnotationStatusViewModel.CancelAddAnnotation();
 							AnnotationStatusViewModel.CancelSelectAreaMode();
 							AnnotationStatusViewModel.Selection.UnSelectAll( false );
-							AnnotationStatusViewModel.Selection.Select( selectDataList, DtGroupDrawingMode.SelectionAndExpand, true );
+							AnnotationStatusViewModel.Selection.Select( selectDataList, DtGroupDrawingMode.None, true, true );
 							// The focused signature was ordered last, so it is the one scrolled
 							// to. With no focused signature on this page, the last selected one is
 							// used.

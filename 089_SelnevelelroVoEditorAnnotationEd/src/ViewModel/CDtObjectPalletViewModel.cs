@@ -682,7 +682,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                 isObjectGroupExpanded = setting.Read(SettingDatas.IsObjectGroupExpanded);
                 isStampGroupExpanded = setting.Read(SettingDatas.IsStampGroupExpanded);
                 isManuscriptTextGroupExpanded = setting.Read(SettingDatas.IsManuscriptTextGroupExpanded);
-                isFavoriteGroupExpanded = setting.Read(SettingDatas.IsFavoriteExpanded);
+                isFavoriteGroupExpanded = setting.Read(SettingDatas.IsFavoriteGroupExpanded);
 
                 IsSelectGroupExpanded = Convert.ToBoolean(isSelectGroupExpanded, 
                     System.Globalization.CultureInfo.InvariantCulture);

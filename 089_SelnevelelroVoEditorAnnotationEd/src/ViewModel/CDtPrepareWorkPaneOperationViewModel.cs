@@ -850,7 +850,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
 					{
 						AnnotationStatusViewModel.CurrentEditMode = editMode;
 						AnnotationStatusViewModel.CurrentAnnotationSettings = null;
-						AnnotationStatusViewModel.UI.SetOverrideCursor(null);
+						AnnotationStatusViewModel.UI.SetOverrideCursor(null, AnnotationTypes.None);
 						AnnotationStatusViewModel.UI.FocusToWorkPane();
 						return;
 					}
@@ -877,7 +877,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
 			{
 				return false;
 			}
-			if (!AnnotationStatusViewModel.Common.IsCurrentEditMode(DtEditName.Annotation))
+			if (!AnnotationStatusViewModel.Common.IsCurrentEditMode(CDtDefines.ANNOTATION_MODE_KEY))
 			{
 				return false;
 			}

@@ -483,31 +483,31 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                 // IsSelectGroupExpanded
                 if(ObjectPalletViewModel.IsSelectGroupExpanded.HasValue)
                 {
-                    data.Write(SettingDatas.SelectGroupExpanded, ObjectPalletViewModel.IsSelectGroupExpanded.Value.ToString());
+                    data.Write(SettingDatas.IsSelectGroupExpanded, ObjectPalletViewModel.IsSelectGroupExpanded.Value.ToString());
                 }
 
                 // IsObjectGroupExpanded
                 if(ObjectPalletViewModel.IsObjectGroupExpanded.HasValue)
                 {
-                    data.Write(SettingDatas.ObjectGroupExpanded, ObjectPalletViewModel.IsObjectGroupExpanded.Value.ToString());
+                    data.Write(SettingDatas.IsObjectGroupExpanded, ObjectPalletViewModel.IsObjectGroupExpanded.Value.ToString());
                 }
 
                 // IsStampGroupExpanded
                 if(ObjectPalletViewModel.IsStampGroupExpanded.HasValue)
                 {
-                    data.Write(SettingDatas.StampGroupExpanded, ObjectPalletViewModel.IsStampGroupExpanded.Value.ToString());
+                    data.Write(SettingDatas.IsStampGroupExpanded, ObjectPalletViewModel.IsStampGroupExpanded.Value.ToString());
                 }
 
                 // IsManuscriptTextGroupExpanded
                 if(ObjectPalletViewModel.IsManuscriptTextGroupExpanded.HasValue)
                 {
-                    data.Write(SettingDatas.ManuscriptTextGroupExpanded, ObjectPalletViewModel.IsManuscriptTextGroupExpanded.Value.ToString());
+                    data.Write(SettingDatas.IsManuscriptTextGroupExpanded, ObjectPalletViewModel.IsManuscriptTextGroupExpanded.Value.ToString());
                 }
 
                 // IsFavoriteGroupExpanded
                 if(ObjectPalletViewModel.IsFavoriteGroupExpanded.HasValue)
                 {
-                    data.Write(SettingDatas.FavoriteGroupExpanded, ObjectPalletViewModel.IsFavoriteGroupExpanded.Value.ToString());
+                    data.Write(SettingDatas.IsFavoriteGroupExpanded, ObjectPalletViewModel.IsFavoriteGroupExpanded.Value.ToString());
                 }
 
                 // PropertyAreaActualHeight

@@ -68,7 +68,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                     case AnnotationTypes.Stamp:
                     case AnnotationTypes.Callout:
                     case AnnotationTypes.TextBox:
-                    case AnnotationTypes.Label:
+                    case AnnotationTypes.StickyNoteM:
                         // 全選択した後にテキストプロパティを設定する
                         selectAllText( annotationViewModel );
                         // selectAllText must run first, because this call changes only the current

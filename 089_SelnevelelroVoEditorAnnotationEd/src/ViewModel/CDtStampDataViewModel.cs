@@ -160,7 +160,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel {
                     // the stamp data. Because the preview is built once, the shown date stays at
                     // the first build unless TextStampPreview is cleared.
                     foreach (var data in textStampAnnotationSettings.BlockSettingList) {
-                        if ((DtBlockType.DateStampBlock == data.BlockType) &&
+                        if ((DtBlockType.Date == data.BlockType) &&
                             (null != textStampAnnotationSettings.DateData)) {
                             if (textStampAnnotationSettings.DateData.IsFixedTime.HasValue) {
                                 if (!textStampAnnotationSettings.DateData.IsFixedTime.Value) {
@@ -172,11 +172,11 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel {
                     }
 
                     if (CDtStampDataUtility.IsHorizontalTextStamp(StampData)) {
-                        DtTextStampSizings textStampSize = DtTextStampSizings.TextStampSizingsFreeSize;
+                        DtTextStampSizings textStampSize = DtTextStampSizings.SpecifiedFontSize;
                         // Fixed size needs both dimensions to be nonzero. For example, a 120 by 0
                         // box is still drawn at free size.
                         if ((textStampAnnotationSettings.BoxSize.Width != 0) && (textStampAnnotationSettings.BoxSize.Height != 0)) {
-                            textStampSize = DtTextStampSizings.TextStampSizingsFixedSize;
+                            textStampSize = DtTextStampSizings.SpecifiedFixedSize;
                         }
 
                         var grid = CDtAnnotationDrawer.GetTextStampAnnotationUIElement(CDtAnnotationDrawerUtility.CreateTextStampAnnotationDrawArgs(textStampAnnotationSettings, textStampSize, 0, 0)) as Grid;
@@ -192,12 +192,12 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel {
                         // requires each value to be a double.
                         double tmpMenuItemThumbnailWidth = (double)System.Windows.Application.Current.FindResource("StampMenuItemThumbnailWidth");
                         double tmpMenuItemThumbnailHeight = (double)System.Windows.Application.Current.FindResource("StampMenuItemThumbnailHeight");
-                        DtTextStampSizings textStampSize = DtTextStampSizings.TextStampSizingsFreeSize;
+                        DtTextStampSizings textStampSize = DtTextStampSizings.SpecifiedFontSize;
 
                         // Same fixed-size rule as for horizontal stamps: both box dimensions must
                         // be nonzero.
                         if ((textStampAnnotationSettings.BoxSize.Width != 0) && (textStampAnnotationSettings.BoxSize.Height != 0)) {
-                            textStampSize = DtTextStampSizings.TextStampSizingsFixedSize;
+                            textStampSize = DtTextStampSizings.SpecifiedFixedSize;
                         }
 
                         var grid = CDtAnnotationDrawer.GetVerticalTextStampAnnotationUIElement(

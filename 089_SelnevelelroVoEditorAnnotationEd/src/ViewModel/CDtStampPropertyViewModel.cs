@@ -213,7 +213,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
 
                     // A watermark takes its base colour from the first block's font colour, so
                     // BlockSettingList must hold at least one block. It is always shown as Text.
-                    if (i_stampAnnotationSettings.AnnotationType == AnnotationTypes.DOWatermark)
+                    if (i_stampAnnotationSettings.AnnotationType == AnnotationTypes.TextStamp)
                     {
                         baseColorBrush = i_stampAnnotationSettings.BlockSettingList[0].TextProperty.FontColor;
                         this.StampType = DtStampStyles.Text;
@@ -372,7 +372,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                 CDtSignatureAnnotationSettings signatureSettings = i_annotationSettings as CDtSignatureAnnotationSettings;
                 if (signatureSettings != null
                     && signatureSettings.ESealData != null
-                    && signatureSettings.ESealData.ESealType == ESealTypes.Build)
+                    && signatureSettings.ESealData.ESealType == ESealTypes.TextESeal)
                 {
                     // ビルド印鑑からスタンプの場合は、日時は、「IsAddDate」の値に従う
                     result = signatureSettings.ESealData.IsAddDate;
@@ -681,15 +681,15 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
             // Null settings yield a null preview.
             if (i_textStampAnnotationSettings != null)
             {
-                if (i_textStampAnnotationSettings.AnnotationType == AnnotationTypes.DOVerticalTextStamp)
+                if (i_textStampAnnotationSettings.AnnotationType == AnnotationTypes.VerticalTextStampV410)
                 {
-                    DtTextStampSizings textStampSizing = DtTextStampSizings.AutoSizing;
+                    DtTextStampSizings textStampSizing = DtTextStampSizings.SpecifiedFontSize;
                     // Manual sizing needs both sides non-zero. Example: 120 × 0 gives AutoSizing.
                     // NaN compares unequal to 0, so NaN dimensions select ManualSizing.
                     if (i_textStampAnnotationSettings.BoxSize.Width != 0d &&
                         i_textStampAnnotationSettings.BoxSize.Height != 0d)
                     {
-                        textStampSizing = DtTextStampSizings.ManualSizing;
+                        textStampSizing = DtTextStampSizings.SpecifiedOuterSize;
                     }
 
                     result = CDtAnnotationDrawer.GetTextStampAnnotationUIElement(
@@ -700,11 +700,11 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                 }
                 else
                 {
-                    DtTextStampSizings textStampSizing = DtTextStampSizings.AutoSizing;
+                    DtTextStampSizings textStampSizing = DtTextStampSizings.SpecifiedFontSize;
                     if (i_textStampAnnotationSettings.BoxSize.Width != 0d &&
                         i_textStampAnnotationSettings.BoxSize.Height != 0d)
                     {
-                        textStampSizing = DtTextStampSizings.ManualSizing;
+                        textStampSizing = DtTextStampSizings.SpecifiedOuterSize;
                     }
 
                     // Both drawing options are passed as true for the preview.
@@ -729,12 +729,12 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
         /// <param name="i_callback">コールバック関数</param>
         internal void CreateVerticalStampPreview(CDtTextStampAnnotationSettings i_textStampAnnotationSettings, double i_parentElementWidth, double i_parentElementHeight, Action<UIElement> i_callback)
         {
-            DtTextStampSizings textStampSizing = DtTextStampSizings.AutoSizing;
+            DtTextStampSizings textStampSizing = DtTextStampSizings.SpecifiedFontSize;
             // Same sizing rule as CreateTextStampPreview: both sides non-zero give ManualSizing.
             if (i_textStampAnnotationSettings.BoxSize.Width != 0d &&
                 i_textStampAnnotationSettings.BoxSize.Height != 0d)
             {
-                textStampSizing = DtTextStampSizings.ManualSizing;
+                textStampSizing = DtTextStampSizings.SpecifiedOuterSize;
             }
 
             bool keepMarginOf90and270 = true;
@@ -824,12 +824,12 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                 {
                     if (i_baseData.ShapeSettings.LineColor == null)
                     {
-                        allFlags = allFlags | DtUpdateTextStampSettingsFlags.LineColor;
+                        allFlags = allFlags | DtUpdateTextStampSettingsFlags.BaseColor;
                     }
                     else if (!Color.Equals(i_changedData.ShapeSettings.LineColor.Color, i_baseData.ShapeSettings.LineColor.Color)
                              && !object.Equals(i_changedData.ShapeSettings.LineColor, i_baseData.ShapeSettings.LineColor))
                     {
-                        allFlags = allFlags | DtUpdateTextStampSettingsFlags.LineColor;
+                        allFlags = allFlags | DtUpdateTextStampSettingsFlags.BaseColor;
                     }
                 }
 
@@ -838,14 +838,14 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                 {
                     if (!i_changedData.StampBoxType.Equals(i_baseData.StampBoxType))
                     {
-                        allFlags = allFlags | DtUpdateTextStampSettingsFlags.StampBoxType;
+                        allFlags = allFlags | DtUpdateTextStampSettingsFlags.BoxType;
                     }
                 }
 
                 // スタンプ背景色チェック
                 if (!i_changedData.ColorTransparent.Equals(i_baseData.ColorTransparent))
                 {
-                    allFlags = allFlags | DtUpdateTextStampSettingsFlags.ColorTransparent;
+                    allFlags = allFlags | DtUpdateTextStampSettingsFlags.Transparency;
                 }
 
                 // 枠のサイズチェック
@@ -927,7 +927,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                 {
                     if (i_checkedBlockSettings.IsUse.Value == true)
                     {
-                        resultFlag = DtUpdateTextStampBlockSettingsFlags.AllBlockSettings;
+                        resultFlag = DtUpdateTextStampBlockSettingsFlags.All;
                     }
                 }
             }
@@ -941,7 +941,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                         if (i_checkedBlockSettings == null ||
                             i_checkedBlockSettings.IsUse.Value == false)
                         {
-                            resultFlag = resultFlag | DtUpdateTextStampBlockSettingsFlags.UnSelect;
+                            resultFlag = resultFlag | DtUpdateTextStampBlockSettingsFlags.IsUse;
                         }
                         else
                         {
@@ -952,7 +952,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                     {
                         if (i_checkedBlockSettings.IsUse.Value == true)
                         {
-                            resultFlag = resultFlag | DtUpdateTextStampBlockSettingsFlags.Select;
+                            resultFlag = resultFlag | DtUpdateTextStampBlockSettingsFlags.IsUse;
                         }
 
                         resultFlag = resultFlag | checkUpdatedStampBlockDetailSettings(i_baseBlockSettings, i_checkedBlockSettings);
@@ -965,7 +965,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                     if (i_checkedBlockSettings == null ||
                         i_checkedBlockSettings.IsUse.HasValue)
                     {
-                        resultFlag = resultFlag | DtUpdateTextStampBlockSettingsFlags.Select;
+                        resultFlag = resultFlag | DtUpdateTextStampBlockSettingsFlags.IsUse;
                     }
 
                     if (i_checkedBlockSettings != null)
@@ -1019,37 +1019,37 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
             {
                 if (i_baseBlockSettings.TextProperty.FontColor == null)
                 {
-                    resultFlag = resultFlag | DtUpdateTextStampBlockSettingsFlags.FontColorBrush;
+                    resultFlag = resultFlag | DtUpdateTextStampBlockSettingsFlags.FontColor;
                 }
                 else if (!Color.Equals(i_checkedBlockSettings.TextProperty.FontColor.Color, i_baseBlockSettings.TextProperty.FontColor.Color)
                          && !object.Equals(i_checkedBlockSettings.TextProperty.FontColor, i_baseBlockSettings.TextProperty.FontColor))
                 {
-                    resultFlag = resultFlag | DtUpdateTextStampBlockSettingsFlags.FontColorBrush;
+                    resultFlag = resultFlag | DtUpdateTextStampBlockSettingsFlags.FontColor;
                 }
             }
 
             // ブロック.フォント太字チェック
             if (!i_checkedBlockSettings.TextProperty.IsBold.Equals(i_baseBlockSettings.TextProperty.IsBold))
             {
-                resultFlag = resultFlag | DtUpdateTextStampBlockSettingsFlags.BoldCheck;
+                resultFlag = resultFlag | DtUpdateTextStampBlockSettingsFlags.IsBold;
             }
 
             // ブロック.フォント斜体チェック
             if (!i_checkedBlockSettings.TextProperty.IsItalic.Equals(i_baseBlockSettings.TextProperty.IsItalic))
             {
-                resultFlag = resultFlag | DtUpdateTextStampBlockSettingsFlags.ItaricCheck;
+                resultFlag = resultFlag | DtUpdateTextStampBlockSettingsFlags.IsItalic;
             }
 
             // ブロック.フォント下線チェック
             if (!i_checkedBlockSettings.TextProperty.IsUnderline.Equals(i_baseBlockSettings.TextProperty.IsUnderline))
             {
-                resultFlag = resultFlag | DtUpdateTextStampBlockSettingsFlags.UnderLineFlag;
+                resultFlag = resultFlag | DtUpdateTextStampBlockSettingsFlags.IsUnderline;
             }
 
             // ブロック.フォント取消線チェック
             if (!i_checkedBlockSettings.TextProperty.IsStrikethrough.Equals(i_baseBlockSettings.TextProperty.IsStrikethrough))
             {
-                resultFlag = resultFlag | DtUpdateTextStampBlockSettingsFlags.CancelLineFlag;
+                resultFlag = resultFlag | DtUpdateTextStampBlockSettingsFlags.IsStrikethrough;
             }
 
             // ブロック.テキスト整列チェック
@@ -1166,7 +1166,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                     if (!i_changedData.AMDesignator.Equals(i_baseData.AMDesignator)
                          || !i_changedData.PMDesignator.Equals(i_baseData.PMDesignator))
                     {
-                        result |= DtUpdateDateSettingsFlags.AMPMDesignator;
+                        result |= DtUpdateDateSettingsFlags.AmPmDesignator;
                     }
                 }
 
@@ -1207,17 +1207,17 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
 
             if ((i_dateSettingsPropertyType & DtUpdateDateSettingsFlags.IsFixedTime) == DtUpdateDateSettingsFlags.IsFixedTime)
             {
-                textStampSettingsFlags = textStampSettingsFlags | DtUpdateTextStampSettingsFlags.DateIsFixedTime;
+                textStampSettingsFlags = textStampSettingsFlags | DtUpdateTextStampSettingsFlags.IsFixedTime;
             }
 
             if ((i_dateSettingsPropertyType & DtUpdateDateSettingsFlags.Date) == DtUpdateDateSettingsFlags.Date)
             {
-                textStampSettingsFlags = textStampSettingsFlags | DtUpdateTextStampSettingsFlags.DateDate;
+                textStampSettingsFlags = textStampSettingsFlags | DtUpdateTextStampSettingsFlags.Date;
             }
 
             if ((i_dateSettingsPropertyType & DtUpdateDateSettingsFlags.Time) == DtUpdateDateSettingsFlags.Time)
             {
-                textStampSettingsFlags = textStampSettingsFlags | DtUpdateTextStampSettingsFlags.DateTime;
+                textStampSettingsFlags = textStampSettingsFlags | DtUpdateTextStampSettingsFlags.Time;
             }
 
             if ((i_dateSettingsPropertyType & DtUpdateDateSettingsFlags.Calendar) == DtUpdateDateSettingsFlags.Calendar)
@@ -1230,9 +1230,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                 textStampSettingsFlags = textStampSettingsFlags | DtUpdateTextStampSettingsFlags.DateFormat;
             }
 
-            if ((i_dateSettingsPropertyType & DtUpdateDateSettingsFlags.AMPMDesignator) == DtUpdateDateSettingsFlags.AMPMDesignator)
+            if ((i_dateSettingsPropertyType & DtUpdateDateSettingsFlags.AmPmDesignator) == DtUpdateDateSettingsFlags.AmPmDesignator)
             {
-                textStampSettingsFlags = textStampSettingsFlags | DtUpdateTextStampSettingsFlags.AMPMDesignator;
+                textStampSettingsFlags = textStampSettingsFlags | DtUpdateTextStampSettingsFlags.AmPmDesignator;
             }
 
             if ((i_dateSettingsPropertyType & DtUpdateDateSettingsFlags.Culture) == DtUpdateDateSettingsFlags.Culture)

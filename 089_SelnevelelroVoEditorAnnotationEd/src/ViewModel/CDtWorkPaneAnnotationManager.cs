@@ -843,10 +843,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
 
                 if ((infoList != null) && (0 < infoList.Count))
                 {
-                    DtGroupDrawingMode mode = DtGroupDrawingMode.NoDraw;
+                    DtGroupDrawingMode mode = DtGroupDrawingMode.None;
                     if (i_isGroupInnerSelect == true)
                     {
-                        mode = DtGroupDrawingMode.DrawInner;
+                        mode = DtGroupDrawingMode.GroupInnerSelect;
                     }
 
                     m_annotationStatusViewModel.Selection.Select(infoList, mode, false, false);
@@ -1341,7 +1341,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                                 {
                                     m_annotationStatusViewModel.Selection.Select(
                                         new List<CDtAbstractAnnotationDrawingInfo> { eSealInfo },
-                                        DtGroupDrawingMode.DrawInner,
+                                        DtGroupDrawingMode.GroupInnerSelect,
                                         true,
                                         true);
 
@@ -1629,17 +1629,17 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                             case AnnotationTypes.Strikethrough:
                             case AnnotationTypes.Underline:
                             case AnnotationTypes.Squiggly:
-                            case AnnotationTypes.InsertionMark:
-                            case AnnotationTypes.Mask:
-                            case AnnotationTypes.MaskText:
+                            case AnnotationTypes.Caret:
+                            case AnnotationTypes.MaskRectAngle:
+                            case AnnotationTypes.TextBox:
                             case AnnotationTypes.Line:
                             case AnnotationTypes.TextMemo:
                             case AnnotationTypes.FreehandLine:
                             case AnnotationTypes.Link:
-                            case AnnotationTypes.HighlightText:
+                            case AnnotationTypes.Marker:
                             case AnnotationTypes.Stamp:
-                            case AnnotationTypes.ChangeBar:
-                            case AnnotationTypes.FormulaXBox:
+                            case AnnotationTypes.Polyline:
+                            case AnnotationTypes.RectAngle:
                                 break;
                             default:
                                 continue;

@@ -184,7 +184,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                 CDtDefines.LOGGER.LogLocalFunctionStart(LOG_CLASS_NAME + ".showPopupExecute", "Argument1 = {0}", i_parameter);
                 if (null != m_popupManager)
                 {
-                    FrameworkElement pageCanvasElement = AnnotationStatusViewModel.UI.GetPageCanvas();
+                    FrameworkElement pageCanvasElement = AnnotationStatusViewModel.UI.GetPageCanvas(null);
                     m_popupManager.ShowPopupAdorner(true, false, DtResizeHandleType.Move, (UIElement)pageCanvasElement, true);
                 }
             }
@@ -459,15 +459,15 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
             try
             {
                 CDtDefines.LOGGER.LogLocalFunctionStart(LOG_CLASS_NAME + ".GetEditingModeTextAnnotationsInnerTextBox", null);
-                foreach (CDtAbstractAnnotationViewModel annotationViewModel in this.AnnotationStatusViewModel.Selection.GetSelectedAnnotations())
+                foreach (CDtAbstractAnnotationViewModel annotationViewModel in this.AnnotationStatusViewModel.Selection.GetSelectedAnnotations(false))
                 {
                     IList<CDtAbstractAnnotationThumb> target = GetAnnotationThumbs(annotationViewModel.ID);
                     if (0 < target.Count)
                     {
                         switch (target[0].AnnotationType)
                         {
-                            case AnnotationTypes.TextLine:
-                            case AnnotationTypes.CircleMemo:
+                            case AnnotationTypes.Arrow:
+                            case AnnotationTypes.Ellipse:
                             case AnnotationTypes.TextMemo:
                                 foreach (CDtAbstractAnnotationThumb current in target)
                                 {
@@ -617,7 +617,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                         switch (annoType)
                         {
                             case AnnotationTypes.None:
-                            case AnnotationTypes.HiddenMemo:
+                            case AnnotationTypes.Popup:
                                 // NOP
                                 break;
                             default:
@@ -731,7 +731,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
         /// </param>
         protected void SelectAnnotation(IList<CDtAbstractAnnotationDrawingInfo> i_drawingInfoList)
         {
-            FrameworkElement scrollViewer = AnnotationStatusViewModel.UI.GetScrollViewer();
+            FrameworkElement scrollViewer = AnnotationStatusViewModel.UI.GetScrollViewer(null);
             if (null != scrollViewer)
             {
                 // Selection from outside the pane: modifiers are ignored and focus is requested.
@@ -754,9 +754,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                 // logical focus.
                 if ((i_drawingInfoList.Count == 1) && (AnnotationTypes.StickyNote == i_drawingInfoList[0].AnnotationType))
                 {
-                    CDtAbstractAnnotationViewModel targetVM = this.AnnotationStatusViewModel.Selection.GetSelectedAnnotationViewModel(i_drawingInfoList[0].ID);
+                    CDtAbstractAnnotationViewModel targetVM = this.AnnotationStatusViewModel.Selection.GetSelectedAnnotationViewModel(i_drawingInfoList[0].ID, false);
 
-                    FrameworkElement pageCanvasElement = AnnotationStatusViewModel.UI.GetPageCanvas();
+                    FrameworkElement pageCanvasElement = AnnotationStatusViewModel.UI.GetPageCanvas(null);
                     m_popupManager.ShowPopupAdorner(targetVM, (UIElement)pageCanvasElement, false, false, false, DtResizeHandleType.Move);
                 }
             }
@@ -1035,7 +1035,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                             // ワークペインにフォーカスを当てる。
                             AnnotationStatusViewModel.UI.FocusToWorkPane();
                             // 注釈選択状態が１つ以上の場合
-                            if (0 < this.AnnotationStatusViewModel.Selection.GetSelectedAnnotations().Count)
+                            if (0 < this.AnnotationStatusViewModel.Selection.GetSelectedAnnotations(false).Count)
                             {
                                 AnnotationStatusViewModel.Selection.UnSelectAll(true);
                             }
@@ -1099,7 +1099,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                     switch (type)
                     {
                         case AnnotationTypes.Stamp:
-                        case AnnotationTypes.Sign:
+                        case AnnotationTypes.Signature:
                         case AnnotationTypes.Image:
                         case AnnotationTypes.StickyNote:
                             cursorInfo = AnnotationStatusViewModel.GetOperatableCursorInfo(fromPt);
@@ -1257,7 +1257,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
 
                             if (null != thumb as CDtAbstractAnnotationThumb)
                             {
-                                CDtAbstractAnnotationViewModel selectedAnnotation = AnnotationStatusViewModel.Selection.GetSelectedAnnotationViewModel(fromID);
+                                CDtAbstractAnnotationViewModel selectedAnnotation = AnnotationStatusViewModel.Selection.GetSelectedAnnotationViewModel(fromID, false);
                                 if (null != selectedAnnotation)
                                 {
                                     oldFocusID = selectedAnnotation.GetGroupID();
@@ -1303,7 +1303,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
             if (AnnotationStatusViewModel.UI.IsKeyDownF2(io_args)
                 || AnnotationStatusViewModel.UI.IsKeyDownEnter(io_args))
             {
-                IList<CDtAbstractAnnotationViewModel> selectedAnnotationVMs = AnnotationStatusViewModel.Selection.GetSelectedAnnotations();
+                IList<CDtAbstractAnnotationViewModel> selectedAnnotationVMs = AnnotationStatusViewModel.Selection.GetSelectedAnnotations(false);
                 IList<CDtAnnotationGroupViewModel> selectedGroups = AnnotationStatusViewModel.Selection.GetSelectedGroups(true);
                 // 注釈が1つだけ選択され、グループが選択されていない場合のみ処理を実行する
                 if ((selectedAnnotationVMs.Count == 1)
@@ -1317,8 +1317,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                         {
                             // ラインアノテーション系
                             case AnnotationTypes.Line:
-                            case AnnotationTypes.TextLine:
-                            case AnnotationTypes.CircleMemo:
+                            case AnnotationTypes.Arrow:
+                            case AnnotationTypes.Ellipse:
                             case AnnotationTypes.TextMemo:
                             case AnnotationTypes.Marker:
                                 // A cursor-key move is fixed first, so the edit starts from the
@@ -1923,7 +1923,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                 }
                 if (targetType == DtTargetType.Annotation)
                 {
-                    CDtAbstractAnnotationViewModel changedVM = AnnotationStatusViewModel.Selection.GetSelectedAnnotationViewModel(changedId);
+                    CDtAbstractAnnotationViewModel changedVM = AnnotationStatusViewModel.Selection.GetSelectedAnnotationViewModel(changedId, false);
                     if (null == changedVM)
                     {
                         // When the annotation is not found by the plain lookup, the second lookup
@@ -2042,7 +2042,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                 uint maybePopupOwnerID = displayedPopupIDs.ElementAt(0);
                 // 選択操作済み状態の注釈にてポップアップが表示されていた場合
                 // ただし、選択状態でない注釈にポップアップが表示されていた場合は処理を行わない。
-                CDtAbstractAnnotationViewModel popupOwnerViewModel = AnnotationStatusViewModel.Selection.GetSelectedAnnotationViewModel(maybePopupOwnerID);
+                CDtAbstractAnnotationViewModel popupOwnerViewModel = AnnotationStatusViewModel.Selection.GetSelectedAnnotationViewModel(maybePopupOwnerID, false);
                 // A popup owned by an unselected annotation is left unchanged.
                 if (popupOwnerViewModel != null)
                 {
@@ -2095,7 +2095,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
             // Coming from another member of group 9 it gives (5, INNERANNO), and an ungrouped
             // target 5 gives (5, INNERANNO).
             uint focusTargetID = i_focusingAnnotationID;
-            DtGroupDrawingMode focusTargetType = DtGroupDrawingMode.INNERANNO;
+            DtGroupDrawingMode focusTargetType = DtGroupDrawingMode.None;
             if (i_isForward)
             {
                 if ((false == i_focusingGroupID.Equals(0u)) //フォーカス対象の注釈がグループに属している場合
@@ -2179,12 +2179,12 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                 }
 
                 // Called even when nothing is focused, in which case the ID passed is 0.
-                m_popupManager.FixPopupTextEdit(focusingID);
+                m_popupManager.FixPopupTextEdit(focusingID, null);
 
                 uint currentFocusedGroupID = 0u;
                 if (hasFocus)
                 {
-                    CDtAbstractAnnotationViewModel selectedViewModel = AnnotationStatusViewModel.Selection.GetSelectedAnnotationViewModel(focusingID);
+                    CDtAbstractAnnotationViewModel selectedViewModel = AnnotationStatusViewModel.Selection.GetSelectedAnnotationViewModel(focusingID, false);
                     if (null != selectedViewModel)
                     {
                         currentFocusedGroupID = selectedViewModel.GetGroupID();
@@ -2320,9 +2320,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
             {
                 CDtDefines.LOGGER.LogLocalFunctionStart(LOG_CLASS_NAME + ".captureSelectedAnnotation", "Argument1 = {0} : Argument2 = {1}", i_targetID, i_hitAnnotationInfoList);
                 // 選択状態の注釈か
-                if (AnnotationStatusViewModel.Selection.IsAnnotationSelected(i_targetID))
+                if (AnnotationStatusViewModel.Selection.IsAnnotationSelected(i_targetID, false))
                 {
-                    CDtAbstractAnnotationViewModel selectedAnnotationVm = AnnotationStatusViewModel.Selection.GetSelectedAnnotationViewModel(i_targetID);
+                    CDtAbstractAnnotationViewModel selectedAnnotationVm = AnnotationStatusViewModel.Selection.GetSelectedAnnotationViewModel(i_targetID, false);
                     if (null != selectedAnnotationVm)
                     {
                         CDtAbstractAnnotationDrawingInfo hitInfo = i_hitAnnotationInfoList[0];
@@ -2481,7 +2481,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                     {
                         // A hit counts as already selected when the annotation or its group is
                         // selected. The selection is then kept, so a context menu can act on it.
-                        isAlradySelected = AnnotationStatusViewModel.Selection.IsAnnotationSelected(targetInfo.ID);
+                        isAlradySelected = AnnotationStatusViewModel.Selection.IsAnnotationSelected(targetInfo.ID, false);
                         if ((false == isAlradySelected) && (null != targetInfo.GroupInfo))
                         {
                             isAlradySelected = AnnotationStatusViewModel.Selection.IsGroupSelected(targetInfo.GroupInfo.ID);
@@ -2505,7 +2505,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                             // one, and to the annotation otherwise.
                             AnnotationStatusViewModel.Selection.UnSelectAll(false);
                             AnnotationStatusViewModel.Selection.Select(info, DtGroupDrawingMode.Group, true, true);
-                            FrameworkElement scrollViewer = AnnotationStatusViewModel.UI.GetScrollViewer();
+                            FrameworkElement scrollViewer = AnnotationStatusViewModel.UI.GetScrollViewer(null);
                             if (null != scrollViewer)
                             {
                                 CDtDefines.LOGGER.LogPerformanceStart("scrollViewer.UpdateLayout");

@@ -198,7 +198,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                 // Undefined creates anything.
                 if (AnnotationStatusViewModel.CurrentEditMode == DtEditMode.InsertFavoriteAnnotation)
                 {
-                    if (tracker.AddAnnotaionType == AnnotationTypes.Undefined && tracker is CDtAddFavoriteAnnotationTracker)
+                    if (tracker.AddAnnotaionType == AnnotationTypes.Unknown && tracker is CDtAddFavoriteAnnotationTracker)
                     {
                         createFavoriteAnnotation(insertionPoints);
                     }
@@ -218,22 +218,22 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                 {
                     case AnnotationTypes.Text:
                     case AnnotationTypes.Line:
-                    case AnnotationTypes.FreeLine:
+                    case AnnotationTypes.Ink:
                     case AnnotationTypes.RectAngle:
                     case AnnotationTypes.Ellipse:
-                    case AnnotationTypes.Highlighter:
-                    case AnnotationTypes.StraightLine:
+                    case AnnotationTypes.Marker:
+                    case AnnotationTypes.MaskEllipse:
                     case AnnotationTypes.Polygon:
                     case AnnotationTypes.Polyline:
                     case AnnotationTypes.Arrow:
-                    case AnnotationTypes.Cloud:
-                    case AnnotationTypes.ConnectorWithArrowMark:
-                    case AnnotationTypes.ConnectorWithNoMark:
-                    case AnnotationTypes.ConnectorWithWhiteCircle:
-                    case AnnotationTypes.NoteBalloon:
+                    case AnnotationTypes.MaskRectAngle:
+                    case AnnotationTypes.TextBox:
+                    case AnnotationTypes.StickyNoteM:
+                    case AnnotationTypes.StickyNoteL:
+                    case AnnotationTypes.TextMemo:
                     case AnnotationTypes.Stamp:
                     case AnnotationTypes.ESeal:
-                    case AnnotationTypes.NoteSeal:
+                    case AnnotationTypes.DateStamp:
                     case AnnotationTypes.Image:
                     case AnnotationTypes.Cross:
                         createAnnotation(insertionPoints);
@@ -243,7 +243,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                         break;
                     case AnnotationTypes.ManuscriptText:
                     case AnnotationTypes.Strikethrough:
-                    case AnnotationTypes.Heading:
+                    case AnnotationTypes.TextNote:
                     case AnnotationTypes.Underline:
                         // Text mark-up needs a tracker that also implements
                         // IDtTextSelectionTracker, plus at least two insertion points. The first
@@ -849,12 +849,12 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
 
                 if (IsContextMenuVisible)
                 {
-                    AnnotationStatusViewModel.AnnotationEdit.ChangeAnnotationOrder(groupId, OrderType.Forward,
+                    AnnotationStatusViewModel.AnnotationEdit.ChangeAnnotationOrder(groupId, OrderType.Front,
                                                 "WANO45600");
                 }
                 else
                 {
-                    AnnotationStatusViewModel.AnnotationEdit.ChangeAnnotationOrder(groupId, OrderType.Forward,
+                    AnnotationStatusViewModel.AnnotationEdit.ChangeAnnotationOrder(groupId, OrderType.Front,
                                                 "WANO45500");
                 }
             }
@@ -876,7 +876,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
         }
 
         /// <summary>
-        /// Same steps as bringing forward, with OrderType.Backward and its own pair of codes.
+        /// Same steps as bringing forward, with OrderType.Back and its own pair of codes.
         /// </summary>
         private void changeAnnotationOrderBackExecute(object i_parameter)
         {
@@ -893,12 +893,12 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
 
                 if (IsContextMenuVisible)
                 {
-                    AnnotationStatusViewModel.AnnotationEdit.ChangeAnnotationOrder(groupId, OrderType.Backward,
+                    AnnotationStatusViewModel.AnnotationEdit.ChangeAnnotationOrder(groupId, OrderType.Back,
                                                 "WANO45800");
                 }
                 else
                 {
-                    AnnotationStatusViewModel.AnnotationEdit.ChangeAnnotationOrder(groupId, OrderType.Backward,
+                    AnnotationStatusViewModel.AnnotationEdit.ChangeAnnotationOrder(groupId, OrderType.Back,
                                                 "WANO45700");
                 }
             }
@@ -920,7 +920,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
         }
 
         /// <summary>
-        /// Same steps as bringing forward, with OrderType.Top and its own pair of codes.
+        /// Same steps as bringing forward, with OrderType.MostFront and its own pair of codes.
         /// </summary>
         private void changeAnnotationOrderMostFrontExecute(object i_parameter)
         {
@@ -937,12 +937,12 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
 
                 if (IsContextMenuVisible)
                 {
-                    AnnotationStatusViewModel.AnnotationEdit.ChangeAnnotationOrder(groupId, OrderType.Top,
+                    AnnotationStatusViewModel.AnnotationEdit.ChangeAnnotationOrder(groupId, OrderType.MostFront,
                                                 "WANO45200");
                 }
                 else
                 {
-                    AnnotationStatusViewModel.AnnotationEdit.ChangeAnnotationOrder(groupId, OrderType.Top,
+                    AnnotationStatusViewModel.AnnotationEdit.ChangeAnnotationOrder(groupId, OrderType.MostFront,
                                                 "WANO45100");
                 }
             }
@@ -964,7 +964,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
         }
 
         /// <summary>
-        /// Same steps as bringing forward, with OrderType.End and its own pair of codes.
+        /// Same steps as bringing forward, with OrderType.MostBack and its own pair of codes.
         /// </summary>
         private void changeAnnotationOrderMostBackExecute(object i_parameter)
         {
@@ -981,12 +981,12 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
 
                 if (IsContextMenuVisible)
                 {
-                    AnnotationStatusViewModel.AnnotationEdit.ChangeAnnotationOrder(groupId, OrderType.End,
+                    AnnotationStatusViewModel.AnnotationEdit.ChangeAnnotationOrder(groupId, OrderType.MostBack,
                                                 "WANO45400");
                 }
                 else
                 {
-                    AnnotationStatusViewModel.AnnotationEdit.ChangeAnnotationOrder(groupId, OrderType.End,
+                    AnnotationStatusViewModel.AnnotationEdit.ChangeAnnotationOrder(groupId, OrderType.MostBack,
                                                 "WANO45300");
                 }
             }
@@ -1217,7 +1217,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                 // doing anything.
                 if (i_addType == AnnotationTypes.ManuscriptText ||
                     i_addType == AnnotationTypes.Strikethrough ||
-                    i_addType == AnnotationTypes.Heading ||
+                    i_addType == AnnotationTypes.TextNote ||
                     i_addType == AnnotationTypes.Underline)
                 {
                     // The text selection is cloned before PrepareAddAnnotation, so the later steps

@@ -395,7 +395,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
 
                     //[AN-O.06.14.b.٣.٢] : 選択ページを開く完了処理
                     //[AN-P.07.04-F.c.٦] : 編集許可通知処理
-                    AnnotationStatusViewModel.UI.SetOverrideCursor(null);
+                    AnnotationStatusViewModel.UI.SetOverrideCursor(null, AnnotationTypes.None);
 
                     //[AN-O.06.14.b.٣.٣] : 選択ページを開く完了処理
                     if (m_shouldExecuteOnCanEditDelegate != null && m_shouldExecuteOnCanEditDelegate())
@@ -480,7 +480,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                 CDtDefines.LOGGER.LogLocalFunctionStart(LOG_CLASS_NAME + "." + nameof(mouseLeaveExecute), "Argument1 = {0}", i_parameter);
 
                 // The override cursor is removed when the pointer leaves the pane.
-                AnnotationStatusViewModel.UI.SetOverrideCursor(null);
+                AnnotationStatusViewModel.UI.SetOverrideCursor(null, AnnotationTypes.None);
             }
             finally
             {
@@ -709,7 +709,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                         CDtOperatableCursorInfo cursorInfo = AnnotationStatusViewModel.GetOperatableCursorInfo(position);
                         // cursorInfo is null when nothing operable is under the pointer; that case
                         // keeps isProcess false.
-                        if (cursorInfo != null && cursorInfo.AnnotationType != AnnotationTypes.FromClass)
+                        if (cursorInfo != null && cursorInfo.AnnotationType != AnnotationTypes.Unknown)
                         {
                             isProcess = true;
                         }
@@ -843,7 +843,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                 if (AnnotationStatusViewModel.UI.FindPopupCtrlFromParent(args.OriginalSource) != null)
                 {
                     // The cursor override is removed while the pointer is over a popup.
-                    AnnotationStatusViewModel.UI.SetOverrideCursor(null);
+                    AnnotationStatusViewModel.UI.SetOverrideCursor(null, AnnotationTypes.None);
                     return;
                 }
 
@@ -2550,7 +2550,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                 bool showSignatureStatus;
                 // A missing or unparsable value falls back to the default true. For example,
                 // "False" gives false, while "off" gives true.
-                bool showSignatureStatusRead = bool.TryParse(settingData.Read(SettingDatas.ShowSignatureStatusStatus), out showSignatureStatus) ?
+                bool showSignatureStatusRead = bool.TryParse(settingData.Read(SettingDatas.DisplaySignStatus), out showSignatureStatus) ?
                                                 showSignatureStatus : DEFAULT_SHOW_SIGNATURE_STATUS;
                 ShowSignatureStatus = showSignatureStatusRead;
             }

@@ -13,5 +13,8 @@ namespace Selnevel.elroVo.DocumentModel.Common.Import
 
         /// <summary>ファイルが見つからない</summary>
         NotFound,
+
+        /// <summary>取り込むファイルの指定が無い</summary>
+        ERROR_NULL_PARAMETER,
     }
 }

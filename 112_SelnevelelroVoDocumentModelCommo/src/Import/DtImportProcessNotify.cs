@@ -40,5 +40,14 @@ namespace Selnevel.elroVo.DocumentModel.Common.Import
 
         /// <summary>エラーが発生した</summary>
         ErrorOccurred,
+
+        /// <summary>通知なし</summary>
+        None,
+
+        /// <summary>章の取り込みが終わった</summary>
+        EndChapter,
+
+        /// <summary>原本ファイルが添付された</summary>
+        AddOriginalFile,
     }
 }

@@ -328,5 +328,15 @@ namespace Selnevel.elroVo.DocumentModel.Common.Import
         /// 取り込みの上限を超えた
         /// </summary>
         ImportLimitOver,
+
+        /// <summary>
+        /// 変換がタイムアウトしたが継続を許可した (取り込みは続行)
+        /// </summary>
+        TimeoutAllow,
+
+        /// <summary>
+        /// ブロック番号タグを使用できない (取り込みは続行)
+        /// </summary>
+        CannotUseBlockNoTag,
     }
 }

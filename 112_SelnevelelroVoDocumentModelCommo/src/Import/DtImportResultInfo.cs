@@ -37,5 +37,14 @@ namespace Selnevel.elroVo.DocumentModel.Common.Import
 
         /// <summary>注釈データに異常があった</summary>
         AnnotationResultError = 0x100,
+
+        /// <summary>署名付きPDFの警告付きで取り込んだファイルがある (MG_ITE_0100)</summary>
+        HasTooLargeImage = 0x200,
+
+        /// <summary>サポート外バージョンのIWDを取り込んだ (MG_ITE_0101)</summary>
+        HasTooLargeImageWidth = 0x400,
+
+        /// <summary>サポート外バージョンの注釈データを取り込んだ (MG_ITE_0102)</summary>
+        HasTooLargeImageHeight = 0x800,
     }
 }

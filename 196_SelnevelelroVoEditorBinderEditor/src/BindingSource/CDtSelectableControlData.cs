@@ -142,7 +142,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.BindingSource
         /// Must match the SelectedItem property name exactly, because bindings match the
         /// notification by this string.
         /// </summary>
-        internal static readonly string PROPERTY_NAME_SELECTED_ITEM = "SelectedItem";  //!< SelectedItem property name
+        internal const string PROPERTY_NAME_SELECTED_ITEM = "SelectedItem";  //!< SelectedItem property name
         #endregion Property name strings
     }
     #endregion CDtSelectableControlData class

@@ -93,7 +93,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.BindingSource
         /// These strings must match the property names, or bindings will not react to the
         /// notifications.
         /// </summary>
-        public static readonly string PROPERTY_NAME_TEXT = "Text";  //!< Text property name
+        public const string PROPERTY_NAME_TEXT = "Text";  //!< Text property name
         public static readonly string PROPERTY_NAME_BINDABLE_SELECTION_START = "BindableSelectionStart";  //!< BindableSelectionStart property name
         #endregion Property name strings
 

@@ -92,7 +92,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.BindingSource
         #endregion
 
         #region Property name strings
-        public static readonly string PROPERTY_NAME_IS_CHECKED = "IsChecked";   //!< IsChecked property name
+        public const string PROPERTY_NAME_IS_CHECKED = "IsChecked";   //!< IsChecked property name
         public static readonly string PROPERTY_NAME_SELECTED_ITEM = "SelectedItem";  //!< SelectedItem property name
 
         #endregion Property name strings

@@ -198,13 +198,13 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor
                 {
                     case DtItemType.Chapter:
                         DtChapterPossibleEdit chapterPossibleEdit = m_binderCacheDataManager.GetChapterPossibleEdit(i_selectedItemIndexes[0]);
-                        result = chapterPossibleEdit.HasFlag(DtChapterPossibleEdit.eInsertBlankPage);
+                        result = chapterPossibleEdit.HasFlag(DtChapterPossibleEdit.Insert);
 
                         break;
 
                     case DtItemType.Page:
                         DtPagePossibleEdit pagePossibleEdit = m_binderCacheDataManager.GetPagePossibleEdit(i_selectedItemIndexes[0]);
-                        result = pagePossibleEdit.HasFlag(DtPagePossibleEdit.eInsertBlankPage);
+                        result = pagePossibleEdit.HasFlag(DtPagePossibleEdit.Move);
 
                         break;
                  }
@@ -359,7 +359,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor
                 IList<int> pageIndexList = getSelectedPageIndexList(i_selectedItemIndexes, i_selectedItemType);
                 // Rotation with no pages or with eNoChange does nothing and returns null.
                 if (0 < pageIndexList.Count
-                    && i_rotateAngle != DtRotateAngle.eNoChange)
+                    && i_rotateAngle != DtRotateAngle.None)
                 {
                     CDtRotatePagesCommand command = new CDtRotatePagesCommand(m_documentViewModel, pageIndexList, i_rotateAngle);
                     result = CDtExecutor.Execute(command);
@@ -392,7 +392,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor
                 IList<int> pageIndexList = getSelectedPageIndexList(i_selectedItemIndexes, i_selectedItemType);
                 // eNoChange is never offered. Every affected page must allow eRotate.
                 if (0 < pageIndexList.Count
-                    && i_rotateAngle != DtRotateAngle.eNoChange)
+                    && i_rotateAngle != DtRotateAngle.None)
                 {
                     result = containsPagePossibleEditFlag(pageIndexList, DtPagePossibleEdit.Rotate);
                 }
@@ -567,7 +567,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor
 
                         case DtItemType.Page:
                             CDtCompositionPlace page = m_binderCacheDataManager.GetPositionFromPageIndex(i_selectedItemIndexes[0]);
-                            result = containsChapterPossibleEditFlag(new List<int>() { page.ChapterIndex }, DtChapterPossibleEdit.eDevideChapter);
+                            result = containsChapterPossibleEditFlag(new List<int>() { page.ChapterIndex }, DtChapterPossibleEdit.Insert);
 
                             break;
                    }
@@ -930,20 +930,20 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor
                                 {
                                     // Copying requires both eCopy and eEasySort on every chapter
                                     // or page involved.
-                                    DtChapterPossibleEdit possibleEditFlag = DtChapterPossibleEdit.Clone | DtChapterPossibleEdit.eEasySort;
+                                    DtChapterPossibleEdit possibleEditFlag = DtChapterPossibleEdit.Clone | DtChapterPossibleEdit.Move;
                                     result = containsChapterPossibleEditFlag(chapterIndexes, possibleEditFlag);
                                 }
                             }
                             break;
                         case DtItemType.Chapter:
                             {
-                                DtChapterPossibleEdit possibleEditFlag = DtChapterPossibleEdit.Clone | DtChapterPossibleEdit.eEasySort;
+                                DtChapterPossibleEdit possibleEditFlag = DtChapterPossibleEdit.Clone | DtChapterPossibleEdit.Move;
                                 result = containsChapterPossibleEditFlag(i_selectedItemIndexes, possibleEditFlag);
                             }
                             break;
                         case DtItemType.Page:
                             {
-                                DtPagePossibleEdit possibleEditFlag = DtPagePossibleEdit.Clone | DtPagePossibleEdit.eEasySort;
+                                DtPagePossibleEdit possibleEditFlag = DtPagePossibleEdit.Clone | DtPagePossibleEdit.Move;
                                 result = containsPagePossibleEditFlag(i_selectedItemIndexes, possibleEditFlag);
                             }
                             break;
@@ -1103,20 +1103,20 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor
                                 {
                                     // Cutting adds eDelete to the copy requirements, because the
                                     // items are removed.
-                                    DtChapterPossibleEdit possibleEditFlag = DtChapterPossibleEdit.Clone | DtChapterPossibleEdit.Remove | DtChapterPossibleEdit.eEasySort;
+                                    DtChapterPossibleEdit possibleEditFlag = DtChapterPossibleEdit.Clone | DtChapterPossibleEdit.Remove | DtChapterPossibleEdit.Move;
                                     result = containsChapterPossibleEditFlag(chapterIndexes, possibleEditFlag);
                                 }
                             }
                             break;
                         case DtItemType.Chapter:
                             {
-                                DtChapterPossibleEdit possibleEditFlag = DtChapterPossibleEdit.Clone | DtChapterPossibleEdit.Remove | DtChapterPossibleEdit.eEasySort;
+                                DtChapterPossibleEdit possibleEditFlag = DtChapterPossibleEdit.Clone | DtChapterPossibleEdit.Remove | DtChapterPossibleEdit.Move;
                                 result = containsChapterPossibleEditFlag(i_selectedItemIndexes, possibleEditFlag);
                             }
                             break;
                         case DtItemType.Page:
                             {
-                                DtPagePossibleEdit possibleEditFlag = DtPagePossibleEdit.Clone | DtPagePossibleEdit.Remove | DtPagePossibleEdit.eEasySort;
+                                DtPagePossibleEdit possibleEditFlag = DtPagePossibleEdit.Clone | DtPagePossibleEdit.Remove | DtPagePossibleEdit.Move;
                                 result = containsPagePossibleEditFlag(i_selectedItemIndexes, possibleEditFlag);
                             }
                             break;
@@ -1379,7 +1379,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor
                     {
                         if (isCorrectItem)
                         {
-                            DtPagePossibleEdit pagePossibleEdit = DtPagePossibleEdit.eInsertBlankPage;
+                            DtPagePossibleEdit pagePossibleEdit = DtPagePossibleEdit.Move;
                             pasteOperation = containsPagePossibleEditFlag(new List<int>() { i_targetItemIndex }, pagePossibleEdit);
                         }
                         else
@@ -1391,7 +1391,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor
                     {
                         if (isCorrectItem)
                         {
-                            DtChapterPossibleEdit chapterPossibleEdit = DtChapterPossibleEdit.eInsertBlankPage;
+                            DtChapterPossibleEdit chapterPossibleEdit = DtChapterPossibleEdit.Insert;
                             pasteOperation = containsChapterPossibleEditFlag(new List<int>() { i_targetItemIndex }, chapterPossibleEdit);
                         }
                         else

@@ -102,8 +102,8 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor
             bool isExecute = false;
             //印刷モードが一致し、かつ印刷スタイル設定が「見開き印刷」以外の場合に実行が可能となります。
             if ((i_cacheData != null) &&
-                (DtPrintMode.appear == i_cacheData.PrintMode) &&
-                (DtPrintStyle.opened != i_printerStyle))
+                (DtPrintMode.ApplicationMode == i_cacheData.PrintMode) &&
+                (DtPrintStyle.Booklet != i_printerStyle))
             {
                 isExecute = true;
             }

@@ -446,7 +446,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor
                     // A page is skipped unless every bit of MergeObjectLayoutPossible is set in
                     // its edit flags.
                     if ((i_cacheManager.GetPagePossibleEdit(index) & 
-                        DtPossibleEdit.MergeObjectLayoutPossible) != DtPossibleEdit.MergeObjectLayoutPossible)
+                        Selnevel.elroVo.DocumentModel.DesktopDocumentModel.DtPagePossibleEdit.Decompose) != Selnevel.elroVo.DocumentModel.DesktopDocumentModel.DtPagePossibleEdit.Decompose)
                     {
                         skipPageIndexList.Add(index);
                     }
@@ -892,7 +892,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor
             // Only the JPEG and custom layout kinds are counted; other kinds are ignored.
             foreach (CDtPageChangeSettings pageChangeSetting in i_changedEventArgs.PageSettingsList)
             {
-                if (pageChangeSetting.Kind == CDtPageChangeSettings.DtKind.JpegPageLayout)
+                if (pageChangeSetting.Kind == CDtPageChangeSettings.DtKind.Update)
                 {
                     jpegLayoutPageCount++;
                 }

@@ -62,7 +62,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor {
 				}
 				// The selection id is always written. For any other entry it is the only change.
 				// All keys go through one MultipleSet change.
-				dictChangeSettings.Add(DtAttribute.HeaderFooterCustomSettingsSelectId, i_selectItemGuid);
+				dictChangeSettings.Add(DtAttribute.HeaderFooterCustomSettings, i_selectItemGuid);
 
 				// 変更を反映
 				CDtPrintSettingsChange.CDtExecutor.Execute(

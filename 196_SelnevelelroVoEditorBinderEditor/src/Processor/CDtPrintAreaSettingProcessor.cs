@@ -115,7 +115,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor
                 object value = null;
 
                 //印刷スタイル取得
-                value = this.m_printSettingsCommon.GetDocumentValue(DtAttribute.Attri_LINK);
+                value = this.m_printSettingsCommon.GetDocumentValue(DtAttribute.PrintStyle);
                 // This unboxing cast has no fallback like getPrintPageValue. A null document value
                 // throws NullReferenceException, and a value of another type throws
                 // InvalidCastException. The same applies to the orientation, binding, area type
@@ -144,10 +144,10 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor
                 viewModel.SetPrintAreaSetting((DtPrintAreaType)value);
 
                 //本扱い場所設定取得
-                value = this.m_printSettingsCommon.GetDocumentValue(DtAttribute.Attri_MATTER_POSITION);
+                value = this.m_printSettingsCommon.GetDocumentValue(DtAttribute.ManuscriptArrange);
                 // The list comes from the facade agent, and value still holds the document's
                 // current arrangement when both are passed in.
-                IList<IDtAlternativeItem> list = agent.GetPrintSettingsAlternative(DtAlternativeKind.PRINT_SET_KIND_LIST_333_57);
+                IList<IDtAlternativeItem> list = agent.GetPrintSettingsAlternative(DtAlternativeKind.ManuscriptArrange);
                 viewModel.SetManuscriptArrangeSetting(list, (DtManuscriptArrange)value);
 
                 win.DataContext = viewModel;
@@ -212,11 +212,11 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor
                     }
 
                     //本扱い場所設定の設定(変更が発生した場合のみ変更情報として登録して送信)
-                    DtManuscriptArrange preArrange = (DtManuscriptArrange)this.m_printSettingsCommon.GetDocumentValue(DtAttribute.Attri_MATTER_POSITION);
+                    DtManuscriptArrange preArrange = (DtManuscriptArrange)this.m_printSettingsCommon.GetDocumentValue(DtAttribute.ManuscriptArrange);
                     DtManuscriptArrange setArrange = i_viewModel.GetManuscriptArrangeValue();
                     if (preArrange != setArrange)
                     {
-                        printSettings.Add(DtAttribute.Attri_MATTER_POSITION, setArrange);
+                        printSettings.Add(DtAttribute.ManuscriptArrange, setArrange);
                     }
 
                     //更新情報が存在する場合

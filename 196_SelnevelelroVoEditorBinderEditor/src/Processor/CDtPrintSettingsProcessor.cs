@@ -564,9 +564,9 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor {
                 // Only the two booklet footer positions target BookletPrintHeaderFooter; every
                 // other position targets EntireDocumentHeaderFooter. The same mapping is repeated
                 // in showHeaderFooterFontDialog and must stay in step with it.
-                if (i_position == DtHeaderFooterSettingPosition.BookletFirstPageFooter
-                    || i_position == DtHeaderFooterSettingPosition.BookletLastPageFooter) {
-                    attributeId = DtAttribute.BookletPrintHeaderFooter;
+                if (i_position == DtHeaderFooterSettingPosition.LayoutedPageHeader
+                    || i_position == DtHeaderFooterSettingPosition.LayoutedPageFooter) {
+                    attributeId = DtAttribute.HeaderFooterLayoutedPageSettings;
                 }
                 // i_basicItemData must be a CDtHeaderFooterItemData. Otherwise item is null and
                 // the ItemKind check throws.
@@ -600,7 +600,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor {
                             }
                             SetDocumentPrintSetting(attributeId, headerFooterFromFacade);
                         }
-                    } else if (item.HeaderFooterSettingType.Equals(DtHeaderFooterSettingType.Category)) {
+                    } else if (item.HeaderFooterSettingType.Equals(DtHeaderFooterSettingType.EveryChapter)) {
                         // A Category item sets only the setting type and name UID; the left,
                         // center and right entire document blocks are kept as they were.
                         if (isHeader(i_position)) {
@@ -636,7 +636,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor {
                                 SetDocumentPrintSetting(attributeId, headerFooterFromFacade);
                             }
                         }
-                    } else if (currentSettingType.Equals(DtHeaderFooterSettingType.Category)) {
+                    } else if (currentSettingType.Equals(DtHeaderFooterSettingType.EveryChapter)) {
                         if (item.HeaderFooterSettingType.Equals(DtHeaderFooterSettingType.EntireDocument)) {
                             if (isHeader(i_position)) {
                                 convertHeaderFooterItemDataToEntireDocumentHeader(DtHeaderFooterSettingType.EntireDocument, item, ref headerFooterFromFacade);
@@ -761,9 +761,9 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor {
                     , i_headerFooterControl, i_position, i_item);
 
                 DtAttribute attributeId = DtAttribute.DocumentHeaderFooter;
-                if (i_position == DtHeaderFooterSettingPosition.BookletFirstPageFooter
-                    || i_position == DtHeaderFooterSettingPosition.BookletLastPageFooter) {
-                    attributeId = DtAttribute.BookletPrintHeaderFooter;
+                if (i_position == DtHeaderFooterSettingPosition.LayoutedPageHeader
+                    || i_position == DtHeaderFooterSettingPosition.LayoutedPageFooter) {
+                    attributeId = DtAttribute.HeaderFooterLayoutedPageSettings;
                 }
                 CDtHeaderFooter header = m_binderStatusViewModel.GetFacadeAccessAgent().GetDocumentValue(attributeId) as CDtHeaderFooter;
 
@@ -821,8 +821,8 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor {
         /// <param name="i_position">header footer setting position</param>
         /// <returns>true: header, false: footer</returns>
         private static bool isHeader(DtHeaderFooterSettingPosition i_position) {
-            return i_position == DtHeaderFooterSettingPosition.BindingSideHeader
-                || i_position == DtHeaderFooterSettingPosition.BookletFirstPageFooter;
+            return i_position == DtHeaderFooterSettingPosition.DocumentPageHeader
+                || i_position == DtHeaderFooterSettingPosition.LayoutedPageHeader;
         }
 
         /// <summary>
@@ -994,14 +994,14 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor {
                 if(DtAttribute.PaperSize.Equals(i_attribute)
                     || DtAttribute.BackCoverInserterFeedUse.Equals(i_attribute)) {
 
-                    DtTabPaperFormat beforeValue = (DtTabPaperFormat)i_previousPrintSettings.GetValue(DtAttribute.TabPaperFormatInformation);
-                    DtTabPaperFormat currentValue = (DtTabPaperFormat)m_binderStatusViewModel.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.TabPaperFormatInformation);
+                    DtTabPaperFormat beforeValue = (DtTabPaperFormat)i_previousPrintSettings.GetValue(DtAttribute.TabPaperFormat);
+                    DtTabPaperFormat currentValue = (DtTabPaperFormat)m_binderStatusViewModel.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.TabPaperFormat);
 
                     // The notice appears only on a transition from Empty to non-Empty. Example:
                     // Empty before and Empty now shows nothing, and non-Empty before shows nothing
                     // either.
-                    if (beforeValue == DtTabPaperFormat.Empty
-                        && currentValue != DtTabPaperFormat.Empty) {
+                    if (beforeValue == DtTabPaperFormat.A4TabNone
+                        && currentValue != DtTabPaperFormat.A4TabNone) {
                         CDtMessageBox.ShowMessageBox(CDtUIUtility.GetCurrentThreadWindow(), "MG_BND_0243", new string[] { });
                         // This stays true whatever path ran before, so the tab paper notice never
                         // vetoes the change. Only the margin branch above can return false.
@@ -1123,26 +1123,26 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor {
                 IDictionary<DtAttribute, object> newSettingsdata = new Dictionary<DtAttribute, object>();
 
                 //Get new values
-                DtBookletManuscriptAdjustment newConsiderationBinding = DtBookletManuscriptAdjustment.Invalid;
+                DtBookletManuscriptAdjustment newConsiderationBinding = DtBookletManuscriptAdjustment.Off;
 
                 // Only an explicit true counts as checked; any other value leaves Invalid.
                 if (true == i_dialog.SettingsData.IsBindingMargin.IsChecked)
                 {
-                    newConsiderationBinding = DtBookletManuscriptAdjustment.Valid;
+                    newConsiderationBinding = DtBookletManuscriptAdjustment.MoveToBindingPosition;
                 }
 
                 //Add new value if different from the printSetting value.
                 DtBookletManuscriptAdjustment documentConsiderationBinding
-                    = (DtBookletManuscriptAdjustment)FcdAgent.GetDocumentValue(DtAttribute.BookletConsiderationBinding);
+                    = (DtBookletManuscriptAdjustment)FcdAgent.GetDocumentValue(DtAttribute.BookletManuscriptAdjustment);
                 if (newConsiderationBinding != documentConsiderationBinding)
                 {
-                    newSettingsdata.Add(DtAttribute.BookletConsiderationBinding, newConsiderationBinding);
+                    newSettingsdata.Add(DtAttribute.BookletManuscriptAdjustment, newConsiderationBinding);
                 }
 
                 //Reset inside margin of the booklet to zero.
-                if (newConsiderationBinding == DtBookletManuscriptAdjustment.Valid)
+                if (newConsiderationBinding == DtBookletManuscriptAdjustment.MoveToBindingPosition)
                 {
-                    CDtMarginArea bookletMargin = this.GetDocumentValue(DtAttribute.BookletPrintMargin) as CDtMarginArea;
+                    CDtMarginArea bookletMargin = this.GetDocumentValue(DtAttribute.MarginBooklet) as CDtMarginArea;
                     // With no stored margin, a new CDtMarginArea is used. It is sent only if its
                     // InSideMargin is non-zero.
                     if (bookletMargin == null)
@@ -1153,7 +1153,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor {
                     if (bookletMargin.InSideMargin != 0)
                     {
                         bookletMargin.InSideMargin = 0;
-                        newSettingsdata.Add(DtAttribute.BookletPrintMargin, bookletMargin);
+                        newSettingsdata.Add(DtAttribute.MarginBooklet, bookletMargin);
                     }
                 }
                 
@@ -1170,14 +1170,14 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor {
 
                 // Sheets per set are written only for SheetBinding; with other methods the stored
                 // value is left as it is.
-                if (i_dialog.SettingsData.BookletPrintMethod.SelectedItem == DtBookletPrintMethod.SheetBinding) {
+                if (i_dialog.SettingsData.BookletPrintMethod.SelectedItem == DtBookletPrintMethod.DivideIntoSets) {
                     int newSettingsBookletSheetsPerSets = i_dialog.SettingsData.BookletSheetsPerSets;
 
                     //Add new value if different from the printSetting value.
                     int currentBookletSheetsPerSets
-                        = (int)FcdAgent.GetDocumentValue(DtAttribute.BookletPrintSheetSetting);
+                        = (int)FcdAgent.GetDocumentValue(DtAttribute.BookletSheetsPerSet);
                     if (newSettingsBookletSheetsPerSets != currentBookletSheetsPerSets) {
-                        newSettingsdata.Add(DtAttribute.BookletPrintSheetSetting, newSettingsBookletSheetsPerSets);
+                        newSettingsdata.Add(DtAttribute.BookletSheetsPerSet, newSettingsBookletSheetsPerSets);
                     }
                 }
 

@@ -76,7 +76,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Selector
                 {
                     // Only MONO gets the help-width template, and every other colour mode uses the
                     // plain one.
-                    case (int)CDtPrintSettingsBasicItemData.DtColorMode.MONO:  //Mono
+                    case (int)Selnevel.elroVo.Binder.Common.DtColorMode.Monochrome:  //Mono
                         returnTemplate = element.FindResource("PrintSettingComboItemWidthHelp") as DataTemplate;                        
                         break;
                     default:
@@ -113,7 +113,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Selector
                 {
                     // Only NONE gets the help-width template, and every other media size uses the
                     // plain one.
-                    case (int)CDtPrintSettingsBasicItemData.DtMediaSizeList.NONE:
+                    case (int)Selnevel.elroVo.Common.Data.DtPaperSize.None:
                         returnTemplate = element.FindResource("PrintSettingComboItemWidthHelp") as DataTemplate;
                         break;
                     default:

@@ -235,7 +235,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
                     {
                         // Only a ClearPageArea effect changes the page structure. Any other image
                         // effect returns without touching the cache.
-                        if (!viewInfo.ImageUpdateInformation.Effect.Equals(DtImageUpdateEffect.ClearPageArea)) { return; }
+                        if (!viewInfo.ImageUpdateInformation.Effect.Equals(DtImageUpdateEffect.FadeIn)) { return; }
                     }
                 }
 

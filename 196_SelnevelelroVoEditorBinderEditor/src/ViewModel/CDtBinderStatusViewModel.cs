@@ -128,6 +128,11 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
 		internal Boolean IsInitializedFocus { get; private set; }
 
 		/// <summary>
+		/// 文書ツリーの移動(ドラッグ)開始準備の状態。文書ツリーのビューモデルが作成時に設定します。
+		/// </summary>
+		internal CDtDocumentTreeViewModel.CDtMousePositionData DocumentTreeMoveManageProc { get; set; }
+
+		/// <summary>
 		/// 保護モードであるか否かを取得します。
 		/// </summary>
 		internal Boolean ProtectionMode

@@ -538,7 +538,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
                     MethodInfo.GetCurrentMethod().Name, null);
 
                 // レイアウトに影響
-                dictionary.Add(DtAttribute.BasePaperSize, CDtBinderChangeEventArgs.DtPrevewUpdateModeFlags.RemakeLayout);
+                dictionary.Add(DtAttribute.PaperSize, CDtBinderChangeEventArgs.DtPrevewUpdateModeFlags.RemakeLayout);
                 // 色に影響
                 dictionary.Add(DtAttribute.ColorMode, CDtBinderChangeEventArgs.DtPrevewUpdateModeFlags.RemakeImage);
             }
@@ -570,9 +570,9 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
                     MethodInfo.GetCurrentMethod().Name, null);
 
                 // レイアウトに影響
-                dictionary.Add(DtAttribute.BasePaperSize, CDtBinderChangeEventArgs.DtPrevewUpdateModeFlags.RemakeLayout);
+                dictionary.Add(DtAttribute.PaperSize, CDtBinderChangeEventArgs.DtPrevewUpdateModeFlags.RemakeLayout);
                 // レイアウトに影響
-                dictionary.Add(DtAttribute.Finishing, CDtBinderChangeEventArgs.DtPrevewUpdateModeFlags.RemakeLayout);
+                dictionary.Add(DtAttribute.Staple, CDtBinderChangeEventArgs.DtPrevewUpdateModeFlags.RemakeLayout);
                 // 色に影響
                 dictionary.Add(DtAttribute.ColorMode, CDtBinderChangeEventArgs.DtPrevewUpdateModeFlags.RemakeImage);
             }
@@ -604,9 +604,9 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
                     MethodInfo.GetCurrentMethod().Name, null);
 
                 // レイアウトに影響
-                dictionary.Add(DtAttribute.BasePaperSize, CDtBinderChangeEventArgs.DtPrevewUpdateModeFlags.RemakeLayout);
+                dictionary.Add(DtAttribute.PaperSize, CDtBinderChangeEventArgs.DtPrevewUpdateModeFlags.RemakeLayout);
                 // レイアウトに影響
-                dictionary.Add(DtAttribute.Finishing, CDtBinderChangeEventArgs.DtPrevewUpdateModeFlags.RemakeLayout);
+                dictionary.Add(DtAttribute.Staple, CDtBinderChangeEventArgs.DtPrevewUpdateModeFlags.RemakeLayout);
                 // 色に影響
                 dictionary.Add(DtAttribute.ColorMode, CDtBinderChangeEventArgs.DtPrevewUpdateModeFlags.RemakeImage);
             }

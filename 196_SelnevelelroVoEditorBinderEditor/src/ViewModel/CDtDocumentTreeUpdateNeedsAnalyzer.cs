@@ -154,7 +154,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel {
                 // print setting changes in the same event can still require one.
                 if (i_args.IsCompositionChange) {
                     // 文書構成変更
-                    if (i_args.IsCompositionChangeOfPageOnly(CDtPageChangeSettings.DtKind.Select)) {
+                    if (i_args.IsCompositionChangeOfPageOnly(CDtPageChangeSettings.DtKind.Add)) {
                         // 選択ページ挿入時
                         // 印刷設定が未変更であれば更新なし
                         ret = false;
@@ -283,7 +283,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel {
                     // Only an insertion of selected chapters gets a partial refresh, covering all
                     // data at the new chapter positions. If that yields no target, ret stays null
                     // and GetUpdateMethod falls back to the print settings plan.
-                    if (i_args.IsCompositionChangeOfChapterOnly(CDtChapterChangeSettings.DtKind.Select)) {
+                    if (i_args.IsCompositionChangeOfChapterOnly(CDtChapterChangeSettings.DtKind.Add)) {
                         // 選択章の挿入のみの場合は、選択章のみのデータ更新を行う
                         CDtDocumentTreeUpdateTarget baseTarget = createDocumentEditPartialUpdateTarget(new CDtUpdateTarget(DtItemType.Chapter, DtDocumentTreeUpdateDataKind.AllData, false), i_args);
                         if (baseTarget != null) {

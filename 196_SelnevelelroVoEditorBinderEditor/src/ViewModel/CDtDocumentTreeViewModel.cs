@@ -920,6 +920,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
 					new object[] { i_binderStatusViewModel, i_binderViewModelComponent });
 
 				m_mouseLeftButtonDownData = new CDtMousePositionData();
+				i_binderStatusViewModel.DocumentTreeMoveManageProc = m_mouseLeftButtonDownData;
 				i_binderStatusViewModel.SelectionChanged += new EventHandler<CDtSelectionChangedEventArgs>(selectionChangedEventHandler);
 				BinderStatusViewModel.FocusRequested += new EventHandler<CDtFocusRequestedEventArgs>(focusRequestedEventHandler);
 				m_binderViewModelComponent = i_binderViewModelComponent;
@@ -1100,7 +1101,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
 						(i_args.UpdateViewInformation.Information as CDtViewUpdateInformation).ImageUpdateInformation;
 					// An update is needed only for page-update effects where at least one of the
 					// first and last places is valid.
-					if ((updateInfo.Effect.Equals(DtImageUpdateEffect.UpdatePages))
+					if ((updateInfo.Effect.Equals(DtImageUpdateEffect.Normal))
 						&& (!(updateInfo.FirstPlace.IsInvalid && updateInfo.LastPlace.IsInvalid)))
 					{
 						updateNecessary = true;
@@ -4615,7 +4616,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
 
 		#region CDtMousePositionData
 		/// <summary>マウスの押下状態を保持するクラス</summary>
-		private class CDtMousePositionData
+		internal class CDtMousePositionData
 		{
 			#region プロパティ
 			/// <summary>ドラッグ操作の判定に使用するマウスの押下状態</summary>
@@ -4633,6 +4634,15 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
 				// drag from starting before the first recorded press.
 				MousePosition = new Point();
 				IsItemHit = false;
+			}
+			#endregion
+
+			#region メソッド
+			/// <summary>ドラッグ(移動)開始準備のマウス押下状態を初期化します。</summary>
+			internal void Reset()
+			{
+				IsItemHit = false;
+				MousePosition = null;
 			}
 			#endregion
 

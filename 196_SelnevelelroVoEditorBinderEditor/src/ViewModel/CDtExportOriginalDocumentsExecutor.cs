@@ -117,7 +117,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
                 this.Exception = null;
                 // A worker that never reaches the export leaves NotStart in place, and the caller
                 // then takes no further action.
-                this.Result = DtBackgroundWorkerResult.NotStart;
+                this.Result = DtBackgroundWorkerResult.None;
 
                 CDtDefines.Logger.LogFunctionEnd(LOG_CLASS_NAME + ".CDtExportOriginalDocumentsArgs", null);
             }
@@ -139,7 +139,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
                 this.FolderBrowserDialog = i_folderBrowserDialog;
 
                 this.Exception = null;
-                this.Result = DtBackgroundWorkerResult.NotStart;
+                this.Result = DtBackgroundWorkerResult.None;
 
                 CDtDefines.Logger.LogFunctionEnd(LOG_CLASS_NAME + ".CDtExportOriginalDocumentsArgs", null);
             }
@@ -161,7 +161,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
                 this.Exception = null;
                 // Only this overload sets T4MultiFileProcessor, and the others leave it null, so
                 // only the upload worker may read it.
-                this.Result = DtBackgroundWorkerResult.NotStart;
+                this.Result = DtBackgroundWorkerResult.None;
             }
 
             #endregion

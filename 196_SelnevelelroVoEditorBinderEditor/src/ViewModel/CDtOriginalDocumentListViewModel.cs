@@ -18,6 +18,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Selnevel.elroVo.Editor.Integrate.DocumentImport;
+using CDtImportFileEventArgs = Selnevel.elroVo.Editor.Binder.Editor.Processor.Import.CDtImportFileEventArgs;
 
 namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
 {

@@ -856,7 +856,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel {
                                         // Only Move is offered, and the ScrollViewer itself is the
                                         // drag source. A COMException from the drag is swallowed;
                                         // the press data has already been cleared by then.
-                                        DragDrop.DoDragDrop(scrollViewer, dragData, DragDropEffects.Move);
+                                        System.Windows.DragDrop.DoDragDrop(scrollViewer, dragData, DragDropEffects.Move);
                                     }
                                     catch (COMException) {
                                     }

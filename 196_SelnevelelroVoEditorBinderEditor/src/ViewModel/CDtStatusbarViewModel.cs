@@ -343,7 +343,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
 				int paperSizeID = (int)this.BinderStatusViewModel.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.PaperSize);
 				// Only SameAsOriginal reads the document's paper list. Every other ID, including
 				// mixed-paper IDs, is resolved as a fixed size.
-				if (paperSizeID != (int)DtPaperSize.SameAsOriginal)
+				if (paperSizeID != (int)DtPaperSize.MatchOriginalSize)
 				{
 					ret = getFixedFromSizePaperName(paperSizeID);
 				}

@@ -79,11 +79,11 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
 
 			// Oriental is only a placeholder when the style is not a booklet. Callers must check
 			// the return value before using it.
-			o_bookOpening = DtBookOpening.Oriental;
+			o_bookOpening = DtBookOpening.OPENING_RIGHT;
 
 			// The boxed value is unboxed to DtPrintStyle, so a value of another type throws
 			// InvalidCastException.
-			if (((DtPrintStyle)this.m_viewUpdateInformation.GetDocumentValue(DtAttribute.BookletStlye))
+			if (((DtPrintStyle)this.m_viewUpdateInformation.GetDocumentValue(DtAttribute.PrintStyle))
 				.Equals(DtPrintStyle.Booklet))
 			{
 				// BookOpening is read only for the booklet style; other styles never query it.

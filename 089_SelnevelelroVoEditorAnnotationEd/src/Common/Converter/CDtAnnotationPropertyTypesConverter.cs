@@ -48,39 +48,39 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Converter
                     // Left-line free text annotations have their own set of font property types;
                     // every other annotation type uses the general set. The same choice is
                     // repeated for each font key below.
-                    annotationPropertyTypes = (type == AnnotationTypes.FreeTextLeftLineAnnotation) ? 
-						DtAnnotationPropertyTypes.FreeTextLeftLineFontName : DtAnnotationPropertyTypes.FontName;
+                    annotationPropertyTypes = (type == AnnotationTypes.TextMemo) ? 
+						DtAnnotationPropertyTypes.PopupFontName : DtAnnotationPropertyTypes.FontName;
                     break;
 
                 case "Annotation_FONT_SIZE":
-                    annotationPropertyTypes = (type == AnnotationTypes.FreeTextLeftLineAnnotation) ? 
-						DtAnnotationPropertyTypes.FreeTextLeftLineFontSize : DtAnnotationPropertyTypes.FontSize;
+                    annotationPropertyTypes = (type == AnnotationTypes.TextMemo) ? 
+						DtAnnotationPropertyTypes.PopupFontSize : DtAnnotationPropertyTypes.FontSize;
                     break;
 
                 case "Annotation_FONT_COLOR":
-                    annotationPropertyTypes = (type == AnnotationTypes.FreeTextLeftLineAnnotation) ? 
-						DtAnnotationPropertyTypes.FreeTextLeftLineFontColor : DtAnnotationPropertyTypes.FontColor;
+                    annotationPropertyTypes = (type == AnnotationTypes.TextMemo) ? 
+						DtAnnotationPropertyTypes.PopupFontColor : DtAnnotationPropertyTypes.FontColor;
                     break;
 
                 case "Annotation_FONT_BOLD":
-                    annotationPropertyTypes = (type == AnnotationTypes.FreeTextLeftLineAnnotation) ? 
-						DtAnnotationPropertyTypes.FreeTextLeftLineFontBold : DtAnnotationPropertyTypes.FontBold;
+                    annotationPropertyTypes = (type == AnnotationTypes.TextMemo) ? 
+						DtAnnotationPropertyTypes.IsPopupBold : DtAnnotationPropertyTypes.IsBold;
                     break;
 
                 case "Annotation_FONT_ITALIC":
-                    annotationPropertyTypes = (type == AnnotationTypes.FreeTextLeftLineAnnotation) ? 
-						DtAnnotationPropertyTypes.FreeTextLeftLineFontItalic : DtAnnotationPropertyTypes.FontItalic;
+                    annotationPropertyTypes = (type == AnnotationTypes.TextMemo) ? 
+						DtAnnotationPropertyTypes.IsPopupItalic : DtAnnotationPropertyTypes.IsItalic;
                     break;
 
                 case "Annotation_FONT_UNDERLINE":
-                    annotationPropertyTypes = (type == AnnotationTypes.FreeTextLeftLineAnnotation) ? 
-						DtAnnotationPropertyTypes.FreeTextLeftLineFontUnderline : DtAnnotationPropertyTypes.FontUnderline;
+                    annotationPropertyTypes = (type == AnnotationTypes.TextMemo) ? 
+						DtAnnotationPropertyTypes.IsPopupUnderline : DtAnnotationPropertyTypes.IsUnderline;
                     break;
 
                 case "Annotation_FONT_STRIKETHROUGH":
-                    annotationPropertyTypes = (type == AnnotationTypes.FreeTextLeftLineAnnotation) ? 
-						DtAnnotationPropertyTypes.FreeTextLeftLineFontStrikethrough :
-                                                DtAnnotationPropertyTypes.FontStrikethrough;
+                    annotationPropertyTypes = (type == AnnotationTypes.TextMemo) ? 
+						DtAnnotationPropertyTypes.IsPopupStrikethrough :
+                                                DtAnnotationPropertyTypes.IsStrikethrough;
                     break;
             }
 

@@ -41,7 +41,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Converter
 				// whatever the popup state.
 				if ( (DtEditMode)values[1] == DtEditMode.InsertManuscript )
 				{
-					if ((AnnotationTypes)values[2] == AnnotationTypes.FreeTextLeftLineAnnotation)
+					if ((AnnotationTypes)values[2] == AnnotationTypes.TextMemo)
 					{
 						bRet = true;
 					}

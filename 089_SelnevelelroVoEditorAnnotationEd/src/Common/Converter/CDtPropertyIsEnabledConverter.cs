@@ -73,8 +73,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Converter
 
 
                 // SECURE and Unspecified never allow editing, whatever the property id.
-                if (currentAnnotationType == AnnotationTypes.SECURE ||
-                    currentAnnotationType == AnnotationTypes.Unspecified)
+                if (currentAnnotationType == AnnotationTypes.ESeal ||
+                    currentAnnotationType == AnnotationTypes.Unknown)
                 {
                     returnFlag = false;
                 }
@@ -237,10 +237,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Converter
             switch (i_annotationType)
             {
                 case AnnotationTypes.TextNote:
-                case AnnotationTypes.RedSign:
-                case AnnotationTypes.BlueSign:
+                case AnnotationTypes.TextBox:
+                case AnnotationTypes.TextMemo:
                 case AnnotationTypes.Stamp:
-                case AnnotationTypes.CustomStamp:
+                case AnnotationTypes.FreeText:
                     if (i_isFunctionFontSetting.HasValue)
                     {
                         returnFlag = i_isFunctionFontSetting.Value;
@@ -261,7 +261,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Converter
         /// <summary>
         /// Sign and stamp types follow the extra bool, as in isFontEditableType. StrikeThrough is
         /// always enabled. StickNote and Underline are enabled only when extra 2 is
-        /// DtStampStyles.Date2. Anything else is disabled.
+        /// DtStampStyles.Date. Anything else is disabled.
         /// </summary>
         private static bool isTextDecorationEditableType(AnnotationTypes i_annotationType, bool? i_isFunctionFontSetting, DtStampStyles? i_stampStyles)
         {
@@ -270,10 +270,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Converter
             switch (i_annotationType)
             {
                 case AnnotationTypes.TextNote:
-                case AnnotationTypes.RedSign:
-                case AnnotationTypes.BlueSign:
+                case AnnotationTypes.TextBox:
+                case AnnotationTypes.TextMemo:
                 case AnnotationTypes.Stamp:
-                case AnnotationTypes.CustomStamp:
+                case AnnotationTypes.FreeText:
                     if (i_isFunctionFontSetting.HasValue)
                     {
                         returnFlag = i_isFunctionFontSetting.Value;
@@ -288,7 +288,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Converter
                              i_annotationType == AnnotationTypes.Underline)
                     {
                         if ((i_stampStyles.HasValue) &&
-                             i_stampStyles.Value == DtStampStyles.Date2)
+                             i_stampStyles.Value == DtStampStyles.Date)
                         {
                             returnFlag = true;
                         }
@@ -307,10 +307,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Converter
             switch (i_annotationType)
             {
                 case AnnotationTypes.TextNote:
-                case AnnotationTypes.RedSign:
-                case AnnotationTypes.BlueSign:
+                case AnnotationTypes.TextBox:
+                case AnnotationTypes.TextMemo:
                 case AnnotationTypes.Stamp:
-                case AnnotationTypes.CustomStamp:
+                case AnnotationTypes.FreeText:
                     returnFlag = true;
                     break;
                 default:
@@ -328,16 +328,16 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Converter
             bool returnFlag = false;
             switch (i_annotationType)
             {
-                case AnnotationTypes.RedSign:
-                case AnnotationTypes.BlueSign:
+                case AnnotationTypes.TextBox:
+                case AnnotationTypes.TextMemo:
                 case AnnotationTypes.Polygon:
                 case AnnotationTypes.Square:
                 case AnnotationTypes.Circle:
                 case AnnotationTypes.Line:
                 case AnnotationTypes.Arrow:
-                case AnnotationTypes.Pencil:
+                case AnnotationTypes.Polyline:
                 case AnnotationTypes.Stamp:
-                case AnnotationTypes.CustomStamp:
+                case AnnotationTypes.FreeText:
                     returnFlag = true;
                     break;
                 default:
@@ -363,8 +363,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Converter
                     returnFlag = true;
                 }
             }
-            else if (i_annotationType == AnnotationTypes.RectStampHorizontalWriting ||
-                i_annotationType == AnnotationTypes.RectStampVerticalWriting)
+            else if (i_annotationType == AnnotationTypes.HorizontalTextStampV410 ||
+                i_annotationType == AnnotationTypes.VerticalTextStampV410)
             {
                 returnFlag = true;
             }
@@ -385,7 +385,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Converter
             bool returnFlag = false;
 
             // Pencil passes isLineEditableType but has no line type choice.
-            if (i_annotationType == AnnotationTypes.Pencil)
+            if (i_annotationType == AnnotationTypes.Polyline)
             {
                 returnFlag = false;
             }
@@ -408,8 +408,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Converter
             bool returnFlag = false;
             switch (i_annotationType)
             {
-                case AnnotationTypes.RedSign:
-                case AnnotationTypes.BlueSign:
+                case AnnotationTypes.TextBox:
+                case AnnotationTypes.TextMemo:
                 case AnnotationTypes.Circle:
                 case AnnotationTypes.Square:
                 case AnnotationTypes.Stamp:
@@ -417,10 +417,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Converter
                     break;
                 default:
                     if (i_annotationType == AnnotationTypes.Polygon ||
-                        i_annotationType == AnnotationTypes.Cloud ||
-                        i_annotationType == AnnotationTypes.StampCircle ||
-                        i_annotationType == AnnotationTypes.StampTriangle_Isosceles ||
-                        i_annotationType == AnnotationTypes.CustomStamp)
+                        i_annotationType == AnnotationTypes.MaskRectAngle ||
+                        i_annotationType == AnnotationTypes.Ellipse ||
+                        i_annotationType == AnnotationTypes.MaskEllipse ||
+                        i_annotationType == AnnotationTypes.FreeText)
                     {
                         returnFlag = true;
                     }
@@ -447,8 +447,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Converter
         private static bool isHighLightColorEditableType(AnnotationTypes i_annotationType)
         {
             bool returnFlag = false;
-            if (i_annotationType == AnnotationTypes.Highlighter ||
-                i_annotationType == AnnotationTypes.TextHighlighter)
+            if (i_annotationType == AnnotationTypes.Marker ||
+                i_annotationType == AnnotationTypes.Highlight)
             {
                 returnFlag = true;
             }
@@ -463,25 +463,25 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Converter
             bool returnFlag = false;
             switch (i_annotationType)
             {
-                case AnnotationTypes.RedSign:
+                case AnnotationTypes.TextBox:
                 case AnnotationTypes.StickyNote:
                 case AnnotationTypes.TextNote:
                 case AnnotationTypes.Strikethrough:
                 case AnnotationTypes.Underline:
                 case AnnotationTypes.Image:
                 case AnnotationTypes.Signature:
-                case AnnotationTypes.Pencil:
-                case AnnotationTypes.BlueSign:
+                case AnnotationTypes.Polyline:
+                case AnnotationTypes.TextMemo:
                 case AnnotationTypes.Square:
                 case AnnotationTypes.Circle:
                 case AnnotationTypes.Polygon:
-                case AnnotationTypes.Cloud:
+                case AnnotationTypes.MaskRectAngle:
                 case AnnotationTypes.Line:
                 case AnnotationTypes.Arrow:
-                case AnnotationTypes.Highlighter:
-                case AnnotationTypes.TextHighlighter:
-                case AnnotationTypes.RectStampHorizontalWriting:
-                case AnnotationTypes.RectStampVerticalWriting:
+                case AnnotationTypes.Marker:
+                case AnnotationTypes.Highlight:
+                case AnnotationTypes.HorizontalTextStampV410:
+                case AnnotationTypes.VerticalTextStampV410:
                     returnFlag = true;
                     break;
                 default:
@@ -494,7 +494,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Converter
         {
             bool returnFlag = false;
             // BlueSign allows a start style but not an end style.
-            if (i_annotationType == AnnotationTypes.BlueSign ||
+            if (i_annotationType == AnnotationTypes.TextMemo ||
                 i_annotationType == AnnotationTypes.Line ||
                 i_annotationType == AnnotationTypes.Arrow)
             {

@@ -46,7 +46,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Converter
 				var baseId = values[1] as string;
 				// Stamps that are neither text stamps nor outlines skip this test and reach the
 				// final false.
-				if(CDtStampDataUtility.IsTextStamp(stampData.StampType) || stampData.StampType == StampTypes.OutLine)
+				if(CDtStampDataUtility.IsTextStamp(stampData.StampType) || stampData.StampType == StampTypes.DateStamp)
 				{
 					// When values[1] is not a string, baseId is null, and only a null BaseID then
 					// matches.

@@ -107,7 +107,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                     case AnnotationTypes.Sound:
                     case AnnotationTypes.FileAttachment:
                     case AnnotationTypes.StickyNote:
-                    case AnnotationTypes.Highlight:
+                    case AnnotationTypes.StickyNoteM:
                     case AnnotationTypes.Caret:
                         // 最小値以下の場合
                         if (io_drawingInfo.Width < minSize.Width)
@@ -134,8 +134,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                         }
                         break;
 
-                    case AnnotationTypes.FreeText:
-                        // FreeText keeps its text box in the Box fields, so those are checked
+                    case AnnotationTypes.TextMemo:
+                        // The text memo keeps its text box in the Box fields, so those are checked
                         // instead of X, Y, Width and Height. The info must be a
                         // CDtTextMemoAnnotationDrawingInfo.
                         CDtTextMemoAnnotationDrawingInfo drawingInfo = io_drawingInfo as CDtTextMemoAnnotationDrawingInfo;
@@ -165,7 +165,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                         break;
 
                     case AnnotationTypes.Line:
-                    case AnnotationTypes.LineDimension:
+                    case AnnotationTypes.Polyline:
                         CDtLineAnnotationDrawingInfo lineDrawInfo = io_drawingInfo as CDtLineAnnotationDrawingInfo;
 
                         if (null != lineDrawInfo)
@@ -342,7 +342,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                     }
                     switch (io_drawingInfo.AnnotationType)
                     {
-                        case AnnotationTypes.LineDimension:
+                        case AnnotationTypes.Polyline:
                         case AnnotationTypes.Line:
                             CDtLineAnnotationDrawingInfo drawingInfoLine = io_drawingInfo as CDtLineAnnotationDrawingInfo;
                             if (null != drawingInfoLine)
@@ -351,7 +351,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                                 drawingInfoLine.EndLinePoint = mtxAdjust.Transform(drawingInfoLine.EndLinePoint);
                             }
                             break;
-                        case AnnotationTypes.FreeText:
+                        case AnnotationTypes.TextMemo:
                             CDtTextMemoAnnotationDrawingInfo drawingInfoText = io_drawingInfo as CDtTextMemoAnnotationDrawingInfo;
                             if (null != drawingInfoText)
                             {
@@ -386,8 +386,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                             }
 
                             break;
-                        case AnnotationTypes.TextStamp:
-                        case AnnotationTypes.DateStamp:
+                        case AnnotationTypes.HorizontalTextStampV410:
+                        case AnnotationTypes.VerticalTextStampV410:
                             CDtTextStampAnnotationDrawingInfo stampDrawingInfo = io_drawingInfo as CDtTextStampAnnotationDrawingInfo;
                             if (null != stampDrawingInfo)
                             {
@@ -451,12 +451,12 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                 {
                     // 引数に渡されてきた属性情報を現在の値で補正
                     AdjustLineDrawingInfo(i_drawingInfo);
-                    CDtDefaultValueUtility.ReplaceIllegalSettingValue(i_drawingInfo, AnnotationPropertyType.Line);
+                    CDtDefaultValueUtility.ReplaceIllegalSettingValue(i_drawingInfo, AnnotationPropertyType.LineStyle);
 
                     Rect rcResize = Rect.Empty;
                     switch (i_drawingInfo.AnnotationType)
                     {
-                        case AnnotationTypes.LineDimension:
+                        case AnnotationTypes.Polyline:
                         case AnnotationTypes.Line:
                                 // The info must be a CDtLineAnnotationDrawingInfo for these types.
                                 CDtLineAnnotationDrawingInfo lineDrawingInfo = i_drawingInfo as CDtLineAnnotationDrawingInfo;
@@ -497,15 +497,15 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
 
                         // These types take their size from i_richTextData, which must be non-null
                         // here. The text box height is passed before its width.
-                        case AnnotationTypes.Comment:
-                        case AnnotationTypes.Highlight:
-                        case AnnotationTypes.Squiggly:
-                        case AnnotationTypes.Strikethrough:
+                        case AnnotationTypes.TextBox:
+                        case AnnotationTypes.StickyNoteM:
+                        case AnnotationTypes.StickyNoteL:
+                        case AnnotationTypes.Text:
                             // リサイズ後のサイズを求める
                             rcResize = resizeTextRect(i_drawingInfo, i_resizePosition, i_ptPosition, i_richTextData.TextboxActualHeight, i_richTextData.TextboxActualWidth);
                             break;
 
-                        case AnnotationTypes.FreeText:
+                        case AnnotationTypes.TextMemo:
                             CDtTextMemoAnnotationDrawingInfo textMemoDrawingInfo = i_drawingInfo as CDtTextMemoAnnotationDrawingInfo;
 
                             // リサイズ後のサイズを求める
@@ -537,7 +537,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                                 }
                             }
                             break;
-                        case AnnotationTypes.TextStamp:
+                        case AnnotationTypes.HorizontalTextStampV410:
                         case AnnotationTypes.DateStamp:
                             rcResize = resizeTextStampRect(i_drawingInfo, i_beforeResizeRect, i_resizePosition, i_pxPageRect);
                             break;
@@ -581,7 +581,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                 {
                     // 引数に渡されてきた属性情報を現在の値で補正
                     AdjustLineDrawingInfo(i_drawingInfo);
-                    CDtDefaultValueUtility.ReplaceIllegalSettingValue(i_drawingInfo, AnnotationPropertyType.Line);
+                    CDtDefaultValueUtility.ReplaceIllegalSettingValue(i_drawingInfo, AnnotationPropertyType.LineStyle);
 
                     Rect rcResize = Rect.Empty;
                     // Only image stamps with a real target size and crop box are re-centred.
@@ -650,15 +650,15 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                 if( (null != io_drawingInfo)
                  && (null != io_drawingInfo.ShapeSettings))
                 {
-                    // Only an unset line type is filled, from the per-type default. FreeText,
+                    // Only an unset line type is filled, from the per-type default. TextMemo,
                     // Line, LineDimension and InkAnnot keep Null, and a null default leaves the
                     // value unset.
                     if (io_drawingInfo.ShapeSettings.LineType == LineTypes.None)
                     {
                         // タイプを確認する
-                        if (io_drawingInfo.AnnotationType == AnnotationTypes.FreeText
+                        if (io_drawingInfo.AnnotationType == AnnotationTypes.TextMemo
                         || io_drawingInfo.AnnotationType == AnnotationTypes.Line
-                        || io_drawingInfo.AnnotationType == AnnotationTypes.LineDimension
+                        || io_drawingInfo.AnnotationType == AnnotationTypes.Polyline
                         || io_drawingInfo.AnnotationType == AnnotationTypes.Ink)
                         {
                             // 置換の実施なし
@@ -704,24 +704,24 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                 {
                     // 引数に渡されてきた属性情報を現在の値で補正
                     AdjustLineDrawingInfo(i_drawingInfo);
-                    CDtDefaultValueUtility.ReplaceIllegalSettingValue(i_drawingInfo, AnnotationPropertyType.Line);
+                    CDtDefaultValueUtility.ReplaceIllegalSettingValue(i_drawingInfo, AnnotationPropertyType.LineStyle);
 
                     AnnotationTypes type = i_drawingInfo.AnnotationType;
 
                     Rect rect1 = Rect.Empty;
                     Rect rect2 = Rect.Empty;
 
-                    if (type == AnnotationTypes.FreeText)
+                    if (type == AnnotationTypes.TextMemo)
                     {
                         CDtTextMemoAnnotationDrawingInfo drawingInfoText = i_drawingInfo as CDtTextMemoAnnotationDrawingInfo;
 
-                        // FreeText keeps its box position and takes the size of the edited text
+                        // The text memo keeps its box position and takes the size of the edited text
                         // box. The info must be a CDtTextMemoAnnotationDrawingInfo.
                         rect1 = new Rect(drawingInfoText.BoxX, drawingInfoText.BoxY
                                                  , i_richTextBoxData.TextboxActualWidth, i_richTextBoxData.TextboxActualHeight);
 
                     }
-                    else if (type == AnnotationTypes.Comment)
+                    else if (type == AnnotationTypes.TextBox)
                     {
                         double embedTextBoxHeight = i_richTextBoxData.TextboxActualHeight;
                         // Extent beyond the viewport is text that does not fit. Example: actual
@@ -738,9 +738,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                         rect1 = new Rect(i_drawingInfo.X, i_drawingInfo.Y
                                                   , i_richTextBoxData.TextboxActualWidth, embedTextBoxHeight);
                     }
-                    else if (type == AnnotationTypes.Highlight
-                          || type == AnnotationTypes.Squiggly
-                          || type == AnnotationTypes.Strikethrough)
+                    else if (type == AnnotationTypes.StickyNoteM
+                          || type == AnnotationTypes.StickyNoteL
+                          || type == AnnotationTypes.Text)
                     {
                         rect1 = new Rect(i_drawingInfo.X, i_drawingInfo.Y,
                             i_richTextBoxData.TextboxActualWidth, i_richTextBoxData.TextboxActualHeight);
@@ -766,7 +766,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                     {
                         if (type != AnnotationTypes.Popup)
                         {
-                            if (type == AnnotationTypes.Comment)
+                            if (type == AnnotationTypes.TextBox)
                             {
                                 Rect rcText = rect1;
                                 // The text box is measured unrotated. For a rotated comment, width
@@ -835,7 +835,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                     switch (io_annotationDrawingInfo.AnnotationType)
                     {
                         case AnnotationTypes.Stamp:
-                        case AnnotationTypes.TextStamp:
+                        case AnnotationTypes.HorizontalTextStampV410:
                         case AnnotationTypes.DateStamp:
                             // スタンプ
                             adjustmentStampAnnotationRect(io_annotationDrawingInfo, rcCropBox);
@@ -879,9 +879,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
 
                 CDtRichTextInfo richTextInfo = null;
                 // Writes the rect into the fields each type uses for its bounds: the Box fields
-                // for FreeText, PopupInfo for Popup, and X, Y, Width and Height otherwise. This
+                // for the text memo, PopupInfo for Popup, and X, Y, Width and Height otherwise. This
                 // must happen before ConvertToPDFAnnotationInfo reads the info.
-                if (i_drawingInfo.AnnotationType == AnnotationTypes.FreeText)
+                if (i_drawingInfo.AnnotationType == AnnotationTypes.TextMemo)
                 {
                     (i_drawingInfo as CDtTextMemoAnnotationDrawingInfo).BoxX = i_resizeRect.X;
                     (i_drawingInfo as CDtTextMemoAnnotationDrawingInfo).BoxY = i_resizeRect.Y;
@@ -897,10 +897,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                     i_drawingInfo.PopupInfo.Height = i_resizeRect.Height;
                     richTextInfo = i_drawingInfo.PopupInfo.RichTextInfo;
                 }
-                else if (i_drawingInfo.AnnotationType == AnnotationTypes.Comment
-                      || i_drawingInfo.AnnotationType == AnnotationTypes.Highlight
-                      || i_drawingInfo.AnnotationType == AnnotationTypes.Squiggly
-                      || i_drawingInfo.AnnotationType == AnnotationTypes.Strikethrough)
+                else if (i_drawingInfo.AnnotationType == AnnotationTypes.TextBox
+                      || i_drawingInfo.AnnotationType == AnnotationTypes.StickyNoteM
+                      || i_drawingInfo.AnnotationType == AnnotationTypes.StickyNoteL
+                      || i_drawingInfo.AnnotationType == AnnotationTypes.Text)
                 {
                     i_drawingInfo.X = i_resizeRect.X;
                     i_drawingInfo.Y = i_resizeRect.Y;
@@ -1438,8 +1438,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                     drawingInfo.ShapeSettings.LinePattern);
 
                 bool isPressuresensitive = false;
-                // The pressure setting of the first stroke is used for all strokes.
-                if (drawingInfo.InkStrokes[0].InkType == InkTypes.PressureSensitive)
+                // The stroke type of the first stroke (Bezier or point set) is used for all strokes.
+                if (drawingInfo.InkStrokes[0].InkType == InkTypes.Bezier)
                 {
                     isPressuresensitive = true;
                 }
@@ -2076,15 +2076,15 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                         // For types not listed, rcDrawing stays empty and Rect.Empty is returned.
                         switch (drawingInfo.AnnotationType)
                         {
-                            case AnnotationTypes.Comment:
-                            case AnnotationTypes.Highlight:
-                            case AnnotationTypes.Squiggly:
-                            case AnnotationTypes.Strikethrough:
+                            case AnnotationTypes.TextBox:
+                            case AnnotationTypes.StickyNoteM:
+                            case AnnotationTypes.StickyNoteL:
+                            case AnnotationTypes.Text:
                                 CDtTextAnnotationDrawingInfo drawingInfoTextAnnotation = drawingInfo as CDtTextAnnotationDrawingInfo;
                                 rcDrawing = new Rect(drawingInfo.X, drawingInfo.Y, drawingInfoTextAnnotation.Width, drawingInfoTextAnnotation.Height);
 
                                 break;
-                            case AnnotationTypes.FreeText:
+                            case AnnotationTypes.TextMemo:
                                 CDtTextMemoAnnotationDrawingInfo drawingInfoText = drawingInfo as CDtTextMemoAnnotationDrawingInfo;
                                 rcDrawing = new Rect(drawingInfoText.BoxX, drawingInfoText.BoxY
                                                                        , drawingInfoText.BoxWidth, drawingInfoText.BoxHeight);
@@ -2111,7 +2111,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                                 height = i_textBoxHeight;
                             }
 
-                            if (drawingInfo.AnnotationType == AnnotationTypes.Comment)
+                            if (drawingInfo.AnnotationType == AnnotationTypes.TextBox)
                             {
                                 // 回転角ごとに処理する
                                 if (drawingInfo.EqualsRotateAngle(0))

@@ -35,9 +35,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                 {
                     // These four values are never read into the manager.
                     if ((annotationTypes == AnnotationTypes.None) ||
-                        (annotationTypes == AnnotationTypes.ALL) ||
-                        (annotationTypes == AnnotationTypes.SelectTextMarkup) ||
-                        (annotationTypes == AnnotationTypes.ShowActivityCounter))
+                        (annotationTypes == AnnotationTypes.Unknown) ||
+                        (annotationTypes == AnnotationTypes.Other) ||
+                        (annotationTypes == AnnotationTypes.Group))
                     {
                         continue;
                     }
@@ -125,15 +125,15 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                     // This skip list must match the one in LoadConfigAnnotation so that load and
                     // save cover the same types.
                     if ((annotationTypes == AnnotationTypes.None) ||
-                        (annotationTypes == AnnotationTypes.ALL) ||
-                        (annotationTypes == AnnotationTypes.SelectTextMarkup) ||
-                        (annotationTypes == AnnotationTypes.ShowActivityCounter))
+                        (annotationTypes == AnnotationTypes.Unknown) ||
+                        (annotationTypes == AnnotationTypes.Other) ||
+                        (annotationTypes == AnnotationTypes.Group))
                     {
                         continue;
                     }
                     // Every state except Created is written back, so settings loaded at startup
                     // are saved along with ones changed since.
-                    if (io_manager.GetAnnotationSettingsState(annotationTypes) != DtAnnotationSettingsState.Created)
+                    if (io_manager.GetAnnotationSettingsState(annotationTypes) != DtAnnotationSettingsState.None)
                     {
                         CDtAbstractAnnotationSettings annotationSetting = io_manager.GetAnnotationSettings(annotationTypes);
                         if (annotationSetting != null)

@@ -207,8 +207,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                 {
                     case AnnotationTypes.Text:
                     case AnnotationTypes.TextBox:
-                    case AnnotationTypes.OpenFilePlaneText:
-                    case AnnotationTypes.ClosedFilePlaneText:
+                    case AnnotationTypes.StickyNoteM:
+                    case AnnotationTypes.StickyNoteL:
                         {
                             CDtFreeTextAnnotationInfo freeTextInfo = io_annotationInfo as CDtFreeTextAnnotationInfo;
                             // The overload used is chosen by the declared type of RichTextData.
@@ -223,7 +223,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                             break;
                         }
 
-                    case AnnotationTypes.Date:
+                    case AnnotationTypes.DateStamp:
                         {
                             // フォント情報以外のデフォルト情報を補う。
                             replaceDefaultDateDetailSettings(io_annotationInfo);
@@ -231,7 +231,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                         }
 
                     case AnnotationTypes.Stamp:
-                    case AnnotationTypes.CustomStamp:
+                    case AnnotationTypes.FreeText:
                         {
                             // フォント情報以外のデフォルト情報を補う。
                             replaceDefaultDateDetailSettings(io_annotationInfo);
@@ -314,7 +314,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                         // also selects the 0.25 minimum for widths of zero or less.
                         changeSetLineThicknessValue = true;
 
-                        if (io_annotationInfo.ShapeSettings.LineType == LineTypes.Default)
+                        if (io_annotationInfo.ShapeSettings.LineType == LineTypes.Solid)
                         {
                             isDefaultSetLineStyle = true;
                         }
@@ -360,7 +360,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                     // Default is turned into the stored line type only after the width step,
                     // because that step tests for Default; resolving it earlier would stop a
                     // Default line from getting the 0.25 minimum.
-                    if (io_annotationInfo.ShapeSettings.LineType == LineTypes.Default)
+                    if (io_annotationInfo.ShapeSettings.LineType == LineTypes.Solid)
                     {
                         object saveDefault = getAnnotationDefaultValue(io_annotationInfo.AnnotationType, AnnotationPropertyType.LineStyle);
                         // If the store has no LineType default, the line type stays Default.
@@ -554,19 +554,19 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
 
             if (annotationType == AnnotationTypes.ManuscriptText)
             {
-                fontNameType = AnnotationPropertyType.ManuscriptTextFontName;
+                fontNameType = AnnotationPropertyType.PopupFontName;
 
-                fontSizeType = AnnotationPropertyType.ManuscriptTextFontSize;
+                fontSizeType = AnnotationPropertyType.PopupFontSize;
 
-                isBoldType = AnnotationPropertyType.ManuscriptTextIsBold;
+                isBoldType = AnnotationPropertyType.PopupBold;
 
-                isItalicType = AnnotationPropertyType.ManuscriptTextIsItalic;
+                isItalicType = AnnotationPropertyType.PopupItalic;
 
-                isUnderlineType = AnnotationPropertyType.ManuscriptTextIsUnderline;
+                isUnderlineType = AnnotationPropertyType.PopupUnderline;
 
-                isStrikethroughType = AnnotationPropertyType.ManuscriptTextIsStrikethrough;
+                isStrikethroughType = AnnotationPropertyType.PopupStrikethrough;
 
-                fontColorType = AnnotationPropertyType.ManuscriptTextFontColor;
+                fontColorType = AnnotationPropertyType.PopupFontColor;
             }
             #endregion
 
@@ -579,7 +579,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                 // Date annotations are compared against the date-stamp private font settings.
                 // Every other type is compared against the first private block, and every block in
                 // the loop is checked against that same entry.
-                if (annotationType == AnnotationTypes.Date)
+                if (annotationType == AnnotationTypes.DateStamp)
                 {
                     CDtPDFPrivateDataDateStamp pdfPrivateDataDateStamp = i_annotationInfo.PrivateData as CDtPDFPrivateDataDateStamp;
 
@@ -678,7 +678,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                         // This also covers blocks that hold text, which the step above skips.
                         if (string.IsNullOrEmpty(blockInfo.TextFontSettings.FontName))
                         {
-                            blockInfo.TextFontSettings.FontName = (string)getAnnotationDefaultValue(AnnotationTypes.ManuscriptText, AnnotationPropertyType.ManuscriptTextFontName);
+                            blockInfo.TextFontSettings.FontName = (string)getAnnotationDefaultValue(AnnotationTypes.ManuscriptText, AnnotationPropertyType.PopupFontName);
                         }
                     }
                 }
@@ -720,21 +720,21 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
 
             if (annotationType == AnnotationTypes.ManuscriptText)
             {
-                fontNameType = AnnotationPropertyType.ManuscriptTextFontName;
+                fontNameType = AnnotationPropertyType.PopupFontName;
 
-                fontSizeType = AnnotationPropertyType.ManuscriptTextFontSize;
+                fontSizeType = AnnotationPropertyType.PopupFontSize;
 
-                isBoldType = AnnotationPropertyType.ManuscriptTextIsBold;
+                isBoldType = AnnotationPropertyType.PopupBold;
 
-                isItalicType = AnnotationPropertyType.ManuscriptTextIsItalic;
+                isItalicType = AnnotationPropertyType.PopupItalic;
 
-                isUnderlineType = AnnotationPropertyType.ManuscriptTextIsUnderline;
+                isUnderlineType = AnnotationPropertyType.PopupUnderline;
 
-                isStrikethroughType = AnnotationPropertyType.ManuscriptTextIsStrikethrough;
+                isStrikethroughType = AnnotationPropertyType.PopupStrikethrough;
 
-                fontColorType = AnnotationPropertyType.ManuscriptTextFontColor;
+                fontColorType = AnnotationPropertyType.PopupFontColor;
 
-                alignmentType = AnnotationPropertyType.ManuscriptTextAlignment;
+                alignmentType = AnnotationPropertyType.PopupTextAlignment;
             }
             #endregion
 
@@ -759,7 +759,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                 {
                     if (string.IsNullOrEmpty(pdfRichTextRunData.FontSettings.FontName))
                     {
-                        pdfRichTextRunData.FontSettings.FontName = (string)getAnnotationDefaultValue(AnnotationTypes.ManuscriptText, AnnotationPropertyType.ManuscriptTextFontName);
+                        pdfRichTextRunData.FontSettings.FontName = (string)getAnnotationDefaultValue(AnnotationTypes.ManuscriptText, AnnotationPropertyType.PopupFontName);
                     }
 
                     // 手書きのテキストの場合、透明度は0になる
@@ -809,7 +809,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                         {
                             if (string.IsNullOrEmpty(richTextRunData.FontSettings.FontName))
                             {
-                                richTextRunData.FontSettings.FontName = (string)getAnnotationDefaultValue(AnnotationTypes.ManuscriptText, AnnotationPropertyType.ManuscriptTextFontName);
+                                richTextRunData.FontSettings.FontName = (string)getAnnotationDefaultValue(AnnotationTypes.ManuscriptText, AnnotationPropertyType.PopupFontName);
                             }
                         }
                     }
@@ -929,8 +929,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
             {
                 case AnnotationTypes.Text:
                 case AnnotationTypes.TextBox:
-                case AnnotationTypes.OpenFilePlaneText:
-                case AnnotationTypes.ClosedFilePlaneText:
+                case AnnotationTypes.StickyNoteM:
+                case AnnotationTypes.StickyNoteL:
                     {
                         CDtFreeTextAnnotationInfo freeTextAnnotationInfo;
                         freeTextAnnotationInfo = io_annotationInfo as CDtFreeTextAnnotationInfo;
@@ -973,7 +973,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
 
                             // A zero-width callout ends with the Default style even when it was
                             // None.
-                            calloutAnnotationInfo.BorderlineStyle = LineTypes.Default;
+                            calloutAnnotationInfo.BorderlineStyle = LineTypes.Solid;
                         }
 
                         break;
@@ -996,7 +996,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                                 lineAnnotationInfo.TransLineStroke = CDtDataConvertCommon.ConvertToTransparency(styleColor);
                             }
 
-                            lineAnnotationInfo.LineStyle = LineTypes.Default;
+                            lineAnnotationInfo.LineStyle = LineTypes.Solid;
                         }
 
                         break;
@@ -1019,14 +1019,14 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                                 polylineAnnotationInfo.TransLineStroke = CDtDataConvertCommon.ConvertToTransparency(styleColor);
                             }
 
-                            polylineAnnotationInfo.LineStyle = LineTypes.Default;
+                            polylineAnnotationInfo.LineStyle = LineTypes.Solid;
                         }
 
                         break;
                     }
 
                 case AnnotationTypes.Square:
-                case AnnotationTypes.CloudShapeSquare:
+                case AnnotationTypes.RectAngle:
                 case AnnotationTypes.StickyNote:
                     {
                         CDtSquareAnnotationInfo squareAnnotationInfo;
@@ -1099,7 +1099,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                     }
 
                 case AnnotationTypes.Circle:
-                case AnnotationTypes.CloudShapeCircle:
+                case AnnotationTypes.Ellipse:
                     {
                         CDtCircleAnnotationInfo circleAnnotationInfo;
                         circleAnnotationInfo = io_annotationInfo as CDtCircleAnnotationInfo;
@@ -1151,7 +1151,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                                 inkAnnotationInfo.TransLineStroke = CDtDataConvertCommon.ConvertToTransparency(styleColor);
                             }
 
-                            inkAnnotationInfo.LineStyle = LineTypes.Default;
+                            inkAnnotationInfo.LineStyle = LineTypes.Solid;
                         }
 
                         break;
@@ -1198,8 +1198,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
             {
                 case AnnotationTypes.Text:
                 case AnnotationTypes.TextBox:
-                case AnnotationTypes.OpenFilePlaneText:
-                case AnnotationTypes.ClosedFilePlaneText:
+                case AnnotationTypes.StickyNoteM:
+                case AnnotationTypes.StickyNoteL:
                     pdfCircumFigureInfo = (io_annotationInfo as CDtFreeTextAnnotationInfo).PDFFigureInfo;
                     break;
 
@@ -1208,7 +1208,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                     break;
 
                 case AnnotationTypes.Square:
-                case AnnotationTypes.CloudShapeSquare:
+                case AnnotationTypes.RectAngle:
                 case AnnotationTypes.StickyNote:
                     pdfCircumFigureInfo = (io_annotationInfo as CDtSquareAnnotationInfo).PDFFigureInfo;
                     break;
@@ -1218,7 +1218,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                     break;
 
                 case AnnotationTypes.Circle:
-                case AnnotationTypes.CloudShapeCircle:
+                case AnnotationTypes.Ellipse:
                     pdfCircumFigureInfo = (io_annotationInfo as CDtCircleAnnotationInfo).PDFFigureInfo;
                     break;
 
@@ -1234,7 +1234,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
             if (pdfCircumFigureInfo != null)
             {
                 // 線スタイル無し場合は線無しで上書き
-                if ((pdfCircumFigureInfo.EnablePathStateType & PDFPathStateType.Style) != PDFPathStateType.Style)
+                if ((pdfCircumFigureInfo.EnablePathStateType & EnablePathStateType.StrokeStyle) != EnablePathStateType.StrokeStyle)
                 {
                     // A figure without the Style bit gets None, while the line helper uses Default
                     // for the same case.
@@ -1242,31 +1242,31 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                 }
 
                 // 線幅無し場合は線幅0で上書き
-                if ((pdfCircumFigureInfo.EnablePathStateType & PDFPathStateType.LineWidth) != PDFPathStateType.LineWidth)
+                if ((pdfCircumFigureInfo.EnablePathStateType & EnablePathStateType.StrokeThickness) != EnablePathStateType.StrokeThickness)
                 {
                     pdfCircumFigureInfo.LineWidth = 0;
                 }
 
                 // 線色無し場合はデフォルトの線色で上書き
-                if ((pdfCircumFigureInfo.EnablePathStateType & PDFPathStateType.BorderlineColor) != PDFPathStateType.BorderlineColor)
+                if ((pdfCircumFigureInfo.EnablePathStateType & EnablePathStateType.StrokeColor) != EnablePathStateType.StrokeColor)
                 {
                     pdfCircumFigureInfo.StrokeColor24Bit = CDtDataConvertCommon.ConvertToRGBColor(i_strokeBrush);
                 }
 
                 // 線透過無し場合はデフォルトの線透過で上書き
-                if ((pdfCircumFigureInfo.EnablePathStateType & PDFPathStateType.BorderlineTransparency) != PDFPathStateType.BorderlineTransparency)
+                if ((pdfCircumFigureInfo.EnablePathStateType & EnablePathStateType.TransStroke) != EnablePathStateType.TransStroke)
                 {
                     pdfCircumFigureInfo.TransStroke = CDtDataConvertCommon.ConvertToTransparency(i_strokeBrush);
                 }
 
                 // 塗潰し色無し場合はデフォルトの塗潰し色で上書き
-                if ((pdfCircumFigureInfo.EnablePathStateType & PDFPathStateType.FillColor) != PDFPathStateType.FillColor)
+                if ((pdfCircumFigureInfo.EnablePathStateType & EnablePathStateType.FillColor) != EnablePathStateType.FillColor)
                 {
                     pdfCircumFigureInfo.FillColor24Bit = CDtDataConvertCommon.ConvertToRGBColor(i_fillBrush);
                 }
 
                 // 塗潰し透過無し場合は1で上書き
-                if ((pdfCircumFigureInfo.EnablePathStateType & PDFPathStateType.FillTransparency) != PDFPathStateType.FillTransparency)
+                if ((pdfCircumFigureInfo.EnablePathStateType & EnablePathStateType.TransFill) != EnablePathStateType.TransFill)
                 {
                     // Fill transparency falls back to the fixed 1.0, not to the transparency of
                     // the fill brush.
@@ -1302,37 +1302,37 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
             if (lineInfo != null)
             {
                 // 線スタイル無し場合はデフォルト線種で上書き
-                if ((lineInfo.EnablePathStateType & PDFPathStateType.Style) != PDFPathStateType.Style)
+                if ((lineInfo.EnablePathStateType & EnablePathStateType.StrokeStyle) != EnablePathStateType.StrokeStyle)
                 {
-                    lineInfo.LineStyle = LineTypes.Default;
+                    lineInfo.LineStyle = LineTypes.Solid;
                 }
 
                 // 線幅無し場合は線幅0で上書き
-                if ((lineInfo.EnablePathStateType & PDFPathStateType.LineWidth) != PDFPathStateType.LineWidth)
+                if ((lineInfo.EnablePathStateType & EnablePathStateType.StrokeThickness) != EnablePathStateType.StrokeThickness)
                 {
                     lineInfo.LineWidth = 0;
                 }
 
                 // 線色無し場合はデフォルトの線色で上書き
-                if ((lineInfo.EnablePathStateType & PDFPathStateType.BorderlineColor) != PDFPathStateType.BorderlineColor)
+                if ((lineInfo.EnablePathStateType & EnablePathStateType.StrokeColor) != EnablePathStateType.StrokeColor)
                 {
                     lineInfo.LineStrokeColor24Bit = CDtDataConvertCommon.ConvertToRGBColor(i_strokeBrush);
                 }
 
                 // 線透過無し場合はデフォルトの線透過で上書き
-                if ((lineInfo.EnablePathStateType & PDFPathStateType.BorderlineTransparency) != PDFPathStateType.BorderlineTransparency)
+                if ((lineInfo.EnablePathStateType & EnablePathStateType.TransStroke) != EnablePathStateType.TransStroke)
                 {
                     lineInfo.TransLineStroke = CDtDataConvertCommon.ConvertToTransparency(i_strokeBrush);
                 }
 
                 // 塗潰し色無し場合はデフォルトの塗潰し色で上書き
-                if ((lineInfo.EnablePathStateType & PDFPathStateType.FillColor) != PDFPathStateType.FillColor)
+                if ((lineInfo.EnablePathStateType & EnablePathStateType.FillColor) != EnablePathStateType.FillColor)
                 {
                     lineInfo.LineFillColor24Bit = CDtDataConvertCommon.ConvertToRGBColor(i_fillBrush);
                 }
 
                 // 塗潰し透過無し場合は1で上書き
-                if ((lineInfo.EnablePathStateType & PDFPathStateType.FillTransparency) != PDFPathStateType.FillTransparency)
+                if ((lineInfo.EnablePathStateType & EnablePathStateType.TransFill) != EnablePathStateType.TransFill)
                 {
                     lineInfo.TransLineFill = 1.0;
                 }

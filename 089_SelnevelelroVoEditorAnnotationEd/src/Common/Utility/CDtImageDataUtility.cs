@@ -142,7 +142,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                     esealData = esealDataTuple.Item2 ?? esealDataTuple.Item1;
 
                     // 承認印の場合
-                    if (esealDataTuple.Item1 != null && esealDataTuple.Item1.ESeal == ESeals.Approval)
+                    if (esealDataTuple.Item1 != null && esealDataTuple.Item1.ESeal == ESeals.User)
                     {
                         // 画像パスはItem1を参照する
                         esealData.ImageSource = esealDataTuple.Item1.ImageSource;

@@ -87,8 +87,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
         {
             // Only the two circular line types are accepted. Any other type is logged and throws
             // ArgumentException, so callers must check the type before calling.
-            if (i_annotationType != AnnotationTypes.LineClockwise &&
-                    i_annotationType != AnnotationTypes.LineCounterClockwise)
+            if (i_annotationType != AnnotationTypes.HorizontalTextStampV410 &&
+                    i_annotationType != AnnotationTypes.VerticalTextStampV410)
             {
                 CDtDefines.LOGGER.LogError("対象外の注釈Typeです", i_annotationType);
                 throw new ArgumentException("対象外の注釈Typeです");
@@ -96,7 +96,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
 
             // LineClockwise maps to Clockwise. LineCounterClockwise, the only value left after the
             // check above, maps to CounterClockwise.
-            return i_annotationType == AnnotationTypes.LineClockwise ? DtTextStampDirection.Clockwise : DtTextStampDirection.CounterClockwise;
+            return i_annotationType == AnnotationTypes.HorizontalTextStampV410 ? DtTextStampDirection.Horizontal : DtTextStampDirection.Vertical;
         }
     }
 }

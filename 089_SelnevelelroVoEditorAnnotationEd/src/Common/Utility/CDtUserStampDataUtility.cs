@@ -66,7 +66,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                     baseStampData = dataTuple.Item2 ?? dataTuple.Item1;
 
                     if (dataTuple.Item1 != null &&
-                        dataTuple.Item1.Stamp == FileControl.Stamps.Image)
+                        dataTuple.Item1.Stamp == FileControl.Stamps.User)
                     {
                         // An image-type base record supplies the image source even when an
                         // impression was chosen. This overwrites ImageSource on the impression
@@ -286,17 +286,17 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                     case FileControl.StampBoxes.Square:
                         io_textStampSettings.StampBoxType = PDFModelCommon.StampBoxTypes.Square;
                         break;
-                    case FileControl.StampBoxes.Ellipse:
+                    case FileControl.StampBoxes.Oval:
                         io_textStampSettings.StampBoxType = PDFModelCommon.StampBoxTypes.Oval;
                         break;
-                    case FileControl.StampBoxes.Hexagon:
-                        io_textStampSettings.StampBoxType = PDFModelCommon.StampBoxTypes.Hexagon;
+                    case FileControl.StampBoxes.Round:
+                        io_textStampSettings.StampBoxType = PDFModelCommon.StampBoxTypes.Round;
                         break;
-                    case FileControl.StampBoxes.ThickArrow:
-                        io_textStampSettings.StampBoxType = PDFModelCommon.StampBoxTypes.ThickArrow;
+                    case FileControl.StampBoxes.None:
+                        io_textStampSettings.StampBoxType = PDFModelCommon.StampBoxTypes.None;
                         break;
                     default:
-                        io_textStampSettings.StampBoxType = PDFModelCommon.StampBoxTypes.Rounded;
+                        io_textStampSettings.StampBoxType = PDFModelCommon.StampBoxTypes.RoundSquare;
                         break;
                     }
                     io_textStampSettings.StampID = i_stampData.StampID;
@@ -392,8 +392,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                         io_dateStampSettings.BlockSettingList[0].Text = io_dateStampSettings.DateData.GetDateString();
                     }
                 }
-                else if (PDFModelCommon.AnnotationTypes.PlumpStamp == io_dateStampSettings.AnnotationType ||
-                    PDFModelCommon.AnnotationTypes.ThinStamp == io_dateStampSettings.AnnotationType)
+                else if (PDFModelCommon.AnnotationTypes.HorizontalTextStampV410 == io_dateStampSettings.AnnotationType ||
+                    PDFModelCommon.AnnotationTypes.VerticalTextStampV410 == io_dateStampSettings.AnnotationType)
                 {
                     foreach (AnnotationSettings.CDtStampBlockSetting block in io_dateStampSettings.BlockSettingList)
                     {
@@ -464,8 +464,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                         io_dateStampSettings.BlockSettingList[0].Text = io_dateStampSettings.DateData.GetDateString();
                     }
                 }
-                else if (PDFModelCommon.AnnotationTypes.PlumpStamp == io_dateStampSettings.AnnotationType ||
-                    PDFModelCommon.AnnotationTypes.ThinStamp == io_dateStampSettings.AnnotationType)
+                else if (PDFModelCommon.AnnotationTypes.HorizontalTextStampV410 == io_dateStampSettings.AnnotationType ||
+                    PDFModelCommon.AnnotationTypes.VerticalTextStampV410 == io_dateStampSettings.AnnotationType)
                 {
                     foreach (AnnotationSettings.CDtStampBlockSetting block in io_dateStampSettings.BlockSettingList)
                     {
@@ -538,8 +538,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                             io_dateStampSettings.BlockSettingList[0].Text = io_dateStampSettings.DateData.GetDateString();
                         }
                     }
-                    else if (PDFModelCommon.AnnotationTypes.PlumpStamp == io_dateStampSettings.AnnotationType ||
-                        PDFModelCommon.AnnotationTypes.ThinStamp == io_dateStampSettings.AnnotationType)
+                    else if (PDFModelCommon.AnnotationTypes.HorizontalTextStampV410 == io_dateStampSettings.AnnotationType ||
+                        PDFModelCommon.AnnotationTypes.VerticalTextStampV410 == io_dateStampSettings.AnnotationType)
                     {
                         foreach (AnnotationSettings.CDtStampBlockSetting block in io_dateStampSettings.BlockSettingList)
                         {
@@ -594,29 +594,29 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                     io_replaceTextStampAnnotationSettings);
 
                 string font = null;
-                if (PDFModelCommon.AnnotationTypes.PlumpStamp == io_replaceTextStampAnnotationSettings.AnnotationType)
+                if (PDFModelCommon.AnnotationTypes.HorizontalTextStampV410 == io_replaceTextStampAnnotationSettings.AnnotationType)
                 {
-                    if (PDFModelCommon.DtStampStyles.Cover == io_replaceTextStampAnnotationSettings.StampType)
+                    if (PDFModelCommon.DtStampStyles.Date == io_replaceTextStampAnnotationSettings.StampType)
                     {
                         // FindResource throws when the key is missing from the application
                         // resources. A resource that is not a string gives null here and leaves
                         // every font unchanged.
                         font = Application.Current.FindResource("GL_ANO_1003_0003") as string;
                     }
-                    else if (PDFModelCommon.DtStampStyles.Square == io_replaceTextStampAnnotationSettings.StampType)
+                    else if (PDFModelCommon.DtStampStyles.SimpleDate == io_replaceTextStampAnnotationSettings.StampType)
                     {
                         font = Application.Current.FindResource("GL_ANO_1003_0006") as string;
                     }
                 }
-                else if (PDFModelCommon.AnnotationTypes.ThinStamp == io_replaceTextStampAnnotationSettings.AnnotationType)
+                else if (PDFModelCommon.AnnotationTypes.VerticalTextStampV410 == io_replaceTextStampAnnotationSettings.AnnotationType)
                 {
-                    if (PDFModelCommon.DtStampStyles.Cover == io_replaceTextStampAnnotationSettings.StampType)
+                    if (PDFModelCommon.DtStampStyles.Date == io_replaceTextStampAnnotationSettings.StampType)
                     {
                         // In Windows font naming, an "@" prefix selects the vertical-writing form
                         // of a font. It is applied here for thin stamps.
                         font = "@" + Application.Current.FindResource("GL_ANO_1003_0011");
                     }
-                    else if (PDFModelCommon.DtStampStyles.Ribon == io_replaceTextStampAnnotationSettings.StampType)
+                    else if (PDFModelCommon.DtStampStyles.Name == io_replaceTextStampAnnotationSettings.StampType)
                     {
                         font = "@" + Application.Current.FindResource("GL_ANO_1003_0008");
                     }
@@ -887,16 +887,16 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                             tmpImpressionData.StampShapeData.Box = FileControl.StampBoxes.Square;
                             break;
                         case PDFModelCommon.StampBoxTypes.Oval:
-                            tmpImpressionData.StampShapeData.Box = FileControl.StampBoxes.Ellipse;
+                            tmpImpressionData.StampShapeData.Box = FileControl.StampBoxes.Oval;
                             break;
-                        case PDFModelCommon.StampBoxTypes.Hexagon:
-                            tmpImpressionData.StampShapeData.Box = FileControl.StampBoxes.Hexagon;
+                        case PDFModelCommon.StampBoxTypes.Round:
+                            tmpImpressionData.StampShapeData.Box = FileControl.StampBoxes.Round;
                             break;
-                        case PDFModelCommon.StampBoxTypes.ThickArrow:
-                            tmpImpressionData.StampShapeData.Box = FileControl.StampBoxes.ThickArrow;
+                        case PDFModelCommon.StampBoxTypes.None:
+                            tmpImpressionData.StampShapeData.Box = FileControl.StampBoxes.None;
                             break;
                         default:
-                            tmpImpressionData.StampShapeData.Box = FileControl.StampBoxes.Rounded;
+                            tmpImpressionData.StampShapeData.Box = FileControl.StampBoxes.RoundSquare;
                             break;
                         }
                         // The date data, including IsFixedTime, is stored with the impression so
@@ -999,26 +999,26 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
         {
             // Bottom maps to LowerLineEnd and topEnd1 to LowerLineSmartEnd, the inverse of
             // convertStampAlignType. Any unlisted value becomes DefaultAlment.
-            PDFModelCommon.DtTextStampAlignment result = PDFModelCommon.DtTextStampAlignment.DefaultAlment;
+            PDFModelCommon.DtTextStampAlignment result = PDFModelCommon.DtTextStampAlignment.None;
             switch (i_alignType)
             {
-            case FileControl.DtStampAlignType.TopLeft:
-                result = PDFModelCommon.DtTextStampAlignment.TopLeft;
+            case FileControl.DtStampAlignType.Left:
+                result = PDFModelCommon.DtTextStampAlignment.Left;
                 break;
-            case FileControl.DtStampAlignType.TopCenter:
-                result = PDFModelCommon.DtTextStampAlignment.TopCenter;
+            case FileControl.DtStampAlignType.Center:
+                result = PDFModelCommon.DtTextStampAlignment.Center;
                 break;
-            case FileControl.DtStampAlignType.TopEnd:
-                result = PDFModelCommon.DtTextStampAlignment.TopEnd;
+            case FileControl.DtStampAlignType.Right:
+                result = PDFModelCommon.DtTextStampAlignment.Right;
                 break;
             case FileControl.DtStampAlignType.Bottom:
-                result = PDFModelCommon.DtTextStampAlignment.LowerLineEnd;
+                result = PDFModelCommon.DtTextStampAlignment.Bottom;
                 break;
-            case FileControl.DtStampAlignType.topEnd1:
-                result = PDFModelCommon.DtTextStampAlignment.LowerLineSmartEnd;
+            case FileControl.DtStampAlignType.Top:
+                result = PDFModelCommon.DtTextStampAlignment.Top;
                 break;
             default:
-                result = PDFModelCommon.DtTextStampAlignment.DefaultAlment;
+                result = PDFModelCommon.DtTextStampAlignment.None;
                 break;
             }
             return result;
@@ -1035,10 +1035,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
             PDFModelCommon.DtBlockType result = PDFModelCommon.DtBlockType.None;
             switch (i_blockType)
             {
-            case FileControl.DtStampBlockType.Text1:
-                result = PDFModelCommon.DtBlockType.Text;
+            case FileControl.DtStampBlockType.TextBlock:
+                result = PDFModelCommon.DtBlockType.Normal;
                 break;
-            case FileControl.DtStampBlockType.Date1:
+            case FileControl.DtStampBlockType.RectangleBlock:
                 result = PDFModelCommon.DtBlockType.Date;
                 break;
             case FileControl.DtStampBlockType.None:
@@ -1056,27 +1056,27 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
         /// <returns></returns>
         private static PDFModelCommon.DtStampStyles convertStampStyles(FileControl.StampTypes i_stampTypes)
         {
-            PDFModelCommon.DtStampStyles result = PDFModelCommon.DtStampStyles.DefaultStyle;
+            PDFModelCommon.DtStampStyles result = PDFModelCommon.DtStampStyles.None;
             switch (i_stampTypes)
             {
-            case FileControl.StampTypes.Square:
-                result = PDFModelCommon.DtStampStyles.Square;
+            case FileControl.StampTypes.DateSealStamp:
+                result = PDFModelCommon.DtStampStyles.SimpleDate;
                 break;
-            case FileControl.StampTypes.Single:
-                result = PDFModelCommon.DtStampStyles.Single;
+            case FileControl.StampTypes.TextStamp:
+                result = PDFModelCommon.DtStampStyles.Text;
                 break;
-            case FileControl.StampTypes.Ribon:
-                result = PDFModelCommon.DtStampStyles.Ribon;
+            case FileControl.StampTypes.NameSealStamp:
+                result = PDFModelCommon.DtStampStyles.Name;
                 break;
-            case FileControl.StampTypes.Normal:
+            case FileControl.StampTypes.DateStamp:
                 // Normal on the record side and Cover on the settings side are the same style.
-                result = PDFModelCommon.DtStampStyles.Cover;
+                result = PDFModelCommon.DtStampStyles.Date;
                 break;
-            case FileControl.StampTypes.Banner:
-                result = PDFModelCommon.DtStampStyles.Banner;
+            case FileControl.StampTypes.ImageStamp:
+                result = PDFModelCommon.DtStampStyles.Image;
                 break;
             default:
-                result = PDFModelCommon.DtStampStyles.DefaultStyle;
+                result = PDFModelCommon.DtStampStyles.None;
                 break;
             }
             return result;
@@ -1169,27 +1169,27 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
         private static FileControl.DtStampAlignType convertStampAlignType(PDFModelCommon.DtTextStampAlignment i_textStampAlignment)
         {
             // DefaultAlment is saved as TopLeft, so it reads back as TopLeft, not DefaultAlment.
-            FileControl.DtStampAlignType result = FileControl.DtStampAlignType.TopLeft;
+            FileControl.DtStampAlignType result = FileControl.DtStampAlignType.Left;
             switch (i_textStampAlignment)
             {
-            case PDFModelCommon.DtTextStampAlignment.TopLeft:
-                result = FileControl.DtStampAlignType.TopLeft;
+            case PDFModelCommon.DtTextStampAlignment.Left:
+                result = FileControl.DtStampAlignType.Left;
                 break;
-            case PDFModelCommon.DtTextStampAlignment.TopCenter:
-                result = FileControl.DtStampAlignType.TopCenter;
+            case PDFModelCommon.DtTextStampAlignment.Center:
+                result = FileControl.DtStampAlignType.Center;
                 break;
-            case PDFModelCommon.DtTextStampAlignment.TopEnd:
-                result = FileControl.DtStampAlignType.TopEnd;
+            case PDFModelCommon.DtTextStampAlignment.Right:
+                result = FileControl.DtStampAlignType.Right;
                 break;
-            case PDFModelCommon.DtTextStampAlignment.LowerLineEnd:
+            case PDFModelCommon.DtTextStampAlignment.Bottom:
                 result = FileControl.DtStampAlignType.Bottom;
                 break;
-            case PDFModelCommon.DtTextStampAlignment.LowerLineSmartEnd:
-                result = FileControl.DtStampAlignType.topEnd1;
+            case PDFModelCommon.DtTextStampAlignment.Top:
+                result = FileControl.DtStampAlignType.Top;
                 break;
-            case PDFModelCommon.DtTextStampAlignment.DefaultAlment:
+            case PDFModelCommon.DtTextStampAlignment.None:
             default:
-                result = FileControl.DtStampAlignType.TopLeft;
+                result = FileControl.DtStampAlignType.Left;
                 break;
             }
             return result;
@@ -1205,11 +1205,11 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
             FileControl.DtStampBlockType result = FileControl.DtStampBlockType.None;
             switch (i_blockType)
             {
-            case PDFModelCommon.DtBlockType.Text:
-                result = FileControl.DtStampBlockType.Text1;
+            case PDFModelCommon.DtBlockType.Normal:
+                result = FileControl.DtStampBlockType.TextBlock;
                 break;
             case PDFModelCommon.DtBlockType.Date:
-                result = FileControl.DtStampBlockType.Date1;
+                result = FileControl.DtStampBlockType.RectangleBlock;
                 break;
             case PDFModelCommon.DtBlockType.None:
             default:
@@ -1230,7 +1230,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
             FileControl.StampTextDecorations result = FileControl.StampTextDecorations.None;
             if (i_isStrikethrough && i_isUnderline)
             {
-                result = FileControl.StampTextDecorations.StrikethroughUnderline;
+                result = FileControl.StampTextDecorations.StrikethroughAndUnderline;
             }
             else if (i_isStrikethrough && !i_isUnderline)
             {
@@ -1255,10 +1255,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
         /// <returns>印影文字スタイル</returns>
         private static FileControl.StampFontStyles convertStampFontStyle(bool i_isBold, bool i_isItalic)
         {
-            FileControl.StampFontStyles result = FileControl.StampFontStyles.None;
+            FileControl.StampFontStyles result = FileControl.StampFontStyles.Normal;
             if (i_isItalic && i_isBold)
             {
-                result = FileControl.StampFontStyles.ItalicBold;
+                result = FileControl.StampFontStyles.BoldItalic;
             }
             else if (i_isItalic && !i_isBold)
             {
@@ -1270,7 +1270,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
             }
             else
             {
-                result = FileControl.StampFontStyles.None;
+                result = FileControl.StampFontStyles.Normal;
             }
             return result;
         }
@@ -1283,24 +1283,24 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
         private static FileControl.StampTypes convertStampTypes(Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon.DtStampStyles i_stampStyles)
         {
             // DefaultStyle and unlisted styles are saved as Normal, so they read back as Cover.
-            FileControl.StampTypes result = FileControl.StampTypes.Normal;
+            FileControl.StampTypes result = FileControl.StampTypes.DateStamp;
             switch (i_stampStyles)
             {
-            case PDFModelCommon.DtStampStyles.Square:
-                result = FileControl.StampTypes.Square;
+            case PDFModelCommon.DtStampStyles.SimpleDate:
+                result = FileControl.StampTypes.DateSealStamp;
                 break;
-            case PDFModelCommon.DtStampStyles.Single:
-                result = FileControl.StampTypes.Single;
+            case PDFModelCommon.DtStampStyles.Text:
+                result = FileControl.StampTypes.TextStamp;
                 break;
-            case PDFModelCommon.DtStampStyles.Ribon:
-                result = FileControl.StampTypes.Ribon;
+            case PDFModelCommon.DtStampStyles.Name:
+                result = FileControl.StampTypes.NameSealStamp;
                 break;
-            case PDFModelCommon.DtStampStyles.Banner:
-                result = FileControl.StampTypes.Banner;
+            case PDFModelCommon.DtStampStyles.Image:
+                result = FileControl.StampTypes.ImageStamp;
                 break;
-            case PDFModelCommon.DtStampStyles.Cover:
+            case PDFModelCommon.DtStampStyles.Date:
             default:
-                result = FileControl.StampTypes.Normal;
+                result = FileControl.StampTypes.DateStamp;
                 break;
             }
             return result;

@@ -155,7 +155,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageSignatureDialog
             //電子印鑑データを作成して、初期化する
             _eSealData = new CDtESealData();
             _eSealData.IsVisible = true;
-            _eSealData.ESeal = ESeals.JimeiOrSealMark;
+            _eSealData.ESeal = ESeals.User;
             _eSealData.Opacity = 1.0;
 
             //編集モードを不正値にしておく
@@ -262,7 +262,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageSignatureDialog
             this.EditText.DateSettings = m_beforeESealData.DateData.Clone();
             this.EditText.DateFormatManager = DateFormatManager;
 
-            if (editEseal.ESealType == ESealTypes.Text)
+            if (editEseal.ESealType == ESealTypes.TextESeal)
             {
                 this.TextSignatureRadio.IsChecked = true;
                 this.ImageSignatureRadio.IsEnabled = false;
@@ -270,7 +270,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageSignatureDialog
                 // m_beforeESealData.
                 this.EditText.PrepareTextEdit(this.m_beforeESealData.Clone() as CDtESealData);
             }
-            else if (editEseal.ESealType == ESealTypes.Image)
+            else if (editEseal.ESealType == ESealTypes.ImageESeal)
             {
                 this.ImageSignatureRadio.IsChecked = true;
                 this.TextSignatureRadio.IsEnabled = false;
@@ -310,7 +310,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageSignatureDialog
             // 比較用に電子印鑑情報のクローンを取っておく。
             this.m_beforeESealData = editEseal.Clone() as CDtESealData;
 
-            if (editEseal.ESealType == ESealTypes.Text)
+            if (editEseal.ESealType == ESealTypes.TextESeal)
             {
                 this.TextSignatureRadio.IsChecked = true;
                 this.ImageSignatureRadio.IsEnabled = false;
@@ -322,7 +322,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageSignatureDialog
 
                 this.EditText.PrepareTextEdit(this.m_beforeESealData.Clone() as CDtESealData);
             }
-            else if (editEseal.ESealType == ESealTypes.Image)
+            else if (editEseal.ESealType == ESealTypes.ImageESeal)
             {
                 this.ImageSignatureRadio.IsChecked = true;
                 this.EditImage.FilePathText.Text = editEseal.ImageSource;
@@ -1027,7 +1027,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageSignatureDialog
 
             if (targetValue == true)
             {
-                this._eSealData.ESealType = ESealTypes.Image;
+                this._eSealData.ESealType = ESealTypes.ImageESeal;
                 // Leading and trailing ASCII spaces and ideographic spaces (U+3000) are dropped
                 // from the stored path.
                 this._eSealData.ImageSource = this.EditImage.FilePathText.Text.Trim(new char[] { ' ', '\u3000' });
@@ -1121,7 +1121,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageSignatureDialog
                     {
                         if (isItalic)
                         {
-                            this._eSealData.ESealFontStyle = ESealFontStyles.Italic_Bold;
+                            this._eSealData.ESealFontStyle = ESealFontStyles.BoldItalic;
                         }
                         else
                         {
@@ -1136,7 +1136,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageSignatureDialog
                         }
                         else
                         {
-                            this._eSealData.ESealFontStyle = ESealFontStyles.Regular;
+                            this._eSealData.ESealFontStyle = ESealFontStyles.Normal;
                         }
                     }
 
@@ -1205,7 +1205,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageSignatureDialog
                                                                 "CDtEditingSignatureDialog ... call IDtESealControl.RegisterESealData()");
                         // Registered under the same ESeals value that the constructor put into
                         // _eSealData.
-                        this.m_eSealControl.RegisterESealData(this.ESealData, ESeals.JimeiOrSealMark);
+                        this.m_eSealControl.RegisterESealData(this.ESealData, ESeals.User);
                     }
                     finally
                     {
@@ -1312,7 +1312,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageSignatureDialog
             }
             else
             {
-                if (this.ESealData.ESealType == ESealTypes.Text)
+                if (this.ESealData.ESealType == ESealTypes.TextESeal)
                 {
                     retIsEitited |= !(this.ESealData.IsAddUpperText == this.m_beforeESealData.IsAddUpperText);
                     retIsEitited |= !(this.ESealData.IsAddText == this.m_beforeESealData.IsAddText);
@@ -1351,7 +1351,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageSignatureDialog
 
                     retIsEitited |= !string.Equals(this.ESealData.Win32FontFamilyString, this.m_beforeESealData.Win32FontFamilyString);
                 }
-                else if (this.ESealData.ESealType == ESealTypes.Image)
+                else if (this.ESealData.ESealType == ESealTypes.ImageESeal)
                 {
                     retIsEitited |= !string.Equals(this.ESealData.ImageSource, this.m_beforeESealData.ImageSource);
                 }

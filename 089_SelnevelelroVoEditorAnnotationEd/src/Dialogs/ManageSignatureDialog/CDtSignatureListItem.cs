@@ -57,7 +57,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageSignatureDialog
                 w.Media.ImageSource result = null;
 
                 if (_eSealData != null
-                    && _eSealData.ESeal == ESeals.eKimono)
+                    && _eSealData.ESeal == ESeals.Default)
                 {
                     // The default icon appears only for eKimono seals. A missing or non-image
                     // resource gives null and shows no icon.

@@ -134,7 +134,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageSignatureDialog
             DataContext = ManageESealViewModel;
             ManageESealViewModel.ESealListSource = new System.Collections.ObjectModel.Collection<CDtSignatureListItem>();
 
-            var errorFile = InitialErrorFiles.NONE;
+            var errorFile = InitialErrorFiles.None;
             try
             {
                 CDtDefines.LOGGER.LogFunctionStart(GetType().Name + "." + MethodBase.GetCurrentMethod().Name, "CDtManegeSignatureDialog ... call CDtEsealControl()");
@@ -174,7 +174,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageSignatureDialog
                 if (i_isFirstOpen)
                 {
                     errorFile = ManageESealViewModel.ESealControl.GetInitialErrorFile();
-                    if (errorFile == InitialErrorFiles.DEFAULT_XML)
+                    if (errorFile == InitialErrorFiles.DefaultFile)
                     {
                         // 当該ファイル無しエラーを表示
                         CDtShowMessageBox.ShowMessageBox("MG_ANO_0045", "WANO82003");
@@ -186,7 +186,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageSignatureDialog
                 if (i_isFirstOpen)
                 {
                     errorFile = ManageESealViewModel.ESealControl.GetInitialErrorFile();
-                    if (errorFile == InitialErrorFiles.USER_XML)
+                    if (errorFile == InitialErrorFiles.UserFile)
                     {
                         // 署名情報ファイルの内容不正エラーを表示
                         CDtShowMessageBox.ShowMessageBox("MG_ANO_0073", "WANO82031");
@@ -203,17 +203,17 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageSignatureDialog
                 // Unlike the other branches, a temporary-file error is reported whether or not
                 // this is the first open.
                 errorFile = ManageESealViewModel.ESealControl.GetInitialErrorFile();
-                if (errorFile == InitialErrorFiles.TEMPORARY)
+                if (errorFile == InitialErrorFiles.TemporaryFile)
                 {
                     // テンポラリの署名定義ファイルが読めないため、当該ファイルがロックされていますエラーを表示
                     CDtShowMessageBox.ShowMessageBox("MG_ANO_0068", "WANO82026", new string[] { ManageESealViewModel.ESealControl.GetTemporaryESealFileName() });
                 }
-                else if (errorFile == InitialErrorFiles.DEFAULT_XML & i_isFirstOpen)
+                else if (errorFile == InitialErrorFiles.DefaultFile & i_isFirstOpen)
                 {
                     // 初期起動時に、デフォルトの署名管理ファイルが読めないため、権限が付与されていないエラーを表示
                     CDtShowMessageBox.ShowMessageBox("MG_ANO_0046", "WANO82005", new string[] { ManageESealViewModel.ESealControl.GetDefaultESealFile() });
                 }
-                else if (errorFile == InitialErrorFiles.USER_XML & i_isFirstOpen)
+                else if (errorFile == InitialErrorFiles.UserFile & i_isFirstOpen)
                 {
                     // ユーザ定義の署名定義ファイルが読めないため、当該ファイルがロックされていますエラーを表示
                     CDtShowMessageBox.ShowMessageBox("MG_ANO_0072", "WANO82030", new string[] { ManageESealViewModel.ESealControl.GetUserESealFileName() });
@@ -354,12 +354,12 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageSignatureDialog
             }
 
             var selectedESeal = ManageESealViewModel.ESealListSource[SignatureList.SelectedIndex].ESealData;
-            if (selectedESeal.ESealType == ESealTypes.IMAGE)
+            if (selectedESeal.ESealType == ESealTypes.ImageESeal)
             {
                 // ビットマップの署名のときは、PreviewArea.Width/Heightを使って、画像を制約条件に当てはめて、表示。
                 setImagePreview(selectedESeal);
             }
-            else if (selectedESeal.ESealType == ESealTypes.TEXT)
+            else if (selectedESeal.ESealType == ESealTypes.TextESeal)
             {
                 // テキストの署名のときは、PreviewArea.Width/Heightを使って、表示。
                 setTextPreview(selectedESeal);
@@ -631,7 +631,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageSignatureDialog
                     // Signatures of this kind cannot be edited or deleted, but they can still be
                     // duplicated.
                     if (ManageESealViewModel.ESealListSource[
-                        SignatureList.SelectedIndex].ESealData.ESeal == ESeals.NOT_IMPROSSION)
+                        SignatureList.SelectedIndex].ESealData.ESeal == ESeals.Default)
                     {
                         EditButton.IsEnabled = false;
                         DeleteButton.IsEnabled = false;
@@ -705,7 +705,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageSignatureDialog
                     CDtDefines.LOGGER.LogLocalFunctionStart(GetType().Name + "." + MethodBase.GetCurrentMethod().Name, "CDtManegeSignatureDialog ... call IDtESealControl.RegisterStampData()");
                     try
                     {
-                        ManageESealViewModel.ESealControl.RegisterESealData(eSealData, ESeals.IMPROSSION);
+                        ManageESealViewModel.ESealControl.RegisterESealData(eSealData, ESeals.User);
 
                         SignatureList.BeginInit();
                         updateSignatureList();
@@ -1145,7 +1145,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageSignatureDialog
             }
             switch (i_edit)
             {
-                case ESealEdits.MODIFIED: // 変更
+                case ESealEdits.Modified: // 変更
                     m_modifiedESealIdDictionary.Add(i_oldId, i_newId);
                     break;
                 // The ID passed here may already be a renamed one from an earlier MODIFIED
@@ -1153,7 +1153,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageSignatureDialog
                 // before the dialog opened. Example: MODIFIED("A","B") followed by this case with
                 // i_oldId "B" gives originalID "A". That ID goes into the void list only if a
                 // hidden list item still has that BaseID.
-                case ESealEdits.INVESIBLED_AS_MODIFIED: // 非表示しても変更
+                case ESealEdits.Visibility: // 非表示しても変更
                     {
                         // 非表示より元の署名を求める
                         string originalID = i_oldId;
@@ -1170,7 +1170,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageSignatureDialog
                         }
                     }
                     break;
-                case ESealEdits.BECOME_VOID: // 無効
+                case ESealEdits.Removed: // 無効
                     m_becomeVoidESealIdList.Add(i_oldId);
                     break;
             }

@@ -216,7 +216,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                 // Only VerticalDate gives vertical text; every other annotation type is shown
                 // horizontally.
                 this.StampDirection =
-                    (i_settings.AnnotationType == AnnotationTypes.VerticalDate)
+                    (i_settings.AnnotationType == AnnotationTypes.DateStamp)
                         ? DtTextOrientation.Vertical
                         : DtTextOrientation.Horizontal;
                 this.PaddingLeftRight = ConvertToUnit(i_settings.PaddingLeftRight);
@@ -744,7 +744,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                             this.NotifyPropertyChanged("Foreground");
 
                             // プレビュー更新時の表示をサイズ調整に設定
-                            this.PreviewMode = DtTextStampSizings.AutoFit;
+                            this.PreviewMode = DtTextStampSizings.SpecifiedFontSize;
                         }
                         finally
                         {

@@ -133,7 +133,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
             // PrepareTextEdit and the stamp-size selection handler clear the flag.
             this.IgnoreNotifyUpdatePreview = true;
 
-            this.StampDirection = DtTextOrientation.Portrait;
+            this.StampDirection = DtTextOrientation.Vertical;
             this.StampType = StampTypes.NameSealStamp;
 
             this.CanEditStampSize = false;
@@ -218,8 +218,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                 this.StampBoxType = i_settings.StampBoxType;
                 // Only the NameSeal annotation type is portrait. Every other type maps to
                 // landscape.
-                this.StampDirection = i_settings.AnnotationType == AnnotationTypes.NameSeal ?
-                    DtTextOrientation.Portrait : DtTextOrientation.Landscape;
+                this.StampDirection = i_settings.AnnotationType == AnnotationTypes.ESeal ?
+                    DtTextOrientation.Vertical : DtTextOrientation.Horizontal;
 
                 // 余白関連
                 this.PaddingLeftRight = ConvertToUnit(i_settings.PaddingLeftRight);

@@ -137,7 +137,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
 
                 this.FontFamilyComboBox.SetFontFamilies(direction);
 
-                if (i_viewModel.StampType == StampTypes.Address)
+                if (i_viewModel.StampType == StampTypes.DateSealStamp)
                 {
                     fontName = this.FindResource("GL_ANO_1003_0006") as string;
                 }
@@ -636,7 +636,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
             // Initialize controls visibility by view model.
             if (null != i_viewModel)
             {
-                if (i_viewModel.StampType == StampTypes.Address)
+                if (i_viewModel.StampType == StampTypes.DateSealStamp)
                 {
                     this.FontStyleButtons.UnderLineButton.Visibility = System.Windows.Visibility.Collapsed;
                     this.FontStyleButtons.StrikeLineButton.Visibility = System.Windows.Visibility.Collapsed;

@@ -853,7 +853,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog {
 
                     // Colour changes preview with WithoutSize, so UpdateStampSizeAndFontSize
                     // leaves the size and font sizes alone.
-                    this.PreviewMode = DtTextStampSizings.WithoutSize;
+                    this.PreviewMode = DtTextStampSizings.None;
                     this.NotifyUpdatePreview();
                 }
             }
@@ -892,7 +892,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog {
                     this.NotifyPropertyChanged("Transparency");
 
                     // This follows the same WithoutSize rule as the colour setters.
-                    this.PreviewMode = DtTextStampSizings.WithoutSize;
+                    this.PreviewMode = DtTextStampSizings.None;
                     this.NotifyUpdatePreview();
                 }
             }
@@ -1355,11 +1355,11 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog {
                 // 共通設定（フォント、色、文字揃え）を取得
                 CDtStampBlockSetting immediateSetting = new CDtStampBlockSetting();
                 immediateSetting.IsUse = false;
-                immediateSetting.BlockType = DtBlockType.Text;
+                immediateSetting.BlockType = DtBlockType.Normal;
 
                 // 文字揃えが未確定の場合は向きに応じた既定の配置にする
                 DtTextStampAlignment immediateAlignment = immediateViewModel.TextAlignment;
-                if (immediateAlignment == DtTextStampAlignment.UnStatus) {
+                if (immediateAlignment == DtTextStampAlignment.MultiSelected) {
                     immediateAlignment = (this.StampDirection == DtTextOrientation.Vertical) ? DtTextStampAlignment.Top : DtTextStampAlignment.Left;
                 }
                 immediateSetting.TextAlignment = immediateAlignment;
@@ -1430,8 +1430,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog {
             // This writes the result of a rendered stamp back into the dialog. WithoutSize, which
             // colour and transparency changes set, skips it so that a colour-only redraw leaves
             // the size and font sizes as they are.
-            if (this.PreviewMode != DtTextStampSizings.WithoutSize) {
-                if (this.StampSizeType == DtTextStampSizings.BlockSizeSpecified) {
+            if (this.PreviewMode != DtTextStampSizings.None) {
+                if (this.StampSizeType == DtTextStampSizings.SpecifiedOuterSize) {
                     // スタンプサイズ・フォントサイズの更新
                     try {
                         // Both suppressions stop the assignments below from requesting another
@@ -1525,7 +1525,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog {
                         canCreate = this.canCreateVerticalBlockText(DtTargetBlock.Lower);
                     }
                 }
-                else if (this.StampType == StampTypes.TextVertical) {
+                else if (this.StampType == StampTypes.NameSealStamp) {
                     canCreate = this.canCreateVerticalBlockText(DtTargetBlock.Upper);
                 }
             }
@@ -1547,8 +1547,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog {
             // UpdateStampSizeAndFontSize does not overwrite the loaded size. Any other mode, or a
             // side of 0, keeps BlockSizeSpecified for both. Example: Adding with a 0 x 40 box
             // stays BlockSizeSpecified.
-            DtTextStampSizings timeStampSizeType = DtTextStampSizings.BlockSizeSpecified;
-            this.PreviewMode = DtTextStampSizings.BlockSizeSpecified;
+            DtTextStampSizings timeStampSizeType = DtTextStampSizings.SpecifiedOuterSize;
+            this.PreviewMode = DtTextStampSizings.SpecifiedOuterSize;
 
             if (i_editMode == DtStampEditMode.EditingAndSave || i_editMode == DtStampEditMode.Adding) {
                 // スタンプサイズ指定ありの場合は以下のとおり
@@ -1559,7 +1559,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog {
             }
             else if (i_editMode == DtStampEditMode.Editing) {
                 if (i_boxSize.Width > 0 && i_boxSize.Height > 0) {
-                    this.PreviewMode = DtTextStampSizings.WithoutSize;
+                    this.PreviewMode = DtTextStampSizings.None;
                 }
             }
 
@@ -1604,7 +1604,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog {
         /// <param name="i_excludeBlock">除外対象ブロック</param>
         /// <returns>作成したViewModel</returns>
         protected CDtStampBlockViewModel createDateTypeBlockViewModel(DtTargetBlock i_excludeBlock) {
-            return this.createMergedBlockViewModel(DtBlockType.DateTime, i_excludeBlock);
+            return this.createMergedBlockViewModel(DtBlockType.Date, i_excludeBlock);
         }
 
         /// <summary>
@@ -1613,7 +1613,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog {
         /// <param name="i_excludeBlock">除外対象ブロック</param>
         /// <returns>作成したViewModel</returns>
         protected CDtStampBlockViewModel createTextTypeBlockViewModel(DtTargetBlock i_excludeBlock) {
-            return this.createMergedBlockViewModel(DtBlockType.Text, i_excludeBlock);
+            return this.createMergedBlockViewModel(DtBlockType.Normal, i_excludeBlock);
         }
 
         /// <summary>
@@ -1684,10 +1684,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog {
                         fontName = "@" + Application.Current.FindResource("GL_ANO_1003_0011");
                     }
                 }
-                else if (this.StampType == StampTypes.TextHorizontal) {
+                else if (this.StampType == StampTypes.DateSealStamp) {
                     fontName = Application.Current.FindResource("GL_ANO_1003_0006") as string;
                 }
-                else if (this.StampType == StampTypes.TextVertical) {
+                else if (this.StampType == StampTypes.NameSealStamp) {
                     fontName = "@" + Application.Current.FindResource("GL_ANO_1003_0008");
                 }
                 blockSetting.TextProperty.FontName = fontName;
@@ -1732,13 +1732,13 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog {
             if (UseUpper != false) {
                 CDtStampBlockSetting upperBlockSetting = new CDtStampBlockSetting();
                 upperBlockSetting.IsUse = UseUpper;
-                upperBlockSetting.BlockType = DtBlockType.Text;
+                upperBlockSetting.BlockType = DtBlockType.Normal;
 
                 DtTextStampAlignment immediateAlignment = UpperBlockViewModel.TextAlignment;
                 // UnStatus, which mergeBlockViewModel sets when blocks disagree, is never written
                 // out. It becomes Top for vertical stamps and Left otherwise; the middle and lower
                 // blocks follow the same rule.
-                if (immediateAlignment == DtTextStampAlignment.UnStatus) {
+                if (immediateAlignment == DtTextStampAlignment.MultiSelected) {
                     immediateAlignment = (this.StampDirection == DtTextOrientation.Vertical) ? DtTextStampAlignment.Top : DtTextStampAlignment.Left;
                 }
                 upperBlockSetting.TextAlignment = immediateAlignment;
@@ -1815,10 +1815,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog {
             if (UseDate != false) {
                 CDtStampBlockSetting middleBlockSetting = new CDtStampBlockSetting();
                 middleBlockSetting.IsUse = UseDate;
-                middleBlockSetting.BlockType = DtBlockType.DateTime;
+                middleBlockSetting.BlockType = DtBlockType.Date;
 
                 DtTextStampAlignment immediateAlignment = MiddleBlockViewModel.TextAlignment;
-                if (immediateAlignment == DtTextStampAlignment.UnStatus) {
+                if (immediateAlignment == DtTextStampAlignment.MultiSelected) {
                     immediateAlignment = (this.StampDirection == DtTextOrientation.Vertical) ? DtTextStampAlignment.Top : DtTextStampAlignment.Left;
                 }
                 middleBlockSetting.TextAlignment = immediateAlignment;
@@ -1891,11 +1891,11 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog {
             // list can then end with fewer than three entries.
             if (UseLower != false) {
                 CDtStampBlockSetting lowerBlockSetting = new CDtStampBlockSetting();
-                lowerBlockSetting.BlockType = DtBlockType.Text;
+                lowerBlockSetting.BlockType = DtBlockType.Normal;
                 lowerBlockSetting.IsUse = UseLower;
 
                 DtTextStampAlignment immediateAlignment = LowerBlockViewModel.TextAlignment;
-                if (immediateAlignment == DtTextStampAlignment.UnStatus) {
+                if (immediateAlignment == DtTextStampAlignment.MultiSelected) {
                     immediateAlignment = (this.StampDirection == DtTextOrientation.Vertical) ? DtTextStampAlignment.Top : DtTextStampAlignment.Left;
                 }
                 lowerBlockSetting.TextAlignment = immediateAlignment;
@@ -2188,7 +2188,6 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog {
                     this.PaddingTopBottomLeftRightVisibility = Visibility.Visible;
                     break;
                 case StampBoxTypes.Square:
-                case StampBoxTypes.Rectangle:
                 case StampBoxTypes.RoundSquare:
                     if (this.CanEditStampSize == true) {
                         this.StampSizeVisibility = Visibility.Visible;
@@ -2199,7 +2198,6 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog {
                     this.PaddingTopBottomLeftRightVisibility = Visibility.Collapsed;
                     break;
                 case StampBoxTypes.None:
-                case StampBoxTypes.Unknown:
                 default:
                     if (this.CanEditStampSize == true) {
                         this.StampSizeVisibility = Visibility.Visible;
@@ -2241,7 +2239,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog {
             io_sourceViewModel.CanSettingItalic = isItalic;
 
             if (i_destViewModel.TextAlignment != io_sourceViewModel.TextAlignment) {
-                io_sourceViewModel.TextAlignment = DtTextStampAlignment.UnStatus;
+                io_sourceViewModel.TextAlignment = DtTextStampAlignment.MultiSelected;
             }
 
             // Object.Equals compares the boxed doubles, so two NaN spacings count as equal and the
@@ -2418,7 +2416,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog {
 
             // This is a colour-only change, so WithoutSize keeps the size and font sizes as they
             // are. The preview is requested even when i_parameter is not a ComboBox.
-            this.PreviewMode = DtTextStampSizings.WithoutSize;
+            this.PreviewMode = DtTextStampSizings.None;
             this.NotifyUpdatePreview();
         }
         #endregion
@@ -2491,7 +2489,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog {
                     this.NotifyPropertyChanged("Foreground");
 
                     // Foreground is colour only, hence WithoutSize.
-                    this.PreviewMode = DtTextStampSizings.WithoutSize;
+                    this.PreviewMode = DtTextStampSizings.None;
                     this.NotifyUpdatePreview();
                     break;
 

@@ -345,7 +345,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
 				this.StampBoxType = i_settings.StampBoxType;
 
 				//表示方向
-				this.StampDirection = (i_settings.AnnotationType == AnnotationTypes.VerticalText ? DtTextOrientation.Vertical : DtTextOrientation.Horizontal);
+				this.StampDirection = (i_settings.AnnotationType == AnnotationTypes.VerticalTextStampV410 ? DtTextOrientation.Vertical : DtTextOrientation.Horizontal);
 
 				// padding設定を行う
 				this.PaddingLeftRight = ConvertToUnit(i_settings.PaddingLeftRight);
@@ -377,13 +377,13 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
 				this.updateStampSizeType(i_editMode, i_settings.BoxSize);
 
 				// サイズ種別によるパラメータ設定
-				if (this.StampSizeType == DtTextStampSizings.HorizontalFixed)
+				if (this.StampSizeType == DtTextStampSizings.SpecifiedOuterSize)
 				{
 					// 指定フォントサイズの場合値を直接入力できないよう設定
 					this.StampSizeEnabled = false;
 					this.FontSizeEnabled = true;
 				}
-				else if (this.StampSizeType == DtTextStampSizings.Auto)
+				else if (this.StampSizeType == DtTextStampSizings.SpecifiedFontSize)
 				{
 					// 自動サイズの場合は値直接入力不可
 					this.StampSizeEnabled = true;
@@ -397,8 +397,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
 				}
 
 				// 表示方向によるパラメータ設定
-				this.HorizontalAlignVisibility = (i_settings.AnnotationType == AnnotationTypes.VerticalText ? Visibility.Collapsed : Visibility.Visible);
-				this.VerticalAlignVisibility = (i_settings.AnnotationType == AnnotationTypes.VerticalText ? Visibility.Visible : Visibility.Collapsed);
+				this.HorizontalAlignVisibility = (i_settings.AnnotationType == AnnotationTypes.VerticalTextStampV410 ? Visibility.Collapsed : Visibility.Visible);
+				this.VerticalAlignVisibility = (i_settings.AnnotationType == AnnotationTypes.VerticalTextStampV410 ? Visibility.Visible : Visibility.Collapsed);
 
 				// マージ済みのテキスト配置設定プロパティを通知
 				UpdateMergedAlignment();
@@ -630,17 +630,17 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
 
 					switch(viewModel.TextAlignment)
 					{
-						case DtTextStampAlignment.Start:
-							viewModel.TextAlignment = DtTextStampAlignment.Before;
+						case DtTextStampAlignment.Left:
+							viewModel.TextAlignment = DtTextStampAlignment.Top;
 							break;
-						case DtTextStampAlignment.End:
-							viewModel.TextAlignment = DtTextStampAlignment.After;
+						case DtTextStampAlignment.Right:
+							viewModel.TextAlignment = DtTextStampAlignment.Bottom;
 							break;
-						case DtTextStampAlignment.Before:
-							viewModel.TextAlignment = DtTextStampAlignment.Start;
+						case DtTextStampAlignment.Top:
+							viewModel.TextAlignment = DtTextStampAlignment.Left;
 							break;
-						case DtTextStampAlignment.After:
-							viewModel.TextAlignment = DtTextStampAlignment.End;
+						case DtTextStampAlignment.Bottom:
+							viewModel.TextAlignment = DtTextStampAlignment.Right;
 							break;
 						default:
 							// 他の値には変更しない
@@ -1082,8 +1082,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
 				}
 
 				// フォントサイズ/サイズを変更不で設定
-				this.FontSizeEnabled = (this.StampSizeType == DtTextStampSizings.HorizontalFixed);
-				this.StampSizeEnabled = (this.StampSizeType == DtTextStampSizings.Auto);
+				this.FontSizeEnabled = (this.StampSizeType == DtTextStampSizings.SpecifiedOuterSize);
+				this.StampSizeEnabled = (this.StampSizeType == DtTextStampSizings.SpecifiedFontSize);
 
 				// アノーテーションサンプルの変更
 				this.PreviewMode = this.StampSizeType;
@@ -1236,7 +1236,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
 
 						// On cancel, the preview mode is forced to VeticalFixed, not to
 						// StampSizeType.
-						this.PreviewMode = DtTextStampSizings.VeticalFixed;
+						this.PreviewMode = DtTextStampSizings.SpecifiedFixedSize;
 					}
 					finally
 					{

@@ -108,7 +108,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
 
             ManageStampDialogViewModel.StampListSource = new System.Collections.ObjectModel.Collection<CDtStampListItem>();
 
-            FileControl.Common.InitialErrorFiles errorFile = FileControl.Common.InitialErrorFiles.NONE;
+            FileControl.InitialErrorFiles errorFile = FileControl.InitialErrorFiles.None;
             try
             {
                 CDtDefines.LOGGER.LogFunctionStart(this.GetType().Name + "." + MethodBase.GetCurrentMethod().Name,
@@ -149,7 +149,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                 if (isFirstOpen)
                 {
                     errorFile = ManageStampDialogViewModel.StampControl.GetInitialErrorFile();
-                    if (errorFile == FileControl.Common.InitialErrorFiles.DEFAULT_STAMP_FILE)
+                    if (errorFile == FileControl.InitialErrorFiles.DefaultFile)
                     {
                         //初期スタンプ設定ファイル読込失敗
                         CDtShowMessageBox.ShowMessageBox("MG_ANO_0040", "WANO81014");
@@ -161,7 +161,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                 if (isFirstOpen)
                 {
                     errorFile = ManageStampDialogViewModel.StampControl.GetInitialErrorFile();
-                    if (errorFile == FileControl.Common.InitialErrorFiles.USER_STAMP_FILE)
+                    if (errorFile == FileControl.InitialErrorFiles.UserFile)
                     {
                         //ユーザスタンプ情報ファイル読込失敗
                         CDtShowMessageBox.ShowMessageBox("MG_ANO_0071", "WANO81031");
@@ -178,18 +178,18 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                 // The recovery stamp file message is shown on every open. The default and user
                 // file messages appear only on the first.
                 errorFile = ManageStampDialogViewModel.StampControl.GetInitialErrorFile();
-                if (errorFile == FileControl.Common.InitialErrorFiles.RECOVERY_STAMP_FILE)
+                if (errorFile == FileControl.InitialErrorFiles.TemporaryFile)
                 {
                     //アクセス権限なし
                     CDtShowMessageBox.ShowMessageBox("MG_ANO_0068", "WANO81026", new[] { ManageStampDialogViewModel.StampControl.GetTemporaryStampFileName() });
                 }
-                else if (errorFile == FileControl.Common.InitialErrorFiles.DEFAULT_STAMP_FILE &&
+                else if (errorFile == FileControl.InitialErrorFiles.DefaultFile &&
                    isFirstOpen)
                 {
                     //あくせすけんげん
                     CDtShowMessageBox.ShowMessageBox("MG_ANO_0041", "WANO81017", new[] { ManageStampDialogViewModel.StampControl.GetDefaultStampFile() });
                 }
-                else if (errorFile == FileControl.Common.InitialErrorFiles.USER_STAMP_FILE &&
+                else if (errorFile == FileControl.InitialErrorFiles.UserFile &&
                    isFirstOpen)
                 {
                     //アクセス権限なし
@@ -341,7 +341,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                     // SelectedIndex is used on the source collection because the list shows that
                     // collection in the same order. Blank stamps cannot be edited or deleted, but
                     // they can still be duplicated.
-                    if (this.ManageStampDialogViewModel.StampListSource[this.StampList.SelectedIndex].StampData.Stamp == FileControl.Stamps.BLANK)
+                    if (this.ManageStampDialogViewModel.StampListSource[this.StampList.SelectedIndex].StampData.Stamp == FileControl.Stamps.Default)
                     {
                         this.EditButton.IsEnabled = false;
                         this.DeleteButton.IsEnabled = false;
@@ -628,7 +628,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                         {
                             // The copy is always registered as a user stamp, whatever the type of
                             // the original.
-                            ManageStampDialogViewModel.StampControl.RegisterStampData(selectedStampData, FileControl.Stamps.USER);
+                            ManageStampDialogViewModel.StampControl.RegisterStampData(selectedStampData, FileControl.Stamps.User);
                             this.StampList.BeginInit();
                             this.updateStampList();
                             // The copy goes to the end of the list and is selected there.
@@ -956,14 +956,14 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                 FileControl.AnnotationSettings.CDtTextStampAnnotationSettings di_settingInfo = new FileControl.AnnotationSettings.CDtTextStampAnnotationSettings(AnnotationTypes.HorizontalTextStampV410);
                 CDtUserStampDataUtility.ReflectTextStampData(stampData, false, m_temporaryPath, di_settingInfo);
 
-                DtTextStampSizings sizing = DtTextStampSizings.AUTO_FIT_FONT_AUTO_FIT_FRAME;
+                DtTextStampSizings sizing = DtTextStampSizings.SpecifiedFontSize;
                 // The stored size is used only when both box dimensions are non-zero. For example,
                 // 120 by 0 falls back to auto-fitting both font and frame.
                 if (di_settingInfo.BoxSize.Width != 0)
                 {
                     if (di_settingInfo.BoxSize.Height != 0)
                     {
-                        sizing = DtTextStampSizings.SPECIFIED_FONT_AND_FRAME;
+                        sizing = DtTextStampSizings.SpecifiedFixedSize;
                     }
                 }
 
@@ -985,12 +985,12 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                 FileControl.AnnotationSettings.CDtTextStampAnnotationSettings di_settingInfo = new FileControl.AnnotationSettings.CDtTextStampAnnotationSettings(AnnotationTypes.VerticalTextStampV410);
                 CDtUserStampDataUtility.ReflectTextStampData(stampData, false, m_temporaryPath, di_settingInfo);
 
-                DtTextStampSizings sizing = DtTextStampSizings.AUTO_FIT_FONT_AUTO_FIT_FRAME;
+                DtTextStampSizings sizing = DtTextStampSizings.SpecifiedFontSize;
                 if (di_settingInfo.BoxSize.Width != 0)
                 {
                     if (di_settingInfo.BoxSize.Height != 0)
                     {
-                        sizing = DtTextStampSizings.SPECIFIED_FONT_AND_FRAME;
+                        sizing = DtTextStampSizings.SpecifiedFixedSize;
                     }
                 }
                 //縦書き文字スタンプアノテーションを作成
@@ -1173,15 +1173,15 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
             //リストに登録
             switch (i_edit)
             {
-                case StampEdits.BLANK:
+                case StampEdits.Removed:
                     // A stamp turned blank has its old ID recorded as invalidated.
                     this.m_becomeVoidStampIdList.Add(i_oldId);
                     break;
-                case StampEdits.ID:
+                case StampEdits.Modified:
                     // GetModifiedStampID reads this mapping after the window has closed.
                     this.m_modifiedStampIdDictionary.Add(i_oldId,i_newId);
                     break;
-                case StampEdits.VISIBLE:
+                case StampEdits.Visibility:
                     //IDが変更されている場合は編集前のIDを探す
                     string originalID = i_oldId;
                     // This reverse lookup only finds a mapping that an earlier ID callback in the

@@ -152,7 +152,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
             // The application resource must exist and hold a double. FindResource throws if the
             // key is missing, and the cast throws on any other type.
             double key = (double)Application.Current.FindResource("TextStampBeginData_RoundRatio");
-            m_roundRatio = customData.GetValue<double>(DtCustomSettingData.RoundStamp, key);
+            m_roundRatio = customData.GetValue<double>(FileControl.DtCustomSettingData.TextStampRoundRatio, key);
 
             // The ratio is kept between 0 and 0.5: −0.2 becomes 0 and 0.8 becomes 0.5.
             if (m_roundRatio < 0)
@@ -172,9 +172,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                 && string.Compare("inch", currentUnit, StringComparison.OrdinalIgnoreCase) == 0)
             {
                 // Only the three text panels have a length unit; the image panel is left as it is.
-                this.m_stampDialogViewModel.DateSealStampViewModel.LengthUnit = DtLengthUnit.INCH;
-                this.m_stampDialogViewModel.NameSealStampViewModel.LengthUnit = DtLengthUnit.INCH;
-                this.m_stampDialogViewModel.TextStampViewModel.LengthUnit = DtLengthUnit.INCH;
+                this.m_stampDialogViewModel.DateSealStampViewModel.LengthUnit = DtLengthUnit.Inch;
+                this.m_stampDialogViewModel.NameSealStampViewModel.LengthUnit = DtLengthUnit.Inch;
+                this.m_stampDialogViewModel.TextStampViewModel.LengthUnit = DtLengthUnit.Inch;
 
                 // SpinBoxをインクリメント・デクリメントした際の値の刻み幅を設定する。
                 this.EditDate.SetSpinBoxIncrementDecimalPlace(0.01, 2);
@@ -183,9 +183,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
             }
             else
             {
-                this.m_stampDialogViewModel.DateSealStampViewModel.LengthUnit = DtLengthUnit.MM;
-                this.m_stampDialogViewModel.NameSealStampViewModel.LengthUnit = DtLengthUnit.MM;
-                this.m_stampDialogViewModel.TextStampViewModel.LengthUnit = DtLengthUnit.MM;
+                this.m_stampDialogViewModel.DateSealStampViewModel.LengthUnit = DtLengthUnit.Mm;
+                this.m_stampDialogViewModel.NameSealStampViewModel.LengthUnit = DtLengthUnit.Mm;
+                this.m_stampDialogViewModel.TextStampViewModel.LengthUnit = DtLengthUnit.Mm;
 
                 // SpinBoxをインクリメント・デクリメントした際の値の刻み幅を設定する。
                 this.EditDate.SetSpinBoxIncrementDecimalPlace(0.1, 1);
@@ -284,20 +284,20 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
             CDtStampBlockSetting baseBlockSettingData1 = data1.BlockSettingList[0].Clone();
             data1.BlockSettingList.Clear();
             CDtStampBlockSetting blockSetting1 = baseBlockSettingData1.Clone();
-            blockSetting1.BlockType = DtBlockType.TEXT;
+            blockSetting1.BlockType = DtBlockType.Normal;
             blockSetting1.IsUse = true;
             blockSetting1.Text = this.FindResource("GL_ANO_1003_0001") as string;
             blockSetting1.TextProperty.FontName = this.FindResource("GL_ANO_1003_0003") as string;
             blockSetting1.TextProperty.FontSize = (double)this.FindResource("DefaultFontSize");
             data1.BlockSettingList.Add(blockSetting1);
             blockSetting1 = baseBlockSettingData1.Clone();
-            blockSetting1.BlockType = DtBlockType.DATE;
+            blockSetting1.BlockType = DtBlockType.Date;
             blockSetting1.IsUse = true;
             blockSetting1.TextProperty.FontName = this.FindResource("GL_ANO_1003_0003") as string;
             blockSetting1.TextProperty.FontSize = (double)this.FindResource("DefaultFontSize");
             data1.BlockSettingList.Add(blockSetting1);
             blockSetting1 = baseBlockSettingData1.Clone();
-            blockSetting1.BlockType = DtBlockType.TEXT;
+            blockSetting1.BlockType = DtBlockType.Normal;
             blockSetting1.IsUse = true;
             blockSetting1.Text = this.FindResource("GL_ANO_1003_0002") as string;
             blockSetting1.TextProperty.FontName = this.FindResource("GL_ANO_1003_0003") as string;
@@ -318,32 +318,32 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
 
             // 日付スタンプ
             CDtStampBlockSetting blockSetting2 = baseBlockSettingData2.Clone();
-            blockSetting2.BlockType = DtBlockType.TEXT;
+            blockSetting2.BlockType = DtBlockType.Normal;
             blockSetting2.IsUse = true;
             blockSetting2.Text = this.FindResource("GL_ANO_1003_0004") as string;
             blockSetting2.TextProperty.FontName = this.FindResource("GL_ANO_1003_0006") as string;
-            blockSetting2.TextAlignment = DtTextStampAlignment.HORIZONTAL_POS;
+            blockSetting2.TextAlignment = DtTextStampAlignment.Left;
             data2.BlockSettingList.Add(blockSetting2);
 
             blockSetting2 = baseBlockSettingData2.Clone();
-            blockSetting2.BlockType = DtBlockType.DATE;
+            blockSetting2.BlockType = DtBlockType.Date;
             blockSetting2.IsUse = true;
             blockSetting2.TextProperty.FontName = this.FindResource("GL_ANO_1003_0006") as string;
-            blockSetting2.TextAlignment = DtTextStampAlignment.HORIZONTAL_POS;
+            blockSetting2.TextAlignment = DtTextStampAlignment.Left;
             data2.BlockSettingList.Add(blockSetting2);
             blockSetting2 = baseBlockSettingData2.Clone();
-            blockSetting2.BlockType = DtBlockType.TEXT;
+            blockSetting2.BlockType = DtBlockType.Normal;
             blockSetting2.IsUse = true;
             blockSetting2.Text = this.FindResource("GL_ANO_1003_0005") as string;
             blockSetting2.TextProperty.FontName = this.FindResource("GL_ANO_1003_0006") as string;
-            blockSetting2.TextAlignment = DtTextStampAlignment.HORIZONTAL_POS;
+            blockSetting2.TextAlignment = DtTextStampAlignment.Left;
             data2.BlockSettingList.Add(blockSetting2);
             // 24 mm ÷ 25.4 = 0.9448818897637796 inch. Whichever unit the panel shows, the starting
             // box has the same physical size.
             double boxSize = 24d;       // 初期BoxSizeはmm
 
             // 画面上で表示される数値と保持する内部値(point)に差が出る為,補正をかける
-            if (this.m_stampDialogViewModel.DateSealStampViewModel.LengthUnit == DtLengthUnit.INCH)
+            if (this.m_stampDialogViewModel.DateSealStampViewModel.LengthUnit == DtLengthUnit.Inch)
             {
                 boxSize = 0.9448818897637796d;  // 初期BoxSizeはinch
             }
@@ -362,13 +362,13 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
             CDtStampBlockSetting baseBlockSettingData3 = data3.BlockSettingList[0].Clone();
             data3.BlockSettingList.Clear();
             CDtStampBlockSetting blockSetting3 = baseBlockSettingData3.Clone();
-            blockSetting3.BlockType = DtBlockType.TEXT;
+            blockSetting3.BlockType = DtBlockType.Normal;
             blockSetting3.IsUse = true;
             blockSetting3.Text = (FindResource("GL_ANO_1003_0007") as string);
             // An "@" before a font family name selects the vertical-writing form of that font
             // under Windows.
             blockSetting3.TextProperty.FontName = "@" + FindResource("GL_ANO_1003_0008");
-            blockSetting3.TextAlignment = DtTextStampAlignment.HORIZONTAL_POS;
+            blockSetting3.TextAlignment = DtTextStampAlignment.Left;
             blockSetting3.TextProperty.IsBold = true;
             data3.BlockSettingList.Add(blockSetting3);
             
@@ -990,14 +990,14 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
             // and text.
             if (this.m_stampDialogViewModel.CurrentViewModel.UseUpper.Value)
             {
-                io_stampData.StampBlockData[0].BlockType = DtStampBlockType.TEXT;
+                io_stampData.StampBlockData[0].BlockType = DtStampBlockType.TextBlock;
                 io_stampData.StampBlockData[0].Text = this.m_stampDialogViewModel.CurrentViewModel.UpperText;
                 io_stampData.StampBlockData[0].Align = this.convertTextStampAlignment(
                     this.m_stampDialogViewModel.CurrentViewModel.UpperBlockViewModel.TextAlignment);
             }
             if (this.m_stampDialogViewModel.CurrentViewModel.UseDate.Value)
             {
-                io_stampData.StampBlockData[1].BlockType = DtStampBlockType.DATE;
+                io_stampData.StampBlockData[1].BlockType = DtStampBlockType.RectangleBlock;
                 io_stampData.StampBlockData[1].Text = this.m_stampDialogViewModel.CurrentViewModel.DateText;
                 io_stampData.StampBlockData[1].Align = this.convertTextStampAlignment(
                     this.m_stampDialogViewModel.CurrentViewModel.MiddleBlockViewModel.TextAlignment);
@@ -1007,7 +1007,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
             io_stampData.DateData = this.m_stampDialogViewModel.CurrentViewModel.DateSettings.Clone();
             if (this.m_stampDialogViewModel.CurrentViewModel.UseLower.Value)
             {
-                io_stampData.StampBlockData[2].BlockType = DtStampBlockType.TEXT;
+                io_stampData.StampBlockData[2].BlockType = DtStampBlockType.TextBlock;
                 io_stampData.StampBlockData[2].Text = this.m_stampDialogViewModel.CurrentViewModel.LowerText;
                 io_stampData.StampBlockData[2].Align = this.convertTextStampAlignment(
                     this.m_stampDialogViewModel.CurrentViewModel.LowerBlockViewModel.TextAlignment);
@@ -1017,20 +1017,20 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
             switch (this.m_stampDialogViewModel.CurrentViewModel.StampBoxType)
             {
                 case StampBoxTypes.Round:
-                    io_stampData.StampShapeData.Box = StampBoxes.CIRCLE;
+                    io_stampData.StampShapeData.Box = StampBoxes.Round;
                     break;
                 case StampBoxTypes.Oval:
-                    io_stampData.StampShapeData.Box = StampBoxes.OVAL;
+                    io_stampData.StampShapeData.Box = StampBoxes.Oval;
                     break;
-                case StampBoxTypes.OBLATE_CIRCLE:
-                    io_stampData.StampShapeData.Box = StampBoxes.OBLATE_CIRCLE;
+                case StampBoxTypes.RoundSquare:
+                    io_stampData.StampShapeData.Box = StampBoxes.RoundSquare;
                     break;
                 case StampBoxTypes.Square:
-                    io_stampData.StampShapeData.Box = StampBoxes.RECTANGLE;
+                    io_stampData.StampShapeData.Box = StampBoxes.Square;
                     break;
                 case StampBoxTypes.None:
                 default:
-                    io_stampData.StampShapeData.Box = StampBoxes.NONE;
+                    io_stampData.StampShapeData.Box = StampBoxes.None;
                     break;
             }
 
@@ -1038,7 +1038,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
             io_stampData.StampShapeData.Background = this.m_stampDialogViewModel.CurrentViewModel.BaseColor;
             
             // 外周線の横幅と縦幅
-            if (this.m_stampDialogViewModel.CurrentViewModel.StampSizeType == DtTextStampSizings.AUTO)
+            if (this.m_stampDialogViewModel.CurrentViewModel.StampSizeType == DtTextStampSizings.SpecifiedFontSize)
             {
                 // A width and height of zero stand for automatic sizing.
                 io_stampData.StampShapeData.BoxWidth = 0;
@@ -1139,9 +1139,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
             DtStampAlignType alignType = DtStampAlignType.Left;
 
             DtTextStampAlignment tempTextStampAlignment = i_textStampAlignment;
-            // DEFUALT depends on direction: vertical stamps centre, others use HORIZONTAL_POS.
-            // Values not listed below map to HORIZONTAL_POS_LEFT.
-            if (tempTextStampAlignment == DtTextStampAlignment.DEFUALT)
+            // An unset alignment (None) depends on direction: vertical stamps centre, others
+            // align left. Values not listed below map to Left.
+            if (tempTextStampAlignment == DtTextStampAlignment.None)
             {
                 if (this.m_stampDialogViewModel.CurrentViewModel.StampDirection == DtTextOrientation.Vertical)
                 {
@@ -1149,18 +1149,12 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                 }
                 else
                 {
-                    tempTextStampAlignment = DtTextStampAlignment.HORIZONTAL_POS;
+                    tempTextStampAlignment = DtTextStampAlignment.Left;
                 }
             }
 
             switch (tempTextStampAlignment)
             {
-                case DtTextStampAlignment.HORIZONTAL_NEG:
-                    alignType = DtStampAlignType.HORIZONTAL_NEG;
-                    break;
-                case DtTextStampAlignment.HORIZONTAL_POS:
-                    alignType = DtStampAlignType.HORIZONTAL_POS;
-                    break;
                 case DtTextStampAlignment.Left:
                     alignType = DtStampAlignType.Left;
                     break;
@@ -1171,7 +1165,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                     alignType = DtStampAlignType.Center;
                     break;
 
-                case DtTextStampAlignment.DEFUALT:
+                case DtTextStampAlignment.None:
                 default:
                     alignType = DtStampAlignType.Left;
                     break;
@@ -2056,7 +2050,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                 {
                     // それぞれのスタンプ情報からStampNameを取得し、リストに追加していく。
                     // ただし、標準スタンプはリストに追加しない。
-                    if (currentStampData.StampType != StampTypes.STANDARD)
+                    if (currentStampData.Stamp != Stamps.Default)
                     {
                         this.m_StampNameList.Add(currentStampData.Name);
                     }
@@ -2127,7 +2121,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                         // took when the date list was built, not the current time, so repeated
                         // previews give the same text. A null IsFixedTime leaves the block text
                         // untouched.
-                        if (blockSetting.BlockType == DtBlockType.DATE
+                        if (blockSetting.BlockType == DtBlockType.Date
                             && textData.DateData != null
                             && textData.DateData.IsFixedTime != null
                             && !(bool)textData.DateData.IsFixedTime)
@@ -2890,7 +2884,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                 if (this.m_stampEditMode.Equals(DtStampEditMode.EditingAndSave))
                 {
                     // 編集したものをスタンプデータへ設定
-                    CDtStampData editingStampData = this.createStampData(Stamps.STAMP);
+                    CDtStampData editingStampData = this.createStampData(Stamps.User);
 
                     // 前回と保存するデータが異なるかチェック
                     if (isStampEdited(editingStampData, this.m_beforeStampData))
@@ -2930,10 +2924,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                         {
                             CDtDefines.LOGGER.LogLocalFunctionStart(this.GetType().Name + "." + MethodBase.GetCurrentMethod().Name, "CDtEditingStampDialog ... call IDtStampControl.RegisterStampData()");
                             // 編集したものをスタンプデータへ設定
-                            CDtStampData newNameStampData = this.createStampData(Stamps.STAMP);
+                            CDtStampData newNameStampData = this.createStampData(Stamps.User);
                             // New stamps are always registered as visible.
                             newNameStampData.IsVisible = true;
-                            this.m_stampControl.RegisterStampData(newNameStampData, Stamps.STAMP);
+                            this.m_stampControl.RegisterStampData(newNameStampData, Stamps.User);
                         }
                         finally
                         {

@@ -208,7 +208,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
         /// <summary>ダイアログの初期化処理。</summary>
         public void Initialize()
         {
-            this.FontFamilyComboBox.SetFontFamilies(PDFModelCommon.DtFontDirections.HORIZONTAL);
+            this.FontFamilyComboBox.SetFontFamilies(PDFModelCommon.DtFontDirections.Horizontal);
             // Clears the date entries left from a previous stamp; PrepareTextEdit fills them
             // again.
             this.StampMiddleComboBox.Items.Clear();
@@ -338,10 +338,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                     // Only Vertical_TopToDown selects the vertical font list; every other
                     // direction uses the horizontal one. The list is rebuilt before the name is
                     // reselected so the name is looked up in the new list.
-                    var fontDirection = PDFModelCommon.DtFontDirections.HORIZONTAL;
-                    if (viewModel.StampDirection == DtTextOrientation.Vertical_TopToDown)
+                    var fontDirection = PDFModelCommon.DtFontDirections.Horizontal;
+                    if (viewModel.StampDirection == DtTextOrientation.Vertical)
                     {
-                        fontDirection = PDFModelCommon.DtFontDirections.VERTICAL;
+                        fontDirection = PDFModelCommon.DtFontDirections.Vertical;
                     }
                     this.FontFamilyComboBox.SetFontFamilies(fontDirection);
 

@@ -239,12 +239,12 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                 CDtNameSealStampViewModel viewModel = this.DataContext as CDtNameSealStampViewModel;
 
                 // 押印バー表示モードの場合は、チェックしない
-                if (viewModel.StampBoxType == StampBoxTypes.StampBar)
+                if (viewModel.StampBoxType == StampBoxTypes.None)
                 {
                     l_return = true;
                 }
                 // 押印枠表示モードで、すべてで共通の場合は1つの値で共通
-                else if (viewModel.StampBoxType == StampBoxTypes.StampBox)
+                else if (viewModel.StampBoxType == StampBoxTypes.Round)
                 {
                     // In shared-padding mode only the single combined box is validated. A box
                     // whose template is not yet applied is skipped.
@@ -333,7 +333,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                 DtFontDirections fontDirection = DtFontDirections.Horizontal;
                 // Only Rotate270 uses the vertical font list. Every other orientation uses the
                 // horizontal one.
-                if (viewModel.StampDirection == DtTextOrientation.Rotate270)
+                if (viewModel.StampDirection == DtTextOrientation.Vertical)
                 {
                     fontDirection = DtFontDirections.Vertical;
                 }

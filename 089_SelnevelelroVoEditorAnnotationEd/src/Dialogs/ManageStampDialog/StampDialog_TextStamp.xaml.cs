@@ -333,7 +333,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                         ans = retVal;
                     }
                     // Simple boxes have no padding to check.
-                    if (vm.StampBoxType != StampBoxTypes.Simple)
+                    if (vm.StampBoxType != StampBoxTypes.None)
                     {
                         if (ans && this.PaddingTopBottomBox.IsAppliedTemplate)
                         {
@@ -529,7 +529,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
 
                 var viewModel = DataContext as CDtTextStampViewModel;
                 CDtTextPropertySettings textSettings = null;
-                if (viewModel.StampDirection == DtTextOrientation.VerticalRight)
+                if (viewModel.StampDirection == DtTextOrientation.Vertical)
                 {
                     // 縦書きの場合はフォント名に縦書き用の記号を付ける
                     textSettings = this.FontFamilyComboBox.GetFontSettings();
@@ -774,7 +774,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                 {
                     if (i_viewModel.UseLower.HasValue && !i_viewModel.UseLower.Value)
                     {
-                        if (i_viewModel.StampBoxType == StampBoxTypes.Simple)
+                        if (i_viewModel.StampBoxType == StampBoxTypes.None)
                         {
                             if (block != null)
                             {
@@ -798,7 +798,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
             // color only when the base color and the block foreground are equal.
             if (update == null)
             {
-                if (i_viewModel.StampBoxType == StampBoxTypes.Simple)
+                if (i_viewModel.StampBoxType == StampBoxTypes.None)
                 {
                     if (block != null)
                     {
@@ -855,7 +855,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
             DtFontDirections fontDirection = DtFontDirections.Horizontal;
             // Only VerticalRight uses the vertical font list; every other orientation uses the
             // horizontal one.
-            if (i_viewModel.StampDirection == DtTextOrientation.VerticalRight)
+            if (i_viewModel.StampDirection == DtTextOrientation.Vertical)
             {
                 fontDirection = DtFontDirections.Vertical;
             }

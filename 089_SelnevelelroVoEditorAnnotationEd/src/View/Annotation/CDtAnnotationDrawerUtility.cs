@@ -114,7 +114,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Annotation
                 if (2 <= result.BlockSettings.Count
                     && result.BlockSettings[1].IsUse)
                 {
-                    if (result.StampBoxType != PDFModelCommon.StampBoxTypes.なし)
+                    if (result.StampBoxType != PDFModelCommon.StampBoxTypes.None)
                     {
                         result.BlockSettings[0].IsSeparator = true;
                         result.BlockSettings[1].IsSeparator = true;
@@ -246,7 +246,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Annotation
                 if (2 <= result.BlockSettings.Count
                     && result.BlockSettings[1].IsUse)
                 {
-                    if (result.StampBoxType != PDFModelCommon.StampBoxTypes.なし)
+                    if (result.StampBoxType != PDFModelCommon.StampBoxTypes.None)
                     {
                         result.BlockSettings[0].IsSeparator = true;
                         result.BlockSettings[1].IsSeparator = true;
@@ -300,7 +300,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Annotation
                 result.VerticalDefaultFont = null;
 
                 // 共通設定
-                result.StampBoxType = PDFModelCommon.StampBoxTypes.なし;
+                result.StampBoxType = PDFModelCommon.StampBoxTypes.None;
                 result.BaseColor = i_baseColor;
                 result.Opacity = i_opacity;
                 result.ParentWidth = i_parentWidth;
@@ -694,8 +694,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Annotation
                 // Size.Empty, whose width and height are negative infinity, so the configured box
                 // size never reaches the calculation.
                 textStampArgs.OuterSize = Size.Empty;
-                if (i_args.TextStampSizings == PDFModelCommon.DtTextStampSizings.FixedOutLine
-                    || i_args.TextStampSizings == PDFModelCommon.DtTextStampSizings.FixedOutLineWithRubyBlock)
+                if (i_args.TextStampSizings == PDFModelCommon.DtTextStampSizings.SpecifiedOuterSize
+                    || i_args.TextStampSizings == PDFModelCommon.DtTextStampSizings.SpecifiedFixedSize)
                 {
                     textStampArgs.OuterSize = i_args.OuterSize;
                 }
@@ -912,8 +912,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Annotation
                 switch (i_stampBoxType)
                 {
                     // Both box types are drawn as the same ellipse.
-                    case PDFModelCommon.StampBoxTypes.丸囲み:
-                    case PDFModelCommon.StampBoxTypes.縁起:
+                    case PDFModelCommon.StampBoxTypes.Round:
+                    case PDFModelCommon.StampBoxTypes.Oval:
                         EllipseGeometry circle = new EllipseGeometry();
                         // The center comes from the caller, not from annotationRect. It must match
                         // the rect, or the ellipse is drawn off the box even though its radii fit.
@@ -922,12 +922,12 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Annotation
                         circle.RadiusY = annotationRect.Height / 2;
                         io_group.Children.Add(circle);
                         break;
-                    case PDFModelCommon.StampBoxTypes.四角囲み:
+                    case PDFModelCommon.StampBoxTypes.Square:
                         RectangleGeometry rect = new RectangleGeometry();
                         rect.Rect = annotationRect;
                         io_group.Children.Add(rect);
                         break;
-                    case PDFModelCommon.StampBoxTypes.角丸Ex囲み:
+                    case PDFModelCommon.StampBoxTypes.RoundSquare:
                         RectangleGeometry exRoundRect = new RectangleGeometry();
                         exRoundRect.Rect = annotationRect;
 

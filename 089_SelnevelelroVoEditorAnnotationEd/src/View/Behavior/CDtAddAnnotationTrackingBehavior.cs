@@ -451,7 +451,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Behavior
                         {
                             case AnnotationTypes.FreeText:
                             case AnnotationTypes.Text:
-                            case AnnotationTypes.RichText:
+                            case AnnotationTypes.TextBox:
                                 tracker = new CDtAddAnnotationTracker(i_adornedElement, i_settings);
                                 break;
 
@@ -459,9 +459,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Behavior
                             case AnnotationTypes.RectAngle:
                             case AnnotationTypes.Polygon:
                             case AnnotationTypes.Polyline:
-                            case AnnotationTypes.Arc:
+                            case AnnotationTypes.Ellipse:
                             case AnnotationTypes.Circle:
-                            case AnnotationTypes.ConfirmLine:
+                            case AnnotationTypes.Arrow:
                                 tracker = new CDtAddShapeAnnotationTracker(i_adornedElement, i_settings);
                                 break;
 
@@ -469,8 +469,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Behavior
                             // argument is false for stamps and true for signatures.
                             case AnnotationTypes.Stamp:
                             case AnnotationTypes.DateStamp:
-                            case AnnotationTypes.PrefixStamp:
-                            case AnnotationTypes.UserDateTimeStamp:
+                            case AnnotationTypes.TextStamp:
+                            case AnnotationTypes.ImageStamp:
                                 tracker = new CDtAddStampAnnotationTracker(i_adornedElement, i_settings, false);
                                 break;
 
@@ -483,7 +483,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Behavior
                                 break;
 
                             case AnnotationTypes.Link:
-                            case AnnotationTypes.PageMove:
+                            case AnnotationTypes.FileAttachment:
                                 tracker = new CDtAddPointAnnotationTracker(i_adornedElement, i_settings);
                                 break;
 
@@ -514,8 +514,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Behavior
                         // 始点と終点の指定から挿入編集モードなら、注釈設定から追跡器を取り出す
                         switch (i_settings.AnnotationType)
                         {
-                            case AnnotationTypes.WWSB:
-                            case AnnotationTypes.WWSBMove:
+                            case AnnotationTypes.FreehandLine:
+                            case AnnotationTypes.Squiggly:
                                 tracker = new CDtAddPathAnnotationTracker(i_adornedElement, i_settings);
                                 break;
 
@@ -1014,23 +1014,23 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Behavior
                         return CDtBitmapUriSources.IBEAM_VERTICAL_CURSOR;
 
                     case AnnotationTypes.Text:
-                    case AnnotationTypes.RichText:
+                    case AnnotationTypes.TextBox:
                     case AnnotationTypes.Line:
                     case AnnotationTypes.RectAngle:
                     case AnnotationTypes.Polygon:
                     case AnnotationTypes.Polyline:
-                    case AnnotationTypes.Arc:
+                    case AnnotationTypes.Ellipse:
                     case AnnotationTypes.Circle:
                     case AnnotationTypes.DateStamp:
-                    case AnnotationTypes.PrefixStamp:
-                    case AnnotationTypes.UserDateTimeStamp:
+                    case AnnotationTypes.TextStamp:
+                    case AnnotationTypes.ImageStamp:
                     case AnnotationTypes.Signature:
-                    case AnnotationTypes.ConfirmLine:
+                    case AnnotationTypes.Arrow:
                     case AnnotationTypes.Ink:
-                    case AnnotationTypes.WWSB:
-                    case AnnotationTypes.WWSBMove:
+                    case AnnotationTypes.FreehandLine:
+                    case AnnotationTypes.Squiggly:
                     case AnnotationTypes.Link:
-                    case AnnotationTypes.PageMove:
+                    case AnnotationTypes.FileAttachment:
                         return CDtBitmapUriSources.CROSS_SHAPE_CURSOR;
 
                     default:

@@ -103,7 +103,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Tracker
             foreach (CDtAbstractAnnotationViewModel l_annotation in l_annotationList)
             {
                 Rect l_annotationRect = new Rect(l_annotation.X, l_annotation.Y, l_annotation.Width, l_annotation.Height);
-                if (l_annotation.AnnotationType == AnnotationTypes.TextMemoLink)
+                if (l_annotation.AnnotationType == AnnotationTypes.TextMemo)
                 {
                     CDtTextMemoAnnotationViewModel l_refraction = l_annotation as CDtTextMemoAnnotationViewModel;
                     l_annotationRect.Union(l_refraction.StartLinePoint);
@@ -334,8 +334,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Tracker
 
                 // 座標の回転対象のアノテーションは移動範囲が反対になる為、反転
                 var annotationType = child.AnnotationSettings.AnnotationType;
-                if (annotationType == AnnotationTypes.EmbeddedStampA
-                    || annotationType == AnnotationTypes.EmbeddedStampB)
+                if (annotationType == AnnotationTypes.ESeal
+                    || annotationType == AnnotationTypes.TemporaryESeal)
                 {
                     if (rect.Right < l_maxLeft)
                     {

@@ -74,12 +74,12 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Tracker
 
             // Only the two embedded stamps get a size. For other types the Rectangle's Width and
             // Height stay NaN, and SetPreviewImage copies those.
-            if (i_settings.AnnotationType == AnnotationTypes.EmbeddedStampA)
+            if (i_settings.AnnotationType == AnnotationTypes.ESeal)
             {
                 l_sizeAdjustElement.Width = 283.46456692913387 - l_lineThickness;
                 l_sizeAdjustElement.Height = 94.48818897637796 - l_lineThickness;
             }
-            else if (i_settings.AnnotationType == AnnotationTypes.EmbeddedStampB)
+            else if (i_settings.AnnotationType == AnnotationTypes.TemporaryESeal)
             {
                 l_sizeAdjustElement.Width = 283.46456692913387 - l_lineThickness;
                 l_sizeAdjustElement.Height = 283.46456692913387 - l_lineThickness;

@@ -258,9 +258,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Tracker
                     switch (this.AddAnnotaionType)
                     {
                         case AnnotationTypes.Highlight:
-                        case AnnotationTypes.Shorthand:
+                        case AnnotationTypes.Marker:
                         case AnnotationTypes.Square:
-                        case AnnotationTypes.Watermark:
+                        case AnnotationTypes.MaskRectAngle:
                             if (!rect.IsEmpty)
                             {
                                 // The shape is built at the origin and moved by the transform to
@@ -276,7 +276,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Tracker
                             break;
 
                         case AnnotationTypes.Circle:
-                        case AnnotationTypes.Underlined:
+                        case AnnotationTypes.MaskEllipse:
                             if (!rect.IsEmpty)
                             {
                                 drawing = CDtAnnotationDrawer.GetEllipseAnnotationDrawing(

@@ -406,7 +406,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Tracker
                 return null;
             }else
             {
-                var sizing = DtTextStampSizings.Auto;
+                var sizing = DtTextStampSizings.SpecifiedFontSize;
                 // A fixed box is used only when both box dimensions are non-zero, and otherwise
                 // the stamp sizes itself automatically.
                 if (i_textStampSetting.BoxSize.Width != 0d && i_textStampSetting.BoxSize.Height != 0d)
@@ -432,7 +432,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Tracker
             }
             else
             {
-                var sizing = DtTextStampSizings.Auto;
+                var sizing = DtTextStampSizings.SpecifiedFontSize;
                 if (i_textStampSetting.BoxSize.Width != 0d && i_textStampSetting.BoxSize.Height != 0d)
                 {
                     sizing = DtTextStampSizings.SpecifiedFixedSize;

@@ -3039,7 +3039,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                     l_formatFontCurrentValue = ConvertTextPropertySettings(i_settings);
 
                     // 無効プロパティフラグを経て null/MixFondSizeをセット
-                    if ((i_invalidFlags & DtInvalidTextPropertyFlags.InvalidFontNameFlag) == DtInvalidTextPropertyFlags.InvalidFontNameFlag)
+                    if ((i_invalidFlags & DtInvalidTextPropertyFlags.FontName) == DtInvalidTextPropertyFlags.FontName)
                     {
                         // Each flag overwrites one merged value with a fixed value: null name,
                         // size -1, false for the style flags, null colour. Alignment and line
@@ -3047,32 +3047,32 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                         l_formatFontCurrentValue.TextFontPropertySettings.FontName = null;
                     }
 
-                    if ((i_invalidFlags & DtInvalidTextPropertyFlags.InvalidFontSizeFlag) == DtInvalidTextPropertyFlags.InvalidFontSizeFlag)
+                    if ((i_invalidFlags & DtInvalidTextPropertyFlags.FontSize) == DtInvalidTextPropertyFlags.FontSize)
                     {
                         l_formatFontCurrentValue.TextFontPropertySettings.FontSize = -1;
                     }
 
-                    if ((i_invalidFlags & DtInvalidTextPropertyFlags.InvalidBoldFlag) == DtInvalidTextPropertyFlags.InvalidBoldFlag)
+                    if ((i_invalidFlags & DtInvalidTextPropertyFlags.IsBold) == DtInvalidTextPropertyFlags.IsBold)
                     {
                         l_formatFontCurrentValue.TextFontPropertySettings.IsBold = false;
                     }
 
-                    if ((i_invalidFlags & DtInvalidTextPropertyFlags.InvalidItalicFlag) == DtInvalidTextPropertyFlags.InvalidItalicFlag)
+                    if ((i_invalidFlags & DtInvalidTextPropertyFlags.IsItalic) == DtInvalidTextPropertyFlags.IsItalic)
                     {
                         l_formatFontCurrentValue.TextFontPropertySettings.IsItalic = false;
                     }
 
-                    if ((i_invalidFlags & DtInvalidTextPropertyFlags.InvalidUnderlineFlag) == DtInvalidTextPropertyFlags.InvalidUnderlineFlag)
+                    if ((i_invalidFlags & DtInvalidTextPropertyFlags.IsUnderline) == DtInvalidTextPropertyFlags.IsUnderline)
                     {
                         l_formatFontCurrentValue.TextFontPropertySettings.IsUnderline = false;
                     }
 
-                    if ((i_invalidFlags & DtInvalidTextPropertyFlags.InvalidStrikethroughFlag) == DtInvalidTextPropertyFlags.InvalidStrikethroughFlag)
+                    if ((i_invalidFlags & DtInvalidTextPropertyFlags.IsStrikethrough) == DtInvalidTextPropertyFlags.IsStrikethrough)
                     {
                         l_formatFontCurrentValue.TextFontPropertySettings.IsStrikethrough = false;
                     }
 
-                    if ((i_invalidFlags & DtInvalidTextPropertyFlags.InvalidFontColorFlag) == DtInvalidTextPropertyFlags.InvalidFontColorFlag)
+                    if ((i_invalidFlags & DtInvalidTextPropertyFlags.FontColor) == DtInvalidTextPropertyFlags.FontColor)
                     {
                         l_formatFontCurrentValue.TextFontPropertySettings.FontColor = null;
                     }
@@ -3296,7 +3296,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
 
                 // The alignment flag is applied here because InvalidateProperties does not look at
                 // it. No flag clears the line height.
-                if (i_invalidTextFlags.HasFlag(DtInvalidTextPropertyFlags.InvalidAlignmentFlag))
+                if (i_invalidTextFlags.HasFlag(DtInvalidTextPropertyFlags.TextAlignment))
                 {
                     // 配置の除外
                     l_AnnotationRichtextProperty.TextAlignment = null;

@@ -764,7 +764,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                             // While moving, line ends are left off, and a line whose type is
                             // Invalid is not drawn at all.
                             case DtRenderMode.MoveMode:
-                                if (LineTypes.Invalid.Equals(i_drawingInfo.ShapeSettings.LineType))
+                                if (LineTypes.Unknown.Equals(i_drawingInfo.ShapeSettings.LineType))
                                 {
                                     isDrw = false;
                                 }
@@ -774,12 +774,12 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
 						
                             // While resizing, an Invalid end type is drawn as no end instead.
                             case DtRenderMode.ResizeMode:
-                                if (LineEndTypes.Invalid.Equals(i_drawingInfo.StartLineType))
+                                if (LineEndTypes.Unknown.Equals(i_drawingInfo.StartLineType))
                                 {
                                     tmpStartLineType = LineEndTypes.None;
                                 }
 
-                                if (LineEndTypes.Invalid.Equals(i_drawingInfo.EndLineType))
+                                if (LineEndTypes.Unknown.Equals(i_drawingInfo.EndLineType))
                                 {
                                     tmpEndLineType = LineEndTypes.None;
                                 }
@@ -831,7 +831,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                         switch (i_renderMode)
                         {
                             case DtRenderMode.MoveMode:
-                                if (LineTypes.Invalid.Equals(i_drawingInfo.ShapeSettings.LineType))
+                                if (LineTypes.Unknown.Equals(i_drawingInfo.ShapeSettings.LineType))
                                 {
                                     isDrw = false;
                                 }
@@ -840,12 +840,12 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                                 break;
 						
                             case DtRenderMode.ResizeMode:
-                                if (LineEndTypes.Invalid.Equals(i_drawingInfo.StartLineType))
+                                if (LineEndTypes.Unknown.Equals(i_drawingInfo.StartLineType))
                                 {
                                     tmpStartLineType = LineEndTypes.None;
                                 }
 
-                                if (LineEndTypes.Invalid.Equals(i_drawingInfo.EndLineType))
+                                if (LineEndTypes.Unknown.Equals(i_drawingInfo.EndLineType))
                                 {
                                     tmpEndLineType = LineEndTypes.None;
                                 }

@@ -908,8 +908,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                     if (!IsResizing)
                     {
                         // リサイズ可能領域を算出する。
-                        if ((this.m_drawingInfo.AnnotationType == PDFModelCommon.AnnotationTypes.TextField) ||
-                            (this.m_drawingInfo.AnnotationType == PDFModelCommon.AnnotationTypes.TextDrawFill))
+                        if ((this.m_drawingInfo.AnnotationType == PDFModelCommon.AnnotationTypes.TextBox) ||
+                            (this.m_drawingInfo.AnnotationType == PDFModelCommon.AnnotationTypes.StickyNoteM))
                         {
                             // アノテーションの最小サイズは問わないが、アノテーション単体移動は行う。
 
@@ -1220,8 +1220,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                     switch (this.m_drawingInfo.AnnotationType)
                     {
                         case PDFModelCommon.AnnotationTypes.FreeText:     // テキストアノテーションの場合
-                        case PDFModelCommon.AnnotationTypes.TextField:    // テキストボックスの場合
-                        case PDFModelCommon.AnnotationTypes.TextDrawFill:     // テキスト＋枠線＋塗り潰しの場合
+                        case PDFModelCommon.AnnotationTypes.TextBox:    // テキストボックスの場合
+                        case PDFModelCommon.AnnotationTypes.StickyNoteM:     // テキスト＋枠線＋塗り潰しの場合
                             CDtAbstractAnnotationViewModel.DtRenderMode renderMode = i_renderMode;
                             // With None, the mode comes from the annotation's own state through
                             // GetCurrentRenderMode. If that also resolves to None, the full view

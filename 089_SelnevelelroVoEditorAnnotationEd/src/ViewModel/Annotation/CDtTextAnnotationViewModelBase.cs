@@ -283,8 +283,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
             // Only the listed annotation types carry rich text, and any other type throws.
             switch (AnnotationType)
             {
-                case AnnotationTypes.DigitalNotes:
-                case AnnotationTypes.PushpinMemo:
+                case AnnotationTypes.StickyNoteM:
+                case AnnotationTypes.StickyNoteL:
                     var dn = m_drawingInfo as CDtTextAnnotationDrawingInfo;
                     richTextInfo = dn.RichTextInfo;
                     break;
@@ -295,7 +295,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                     break;
 
                 case AnnotationTypes.TextStamp:
-                case AnnotationTypes.Memo:
+                case AnnotationTypes.TextBox:
                     var ts = m_drawingInfo as CDtTextAnnotationDrawingInfo;
                     richTextInfo = ts.RichTextInfo;
                     break;

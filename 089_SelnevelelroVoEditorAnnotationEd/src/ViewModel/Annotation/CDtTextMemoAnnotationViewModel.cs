@@ -478,7 +478,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                 {
                     _startLinePoint = value;
                     OnPropertyChanged(PROPERTY_NAME_START_LINE_POINT);
-                    UpdateRenderData();
+                    UpdateRenderData(DtRenderMode.None);
                 }
             }
         }
@@ -505,7 +505,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                 {
                     _endLinePoint = value;
                     OnPropertyChanged(PROPERTY_NAME_END_LINE_POINT);
-                    UpdateRenderData();
+                    UpdateRenderData(DtRenderMode.None);
                 }
             }
         }
@@ -745,7 +745,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                     {
                         SelectionStartIndex = -1;
                     }
-                    UpdateRenderData();
+                    UpdateRenderData(DtRenderMode.None);
                 }
                 // IsEditing is raised only after the caret and selection are set and the drawing
                 // is refreshed, so listeners see the final values.
@@ -1620,7 +1620,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
 
                 // An explicit redraw is made here, because the setters above redraw only when
                 // their own value changes.
-                UpdateRenderData();
+                UpdateRenderData(DtRenderMode.None);
             }
             finally
             {

@@ -41,9 +41,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
         /// </summary>
         private CDtTextStampAnnotationViewModel()
         {
-            s_logger.LogLocalFunctionStart();
+            s_logger.LogLocalFunctionStart(this.GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name);
 
-            s_logger.LogLocalFunctionEnd();
+            s_logger.LogLocalFunctionEnd(this.GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name);
         }
 
         /// <summary>
@@ -52,14 +52,14 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
         /// <param name="i_information">スタンプ注釈の情報。</param>
         internal CDtTextStampAnnotationViewModel(DataConvert.CDtTextStampAnnotationDrawingInfo i_information)
         {
-            s_logger.LogFunctionStart(i_information);
+            s_logger.LogFunctionStart(this.GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, "Argument = {0}", i_information);
 
             m_drawingInfo = i_information;
             // Both fields refer to the same object, and the typed one spares a cast at each use.
             // They must be assigned together.
             m_textStampDrawingInfo = i_information;
 
-            s_logger.LogFunctionEnd();
+            s_logger.LogFunctionEnd(this.GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name);
         }
 
         /// <summary>
@@ -78,7 +78,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
         /// <returns>各注釈設定情報。</returns>
         internal override FileControl.AnnotationSettings.CDtAbstractAnnotationSettings GetAnnotationSettings(bool i_isAdjustInvalidProperty)
         {
-            s_logger.LogFunctionStart(i_isAdjustInvalidProperty);
+            s_logger.LogFunctionStart(this.GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, "Argument = {0}", i_isAdjustInvalidProperty);
 
             FileControl.AnnotationSettings.CDtTextStampAnnotationSettings annotationSettings = null;
             try
@@ -172,7 +172,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
             }
             finally
             {
-                s_logger.LogFunctionEnd(annotationSettings);
+                s_logger.LogFunctionEnd(this.GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, "Return = {0}", annotationSettings);
             }
 
             return annotationSettings;
@@ -187,7 +187,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
         /// <param name="i_isShiftKeyDown">シフトキーが押下されているか否か。</param>
         internal override void ResizeAnnotation(double i_horizontalChange, double i_verticalChange, DataConvert.DtResizeHandleType i_resizingHandle, bool i_isShiftKeyDown)
         {
-            s_logger.LogFunctionStart(i_horizontalChange, i_verticalChange, i_resizingHandle, i_isShiftKeyDown);
+            s_logger.LogFunctionStart(this.GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, "Argument = {0}, {1}, {2}, {3}", i_horizontalChange, i_verticalChange, i_resizingHandle, i_isShiftKeyDown);
 
             if (IsResizable)
             {
@@ -264,7 +264,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                 }
             }
 
-            s_logger.LogFunctionEnd();
+            s_logger.LogFunctionEnd(this.GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name);
         }
 
         /// <summary>
@@ -272,7 +272,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
         /// </summary>
         internal override void CompleteResize()
         {
-            s_logger.LogFunctionStart();
+            s_logger.LogFunctionStart(this.GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name);
 
             DataConvert.CDtTextStampAnnotationDrawingInfo drawingInfo = this.m_drawingInfo as DataConvert.CDtTextStampAnnotationDrawingInfo;
 
@@ -285,11 +285,11 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
             drawingInfo.BoxWidth = CDtDataConvertCommon.ConvertDevPixelToPoint(drawingBoxWidth);
             drawingInfo.BoxHeight = CDtDataConvertCommon.ConvertDevPixelToPoint(drawingBoxHeight);
             // Manual records that the box size now comes from the user's drag.
-            drawingInfo.StampSizings = DtTextStampSizings.Manual;
+            drawingInfo.StampSizings = DtTextStampSizings.SpecifiedOuterSize;
 
             base.CompleteResize();
 
-            s_logger.LogFunctionEnd();
+            s_logger.LogFunctionEnd(this.GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name);
         }
 
         /// <summary>
@@ -298,7 +298,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
         /// <param name="i_renderMode">描画モード。</param>
         protected override void UpdateRenderData(DtRenderMode i_renderMode)
         {
-            s_logger.LogLocalFunctionStart(i_renderMode);
+            s_logger.LogLocalFunctionStart(this.GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, "Argument = {0}", i_renderMode);
 
             DtRenderMode renderMode = i_renderMode;
             // None means the mode is taken from the annotation's current state.
@@ -315,13 +315,13 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
             {
                 Visual renderVisual = null;
 
-                DtTextStampSizings drawingType = DtTextStampSizings.Automatic;
+                DtTextStampSizings drawingType = DtTextStampSizings.SpecifiedFontSize;
                 // Move mode overwrites StampSizings on every render. A zero box side means
                 // Automatic, otherwise FixedStampBox, and this replaces the Manual value that
                 // CompleteResize sets.
                 if (m_textStampDrawingInfo.BoxWidth != 0 && m_textStampDrawingInfo.BoxHeight != 0)
                 {
-                    drawingType = DtTextStampSizings.FixedStampBox;
+                    drawingType = DtTextStampSizings.SpecifiedFixedSize;
                 }
                 m_textStampDrawingInfo.StampSizings = drawingType;
                 renderVisual = Editor.View.Annotation.CDtAnnotationDrawer.GetTextStampAnnotationUIElement(m_textStampDrawingInfo);
@@ -364,7 +364,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                 switch (m_textStampDrawingInfo.StampBoxType)
                 {
                     case StampBoxTypes.Round:
-                    case StampBoxTypes.Ratio:
+                    case StampBoxTypes.Oval:
                         drawing = createEllipseRenderDrawing(rect, lineThickness);
                         break;
                     case StampBoxTypes.Square:
@@ -376,7 +376,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
 
             this.RenderDrawing = drawing;
 
-            s_logger.LogLocalFunctionEnd();
+            s_logger.LogLocalFunctionEnd(this.GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name);
         }
 
         /// <summary>

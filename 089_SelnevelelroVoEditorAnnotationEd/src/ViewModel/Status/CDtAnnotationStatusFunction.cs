@@ -1459,7 +1459,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status
                     // is selected.
                     if (this.CurrentEditMode == DtEditMode.InsertAnnotation || this.AnnotationExecutor.GetSelectedAnnotationCount(false) == 1)
                     {
-                        if (this.CurrentAnnotationType == AnnotationTypes.Impression || this.CurrentAnnotationType == AnnotationTypes.NonPositiveImpression)
+                        if (this.CurrentAnnotationType == AnnotationTypes.ESeal || this.CurrentAnnotationType == AnnotationTypes.TemporaryESeal)
                         {
                             //印影アノテーションの設定
                             CDtStampData impressionStampData = CDtUserStampDataUtility.SaveToTextStampData(
@@ -2663,7 +2663,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status
                 {
                     // 全ページを読み込み済みとし、追加ページのみ未読み込みにする
                     this.m_loadedPageFlags.Reset(this.Common.PageCount, true);
-                    IEnumerable<int> changedPageNumbers = i_pageSettingsList.Where(a => a.Kind.Equals(CDtPageChangeSettings.DtKind.Added)).Select(a => a.NewPageIndex);
+                    IEnumerable<int> changedPageNumbers = i_pageSettingsList.Where(a => a.Kind.Equals(CDtPageChangeSettings.DtKind.Add)).Select(a => a.NewPageIndex);
                     this.m_loadedPageFlags.Update(changedPageNumbers, false);
                 }
 
@@ -2673,7 +2673,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status
                 if (!i_isRefuseUpdate)
                 {
                     // 回転したページを未読み込みにする
-                    IEnumerable<int> changedPageNumbers = i_pageSettingsList.Where(a => a.Kind.Equals(CDtPageChangeSettings.DtKind.Rotated)).Select(a => a.NewPageIndex);
+                    IEnumerable<int> changedPageNumbers = i_pageSettingsList.Where(a => a.Kind.Equals(CDtPageChangeSettings.DtKind.Update)).Select(a => a.NewPageIndex);
                     this.m_loadedPageFlags.Update(changedPageNumbers, false);
                 }
 
@@ -2695,7 +2695,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status
         {
             if (null != i_pageSettingsList)
             {
-                IEnumerable<int> changedPageNumbers = i_pageSettingsList.Where(a => a.Kind.Equals(CDtPageChangeSettings.DtKind.Added)).Select(a => a.NewPageIndex);
+                IEnumerable<int> changedPageNumbers = i_pageSettingsList.Where(a => a.Kind.Equals(CDtPageChangeSettings.DtKind.Add)).Select(a => a.NewPageIndex);
                 this.m_loadedPageFlags.Insert(changedPageNumbers);
             }
         }
@@ -2708,7 +2708,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status
         {
             if (null != i_pageSettingsList)
             {
-                IEnumerable<int> changedPageNumbers = i_pageSettingsList.Where(a => a.Kind.Equals(CDtPageChangeSettings.DtKind.Deleted)).Select(a => a.OldPageIndex);
+                IEnumerable<int> changedPageNumbers = i_pageSettingsList.Where(a => a.Kind.Equals(CDtPageChangeSettings.DtKind.Delete)).Select(a => a.OldPageIndex);
                 this.m_loadedPageFlags.Remove(changedPageNumbers);
             }
         }
@@ -2724,7 +2724,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status
                 // Moves whose old and new index are equal are filtered out, so they never reach
                 // the flags.
                 IEnumerable<Tuple<int, int>> pageMoved = i_pageSettingsList
-                    .Where(a => a.Kind.Equals(CDtPageChangeSettings.DtKind.Moved) && (a.OldPageIndex != a.NewPageIndex))
+                    .Where(a => a.Kind.Equals(CDtPageChangeSettings.DtKind.Move) && (a.OldPageIndex != a.NewPageIndex))
                     .Select(a => Tuple.Create(a.OldPageIndex, a.NewPageIndex));
                 this.m_loadedPageFlags.Move(pageMoved);
             }

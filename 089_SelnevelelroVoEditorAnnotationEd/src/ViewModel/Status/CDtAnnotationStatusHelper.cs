@@ -303,8 +303,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status
                     case AnnotationTypes.ManuscriptText:
                     case AnnotationTypes.FreeText:        // 注釈文字入力
                     case AnnotationTypes.Stamp:           // スタンプ
-                    case AnnotationTypes.Widget:
-                    case AnnotationTypes.ManuscriptTextWithSignature:
+                    case AnnotationTypes.FormField:
+                    case AnnotationTypes.TextNote:
                         IDtTextEditableAnnotationViewModel editAnnotation = selectedAnnotation as IDtTextEditableAnnotationViewModel;
                         if (editAnnotation == null)
                         {
@@ -314,7 +314,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status
 
                         editing = editAnnotation.IsEditing;
                         break;
-                    case AnnotationTypes.ManuscriptTextInPopup:
+                    case AnnotationTypes.Popup:
                         // A popup manuscript text counts as editing only while its popup is
                         // visible. A hidden popup leaves editing false for this pass, and the loop
                         // continues.
@@ -362,8 +362,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status
                     case AnnotationTypes.ManuscriptText:
                     case AnnotationTypes.FreeText:        // 注釈文字入力
                     case AnnotationTypes.Stamp:           // スタンプ
-                    case AnnotationTypes.Widget:
-                    case AnnotationTypes.ManuscriptTextWithSignature:
+                    case AnnotationTypes.FormField:
+                    case AnnotationTypes.TextNote:
                         IDtTextEditableAnnotationViewModel editAnnotation = selectedAnnotation as IDtTextEditableAnnotationViewModel;
                         // Here break only leaves the switch, so a view model that is not
                         // text-editable yields false.
@@ -375,7 +375,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status
 
                         editing = editAnnotation.IsEditing;
                         break;
-                    case AnnotationTypes.ManuscriptTextInPopup:
+                    case AnnotationTypes.Popup:
                         if (selectedAnnotation.IsPopupVisible)
                         {
                             CDtManuscriptTextAnnotationViewModel manuscriptTextInPopup = selectedAnnotation as CDtManuscriptTextAnnotationViewModel;

@@ -26,10 +26,10 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.BindingSource.Items
         private const string PROPERTY_NAME_IMAGE = "Image";
 
         /// <summary>ImageFilePath property name on INotifyPropertyChanged event</summary>
-        private const string PROPERTY_NAME_IMAGE_FILE_PATH = "ImageFilePath";
+        internal const string PROPERTY_NAME_IMAGE_FILE_PATH = "ImageFilePath";
 
         /// <summary>ImageScalingType property name on INotifyPropertyChanged event</summary>
-        private const string PROPERTY_NAME_IMAGE_SCALING_TYPE = "ImageScalingType";
+        internal const string PROPERTY_NAME_IMAGE_SCALING_TYPE = "ImageScalingType";
 
         /// <summary>IsImageScalingTypeOriginalSize property name on INotifyPropertyChanged event</summary>
         private const string PROPERTY_NAME_IMAGE_SCALING_TYPE_ORIGINAL_SIZE = "IsImageScalingTypeOriginalSize";
@@ -38,10 +38,10 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.BindingSource.Items
         private const string PROPERTY_NAME_IMAGE_SCALING_TYPE_FREE_SIZE = "IsImageScalingTypeFreeSize";
 
         /// <summary>DrawingDataType property name on INotifyPropertyChanged event</summary>
-        private const string PROPERTY_NAME_DRAWING_DATA_TYPE = "DrawingDataType";
+        internal const string PROPERTY_NAME_DRAWING_DATA_TYPE = "DrawingDataType";
 
         /// <summary>Scale property name on INotifyPropertyChanged event</summary>
-        private const string PROPERTY_NAME_SCALE = "Scale";
+        internal const string PROPERTY_NAME_SCALE = "Scale";
 
         /// <summary>Visibility property name on INotifyPropertyChanged event</summary>
         private const string PROPERTY_NAME_VISIBILITY = "Visibility";
@@ -239,7 +239,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.BindingSource.Items
         {
             get
             {
-                return m_imageScalingType == CDtHeaderFooterPosition.DtHeaderFooterImageScalingType.FreeSize;
+                return m_imageScalingType == CDtHeaderFooterPosition.DtHeaderFooterImageScalingType.Free;
             }
 
             set
@@ -248,7 +248,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.BindingSource.Items
                 // unchanged.
                 if (value == true)
                 {
-                    CDtHeaderFooterPosition.DtHeaderFooterImageScalingType newType = CDtHeaderFooterPosition.DtHeaderFooterImageScalingType.FreeSize;
+                    CDtHeaderFooterPosition.DtHeaderFooterImageScalingType newType = CDtHeaderFooterPosition.DtHeaderFooterImageScalingType.Free;
 
                     if (!m_imageScalingType.Equals(newType))
                     {
@@ -271,7 +271,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.BindingSource.Items
             get
             {
                 // enable if it the free size type
-                return m_imageScalingType == CDtHeaderFooterPosition.DtHeaderFooterImageScalingType.FreeSize;
+                return m_imageScalingType == CDtHeaderFooterPosition.DtHeaderFooterImageScalingType.Free;
             }
         }
 

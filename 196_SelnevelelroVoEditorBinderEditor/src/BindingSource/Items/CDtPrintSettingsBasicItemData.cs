@@ -26,6 +26,23 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.BindingSource.Items
 
         #endregion
 
+        #region 列挙
+
+        /// <summary>
+        /// 本の種類コンボボックスの項目ID。名刺・はがきの項目は説明付きのテンプレートで表示します
+        /// （CDtBookTypeComboboxDataTemplateSelector）。
+        /// </summary>
+        public enum DtBookTypeConst
+        {
+            /// <summary>名刺</summary>
+            BUSINESS_CARDS = 1,
+
+            /// <summary>はがき</summary>
+            POSTCARDS = 2,
+        }
+
+        #endregion
+
         #region construction method
 
         private Boolean _isNameFromDevice;

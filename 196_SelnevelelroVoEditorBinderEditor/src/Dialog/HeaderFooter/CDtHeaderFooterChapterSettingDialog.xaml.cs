@@ -177,7 +177,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
         /// <param name="i_index">印刷設定の章単位ヘッダーフッターのインデックス</param>
         /// <returns>設定に変更があった場合は true/なければ false</returns>
         [SecurityCritical]
-        public bool? ShowDialog(DtHeaderFooterSettingPosition i_commandParameter, CDtHeaderFooter i_headerFooterAttribute, CDtHeaderFooterRange i_range, int i_index)
+        public bool? ShowDialog(DtHeaderFooterSettingPosition i_commandParameter, CDtHeaderFooter i_headerFooterAttribute, CDtHeaderFooterRange i_range = null, int i_index = -1)
         {
             bool? l_ret = false;
             try
@@ -253,15 +253,15 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 int l_count = 1;
 
                 // ヘッダー/フッター設定を取得
-                if (m_commandParameter == DtHeaderFooterSettingPosition.EveryChapterHeader)
+                if (m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader)
                 {
                     m_chapterHeaderFooterAttribute = m_headerFooterAttribute.EveryChapterHeaders;
                 }
-                else if (m_commandParameter == DtHeaderFooterSettingPosition.EveryChapterFooter)
+                else if (m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageFooter)
                 {
                     m_chapterHeaderFooterAttribute = m_headerFooterAttribute.EveryChapterFooters;
                 }
-                else if (m_commandParameter == DtHeaderFooterSettingPosition.StartingChapterHeader)
+                else if (m_commandParameter == DtHeaderFooterSettingPosition.DocumentPageHeader)
                 {
                     m_chapterHeaderFooterAttribute = m_headerFooterAttribute.EveryChapterHeaders;
                 }
@@ -305,8 +305,8 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 string l_title = string.Empty;
                 string l_comment = string.Empty;
 
-                if (m_commandParameter == DtHeaderFooterSettingPosition.EveryChapterHeader
-                    || m_commandParameter == DtHeaderFooterSettingPosition.StartingChapterHeader)
+                if (m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader
+                    || m_commandParameter == DtHeaderFooterSettingPosition.DocumentPageHeader)
                 {
                     l_title = string.Format(
                         CultureInfo.CurrentCulture,
@@ -640,7 +640,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                             l_range.Start = this.SettingsData.FromChapterValue - 1;
                             l_range.End = this.SettingsData.ToChapterValue - 1;
 
-                            if (m_commandParameter == DtHeaderFooterSettingPosition.EveryChapterHeader || m_commandParameter == DtHeaderFooterSettingPosition.StartingChapterHeader)
+                            if (m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || m_commandParameter == DtHeaderFooterSettingPosition.DocumentPageHeader)
                             {
                                 l_attribute = CDtHeaderFooterArea.CreateInstance(CDtHeaderFooterArea.DtArea.Header);
                             }

@@ -354,7 +354,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
             }
             switch (i_e.PropertyName)
             {
-                case CDtHeaderFooterImageItem.PROPERTY_NAME_IMAGE_FILEPATH:
+                case CDtHeaderFooterImageItem.PROPERTY_NAME_IMAGE_FILE_PATH:
                     IsApplyEnabled = true;
                     break;
                 case CDtHeaderFooterImageItem.PROPERTY_NAME_DRAWING_DATA_TYPE:

@@ -39,7 +39,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 bool rightFlag = false;
 
                 // When document header and footer setting.
-                if (DtHeaderFooterSettingType.DocumentHeaderFooterAllSettings == m_headerFooterSettingType)
+                if (DtHeaderFooterSettingType.EntireDocument == m_headerFooterSettingType)
                 {
                     // In whole-document mode the texts come from m_documentHeaderFooterAttribute
                     // for both positions. The images come from m_documentHeaderAttribute or
@@ -214,7 +214,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 }
                 
                 // For Header Setting per Chapter
-                if (DtHeaderFooterSettingType.DocumentHeaderFooterAllSettings == this.m_headerFooterSettingType
+                if (DtHeaderFooterSettingType.EntireDocument == this.m_headerFooterSettingType
                     || (DtHeaderFooterSettingType.EveryChapter == this.m_headerFooterSettingType
                     && 0 < this.m_chapterHeaderFooterAttribute.Count
                     && null != this.SettingsData.HeaderFooterChapterList.SelectedItem))
@@ -353,7 +353,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                         this.SettingsData.HeaderFooterTwoSidePage.IsChecked = itemValue.IsReverseLeftRightPosition;
                         this.SettingsData.HeaderFooterObjectionPage.IsChecked = false;
                     }
-                    else if (DtPrintStyle.Normal == print)
+                    else if (DtPrintStyle.OneSide == print)
                     {
                         this.SettingsData.HeaderFooterTwoSidePage.IsChecked = false;
                         this.SettingsData.HeaderFooterObjectionPage.IsChecked = itemValue.IsReverseLeftRightPosition;

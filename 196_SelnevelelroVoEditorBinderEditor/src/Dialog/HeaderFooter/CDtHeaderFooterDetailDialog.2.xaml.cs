@@ -139,19 +139,19 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                                     // earlier for this chapter. IsChecked is a nullable bool, and
                                     // only true sets a flag; an indeterminate box counts as
                                     // cleared.
-                                    chapterHeaderFooterAttributes.DrawOption = DtHeaderFooterDrawOption.NONE;
+                                    chapterHeaderFooterAttributes.DrawOption = DtHeaderFooterDrawOption.None;
                                     // 描画オプションの設定
                                     if (SettingsData.HeaderFooterTopPage.IsChecked == true)
                                     {
-                                        chapterHeaderFooterAttributes.DrawOption |= DtHeaderFooterDrawOption.TOP_CHAPTER;
+                                        chapterHeaderFooterAttributes.DrawOption |= DtHeaderFooterDrawOption.FirstPage;
                                     }
                                     if (SettingsData.HeaderFooterEndPage.IsChecked == true)
                                     {
-                                        chapterHeaderFooterAttributes.DrawOption |= DtHeaderFooterDrawOption.END_CHAPTER;
+                                        chapterHeaderFooterAttributes.DrawOption |= DtHeaderFooterDrawOption.LastPage;
                                     }
                                     if (SettingsData.HeaderFooterChapterTopPage.IsChecked == true)
                                     {
-                                        chapterHeaderFooterAttributes.DrawOption |= DtHeaderFooterDrawOption.TOP;
+                                        chapterHeaderFooterAttributes.DrawOption |= DtHeaderFooterDrawOption.FirstPageInChapter;
                                     }
 
                                     // The print style is read at the moment of deselection. Only
@@ -481,7 +481,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                         // checked. A null binding, as passed by the center and None calls, never
                         // matches.
                         if (isSettingPositionLayoutedPage() &&
-                            (i_bindingLocation == DtBindingLocation.RIGHT || i_bindingLocation == DtBindingLocation.LEFT) &&
+                            (i_bindingLocation == DtBindingLocation.Right || i_bindingLocation == DtBindingLocation.Left) &&
                             (SettingsData.HeaderFooterTwoSidePage.IsChecked == true))
                         {
                             resourceKind = DtHeaderFooterResourceKind.PreviewTwoSideInsideOut;
@@ -573,9 +573,9 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 if (isSettingPositionHeader(m_commandParameter))
                 {
                     // 入れ替わる場合をの考慮する
-                    CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType leftDataType = i_sender.Equals(HeaderLeftList) ? CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.TEXT : SettingsData.HeaderLeftImageData.DrawingDataType;
-                    CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType centerDataType = i_sender.Equals(HeaderCenterList) ? CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.TEXT : SettingsData.HeaderCenterImageData.DrawingDataType;
-                    CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType rightDataType = i_sender.Equals(HeaderRightList) ? CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.TEXT : SettingsData.HeaderRightImageData.DrawingDataType;
+                    CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType leftDataType = i_sender.Equals(HeaderLeftList) ? CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.Text : SettingsData.HeaderLeftImageData.DrawingDataType;
+                    CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType centerDataType = i_sender.Equals(HeaderCenterList) ? CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.Text : SettingsData.HeaderCenterImageData.DrawingDataType;
+                    CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType rightDataType = i_sender.Equals(HeaderRightList) ? CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.Text : SettingsData.HeaderRightImageData.DrawingDataType;
                     // ページ番号マクロの有無を判定する
                     leftHitFlg = isWithPageNoMacro(SettingsData.HeaderLeftTextData.Text, leftDataType);
                     centerHitFlg = isWithPageNoMacro(SettingsData.HeaderCenterTextData.Text, centerDataType);
@@ -583,9 +583,9 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 }
                 else
                 {
-                    CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType leftDataType = i_sender.Equals(FooterLeftList) ? CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.TEXT : SettingsData.FooterLeftImageData.DrawingDataType;
-                    CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType centerDataType = i_sender.Equals(FooterCenterList) ? CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.TEXT : SettingsData.FooterCenterImageData.DrawingDataType;
-                    CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType rightDataType = i_sender.Equals(FooterRightList) ? CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.TEXT : SettingsData.FooterRightImageData.DrawingDataType;
+                    CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType leftDataType = i_sender.Equals(FooterLeftList) ? CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.Text : SettingsData.FooterLeftImageData.DrawingDataType;
+                    CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType centerDataType = i_sender.Equals(FooterCenterList) ? CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.Text : SettingsData.FooterCenterImageData.DrawingDataType;
+                    CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType rightDataType = i_sender.Equals(FooterRightList) ? CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.Text : SettingsData.FooterRightImageData.DrawingDataType;
                     // ページ番号マクロの有無を判定する
                     leftHitFlg = isWithPageNoMacro(SettingsData.FooterLeftTextData.Text, leftDataType);
                     centerHitFlg = isWithPageNoMacro(SettingsData.FooterCenterTextData.Text, centerDataType);

@@ -884,25 +884,25 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                     // Text挿入ボタン用リソース、表示する文字列
                     new Tuple<string, DtHeaderFooterMacroFormat?, bool>(
                         "HEADER_FOOTER_DETAIL_DLG_COMBOBOX_ITEM_PAGE_NO",
-                        DtHeaderFooterMacroFormat.PageNumber, true),
+                        DtHeaderFooterMacroFormat.PageNo, true),
                     new Tuple<string, DtHeaderFooterMacroFormat?, bool>(
                         "HEADER_FOOTER_DETAIL_DLG_COMBOBOX_ITEM_PAGE_NO_HYPHEN",
-                        DtHeaderFooterMacroFormat.PageNumberWithHyphen, true),
+                        DtHeaderFooterMacroFormat.PageNoWithHyphen, true),
                     new Tuple<string, DtHeaderFooterMacroFormat?, bool>(
                         "HEADER_FOOTER_DETAIL_DLG_COMBOBOX_ITEM_PAGE_NO_AND_TOTAL_PAGE_COUNT",
-                        DtHeaderFooterMacroFormat.PageNumberAndTotalPageCount, true),
+                        DtHeaderFooterMacroFormat.PageNoAndTotalPages, true),
                     new Tuple<string, DtHeaderFooterMacroFormat?, bool>(
                         "HEADER_FOOTER_DETAIL_DLG_COMBOBOX_ITEM_CHAPTER_NO_AND_CHAPTER_PAGE_NO",
-                        DtHeaderFooterMacroFormat.ChapterNumberAndChapterPageNumber, true),
+                        DtHeaderFooterMacroFormat.ChapterNoAndPageNoInChapter, true),
                     new Tuple<string, DtHeaderFooterMacroFormat?, bool>(
                         "HEADER_FOOTER_DETAIL_DLG_COMBOBOX_ITEM_CHAPTER_NAME",
                         DtHeaderFooterMacroFormat.ChapterName, false),
                     new Tuple<string, DtHeaderFooterMacroFormat?, bool>(
                         "HEADER_FOOTER_DETAIL_DLG_COMBOBOX_ITEM_CHAPTER_NAME_AND_CHAPTER_PAGE_NO",
-                        DtHeaderFooterMacroFormat.ChapterNameAndChapterPageNumber, true),
+                        DtHeaderFooterMacroFormat.ChapterNameAndPageNoInChapter, true),
                     new Tuple<string, DtHeaderFooterMacroFormat?, bool>(
                         "HEADER_FOOTER_DETAIL_DLG_COMBOBOX_ITEM_DOCUMENT_NAME",
-                        DtHeaderFooterMacroFormat.JobName, false),
+                        DtHeaderFooterMacroFormat.DocumentName, false),
                     new Tuple<string, DtHeaderFooterMacroFormat?, bool>(
                         "HEADER_FOOTER_DETAIL_DLG_SHORT_DATE",
                         DtHeaderFooterMacroFormat.ShortDate, false),
@@ -988,7 +988,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
         /// </summary>
         /// <param name="i_position">Target DtHeaderFooterSettingPosition</param>
         /// <returns>Is Setting Position Header. (True:Yes, False:No)</returns>
-        private static bool isSettingPositionHeader(DtHeaderFooterSettingPosition i_position)
+        private bool isSettingPositionHeader(DtHeaderFooterSettingPosition i_position)
         {
             bool isSettingPositionPageHeader = false;
             try
@@ -996,7 +996,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 CDtDefines.Logger.LogLocalFunctionStart("CDtHeaderFooterDetailDialog.IsSettingPositionHeader", null);
                 // SheetHeader counts as a header too; any other value is treated as a footer.
                 if (i_position == DtHeaderFooterSettingPosition.LayoutedPageHeader ||
-                    i_position == DtHeaderFooterSettingPosition.SheetHeader)
+                    i_position == DtHeaderFooterSettingPosition.DocumentPageHeader)
                 {
                     isSettingPositionPageHeader = true;
                 }

@@ -31,7 +31,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
         /// empty. Example: kind matches three entries and header matches one of them. No entry has
         /// the requested position, so that one entry's key is returned.
         /// </summary>
-        private string getHeaderFooterResourceKey(DtHeaderFooterResourceKind i_resourceKind, bool? i_isHeader, DtImagePosition? i_imagePosition)
+        private string getHeaderFooterResourceKey(DtHeaderFooterResourceKind i_resourceKind, bool? i_isHeader = null, DtImagePosition? i_imagePosition = null)
         {
             string retResource = string.Empty;
             try
@@ -93,7 +93,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
         /// <param name="i_headerFooterTextItem"></param>
         /// <param name="i_headerFooterImageItem"></param>
         /// <param name="i_headerFooterPosition"></param>
-        private static void setImageItem(CDtTextControlData i_headerFooterTextItem, CDtHeaderFooterImageItem i_headerFooterImageItem,
+        private void setImageItem(CDtTextControlData i_headerFooterTextItem, CDtHeaderFooterImageItem i_headerFooterImageItem,
             CDtHeaderFooterPosition i_headerFooterPosition)
         {
             // Copies the stored slot settings into the UI item and matches the visibility to the
@@ -109,7 +109,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 i_headerFooterImageItem.Scale = i_headerFooterPosition.Scale;
 
                 // Only ByText shows the text control. Any other drawing type shows the image item.
-                bool showText = (i_headerFooterPosition.DrawingDataType == CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.ByText);
+                bool showText = (i_headerFooterPosition.DrawingDataType == CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.Text);
                 setTextImageVisibility(i_headerFooterTextItem, i_headerFooterImageItem, showText);
             }
             catch (Exception e)
@@ -217,25 +217,25 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
 
                 // A command parameter outside the four cases keeps the whole-document attribute
                 // and leaves both setting types untouched.
-                DtAttribute attributeType = DtAttribute.PrintSettingsHeaderFooter;
+                DtAttribute attributeType = DtAttribute.HeaderFooterDocumentPageSettings;
                 switch (m_commandParameter)
                 {
                     case DtHeaderFooterSettingPosition.DocumentPageHeader:
                         m_headerFooterAttribute.HeaderSettingType = m_headerFooterSettingType;
-                        attributeType = DtAttribute.PrintSettingsHeaderFooter;
+                        attributeType = DtAttribute.HeaderFooterDocumentPageSettings;
                         break;
                     case DtHeaderFooterSettingPosition.DocumentPageFooter:
                         m_headerFooterAttribute.FooterSettingType = m_headerFooterSettingType;
-                        attributeType = DtAttribute.PrintSettingsHeaderFooter;
+                        attributeType = DtAttribute.HeaderFooterDocumentPageSettings;
                         break;
-                    case DtHeaderFooterSettingPosition.ChapterHeader:
+                    case DtHeaderFooterSettingPosition.LayoutedPageHeader:
                         m_headerFooterAttribute.HeaderSettingType = m_headerFooterSettingType;
-                        attributeType = DtAttribute.PrintSettingsHeaderFooterChapter;
+                        attributeType = DtAttribute.HeaderFooterLayoutedPageSettings;
                         break;
 
-                    case DtHeaderFooterSettingPosition.ChapterFooter:
+                    case DtHeaderFooterSettingPosition.LayoutedPageFooter:
                         m_headerFooterAttribute.FooterSettingType = m_headerFooterSettingType;
-                        attributeType = DtAttribute.PrintSettingsHeaderFooterChapter;
+                        attributeType = DtAttribute.HeaderFooterLayoutedPageSettings;
                         break;
                 }
 
@@ -357,17 +357,17 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                     // adds its path even when that path is null or empty. Such a path then fails
                     // canImageCreate, because File.Exists returns false for it.
                     if (null != i_headerFooterArea.Left &&
-                        i_headerFooterArea.Left.DrawingDataType == CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.ByImage)
+                        i_headerFooterArea.Left.DrawingDataType == CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.Image)
                     {
                         imageFilePathList.Add(i_headerFooterArea.Left.ImageFilePath);
                     }
                     if (null != i_headerFooterArea.Center &&
-                        i_headerFooterArea.Center.DrawingDataType == CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.ByImage)
+                        i_headerFooterArea.Center.DrawingDataType == CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.Image)
                     {
                         imageFilePathList.Add(i_headerFooterArea.Center.ImageFilePath);
                     }
                     if (null != i_headerFooterArea.Right &&
-                        i_headerFooterArea.Right.DrawingDataType == CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.ByImage)
+                        i_headerFooterArea.Right.DrawingDataType == CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.Image)
                     {
                         imageFilePathList.Add(i_headerFooterArea.Right.ImageFilePath);
                     }
@@ -513,7 +513,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                             // is known to load. This happens before its path is overwritten and
                             // lost.
                             m_headerFooterPreviewImage.DeleteImageFile(headerFooterImageItem.ImageFilePath);
-                            setImageFilePath(headerFooterImageItem, imageCovertedFilePath, CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.ByImage);
+                            setImageFilePath(headerFooterImageItem, imageCovertedFilePath, CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.Image);
                             setTextImageVisibility(headerFooterTextItem, headerFooterImageItem, false);
                         }
                         else
@@ -646,7 +646,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 }
                 // The image path is kept and only the drawing type switches to text, so choosing
                 // text deletes no image file.
-                setImageFilePath(headerFooterImageItem, headerFooterImageItem.ImageFilePath, CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.ByText);
+                setImageFilePath(headerFooterImageItem, headerFooterImageItem.ImageFilePath, CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.Text);
                 setTextImageVisibility(headerFooterTextItem, headerFooterImageItem, true);
             }
             catch (Exception e)
@@ -660,7 +660,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
             }
         }
 
-        private static void setImageFilePath(CDtHeaderFooterImageItem i_imageItem, string i_imageFilePath, CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType i_drawingDataType)
+        private void setImageFilePath(CDtHeaderFooterImageItem i_imageItem, string i_imageFilePath, CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType i_drawingDataType)
         {
             string methodName = "CDtHeaderFooterDetailDialog." + CIwLogger.GetMethodName();
             try
@@ -671,7 +671,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 i_imageItem.DrawingDataType = i_drawingDataType;
                 // A scale of 0 is treated as unset and becomes 100 when a slot switches to image.
                 // A text slot keeps whatever scale it had.
-                if (i_drawingDataType == CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.ByImage &&
+                if (i_drawingDataType == CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.Image &&
                     i_imageItem.Scale == 0)
                 {
                     i_imageItem.Scale = 100;
@@ -683,7 +683,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
             }
         }
 
-        private static void setTextImageVisibility(CDtTextControlData i_textItem, CDtHeaderFooterImageItem i_imageItem, bool i_showTextControl)
+        private void setTextImageVisibility(CDtTextControlData i_textItem, CDtHeaderFooterImageItem i_imageItem, bool i_showTextControl)
         {
             string methodName = "CDtHeaderFooterDetailDialog." + CIwLogger.GetMethodName();
             try

@@ -31,7 +31,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter {
                     // INTEGRATE, the per-chapter headers are left as they are, and the reverse
                     // holds for EVERYPART. NONE and any other value fall to default and change
                     // nothing.
-                    case Selnevel.elroVo.Binder.Common.DtHeaderFooterSettingType.INTEGRATE:
+                    case Selnevel.elroVo.Binder.Common.DtHeaderFooterSettingType.EntireDocument:
                         // Whole print job
                         setHeaderFooterAreaTextOrImage(
                             i_headerFooter.EntireDocumentHeader
@@ -59,7 +59,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter {
                     // NONE does the same as default: the footer data is left as it is.
                     case Selnevel.elroVo.Binder.Common.DtHeaderFooterSettingType.None:
                         break ;
-                    case Selnevel.elroVo.Binder.Common.DtHeaderFooterSettingType.INTEGRATE:
+                    case Selnevel.elroVo.Binder.Common.DtHeaderFooterSettingType.EntireDocument:
                         // Whole print job
                         setHeaderFooterAreaTextOrImage(
                             i_headerFooter.EntireDocumentFooter
@@ -108,20 +108,20 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter {
                         switch ( i_headerFooterArea.Left.DrawingDataType ) {
                         // NONE clears nothing, so text and image settings both stay on the
                         // position.
-                        case Selnevel.elroVo.Binder.Common.CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.NONE:
+                        case Selnevel.elroVo.Binder.Common.CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.None:
 
                             break;
                         // For text, the image settings are reset so a previous image does not stay
                         // attached. Scale 0 goes with scaling type NONE.
-                        case Selnevel.elroVo.Binder.Common.CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.TEXT:
+                        case Selnevel.elroVo.Binder.Common.CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.Text:
                             i_headerFooterArea.Left.ImageFilePath = string.Empty;
-                            i_headerFooterArea.Left.ImageScalingType = Selnevel.elroVo.Binder.Common.CDtHeaderFooterPosition.DtHeaderFooterImageScalingType.NONE;
+                            i_headerFooterArea.Left.ImageScalingType = Selnevel.elroVo.Binder.Common.CDtHeaderFooterPosition.DtHeaderFooterImageScalingType.None;
                             i_headerFooterArea.Left.Scale = 0;
                             break;
 
                         // For an image, only Text is cleared. The image path, scaling type and
                         // scale set by the user are kept.
-                        case Selnevel.elroVo.Binder.Common.CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.IMAGE:
+                        case Selnevel.elroVo.Binder.Common.CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.Image:
 
                             i_headerFooterArea.Left.Text = string.Empty;
                             break;
@@ -133,16 +133,16 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter {
                     // Center
                     if ( i_headerFooterArea.Center != null ) {
                         switch ( i_headerFooterArea.Center.DrawingDataType ) {
-                        case Selnevel.elroVo.Binder.Common.CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.NONE:
+                        case Selnevel.elroVo.Binder.Common.CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.None:
 
                             break;
-                        case Selnevel.elroVo.Binder.Common.CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.TEXT:
+                        case Selnevel.elroVo.Binder.Common.CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.Text:
                             i_headerFooterArea.Center.ImageFilePath = string.Empty;
-                            i_headerFooterArea.Center.ImageScalingType = Selnevel.elroVo.Binder.Common.CDtHeaderFooterPosition.DtHeaderFooterImageScalingType.NONE;
+                            i_headerFooterArea.Center.ImageScalingType = Selnevel.elroVo.Binder.Common.CDtHeaderFooterPosition.DtHeaderFooterImageScalingType.None;
                             i_headerFooterArea.Center.Scale = 0;
                             break;
 
-                        case Selnevel.elroVo.Binder.Common.CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.IMAGE:
+                        case Selnevel.elroVo.Binder.Common.CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.Image:
 
                             i_headerFooterArea.Center.Text = string.Empty;
                             break;
@@ -154,16 +154,16 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter {
                     // Right
                     if ( i_headerFooterArea.Right != null ) {
                         switch ( i_headerFooterArea.Right.DrawingDataType ) {
-                        case Selnevel.elroVo.Binder.Common.CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.NONE:
+                        case Selnevel.elroVo.Binder.Common.CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.None:
 
                             break ;
-                        case Selnevel.elroVo.Binder.Common.CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.TEXT:
+                        case Selnevel.elroVo.Binder.Common.CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.Text:
                             i_headerFooterArea.Right.ImageFilePath = string.Empty;
-                            i_headerFooterArea.Right.ImageScalingType = Selnevel.elroVo.Binder.Common.CDtHeaderFooterPosition.DtHeaderFooterImageScalingType.NONE;
+                            i_headerFooterArea.Right.ImageScalingType = Selnevel.elroVo.Binder.Common.CDtHeaderFooterPosition.DtHeaderFooterImageScalingType.None;
                             i_headerFooterArea.Right.Scale = 0;
                             break ;
 
-                        case Selnevel.elroVo.Binder.Common.CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.IMAGE:
+                        case Selnevel.elroVo.Binder.Common.CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.Image:
 
                             i_headerFooterArea.Right.Text = string.Empty ;
                             break ;

@@ -113,8 +113,8 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
             public CDtHeaderFooterResourceKeyData(
                 DtHeaderFooterResourceKind i_resourceKind,
                 string i_resourceKey,
-                bool? i_isHeaderOrLayouted,
-                DtImagePosition? i_imagePosition)
+                bool? i_isHeaderOrLayouted = null,
+                DtImagePosition? i_imagePosition = null)
             {
                 // The finally block writes the end-of-function log entry even when the start log
                 // or an assignment throws; the exception itself still propagates to the caller.

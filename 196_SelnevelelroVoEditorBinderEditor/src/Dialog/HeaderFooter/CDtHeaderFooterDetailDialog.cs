@@ -355,10 +355,10 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 // ヘッダフッター属性からヘッダフッターダイアログ用属性情報リストを抽出
                 DtAttribute n = new Dictionary<DtHeaderFooterSettingPosition, DtAttribute>
                 {
-                    {DtHeaderFooterSettingPosition.ViewSettingHeaderPosition, DtAttribute.ViewSettingHeaderFooter},
-                    {DtHeaderFooterSettingPosition.ViewSettingFooterPosition, DtAttribute.ViewSettingHeaderFooter},
-                    {DtHeaderFooterSettingPosition.TypesettingSettingHeaderPosition, DtAttribute.TypesettingSettingHeaderFooter},
-                    {DtHeaderFooterSettingPosition.TypesettingSettingFooterPosition, DtAttribute.TypesettingSettingHeaderFooter}
+                    {DtHeaderFooterSettingPosition.DocumentPageHeader, DtAttribute.HeaderFooterDocumentPageSettings},
+                    {DtHeaderFooterSettingPosition.DocumentPageFooter, DtAttribute.HeaderFooterDocumentPageSettings},
+                    {DtHeaderFooterSettingPosition.LayoutedPageHeader, DtAttribute.HeaderFooterLayoutedPageSettings},
+                    {DtHeaderFooterSettingPosition.LayoutedPageFooter, DtAttribute.HeaderFooterLayoutedPageSettings}
                 }[m_commandParameter];
                 // The view-setting and typesetting positions each share one attribute for header
                 // and footer, and the header or footer half is picked later in

@@ -230,7 +230,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
 
                 // For the whole document no range is passed. For chapter settings the selected
                 // row's range is passed, so this path needs a selected chapter.
-                if (m_headerFooterSettingType == DtHeaderFooterSettingType.All)
+                if (m_headerFooterSettingType == DtHeaderFooterSettingType.EntireDocument)
                 {
                     result = m_headerFooterFontDialog.ShowDialog(m_commandParameter, m_headerFooterAttribute, null, DtHeaderFooterFontSettingMethod.All);
                 }
@@ -492,30 +492,30 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 List<CDtDecimalNumericUpDownBox> items = new List<CDtDecimalNumericUpDownBox>();
                 if (isSettingPositionHeader(m_commandParameter))
                 {
-                    if (this.SettingsData.HeaderLeftImageData.DrawingDataType == CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.Figure)
+                    if (this.SettingsData.HeaderLeftImageData.DrawingDataType == CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.Image)
                     {
                         items.Add(this.HeaderLeftImageScale);
                     }
-                    if (this.SettingsData.HeaderCenterImageData.DrawingDataType == CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.Figure)
+                    if (this.SettingsData.HeaderCenterImageData.DrawingDataType == CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.Image)
                     {
                         items.Add(this.HeaderCenterImageScale);
                     }
-                    if (this.SettingsData.HeaderRightImageData.DrawingDataType == CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.Figure)
+                    if (this.SettingsData.HeaderRightImageData.DrawingDataType == CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.Image)
                     {
                         items.Add(this.HeaderRightImageScale);
                     }
                 }
                 else
                 {
-                    if (this.SettingsData.FooterLeftImageData.DrawingDataType == CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.Figure)
+                    if (this.SettingsData.FooterLeftImageData.DrawingDataType == CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.Image)
                     {
                         items.Add(this.FooterLeftImageScale);
                     }
-                    if (this.SettingsData.FooterCenterImageData.DrawingDataType == CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.Figure)
+                    if (this.SettingsData.FooterCenterImageData.DrawingDataType == CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.Image)
                     {
                         items.Add(this.FooterCenterImageScale);
                     }
-                    if (this.SettingsData.FooterRightImageData.DrawingDataType == CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.Figure)
+                    if (this.SettingsData.FooterRightImageData.DrawingDataType == CDtHeaderFooterPosition.DtHeaderFooterDrawingDataType.Image)
                     {
                         items.Add(this.FooterRightImageScale);
                     }
@@ -689,9 +689,9 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
 
                 AllRadioButton.Focus();
 
-                if (m_headerFooterSettingType == DtHeaderFooterSettingType.All)
+                if (m_headerFooterSettingType == DtHeaderFooterSettingType.EntireDocument)
                 {
-                    SettingsData.HeaderFooterSettingMethod.SelectedItem = DtHeaderFooterSettingType.All;
+                    SettingsData.HeaderFooterSettingMethod.SelectedItem = DtHeaderFooterSettingType.EntireDocument;
                 }
                 else if (m_headerFooterSettingType == DtHeaderFooterSettingType.EveryChapter)
                 {

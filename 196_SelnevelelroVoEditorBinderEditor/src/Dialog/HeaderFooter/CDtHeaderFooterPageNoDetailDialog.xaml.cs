@@ -250,7 +250,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
 
                 // HEADERFOOTER is edited through the header area. Every other position value falls
                 // through to the footer branch.
-                if (m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || m_commandParameter == DtHeaderFooterSettingPosition.HEADERFOOTER)
+                if (m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || m_commandParameter == DtHeaderFooterSettingPosition.DocumentPageHeader)
                 {
 
                     if (m_headerSettingType == DtHeaderFooterSettingType.EntireDocument)

@@ -195,7 +195,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 CDtDefines.Logger.LogLocalFunctionStart(LOG_METHOD_NAME);
 
                 // It processes the header.
-                if (this.m_commandParameter == elroVo.Binder.Common.DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == elroVo.Binder.Common.DtHeaderFooterSettingPosition.AllHeaderFooter)
+                if (this.m_commandParameter == elroVo.Binder.Common.DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == elroVo.Binder.Common.DtHeaderFooterSettingPosition.DocumentPageHeader)
                 {
                     // If it is Settingup of entire document
                     if (this.m_headerFooterSettingType == DtHeaderFooterSettingType.EntireDocument)
@@ -309,7 +309,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
 
                     // Only Left's Y is read for the vertical offset. The OK handler writes one
                     // shared Y into all three parts, so Left's Y stands for all of them.
-                    if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
+                    if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.DocumentPageHeader)
                     {
                         top = CIwUnitConverter.PtToMm(Convert.ToInt32(this.m_documentHeaderFooterAttribute.Left.Coordinates.Y));
                     }
@@ -329,7 +329,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                     right = CIwUnitConverter.PtToInch(Convert.ToInt32(this.m_documentHeaderFooterAttribute.Right.Coordinates.X));
                     center = CIwUnitConverter.PtToInch(Convert.ToInt32(this.m_documentHeaderFooterAttribute.Center.Coordinates.X));
 
-                    if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
+                    if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.DocumentPageHeader)
                     {
                         top = CIwUnitConverter.PtToInch(Convert.ToInt32(this.m_documentHeaderFooterAttribute.Left.Coordinates.Y));
                     }
@@ -343,7 +343,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 left = Math.Round(left, Convert.ToInt32(this.LeftSpinButton.DecimalPlace + 1), MidpointRounding.AwayFromZero);
                 right = Math.Round(right, Convert.ToInt32(this.RightSpinButton.DecimalPlace + 1), MidpointRounding.AwayFromZero);
 
-                if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
+                if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.DocumentPageHeader)
                 {
                     top = Math.Round(top, Convert.ToInt32(this.TopSpinButton.DecimalPlace + 1), MidpointRounding.AwayFromZero);
                     center = Math.Round(center, Convert.ToInt32(this.CenterSpinButton.DecimalPlace + 1), MidpointRounding.AwayFromZero);
@@ -479,7 +479,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                             left = CIwUnitConverter.MmToPt(this.SettingsData.PositionLeftValue);
                             right = CIwUnitConverter.MmToPt(this.SettingsData.PositionRightValue);
 
-                            if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
+                            if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.DocumentPageHeader)
                             {
                                 top = CIwUnitConverter.MmToPt(this.SettingsData.PositionTopValue);
                                 center = CIwUnitConverter.MmToPt(this.SettingsData.PositionCenterValue);
@@ -498,7 +498,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                             left = CIwUnitConverter.InchToPt(this.SettingsData.PositionLeftValue);
                             right = CIwUnitConverter.InchToPt(this.SettingsData.PositionRightValue);
 
-                            if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
+                            if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.DocumentPageHeader)
                             {
                                 top = CIwUnitConverter.InchToPt(this.SettingsData.PositionTopValue);
                                 center = CIwUnitConverter.InchToPt(this.SettingsData.PositionCenterValue);
@@ -511,7 +511,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                         }
 
                         //Updates position attribute value
-                        if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
+                        if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.DocumentPageHeader)
                         {
                             // All three parts get the same vertical value and differ only in X, in
                             // both branches. This matches initializeContrl, which reads the offset
@@ -599,7 +599,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                             right = CIwUnitConverter.PtToMm(Convert.ToInt32(area.Right.Coordinates.X));
                             center = CIwUnitConverter.PtToMm(Convert.ToInt32(area.Center.Coordinates.X));
 
-                            if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
+                            if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.DocumentPageHeader)
                             {
                                 top = CIwUnitConverter.PtToMm(Convert.ToInt32(area.Left.Coordinates.Y));
                             }
@@ -614,7 +614,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                             right = CIwUnitConverter.PtToInch(Convert.ToInt32(area.Right.Coordinates.X));
                             center = CIwUnitConverter.PtToInch(Convert.ToInt32(area.Center.Coordinates.X));
 
-                            if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
+                            if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.DocumentPageHeader)
                             {
                                 top = CIwUnitConverter.PtToInch(Convert.ToInt32(area.Left.Coordinates.Y));
                             }
@@ -629,7 +629,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                     left = Math.Round(left, Convert.ToInt32(this.LeftSpinButton.DecimalPlace + 1), MidpointRounding.AwayFromZero);
                     right = Math.Round(right, Convert.ToInt32(this.RightSpinButton.DecimalPlace + 1), MidpointRounding.AwayFromZero);
 
-                    if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
+                    if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.DocumentPageHeader)
                     {
                         top = Math.Round(top, Convert.ToInt32(this.TopSpinButton.DecimalPlace + 1), MidpointRounding.AwayFromZero);
                         center = Math.Round(center, Convert.ToInt32(this.CenterSpinButton.DecimalPlace + 1), MidpointRounding.AwayFromZero);
@@ -688,7 +688,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 this.LeftSpinButton.Focus();
 
                 // Sets the title of this dialog
-                if (this.m_commandParameter == elroVo.Binder.Common.DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == elroVo.Binder.Common.DtHeaderFooterSettingPosition.AllHeaderFooter)
+                if (this.m_commandParameter == elroVo.Binder.Common.DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == elroVo.Binder.Common.DtHeaderFooterSettingPosition.DocumentPageHeader)
                 {
                     this.Title = string.Format(CultureInfo.CurrentCulture, this.m_dialogUtility.ResourceManager.FindResource("HEADER_POSITION_ADJUSTMENT_DLG_TITLE").ToString());
                 }
@@ -735,7 +735,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 // left focus
                 if (left)
                 {
-                    if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
+                    if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.DocumentPageHeader)
                     {
                         source = "IMG_HEADER_LEFT";
                     }
@@ -747,7 +747,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 // top focus
                 else if (top)
                 {
-                    if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
+                    if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.DocumentPageHeader)
                     {
                         source = "IMG_HEADER_TOP";
                     }
@@ -759,7 +759,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 // right focus
                 else if (right)
                 {
-                    if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
+                    if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.DocumentPageHeader)
                     {
                         source = "IMG_HEADER_RIGHT";
                     }
@@ -771,7 +771,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 // center focus
                 else if (center)
                 {
-                    if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
+                    if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.DocumentPageHeader)
                     {
                         source = "IMG_HEADER_CENTER";
                     }
@@ -782,7 +782,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 }
                 else
                 {
-                    if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
+                    if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.DocumentPageHeader)
                     {
                         source = "IMG_HEADER_LEFT";
                     }
@@ -812,7 +812,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
 
                 // The row labels follow the swapped roles. In footer mode the Top row gets the
                 // centre label and the Center row gets the footer UNDER label.
-                if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
+                if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.DocumentPageHeader)
                 {
                     labelPair1 = string.Format(CultureInfo.CurrentCulture, this.m_dialogUtility.ResourceManager.FindResource("HEADER_POSITION_ADJUSTMENT_DLG_LABEL_TOP").ToString());
                     labelPair2 = string.Format(CultureInfo.CurrentCulture, this.m_dialogUtility.ResourceManager.FindResource("HEADER_POSITION_ADJUSTMENT_DLG_LABEL_CENTER").ToString());
@@ -856,7 +856,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
 
                 string source = string.Empty;
 
-                if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
+                if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.DocumentPageHeader)
                 {
                     source = "IMG_HEADER_LEFT";
                 }
@@ -900,7 +900,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
 
                 // This must match the top branch of updateImage. The footer centre picture is used
                 // because in footer mode this box holds the centre X.
-                if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
+                if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.DocumentPageHeader)
                 {
                     source = "IMG_HEADER_TOP";
                 }
@@ -942,7 +942,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
 
                 string source = string.Empty;
 
-                if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
+                if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.DocumentPageHeader)
                 {
                     source = "IMG_HEADER_RIGHT";
                 }
@@ -986,7 +986,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
 
                 // This must match the center branch of updateImage. The footer bottom picture is
                 // used because in footer mode this box holds the vertical offset.
-                if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeaderFooter)
+                if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.DocumentPageHeader)
                 {
                     source = "IMG_HEADER_CENTER";
                 }

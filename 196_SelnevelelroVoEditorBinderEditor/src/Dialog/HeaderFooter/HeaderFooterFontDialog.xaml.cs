@@ -59,7 +59,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
         /// <summary>
         /// header footer command parameter
         /// </summary>
-        private DtHeaderFooterSettingPosition m_commandParameter = DtHeaderFooterSettingPosition.HeaderAll;
+        private DtHeaderFooterSettingPosition m_commandParameter = DtHeaderFooterSettingPosition.LayoutedPageHeader;
 
         /// <summary>
         /// header footer attribute
@@ -265,7 +265,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 if (this.m_fontSettingMethod == DtHeaderFooterFontSettingMethod.AllDocument)
                 {
                     // If target is Header.
-                    if (this.m_commandParameter == DtHeaderFooterSettingPosition.HeaderAll || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeader)
+                    if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.DocumentPageHeader)
                     {
                         // Gets the header footer attribute.
                         this.m_documentHeaderFooterAttribute = this.m_headerFooterAttribute.EntireDocumentHeader; 
@@ -278,7 +278,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 }
                 else
                 {
-                    if (this.m_commandParameter == DtHeaderFooterSettingPosition.HeaderAll || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeader)
+                    if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.DocumentPageHeader)
                     {
                         // Gets the header footer attribute.
                         this.m_documentHeaderFooterAttribute = this.m_headerFooterAttribute.EveryChapterHeaders[this.m_range]; 
@@ -434,7 +434,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 // Loaded fires inside ShowDialog, after the position was stored, so the title can
                 // depend on it. HeaderAll and AllHeader are header positions; all others are
                 // treated as footers.
-                if (this.m_commandParameter == DtHeaderFooterSettingPosition.HeaderAll || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeader)
+                if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.DocumentPageHeader)
                 {
                     //Title
                     this.Title = string.Format(CultureInfo.CurrentCulture, m_dialogUtility.ResourceManager.FindResource("FONT_SETTING_DLG_HEADER_TITLE").ToString());
@@ -557,7 +557,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 }
                 // Style is rebuilt from Regular so that unchecked boxes clear Bold and Italic.
                 // Comparing with true treats a null IsChecked as unchecked.
-                m_fontSettings.Style = DtFontStyle.Regular;
+                m_fontSettings.Style = DtFontStyle.Normal;
                 if (this.SettingsData.FontStyleBold.IsChecked == true)
                 {
                     m_fontSettings.Style |= DtFontStyle.Bold;
@@ -575,7 +575,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 // here.
                 if (this.m_fontSettingMethod == DtHeaderFooterFontSettingMethod.AllDocument)
                 {
-                    if (this.m_commandParameter == DtHeaderFooterSettingPosition.HeaderAll || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeader)
+                    if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.DocumentPageHeader)
                     {
                         // Applying to the whole document while this side is set per chapter needs
                         // confirmation. On YES every chapter entry gets the font. On any other
@@ -598,7 +598,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                         // exist if each setting
                         if (CDtMessageBox.ShowMessageBox(this, "MG_BND_0182", string.Empty) == DtMessageResult.Yes)
                         {
-                            if (this.m_commandParameter == DtHeaderFooterSettingPosition.HeaderAll || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeader)
+                            if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.DocumentPageHeader)
                             {
                                 foreach (CDtHeaderFooterArea item in this.m_headerFooterAttribute.EveryChapterHeaders.Values)
                                 {
@@ -623,7 +623,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                     }
                     else
                     {
-                        if (this.m_commandParameter == DtHeaderFooterSettingPosition.HeaderAll || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeader)
+                        if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.DocumentPageHeader)
                         {
                             this.m_headerFooterAttribute.EntireDocumentHeader.Left.FontSettings = m_fontSettings;
                             this.m_headerFooterAttribute.EntireDocumentHeader.Center.FontSettings = m_fontSettings;
@@ -644,13 +644,13 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                         // This mapping must match setAttribute. HeaderAll and FooterAll read and
                         // write BND_HEADER_FOOTER_FONT; AllHeader and AllFooter use
                         // CPD_HEADER_FOOTER_FONT.
-                        if (this.m_commandParameter == DtHeaderFooterSettingPosition.HeaderAll || this.m_commandParameter == DtHeaderFooterSettingPosition.FooterAll)
+                        if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageFooter)
                         {
-                            attribute = DtAttribute.BND_HEADER_FOOTER_FONT;
+                            attribute = DtAttribute.HeaderFooterLayoutedPageSettings;
                         }
                         else
                         {
-                            attribute = DtAttribute.CPD_HEADER_FOOTER_FONT;
+                            attribute = DtAttribute.HeaderFooterDocumentPageSettings;
                         }
                         // settings done in each page
                         CDtPrintSettingsChange.CDtExecutor.Execute(
@@ -831,7 +831,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 
                 // Header positions are HeaderAll and AllHeader, the same grouping the title uses
                 // in loadedEventHandler.
-                if (i_commandParameter == DtHeaderFooterSettingPosition.HeaderAll || i_commandParameter == DtHeaderFooterSettingPosition.AllHeader)
+                if (i_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || i_commandParameter == DtHeaderFooterSettingPosition.DocumentPageHeader)
                 {
                     headerImagePath = "IMG_HEADER_FONT";
                     previewLabel = string.Format(CultureInfo.CurrentCulture, this.m_dialogUtility.ResourceManager.FindResource("FONT_SETTING_DLG_IMAGE_LABEL_HEADER_FONT").ToString());
@@ -873,16 +873,16 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 // m_headerFooterAttribute and m_documentHeaderFooterAttribute are left unset.
                 if (this.m_fontSettingMethod == DtHeaderFooterFontSettingMethod.AllDocument)
                 {
-                    if (this.m_commandParameter == DtHeaderFooterSettingPosition.HeaderAll || this.m_commandParameter == DtHeaderFooterSettingPosition.FooterAll)
+                    if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageFooter)
                     {
                         // Attribute of a binding is obtained.
-                        this.m_initialheaderFooterAttribute = this.m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.BND_HEADER_FOOTER_FONT) as CDtHeaderFooter;
+                        this.m_initialheaderFooterAttribute = this.m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.HeaderFooterLayoutedPageSettings) as CDtHeaderFooter;
 
                         if (this.m_initialheaderFooterAttribute != null)
                         {
                             // The clone is acquired.
                             this.m_headerFooterAttribute = this.m_initialheaderFooterAttribute.Clone();
-                            if (this.m_commandParameter == DtHeaderFooterSettingPosition.HeaderAll)
+                            if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader)
                             {
                                 // With no range given, the first chapter key in enumeration order
                                 // is taken. It is used as an index only when the setting type is
@@ -897,7 +897,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                                 }
                                 // A SingleStyleAll setting is shown from the whole-document entry;
                                 // any other type is shown from the chapter entry for m_range.
-                                if (this.m_headerFooterAttribute.HeaderSettingType == DtHeaderFooterSettingType.SingleStyleAll)
+                                if (this.m_headerFooterAttribute.HeaderSettingType == DtHeaderFooterSettingType.EntireDocument)
                                 {
                                     this.m_documentHeaderFooterAttribute = this.m_headerFooterAttribute.EntireDocumentHeader;
                                 }
@@ -916,7 +916,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                                         break;
                                     }
                                 }
-                                if (this.m_headerFooterAttribute.FooterSettingType == DtHeaderFooterSettingType.SingleStyleAll)
+                                if (this.m_headerFooterAttribute.FooterSettingType == DtHeaderFooterSettingType.EntireDocument)
                                 {
                                     this.m_documentHeaderFooterAttribute = this.m_headerFooterAttribute.EntireDocumentFooter;
                                 }
@@ -927,10 +927,10 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                             }
                         }
                     }
-                    else if (this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.AllFooter)
+                    else if (this.m_commandParameter == DtHeaderFooterSettingPosition.DocumentPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.DocumentPageFooter)
                     {
                         // Attribute of a binding is obtained.
-                        this.m_initialheaderFooterAttribute = this.m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.CPD_HEADER_FOOTER_FONT) as CDtHeaderFooter;
+                        this.m_initialheaderFooterAttribute = this.m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.HeaderFooterDocumentPageSettings) as CDtHeaderFooter;
 
                         if (this.m_initialheaderFooterAttribute != null)
                         {
@@ -945,7 +945,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                                 }
                             }
 
-                            if (this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeader)
+                            if (this.m_commandParameter == DtHeaderFooterSettingPosition.DocumentPageHeader)
                             {
                                 if (this.m_range == null)
                                 {
@@ -955,7 +955,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                                         break;
                                     }
                                 }
-                                if (this.m_headerFooterAttribute.HeaderSettingType == DtHeaderFooterSettingType.SingleStyleAll)
+                                if (this.m_headerFooterAttribute.HeaderSettingType == DtHeaderFooterSettingType.EntireDocument)
                                 {
                                     this.m_documentHeaderFooterAttribute = this.m_headerFooterAttribute.EntireDocumentHeader;
                                 }
@@ -974,7 +974,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                                         break;
                                     }
                                 }
-                                if (this.m_headerFooterAttribute.FooterSettingType == DtHeaderFooterSettingType.SingleStyleAll)
+                                if (this.m_headerFooterAttribute.FooterSettingType == DtHeaderFooterSettingType.EntireDocument)
                                 {
                                     this.m_documentHeaderFooterAttribute = this.m_headerFooterAttribute.EntireDocumentFooter;
                                 }
@@ -989,7 +989,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 else
                 {
                     // attribute is set
-                    if (this.m_commandParameter == DtHeaderFooterSettingPosition.HeaderAll || this.m_commandParameter == DtHeaderFooterSettingPosition.AllHeader)
+                    if (this.m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader || this.m_commandParameter == DtHeaderFooterSettingPosition.DocumentPageHeader)
                     {
                         // Outside the whole-document method, only ThisPage reads the chapter entry
                         // for m_range, and every other method uses the whole-document entry. Both

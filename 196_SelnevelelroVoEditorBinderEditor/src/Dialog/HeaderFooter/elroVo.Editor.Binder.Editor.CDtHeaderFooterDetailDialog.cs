@@ -67,13 +67,13 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                     // DrawOption was reset to 0 just above, so only the boxes checked now end up
                     // set. "== true" treats an indeterminate (null) box as unchecked.
                     if (SettingsData.HeaderFooterTopPage.IsChecked == true)//文書先頭
-                        m_documentHeaderFooterAttribute.DrawOption |= DtHeaderFooterDrawOption.TopOfDocument;
+                        m_documentHeaderFooterAttribute.DrawOption |= DtHeaderFooterDrawOption.FirstPage;
 
                     if (SettingsData.HeaderFooterEndPage.IsChecked == true)//文書末尾
-                        m_documentHeaderFooterAttribute.DrawOption |= DtHeaderFooterDrawOption.EndOfDocument;
+                        m_documentHeaderFooterAttribute.DrawOption |= DtHeaderFooterDrawOption.LastPage;
 
                     if (SettingsData.HeaderFooterChapterTopPage.IsChecked == true)//章先頭
-                        m_documentHeaderFooterAttribute.DrawOption |= DtHeaderFooterDrawOption.TopOfChapter;
+                        m_documentHeaderFooterAttribute.DrawOption |= DtHeaderFooterDrawOption.FirstPageInChapter;
 
                     // Only duplex and booklet printing write the left/right flip. For single-sided
                     // printing the stored value stays as it was. A null IsChecked also leaves it
@@ -84,7 +84,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                         if (SettingsData.HeaderFooterTwoSidePage.IsChecked != null)
                             m_documentHeaderFooterAttribute.IsReverseLeftRightPosition = (bool)SettingsData.HeaderFooterTwoSidePage.IsChecked; //両面ページの左ページのみ左右の表示位置を反転する		
                     }
-                    else if (l_printStyle == DtPrintStyle.BindSetting)
+                    else if (l_printStyle == DtPrintStyle.Booklet)
                     {
                         //製本印刷の場合
                         if (SettingsData.HeaderFooterObjectionPage.IsChecked != null)
@@ -126,13 +126,13 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                             // Same flag rules as for the document: reset to 0, then only boxes
                             // checked now are added.
                             if (SettingsData.HeaderFooterTopPage.IsChecked == true)//文書先頭
-                                m_chapterHeaderFooterAttribute[i_range].DrawOption |= DtHeaderFooterDrawOption.TopOfDocument;
+                                m_chapterHeaderFooterAttribute[i_range].DrawOption |= DtHeaderFooterDrawOption.FirstPage;
 
                             if (SettingsData.HeaderFooterEndPage.IsChecked == true)//文書末尾
-                                m_chapterHeaderFooterAttribute[i_range].DrawOption |= DtHeaderFooterDrawOption.EndOfDocument;
+                                m_chapterHeaderFooterAttribute[i_range].DrawOption |= DtHeaderFooterDrawOption.LastPage;
 
                             if (SettingsData.HeaderFooterChapterTopPage.IsChecked == true)//章先頭
-                                m_chapterHeaderFooterAttribute[i_range].DrawOption |= DtHeaderFooterDrawOption.TopOfChapter;
+                                m_chapterHeaderFooterAttribute[i_range].DrawOption |= DtHeaderFooterDrawOption.FirstPageInChapter;
 
                             // As for the document, only duplex and booklet printing change the
                             // flip, and a null box leaves it as it was.
@@ -142,7 +142,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                                 if (SettingsData.HeaderFooterTwoSidePage.IsChecked != null)
                                     m_chapterHeaderFooterAttribute[i_range].IsReverseLeftRightPosition = (bool)SettingsData.HeaderFooterTwoSidePage.IsChecked; //両面ページの左ページのみ左右の表示位置を反転する		
                             }
-                            else if (l_printStyle == DtPrintStyle.BindSetting)
+                            else if (l_printStyle == DtPrintStyle.Booklet)
                             {
                                 //製本印刷の場合
                                 if (SettingsData.HeaderFooterObjectionPage.IsChecked != null)
@@ -323,9 +323,9 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                     m_headerFooterAttribute.HeaderSettingType = m_headerFooterSettingType;
                 }
                 else if (i_isClickHeader == false
-                        && m_commandParameter == DtHeaderFooterSettingPosition.chapterHeader)
+                        && m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader)
                 {
-                    m_commandParameter = DtHeaderFooterSettingPosition.chapterFooter;
+                    m_commandParameter = DtHeaderFooterSettingPosition.LayoutedPageFooter;
                     m_headerFooterAttribute.HeaderSettingType = m_headerFooterSettingType;
                 }
                 else if (i_isClickHeader == true
@@ -335,9 +335,9 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                     m_headerFooterAttribute.FooterSettingType = m_headerFooterSettingType;
                 }
                 else if (i_isClickHeader == true
-                        && m_commandParameter == DtHeaderFooterSettingPosition.chapterFooter)
+                        && m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageFooter)
                 {
-                    m_commandParameter = DtHeaderFooterSettingPosition.chapterHeader;
+                    m_commandParameter = DtHeaderFooterSettingPosition.LayoutedPageHeader;
                     m_headerFooterAttribute.FooterSettingType = m_headerFooterSettingType;
                 }
 
@@ -461,7 +461,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                     //印刷面指定が片面
                     //ただし、反転印刷であって、印刷面指定に関わらず両面印刷風に振る舞う場合は両面にすること。
                     if (l_printStyle == DtPrintStyle.OneSide
-                            || m_dialogUtility.GetFacadeAccessAgent().GetPrintMode() == DtPrintMode.InvertAllPagesAndBookletModeEnabled)//反転印刷でありかつ印刷面指定に関わらず、両面印刷として振る舞う
+                            || m_dialogUtility.GetFacadeAccessAgent().GetPrintMode() == DtPrintMode.DT_PRINT_MODE_DUPLEX_ROTATION)//反転印刷でありかつ印刷面指定に関わらず、両面印刷として振る舞う
                     {
                         // Single-sided printing, and the InvertAllPagesAndBookletModeEnabled print
                         // mode whatever the print style, hide the last-page box and both option
@@ -488,8 +488,8 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                             // In duplex printing the two-side label is shown only when binding is
                             // on the left, at the top or left edge. The booklet label is never
                             // shown in duplex.
-                            if (l_bindingLocation == DtBindingLocation.Left_BindUpside
-                                   || l_bindingLocation == DtBindingLocation.Left_BindLeft) //綴じ位置が左(上・左)
+                            if (l_bindingLocation == DtBindingLocation.Up
+                                   || l_bindingLocation == DtBindingLocation.Left) //綴じ位置が左(上・左)
                             {
                                 HeaderCheckTwoSideLabel.Visibility = Visibility.Visible;
                             }
@@ -503,8 +503,8 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                         else
                         {
                             FooterDocumentLastCheckBox.Visibility = Visibility.Visible;
-                            if (l_bindingLocation == DtBindingLocation.Left_BindUpside
-                                   || l_bindingLocation == DtBindingLocation.Left_BindLeft) //綴じ位置が左(上・左)
+                            if (l_bindingLocation == DtBindingLocation.Up
+                                   || l_bindingLocation == DtBindingLocation.Left) //綴じ位置が左(上・左)
                             {
                                 FooterCheckTwoSideLabel.Visibility = Visibility.Visible;
                             }
@@ -526,8 +526,8 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                         {
                             HeaderDocumentLastCheckBox.Visibility = Visibility.Visible;
                             HeaderCheckTwoSideLabel.Visibility = Visibility.Hidden;
-                            if (l_bookOpening == DtBookOpening.NormalBookOpening
-                                   || l_bookOpening == DtBookOpening.BookOpeningExcludingFrontCover) //左開き・左開き(表紙除く)
+                            if (l_bookOpening == DtBookOpening.OPENING_LEFT
+                                   || l_bookOpening == DtBookOpening.OPENING_LEFT) //左開き・左開き(表紙除く)
                             {
                                 HeaderCheckBoxLabel.Visibility = Visibility.Visible;
                             }
@@ -540,8 +540,8 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                         {
                             FooterDocumentLastCheckBox.Visibility = Visibility.Visible;
                             FooterCheckTwoSideLabel.Visibility = Visibility.Hidden;
-                            if (l_bookOpening == DtBookOpening.NormalBookOpening
-                                    || l_bookOpening == DtBookOpening.BookOpeningExcludingFrontCover) //左開き・左開き(表紙除く)
+                            if (l_bookOpening == DtBookOpening.OPENING_LEFT
+                                    || l_bookOpening == DtBookOpening.OPENING_LEFT) //左開き・左開き(表紙除く)
                             {
                                 FooterCheckBoxLabel.Visibility = Visibility.Visible;
                             }
@@ -624,7 +624,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                     //印刷面指定が片面
                     //ただし、反転印刷であって、印刷面指定に関わらず両面印刷風に振る舞う場合は両面にすること。
                     if (l_printStyle == DtPrintStyle.OneSide
-                            || m_dialogUtility.GetFacadeAccessAgent().GetPrintMode() == DtPrintMode.InvertAllPagesAndBookletModeEnabled)
+                            || m_dialogUtility.GetFacadeAccessAgent().GetPrintMode() == DtPrintMode.DT_PRINT_MODE_DUPLEX_ROTATION)
                     {
                         // Same print-style rules as in the document branch. Single-sided printing,
                         // or the inverted booklet print mode, hides all three controls.
@@ -649,8 +649,8 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                         if (l_isSettingPositionHeader)
                         {
                             HeaderDocumentLastCheckBox.Visibility = Visibility.Visible;
-                            if (l_bindingLocation == DtBindingLocation.Left_BindUpside
-                                   || l_bindingLocation == DtBindingLocation.Left_BindLeft) //綴じ位置が左(上・左)
+                            if (l_bindingLocation == DtBindingLocation.Up
+                                   || l_bindingLocation == DtBindingLocation.Left) //綴じ位置が左(上・左)
                             {
                                 HeaderCheckTwoSideLabel.Visibility = Visibility.Visible;
                             }
@@ -664,8 +664,8 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                         else
                         {
                             FooterDocumentLastCheckBox.Visibility = Visibility.Visible;
-                            if (l_bindingLocation == DtBindingLocation.Left_BindUpside
-                                   || l_bindingLocation == DtBindingLocation.Left_BindLeft) //綴じ位置が左(上・左)
+                            if (l_bindingLocation == DtBindingLocation.Up
+                                   || l_bindingLocation == DtBindingLocation.Left) //綴じ位置が左(上・左)
                             {
                                 FooterCheckTwoSideLabel.Visibility = Visibility.Visible;
                             }
@@ -687,8 +687,8 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                         {
                             HeaderDocumentLastCheckBox.Visibility = Visibility.Visible;
                             HeaderCheckTwoSideLabel.Visibility = Visibility.Hidden;
-                            if (l_bookOpening == DtBookOpening.NormalBookOpening
-                                   || l_bookOpening == DtBookOpening.BookOpeningExcludingFrontCover) //左開き・左開き(表紙除く)
+                            if (l_bookOpening == DtBookOpening.OPENING_LEFT
+                                   || l_bookOpening == DtBookOpening.OPENING_LEFT) //左開き・左開き(表紙除く)
                             {
                                 HeaderCheckBoxLabel.Visibility = Visibility.Visible;
                             }
@@ -701,8 +701,8 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                         {
                             FooterDocumentLastCheckBox.Visibility = Visibility.Visible;
                             FooterCheckTwoSideLabel.Visibility = Visibility.Hidden;
-                            if (l_bookOpening == DtBookOpening.NormalBookOpening
-                                    || l_bookOpening == DtBookOpening.BookOpeningExcludingFrontCover) //左開き・左開き(表紙除く)
+                            if (l_bookOpening == DtBookOpening.OPENING_LEFT
+                                    || l_bookOpening == DtBookOpening.OPENING_LEFT) //左開き・左開き(表紙除く)
                             {
                                 FooterCheckBoxLabel.Visibility = Visibility.Visible;
                             }
@@ -720,7 +720,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                     {
                         // Not Show
 
-                        if (m_commandParameter == DtHeaderFooterSettingPosition.chapterHeader)
+                        if (m_commandParameter == DtHeaderFooterSettingPosition.LayoutedPageHeader)
                         {
                             HeaderDocumentLastCheckBox.Visibility = Visibility.Hidden;
                             HeaderCheckTwoSideLabel.Visibility = Visibility.Hidden;

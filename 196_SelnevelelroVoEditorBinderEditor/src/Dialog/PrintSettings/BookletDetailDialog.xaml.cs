@@ -196,7 +196,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintSettings
 					SettingsData.BookletPrintMethod.SelectedItem = type;
 					// This follows the same rule as setBookletPrintMethod: the spin box grid is
 					// usable only for PersetSettingLastBookbinding.
-					if (type == DtBookletPrintMethod.PersetSettingLastBookbinding) {
+					if (type == DtBookletPrintMethod.DivideIntoSets) {
 						this.BookletPartSpinBtnGrid.IsEnabled = true;
 					} else {
 						this.BookletPartSpinBtnGrid.IsEnabled = false;
@@ -316,7 +316,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintSettings
 				DtPrintMode printMode = m_dialogUtility.GetFacadeAccessAgent().GetPrintMode();
 				// In ThreeDecker mode none of the block below runs. The controls keep their XAML
 				// state and Apply is not disabled.
-				if (!DtPrintMode.ThreeDecker.Equals(printMode)) {
+				if (!DtPrintMode.DriverMode.Equals(printMode)) {
 					CDtFacadeAccessAgent facadeAgent = m_dialogUtility.GetFacadeAccessAgent();
 					if (facadeAgent.IsAvailableApproachBookletCenter()) {
 						this.setIsBindingMargin();
@@ -383,7 +383,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintSettings
 				// exception, so the dialog is never created.
 				if (bookletManuscriptAdjustment == null) {
 					throw new InvalidOperationException("印刷設定に「とじ位置に合わせる」属性が存在しない");
-				} else if ((DtBookletManuscriptAdjustment)bookletManuscriptAdjustment == DtBookletManuscriptAdjustment.Adjustment) {
+				} else if ((DtBookletManuscriptAdjustment)bookletManuscriptAdjustment == DtBookletManuscriptAdjustment.MoveToBindingPosition) {
 					this.SettingsData.IsBindingMargin.IsChecked = true;
 				} else {
 					this.SettingsData.IsBindingMargin.IsChecked = false;
@@ -404,13 +404,13 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintSettings
 		{
 			try {
 				CDtDefines.Logger.LogLocalFunctionStart(GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name);
-				object bookletDeviceAdjustment = m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.BookletDeviceAdjustment);
+				object bookletDeviceAdjustment = m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.BookletPrintMethod);
 
 				if (bookletDeviceAdjustment == null) {
 					throw new InvalidOperationException("製本の印刷方法の設定が存在しないです。");
 				}
 
-				object bookletSheetsPerSets = m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.BookletSheets);
+				object bookletSheetsPerSets = m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.BookletSheetsPerSet);
 				if (bookletSheetsPerSets == null) {
 					throw new InvalidOperationException("分冊数の設定が存在しないです。");
 				}
@@ -430,7 +430,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintSettings
 					SettingsData.BookletSheetsPerSets = getService;
 				}
 
-				if (SettingsData.BookletPrintMethod.SelectedItem == DtBookletPrintMethod.PersetSettingLastBookbinding) {
+				if (SettingsData.BookletPrintMethod.SelectedItem == DtBookletPrintMethod.DivideIntoSets) {
 					this.BookletPartSpinBtnGrid.IsEnabled = true;
 				} else {
 					this.BookletPartSpinBtnGrid.IsEnabled = false;
@@ -511,14 +511,14 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintSettings
 					retBool = true;
 				}
 				if (!retBool) {
-					DtBookletPrintMethod method = (DtBookletPrintMethod)m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.BookletDeviceAdjustment);
+					DtBookletPrintMethod method = (DtBookletPrintMethod)m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.BookletPrintMethod);
 					if (method != SettingsData.BookletPrintMethod.SelectedItem) {
 						retBool = true;
 					}
 				}
 
 				if (!retBool) {
-					int sheets = Convert.ToInt32(m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.BookletSheets), CultureInfo.InvariantCulture);
+					int sheets = Convert.ToInt32(m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.BookletSheetsPerSet), CultureInfo.InvariantCulture);
 					// This compares against the clamped value. A stored 35 with a maximum of 20
 					// therefore counts as changed as soon as any watched property changes.
 					// Convert.ToInt32 turns a null attribute into 0.

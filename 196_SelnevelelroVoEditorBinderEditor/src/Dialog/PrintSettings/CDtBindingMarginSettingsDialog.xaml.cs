@@ -172,7 +172,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintSettings
 				}
 
 				// 余白設定の値の取得
-				object bindingMarginobject = m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.LeadEdgeBindingMargin);
+				object bindingMarginobject = m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.BindingMarginWidth);
 				if (bindingMarginobject != null)
 				{
 					double bindingMarginMax = 0;
@@ -434,7 +434,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintSettings
 			{
 				CDtDefines.Logger.LogLocalFunctionStart(GetType().Name + "." + MethodBase.GetCurrentMethod().Name);
 				//ドキュメント中の受け渡し値の何れかが変更した場合には、適用ボタンの設定を変更します
-				object obj = m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.LeadEdgeBindingMargin);
+				object obj = m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.BindingMarginWidth);
 				if(obj != null)
 				{
 					int beforeSetting = 0;

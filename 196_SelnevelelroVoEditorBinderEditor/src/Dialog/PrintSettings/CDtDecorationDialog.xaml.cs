@@ -182,17 +182,17 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintSettings
                 // No.
                 DtCoverPrintMode frontCoverPrinting = (true == this.SettingsData.IsFrontCoverPrint.IsChecked)
                         ? DtCoverPrintMode.Yes : DtCoverPrintMode.No;
-                decorationSettingsList.Add(DtAttribute.DecorationPrintSettingForFrontCover, frontCoverPrinting);
+                decorationSettingsList.Add(DtAttribute.FrontCoverPrintMode, frontCoverPrinting);
 
                 DtCoverPrintMode backCoverPrinting = (true == this.SettingsData.IsBackCoverPrint.IsChecked)
                         ? DtCoverPrintMode.Yes : DtCoverPrintMode.No;
-                decorationSettingsList.Add(DtAttribute.DecorationPrintSettingForBackCover, backCoverPrinting);
+                decorationSettingsList.Add(DtAttribute.BackCoverPrintMode, backCoverPrinting);
 
                 DtInsertSheetPrintMode insertedSheetPrinting = (true == this.SettingsData.IsInsertedSheetPrint.IsChecked)
                         ? DtInsertSheetPrintMode.Yes : DtInsertSheetPrintMode.No;
-                decorationSettingsList.Add(DtAttribute.DecorationPrintSettingForInsertingPaper, insertedSheetPrinting);
+                decorationSettingsList.Add(DtAttribute.InsertedSheetPrintMode, insertedSheetPrinting);
 
-                decorationSettingsList.Add(DtAttribute.InsertSheetDataSelection, this.SettingsData.InsertedSheetSource.SelectedItem.ID);
+                decorationSettingsList.Add(DtAttribute.InsertedSheetSource, this.SettingsData.InsertedSheetSource.SelectedItem.ID);
                 decorationSettingsList.Add(DtAttribute.TabPaperSource, this.SettingsData.TabPaperSource.SelectedItem.ID);
                 decorationSettingsList.Add(DtAttribute.TabPaperFormat, this.SettingsData.TabPaperFormat.SelectedItem.ID);
                 // Added for every format, not only Embedded. The value is whatever the selected
@@ -204,7 +204,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintSettings
                 // treat this key as optional.
                 if (0 < this.SettingsData.TabPaperType.Items.Count)
                 {
-                    decorationSettingsList.Add(DtAttribute.TabPaperDirection, this.SettingsData.TabPaperType.SelectedItem.ID);
+                    decorationSettingsList.Add(DtAttribute.TabPaperType, this.SettingsData.TabPaperType.SelectedItem.ID);
                 }
 
                 // 表示名が文字化けするのを避けるため、InstalledFontsから渡す
@@ -233,7 +233,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintSettings
                 decorationSettingsList.Add(DtAttribute.TabPrintSettings, tabPrintSettings);
 
                 // PaperOrder holds a DtPaperOrderSelection value directly, not an item with an ID.
-                decorationSettingsList.Add(DtAttribute.PaperOrderSelection, this.SettingsData.PaperOrder.SelectedItem);
+                decorationSettingsList.Add(DtAttribute.DecoretionPaperOrder, this.SettingsData.PaperOrder.SelectedItem);
             }
             finally
             {
@@ -470,7 +470,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintSettings
                     if (null != selectedItem && !selectedItem.Equals(this.SettingsData.TabPaperFormat.SelectedItem))
                     {
                         selectedTabPaperFormat = (DtTabPaperFormat)selectedItem.ID;
-                        if (DtTabPaperFormat.Embedded == selectedTabPaperFormat)
+                        if (DtTabPaperFormat.CustomTab == selectedTabPaperFormat)
                         {
                             selectedEmbeddedTabCustomData = selectedItem.GetTabCustomData();
                         }
@@ -483,7 +483,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintSettings
 
                 // Only an Embedded item that carries custom data goes through the conflict check.
                 // Every other format is taken as selected.
-                if (selectedTabPaperFormat.HasValue && DtTabPaperFormat.Embedded == selectedTabPaperFormat.Value && (null != selectedEmbeddedTabCustomData))
+                if (selectedTabPaperFormat.HasValue && DtTabPaperFormat.CustomTab == selectedTabPaperFormat.Value && (null != selectedEmbeddedTabCustomData))
                 {
                     // A true result means the custom tab was declined, and the prior format and
                     // custom data ID are restored. A false result keeps it, and its own print
@@ -577,12 +577,12 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintSettings
             {
                 // Warns only when the prior choice was Embedded but not an embedded custom tab for
                 // the document, and the reselected item now is one.
-                if (DtTabPaperFormat.Embedded == priorTabPaperFormat && !isDocumentValueEmbededTab)
+                if (DtTabPaperFormat.CustomTab == priorTabPaperFormat && !isDocumentValueEmbededTab)
                 {
                     DtTabPaperFormat selectedTabPaperFormat = (DtTabPaperFormat)this.SettingsData.TabPaperFormat.SelectedItem.ID;
                     CDtTabCustomData selectedEmbeddedTabCustomData = this.SettingsData.TabPaperFormat.SelectedItem.GetTabCustomData();
 
-                    if (DtTabPaperFormat.Embedded == selectedTabPaperFormat  // タブサイズが[機内]
+                    if (DtTabPaperFormat.CustomTab == selectedTabPaperFormat  // タブサイズが[機内]
                         && this.m_dialogUtility.GetFacadeAccessAgent().IsEmbeddedCustomTab(selectedTabPaperFormat, selectedEmbeddedTabCustomData))
                     {
                         CDtMessageBox.ShowMessageBox(this
@@ -590,7 +590,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintSettings
                     }
                 }
             }
-            else if (DtTabPaperFormat.Embedded == priorTabPaperFormat)
+            else if (DtTabPaperFormat.CustomTab == priorTabPaperFormat)
             {
                 // カスタムタブ管理ダイアログを開いた後でカスタムタブが削除された場合は表紙サイズ設定項目の選択リストにカスタムタブが存在しないため
                 // カスタムタブ管理ダイアログを開く前に選択されていた項目を探す。
@@ -601,7 +601,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintSettings
                 {
                     DtTabPaperFormat tabPaperFormat = (DtTabPaperFormat)itemData.ID;
                     CDtTabCustomData customTabCustomData = itemData.GetTabCustomData();
-                    if (DtTabPaperFormat.Embedded == tabPaperFormat
+                    if (DtTabPaperFormat.CustomTab == tabPaperFormat
                             && (null != customTabCustomData))
                     {
                         hasTabPaperFormatControlItemData = this.selectTabPaperFormatControlData(tabPaperFormat, customTabCustomData.DataId);
@@ -865,9 +865,9 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintSettings
 
                 //トグルボタンで表現する印刷設定と、チェック状態とする値
                 var excludeAttributes = new Dictionary<DtAttribute, int> {
-                    { DtAttribute.DecorationPrintSettingForFrontCover, (int)DtCoverPrintMode.Yes },
-                    { DtAttribute.DecorationPrintSettingForBackCover, (int)DtCoverPrintMode.Yes },
-                    { DtAttribute.DecorationPrintSettingForInsertingPaper, (int)DtInsertSheetPrintMode.Yes },
+                    { DtAttribute.FrontCoverPrintMode, (int)DtCoverPrintMode.Yes },
+                    { DtAttribute.BackCoverPrintMode, (int)DtCoverPrintMode.Yes },
+                    { DtAttribute.InsertedSheetPrintMode, (int)DtInsertSheetPrintMode.Yes },
                 };
                 
                 // 現在選択されている印刷設定を更新
@@ -969,7 +969,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintSettings
 
                 // The custom data ID is looked up only for Embedded. Other formats pass
                 // Guid.Empty, which the selection ignores for them.
-                if (DtTabPaperFormat.Embedded == value)
+                if (DtTabPaperFormat.CustomTab == value)
                 {
                     CDtTabCustomData embeddedTabCustomData = this.m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.TabCustomData) as CDtTabCustomData;
 
@@ -1004,7 +1004,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintSettings
                 // alone, so the ID picks the exact custom tab among several. The first match wins,
                 // and the method returns false for an empty list or no match, leaving the
                 // selection unchanged.
-                if (DtTabPaperFormat.Embedded != i_tabPaperFormat)
+                if (DtTabPaperFormat.CustomTab != i_tabPaperFormat)
                 {
                     if (item.ID == (int)i_tabPaperFormat)
                     {
@@ -1165,7 +1165,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintSettings
             {
                 CDtDefines.Logger.LogLocalFunctionStart(this.GetType().Name + "." + MethodBase.GetCurrentMethod().Name);
 
-                object value = this.m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.PaperOrderSelection);
+                object value = this.m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.DecoretionPaperOrder);
                 // Same rule as the tab print settings: a missing value fails the dialog.
                 if (null == value)
                 {
@@ -1476,7 +1476,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintSettings
             // Stays false for a non-Embedded format or null custom data, so those callers never
             // see a conflict.
             bool isConflicted = false;
-            if ((DtTabPaperFormat.Embedded == i_tabPaperFormat) 
+            if ((DtTabPaperFormat.CustomTab == i_tabPaperFormat) 
                 && (null != i_tabCustomData))
             {
                 IDictionary<DtAttribute, object> customTabAttributeValueList = new Dictionary<DtAttribute, object>();
@@ -1494,7 +1494,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintSettings
 						// BMDK-5021
 						// 重複設定を採用しない場合は、カスタムタブ → 機内紙への設定を採用しないので
 						// ダイアログを閉じる救済処理は以下の条件になる
-						if (tabPaperFormat != DtTabPaperFormat.Embedded)
+						if (tabPaperFormat != DtTabPaperFormat.CustomTab)
 						{
 							CDtMessageBox.ShowMessageBox(
 								this

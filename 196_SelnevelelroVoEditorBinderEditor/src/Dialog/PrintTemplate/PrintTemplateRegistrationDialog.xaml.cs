@@ -188,7 +188,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintTemplate
                         // loop the fixed-paper list is built, and CreateTemplate always receives
                         // that list whatever IsAutoPaperOrient is. The build is skipped if that
                         // list already holds entries from the constructor or Confirm.
-                        foreach (DtAttribute id in CDtAttributeInformation.GetUsableIDList(DtAttributeTarget.Terminal))
+                        foreach (DtAttribute id in CDtAttributeInformation.GetUsableIDList(DtAttributeTarget.Document))
                         {
                             var value = this.m_printSettings.GetValue(id);
                             if (value != null)
@@ -482,7 +482,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintTemplate
                 CDtDefines.Logger.LogLocalFunctionStart("CDtPrintTemplateRegistrationDialog.getPaperSizeData", "Argument1 = {0}", new object[] { i_printSettingsAlternative });
                 settingString = new CDtSettingString();
                 settingString.Name = m_resourceManager.FindResource("TEMPLATE_SETTINGS_ITEM_PAPER_SIZE").ToString();
-                settingString.Attribute = DtTemplateAttribute.AdjustPaperSize;
+                settingString.Attribute = DtTemplateAttribute.PaperSize;
                 // Paper size is marked device-dependent only in the last branch, where the shown
                 // name comes from the item itself. Original size and mixed sizes use local
                 // resource strings.
@@ -494,7 +494,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintTemplate
 
                 // Match-original-size is tested before the mixed-paper check, so that ID always
                 // shows its own resource string.
-                if (Convert.ToInt32(DtPaperSize.OriginalSize, CultureInfo.InvariantCulture) == paperSizeId)
+                if (Convert.ToInt32(DtPaperSize.MatchOriginalSize, CultureInfo.InvariantCulture) == paperSizeId)
                 {
                     settingString.Value = m_resourceManager.FindResource("TEMPLATE_SETTINGS_PAPERSIZE_MACTCHORIGINALSIZE").ToString();
                 }
@@ -505,16 +505,16 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintTemplate
 
                     switch (mixedPaperType)
                     {
-                        case DtPaperSize.MixTypical_LetterLegal:
+                        case DtPaperSize.MixedPaperLTRLGL:
                             mixedPaperName = m_resourceManager.FindResource("TEMPLATE_SETTINGS_PAPERSIZE_MIXEDPAPER_LTRLGL").ToString();
                             break;
-                        case DtPaperSize.MixTypical_LtrLD:
+                        case DtPaperSize.MixedPaperLTR1117:
                             mixedPaperName = m_resourceManager.FindResource("TEMPLATE_SETTINGS_PAPERSIZE_MIXEDPAPER_LTR1117").ToString();
                             break;
-                        case DtPaperSize.MixTypical_B5B4:
+                        case DtPaperSize.MixedPaperB5B4:
                             mixedPaperName = m_resourceManager.FindResource("TEMPLATE_SETTINGS_PAPERSIZE_MIXEDPAPER_B5B4").ToString();
                             break;
-                        case DtPaperSize.MixTypical_A4A3:
+                        case DtPaperSize.MixedPaperA4A3:
                             mixedPaperName = m_resourceManager.FindResource("TEMPLATE_SETTINGS_PAPERSIZE_MIXEDPAPER_A4A3").ToString();
                             break;
                         default:
@@ -566,7 +566,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintTemplate
                 CDtDefines.Logger.LogLocalFunctionStart("CDtPrintTemplateRegistrationDialog.getHolePunchData", "Argument1 = {0}", new object[] { i_printSettingsAlternative });
                 settingString = new CDtSettingString();
                 settingString.Name = m_resourceManager.FindResource("TEMPLATE_SETTINGS_ITEM_HOLE_PUNCH").ToString();
-                settingString.Attribute = DtTemplateAttribute.Perforation;
+                settingString.Attribute = DtTemplateAttribute.HolePunch;
 
                 IDtAlternativeItem holePunchItem = i_printSettingsAlternative.GetAlternativeItem(13);
 
@@ -612,7 +612,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintTemplate
                 CDtDefines.Logger.LogLocalFunctionStart("CDtPrintTemplateRegistrationDialog.getPaperSourceData", "Argument1 = {0}", new object[] { i_printSettingsAlternative });
                 settingString = new CDtSettingString();
                 settingString.Name = m_resourceManager.FindResource("TEMPLATE_SETTINGS_ITEM_PAPER_SOURCE").ToString();
-                settingString.Attribute = DtTemplateAttribute.PaperCassette;
+                settingString.Attribute = DtTemplateAttribute.PaperSource;
 
                 IDtAlternativeItem paperSourceItem = i_printSettingsAlternative.GetAlternativeItem(32);
 
@@ -658,7 +658,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintTemplate
                 CDtDefines.Logger.LogLocalFunctionStart("CDtPrintTemplateRegistrationDialog.getFoldingData", "Argument1 = {0}", new object[] { i_printSettingsAlternative });
                 settingString = new CDtSettingString();
                 settingString.Name = m_resourceManager.FindResource("GL_BND_0073_0057").ToString();
-                settingString.Attribute = DtTemplateAttribute.BookletFolding;
+                settingString.Attribute = DtTemplateAttribute.Folding;
                 settingString.DependenceDevice = false;
 
                 IDtAlternativeItem foldingItem = i_printSettingsAlternative.GetAlternativeItem(55);
@@ -666,7 +666,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintTemplate
 
                 // Off always shows a fixed resource string, and otherwise a device name is used.
                 // If neither applies, Value stays null and DependenceDevice stays false.
-                if (Convert.ToInt32(DtFolding.UserSettingOff, CultureInfo.InvariantCulture) == foldingId)
+                if (Convert.ToInt32(DtFolding.Off, CultureInfo.InvariantCulture) == foldingId)
                 {
                     settingString.Value = m_resourceManager.FindResource("GL_BND_0073_0058").ToString();
                 }
@@ -710,7 +710,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintTemplate
                 {
                     settingString = new CDtSettingString();
                     settingString.Name = m_resourceManager.FindResource("GL_BND_0073_0090").ToString();
-                    settingString.Attribute = DtTemplateAttribute.PaperEject;
+                    settingString.Attribute = DtTemplateAttribute.OutputBin;
                     settingString.DependenceDevice = false;
 
                     // 出力先はデバイス側で選択された選択肢の表示名が取れた場合のみ（必ず取れる）

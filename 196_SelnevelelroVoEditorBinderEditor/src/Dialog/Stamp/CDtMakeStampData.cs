@@ -869,7 +869,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.Stamp {
 				FileName = new CDtTextControlData(DtBindingSourceKey.MakeStampDialog_ImageFileName);
 
 				//フォントスタイル
-				FontStyle = DtFontStyle.Regular;
+				FontStyle = DtFontStyle.Normal;
 				// 太字
 				FontStyleBold = new CDtToggleButtonControlData(DtBindingSourceKey.MakeStampDialog_FontStyleBold);
 				// 斜体

@@ -5,6 +5,7 @@ using Selnevel.elroVo.CommonUI.MVVMToolKit;
 using Selnevel.elroVo.Editor.Binder.Editor.BindingSource;
 using Selnevel.elroVo.Editor.Binder.Editor.BindingSource.Items;
 using Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade;
+using Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent;
 using Selnevel.elroVo.Editor.Binder.Editor.ViewModel;
 using Selnevel.elroVo.Editor.Integrate.Common;
 using Selnevel.elroVo.Editor.Integrate.CommonUI.Controls.Common;
@@ -261,7 +262,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.Stamp
 
                 // Must run after setTextStamp/setImageStamp, which set AngleType and ImageScaling.
                 // The free-angle controls are enabled only for AnyAngle.
-                if (this.SettingsData.AngleType.SelectedItem == DtStampAngleType.AnyAngle)
+                if (this.SettingsData.AngleType.SelectedItem == DtStampAngleType.Free)
                 { 
                     // 自由角度の場合、回転〈角度入力〉、回転〈スライダー〉で回転角度数値指定
                     this.DegreenumericUpDownCtrl.IsEnabled = true;
@@ -274,7 +275,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.Stamp
                 }
                 // The zoom box accepts input only when the scaling is SpecifyZoomPercentage.
                 // Actual size and fit-to-paper ignore it.
-                if (this.SettingsData.ImageScaling.SelectedItem == DtStampImageScaling.SpecifyZoomPercentage)
+                if (this.SettingsData.ImageScaling.SelectedItem == DtStampImageScaling.Free)
                 {
                     // 拡大率指定の場合、拡大率〈角度入力〉で数値指定 
                     this.ZoomupCtrl.IsEnabled = true;
@@ -467,7 +468,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.Stamp
                     // スタンプ名の重複
                     if (isSubmit)
                     {
-                        IDtFacadeAccessAgent fcade = m_dialogUtility.GetFacadeAccessAgent();
+                        CDtFacadeAccessAgent fcade = m_dialogUtility.GetFacadeAccessAgent();
                         bool isResult = fcade.IsExistRegisterStampName(this.SettingsData.StampName.Text);
                         // In Edit mode, the stamp's own unchanged name is allowed even though it
                         // is registered. The comparison with m_beforeStampName is ordinal and
@@ -712,7 +713,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.Stamp
 
                 // Only SpecifyZoomPercentage makes the zoom value editable. The preview is rebuilt
                 // for every scaling choice because the size changes.
-                if (this.SettingsData.ImageScaling.SelectedItem == DtStampImageScaling.Actual)
+                if (this.SettingsData.ImageScaling.SelectedItem == DtStampImageScaling.Original)
                 {
                     this.ZoomupCtrl.IsEnabled = false;
                 }
@@ -720,7 +721,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.Stamp
                 {
                     this.ZoomupCtrl.IsEnabled = false;
                 }
-                else if (this.SettingsData.ImageScaling.SelectedItem == DtStampImageScaling.SpecifyZoomPercentage)
+                else if (this.SettingsData.ImageScaling.SelectedItem == DtStampImageScaling.Free)
                 {
                     this.ZoomupCtrl.IsEnabled = true;
                 }
@@ -747,7 +748,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.Stamp
                 
                 // Choosing a fixed 90-degree direction discards the free angle by setting it to 0
                 // and locks the angle controls.
-                if (this.SettingsData.AngleType.SelectedItem == DtStampAngleType.CounterClockwise90degrees)
+                if (this.SettingsData.AngleType.SelectedItem == DtStampAngleType.RightUp)
                 {
                     // 左に９０度にした場合
                     this.SettingsData.AngleValue = (int)0;
@@ -756,7 +757,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.Stamp
                     this.DegreenumericUpDownCtrl.IsEnabled = false;
                     this.RotateSlider.IsEnabled = false;
                 }
-                else if (this.SettingsData.AngleType.SelectedItem == DtStampAngleType.Clockwise90degrees)
+                else if (this.SettingsData.AngleType.SelectedItem == DtStampAngleType.RightDown)
                 {
                     // 右に９０度にした場合
                     this.SettingsData.AngleValue = (int)0;
@@ -765,7 +766,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.Stamp
                     this.DegreenumericUpDownCtrl.IsEnabled = false;
                     this.RotateSlider.IsEnabled = false;
                 }
-                else if (this.SettingsData.AngleType.SelectedItem == DtStampAngleType.AnyAngle)
+                else if (this.SettingsData.AngleType.SelectedItem == DtStampAngleType.Free)
                 {
                     // 自由角度の場合
                     // グリッド上の回転角コントロールを使用可能
@@ -882,7 +883,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.Stamp
                 // スタイルを決定する
                 if (this.BoldButton.IsChecked == true && this.ItalicButton.IsChecked == true)
                 {
-                    this.SettingsData.FontStyle = DtFontStyle.BoldItalic;
+                    this.SettingsData.FontStyle = (DtFontStyle.Bold | DtFontStyle.Italic);
                 }
                 else if (this.BoldButton.IsChecked == true && this.ItalicButton.IsChecked == false)
                 {
@@ -894,7 +895,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.Stamp
                 }
                 else
                 {
-                    this.SettingsData.FontStyle = DtFontStyle.Regular;
+                    this.SettingsData.FontStyle = DtFontStyle.Normal;
                 }
 
                 // プレビュー更新
@@ -923,7 +924,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.Stamp
                 // スタイルを決定する
                 if (this.BoldButton.IsChecked == true && this.ItalicButton.IsChecked == true)
                 {
-                    this.SettingsData.FontStyle = DtFontStyle.BoldItalic;
+                    this.SettingsData.FontStyle = (DtFontStyle.Bold | DtFontStyle.Italic);
                 }
                 else if (this.BoldButton.IsChecked == true && this.ItalicButton.IsChecked == false)
                 {
@@ -935,7 +936,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.Stamp
                 }
                 else
                 {
-                    this.SettingsData.FontStyle = DtFontStyle.Regular;
+                    this.SettingsData.FontStyle = DtFontStyle.Normal;
                 }
 
                 // プレビュー更新
@@ -1655,7 +1656,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.Stamp
                 i_stamp.FontSize = this.SettingsData.FontSize;       
 
                 // スタイルを決定する
-                DtFontStyle fontStyle = DtFontStyle.Regular;
+                DtFontStyle fontStyle = DtFontStyle.Normal;
                 // 太字
                 if (this.SettingsData.FontStyleBold.IsEnabled
                     && this.SettingsData.FontStyleBold.IsChecked == true)
@@ -1926,7 +1927,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.Stamp
                     var tmp = CDtStampManager.DefaultTextStamp;
                     tmp.Copy(textStamp);
                     // 修正
-                    if (tmp.AngleType == DtStampAngleType.AnyAngle)
+                    if (tmp.AngleType == DtStampAngleType.Free)
                     {
                         tmp.Angle = 0;
                     }

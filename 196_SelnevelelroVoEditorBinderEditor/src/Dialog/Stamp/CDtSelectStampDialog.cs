@@ -369,7 +369,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.Stamp
                 {
                     // Only stamps in the FormalStamp state are shown as chosen. Any others
                     // returned by GetSelectedStampList are left out.
-                    if (l_item.Stamp.State == DtStampState.FormalStamp)
+                    if (l_item.Stamp.State == DtStampState.Valid)
                     {
 
                         this.SettingsData.SelectStampList.Items.Add(l_item);

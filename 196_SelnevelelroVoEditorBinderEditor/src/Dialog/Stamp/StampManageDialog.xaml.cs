@@ -288,7 +288,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.Stamp
                         // BaggageTag stamps are built in. This overrides the position-based
                         // result, so they can still be moved and copied but never edited or
                         // deleted.
-                        if (this.SettingsData.SelectedItem.Stamp.Attribute == DtStampAttribute.BaggageTag)
+                        if (this.SettingsData.SelectedItem.Stamp.Attribute == DtStampAttribute.Default)
                         {
                             this.EditButton.IsEnabled = false;
                             this.DeleteButton.IsEnabled = false;
@@ -331,7 +331,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.Stamp
                 // reselecting by this ID.
                 var sourceStampID = SettingsData.SelectedItem.Stamp.Id;
 
-                CDtExtraDataOperate.CDtExecutor.Execute(new CDtMoveRegisterStampOperate(this.m_dialogUtility.GetFacadeAccessAgent(), sourceStampID, DtMoveStampDataType.Top));
+                CDtExtraDataOperate.CDtExecutor.Execute(new CDtMoveRegisterStampOperate(this.m_dialogUtility.GetFacadeAccessAgent(), sourceStampID, DtMoveStampDataType.Front));
 
                 // Any completed change marks the dialog as edited. closingEventHandler saves only
                 // when this is set.
@@ -361,7 +361,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.Stamp
 
                 var sourceStampID = SettingsData.SelectedItem.Stamp.Id;
 
-                CDtExtraDataOperate.CDtExecutor.Execute(new CDtMoveRegisterStampOperate(this.m_dialogUtility.GetFacadeAccessAgent(), sourceStampID, DtMoveStampDataType.End));
+                CDtExtraDataOperate.CDtExecutor.Execute(new CDtMoveRegisterStampOperate(this.m_dialogUtility.GetFacadeAccessAgent(), sourceStampID, DtMoveStampDataType.Back));
 
                 this.m_isStampEditing = true;
 

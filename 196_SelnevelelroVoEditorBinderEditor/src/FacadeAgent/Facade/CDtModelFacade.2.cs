@@ -223,7 +223,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
                     // The unboxing cast requires the stored attribute to be a Guid. A null or
                     // differently typed value throws.
                     currentId =
-                        (Guid)getDocumentValue(DtAttribute.CustomHeaderFooterSettingsRegistrationCurrentId);
+                        (Guid)getDocumentValue(DtAttribute.HeaderFooterCustomSettings);
 
                     return;
                 };
@@ -330,7 +330,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
                 IList<KeyValuePair<Guid, string>> headerFooterCustomSettingsList = null;
                 Action execAction = () =>
                 {
-                    headerFooterCustomSettingsList = this.getHeaderFooterCutomSettingsList();
+                    headerFooterCustomSettingsList = getHeaderFooterCutomSettingsList();
 
                     return;
                 };
@@ -392,7 +392,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
                 Action execAction = () =>
                 {
                     // ヘッダ／フッター登録情報を取得します
-                    IList<KeyValuePair<Guid, string>> headerFooterCustomSettingsList = this.getHeaderFooterCutomSettingsList();
+                    IList<KeyValuePair<Guid, string>> headerFooterCustomSettingsList = getHeaderFooterCutomSettingsList();
 
                     if (null != headerFooterCustomSettingsList)
                     {

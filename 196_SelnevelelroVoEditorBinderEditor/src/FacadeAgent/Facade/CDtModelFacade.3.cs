@@ -70,23 +70,23 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
                 // format header/footer, and every other kind reads the binding page format. The
                 // header/footer split below pairs the kinds differently: Document and BindingPage
                 // take the header side, the rest the footer side.
-                if (i_alternativeKind == DtAlternativeKind.DocumentHeaderAndFooter
-                    || i_alternativeKind == DtAlternativeKind.ChapterHeaderAndFooter)
+                if (i_alternativeKind == DtAlternativeKind.DocumentPageHeader
+                    || i_alternativeKind == DtAlternativeKind.DocumentPageFooter)
                 {
                     // ドキュメントと章用のヘッダフッタ
-                    headerFooterAttribute = (CDtHeaderFooter)this.getDocumentValue(DtAttribute.PrintFormatHeaderAndFooter);
+                    headerFooterAttribute = (CDtHeaderFooter)this.getDocumentValue(DtAttribute.HeaderFooterDocumentPageSettings);
                 }
                 else
                 {
                     // 見開きと片面用のヘッダフッタ
-                    headerFooterAttribute = (CDtHeaderFooter)this.getDocumentValue(DtAttribute.BindingPageFormatHeaderAndFooter);
+                    headerFooterAttribute = (CDtHeaderFooter)this.getDocumentValue(DtAttribute.HeaderFooterLayoutedPageSettings);
                 }
                 // This type is stamped on the custom, header and footer entries below, so they
                 // report the document's current setting. The blank entry is always Custom and
                 // presets always report Custom.
-                DtHeaderFooterSettingType settingType = DtHeaderFooterSettingType.Preset;
-                if (i_alternativeKind == DtAlternativeKind.DocumentHeaderAndFooter
-                    || i_alternativeKind == DtAlternativeKind.BindingPageHeaderAndFooter)
+                DtHeaderFooterSettingType settingType = DtHeaderFooterSettingType.EntireDocument;
+                if (i_alternativeKind == DtAlternativeKind.DocumentPageHeader
+                    || i_alternativeKind == DtAlternativeKind.PrintPageHeader)
                 {
                     // 先行の場合はヘッダ
                     settingType = headerFooterAttribute.HeaderSettingType;
@@ -134,7 +134,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
         private void addHeaderFooterUserSettingsAlternative(DtAlternativeKind i_alternativeKind, IList<CDtAlternativeItem> i_presetItems, CDtHeaderFooterItemData i_userItem, CDtHeaderFooter i_headerFooterAttribute, 
             ref IList<IDtAlternativeItem> io_headerFooterAlternative)
         {
-            DtHeaderFooterSettingType footerKind = DtHeaderFooterSettingType.Preset;
+            DtHeaderFooterSettingType footerKind = DtHeaderFooterSettingType.EntireDocument;
             CDtHeaderFooterAlternativeCreateParameter leftParameter = CDtHeaderFooterAlternativeCreateParameter.GetDefault();
             CDtHeaderFooterAlternativeCreateParameter centerParameter = CDtHeaderFooterAlternativeCreateParameter.GetDefault();
             CDtHeaderFooterAlternativeCreateParameter rightParameter = CDtHeaderFooterAlternativeCreateParameter.GetDefault();
@@ -145,8 +145,8 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
             try
             {
                 // ヘッダ/フッタの決定
-                if (i_alternativeKind == DtAlternativeKind.DocumentHeaderAndFooter
-                    || i_alternativeKind == DtAlternativeKind.BindingPageHeaderAndFooter)
+                if (i_alternativeKind == DtAlternativeKind.DocumentPageHeader
+                    || i_alternativeKind == DtAlternativeKind.PrintPageHeader)
                 {
                     // 先行
                     headerFooterArea = CDtHeaderFooterArea.CreateInstance(CDtHeaderFooterArea.DtArea.Header);
@@ -331,7 +331,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
                 // Start and end are logged around the body, and the end is logged from finally, so
                 // it is written even when a lookup throws; item is then logged as null if it was
                 // never created.
-                CommonDefines.CDtDefines.Logger.LogLocalFunctionStart("CDtModelFacade." + CIwLogger.GetMethodName("getHeaderFooterAlternaitve"), "Argument1 = {0} : " + "Argument2 = {1} : " + "Argument3 = {2} : " + "Argument4 = {3} : " + "Argument5 = {4} : " + "Argument6 = {5}", i_alternativeKind, i_itemKind, i_leftItemParameter, i_centerItemParameter, i_rightItemParameter, i_settingType);
+                CDtDefines.Logger.LogLocalFunctionStart("CDtModelFacade." + CIwLogger.GetMethodName("getHeaderFooterAlternaitve"), "Argument1 = {0} : " + "Argument2 = {1} : " + "Argument3 = {2} : " + "Argument4 = {3} : " + "Argument5 = {4} : " + "Argument6 = {5}", i_alternativeKind, i_itemKind, i_leftItemParameter, i_centerItemParameter, i_rightItemParameter, i_settingType);
 
                 item = new CDtHeaderFooterAlternativeItem();
 
@@ -394,7 +394,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
             }
             finally
             {
-                CommonDefines.CDtDefines.Logger.LogLocalFunctionEnd("CDtModelFacade." + CIwLogger.GetMethodName("getHeaderFooterAlternaitve"), "Return = {0}", item);
+                CDtDefines.Logger.LogLocalFunctionEnd("CDtModelFacade." + CIwLogger.GetMethodName("getHeaderFooterAlternaitve"), "Return = {0}", item);
             }
 
             return item;
@@ -412,7 +412,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
 
             try
             {
-                CommonDefines.CDtDefines.Logger.LogLocalFunctionStart("CDtModelFacade.getHeaderFooterPresetAlternative", "Argument1 = {0} : " + "Argument2 = {1}", i_alternativeKind, i_data);
+                CDtDefines.Logger.LogLocalFunctionStart("CDtModelFacade.getHeaderFooterPresetAlternative", "Argument1 = {0} : " + "Argument2 = {1}", i_alternativeKind, i_data);
 
                 item = new CDtHeaderFooterAlternativeItem();
 
@@ -515,7 +515,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
             }
             finally
             {
-                CommonDefines.CDtDefines.Logger.LogLocalFunctionEnd("CDtModelFacade.getHeaderFooterPresetAlternative", "Return = {0}", item);
+                CDtDefines.Logger.LogLocalFunctionEnd("CDtModelFacade.getHeaderFooterPresetAlternative", "Return = {0}", item);
             }
 
             return item;
@@ -572,14 +572,14 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
             IList<KeyValuePair<Guid, string>> retHeaderFooterList = null;
             try
             {
-                CommonDefines.CDtDefines.Logger.LogLocalFunctionStart("CDtModelFacade." + CIwLogger.GetMethodName("getHeaderFooterCutomSettingsList"));
+                CDtDefines.Logger.LogLocalFunctionStart("CDtModelFacade." + CIwLogger.GetMethodName("getHeaderFooterCutomSettingsList"));
                 // Static and logs only; the list comes straight from the data access object and
                 // may be null if that call returns null.
                 retHeaderFooterList = CDtExtraHeaderFooterDataAccessObject.GetHeaderFooterCustomSettingsIdNameList();
             }
             finally
             {
-                CommonDefines.CDtDefines.Logger.LogLocalFunctionEnd("CDtModelFacade." + CIwLogger.GetMethodName("getHeaderFooterCutomSettingsList"));
+                CDtDefines.Logger.LogLocalFunctionEnd("CDtModelFacade." + CIwLogger.GetMethodName("getHeaderFooterCutomSettingsList"));
             }
 
             return retHeaderFooterList;
@@ -593,7 +593,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
         {
             try
             {
-                CommonDefines.CDtDefines.Logger.LogFunctionStart("CDtModelFacade.NotifyViewUpdateCompletedForBackgroundImport");
+                CDtDefines.Logger.LogFunctionStart("CDtModelFacade.NotifyViewUpdateCompletedForBackgroundImport");
 
                 // The notification is handed to the document's task scheduler, so it runs there
                 // and not on the caller's thread.
@@ -603,7 +603,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
             }
             finally
             {
-                CommonDefines.CDtDefines.Logger.LogFunctionEnd("CDtModelFacade.NotifyViewUpdateCompletedForBackgroundImport");
+                CDtDefines.Logger.LogFunctionEnd("CDtModelFacade.NotifyViewUpdateCompletedForBackgroundImport");
             }
         }
         #region フィールド
@@ -705,7 +705,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
         {
             try
             {
-                CommonDefines.CDtDefines.Logger.LogFunctionStart("CDtModelFacade.Initialize", "Argument1 = {0} : " + "Argument2 = {1}", i_commonStatusViewModel, i_resourceManager);
+                CDtDefines.Logger.LogFunctionStart("CDtModelFacade.Initialize", "Argument1 = {0} : " + "Argument2 = {1}", i_commonStatusViewModel, i_resourceManager);
 
                 if (i_commonStatusViewModel == null)
                 {
@@ -726,7 +726,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
             }
             finally
             {
-                CommonDefines.CDtDefines.Logger.LogFunctionEnd("CDtModelFacade.Initialize");
+                CDtDefines.Logger.LogFunctionEnd("CDtModelFacade.Initialize");
             }
         }
 
@@ -758,7 +758,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
             bool prepareCompleted = false;
             try
             {
-                CommonDefines.CDtDefines.Logger.LogFunctionStart("CDtModelFacade.PrepareBinderFile");
+                CDtDefines.Logger.LogFunctionStart("CDtModelFacade.PrepareBinderFile");
 
                 Action action = (Action)(() =>
                 {
@@ -778,7 +778,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
             }
             finally
             {
-                CommonDefines.CDtDefines.Logger.LogFunctionEnd("CDtModelFacade.PrepareBinderFile", "Return = {0}", prepareCompleted);
+                CDtDefines.Logger.LogFunctionEnd("CDtModelFacade.PrepareBinderFile", "Return = {0}", prepareCompleted);
             }
 
             return prepareCompleted;

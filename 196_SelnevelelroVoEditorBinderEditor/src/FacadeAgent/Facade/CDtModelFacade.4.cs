@@ -261,7 +261,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
             bool isSuccess = false;
             try
             {
-                CDtDefines.Logger.LogFunctionStart(nameof(CDtModelFacade) + "." + nameof(IsTopOrBottomOpening));
+                CDtDefines.Logger.LogFunctionStart(nameof(CDtModelFacade) + "." + nameof(TryGetBookOpening));
                 o_bookOpening = default(DtBookOpening);
                 // The out parameter cannot be captured in the lambda, so the result goes through
                 // this local. o_bookOpening is set first because an out parameter must be
@@ -275,7 +275,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
                     // The book opening is read only for the cover-book print style. For any other
                     // style the method returns false and o_bookOpening stays
                     // default(DtBookOpening).
-                    if (printStyle.Equals(DtPrintStyle.CoverBook))
+                    if (printStyle.Equals(DtPrintStyle.Booklet))
                     {
                         // ドキュメントの製本綴じしろ位置（1枚目用）を取得
                         tempBookOpening = getDocumentValue<DtBookOpening>(DtAttribute.BookOpening);
@@ -289,7 +289,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
             }
             finally
             {
-                CDtDefines.Logger.LogFunctionEnd(nameof(CDtModelFacade) + "." + nameof(IsTopOrBottomOpening), "Return = {0}", isSuccess);
+                CDtDefines.Logger.LogFunctionEnd(nameof(CDtModelFacade) + "." + nameof(TryGetBookOpening), "Return = {0}", isSuccess);
             }
 
             return isSuccess;
@@ -482,7 +482,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
         {
           // BookletPrint is only what the end log shows if the model call throws. A normal return
           // always carries the print mode read from the model.
-          DtPrintMode printMode = DtPrintMode.BookletPrint;
+          DtPrintMode printMode = DtPrintMode.Booklet;
 
             try
             {
@@ -927,7 +927,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
                 IList<CDtAlternativeItem> itemSourceList = null;
                 CDtAlternativeResourceConvertCondition condition = i_fixedCondition;
                 // This default is always replaced inside the action before conversion uses it.
-                DtPrintMode printMode = DtPrintMode.NormalPrint;
+                DtPrintMode printMode = DtPrintMode.ApplicationMode;
 
                 // A fresh condition is created when none is given, so the null case never changes
                 // a caller's object.

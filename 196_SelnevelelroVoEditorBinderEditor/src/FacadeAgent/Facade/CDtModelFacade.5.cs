@@ -258,7 +258,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
                 IList<CDtAlternativeItem> l_itemList = null;
                 CDtAlternativeResourceConvertCondition l_condition = new CDtAlternativeResourceConvertCondition();
                 // The default mode stays Normal if the delegate does not assign one.
-                DtPrintMode l_printMode = DtPrintMode.Normal;
+                DtPrintMode l_printMode = DtPrintMode.ApplicationMode;
 
                 // The item list, print mode and condition are all gathered in one delegate, so
                 // they come from the same state of the model. The conversion below runs outside
@@ -307,7 +307,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
                 IList<CDtAlternativeItem> l_itemList = null;
 
                 CDtAlternativeResourceConvertCondition l_condition = new CDtAlternativeResourceConvertCondition();
-                DtPrintMode l_printMode = DtPrintMode.Normal;
+                DtPrintMode l_printMode = DtPrintMode.ApplicationMode;
 
                 // Same split as the chapter variant: model reads inside the delegate, conversion
                 // outside it with DtItemType.Page.
@@ -401,7 +401,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
 
                     // Always uses Normal mode and the document item type, because this is for a
                     // new file's defaults.
-                    l_returnValue = AlternativeResourceConvertor.ConvertPrintSettingsAlternative(DtItemType.Document, l_kind, l_itemList, DtPrintMode.Normal, l_condition);
+                    l_returnValue = AlternativeResourceConvertor.ConvertPrintSettingsAlternative(DtItemType.Document, l_kind, l_itemList, DtPrintMode.ApplicationMode, l_condition);
                 }
             }
             finally

@@ -465,7 +465,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
                 // object.
                 CDtDefines.Logger.LogLocalFunctionStart(nameof(CDtModelFacade) + "." + nameof(setPrintTemplate),
                     "Argument1 = {0} : Argument2 = {1} : Argument3 = {2}",
-                    nameof(CDtPrintSettings), i_isPresetTemplate, i_isAutoPaperOrient);
+                    nameof(IDtPrintSettings), i_isPresetTemplate, i_isAutoPaperOrient);
 
                 // The print mode is reset before the template is set, so the template is applied
                 // on top of the reset mode and not on top of the mode left by earlier edits. Keep
@@ -1060,10 +1060,10 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
             {
                 CDtDefines.Logger.LogFunctionStart(nameof(CDtModelFacade) + "." + nameof(IsOverMaxGadgetPrintTemplateListItem));
                 ReadOnlyCollection<CDtPrintTemplate> templateItems = TemplateDataAccessObject.GetFavoriteList(
-                    DtGetTemplateItemMode.All);
+                    DtGetTemplateItemMode.Full);
                 // The favourite count must be strictly greater than the maximum. With a maximum of
                 // 9, nine favourites return false and ten return true. A null favourite list
-                // returns false. DtGetTemplateItemMode.All is used for the count.
+                // returns false. DtGetTemplateItemMode.Full is used for the count.
                 if (templateItems != null
                     && TemplateDataAccessObject.GetMaxGadgetItemCount() < templateItems.Count)
                 {

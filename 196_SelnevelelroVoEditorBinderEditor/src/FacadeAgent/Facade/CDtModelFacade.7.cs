@@ -14,6 +14,10 @@ using Selnevel.elroVo.DocumentModel.Common.Tasks;
 using Selnevel.elroVo.DocumentModel.DesktopDocumentModel;
 using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandler.Extra.Element;
 using Selnevel.elroVo.Library.UI;
+using CDtArgumentException = System.ArgumentException;
+using CDtControlException = Selnevel.iW.Common.Exception.CIwException;
+using CDtDataException = System.IO.InvalidDataException;
+using CDtInvalidOperationException = System.InvalidOperationException;
 
 namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
 {
@@ -126,7 +130,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
         {
             // FormatSIZES is only a starting value. If the read throws, the exception propagates
             // and this value appears only in the end-of-function log.
-            DtTabPaperFormat tabPaperFormat = DtTabPaperFormat.FormatSIZES;
+            DtTabPaperFormat tabPaperFormat = DtTabPaperFormat.A4TabNone;
             try
             {
                 // The class is abstract, so GetType() always names the concrete derived facade,
@@ -362,7 +366,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
             ImageSource pagePreview = null;
             // In those skipped cases this default is what reaches o_warning, so a null preview
             // always comes with NoWarningExistence.
-            DtPageImageWarning warning = new DtPageImageWarning(DtWarningKind.NoWarningExistence, 0, 0);
+            DtPageImageWarning warning = DtPageImageWarning.None;
             try
             {
                 CDtDefines.Logger.LogFunctionStart("CDtModelFacade.GetPrintPagePreview", "Arg1 = {0}", i_imageInformation);
@@ -572,17 +576,17 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
                 // with its own message resource. Argument and invalid-operation errors are logged
                 // and left for the caller to report, and "throw;" keeps the original stack trace.
                 CDtAlertWindow.ShowError(CDtBinderResource.Instance.Core.CDtDataExceptionEx005, exception);
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             catch (CDtInvalidOperationException exception)
             {
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             catch (Exception exception)
             {
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             finally
@@ -630,17 +634,17 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
             catch (CDtDataException exception)
             {
                 CDtAlertWindow.ShowError(CDtBinderResource.Instance.Core.CDtDataExceptionEx006, exception);
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             catch (CDtInvalidOperationException exception)
             {
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             catch (Exception exception)
             {
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             finally
@@ -693,23 +697,23 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
             }
             catch (CDtArgumentException exception)
             {
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             catch (CDtDataException exception)
             {
                 CDtAlertWindow.ShowError(CDtBinderResource.Instance.Core.CDtDataExceptionEx010, exception);
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             catch (CDtInvalidOperationException exception)
             {
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             catch (Exception exception)
             {
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             finally
@@ -760,23 +764,23 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
             }
             catch (CDtArgumentException exception)
             {
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             catch (CDtDataException exception)
             {
                 CDtAlertWindow.ShowError(CDtBinderResource.Instance.Core.CDtDataExceptionEx012, exception);
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             catch (CDtInvalidOperationException exception)
             {
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             catch (Exception exception)
             {
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             finally
@@ -824,23 +828,23 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
             }
             catch (CDtArgumentException exception)
             {
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             catch (CDtDataException exception)
             {
                 CDtAlertWindow.ShowError(CDtBinderResource.Instance.Core.CDtDataExceptionEx011, exception);
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             catch (CDtInvalidOperationException exception)
             {
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             catch (Exception exception)
             {
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             finally
@@ -892,23 +896,23 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
             }
             catch (CDtArgumentException exception)
             {
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             catch (CDtDataException exception)
             {
                 CDtAlertWindow.ShowError(CDtBinderResource.Instance.Core.CDtDataExceptionEx002, exception);
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             catch (CDtInvalidOperationException exception)
             {
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             catch (Exception exception)
             {
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             finally
@@ -955,23 +959,23 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
             }
             catch (CDtArgumentException exception)
             {
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             catch (CDtDataException exception)
             {
                 CDtAlertWindow.ShowError(CDtBinderResource.Instance.Core.CDtDataExceptionEx015, exception);
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             catch (CDtInvalidOperationException exception)
             {
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             catch (Exception exception)
             {
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             finally
@@ -1022,23 +1026,23 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
             }
             catch (CDtArgumentException exception)
             {
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             catch (CDtDataException exception)
             {
                 CDtAlertWindow.ShowError(CDtBinderResource.Instance.Core.CDtDataExceptionEx017, exception);
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             catch (CDtInvalidOperationException exception)
             {
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             catch (Exception exception)
             {
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             finally
@@ -1087,23 +1091,23 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
             }
             catch (CDtArgumentException exception)
             {
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             catch (CDtDataException exception)
             {
                 CDtAlertWindow.ShowError(CDtBinderResource.Instance.Core.CDtDataExceptionEx014, exception);
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             catch (CDtInvalidOperationException exception)
             {
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             catch (Exception exception)
             {
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             finally
@@ -1162,17 +1166,17 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
                 // Unlike the single-step edits, this method does not catch CDtDataException or
                 // other exceptions. Those pass through with no log entry and no alert, and only
                 // the end log in finally is written.
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             catch (CDtInvalidOperationException exception)
             {
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             catch (CDtControlException exception)
             {
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             finally
@@ -1222,17 +1226,17 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
             {
                 // As in the export, data and other unexpected exceptions are not caught here; they
                 // are neither logged nor shown as an alert.
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             catch (CDtInvalidOperationException exception)
             {
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             catch (CDtControlException exception)
             {
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             finally
@@ -1285,23 +1289,23 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
             }
             catch (CDtArgumentException exception)
             {
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             catch (CDtInvalidOperationException exception)
             {
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             catch (CDtDataException exception)
             {
                 CDtAlertWindow.ShowError(CDtBinderResource.Instance.Core.CDtDataExceptionEx007, exception);
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             catch (Exception exception)
             {
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             finally
@@ -1353,23 +1357,23 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
             }
             catch (CDtArgumentException exception)
             {
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             catch (CDtDataException exception)
             {
                 CDtAlertWindow.ShowError(CDtBinderResource.Instance.Core.CDtDataExceptionEx003, exception);
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             catch (CDtInvalidOperationException exception)
             {
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             catch (Exception exception)
             {
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             finally
@@ -1418,23 +1422,23 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
             }
             catch (CDtArgumentException exception)
             {
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             catch (CDtDataException exception)
             {
                 CDtAlertWindow.ShowError(CDtBinderResource.Instance.Core.CDtDataExceptionEx008, exception);
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             catch (CDtInvalidOperationException exception)
             {
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             catch (Exception exception)
             {
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             finally
@@ -1486,23 +1490,23 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
             }
             catch (CDtArgumentException exception)
             {
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             catch (CDtDataException exception)
             {
                 CDtAlertWindow.ShowError(CDtBinderResource.Instance.Core.CDtDataExceptionEx004, exception);
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             catch (CDtInvalidOperationException exception)
             {
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             catch (Exception exception)
             {
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             finally
@@ -1551,23 +1555,23 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
             }
             catch (CDtArgumentException exception)
             {
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             catch (CDtDataException exception)
             {
                 CDtAlertWindow.ShowError(CDtBinderResource.Instance.Core.CDtDataExceptionEx009, exception);
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             catch (CDtInvalidOperationException exception)
             {
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             catch (Exception exception)
             {
-                CDtDefines.Logger.LogError(exception);
+                CDtDefines.Logger.LogErrorException(exception);
                 throw;
             }
             finally

@@ -379,7 +379,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
                    BinderDocumentEdit.ExportPortionDocument(i_temporaryFolderPath, DtCompositionKind.Chapter, i_indexList);
 
                    //CutChapter
-                   changeResultSet = BinderDocumentEdit.DeleteChapters(i_indexList);
+                   BinderDocumentEdit.DeleteChapters(i_indexList, out changeResultSet);
                };
                 // Both steps go through a single RunNew call, so export and delete run as one
                 // scheduled action rather than two.
@@ -404,7 +404,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
 
                 // Paste is the import side. It reads from a temporary folder of the kind Copy and
                 // CutChapters export into.
-                changeResultSet = ImportPortionDocument(i_temporaryFolderPath, i_compositionPlace);
+                changeResultSet = ImportPortionDocument(i_temporaryFolderPath, i_compositionPlace).ChangeResultSet;
             }
             finally
             {
@@ -531,7 +531,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
 
                             Action doActions = () =>
                                 {
-                                    presetItems = getDocumentAlternative(DtAlternativeKind.HeaderFooter);
+                                    presetItems = getDocumentAlternative(DtAlternativeKind.DocumentHeader);
                                 };
                             // Only fetching the presets goes through the scheduler. The matching
                             // loop below runs on the caller's thread over the returned list.

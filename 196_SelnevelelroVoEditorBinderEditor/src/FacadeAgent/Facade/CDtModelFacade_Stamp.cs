@@ -186,7 +186,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
                     // below, so the incoming list decides exactly which stamps are in use.
                     foreach (var modelStamp in modelStampManager.StampList)
                     {
-                        modelStampManager.SetStampState(modelStamp.Id, DtStampState.Out);
+                        modelStampManager.SetStampState(modelStamp.Id, DtStampState.Invalid);
                     }
 
                     // 同一のIDを持つ別のデータがある場合はIDを変更する
@@ -224,7 +224,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
                         {
                             if (stampItem.Stamp.Id.Equals(modelStamp.Id))
                             {
-                                modelStampManager.SetStampState(modelStamp.Id, DtStampState.In);
+                                modelStampManager.SetStampState(modelStamp.Id, DtStampState.Valid);
                                 isMatch = true;
                                 break;
                             }
@@ -232,14 +232,14 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
                         if (false == isMatch)
                         {
                             modelStampManager.AddStamp(stampItem.Stamp);
-                            modelStampManager.SetStampState(stampItem.Stamp.Id, DtStampState.In);
+                            modelStampManager.SetStampState(stampItem.Stamp.Id, DtStampState.Valid);
                         }
                         order.Add(stampItem.Stamp.Id);
                     }
                     // 順序を指定する
                     foreach (var stamp in modelStampManager.StampList)
                     {
-                        if (stamp.State == DtStampState.Out)
+                        if (stamp.State == DtStampState.Invalid)
                         {
                             order.Add(stamp.Id);
                         }
@@ -316,7 +316,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
                 foreach (var stamp in stampManager.StampList)
                 {
                     // Every stamp not marked Out counts as selected, not just those marked In.
-                    if (stamp.State != DtStampState.Out)
+                    if (stamp.State != DtStampState.Invalid)
                     {
                         var item = getStampItemData(stamp, registerStampList);
                         selectedStampList.Add(item);
@@ -381,7 +381,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
             {
                 // Only registered stamps in state In are returned, and each is wrapped as kind
                 // Normal.
-                if (stamp.State == DtStampState.In)
+                if (stamp.State == DtStampState.Valid)
                 {
                     var item = new CDtStampItemData();
                     item.Stamp = stamp;

@@ -707,7 +707,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
                     retValue = true;
                 }
                 // 自動判定の場合はPDF以外のファイルの原本ファイルを取り込む
-                else if (i_importFile.IsImportOriginalFile == DtIsImportOriginalFile.IncludeAuto)
+                else if (i_importFile.IsImportOriginalFile == DtIsImportOriginalFile.expect)
                 {
                     DtImportFileType orignalFileType = CDtImportFileConverter.GetFileType(i_importFile.FilePath);
                     if (orignalFileType != DtImportFileType.PDF)
@@ -875,7 +875,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
                 // ドキュメントで開いているファイルの上書きは常に行わないので、エラー扱い
                 if (String.Compare(convertImportFile.FilePath, openedDocumentFilePath, true, CultureInfo.CurrentCulture) == 0)
                 {
-                    importFile.Result = DtImportResult.OpenedDocumentNotOverwritten;
+                    importFile.Result = DtImportResult.SameDocument;
                     isDone = true;
                 }
 
@@ -917,8 +917,8 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
 
                             isDone = true;
                             break;
-                        case DtImportResult.PasswordNeed:
-                        case DtImportResult.PasswordFailure:
+                        case DtImportResult.ERROR_OPENED_BYPASSWARDORDERPINTING:
+                        case DtImportResult.WrongPassword:
                             if (NeedPasswordEventHandler != null)
                             {
                                 CDtNeedPasswordEventArgs args = new CDtNeedPasswordEventArgs();
@@ -938,20 +938,20 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
                                 // stands.
                                 switch (args.Status)
                                 {
-                                    case DtInputPasswordStatus.Signing:
+                                    case DtInputPasswordStatus.Try:
                                         convertImportFile.Password = args.Password;
                                         tryPasswordAttempt++;
                                         break;
-                                    case DtInputPasswordStatus.Canceled:
+                                    case DtInputPasswordStatus.Cancel:
                                         importFile.Result = DtImportResult.PasswordCancel;
                                         isDone = true;
                                         break;
-                                    case DtInputPasswordStatus.Stoped:
-                                        importFile.Result = DtImportResult.MaxPasswordAttempt;
+                                    case DtInputPasswordStatus.Fail:
+                                        importFile.Result = DtImportResult.PasswordLimitOver;
                                         isDone = true;
                                         break;
 
-                                    case DtInputPasswordStatus.InputedPasswordAll:
+                                    case DtInputPasswordStatus.None:
                                     default:
                                         isDone = true;
                                         break;
@@ -985,7 +985,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
             catch (Exception ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                retValue.SetResult(DtImportResult.ImportConversionError, ex);
+                retValue.SetResult(DtImportResult.ConvertFileError, ex);
             }
             finally
             {
@@ -1120,7 +1120,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
                     if (0 < tmpExcludedPageList.Count)
                     {
                         // 挿入できないページがあった場合
-                        retValue.SetResult(DtImportResult.SuccessExistUnsupportPageSize, null, tmpExcludedPageList);
+                        retValue.SetResult(DtImportResult.OverFullPage, null, tmpExcludedPageList);
                     }
                     else
                     {
@@ -1156,7 +1156,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
                 {
                     cancelImportJob(retValue.JobID, DtImportJobKind.InsertPages);
                 }
-                retValue.SetResult(DtImportResult.ImportConversionError, ex);
+                retValue.SetResult(DtImportResult.ConvertFileError, ex);
                 updateImportJob(retValue, DtImportJobKind.GetPageSize);
             }
             finally
@@ -1239,14 +1239,14 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
             catch (Exception ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                DtImportResult result = DtImportResult.ImportProcessSystemError;
+                DtImportResult result = DtImportResult.ERROR_FAILURE;
                 try
                 {
                     // A failure on an iwd source is reported as AccessIwdFileNotOverwritten. If
                     // the type cannot be read, ImportProcessSystemError stays.
                     if (DtImportFileType.IWD == CDtImportFileConverter.GetFileType(i_importProcessFile.ImportFile.FilePath))
                     {
-                        result = DtImportResult.AccessIwdFileNotOverwritten;
+                        result = DtImportResult.FailureAlreadyOpenedDocFile;
                     }
                 }
                 catch (Exception)

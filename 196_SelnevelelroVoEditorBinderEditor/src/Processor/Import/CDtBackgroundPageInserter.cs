@@ -404,7 +404,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
                     bool isOriginalFile = true;
                     // The original file is skipped only for BinderOrigin data whose file
                     // IsNecessaryToImportOriginalFile accepts. Every other case creates it.
-                    if ((progressInfo.ImportProcessFile.ImportFile.ConvertData.Kind == ConvertFileKind.BinderOrigin) && CDtImportFileConverter.IsNecessaryToImportOriginalFile(progressInfo.ImportProcessFile.ImportFile))
+                    if ((progressInfo.ImportProcessFile.ImportFile.ConvertData.Kind == ConvertFileKind.Binder) && CDtImportFileConverter.IsNecessaryToImportOriginalFile(progressInfo.ImportProcessFile.ImportFile))
                     {
                         isOriginalFile = false;
                     }

@@ -654,6 +654,113 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
                 CDtDefines.Logger.LogLocalFunctionEnd("CDtBinderImportProcessor.foregroundImportWorker");
             }
         }
+
+        /// <summary>
+        /// フォアグラウンドでのインポート処理を行います。
+        /// </summary>
+        /// <param name="i_chapterList">インポートする章ごとのリストリスト。</param>
+        /// <param name="i_ownerWindow">インポートを呼び出したウィンドウ。</param>
+        /// <param name="i_changeToStamp">スタンプ変換を行う場合はtrue。</param>
+        /// <param name="i_maxImageSize">ビットマップの最大サイズ。</param>
+        /// <param name="i_authorName">注釈の作成者名。</param>
+        /// <returns>インポート結果の情報。</returns>
+        private DtImportResultInfo foregroundImportCore(
+            IList<CDtImportFileList> i_chapterList,
+            Window i_ownerWindow,
+            bool i_changeToStamp,
+            System.Drawing.Size? i_maxImageSize,
+            string i_authorName)
+        {
+            DtImportResultInfo resultInfo = DtImportResultInfo.NONE;
+            bool isSuccess = false;
+            var importProcessor = (CDtBaseImportProcessor)this.CommonStatusViewModel.ImportProcessor;
+            try
+            {
+                CDtDefines.Logger.LogLocalFunctionStart("CDtBinderImportProcessor.foregroundImportCore", "Argument1 = {0} : Argument2 = {1} : Argument3 = {2} : Argument4 = {3} : Argument5 = {4}", i_chapterList, i_ownerWindow, i_changeToStamp, i_maxImageSize, i_authorName);
+
+                var documentModel = ((CDtOutputDocumentViewModel)this.CommonStatusViewModel.DocumentViewModel).DocumentModel;
+                string temporaryFolder = this.CommonStatusViewModel.ImportProcessor.EditorTemporaryFolder;
+                CDtImportResult importResult = null;
+
+                // The files go into the chapter prepared by PrepareImport, on the model's
+                // scheduler, as the integrate editor's synchronous import does.
+                CDtModelTaskFactory.RunNew(documentModel.TaskScheduler, () =>
+                {
+                    importResult = CDtBaseImportProcessor.Import(
+                        documentModel,
+                        i_chapterList,
+                        i_changeToStamp,
+                        i_maxImageSize,
+                        i_authorName,
+                        temporaryFolder,
+                        false,
+                        importProcessor.GetImportFileListFromLocationPath,
+                        importProcessor.ImportTimeoutCallback,
+                        importProcessor.ImportProcessNotify);
+                });
+                isSuccess = true;
+
+                resultInfo = importResult.ImportResultInfo;
+
+                // The three warnings that the background import shows as their own messages are
+                // reported through the result flags and kept out of the error dialog.
+                var importFailList = new CDtImportFileList();
+                foreach (CDtImportFile file in (System.Collections.ObjectModel.Collection<CDtImportFile>)importResult.ImportFailList)
+                {
+                    switch (file.Result)
+                    {
+                        case DtImportResult.WarningFileSignature:
+                            resultInfo |= DtImportResultInfo.HasTooLargeImage;
+                            break;
+                        case DtImportResult.UnsupportedVersionIwdFile:
+                            resultInfo |= DtImportResultInfo.HasTooLargeImageWidth;
+                            break;
+                        case DtImportResult.UnsupportedVersion:
+                            resultInfo |= DtImportResultInfo.HasTooLargeImageHeight;
+                            break;
+                        default:
+                            importFailList.Add(file);
+                            resultInfo |= DtImportResultInfo.Fail;
+                            break;
+                    }
+                }
+
+                this.CleanupImport(isSuccess);
+
+                this.UiDispatcher.Invoke(new Action(() =>
+                {
+                    if (this.CommonStatusViewModel.ImportProcessor.IsShowedDialog)
+                    {
+                        this.CommonStatusViewModel.ImportProcessor.CloseImportingDialog();
+                    }
+
+                    if (0 < importFailList.Count)
+                    {
+                        CDtCommonUIControlsUtility.SetForeground(i_ownerWindow);
+                        importProcessor.ShowImportErrorDialog(new CDtReadOnlyImportFileList(importFailList));
+                    }
+                }));
+            }
+            finally
+            {
+                // A failed import is rolled back here; the worker's catch then closes the dialog
+                // and shows the error.
+                if (isSuccess == false)
+                {
+                    this.CleanupImport(false);
+                }
+
+                this.UiDispatcher.Invoke(new Action(() =>
+                {
+                    this.CommonStatusViewModel.ImportProcessor.DeleteTemporaryFile();
+                }));
+                importProcessor.DisposeHelper();
+
+                CDtDefines.Logger.LogLocalFunctionEnd("CDtBinderImportProcessor.foregroundImportCore", "Return = {0}", resultInfo);
+            }
+
+            return resultInfo;
+        }
         #endregion
     }
 }

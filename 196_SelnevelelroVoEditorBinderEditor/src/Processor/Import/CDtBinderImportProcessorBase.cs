@@ -884,7 +884,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
 					CDtChangeEventArgs args = null;
 					System.Action action = delegate
 					{
-						((CDtOutputDocumentViewModel)this._commonStatusViewModel.DocumentViewModel).DocumentModel.ClearupImport(i_success, ref args);
+						((CDtOutputDocumentViewModel)this._commonStatusViewModel.DocumentViewModel).DocumentModel.ClearupImport(i_success, out args);
 						((CDtOutputDocumentViewModel)this._commonStatusViewModel.DocumentViewModel).DocumentModel.GetBinderDocument().
 							SetImportProcessNotify(DtImportProcessNotify.EndProcess, null);
 					};
@@ -1029,7 +1029,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
 						// ReadyImportProcess is sent only once per import. InitializeImportProcess
 						// clears this flag for the next run.
 						this.IsRecievedImportNotify = true;
-						this.setImportProcessNotifyToViewUpdater(DtImportProcessNotify.ReadyImportProcess, null);
+						this.setImportProcessNotifyToViewUpdater(DtImportProcessNotify.BeginImportAction, null);
 					}
 
 					this.importerEventMethod(i_e);
@@ -1076,7 +1076,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
 									this.addChapterMethod(chapterName);
 								}
 
-								notify = DtImportProcessNotify.AddChapter;
+								notify = DtImportProcessNotify.INSERT_NEW_CHAPTER;
 								attachment = new CDtCompositionPlace(this.ImportManager.CurrentChapterIndex);
 							}
 							break;
@@ -1086,7 +1086,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
 								// ページ（属性情報なし）の追加
 								Size pageSize = (Size)i_e.Value;
 								int pageIndex = this.addPageMethod(pageSize);
-								notify = DtImportProcessNotify.AddPage;
+								notify = DtImportProcessNotify.InsertedPage;
 
 								CDtCompositionPlace place = new CDtCompositionPlace(this.ImportManager.CurrentChapterIndex, pageIndex);
 								attachment = place;
@@ -1168,7 +1168,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
 						this.ImportManager.IsWaitingEndEditDocumnentTree)
 					{
 						this.ImportManager.SetNotify(CDtBackgroundImportManager.DtImportNotify.EndEditDocumentTree);
-						this.setImportProcessNotifyToViewUpdater(DtImportProcessNotify.EndEditDocumentTree, null);
+						this.setImportProcessNotifyToViewUpdater(DtImportProcessNotify.FinishImportAction, null);
 					}
 
 					if (!this.ImportManager.IsImportProcessing)
@@ -1201,7 +1201,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
 		/// </summary>
 		private void notifyInsertTopPageToViewUpdater()
 		{
-			this.setImportProcessNotifyToViewUpdater(DtImportProcessNotify.NotifyInsertPageStart, null);
+			this.setImportProcessNotifyToViewUpdater(DtImportProcessNotify.TopPageAdded, null);
 			this._uiDispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() => this.callNotifyChangeCommand()));
 		}
 		#endregion // method Definition
@@ -1518,7 +1518,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
 				{
 					// A template file error always shows an error and prevents the template from
 					// being applied.
-					case DtImportPrintTemplateSettingResult.FileError:
+					case DtImportPrintTemplateSettingResult.NotFoundPrintTemplateFile:
 						this._uiDispatcher.Invoke(new Action(
 							delegate
 							{
@@ -1531,7 +1531,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
 						isApplyConflictPrintTemplate = false;
 						break;
 
-					case DtImportPrintTemplateSettingResult.Conflict:
+					case DtImportPrintTemplateSettingResult.ConflictPrintTemplate:
 						// In the forced case a conflict is applied without asking. Otherwise the
 						// template is applied only if the user answers Yes.
 						if (i_forciblyApplyTemplate)
@@ -1552,7 +1552,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
 							}));
 						break;
 
-					case DtImportPrintTemplateSettingResult.Success:
+					case DtImportPrintTemplateSettingResult.NoProblem:
 						break;
 
 					// Any result not handled above counts as not applied.
@@ -1718,9 +1718,9 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
 						// it balances its BeginFile with an EndFile.
 						if (creatingListResult != DtGetImportFileListFromLocationPathResult.Success)
 						{
-							if (creatingListResult == DtGetImportFileListFromLocationPathResult.ERROR_NULL_PARAMETER)
+							if (creatingListResult == DtGetImportFileListFromLocationPathResult.NotFound)
 							{
-								chapter[index].Result = DtImportResult.WarningTargetFileNotSupported;
+								chapter[index].Result = DtImportResult.NotSupportFileError;
 							}
 							else
 							{
@@ -2310,17 +2310,17 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
 						// These three warnings set a flag and are kept out of the failure list.
 						// CompletedBackgroundImport shows each of them as its own message instead
 						// of in the error dialog.
-						case DtImportResult.WarningSignaturedPDFNotSupported:
+						case DtImportResult.WarningFileSignature:
 							// 署名済みPDFのインポートエラーの場合として扱う
 							this.HasSignaturePDFImported = true;
 							break;
 
-						case DtImportResult.WarningTargetFileVersionIsUnSupport:
+						case DtImportResult.UnsupportedVersionIwdFile:
 							// Ver3.0以降形式のIwdがインポートされた場合
 							this.HasUnsupportedVersionIwdImported = true;
 							break;
 
-						case DtImportResult.WarningThisVersionTargetAnnDataNotSupported:
+						case DtImportResult.UnsupportedVersion:
 							// Ver3.0以降形式のアノテーションファイルがインポートされた場合
 							this.HasUnsupportedAnnDataImported = true;
 							break;
@@ -2354,7 +2354,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
 					if ( i_failedFile.ErrorProcess == DtBackgroundImportProcess.GetPageSize ||
 							i_failedFile.ErrorProcess == DtBackgroundImportProcess.InsertPages)
 					{
-						if (i_failedFile.ImportResult.Result != DtImportResult.ErrorSignaturedPDFNotSupported)
+						if (i_failedFile.ImportResult.Result != DtImportResult.FailNotAllowEditBySignature)
 						{
 							// 署名済みPDF以外でインポート処理の後半でエラーが発生した場合
 							// ページサイズの取得失敗、PDFページ数取得失敗、挿入処理失敗など

@@ -85,7 +85,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
         /// <summary>
         /// ドキュメントのカラー設定を表します。
         /// </summary>
-        private DtColorMode m_documentColorMode = DtColorMode.ColorOnly;
+        private DtColorMode m_documentColorMode = DtColorMode.Color;
 
         #endregion
 
@@ -1509,7 +1509,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
                 var printMode = m_binderStatusViewModel.GetFacadeAccessAgent().GetPrintMode();
                 // The print settings tab is shown only for print mode Type1, and every other mode
                 // collapses it.
-                if (DtPrintMode.Type1.Equals(printMode))
+                if (DtPrintMode.ApplicationMode.Equals(printMode))
                 {
                     PrintSettingsTabVisibility = Visibility.Visible;
                 }
@@ -1691,7 +1691,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
                             if (paperOrient != null && paperOrient.IsChangedValue)
                             {
                                 var targetChapterIndex = getTargetChapterIndex();
-                                if ((DtPageLayout)m_binderStatusViewModel.GetFacadeAccessAgent().GetChapterValueWithDocumentValue(targetChapterIndex, DtAttribute.PageLayout) == DtPageLayout.Type2)
+                                if ((DtPageLayout)m_binderStatusViewModel.GetFacadeAccessAgent().GetChapterValueWithDocumentValue(targetChapterIndex, DtAttribute.PageLayout) == DtPageLayout.TwoUp)
                                 {
                                     isChangedValue = true;
                                 }
@@ -1822,7 +1822,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
 
                         // マルチ用紙未対応
                         if ((i_targetAttribute == DtAttribute.PaperSize && CDtMixedPaperInformation.IsMixedPaper((int)i_value)) ||
-                            (i_targetAttribute == DtAttribute.ColorMode && (DtColorMode)i_value == DtColorMode.ColorOnly) ||
+                            (i_targetAttribute == DtAttribute.ColorMode && (DtColorMode)i_value == DtColorMode.Color) ||
                             (i_targetAttribute == DtAttribute.ColorMode && (DtColorMode)i_value == DtColorMode.Monochrome))
                         {
                             // For a mixed paper size and for the ColorOnly and Monochrome colour
@@ -1876,7 +1876,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
                     }
 
                     // 印刷範囲
-                    if (i_targetAttribute == DtAttribute.PrintArea)
+                    if (i_targetAttribute == DtAttribute.PrintAreaType)
                     {
                         // Print area has its own selectable control. Without a value from a
                         // conflict result, it is read through GetChapterValueWithDocumentValue.
@@ -1915,7 +1915,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
                         if (CDtMixedPaperInformation.IsMixedPaper(paperSize))
                         {
                             var IsSamePaperOrient = CDtMixedPaperInformation.IsSamePaperOrient(paperSize);
-                            var paperSizeID = CDtMixedPaperInformation.GetFixedPaperSizeID(paperSize, DtComponentMixedPaper.FixedComponent);
+                            var paperSizeID = CDtMixedPaperInformation.GetFixedPaperSizeID(paperSize, DtComponentMixedPaper.SmallPaper);
                             var defaultPaperSize = PaperSize.Items[0].ID;
                             // The document orientation is flipped only for a mixed paper size
                             // whose components do not share one orientation and whose fixed
@@ -1924,13 +1924,13 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
                             // document orientation is shown unchanged.
                             if (!IsSamePaperOrient && paperSizeID != defaultPaperSize)
                             {
-                                if (DtPaperOrient.Type2.Equals(documentPaperOrient))
+                                if (DtPaperOrient.Landscape.Equals(documentPaperOrient))
                                 {
-                                    paperOrient = DtPaperOrient.Type1;
+                                    paperOrient = DtPaperOrient.Portrait;
                                 }
                                 else
                                 {
-                                    paperOrient = DtPaperOrient.Type2;
+                                    paperOrient = DtPaperOrient.Landscape;
                                 }
                             }
                             else
@@ -1978,7 +1978,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
                         // hides both the order and the border line controls, and any other layout
                         // shows both. Visibility is refreshed only here, when a state for
                         // PageLayoutOrder is applied.
-                        if (pageLayout == DtPageLayout.None)
+                        if (pageLayout == DtPageLayout.OneUp)
                         {
                             PageLayoutOrder.Visibility = Visibility.Collapsed;
                             Borderline.Visibility = Visibility.Collapsed;
@@ -2287,16 +2287,16 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
                                                         var pageSize = m_binderStatusViewModel.GetFacadeAccessAgent().GetPageSize(firstPageIndex);
                                                         if (pageSize.Width <= pageSize.Height)
                                                         {
-                                                            value = DtPaperOrient.Type1;
+                                                            value = DtPaperOrient.Portrait;
                                                         }
                                                         else
                                                         {
-                                                            value = DtPaperOrient.Type2;
+                                                            value = DtPaperOrient.Landscape;
                                                         }
                                                     }
                                                     else
                                                     {
-                                                        value = DtPaperOrient.Type1;
+                                                        value = DtPaperOrient.Portrait;
                                                     }
                                                 }
                                             }
@@ -2778,7 +2778,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
                 {
                     value = PaperOrient.SelectedItem;
                 }
-                else if (i_attribute == DtAttribute.PrintArea)
+                else if (i_attribute == DtAttribute.PrintAreaType)
                 {
                     value = PrintAreaType.SelectedItem;
                 }
@@ -2845,7 +2845,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
                 // load or at the last apply. YES continues and NO stops the apply; any other
                 // answer leaves the result true. When IsFunctionable is false after the box
                 // closes, the apply stops whatever the answer.
-                if ((DtColorMode)m_documentColorMode == DtColorMode.ColorOnly)
+                if ((DtColorMode)m_documentColorMode == DtColorMode.Color)
                 {
                     var messageResult = CDtMessageBox.ShowMessageBox(getTopWindowHandle(), "MG_BND_0130", string.Empty);
                     if (IsFunctionable)
@@ -2872,7 +2872,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
                     if (!facade.IsExistChapterPageColorMode())
                     {
                         var printStyle = (DtPrintStyle)facade.GetDocumentValue(DtAttribute.PrintStyle);
-                        if (printStyle == DtPrintStyle.PrintByLayoutUnit)
+                        if (printStyle == DtPrintStyle.Booklet)
                         {
                             CDtMessageBox.ShowMessageBox(getTopWindowHandle(), "MG_BND_0219", string.Empty);
                             if (!IsFunctionable)
@@ -2947,14 +2947,14 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
             tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.PageLayout, DtAttribute.PageLayout);
             tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.PageLayoutOrder, DtAttribute.PageLayoutOrder);
             tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.Borderline, DtAttribute.Borderline);
-            tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.ManuscriptArrange, DtAttribute.Manuscript);
+            tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.ManuscriptArrange, DtAttribute.ManuscriptArrange);
             tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.ScaleAccordingPrintArea, DtAttribute.ScaleAccordingPrintArea);
-            tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.PrintAreaType, DtAttribute.PrintArea);
+            tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.PrintAreaType, DtAttribute.PrintAreaType);
             tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.PrintStyle, DtAttribute.PrintStyle);
             tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.ColorMode, DtAttribute.ColorMode);
             tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.Staple, DtAttribute.Staple);
             tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.PaperSource, DtAttribute.PaperSource);
-            tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.InsertTab, DtAttribute.InsertTab);
+            tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.InsertTab, DtAttribute.TabPaper);
             tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.InsertedSheet, DtAttribute.InsertedSheet);
             tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.InsertedSheetPrintMode, DtAttribute.InsertedSheetPrintMode);
             tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.IsHeaderLayoutedPage, DtAttribute.IsHeaderLayoutedPage);
@@ -2965,7 +2965,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
             tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.IsFooterDocumentPage, DtAttribute.IsFooterDocumentPage);
             tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.IsHeaderDocumentPageCount, DtAttribute.IsHeaderDocumentPageCount);
             tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.IsFooterDocumentPageCount, DtAttribute.IsFooterDocumentPageCount);
-            tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.PrintPageStamp, DtAttribute.PrintPageStamp);
+            tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.PrintPageStamp, DtAttribute.Stamp);
             return tableOfBindingSourceKeyAndAttributeID;
         }
 
@@ -3033,17 +3033,17 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
             var tableOfUseChapterSettingsKeyAndAttributeID = new Dictionary<DtBindingSourceKey, IList<DtAttribute>>();
             tableOfUseChapterSettingsKeyAndAttributeID.Add(DtBindingSourceKey.IsUsePaperSettings, new List<DtAttribute>() { DtAttribute.PaperSize, DtAttribute.PaperOrient });
             tableOfUseChapterSettingsKeyAndAttributeID.Add(DtBindingSourceKey.IsUsePageLayout, new List<DtAttribute>() { DtAttribute.PageLayout, DtAttribute.PageLayoutOrder, DtAttribute.Borderline });
-            tableOfUseChapterSettingsKeyAndAttributeID.Add(DtBindingSourceKey.IsUseManuscriptSettings, new List<DtAttribute>() { DtAttribute.ScaleAccordingPrintArea, DtAttribute.PrintArea, DtAttribute.Manuscript });
+            tableOfUseChapterSettingsKeyAndAttributeID.Add(DtBindingSourceKey.IsUseManuscriptSettings, new List<DtAttribute>() { DtAttribute.ScaleAccordingPrintArea, DtAttribute.PrintAreaType, DtAttribute.ManuscriptArrange });
             tableOfUseChapterSettingsKeyAndAttributeID.Add(DtBindingSourceKey.IsUsePrintStyle, new List<DtAttribute>() { DtAttribute.PrintStyle });
             tableOfUseChapterSettingsKeyAndAttributeID.Add(DtBindingSourceKey.IsUseColorMode, new List<DtAttribute>() { DtAttribute.ColorMode });
             tableOfUseChapterSettingsKeyAndAttributeID.Add(DtBindingSourceKey.IsUseStaple, new List<DtAttribute>() { DtAttribute.Staple });
             tableOfUseChapterSettingsKeyAndAttributeID.Add(DtBindingSourceKey.IsUsePaperSource, new List<DtAttribute>() { DtAttribute.PaperSource });
-            tableOfUseChapterSettingsKeyAndAttributeID.Add(DtBindingSourceKey.IsUseInsertSheet, new List<DtAttribute>() { DtAttribute.InsertTab, DtAttribute.InsertedSheet, DtAttribute.InsertedSheetPrintMode });
+            tableOfUseChapterSettingsKeyAndAttributeID.Add(DtBindingSourceKey.IsUseInsertSheet, new List<DtAttribute>() { DtAttribute.TabPaper, DtAttribute.InsertedSheet, DtAttribute.InsertedSheetPrintMode });
             tableOfUseChapterSettingsKeyAndAttributeID.Add(DtBindingSourceKey.IsUseLayoutedPageHeader, new List<DtAttribute>() { DtAttribute.IsHeaderLayoutedPage, DtAttribute.IsHeaderLayoutedPageCount });
             tableOfUseChapterSettingsKeyAndAttributeID.Add(DtBindingSourceKey.IsUseLayoutedPageFooter, new List<DtAttribute>() { DtAttribute.IsFooterLayoutedPage, DtAttribute.IsFooterLayoutedPageCount });
             tableOfUseChapterSettingsKeyAndAttributeID.Add(DtBindingSourceKey.IsUseDocumentPageHeader, new List<DtAttribute>() { DtAttribute.IsHeaderDocumentPage, DtAttribute.IsHeaderDocumentPageCount });
             tableOfUseChapterSettingsKeyAndAttributeID.Add(DtBindingSourceKey.IsUseDocumentPageFooter, new List<DtAttribute>() { DtAttribute.IsFooterDocumentPage, DtAttribute.IsFooterDocumentPageCount });
-            tableOfUseChapterSettingsKeyAndAttributeID.Add(DtBindingSourceKey.IsUseStamp, new List<DtAttribute>() { DtAttribute.PrintPageStamp });
+            tableOfUseChapterSettingsKeyAndAttributeID.Add(DtBindingSourceKey.IsUseStamp, new List<DtAttribute>() { DtAttribute.Stamp });
 
             return tableOfUseChapterSettingsKeyAndAttributeID;
         }

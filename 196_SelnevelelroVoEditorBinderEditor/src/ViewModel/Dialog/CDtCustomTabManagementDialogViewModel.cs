@@ -931,7 +931,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
 
             customPrintInfo.Shape.PaperID = i_resultData.PaperSizeId;
             // TabFormat is always reset to NoPrintInfo, whatever the stored data held.
-            customPrintInfo.Shape.TabFormat = DtTabPaperFormat.NoPrintInfo;
+            customPrintInfo.Shape.TabFormat = DtTabPaperFormat.CustomTab;
             customPrintInfo.Shape.TabCount = i_resultData.TabCount;
 
             // Only the preset's left and right edges are kept. The top is the start position and

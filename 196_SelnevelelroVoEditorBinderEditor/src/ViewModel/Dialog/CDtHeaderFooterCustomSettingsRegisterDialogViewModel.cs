@@ -223,7 +223,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
                     var headerFooterAddChange = new CDtDocumentPrintSettingsChange(
                         Facade,
                         CDtDocumentPrintSettingsChange.DtOperationType.Set,
-                        DtAttribute.アイテムの追加,
+                        DtAttribute.HeaderFooterCustomSettings,
                         itemGuid);
                     // The add must come first, because the change record is built from the Guid
                     // that AddHeaderFooterCustomSettings returns. It is then run through

@@ -813,7 +813,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
                     // binding value, including any not named here, takes NARROW. For example,
                     // Portrait bound at Left gives IMG_MARGIN_BOTH_PORT_NARROW_LEFT for the Left
                     // key.
-                    if (BindingLocation == DtBindingLocation.Top || BindingLocation == DtBindingLocation.Bottom)
+                    if (BindingLocation == DtBindingLocation.Up || BindingLocation == DtBindingLocation.Down)
                     {
                         // Topイメージ情報の追加
                         RegisterMarginImage(DtMarginImageKey.Top, "IMG_MARGIN_BOTH_PORT_LONG_TOP");

@@ -1349,7 +1349,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
                 { 
                     // ChapterPageColorMode属性が定義されていない場合、相互矛盾のメッセージを表示
                     if (!facadeAccessAgent.IsExistChapterPageColorMode() &&
-                        (DtPrintStyle)facadeAccessAgent.GetDocumentValue(DtAttribute.PrintStyle) == DtPrintStyle.Separately)
+                        (DtPrintStyle)facadeAccessAgent.GetDocumentValue(DtAttribute.PrintStyle) == DtPrintStyle.Booklet)
                     {
                         // This message is informational and its answer is not read. It blocks
                         // applying only when IsFunctionable is false afterwards.

@@ -495,7 +495,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
         /// <returns>selecting index value</returns>
         public DtPrintAreaType GetPrintAreaTypeValue()
         {
-            DtPrintAreaType value = DtPrintAreaType.Unspecified;
+            DtPrintAreaType value = DtPrintAreaType.None;
             try
             {
                 CDtDefines.Logger.LogFunctionStart(LOG_CLASS_NAME + "GetPrintAreaTypeValue");
@@ -553,7 +553,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
         public DtManuscriptArrange GetManuscriptArrangeValue()
         {
             // LeftOnly is returned when no data was set or nothing is selected.
-            DtManuscriptArrange value = DtManuscriptArrange.LeftOnly;
+            DtManuscriptArrange value = DtManuscriptArrange.LeftTop;
             try
             {
                 CDtDefines.Logger.LogFunctionStart(LOG_CLASS_NAME + "GetManuscriptArrangeValue");

@@ -868,7 +868,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.DragDrop
                                 if (i_dragInformation.IsDropToAfterTarget == true)
                                 {
                                     DtChapterPossibleEdit possibleEdit = cacheDataManager.GetChapterPossibleEdit(i_dragInformation.TargetItemIndex);
-                                    if ((possibleEdit & DtChapterPossibleEdit.AddPage) == DtChapterPossibleEdit.AddPage)
+                                    if ((possibleEdit & DtChapterPossibleEdit.Insert) == DtChapterPossibleEdit.Insert)
                                     {
                                         result = true;
                                     }
@@ -930,7 +930,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.DragDrop
                                 //章の移動可能判定
                                 CDtCompositionPlace toPagePosition = cacheDataManager.GetPositionFromPageIndex(i_dragInformation.TargetItemIndex);
                                 DtChapterPossibleEdit chapterPossibleEdit = cacheDataManager.GetChapterPossibleEdit(toPagePosition.ChapterIndex);
-                                if ((chapterPossibleEdit & DtChapterPossibleEdit.AddPage) == DtChapterPossibleEdit.AddPage)
+                                if ((chapterPossibleEdit & DtChapterPossibleEdit.Insert) == DtChapterPossibleEdit.Insert)
                                 {
                                     result = true;
                                 }
@@ -1150,7 +1150,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.DragDrop
                                 if (i_dragInformation.IsDropToAfterTarget == true)
                                 {
                                     DtChapterPossibleEdit possibleEdit = cacheDataManager.GetChapterPossibleEdit(i_dragInformation.TargetItemIndex);
-                                    if ((possibleEdit & DtChapterPossibleEdit.AddPage) == DtChapterPossibleEdit.AddPage)
+                                    if ((possibleEdit & DtChapterPossibleEdit.Insert) == DtChapterPossibleEdit.Insert)
                                     {
                                         result = true;
                                     }
@@ -1189,7 +1189,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.DragDrop
                             {
                                 CDtCompositionPlace toPagePosition = cacheDataManager.GetPositionFromPageIndex(i_dragInformation.TargetItemIndex);
                                 DtChapterPossibleEdit chapterPossibleEdit = cacheDataManager.GetChapterPossibleEdit(toPagePosition.ChapterIndex);
-                                if ((chapterPossibleEdit & DtChapterPossibleEdit.AddPage) == DtChapterPossibleEdit.AddPage)
+                                if ((chapterPossibleEdit & DtChapterPossibleEdit.Insert) == DtChapterPossibleEdit.Insert)
                                 {
                                     result = true;
                                 }
@@ -1253,19 +1253,19 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.DragDrop
                             // Each page edit flag maps to exactly one flag: InternalMoving to
                             // MoveInside, ExternalMoving to MoveOutside, InternalCloning to
                             // CloneInside and ExternalCloning to CloneOutside.
-                            if ((sourceData.PossibleEdit & DtPagePossibleEdit.InternalMoving) == DtPagePossibleEdit.InternalMoving)
+                            if ((sourceData.PossibleEdit & DtPagePossibleEdit.Move) == DtPagePossibleEdit.Move)
                             {
                                 possibleMoveAndClone |= DtPossibleMoveAndClone.MoveInside;
                             }
-                            if ((sourceData.PossibleEdit & DtPagePossibleEdit.ExternalMoving) == DtPagePossibleEdit.ExternalMoving)
+                            if ((sourceData.PossibleEdit & DtPagePossibleEdit.Move) == DtPagePossibleEdit.Move)
                             {
                                 possibleMoveAndClone |= DtPossibleMoveAndClone.MoveOutside;
                             }
-                            if ((sourceData.PossibleEdit & DtPagePossibleEdit.InternalCloning) == DtPagePossibleEdit.InternalCloning)
+                            if ((sourceData.PossibleEdit & DtPagePossibleEdit.Clone) == DtPagePossibleEdit.Clone)
                             {
                                 possibleMoveAndClone |= DtPossibleMoveAndClone.CloneInside;
                             }
-                            if ((sourceData.PossibleEdit & DtPagePossibleEdit.ExternalCloning) == DtPagePossibleEdit.ExternalCloning)
+                            if ((sourceData.PossibleEdit & DtPagePossibleEdit.Clone) == DtPagePossibleEdit.Clone)
                             {
                                 possibleMoveAndClone |= DtPossibleMoveAndClone.CloneOutside;
                             }

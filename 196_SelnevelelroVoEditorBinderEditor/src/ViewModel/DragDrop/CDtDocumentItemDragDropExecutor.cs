@@ -210,10 +210,10 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.DragDrop {
                 DtComunicationKind comunicationKind = (DtComunicationKind)i_communicationData.ComunicationKind;
                 // Kinds other than the before-move and after-move communications are ignored.
                 switch (comunicationKind) {
-                    case DtComunicationKind.BeforeMoveToOtherEditor:    // 他エディターに移動する前に行う通信
+                    case DtComunicationKind.PrepareMoveToOtherPage:    // 他エディターに移動する前に行う通信
                         preprocessForDroppingOutside(i_binderStatusViewModel, otherEditorData);
                         break;
-                    case DtComunicationKind.AfterMoveToOtherEditor:     // 他エディターに移動した後に行う通信
+                    case DtComunicationKind.ComplateMoveToOtherPage:     // 他エディターに移動した後に行う通信
                         postprocessForDroppingOutside(i_binderStatusViewModel, otherEditorData);
                         break;
                     default:

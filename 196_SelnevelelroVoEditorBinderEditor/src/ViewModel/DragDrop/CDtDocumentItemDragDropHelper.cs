@@ -93,7 +93,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.DragDrop
                 foreach (int index in documentItemsSourceData.SourceItemIndexList)
                 {
                     DtChapterPossibleEdit itemEdit = cacheDataManager.GetChapterPossibleEdit(index);
-                    if (!itemEdit.HasFlag(DtChapterPossibleEdit.Page))
+                    if (!itemEdit.HasFlag(DtChapterPossibleEdit.Move))
                     {
                         // Each missing chapter flag masks out one direction. No Page clears
                         // MoveInside, no Move clears MoveOutside, no OutputTarget clears
@@ -106,7 +106,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.DragDrop
                         possibleMoveAndClone &= DtPossibleMoveAndClone.MoveInside | DtPossibleMoveAndClone.CloneInside | DtPossibleMoveAndClone.CloneOutside;
                     }
 
-                    if (!itemEdit.HasFlag(DtChapterPossibleEdit.OutputTarget))
+                    if (!itemEdit.HasFlag(DtChapterPossibleEdit.Clone))
                     {
                         possibleMoveAndClone &= DtPossibleMoveAndClone.MoveInside | DtPossibleMoveAndClone.MoveOutside | DtPossibleMoveAndClone.CloneOutside;
                     }
@@ -125,7 +125,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.DragDrop
                 foreach (int pageIndex in documentItemsSourceData.SourceItemIndexList)
                 {
                     DtPagePossibleEdit pageEdit = cacheDataManager.GetPagePossibleEdit(pageIndex);
-                    if (!pageEdit.HasFlag(DtPagePossibleEdit.Header))
+                    if (!pageEdit.HasFlag(DtPagePossibleEdit.Move))
                     {
                         // The same one-bit-per-flag rule applies as for chapters, using the page
                         // flags Header, Move, OutputTarget and Clone.
@@ -137,7 +137,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.DragDrop
                         possibleMoveAndClone &= DtPossibleMoveAndClone.MoveInside | DtPossibleMoveAndClone.CloneInside | DtPossibleMoveAndClone.CloneOutside;
                     }
 
-                    if (!pageEdit.HasFlag(DtPagePossibleEdit.OutputTarget))
+                    if (!pageEdit.HasFlag(DtPagePossibleEdit.Clone))
                     {
                         possibleMoveAndClone &= DtPossibleMoveAndClone.MoveInside | DtPossibleMoveAndClone.MoveOutside | DtPossibleMoveAndClone.CloneOutside;
                     }
@@ -498,7 +498,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.DragDrop
                 using (new StreamReader(lockFilePath))
                 {
                     CDtEditorComunicationData communicationData = null;
-                    communicationData = createDragDropCommunicationData(i_dropInformation, i_binderStatusViewModel.Utility, DtComunicationKind.Move, sourceTempfolderPath);
+                    communicationData = createDragDropCommunicationData(i_dropInformation, i_binderStatusViewModel.Utility, DtComunicationKind.PrepareMoveToOtherPage, sourceTempfolderPath);
 
                     // 他ビューに通知を送信｡
                     i_binderStatusViewModel.CommonStatusViewModel.RequestCommunicationEditor(communicationData);
@@ -508,7 +508,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.DragDrop
                     undoResult = i_binderStatusViewModel.GetDocumentEditProcessor().DragDropOutsideDocument(sourceTempfolderPath, i_toPosition);
 
                     // 他ビューに通知を送信｡
-                    communicationData.ComunicationKind = DtComunicationKind.Finish;
+                    communicationData.ComunicationKind = DtComunicationKind.ComplateMoveToOtherPage;
                     // Finish reuses the same communication data with only the kind changed. It is
                     // sent only when the import returned without throwing.
                     i_binderStatusViewModel.CommonStatusViewModel.RequestCommunicationEditor(communicationData);

@@ -469,8 +469,8 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Utility
                 if (!m_isInitializedPrintSettingsControlData && !m_binderStatusViewModel.IsApplyTemplateAtStartup)
                 {
                     // 文書種別がキャッシュ対象の場合
-                    if (l_documentType == DtDocumentType.CABOOKLET
-                        || l_documentType == DtDocumentType.MANUSCRIPT)
+                    if (l_documentType == DtDocumentType.Iwb
+                        || l_documentType == DtDocumentType.Iwd)
                     {
                         // デバイスキャッシュがロード済み　且　競合キャッシュロード完了
                         if (FacadeAgent.IsLoadedDeviceCache(l_printerName) &&
@@ -518,8 +518,8 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Utility
                     // 未初期化で、起動時のテンプレート適用でない場合はキャッシュファイルを保存する
                     if (!m_isInitializedPrintSettingsControlData && !m_binderStatusViewModel.IsApplyTemplateAtStartup)
                     {
-                        if (l_documentType == DtDocumentType.CABOOKLET
-                            || l_documentType == DtDocumentType.MANUSCRIPT)
+                        if (l_documentType == DtDocumentType.Iwb
+                            || l_documentType == DtDocumentType.Iwd)
                         {
                             // デバイス設定変更を実行していないことおよびプリンター名が空でない場合のみ
                             if (!m_binderStatusViewModel.CommonStatusViewModel.IsExecutDeviceSettingChange && !string.IsNullOrEmpty(l_printerName))
@@ -1077,8 +1077,8 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Utility
             // be null here, because the List constructor and Contains would throw.
             if (!i_updateAlternativeList.Contains(DtAlternativeKind.PaperSizeDefinition))
             {
-                if (i_changedAttributeList.Contains(DtAttribute.PaperLongEdgeLength) ||
-                    i_changedAttributeList.Contains(DtAttribute.PaperShortEdgeLength) ||
+                if (i_changedAttributeList.Contains(DtAttribute.PaperHeight) ||
+                    i_changedAttributeList.Contains(DtAttribute.PaperWidth) ||
                     i_changedAttributeList.Contains(DtAttribute.PaperOrient))
                 {
                     l_updateAlternativeList.Add(DtAlternativeKind.PaperSizeDefinition);
@@ -1114,10 +1114,10 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Utility
                 io_result.PrintModeData.IsVisible = false;
                 io_result.PrintModeData.IsEnable = false;
                 // デフォルト印刷モードを設定
-                io_result.PrintModeData.Value = DtPrintMode.Normal;
+                io_result.PrintModeData.Value = DtPrintMode.ApplicationMode;
             }
             // ドライバ種別が対象の場合
-            else if (DtDeviceDriverType.CwPCL.Equals(this.FacadeAgent.GetDriverType()))
+            else if (DtDeviceDriverType.Pdl.Equals(this.FacadeAgent.GetDriverType()))
             {
                 DtPrintMode printMode = this.FacadeAgent.GetPrintMode();
 
@@ -1139,7 +1139,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Utility
             {
                 io_result.PrintModeData.IsVisible = false;
                 io_result.PrintModeData.IsEnable = false;
-                io_result.PrintModeData.Value = DtPrintMode.Normal;
+                io_result.PrintModeData.Value = DtPrintMode.ApplicationMode;
             }
         }
 
@@ -1154,7 +1154,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Utility
             io_result.PreviewWithColorMode.Value = m_binderStatusViewModel.SettingsManager.IsPreviewWithColorMode;
 
             // 印刷モードがネイティブモード時のみ使用可
-            if ((DtPrintMode)io_result.PrintModeData.Value == DtPrintMode.Native)
+            if ((DtPrintMode)io_result.PrintModeData.Value == DtPrintMode.ApplicationMode)
             {
                 if (!m_binderStatusViewModel.ProtectionMode)
                 {
@@ -1313,83 +1313,83 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Utility
                     //         CDtVisibilityControlData.DtInvalidShowing.Collapsed=折りたたみ
                     //         CDtVisibilityControlData.DtInvalidShowing.Individual=個別設定
                     new CDtVisibilityControlData(
-                        DtAttribute.SizeMagnifyScaleSpec,
+                        DtAttribute.ManuscriptScaleRate,
                         new List<DtAttribute>() { DtAttribute.PageLayout },
                         false,
                         CDtVisibilityControlData.DtInvalidShowing.Collapsed),
                     new CDtVisibilityControlData(
-                        DtAttribute.CoverSource,
+                        DtAttribute.FrontCoverSource,
                         null,
                         true,
                         CDtVisibilityControlData.DtInvalidShowing.Disable),
                     new CDtVisibilityControlData(
                         DtAttribute.CoverPageNum,
-                        new List<DtAttribute>() { DtAttribute.CoverSource },
+                        new List<DtAttribute>() { DtAttribute.FrontCoverSource },
                         true,
                         CDtVisibilityControlData.DtInvalidShowing.Collapsed),
                     new CDtVisibilityControlData(
-                        DtAttribute.PrintWay,
+                        DtAttribute.PrintStyle,
                         null,
                         false,
                         CDtVisibilityControlData.DtInvalidShowing.Disable),
                     new CDtVisibilityControlData(
                         DtAttribute.Duplex,
-                        new List<DtAttribute> { DtAttribute.MergeOutputPaper, DtAttribute.PrintWay },
+                        new List<DtAttribute> { DtAttribute.MergeOutputPaper, DtAttribute.PrintStyle },
                         false,
                         CDtVisibilityControlData.DtInvalidShowing.Individual),
                     new CDtVisibilityControlData(
-                        DtAttribute.BindingDirection,
-                        new List<DtAttribute>() { DtAttribute.PrintWay },
+                        DtAttribute.BindingLocation,
+                        new List<DtAttribute>() { DtAttribute.PrintStyle },
                         true,
                         CDtVisibilityControlData.DtInvalidShowing.Collapsed),
                     new CDtVisibilityControlData(
                         DtAttribute.BindingMarginWidth,
-                        new List<DtAttribute>() { DtAttribute.PrintWay, DtAttribute.BindingDirection },
+                        new List<DtAttribute>() { DtAttribute.PrintStyle, DtAttribute.BindingLocation },
                         true,
                         CDtVisibilityControlData.DtInvalidShowing.Collapsed),
                     new CDtVisibilityControlData(
                         DtAttribute.BookletBindMargin,
-                        new List<DtAttribute> { DtAttribute.PrintWay },
+                        new List<DtAttribute> { DtAttribute.PrintStyle },
                         true,
                         CDtVisibilityControlData.DtInvalidShowing.Collapsed),
                     new CDtVisibilityControlData(
-                        DtAttribute.BookletBindingDirection,
-                        new List<DtAttribute> { DtAttribute.PrintWay, DtAttribute.BookletBindMargin },
+                        DtAttribute.BookOpening,
+                        new List<DtAttribute> { DtAttribute.PrintStyle, DtAttribute.BookletBindMargin },
                         true,
                         CDtVisibilityControlData.DtInvalidShowing.Collapsed),
                     new CDtVisibilityControlData(
-                        DtAttribute.BookletFinishingFold,
-                        new List<DtAttribute>() { DtAttribute.PrintWay },
+                        DtAttribute.Folding,
+                        new List<DtAttribute>() { DtAttribute.PrintStyle },
                         true,
                         CDtVisibilityControlData.DtInvalidShowing.Collapsed),
                     new CDtVisibilityControlData(
                         DtAttribute.Cover,
-                        new List<DtAttribute>() { DtAttribute.PrintWay },
+                        new List<DtAttribute>() { DtAttribute.PrintStyle },
                         true,
                         CDtVisibilityControlData.DtInvalidShowing.Collapsed),
                     new CDtVisibilityControlData(
-                        DtAttribute.BookletFinishingPosition,
-                        new List<DtAttribute>() { DtAttribute.PrintWay },
+                        DtAttribute.StaplePosition,
+                        new List<DtAttribute>() { DtAttribute.PrintStyle },
                         true,
                         CDtVisibilityControlData.DtInvalidShowing.Collapsed),
                     new CDtVisibilityControlData(
-                        DtAttribute.PaperLongEdgeLength,
-                        new List<DtAttribute>() { DtAttribute.PrintWay, DtAttribute.Cover },
+                        DtAttribute.PaperHeight,
+                        new List<DtAttribute>() { DtAttribute.PrintStyle, DtAttribute.Cover },
                         true,
                         CDtVisibilityControlData.DtInvalidShowing.Individual),
                     new CDtVisibilityControlData(
-                        DtAttribute.PaperShortEdgeLength,
-                        new List<DtAttribute> { DtAttribute.PrintWay, DtAttribute.Cover },
+                        DtAttribute.PaperWidth,
+                        new List<DtAttribute> { DtAttribute.PrintStyle, DtAttribute.Cover },
                         true,
                         CDtVisibilityControlData.DtInvalidShowing.Individual),
                     new CDtVisibilityControlData(
                         DtAttribute.PaperOrient,
-                        new List<DtAttribute> { DtAttribute.PrintWay, DtAttribute.Cover },
+                        new List<DtAttribute> { DtAttribute.PrintStyle, DtAttribute.Cover },
                         true,
                         CDtVisibilityControlData.DtInvalidShowing.Individual),
                     new CDtVisibilityControlData(
                         DtAttribute.PaperSizeUnit,
-                        new List<DtAttribute> { DtAttribute.PrintWay, DtAttribute.Cover },
+                        new List<DtAttribute> { DtAttribute.PrintStyle, DtAttribute.Cover },
                         true,
                         CDtVisibilityControlData.DtInvalidShowing.Individual),
                     new CDtVisibilityControlData(
@@ -1413,12 +1413,12 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Utility
                         true,
                         CDtVisibilityControlData.DtInvalidShowing.Disable),
                     new CDtVisibilityControlData(
-                        DtAttribute.ImpositionOrderForMultipageLayout,
+                        DtAttribute.PageLayoutOrder,
                         null,
                         true,
                         CDtVisibilityControlData.DtInvalidShowing.Disable),
                     new CDtVisibilityControlData(
-                        DtAttribute.PrintAreaMarginSetting,
+                        DtAttribute.MarginArea,
                         null,
                         true,
                         CDtVisibilityControlData.DtInvalidShowing.Disable),
@@ -1490,7 +1490,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Utility
                 this.FacadeAgent.GetPrintMode();
 
             // ネイティブモード以外
-            if (!DtPrintMode.Native.Equals(l_PrintMode))
+            if (!DtPrintMode.ApplicationMode.Equals(l_PrintMode))
             {
                 // 印刷モードが変更されている場合
                 if (i_isChangedPrintMode)
@@ -1533,14 +1533,14 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Utility
             {
                 // 製本余白設定・冊子詳細設定パネル表示状態の作成を行う
                 // 印刷モードが変更されている場合或いは印刷方法が変更されている場合
-                if ((i_isChangedPrintMode) || (i_changedAttributeList.Contains(DtAttribute.PrintWay)))
+                if ((i_isChangedPrintMode) || (i_changedAttributeList.Contains(DtAttribute.PrintStyle)))
                 {
                     // 冊子詳細設定
                     bool isVisibleBookletSetting = false;
                     // 製本余白設定
                     bool isVisibleBindingSetting = false;
 
-                    if ((int)FacadeAgent.GetDocumentValue(DtAttribute.PrintWay) != (int)DtBookletFinishingType.PerfectBinding)
+                    if ((int)FacadeAgent.GetDocumentValue(DtAttribute.PrintStyle) != (int)DtPrintStyle.PerfectBinding)
                     {
                         // 製本余白設定を表示
                         isVisibleBindingSetting = true;
@@ -1564,7 +1564,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Utility
                 }
 
                 // 出力設定パネル表示状態の作成を行う
-                if (i_isChangedPrintMode || i_validAttributeList.ContainsKey(DtAttribute.PrintAreaCustomSetting) ||
+                if (i_isChangedPrintMode || i_validAttributeList.ContainsKey(DtAttribute.PrintableArea) ||
                     i_validAttributeList.ContainsKey(DtAttribute.PrintAreaType))
                 {
                     bool isVisibilityMediaProperty = false;
@@ -1572,10 +1572,10 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Utility
                     // When the usable list lacks an attribute, the facade is asked directly, so
                     // the decision does not depend on which attributes the caller passed.
                     bool l_isValidFrame;
-                    if (!i_validAttributeList.TryGetValue(DtAttribute.PrintAreaCustomSetting,
+                    if (!i_validAttributeList.TryGetValue(DtAttribute.PrintableArea,
                             out l_isValidFrame))
                     {
-                        l_isValidFrame = this.FacadeAgent.IsUsableDocumentAttribute(DtAttribute.PrintAreaCustomSetting);
+                        l_isValidFrame = this.FacadeAgent.IsUsableDocumentAttribute(DtAttribute.PrintableArea);
                     }
                     bool l_isValidJpegTiff;
                     if (!i_validAttributeList.TryGetValue(DtAttribute.PrintAreaType,
@@ -1718,7 +1718,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Utility
                 this.FacadeAgent.GetPrintMode();
 
             // ネイティブモードではなく、印刷モードの影響を受ける場合
-            if (!DtPrintMode.Native.Equals(l_PrintMode) && i_visibilityControlData.AffectByPrintMode == true)
+            if (!DtPrintMode.ApplicationMode.Equals(l_PrintMode) && i_visibilityControlData.AffectByPrintMode == true)
             {
                 l_isVisibility = false;
             }
@@ -1742,8 +1742,8 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Utility
                         if (DtAttribute.Duplex.Equals(i_visibilityControlData.Attribute))
                         {
                             // 印刷方法が冊子でない場合
-                            if ((int)this.FacadeAgent.GetDocumentValue(DtAttribute.PrintWay)
-                                != (int)DtBookletFinishingType.PerfectBinding)
+                            if ((int)this.FacadeAgent.GetDocumentValue(DtAttribute.PrintStyle)
+                                != (int)DtPrintStyle.PerfectBinding)
                             {
                                 l_isVisibility = true;
                             }
@@ -1813,10 +1813,10 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Utility
                         if (io_result.PrintSettingsDataList.ContainsKey(attribute))
                         {
                             CDtAlternativeResourceConvertCondition l_itemIconSrcCondition = new CDtAlternativeResourceConvertCondition();
-                            DtPaperOrient l_paperOrientSRC = DtPaperOrient.ShortEdge;
+                            DtPaperOrient l_paperOrientSRC = DtPaperOrient.Portrait;
                             // When PageLayout or PrintOrient is absent from the cached data, the
                             // icon conditions fall back to ShortEdge and Single.
-                            DtPageLayout l_pageLayoutSRC = DtPageLayout.Single;
+                            DtPageLayout l_pageLayoutSRC = DtPageLayout.OneUp;
 
                             // アイコン取得条件となる値を取得する
                             if (io_result.PrintSettingsDataList.ContainsKey(DtAttribute.PageLayout))
@@ -1836,7 +1836,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Utility
                                     l_itemIconSrcCondition.PageLayout = l_pageLayoutSRC;
                                     break;
                                 // ページレイアウトの影響を受ける場合
-                                case DtAttribute.SizeMagnifyScaleSpec:
+                                case DtAttribute.ManuscriptScaleRate:
                                     l_itemIconSrcCondition.PageLayout = l_pageLayoutSRC;
                                     break;
                                 // 用紙方向の影響を受ける場合
@@ -1855,7 +1855,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Utility
                             // l_controlItemList, in the same order.
                             var l_itemIconSrcs =
                                     FacadeAgent.GetPrintSettingsAlternative(l_alternorive,
-                                        DtPrintMode.Native, l_alternativeItemList, l_itemIconSrcCondition);
+                                        DtPrintMode.ApplicationMode, l_alternativeItemList, l_itemIconSrcCondition);
                             for (int k = 0; k < l_controlItemList.Count; k++)
                             {
                                 l_controlItemList[k].IconSource = l_itemIconSrcs[k].IconSource;

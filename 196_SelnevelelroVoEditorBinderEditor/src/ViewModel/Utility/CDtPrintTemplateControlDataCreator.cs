@@ -520,7 +520,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Utility {
                     try {
                         if (!isPrintTemplateUpdateCanceled()) {
                             // Get the print template
-                            var printTemplate = m_binderStatusViewModel.GetFacadeAccessAgent().GetTemplateItemFromFileName(templateFileName, DtGetTemplateItemMode.None);
+                            var printTemplate = m_binderStatusViewModel.GetFacadeAccessAgent().GetTemplateItemFromFileName(templateFileName, DtGetTemplateItemMode.Normal);
 
                             // It joins if the acquired data
                             if (printTemplate != null) {
@@ -681,7 +681,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Utility {
                     try {
                         if (!isPrintTemplateUpdateCanceled()) {
                             // Get the print template
-                            var printTemplate = m_binderStatusViewModel.GetFacadeAccessAgent().GetTemplateItemFromFileName(templateFileName, DtGetTemplateItemMode.None);
+                            var printTemplate = m_binderStatusViewModel.GetFacadeAccessAgent().GetTemplateItemFromFileName(templateFileName, DtGetTemplateItemMode.Normal);
                             if (printTemplate == null) {
                                 // A template that cannot be read gets no conflict data; the view
                                 // keeps the entry from the first pass.
@@ -801,7 +801,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Utility {
 
                                         // For direct copy N-up of a normal template, a change of page format or fixed page N-up also makes it unusable
                                         if (!i_isPresetTemplate && convertedTemplateAttr.Value == DtAttribute.DirectCopyNup) {
-                                            if (conflictResultData.AttributeID == DtAttribute.PageFormat || conflictResultData.AttributeID == DtAttribute.FixedPageNup) {
+                                            if (conflictResultData.AttributeID == DtAttribute.PageLayout || conflictResultData.AttributeID == DtAttribute.FixedPageNup) {
                                                 // Usable only if the value is unchanged by the conflict processing
                                                 usable = CDtPrintSettingsUtility.AttributeValueEquals(conflictResultData.BeforeValue, conflictResultData.AfterValue);
                                             }
@@ -979,7 +979,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Utility {
 
                 // The guide page type is left out of the tooltip when the page layout is two
                 // sheet.
-                if (templateAttr == DtTemplateAttribute.GuidePageType && (DtPageLayout) i_templatePrintSettings.GetValue(DtAttribute.PageLayout) == DtPageLayout.Twosheet) {
+                if (templateAttr == DtTemplateAttribute.PageLayout && (DtPageLayout) i_templatePrintSettings.GetValue(DtAttribute.PageLayout) == DtPageLayout.TwoUp) {
                     isAdd = false;
                 }
 

@@ -423,7 +423,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                         taskParameter.UITaskScheduler = i_scheduler;
 
                         // Specifies the process.
-                        String newTaskKey = m_binderStatusViewModel.ThreadOrderControl.SetTask((param) => threadProcedure(param), taskParameter, cancellationTokenSource);
+                        String newTaskKey = m_binderStatusViewModel.ThreadOrderControl.SetTask((param) => threadProcedure(param), taskParameter, cancellationTokenSource, null, 0);
 
                         // Changes the handling after processing end.
                         (m_binderStatusViewModel.ThreadOrderControl.GetSource(newTaskKey) as Task).ContinueWith((task) => this.handleImageCreationTaskResult(task), i_scheduler);
@@ -607,7 +607,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                                 eventArgs.Image = image;
 
                                 // Sets warning when free disk space was not enough.
-                                if (warning.HasFlag(DtPageImageWarning.DtFreeSpaceWasNotEnough))
+                                if (warning.HasFlag(DtPageImageWarning.NotSufficientMemoryStop))
                                 {
                                     // The disk warning is reported only together with an image.
                                     eventArgs.Warning |= DtImageWarning.DiskFreeSpaceNotEnough;

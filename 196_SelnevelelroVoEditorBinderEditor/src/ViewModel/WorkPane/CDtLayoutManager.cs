@@ -486,8 +486,8 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                         case DtPrintStyle.Booklet:
                             print_style = 2;
                             break;
-                        case DtPrintStyle.Normal:
-                        case DtPrintStyle.Staple:
+                        case DtPrintStyle.OneSide:
+                        case DtPrintStyle.BothSides:
                         default:
                             print_style = 1;
                             break;
@@ -570,7 +570,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                             // closes with it as the last item, since row_items_count already
                             // includes it. If it overflowed and was carried, the carried item is
                             // emitted at once as a row of its own.
-                            if (DtPrintStyle.Staple.Equals(printStyle))
+                            if (DtPrintStyle.BothSides.Equals(printStyle))
                             {
                                 CDtRowInformation rowInfo = null;
                                 if (isWorkWhile)
@@ -753,7 +753,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                                 {
                                     isVerticalCentering = true;
                                 }
-                                else if (DtPrintStyle.Staple.Equals(printPage.ImageInformation.PrintStyle)
+                                else if (DtPrintStyle.BothSides.Equals(printPage.ImageInformation.PrintStyle)
                                     && 1 < rowInformation.ItemCount)
                                 {
                                     // A stapled page shorter than its row is centred vertically

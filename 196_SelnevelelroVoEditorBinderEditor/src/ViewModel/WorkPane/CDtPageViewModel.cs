@@ -403,7 +403,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                     switch (this.LayoutOrder)
                     {
                         case DtPageLayoutOrder.LeftToRight:
-                        case DtPageLayoutOrder.LeftToRightDown:
+                        case DtPageLayoutOrder.AcrossFromUpperLeft:
                             if (i_direction == DtDirection.Left)
                             {
                                 param = true;
@@ -415,7 +415,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                             break;
 
                         case DtPageLayoutOrder.RightToLeft:
-                        case DtPageLayoutOrder.RightToLeftDown:
+                        case DtPageLayoutOrder.AcrossFromUpperRight:
                             if (i_direction == DtDirection.Left)
                             {
                                 param = false;
@@ -438,9 +438,9 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                             }
                             break;
 
-                        case DtPageLayoutOrder.TopToBottomLeft:
+                        case DtPageLayoutOrder.DownFromUpperLeft:
                         // For these two orders, Bottom counts as before and Top as after.
-                        case DtPageLayoutOrder.BottomToTop:
+                        case DtPageLayoutOrder.UpperFromLowerLeft:
                             if (i_direction == DtDirection.Top)
                             {
                                 param = false;
@@ -491,15 +491,15 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                 // Divided pages and horizontal orders split at half the width, and vertical orders
                 // at half the height. An unlisted order throws.
                 if (this.Layout == DtPageLayout.Divided
-                    || this.LayoutOrder == DtPageLayoutOrder.RightToLeftDown
+                    || this.LayoutOrder == DtPageLayoutOrder.AcrossFromUpperRight
                     || this.LayoutOrder == DtPageLayoutOrder.RightToLeft
-                    || this.LayoutOrder == DtPageLayoutOrder.LeftToRightDown
+                    || this.LayoutOrder == DtPageLayoutOrder.AcrossFromUpperLeft
                     || this.LayoutOrder == DtPageLayoutOrder.LeftToRight)
                 {
                     direciton = this.isPositionLeftWithinDivisionArea(i_position) ? DtDirection.Left : DtDirection.Right;
                 }
-                else if (this.LayoutOrder == DtPageLayoutOrder.TopToBottomLeft
-                    || this.LayoutOrder == DtPageLayoutOrder.BottomToTop
+                else if (this.LayoutOrder == DtPageLayoutOrder.DownFromUpperLeft
+                    || this.LayoutOrder == DtPageLayoutOrder.UpperFromLowerLeft
                     || this.LayoutOrder == DtPageLayoutOrder.TopToBottomRight
                     || this.LayoutOrder == DtPageLayoutOrder.TopToBottom)
                 {
@@ -571,7 +571,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                 switch (this.LayoutOrder)
                 {
                     case DtPageLayoutOrder.LeftToRight:
-                    case DtPageLayoutOrder.LeftToRightDown:
+                    case DtPageLayoutOrder.AcrossFromUpperLeft:
                         if (i_isBefore)
                         {
                             direction = DtDirection.Left;
@@ -584,7 +584,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                         break;
 
                     case DtPageLayoutOrder.RightToLeft:
-                    case DtPageLayoutOrder.RightToLeftDown:
+                    case DtPageLayoutOrder.AcrossFromUpperRight:
                         // For right-to-left orders before maps to Right, matching
                         // IsBeforeDirection, where Right is before.
                         if (!i_isBefore)
@@ -611,8 +611,8 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
 
                         break;
 
-                    case DtPageLayoutOrder.TopToBottomLeft:
-                    case DtPageLayoutOrder.BottomToTop:
+                    case DtPageLayoutOrder.DownFromUpperLeft:
+                    case DtPageLayoutOrder.UpperFromLowerLeft:
 
                         if (!i_isBefore)
                         {

@@ -244,7 +244,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
 
                         if (needsClearCache)
                         {
-                            bool isForceUpdatableImage = information.Effect.Equals(DtImageUpdateEffect.UserPreference);
+                            bool isForceUpdatableImage = i_information.Effect.Equals(DtImageUpdateEffect.FadeIn);
                             // The old page is read from m_printPages rather than
                             // createdCollection, because createdCollection[imageNoIndex] is
                             // overwritten just below. While no earlier entry in this loop has
@@ -438,10 +438,10 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
             string returns = string.Empty;
             switch (i_printStyle)
             {
-                case DtPrintStyle.Standard:
+                case DtPrintStyle.OneSide:
                     returns = "PREVIEW_FRAME_PAGE_NAME_FRONT_COVER";
                     break;
-                case DtPrintStyle.DoubleSideStaple:
+                case DtPrintStyle.BothSides:
                     if (i_paperSide.Equals(DtPaperSide.Front))
                     {
                         returns = "PREVIEW_FRAME_PAGE_NAME_FRONT_COVER_FRONT_SIDE";
@@ -481,10 +481,10 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
             string returns = string.Empty;
             switch (i_printStyle)
             {
-                case DtPrintStyle.Standard:
+                case DtPrintStyle.OneSide:
                     returns = "PREVIEW_FRAME_PAGE_NAME_BACK_COVER";
                     break;
-                case DtPrintStyle.DoubleSideStaple:
+                case DtPrintStyle.BothSides:
                     if (i_paperSide.Equals(DtPaperSide.Front))
                     {
                         returns = "PREVIEW_FRAME_PAGE_NAME_BACK_COVER_FRONT_SIDE";
@@ -511,10 +511,10 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
             string returns = string.Empty;
             switch (i_printStyle)
             {
-                case DtPrintStyle.Standard:
+                case DtPrintStyle.OneSide:
                     returns = "PREVIEW_FRAME_PAGE_NAME_TAB_PAPER";
                     break;
-                case DtPrintStyle.DoubleSideStaple:
+                case DtPrintStyle.BothSides:
                     if (i_paperSide.Equals(DtPaperSide.Front))
                     {
                         returns = "PREVIEW_FRAME_PAGE_NAME_TAB_PAPER_FRONT_SIDE";
@@ -541,10 +541,10 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
             string returns = string.Empty;
             switch (i_printStyle)
             {
-                case DtPrintStyle.Standard:
+                case DtPrintStyle.OneSide:
                     returns = "PREVIEW_FRAME_PAGE_NAME_INSERTED_SHEET";
                     break;
-                case DtPrintStyle.DoubleSideStaple:
+                case DtPrintStyle.BothSides:
                     if (i_paperSide.Equals(DtPaperSide.Front))
                     {
                         returns = "PREVIEW_FRAME_PAGE_NAME_INSERTED_SHEET_FRONT_SIDE";
@@ -575,11 +575,11 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
             {
                 // Any other PrintStyle keeps MARGIN_ONE_SIDE but still goes through the equalising
                 // step below.
-                if (i_information.PrintStyle.Equals(DtPrintStyle.Standard))
+                if (i_information.PrintStyle.Equals(DtPrintStyle.OneSide))
                 {
                     returns = CDtWorkPaneDefines.MARGIN_ONE_SIDE;
                 }
-                else if (i_information.PrintStyle.Equals(DtPrintStyle.DoubleSideStaple))
+                else if (i_information.PrintStyle.Equals(DtPrintStyle.BothSides))
                 {
                     if (i_information.PaperSide.Equals(DtPaperSide.Front))
                     {

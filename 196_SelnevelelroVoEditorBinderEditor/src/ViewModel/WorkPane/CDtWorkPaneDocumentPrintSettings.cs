@@ -83,7 +83,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
         /// </summary>
         private void initialize()
         {
-            this.PrintStyle = DtPrintStyle.Page;
+            this.PrintStyle = DtPrintStyle.OneSide;
             // Null means no book opening was read. GetLayoutDirection then gives left to right.
             this.BookOpening = null;
         }

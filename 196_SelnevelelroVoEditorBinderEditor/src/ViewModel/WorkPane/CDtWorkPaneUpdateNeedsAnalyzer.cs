@@ -24,7 +24,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
         /// </summary>
         private static ReadOnlyCollection<DtHeaderFooterMacroFormat> s_chapterNameMacroCollection =
             new ReadOnlyCollection<DtHeaderFooterMacroFormat>(
-                new DtHeaderFooterMacroFormat[] { DtHeaderFooterMacroFormat.ChapterNameFormat1, DtHeaderFooterMacroFormat.ChapterNameFormat2 });
+                new DtHeaderFooterMacroFormat[] { DtHeaderFooterMacroFormat.ChapterName, DtHeaderFooterMacroFormat.ChapterNameAndPageNoInChapter });
 
         /// <summary>
         /// 印刷設定属性とプレビュー更新要否データの辞書。
@@ -135,7 +135,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                 if (i_args.IsCompositionChange)
                 { // チャプター名印字をサポートする見出しフッタマクロは、チャプター出力プレビュー表示に影響するので、マクロを含んでいるかチェック。
                     // > - 以下はチャプター名差込のみの変更の場合
-                    if (i_args.IsCompositionChangeOfChapterOnly(CDtChapterChangeSettings.DtKind.Insert))
+                    if (i_args.IsCompositionChangeOfChapterOnly(CDtChapterChangeSettings.DtKind.Update))
                     {
                         // A change that only inserts chapter names matters only when a chapter
                         // name is actually printed on the cover or tab. A false result here does
@@ -312,7 +312,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                         // it only under a condition. Any attribute not listed is treated as
                         // needing a rebuild, so a newly added attribute causes a rebuild until it
                         // gets an entry.
-                        if (s_printSettingsDictionary.TryGetValue(l_key, out l_updateNeeds))
+                        if (l_key is DtAttribute && s_printSettingsDictionary.TryGetValue((DtAttribute)l_key, out l_updateNeeds))
                         {
                             returnValue = isUpdateNecessary(l_updateNeeds, i_agent);
                         }
@@ -453,15 +453,15 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                 // A cover header or footer counts only when its print flag is on and its content
                 // contains one of the macros in s_chapterNameMacroCollection. The top one is
                 // checked first, and the bottom one only when the top does not count.
-                if ((Boolean)i_agent.GetDocumentValue(DtAttribute.Cover_IsPrintTop)
-                    && CDtHeaderFooterUtility.IsHeaderFooterMacro(i_agent.GetDocumentValue(DtAttribute.Cover_HeaderFooterTop) as CDtHeaderFooter
+                if ((Boolean)i_agent.GetDocumentValue(DtAttribute.FrontCoverSheetPrint)
+                    && CDtHeaderFooterUtility.IsHeaderFooterMacro(i_agent.GetDocumentValue(DtAttribute.FrontCoverSheetHeaderFooter) as CDtHeaderFooter
                         , s_chapterNameMacroCollection))
                 {
                     returnValue = true;
                 }
 
                 if (!returnValue
-                    && (Boolean)i_agent.GetDocumentValue(DtAttribute.Cover_IsPrintBottom)
+                    && (Boolean)i_agent.GetDocumentValue(DtAttribute.BackCoverSheetPrint)
                     && CDtHeaderFooterUtility.IsHeaderFooterMacro(i_agent.GetDocumentValue(DtAttribute.Cover_HeaderFooterBottom) as CDtHeaderFooter
                         , s_chapterNameMacroCollection))
                 {

@@ -3197,10 +3197,10 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
             private CDtPrintPageViewModel getChapterInsertPaper(int i_chapterIndex)
             {
                 CDtPrintPageViewModel target = null;
-                DtPaperOrderSelection paperOrder = (DtPaperOrderSelection)this.m_facadeAgent.GetDocumentValue(DtAttribute.PaperOrder);
+                DtPaperOrderSelection paperOrder = (DtPaperOrderSelection)this.m_facadeAgent.GetDocumentValue(DtAttribute.DecoretionPaperOrder);
                 // The paper order decides which insert type is tried first; other paper orders
                 // yield no insert target.
-                if (DtPaperOrderSelection.ChapterInsertTabPaper.Equals(paperOrder))
+                if (DtPaperOrderSelection.TabPaperToInsertedSheet.Equals(paperOrder))
                 {
                     target = this.getChapterTabPaper(i_chapterIndex);
                     if (target == null)
@@ -3208,7 +3208,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                         target = this.getChapterInsertedSheet(i_chapterIndex);
                     }
                 }
-                else if (DtPaperOrderSelection.ChapterInsertSheetTabPaper.Equals(paperOrder))
+                else if (DtPaperOrderSelection.InsertedSheetToTabPaper.Equals(paperOrder))
                 {
                     target = this.getChapterInsertedSheet(i_chapterIndex);
                     if (target == null)
@@ -3232,7 +3232,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                 if (0 < printPageList.Count)
                 {
                     IEnumerable<int> range = Enumerable.Range(0, i_chapterIndex + 1);
-                    IDictionary<int, object> addTabPaperList = this.m_facadeAgent.GetChapterValueList(range, DtAttribute.IsAddTabPaper);
+                    IDictionary<int, object> addTabPaperList = this.m_facadeAgent.GetChapterValueList(range, DtAttribute.TabPaper);
                     // Chapter values come keyed by chapter index from 0 to i_chapterIndex, so that
                     // key must be present. A missing or non-bool value counts as true.
                     if ((addTabPaperList[i_chapterIndex] as bool?).GetValueOrDefault(true))
@@ -3261,15 +3261,15 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                 if (printPageList != null && 0 < printPageList.Count)
                 {
                     IEnumerable<int> range = Enumerable.Range(0, i_chapterIndex + 1);
-                    IDictionary<int, object> addInsertPaperList = this.m_facadeAgent.GetChapterValueList(range, DtAttribute.IsAddInsertPaper);
+                    IDictionary<int, object> addInsertPaperList = this.m_facadeAgent.GetChapterValueList(range, DtAttribute.InsertedSheet);
 
                     // 挿入紙ページ取得時は、ドキュメント値対象ではなくチャプタごとの情報を使用して取得する。
                     // チャプタ挿入紙ページと挿入紙ページの両方が挿入されている場合、
                     // チャプタ属性情報の挿入紙追加情報を参照するとチャプタ挿入紙ページが取得できない可能性がある為。（RGGHN_10933 対応）
                     if ((addInsertPaperList[i_chapterIndex] as bool?).GetValueOrDefault(true))
                     {
-                        DtCoverPrintMode coverPrintMode = (DtCoverPrintMode)this.m_facadeAgent.GetChapterValueWithDocumentValue(i_chapterIndex, DtAttribute.CoverPrintMode);
-                        if (DtCoverPrintMode.TwoInOne.Equals(coverPrintMode))
+                        DtCoverPrintMode coverPrintMode = (DtCoverPrintMode)this.m_facadeAgent.GetChapterValueWithDocumentValue(i_chapterIndex, DtAttribute.FrontCoverPrintMode);
+                        if (DtCoverPrintMode.Yes.Equals(coverPrintMode))
                         {
                             // ２in１時はチャプタ単位で見る
                             CDtPrintPageViewModel firstPrintPage = printPageList

@@ -171,7 +171,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
           this.m_selector.Select((IList<CDtAbstractAnnotationDrawingInfo>) new List<CDtAbstractAnnotationDrawingInfo>()
           {
             annotationDrawingInfo
-          }, DtGroupDrawingMode.DrawNew, true, true, isShowTopOfVisualTree, new bool?(), new uint?(annotationDrawingInfo.ID), true);
+          }, DtGroupDrawingMode.None, true, true, isShowTopOfVisualTree, new bool?(), new uint?(annotationDrawingInfo.ID), true);
           this.m_selector.BringIntoView(DtBringIntoViewSearchMethod.ID, DtTargetType.Annotation, annotationDrawingInfo.ID, DtBringIntoViewTrigger.Create);
         }
         // A picture always ends the insert sequence. Any other type ends it only when sequence
@@ -213,10 +213,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
         });
         switch (i_addType)
         {
-          case AnnotationTypes.ManuscriptInsertAnnotation:
-          case AnnotationTypes.ManuscriptReplaceAnnotation:
-          case AnnotationTypes.ManuscriptDeleteAnnotation:
-          case AnnotationTypes.ManuscriptSignAnnotation:
+          case AnnotationTypes.Underline:
+          case AnnotationTypes.ManuscriptText:
+          case AnnotationTypes.Strikethrough:
+          case AnnotationTypes.TextNote:
             // A manuscript markup has nothing to anchor to without a text selection, so null
             // throws ArgumentNullException.
             if (i_textSelection == null)
@@ -250,7 +250,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
               this.m_selector.Select((IList<CDtAbstractAnnotationDrawingInfo>) new List<CDtAbstractAnnotationDrawingInfo>()
               {
                 annotationDrawingInfo
-              }, DtGroupDrawingMode.DrawNew, true, true, flag, new bool?(true), new uint?(annotationDrawingInfo.ID), true);
+              }, DtGroupDrawingMode.None, true, true, flag, new bool?(true), new uint?(annotationDrawingInfo.ID), true);
               this.m_selector.BringIntoView(DtBringIntoViewSearchMethod.ID, DtTargetType.Annotation, annotationDrawingInfo.ID, DtBringIntoViewTrigger.Create);
             }
             // Outside sequence insertion the editor returns to manuscript selection. In sequence
@@ -300,7 +300,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
           {
             this.m_context.SourceManager.UpdateAnnotation(o_annotationInfoList);
             abstractAnnotationDrawingInfoList = (IList<CDtAbstractAnnotationDrawingInfo>) new List<CDtAbstractAnnotationDrawingInfo>();
-            CDtDrawingInfoConverter.ConvertToAnnotationDrawingInfoList(o_annotationInfoList, (IList<uint>) null, DtGroupDrawingMode.Load, abstractAnnotationDrawingInfoList);
+            CDtDrawingInfoConverter.ConvertToAnnotationDrawingInfoList(o_annotationInfoList, (IList<uint>) null, DtGroupDrawingMode.Group, abstractAnnotationDrawingInfoList);
           }
         }
         this.m_searcher.ConfirmEditedAnnotationsSearchReset();
@@ -356,16 +356,16 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
         IList<uint> list3 = (IList<uint>) i_deleteAnnotationIDList.Where<uint>((Func<uint, bool>) (request => !deleteRestAnnotationList.Any<CDtAbstractAnnotationInfo>((Func<CDtAbstractAnnotationInfo, bool>) (rest => request == rest.AnnotationID)))).ToList<uint>();
         this.m_context.SourceManager.RemoveAnnotation(this.m_context.Common.CurrentPageIndex, list3);
         annotationDrawingInfoList = (IList<CDtAbstractAnnotationDrawingInfo>) new List<CDtAbstractAnnotationDrawingInfo>();
-        CDtDrawingInfoConverter.ConvertToAnnotationDrawingInfoList(deleteRestAnnotationList, (IList<uint>) null, DtGroupDrawingMode.Load, annotationDrawingInfoList);
+        CDtDrawingInfoConverter.ConvertToAnnotationDrawingInfoList(deleteRestAnnotationList, (IList<uint>) null, DtGroupDrawingMode.Group, annotationDrawingInfoList);
         this.m_searcher.ConfirmEditedAnnotationsSearchReset();
         // When some markups remain, the view scrolls to the first one's group, or to the markup
         // itself if it is ungrouped. When none remain, the whole selection is cleared.
         if (annotationDrawingInfoList != null && 0 < annotationDrawingInfoList.Count)
         {
-          this.m_selector.UnSelectAll();
+          this.m_selector.UnSelectAll(false);
           // The first remaining markup decides both the drawing mode and the scroll target.
           CDtGroupInfo groupInfo = annotationDrawingInfoList[0].GroupInfo;
-          DtGroupDrawingMode drawingMode = DtGroupDrawingMode.UnSelect;
+          DtGroupDrawingMode drawingMode = DtGroupDrawingMode.None;
           DtTargetType i_searchType = DtTargetType.Annotation;
           uint i_searchID = annotationDrawingInfoList[0].ID;
           if (groupInfo != null)
@@ -451,7 +451,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
             IList<uint> list = (IList<uint>) i_cutAnnotationIDList.Where<uint>((Func<uint, bool>) (request => !cutRestAnnotationList.Any<CDtAbstractAnnotationInfo>((Func<CDtAbstractAnnotationInfo, bool>) (rest => request == rest.AnnotationID)))).ToList<uint>();
             this.m_context.SourceManager.RemoveAnnotation(this.m_context.Common.CurrentPageIndex, list);
             annotationDrawingInfoList = (IList<CDtAbstractAnnotationDrawingInfo>) new List<CDtAbstractAnnotationDrawingInfo>();
-            CDtDrawingInfoConverter.ConvertToAnnotationDrawingInfoList(cutRestAnnotationList, (IList<uint>) null, DtGroupDrawingMode.Load, annotationDrawingInfoList);
+            CDtDrawingInfoConverter.ConvertToAnnotationDrawingInfoList(cutRestAnnotationList, (IList<uint>) null, DtGroupDrawingMode.Group, annotationDrawingInfoList);
           }
           else
             flag = false;
@@ -472,7 +472,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
             }
             else
             {
-              this.m_selector.Select(annotationDrawingInfoList, DtGroupDrawingMode.UnSelect, false);
+              this.m_selector.Select(annotationDrawingInfoList, DtGroupDrawingMode.None, false);
               this.m_selector.BringIntoView(DtBringIntoViewSearchMethod.ID, DtTargetType.Annotation, annotationDrawingInfoList[0].ID, DtBringIntoViewTrigger.Edit);
             }
           }
@@ -539,7 +539,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
             {
               this.m_context.SourceManager.UpdateAnnotation(annotationInfoList);
               annotationDrawingInfoList = (IList<CDtAbstractAnnotationDrawingInfo>) new List<CDtAbstractAnnotationDrawingInfo>();
-              CDtDrawingInfoConverter.ConvertToAnnotationDrawingInfoList(annotationInfoList, (IList<uint>) null, DtGroupDrawingMode.Load, annotationDrawingInfoList);
+              CDtDrawingInfoConverter.ConvertToAnnotationDrawingInfoList(annotationInfoList, (IList<uint>) null, DtGroupDrawingMode.Group, annotationDrawingInfoList);
             }
           }
         }
@@ -555,20 +555,20 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
         CDtAbstractAnnotationDrawingInfo annotationDrawingInfo = annotationDrawingInfoList[annotationDrawingInfoList.Count - 1];
         uint i_searchID = 0;
         DtTargetType i_searchType = DtTargetType.Annotation;
-        DtGroupDrawingMode drawingMode = DtGroupDrawingMode.DrawNew;
+        DtGroupDrawingMode drawingMode = DtGroupDrawingMode.None;
         if (annotationDrawingInfo.GroupInfo != null)
         {
           i_searchID = annotationDrawingInfo.GroupInfo.ID;
           i_searchType = DtTargetType.Group;
-          drawingMode = DtGroupDrawingMode.Load;
+          drawingMode = DtGroupDrawingMode.Group;
         }
         else
         {
           i_searchID = annotationDrawingInfo.ID;
           i_searchType = DtTargetType.Annotation;
         }
-        this.m_selector.UnSelectAll();
-        this.m_selector.Select(annotationDrawingInfoList, drawingMode, false, true, i_designateAnnotationID: new uint?(i_searchID));
+        this.m_selector.UnSelectAll(false);
+        this.m_selector.Select(annotationDrawingInfoList, drawingMode, false, true, i_targetAnnotationID: new uint?(i_searchID));
         this.m_selector.BringIntoView(DtBringIntoViewSearchMethod.ID, i_searchType, i_searchID, DtBringIntoViewTrigger.Create);
       }
       finally
@@ -677,7 +677,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
         this.m_searcher.ConfirmEditedAnnotationsSearchReset();
         if (i_isSelect)
         {
-          this.m_selector.UnSelectAll();
+          this.m_selector.UnSelectAll(false);
           if (annotationDrawingInfoList != null)
           {
             DtTargetType i_searchType = DtTargetType.Annotation;
@@ -685,7 +685,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
             if (i_groupViewModelList.Select<CDtAnnotationGroupViewModel, uint>((Func<CDtAnnotationGroupViewModel, uint>) (a => a.ID)).Contains<uint>(i_targetAnnotationID))
               i_searchType = DtTargetType.Group;
             uint duplicatedId = getDuplicatedID(i_targetAnnotationID, i_annotationViewModelList, i_groupViewModelList, annotationDrawingInfoList);
-            this.m_selector.Select(annotationDrawingInfoList, DtGroupDrawingMode.Edit, true, i_designateAnnotationID: new uint?(duplicatedId));
+            this.m_selector.Select(annotationDrawingInfoList, DtGroupDrawingMode.Group, true, i_targetAnnotationID: new uint?(duplicatedId));
             this.m_selector.BringIntoView(DtBringIntoViewSearchMethod.ID, i_searchType, duplicatedId, DtBringIntoViewTrigger.Create);
           }
         }
@@ -747,14 +747,14 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
         }
         if (i_isSelect)
         {
-          this.m_selector.UnSelectAll();
+          this.m_selector.UnSelectAll(false);
           if (annotationDrawingInfoList != null)
           {
             DtTargetType i_searchType = DtTargetType.Annotation;
             if (i_groupViewModelList.Select<CDtAnnotationGroupViewModel, uint>((Func<CDtAnnotationGroupViewModel, uint>) (a => a.ID)).Contains<uint>(i_targetAnnotationID))
               i_searchType = DtTargetType.Group;
             uint duplicatedId = getDuplicatedID(i_targetAnnotationID, i_annotationViewModelList, i_groupViewModelList, annotationDrawingInfoList);
-            this.m_selector.Select(annotationDrawingInfoList, DtGroupDrawingMode.Edit, true, i_designateAnnotationID: new uint?(duplicatedId));
+            this.m_selector.Select(annotationDrawingInfoList, DtGroupDrawingMode.Group, true, i_targetAnnotationID: new uint?(duplicatedId));
             this.m_selector.BringIntoView(DtBringIntoViewSearchMethod.ID, i_searchType, duplicatedId, DtBringIntoViewTrigger.Create);
           }
         }

@@ -70,10 +70,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
                     case AnnotationTypes.ImageStamp:
                         isRefrect = CDtUserStampDataUtility.ReflectImageStampDataToSettings(stpData, true, img);
                         break;
-                    case AnnotationTypes.StampText1:
+                    case AnnotationTypes.HorizontalTextStampV410:
                     // Both text stamp types share the same handling. Applying the default font
                     // does not affect whether insertion proceeds.
-                    case AnnotationTypes.StampText2:
+                    case AnnotationTypes.VerticalTextStampV410:
                         //--- 文字スタンプは対象のデータ情報を元にスタンプ設定を更新する
                         isRefrect = CDtUserStampDataUtility.ReflectTextStampDataToSettings(stpData, tstp);
                         //--- テキストスタンプのデフォルトフォント取得
@@ -90,9 +90,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
                     case AnnotationTypes.Strikethrough:
                     case AnnotationTypes.Link:
                     case AnnotationTypes.ManuscriptText:
-                    case AnnotationTypes.UserDrawn:
-                    case AnnotationTypes.UserDrawn2:
-                    case AnnotationTypes.UserDrawn3:
+                    case AnnotationTypes.Ink:
+                    case AnnotationTypes.Marker:
+                    case AnnotationTypes.MaskRectAngle:
                     case AnnotationTypes.Polygon:
                     case AnnotationTypes.Polyline:
                     case AnnotationTypes.Callout:
@@ -120,9 +120,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
                         // selection. Every other type uses ordinary insertion.
                         if (
                             i_annotationType == AnnotationTypes.ManuscriptText ||
-                            i_annotationType == AnnotationTypes.UserDrawn ||
-                            i_annotationType == AnnotationTypes.UserDrawn2 ||
-                            i_annotationType == AnnotationTypes.UserDrawn3
+                            i_annotationType == AnnotationTypes.Ink ||
+                            i_annotationType == AnnotationTypes.Marker ||
+                            i_annotationType == AnnotationTypes.MaskRectAngle
                         )
                         {
                             i_context.CurrentEditMode = DtEditMode.InsertManuscript;

@@ -160,7 +160,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
                         this.m_selector.UnSelectAll(false);
                         this.m_selector.Select(
                             selectSourceList,
-                            DtGroupDrawingMode.SelectTarget,
+                            DtGroupDrawingMode.GroupInnerSelect,
                             false,
                             true,
                             true,
@@ -359,7 +359,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
 
                     this.m_selector.Select(
                         selectSourceList,
-                        DtGroupDrawingMode.SelectTarget,
+                        DtGroupDrawingMode.GroupInnerSelect,
                         true,
                         true,
                         true,
@@ -496,7 +496,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
                 // groups with members switch to Group, and anything else uses None.
                 if (isGroupInnerSelect)
                 {
-                    drawingStatus = DtGroupDrawingMode.SelectTarget;
+                    drawingStatus = DtGroupDrawingMode.GroupInnerSelect;
                 }
                 else if (allAnnotationInfoInGroup != null && allAnnotationInfoInGroup.Count > 0)
                 {
@@ -570,7 +570,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
                 this.DecideEditingText();
 
                 // capability チェック
-                if (!this.m_context.EditManager.CheckSelectedCapability(DtAnnotationCapabilities.CreateGroup))
+                if (!this.m_context.EditManager.CheckSelectedCapability(DtAnnotationCapabilities.CreateGroup, false))
                 {
                     // エラーメッセージ
                     CDtShowMessageBox.ShowMessageBox("MG_ANO_0120", "WANO47000");
@@ -790,7 +790,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
 
                             // 編集後の情報を更新する
                             selectSourceList = new List<CDtAbstractAnnotationDrawingInfo>();
-                            CDtDrawingInfoConverter.ConvertToAnnotationDrawingInfoList(editResult, idList, DtGroupDrawingMode.SelectTarget, selectSourceList);
+                            CDtDrawingInfoConverter.ConvertToAnnotationDrawingInfoList(editResult, idList, DtGroupDrawingMode.GroupInnerSelect, selectSourceList);
                         }
                         else
                         {
@@ -815,7 +815,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
                     this.m_selector.UnSelectAll(false);
                     // This method has no catch. An exception propagates without clearing the
                     // selection, and only the end log runs.
-                    this.m_selector.Select(selectSourceList, DtGroupDrawingMode.SelectTarget, true, true, false, existCanChangePopup);
+                    this.m_selector.Select(selectSourceList, DtGroupDrawingMode.GroupInnerSelect, true, true, false, existCanChangePopup);
                 }
             }
             finally
@@ -848,7 +848,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
                         selectSourceList = new List<CDtAbstractAnnotationDrawingInfo>();
                         // Only the edited annotation's ID is designated, even though the fallback
                         // below reloads every selected ID.
-                        CDtDrawingInfoConverter.ConvertToAnnotationDrawingInfoList(editResult, new List<uint> { i_annotationID }, DtGroupDrawingMode.SelectTarget, selectSourceList);
+                        CDtDrawingInfoConverter.ConvertToAnnotationDrawingInfoList(editResult, new List<uint> { i_annotationID }, DtGroupDrawingMode.GroupInnerSelect, selectSourceList);
                     }
                     else
                     {
@@ -862,7 +862,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
                 this.m_selector.UnSelectAll(false);
                 if (selectSourceList != null && 0 < selectSourceList.Count)
                 {
-                    this.m_selector.Select(selectSourceList, DtGroupDrawingMode.SelectTarget, true, true, i_isActive);
+                    this.m_selector.Select(selectSourceList, DtGroupDrawingMode.GroupInnerSelect, true, true, i_isActive);
 
                     // The view scrolls to the first reselected entry.
                     this.m_selector.BringIntoView(DtBringIntoViewSearchMethod.ID, DtTargetType.Annotation, selectSourceList[0].ID, DtBringIntoViewTrigger.Edit);
@@ -910,7 +910,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
                         this.m_context.SourceManager.UpdateAnnotation(editResult);
                         selectSourceList = new List<CDtAbstractAnnotationDrawingInfo>();
                         IList<uint> idList = selectedAnnotationVMList.Select(a => a.ID).ToList();
-                        CDtDrawingInfoConverter.ConvertToAnnotationDrawingInfoList(editResult, idList, DtGroupDrawingMode.SelectTarget, selectSourceList);
+                        CDtDrawingInfoConverter.ConvertToAnnotationDrawingInfoList(editResult, idList, DtGroupDrawingMode.GroupInnerSelect, selectSourceList);
                     }
                     else
                     {
@@ -933,7 +933,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
                 this.m_selector.UnSelectAll(false);
                 if (selectSourceList != null && 0 < selectSourceList.Count)
                 {
-                    this.m_selector.Select(selectSourceList, DtGroupDrawingMode.SelectTarget, true, true, false, existCanChangePopup);
+                    this.m_selector.Select(selectSourceList, DtGroupDrawingMode.GroupInnerSelect, true, true, false, existCanChangePopup);
                     this.m_selector.BringIntoView(DtBringIntoViewSearchMethod.ID, DtTargetType.Annotation, selectSourceList[0].ID, DtBringIntoViewTrigger.Edit);
                 }
             }
@@ -963,7 +963,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
                     {
                         this.m_context.SourceManager.UpdateAnnotation(editResult);
                         selectSourceList = new List<CDtAbstractAnnotationDrawingInfo>();
-                        CDtDrawingInfoConverter.ConvertToAnnotationDrawingInfoList(editResult, new List<uint> { i_annotationID }, DtGroupDrawingMode.SelectTarget, selectSourceList);
+                        CDtDrawingInfoConverter.ConvertToAnnotationDrawingInfoList(editResult, new List<uint> { i_annotationID }, DtGroupDrawingMode.GroupInnerSelect, selectSourceList);
                     }
                 }
                 this.m_searcher.ConfirmEditedAnnotationsSearchReset();
@@ -988,7 +988,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
                         existCanChangePopup = false;
                     }
 
-                    this.m_selector.Select(selectSourceList, DtGroupDrawingMode.SelectTarget, true, true, i_isAnnotationActive, existCanChangePopup, newPopupVisibleAnnotationID);
+                    this.m_selector.Select(selectSourceList, DtGroupDrawingMode.GroupInnerSelect, true, true, i_isAnnotationActive, existCanChangePopup, newPopupVisibleAnnotationID);
                 }
             }
             catch (Exception exception)
@@ -1050,7 +1050,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
                             case AnnotationTypes.FreeText:
                             case AnnotationTypes.Callout:
                             case AnnotationTypes.TextBox:
-                            case AnnotationTypes.CalloutTextBox:
+                            case AnnotationTypes.TextMemo:
                             case AnnotationTypes.Text:
                                 // IDtTextEditableAnnotationViewModel を継承しているタイプの Annotation
                                 Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation.IDtTextEditableAnnotationViewModel textEditableAnnotation = selectedAnnotationViewModel as
@@ -1168,7 +1168,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
                         foreach (CDtAbstractAnnotationViewModel vm in selectedAnnotationVMList)
                         {
                             if (vm.AnnotationType == AnnotationTypes.ImageStamp ||
-                                vm.AnnotationType == AnnotationTypes.Caption)
+                                vm.AnnotationType == AnnotationTypes.Image)
                             {
                                 canExecute = false;
                             }
@@ -1184,12 +1184,12 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
                             currentTypes.Add(vm.AnnotationType);
                         }
                         // When Th is present, at least one other type must be present too.
-                        if (canExecute && currentTypes.Contains(AnnotationTypes.Th))
+                        if (canExecute && currentTypes.Contains(AnnotationTypes.ImageStamp))
                         {
                             bool canExceptTh = false;
                             foreach (AnnotationTypes type in currentTypes)
                             {
-                                if (type != AnnotationTypes.Th)
+                                if (type != AnnotationTypes.ImageStamp)
                                 {
                                     canExceptTh = true;
                                     break;
@@ -1255,7 +1255,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
                         // exist. Otherwise it stays at its default value.
                         drawingMode = editResult.GroupDrawingMode;
                         // Information of Un edit able will be update.
-                        CDtDrawingInfoConverter.ConvertToAnnotationDrawingInfoList(editResult.EditedAnnotationInfoList, editResult.DesignateAnnotationIDList, DtGroupDrawingMode.SelectTarget, selectSourceList);
+                        CDtDrawingInfoConverter.ConvertToAnnotationDrawingInfoList(editResult.EditedAnnotationInfoList, editResult.DesignateAnnotationIDList, DtGroupDrawingMode.GroupInnerSelect, selectSourceList);
                     }
 
                     if (editResult.UnEditableDrawingInfoList != null)
@@ -1320,7 +1320,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
                 bool isInitialized = false;
                 foreach (var annotationVM in this.m_selector.GetSelectedAnnotations(false))
                 {
-                    if (annotationVM.AnnotationType != AnnotationTypes.Th)
+                    if (annotationVM.AnnotationType != AnnotationTypes.ImageStamp)
                     {
                         if (!isInitialized)
                         {
@@ -1435,7 +1435,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
                     // annotation. For example, Group mode with 3 items gives Group, and Group mode
                     // with 1 item gives Annotation.
                     if (drawingMode == DtGroupDrawingMode.Group ||
-                        drawingMode == DtGroupDrawingMode.None_CanGroup)
+                        drawingMode == DtGroupDrawingMode.UI)
                     {
                         if (1 < newSelectedTargetInfoList.Count)
                         {

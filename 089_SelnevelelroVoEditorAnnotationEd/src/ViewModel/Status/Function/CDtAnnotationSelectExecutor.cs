@@ -197,7 +197,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
         /// <param name="i_targetAnnotationID">選択させるポップアップの注釈ID</param>
         /// <param name="i_isSelectedChangeCallRequest">選択状態変更時に呼出しを行なうリクエストをディスパッチャのキューに格納するか否か</param>
         /// <returns>選択状態変更の成否 true:成功、false:失敗</returns>
-        public bool Select( IList<CDtAbstractAnnotationDrawingInfo> i_drawingInfoList, DtGroupDrawingMode i_groupMode, bool i_isIndividualSelectStateInGroupInfoValid, bool i_raiseCompletedEvent, bool i_isAnnotationActive, bool? i_isPopupActive, uint? i_targetAnnotationID, bool i_isSelectedChangeCallRequest )
+        public bool Select( IList<CDtAbstractAnnotationDrawingInfo> i_drawingInfoList, DtGroupDrawingMode i_groupMode, bool i_isIndividualSelectStateInGroupInfoValid, bool i_raiseCompletedEvent = true, bool i_isAnnotationActive = true, bool? i_isPopupActive = null, uint? i_targetAnnotationID = null, bool i_isSelectedChangeCallRequest = true )
         {
             bool result = false;
 
@@ -1255,7 +1255,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
                 CDtDrawingInfoConverter.ConvertToAnnotationDrawingInfoList(i_annotationUndoRedoCommandResult.SelectedAnnotationInfoList, i_annotationUndoRedoCommandResult.SelectedAnnotationIDList, groupDrawingMode, drawingInfoList);
 
                 // Individual selection inside group info applies only in Intra mode.
-                isIndividualSelectStateInGroupInfoValid = groupDrawingMode == DtGroupDrawingMode.Intra ? true : false;
+                isIndividualSelectStateInGroupInfoValid = groupDrawingMode == DtGroupDrawingMode.GroupInnerSelect ? true : false;
 
                 Select( drawingInfoList, groupDrawingMode, isIndividualSelectStateInGroupInfoValid, raiseCompletedEvent, true, default(bool?), default(uint?), true );
 
@@ -1401,11 +1401,11 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
                 // mode stays None.
                 if (i_isGroupInnerSelect)
                 {
-                    groupDrawingMode = DtGroupDrawingMode.Intra;
+                    groupDrawingMode = DtGroupDrawingMode.GroupInnerSelect;
                 }
                 else if (0 < i_selectedGroupCount)
                 {
-                    groupDrawingMode = DtGroupDrawingMode.Whole;
+                    groupDrawingMode = DtGroupDrawingMode.Group;
                 }
 
                 // ZIndex looks items up by stacking index together with the group mode; ID looks

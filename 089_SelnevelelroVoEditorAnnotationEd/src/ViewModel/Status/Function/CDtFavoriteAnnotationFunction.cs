@@ -750,7 +750,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
                     i_caretMode);
 
                 // グループモード確認
-                DtGroupDrawingMode groupDrawingMode = DtGroupDrawingMode.GroupMode;
+                DtGroupDrawingMode groupDrawingMode = DtGroupDrawingMode.Group;
 
                 // テキスト編集対象を絞り込む
                 var editableAnnotations =
@@ -797,7 +797,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
                     }
 
                     // グループモードの調整
-                    groupDrawingMode = DtGroupDrawingMode.InGroupMode;
+                    groupDrawingMode = DtGroupDrawingMode.GroupInnerSelect;
                 }
 
                 // 選択解除
@@ -823,8 +823,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
                     // brought into view only when no text annotation is being edited and more than
                     // one annotation was created; a single annotation or a text edit targets the
                     // annotation itself.
-                    if (groupDrawingMode == DtGroupDrawingMode.GroupMode ||
-                        groupDrawingMode == DtGroupDrawingMode.AllSelectMode)
+                    if (groupDrawingMode == DtGroupDrawingMode.Group ||
+                        groupDrawingMode == DtGroupDrawingMode.UI)
                     {
                         if (1 < i_createdAnnotationList.Count)
                         {
@@ -948,7 +948,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
                         CDtDrawingInfoConverter.ConvertToAnnotationDrawingInfoList(
                             createdAnnotationInfoList,
                             null,
-                            DtGroupDrawingMode.GroupMode,
+                            DtGroupDrawingMode.Group,
                             createdAnnotationList);
                     }
                 }
@@ -1015,9 +1015,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
                 {
                     if (i_viewModel.AnnotationType == AnnotationTypes.Text ||
                         i_viewModel.AnnotationType == AnnotationTypes.FreeText ||
-                        i_viewModel.AnnotationType == AnnotationTypes.CombTextInputFreeText ||
-                        i_viewModel.AnnotationType == AnnotationTypes.Typewriter ||
-                        i_viewModel.AnnotationType == AnnotationTypes.CalloutTextInputFreeText)
+                        i_viewModel.AnnotationType == AnnotationTypes.TextBox ||
+                        i_viewModel.AnnotationType == AnnotationTypes.StickyNoteM ||
+                        i_viewModel.AnnotationType == AnnotationTypes.TextMemo)
                     {
                         // The listed text types are assumed to derive from
                         // CDtTextAnnotationViewModelBase; the result of the as-cast is used
@@ -1037,7 +1037,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
                         result = !string.IsNullOrEmpty(font);
                     }
                     else if (i_viewModel.AnnotationType == AnnotationTypes.TextStamp ||
-                        i_viewModel.AnnotationType == AnnotationTypes.UnicodeTextStamp)
+                        i_viewModel.AnnotationType == AnnotationTypes.VerticalTextStampV410)
                     {
                         CDtTextStampAnnotationSettings settings =
                             (i_viewModel as CDtTextStampAnnotationViewModel).GetAnnotationSettings(

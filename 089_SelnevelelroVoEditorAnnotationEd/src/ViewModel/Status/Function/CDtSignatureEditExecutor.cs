@@ -177,7 +177,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
                     {
                         signatureInfo
                     },
-                    DtGroupDrawingMode.KEEP, false, true,
+                    DtGroupDrawingMode.None, false, true,
                     true, default(bool?), signatureInfo.ID, true);
 
                     this.m_selector.BringIntoView(
@@ -313,7 +313,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
                             {
                                 this.m_selector.Select(
                                     annotationInfos,
-                                    DtGroupDrawingMode.KEEP,
+                                    DtGroupDrawingMode.None,
                                     true,
                                     true);
 

@@ -82,11 +82,11 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade.Utility
             this.PaperOrient = DtPaperOrient.None;
             // PageLayout, Folding, PrintStyle, OutputOffset and OutputRotate get explicit starting
             // values instead of relying on each enum's zero member.
-            this.PageLayout = DtPageLayout.pageLayoutSingle;
-            this.Folding = DtFolding.foldingNone;
-            this.PrintStyle = DtPrintStyle.printSingleSlip;
-            this.OutputOffset = DtOutputOffset.Snap1to1First;
-            this.OutputRotate = DtOutputRotate.Normal;
+            this.PageLayout = DtPageLayout.OneUp;
+            this.Folding = DtFolding.Off;
+            this.PrintStyle = DtPrintStyle.OneSide;
+            this.OutputOffset = DtOutputOffset.False;
+            this.OutputRotate = DtOutputRotate.False;
         }
 
         /// <summary>

@@ -68,7 +68,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade.Utility
             // Target None means the orientation is never adjusted. Single mode is then never
             // consulted, and the default condition supplies the starting orientation, layout,
             // folding, offset and rotation.
-            return this.ConvertPrintSettingsAlternative(DtItemType.None, i_alternativeKind, i_alternativeItemList, DtPrintMode.Single, new CDtAlternativeResourceConvertCondition());
+            return this.ConvertPrintSettingsAlternative(DtItemType.None, i_alternativeKind, i_alternativeItemList, DtPrintMode.ApplicationMode, new CDtAlternativeResourceConvertCondition());
         }
 
         /// <summary>
@@ -131,7 +131,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade.Utility
                     // kind and ID.
                     resultAlternativeItemList = this.convertPrintSettingsAlternative(i_alternativeKind, i_alternativeItemList, optimizeSettings);
                     break;
-                case DtAlternativeKind.DocumentPageLayout:
+                case DtAlternativeKind.PageLayout:
                 case DtAlternativeKind.ChapterPageLayout:
                 case DtAlternativeKind.PagePageLayout:
                     // Page-layout kinds are keyed by orientation. With a Document target,
@@ -794,7 +794,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade.Utility
                 // Only the DocumentPageLayout kind is adjusted. For every other kind the condition
                 // stays as the caller built it. The item ID is handed on as the candidate page
                 // layout.
-                if (i_alternativeKind != DtAlternativeKind.DocumentPageLayout)
+                if (i_alternativeKind != DtAlternativeKind.PageLayout)
                 {
                     return;
                 }
@@ -828,18 +828,18 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade.Utility
                 if (null != i_optimizeSettings)
                 {
                     // ページ集約が面付/縮小両面以外、かつ、画面種別[ページ集約]が 面付/縮小両面 の場合、印刷設定[用紙の向き]で用紙自動向きを除く用紙の向きに設定する
-                    if ((i_optimizeSettings.PageLayout != DtPageLayout.TwoN)
-                        && (i_optimizeSettings.PageLayout != DtPageLayout.FourN)
-                        && (i_optimizeSettings.PageLayout != DtPageLayout.EightN))
+                    if ((i_optimizeSettings.PageLayout != DtPageLayout.TwoUp)
+                        && (i_optimizeSettings.PageLayout != DtPageLayout.FourUp)
+                        && (i_optimizeSettings.PageLayout != DtPageLayout.EightUp))
                     {
                         // Reached only when the layout already chosen is not TwoN, FourN or
                         // EightN. The candidate's own layout is its item ID cast straight to
                         // DtPageLayout, so an ID outside the enum matches none of the three and
                         // leaves the orientation as it is.
                         DtPageLayout paramPageLayout = (DtPageLayout)i_pageLayout;
-                        if (paramPageLayout.Equals(DtPageLayout.TwoN)
-                            || paramPageLayout.Equals(DtPageLayout.FourN)
-                            || paramPageLayout.Equals(DtPageLayout.EightN))
+                        if (paramPageLayout.Equals(DtPageLayout.TwoUp)
+                            || paramPageLayout.Equals(DtPageLayout.FourUp)
+                            || paramPageLayout.Equals(DtPageLayout.EightUp))
                         {
                             // The flip does not set a fixed value. Auto becomes Vertical, and
                             // every other orientation, Vertical included, becomes Auto. Running it
@@ -857,7 +857,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade.Utility
                     }
 
                     // 片面印刷(冊子以外) 又は ポスター印刷時 の場合、印刷設定[用紙の向き]で用紙自動向きを除外する
-                    if (i_optimizeSettings.PrintMode == DtPrintMode.Single && i_optimizeSettings.PrintStyle == DtPrintStyle.PosterPrintStyle)
+                    if (i_optimizeSettings.PrintMode == DtPrintMode.ApplicationMode && i_optimizeSettings.PrintStyle == DtPrintStyle.OneSide)
                     {
                         // Both conditions must hold: single-sided and poster style. Duplex poster
                         // printing and single-sided non-poster printing skip this flip. It reads
@@ -893,7 +893,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade.Utility
             {
                 CDtDefines.Logger.LogLocalFunctionStart("CDtAlternativeResourceConvertor.optimizeChapterPrintSettings", "Argument1 = {0} : Argument2 = {1} : Argument3 = {2} : Argument4 = {3}", i_alternativeKind, i_alternativeItemId, i_optimizeSettings, io_condition);
 
-                if (i_alternativeKind != DtAlternativeKind.DocumentPageLayout)
+                if (i_alternativeKind != DtAlternativeKind.PageLayout)
                 {
                     return;
                 }
@@ -920,7 +920,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade.Utility
                 if (null != i_optimizeSettings)
                 {
                     // 片面印刷(冊子以外) 又は ポスター印刷時 の場合、印刷設定[用紙の向き]で用紙自動向きを除外する
-                    if (i_optimizeSettings.PrintMode == DtPrintMode.Single && i_optimizeSettings.PrintStyle == DtPrintStyle.PosterPrintStyle)
+                    if (i_optimizeSettings.PrintMode == DtPrintMode.ApplicationMode && i_optimizeSettings.PrintStyle == DtPrintStyle.OneSide)
                     {
                         // Same flip as for documents but without the page-layout step, so only
                         // single-sided poster printing changes the orientation here.

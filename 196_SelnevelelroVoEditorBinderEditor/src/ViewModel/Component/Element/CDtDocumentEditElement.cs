@@ -2,6 +2,7 @@ using Selnevel.elroVo.Binder.Common;
 using Selnevel.elroVo.Binder.Text;
 using Selnevel.elroVo.DocumentModel.Common;
 using Selnevel.elroVo.DocumentModel.Common.Exceptions;
+using Selnevel.elroVo.DocumentModel.DesktopDocumentModel;
 using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandler;
 using Selnevel.elroVo.Editor.Binder.Editor.AgentClient.DocumentEdit;
 using Selnevel.elroVo.Editor.Binder.Editor.Dialog.Contents;

@@ -363,7 +363,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
                         m_binderStatusViewModel.ResourceManager.FindResource("GL_ITE_1006_0009").ToString());
 
                 // Cancel returns without creating the executor or reading the selection.
-                if (saveDestination != DtSaveDestination.Cancel)
+                if (saveDestination != DtSaveDestination.None)
                 {
                     // エクスポート処理を実行
                     var executor = new CDtExportOriginalDocumentsExecutor(

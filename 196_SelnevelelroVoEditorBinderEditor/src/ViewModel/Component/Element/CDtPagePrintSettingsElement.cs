@@ -376,7 +376,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
             // PageScaling explicitly as false. An unset or true value on any selected page gives
             // false. It reuses the all-pages-false test that drives the header and footer exclude
             // items.
-            return this.getCheckStatusOfPageExcludeMenuItem(DtAttribute.PageScaling);
+            return this.getCheckStatusOfPageExcludeMenuItem(DtAttribute.IsManuscriptZoom);
         }
 
         /// <summary>
@@ -866,7 +866,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
                 // If the page binding and page color mode setting cannot be performed simultaneously, displays a confirmation dialog.
                 if (s_isSetColorMode == true
                     && this.m_binderStatusViewModel.GetFacadeAccessAgent().IsExistChapterPageColorMode() == false
-                    && (DtPrintStyle)this.m_binderStatusViewModel.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.PrintStyle) == DtPrintStyle.IndividualPageChange)
+                    && (DtPrintStyle)this.m_binderStatusViewModel.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.PrintStyle) == DtPrintStyle.Booklet)
                 {
                     // Shown when the change would still be applied, the document print style is
                     // IndividualPageChange and no chapter page color mode exists. The box's result
@@ -972,7 +972,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
 
                     // If the page binding, color mode of page cannot set.
                     if (s_cacheDataManager != null
-                        && s_cacheDataManager.PrintMode != DtPrintMode.PrintMode)
+                        && s_cacheDataManager.PrintMode != DtPrintMode.DriverMode)
                     {
                         // Either availability flag enables the command, but only outside page
                         // binding print mode (PrintMode).
@@ -990,7 +990,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
                             // command even when a flag is set.
                             object s_colorModeValue = s_cacheDataManager.PrintSettings.GetValue(DtAttribute.ColorMode);
                             if (s_colorModeValue != null
-                                && (DtColorMode)s_colorModeValue == DtColorMode.PageChange)
+                                && (DtColorMode)s_colorModeValue == DtColorMode.Auto)
                             {
                                 s_ret = false;
                             }
@@ -1102,7 +1102,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
                     CDtBinderCacheDataManager s_cacheDataManager = this.m_binderStatusViewModel.GetCacheDataManager();
                     
                     // If the page binding setting cannot set, cannot set page print paper source.
-                    if (s_cacheDataManager != null && s_cacheDataManager.PrintMode != DtPrintMode.PrintMode)
+                    if (s_cacheDataManager != null && s_cacheDataManager.PrintMode != DtPrintMode.DriverMode)
                     {
                         // Starts enabled, and either later check can disable it. A missing or
                         // IndividualPageChange print style disables it, and so does a missing or
@@ -1113,7 +1113,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
                         ////Page binding
                         object s_synthesisMethodValue = s_cacheDataManager.PrintSettings.GetValue(DtAttribute.PrintStyle);
                         if (s_synthesisMethodValue == null
-                            || (DtPrintStyle)s_synthesisMethodValue == DtPrintStyle.IndividualPageChange)
+                            || (DtPrintStyle)s_synthesisMethodValue == DtPrintStyle.Booklet)
                         {
                             s_ret = false;
                         }
@@ -1121,7 +1121,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
                         ////No Rotation
                         object s_rotateValue = s_cacheDataManager.PrintSettings.GetValue(DtAttribute.OutputRotate);
                         if (s_rotateValue == null
-                           || (DtOutputRotate)s_rotateValue == DtOutputRotate.Clockwise270Degree)
+                           || (DtOutputRotate)s_rotateValue == DtOutputRotate.True)
                         {
                             s_ret = false;
                         }
@@ -1157,12 +1157,12 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
                 if (this.getCheckStatusOfPageExcludeWatermarkMenuItem())
                 {
                     ///Clear watermark setting
-                    this.removePagePrintSetting(DtAttribute.StampSetIndex);
+                    this.removePagePrintSetting(DtAttribute.Stamp);
                 }
                 else
                 {
                     ////Set Bool value watermark Delete
-                    this.setPagePrintSetting(DtAttribute.StampSetIndex, false);
+                    this.setPagePrintSetting(DtAttribute.Stamp, false);
                 }
             }
             catch (OutOfMemoryException s_ex)
@@ -1263,12 +1263,12 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
                 if (object.Equals(MENU_IDENTIFIER_EXCLUDE_HEADER_LAYOUTED_PAGE, i_parameter))
                 {
                     ////Page print settings: exclude header adjustmented page
-                    s_attribute = DtAttribute.IsPageHeaderMargin;
+                    s_attribute = DtAttribute.IsHeaderLayoutedPage;
                 }
                 else if (object.Equals(MENU_IDENTIFIER_EXCLUDE_FOOTER_LAYOUTED_PAGE, i_parameter))
                 {
                     ////Page print settings: exclude footer adjustmented page
-                    s_attribute = DtAttribute.IsPageFooterMargin;
+                    s_attribute = DtAttribute.IsFooterLayoutedPage;
                 }
 
                 this.m_binderStatusViewModel.CommonStatusViewModel.DeviceSettingsChangeManager.IsNesesarryShowUpdateDeviceCapabilitiesMessage = false;
@@ -1416,7 +1416,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
                         if (s_menuItem != null)
                         {
                             // If the page binding, user cannot change the page color mode setting. The menu disabled the color display.
-                            if (this.m_binderStatusViewModel.GetFacadeAccessAgent().GetPrintMode() == DtPrintMode.PrintMode
+                            if (this.m_binderStatusViewModel.GetFacadeAccessAgent().GetPrintMode() == DtPrintMode.DriverMode
                                 || this.m_binderStatusViewModel.ProtectionMode)
                             {
                                 // In page binding print mode or protection mode every entry is
@@ -1523,7 +1523,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
                 bool s_isExecutePaperSource = false;
 
                 // If the page binding, cannot set page print settings: paper source.
-                if (this.m_binderStatusViewModel.GetFacadeAccessAgent().GetPrintMode() == DtPrintMode.PrintMode)
+                if (this.m_binderStatusViewModel.GetFacadeAccessAgent().GetPrintMode() == DtPrintMode.DriverMode)
                 {
                     s_isExecutePaperSource = true;
                 }
@@ -1533,7 +1533,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
                     ////Page binding
                     object s_synthesisMethodValue = this.m_binderStatusViewModel.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.PrintStyle);
                     if (s_synthesisMethodValue != null
-                        && (DtPrintStyle)s_synthesisMethodValue == DtPrintStyle.IndividualPageChange)
+                        && (DtPrintStyle)s_synthesisMethodValue == DtPrintStyle.Booklet)
                     {
                         s_isExecutePaperSource = true;
                     }
@@ -1661,11 +1661,11 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
                 // Printed header or footer
                 else if (i_menuItem.CommandParameter.Equals(MENU_IDENTIFIER_EXCLUDE_HEADER_LAYOUTED_PAGE))
                 {
-                    i_menuItem.IsChecked = this.getCheckStatusOfPageExcludeMenuItem(DtAttribute.IsPageHeaderMargin);
+                    i_menuItem.IsChecked = this.getCheckStatusOfPageExcludeMenuItem(DtAttribute.IsHeaderLayoutedPage);
                 }
                 else if (i_menuItem.CommandParameter.Equals(MENU_IDENTIFIER_EXCLUDE_FOOTER_LAYOUTED_PAGE))
                 {
-                    i_menuItem.IsChecked = this.getCheckStatusOfPageExcludeMenuItem(DtAttribute.IsPageFooterMargin);
+                    i_menuItem.IsChecked = this.getCheckStatusOfPageExcludeMenuItem(DtAttribute.IsFooterLayoutedPage);
                 }
             }
             finally
@@ -1696,7 +1696,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
                     s_isChecked = true;
                     foreach (int s_pageIndex in s_targetIndexList)
                     {
-                        var s_attributeValue = this.m_binderStatusViewModel.GetFacadeAccessAgent().GetPageValue(s_pageIndex, DtAttribute.StampSetIndex);
+                        var s_attributeValue = this.m_binderStatusViewModel.GetFacadeAccessAgent().GetPageValue(s_pageIndex, DtAttribute.Stamp);
 
                         ////Watermark does not exclude
                         if (s_attributeValue == null || (bool)s_attributeValue)
@@ -1863,17 +1863,17 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
                 // The current state is read from the lowest selected page only, while every write
                 // below goes to all selected pages.
                 int s_targetPage = this.getTargetPageIndex();
-                var s_attributeValue = this.m_binderStatusViewModel.GetFacadeAccessAgent().GetPageValue(s_targetPage, DtAttribute.PageScaling);
+                var s_attributeValue = this.m_binderStatusViewModel.GetFacadeAccessAgent().GetPageValue(s_targetPage, DtAttribute.IsManuscriptZoom);
                 // An unset PageScaling is initialised as a group: PageScaling false, ratio 100,
                 // and the feed direction copied from the lowest page's effective value. Zero
                 // vertical and horizontal offsets are set as well. Each call is a separate change
                 // with its own notification.
                 if (s_attributeValue == null)
                 {
-                    this.setPagePrintSetting(DtAttribute.PageScaling, false);
+                    this.setPagePrintSetting(DtAttribute.IsManuscriptZoom, false);
                     this.setPagePrintSetting(DtAttribute.ManuscriptScaleRate, 100);
-                    var s_derectionTemp = this.m_binderStatusViewModel.GetFacadeAccessAgent().GetPageValueInheritDocumentValue(s_targetPage, DtAttribute.DirectionPhysicalFeed);
-                    this.setPagePrintSetting(DtAttribute.DirectionPhysicalFeed, s_derectionTemp);
+                    var s_derectionTemp = this.m_binderStatusViewModel.GetFacadeAccessAgent().GetPageValueInheritDocumentValue(s_targetPage, DtAttribute.PaperOrient);
+                    this.setPagePrintSetting(DtAttribute.PaperOrient, s_derectionTemp);
 
                     // Created on first use and kept for later calls.
                     if (this.m_lengthUnitUtility == null)
@@ -1892,7 +1892,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
                     // A stored value is toggled. Example: the lowest selected page holds true, so
                     // false is written to every selected page.
                     var s_attrTemp = (bool)s_attributeValue;
-                    this.setPagePrintSetting(DtAttribute.PageScaling, !s_attrTemp);
+                    this.setPagePrintSetting(DtAttribute.IsManuscriptZoom, !s_attrTemp);
                 }
             }
             catch (OutOfMemoryException s_ex)

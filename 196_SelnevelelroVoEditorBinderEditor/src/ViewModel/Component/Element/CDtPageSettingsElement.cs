@@ -536,7 +536,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
                 // Only the print page kind of print settings change is taken. The alternative list
                 // names which selection lists must be rebuilt.
                 IList<DtAttribute> changedAttributes = CDtDocumentModelNoticeAnalyzer.GetDocumentPrintSettingsChangedList(i_binderChangedData,
-                    CDtChangeIwbEventArgs.CDtPrintSettings.DtKind.PrintPage);
+                    CDtChangeIwbEventArgs.CDtPrintSettings.DtKind.Update);
                 IList<DtAlternativeKind> updateAlternativeKinds = CDtDocumentModelNoticeAnalyzer.GetDocumentPrintSettingsAlternativeList(i_binderChangedData);
 
                 try
@@ -711,12 +711,12 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
 
                             case DtBindingSourceKey.ManuscriptPgaeHeader:
                                 this.PrintSettingsProcessor.ChangeHeaderFooterSettings(this.ManuscriptPgaeHeader,
-                                    item, DtHeaderFooterSettingPosition.CertificateHeader);
+                                    item, DtHeaderFooterSettingPosition.DocumentPageHeader);
                                 break;
 
                             case DtBindingSourceKey.ManuscriptPgaeFooter:
                                 this.PrintSettingsProcessor.ChangeHeaderFooterSettings(this.ManuscriptPgaeFooter,
-                                    item, DtHeaderFooterSettingPosition.CertificateFooter);
+                                    item, DtHeaderFooterSettingPosition.DocumentPageFooter);
                                 break;
 
                             case DtBindingSourceKey.Stamp:
@@ -853,29 +853,29 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
                     {
                         case DtBindingSourceKey.PrintPgaeHeaderFooter:
                             isChecked = (bool)CDtPrintSettingsControlDataUtility.
-                                ConvertPrintSettingsValueTypeToModel(DtAttribute.PrintPageHeaderFooter, printSettingsCheckedChangedParameter.Value);
+                                ConvertPrintSettingsValueTypeToModel(DtAttribute.HeaderFooterLayoutedPage, printSettingsCheckedChangedParameter.Value);
                             // The control data is recorded before the write so the failure path
                             // knows what to compare the check box with.
                             toggleButtonPrintSettingsCheckbox = this.PrintPgaeHeaderFooter;
-                            bool currentIsChecked = (bool)this.m_binderStatusViewModel.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.PrintPageHeaderFooter);
+                            bool currentIsChecked = (bool)this.m_binderStatusViewModel.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.HeaderFooterLayoutedPage);
 
                             // The document is written only when the requested state differs. A
                             // toggle that echoes the document's own value makes no change.
                             if (!currentIsChecked.Equals(isChecked))
                             {
-                                this.PrintSettingsProcessor.SetDocumentPrintSetting(DtAttribute.PrintPageHeaderFooter, isChecked);
+                                this.PrintSettingsProcessor.SetDocumentPrintSetting(DtAttribute.HeaderFooterLayoutedPage, isChecked);
                             }
 
                             break;
 
                         case DtBindingSourceKey.ManuscriptPgaeHeaderFooter:
                             isChecked = (bool)CDtPrintSettingsControlDataUtility.
-                                ConvertPrintSettingsValueTypeToModel(DtAttribute.ManuscriptPageHeaderFooter, printSettingsCheckedChangedParameter.Value);
+                                ConvertPrintSettingsValueTypeToModel(DtAttribute.HeaderFooterDocumentPage, printSettingsCheckedChangedParameter.Value);
                             toggleButtonPrintSettingsCheckbox = this.ManuscriptPgaeHeaderFooter;
 
-                            if (!((bool)this.m_binderStatusViewModel.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.ManuscriptPageHeaderFooter)).Equals(isChecked))
+                            if (!((bool)this.m_binderStatusViewModel.GetFacadeAccessAgent().GetDocumentValue(DtAttribute.HeaderFooterDocumentPage)).Equals(isChecked))
                             {
-                                this.PrintSettingsProcessor.SetDocumentPrintSetting(DtAttribute.ManuscriptPageHeaderFooter, isChecked);
+                                this.PrintSettingsProcessor.SetDocumentPrintSetting(DtAttribute.HeaderFooterDocumentPage, isChecked);
                             }
 
                             break;
@@ -1372,32 +1372,32 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
                 IList<DtAttribute> changedAttributeList = new List<DtAttribute>(i_changedAttributeList);
 
                 // Join attribute and alternative information.
-                if (!i_changedAttributeList.Contains(DtAttribute.UsePrintApplicationDefineStampList) &&
+                if (!i_changedAttributeList.Contains(DtAttribute.Stamp) &&
                     i_updateKindList.Contains(DtAlternativeKind.Stamp))
                 {
                     // A rebuilt stamp list needs its selection applied again, so the stamp
                     // attribute is added even when only the list was reported. Testing the
                     // caller's list keeps each attribute in the copy at most once.
-                    changedAttributeList.Add(DtAttribute.UsePrintApplicationDefineStampList);
+                    changedAttributeList.Add(DtAttribute.Stamp);
                 }
-                if (i_updateKindList.Contains(DtAlternativeKind.Header) ||
-                    i_updateKindList.Contains(DtAlternativeKind.Footer))
+                if (i_updateKindList.Contains(DtAlternativeKind.PrintPageHeader) ||
+                    i_updateKindList.Contains(DtAlternativeKind.PrintPageFooter))
                 {
-                    if (!i_changedAttributeList.Contains(DtAttribute.PrintPageHeaderFooterSelect))
+                    if (!i_changedAttributeList.Contains(DtAttribute.HeaderFooterLayoutedPageSettings))
                     {
                         // A rebuilt header or footer list gets its selection applied again from
                         // the document through this attribute. The attribute maps to both the
                         // header and footer controls, so rebuilding one list re-selects both.
-                        changedAttributeList.Add(DtAttribute.PrintPageHeaderFooterSelect);
+                        changedAttributeList.Add(DtAttribute.HeaderFooterLayoutedPageSettings);
                     }
                 }
-                if (i_updateKindList.Contains(DtAlternativeKind.CertificateHeader) ||
-                    i_updateKindList.Contains(DtAlternativeKind.CertificateFooter))
+                if (i_updateKindList.Contains(DtAlternativeKind.DocumentPageHeader) ||
+                    i_updateKindList.Contains(DtAlternativeKind.DocumentPageFooter))
                 {
-                    if (!i_changedAttributeList.Contains(DtAttribute.ManuscriptPageHeaderFooterSelect))
+                    if (!i_changedAttributeList.Contains(DtAttribute.HeaderFooterDocumentPageSettings))
                     {
                         // The same rule applies to the manuscript page header and footer lists.
-                        changedAttributeList.Add(DtAttribute.ManuscriptPageHeaderFooterSelect);
+                        changedAttributeList.Add(DtAttribute.HeaderFooterDocumentPageSettings);
                     }
                 }
 
@@ -1442,10 +1442,10 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
                     foreach (DtAlternativeKind alternativeKind in i_updateAlternativeKindList)
                     {
                         // Create and display alternative
-                        if (alternativeKind.Equals(DtAlternativeKind.Header) ||
-                            alternativeKind.Equals(DtAlternativeKind.Footer) ||
-                            alternativeKind.Equals(DtAlternativeKind.CertificateHeader) ||
-                            alternativeKind.Equals(DtAlternativeKind.CertificateFooter))
+                        if (alternativeKind.Equals(DtAlternativeKind.PrintPageHeader) ||
+                            alternativeKind.Equals(DtAlternativeKind.PrintPageFooter) ||
+                            alternativeKind.Equals(DtAlternativeKind.DocumentPageHeader) ||
+                            alternativeKind.Equals(DtAlternativeKind.DocumentPageFooter))
                         {
                             CDtSelectableControlData<CDtHeaderFooterItemData> updateObject = this.getUpdateObject(alternativeKind) as CDtSelectableControlData<CDtHeaderFooterItemData>;
                             // The user item is read before SetItemsHeaderFooter replaces the
@@ -1806,11 +1806,11 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
                     "Argument1 = {0}", i_changedAttributeList);
 
                 // It is updated only ordinary type of the header and footer.
-                if (i_changedAttributeList.Contains(DtAttribute.ManuscriptPageHeaderFooter) ||
-                    i_changedAttributeList.Contains(DtAttribute.PrintPageHeaderFooter) ||
-                    i_changedAttributeList.Contains(DtAttribute.ManuscriptPageHeaderFooterSelect) ||
-                    i_changedAttributeList.Contains(DtAttribute.PrintPageHeaderFooterSelect) ||
-                    i_changedAttributeList.Contains(DtAttribute.ManagementHeaderFooterCustomSettings))
+                if (i_changedAttributeList.Contains(DtAttribute.HeaderFooterDocumentPage) ||
+                    i_changedAttributeList.Contains(DtAttribute.HeaderFooterLayoutedPage) ||
+                    i_changedAttributeList.Contains(DtAttribute.HeaderFooterDocumentPageSettings) ||
+                    i_changedAttributeList.Contains(DtAttribute.HeaderFooterLayoutedPageSettings) ||
+                    i_changedAttributeList.Contains(DtAttribute.HeaderFooterCustomSettings))
                 {
                     // Besides the header and footer attributes,
                     // ManagementHeaderFooterCustomSettings also triggers this rebuild.
@@ -1850,19 +1850,19 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
                 CDtDefines.Logger.LogLocalFunctionStart(logMethod, "Argument1 = {0}", i_changedAttributeList);
 
                 // It is updated only ordinary type of the header and footer.
-                if (i_changedAttributeList.Contains(DtAttribute.ManuscriptPageHeaderFooter) ||
-                    i_changedAttributeList.Contains(DtAttribute.PrintPageHeaderFooter) ||
-                    i_changedAttributeList.Contains(DtAttribute.ManuscriptPageHeaderFooterSelect) ||
-                    i_changedAttributeList.Contains(DtAttribute.PrintPageHeaderFooterSelect))
+                if (i_changedAttributeList.Contains(DtAttribute.HeaderFooterDocumentPage) ||
+                    i_changedAttributeList.Contains(DtAttribute.HeaderFooterLayoutedPage) ||
+                    i_changedAttributeList.Contains(DtAttribute.HeaderFooterDocumentPageSettings) ||
+                    i_changedAttributeList.Contains(DtAttribute.HeaderFooterLayoutedPageSettings))
                 {
                     // All four positions are scanned whatever attribute triggered the call. The
                     // path list therefore covers every current image selection, not only the one
                     // that changed.
                     List<DtAlternativeKind> updateAlternativeKindList = new List<DtAlternativeKind>();
-                    updateAlternativeKindList.Add(DtAlternativeKind.Header);
-                    updateAlternativeKindList.Add(DtAlternativeKind.Footer);
-                    updateAlternativeKindList.Add(DtAlternativeKind.CertificateHeader);
-                    updateAlternativeKindList.Add(DtAlternativeKind.CertificateFooter);
+                    updateAlternativeKindList.Add(DtAlternativeKind.PrintPageHeader);
+                    updateAlternativeKindList.Add(DtAlternativeKind.PrintPageFooter);
+                    updateAlternativeKindList.Add(DtAlternativeKind.DocumentPageHeader);
+                    updateAlternativeKindList.Add(DtAlternativeKind.DocumentPageFooter);
 
                     List<string> imageFilePathList = new List<string>();
 
@@ -1964,8 +1964,8 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
                 switch (i_attribute)
                 {
                     // Enabled/Disabled of header and footer.
-                    case DtAttribute.ManuscriptPageHeaderFooter:
-                    case DtAttribute.PrintPageHeaderFooter:
+                    case DtAttribute.HeaderFooterDocumentPage:
+                    case DtAttribute.HeaderFooterLayoutedPage:
                         // A null document value converts to false, so a missing value hides the
                         // child lists. Other attributes always give false, but getChildObject
                         // returns children only for these two.
@@ -2002,15 +2002,15 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
                 // does not exist yet.
                 Dictionary<DtAttribute, object> attributeDictionary = new Dictionary<DtAttribute, object>()
                 {
-                    { DtAttribute.PrintPageHeaderFooter, this.PrintPgaeHeaderFooter },
-                    { DtAttribute.ManuscriptPageHeaderFooter, this.ManuscriptPgaeHeaderFooter },
-                    { DtAttribute.UsePrintApplicationDefineStampList, this.StampList }
+                    { DtAttribute.HeaderFooterLayoutedPage, this.PrintPgaeHeaderFooter },
+                    { DtAttribute.HeaderFooterDocumentPage, this.ManuscriptPgaeHeaderFooter },
+                    { DtAttribute.Stamp, this.StampList }
                 };
 
                 Dictionary<DtAttribute, object[]> attributeListDictionary = new Dictionary<DtAttribute, object[]>()
                 {
-                    { DtAttribute.PrintPageHeaderFooterSelect, new object[] { this.PrintPgaeHeader, this.PrintPgaeFooter } },
-                    { DtAttribute.ManuscriptPageHeaderFooterSelect, new object[] { this.ManuscriptPgaeHeader, this.ManuscriptPgaeFooter } }
+                    { DtAttribute.HeaderFooterLayoutedPageSettings, new object[] { this.PrintPgaeHeader, this.PrintPgaeFooter } },
+                    { DtAttribute.HeaderFooterDocumentPageSettings, new object[] { this.ManuscriptPgaeHeader, this.ManuscriptPgaeFooter } }
                 };
 
                 // The switch admits only keys that are in the dictionaries, so the indexers never
@@ -2018,16 +2018,16 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
                 switch (i_attribute)
                 {
                     // Enabled/Disabled of header and footer.
-                    case DtAttribute.UsePrintApplicationDefineStampList:
-                    case DtAttribute.PrintPageHeaderFooter:
-                    case DtAttribute.ManuscriptPageHeaderFooter:
+                    case DtAttribute.Stamp:
+                    case DtAttribute.HeaderFooterLayoutedPage:
+                    case DtAttribute.HeaderFooterDocumentPage:
                         updateObject = new List<object>();
                         updateObject.Add(attributeDictionary[i_attribute]);
                         break;
 
                     // Header and footer file list.
-                    case DtAttribute.PrintPageHeaderFooterSelect:
-                    case DtAttribute.ManuscriptPageHeaderFooterSelect:
+                    case DtAttribute.HeaderFooterLayoutedPageSettings:
+                    case DtAttribute.HeaderFooterDocumentPageSettings:
                         if (attributeListDictionary[i_attribute] != null)
                         {
                             // One select attribute returns both the header and the footer control,
@@ -2061,20 +2061,20 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
 
                 Dictionary<DtAlternativeKind, object> alternativeKindDictionary = new Dictionary<DtAlternativeKind, object>()
                 {
-                    { DtAlternativeKind.Header, this.PrintPgaeHeader },
-                    { DtAlternativeKind.Footer, this.PrintPgaeFooter },
-                    { DtAlternativeKind.CertificateHeader, this.ManuscriptPgaeHeader },
-                    { DtAlternativeKind.CertificateFooter, this.ManuscriptPgaeFooter },
+                    { DtAlternativeKind.PrintPageHeader, this.PrintPgaeHeader },
+                    { DtAlternativeKind.PrintPageFooter, this.PrintPgaeFooter },
+                    { DtAlternativeKind.DocumentPageHeader, this.ManuscriptPgaeHeader },
+                    { DtAlternativeKind.DocumentPageFooter, this.ManuscriptPgaeFooter },
                     { DtAlternativeKind.Stamp, this.StampList }
                 };
 
                 switch (i_alternativeKind)
                 {
                     // Header and Footer.
-                    case DtAlternativeKind.Header:
-                    case DtAlternativeKind.Footer:
-                    case DtAlternativeKind.CertificateHeader:
-                    case DtAlternativeKind.CertificateFooter:
+                    case DtAlternativeKind.PrintPageHeader:
+                    case DtAlternativeKind.PrintPageFooter:
+                    case DtAlternativeKind.DocumentPageHeader:
+                    case DtAlternativeKind.DocumentPageFooter:
                     case DtAlternativeKind.Stamp:
                         // Stamp is mapped too. Callers that cast to the header and footer type get
                         // null for it.
@@ -2102,13 +2102,13 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
 
             Dictionary<DtAttribute, object> attributeDictionary = new Dictionary<DtAttribute, object>()
             {
-                { DtAttribute.PrintPageHeaderFooterSelect, this.PrintPgaeHeaderFooter },
-                { DtAttribute.ManuscriptPageHeaderFooterSelect, this.ManuscriptPgaeHeaderFooter }
+                { DtAttribute.HeaderFooterLayoutedPageSettings, this.PrintPgaeHeaderFooter },
+                { DtAttribute.HeaderFooterDocumentPageSettings, this.ManuscriptPgaeHeaderFooter }
             };
 
             // HeaderFooter Item.
-            if (i_attribute == DtAttribute.PrintPageHeaderFooterSelect ||
-                i_attribute == DtAttribute.ManuscriptPageHeaderFooterSelect)
+            if (i_attribute == DtAttribute.HeaderFooterLayoutedPageSettings ||
+                i_attribute == DtAttribute.HeaderFooterDocumentPageSettings)
             {
                 // The attribute is tested against the two keys first, so the indexer cannot throw.
                 // Any other attribute yields null.
@@ -2133,15 +2133,15 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
 
                 Dictionary<DtAttribute, object[]> attributeListDictionary = new Dictionary<DtAttribute, object[]>()
                 {
-                    { DtAttribute.PrintPageHeaderFooter, new object[] { this.PrintPgaeHeader, this.PrintPgaeFooter } },
-                    { DtAttribute.ManuscriptPageHeaderFooter, new object[] { this.ManuscriptPgaeHeader, this.ManuscriptPgaeFooter } }
+                    { DtAttribute.HeaderFooterLayoutedPage, new object[] { this.PrintPgaeHeader, this.PrintPgaeFooter } },
+                    { DtAttribute.HeaderFooterDocumentPage, new object[] { this.ManuscriptPgaeHeader, this.ManuscriptPgaeFooter } }
                 };
 
                 switch (i_attribute)
                 {
                     // HeaderFooter Item.
-                    case DtAttribute.PrintPageHeaderFooter:
-                    case DtAttribute.ManuscriptPageHeaderFooter:
+                    case DtAttribute.HeaderFooterLayoutedPage:
+                    case DtAttribute.HeaderFooterDocumentPage:
                         if (attributeListDictionary[i_attribute] != null)
                         {
                             childObject = new List<object>(attributeListDictionary[i_attribute]);
@@ -2182,27 +2182,27 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
                     case DtBindingSourceKey.PrintPgaeHeader:
                         // The select attribute re-selects both header and footer, though only the
                         // header list is rebuilt.
-                        updateAttributes.Add(DtAttribute.PrintPageHeaderFooterSelect);
-                        updateAlternativeKinds.Add(DtAlternativeKind.Header);
+                        updateAttributes.Add(DtAttribute.HeaderFooterLayoutedPageSettings);
+                        updateAlternativeKinds.Add(DtAlternativeKind.PrintPageHeader);
                         break;
 
                     case DtBindingSourceKey.PrintPgaeFooter:
-                        updateAttributes.Add(DtAttribute.PrintPageHeaderFooterSelect);
-                        updateAlternativeKinds.Add(DtAlternativeKind.Footer);
+                        updateAttributes.Add(DtAttribute.HeaderFooterLayoutedPageSettings);
+                        updateAlternativeKinds.Add(DtAlternativeKind.PrintPageFooter);
                         break;
 
                     case DtBindingSourceKey.ManuscriptPgaeHeader:
-                        updateAttributes.Add(DtAttribute.ManuscriptPageHeaderFooterSelect);
-                        updateAlternativeKinds.Add(DtAlternativeKind.CertificateHeader);
+                        updateAttributes.Add(DtAttribute.HeaderFooterDocumentPageSettings);
+                        updateAlternativeKinds.Add(DtAlternativeKind.DocumentPageHeader);
                         break;
 
                     case DtBindingSourceKey.ManuscriptPgaeFooter:
-                        updateAttributes.Add(DtAttribute.ManuscriptPageHeaderFooterSelect);
-                        updateAlternativeKinds.Add(DtAlternativeKind.CertificateFooter);
+                        updateAttributes.Add(DtAttribute.HeaderFooterDocumentPageSettings);
+                        updateAlternativeKinds.Add(DtAlternativeKind.DocumentPageFooter);
                         break;
 
                     case DtBindingSourceKey.Stamp:
-                        updateAttributes.Add(DtAttribute.UsePrintApplicationDefineStampList);
+                        updateAttributes.Add(DtAttribute.Stamp);
                         updateAlternativeKinds.Add(DtAlternativeKind.Stamp);
                         break;
 

@@ -154,7 +154,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
 
                 //ヘッダー、フッターの登録タイプがPresetのときは、
                 //ヘッダー、フッターの設定情報とマッチする素材アイテムを選択する
-                if (i_type.Equals(DtHeaderFooterSettingType.Preset))
+                if (i_type.Equals(DtHeaderFooterSettingType.EntireDocument))
                 {
                     // The first item in list order whose area settings all match is selected. If
                     // none matches, the current selection is left as it is.

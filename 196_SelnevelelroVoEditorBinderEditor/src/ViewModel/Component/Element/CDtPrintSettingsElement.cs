@@ -1692,7 +1692,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
                 CDtPrintSettingsControlDataUtility.CheckEnumerationToggleButton(
                     PrintMode, 
                     typeof(DtPrintMode), 
-                    DtPrintMode.Job);
+                    DtPrintMode.ApplicationMode);
 
                 // This is a control that can not be used, I did the grayed out.
                 PrintMode.IsEnabled = false;
@@ -2886,7 +2886,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
                 IList<DtAttribute> changedAttributeList
                     = CDtDocumentModelNoticeAnalyzer.GetDocumentPrintSettingsChangedList(
                         i_binderChangedData,
-                        CDtChangeIwbEventArgs.CDtPrintSettings.DtKind.PrintSettings);
+                        CDtChangeIwbEventArgs.CDtPrintSettings.DtKind.Update);
 
                 // You suppose the valid list of attributes.
                 IDictionary<DtAttribute, bool> validAttributeList
@@ -3245,21 +3245,21 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
             tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.Fold, DtAttribute.Folding);
             tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.FoldPattern, DtAttribute.FoldPattern);
             tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.BookletType, DtAttribute.BookletType);
-            tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.BookOpening, DtAttribute.DirRightBinding);
+            tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.BookOpening, DtAttribute.BookOpening);
 
             tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.OutputMethod, DtAttribute.OutputMethod);
             tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.OutputOffset, DtAttribute.OutputOffset);
             tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.OutputRotate, DtAttribute.OutputRotate);
             tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.NumberOfCopiesForOffset, DtAttribute.NumberOfCopiesForOffset);
-            tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.PaperSource, DtAttribute.PaperInsertDeckStack);
-            tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.FrontCover, DtAttribute.CoverPrintFlg);
-            tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.BackCover, DtAttribute.BackCoverPrintFlg);
+            tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.PaperSource, DtAttribute.PaperSource);
+            tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.FrontCover, DtAttribute.FrontCover);
+            tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.BackCover, DtAttribute.BackCover);
             tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.TabPaper, DtAttribute.TabPrint);
-            tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.InsertedSheet, DtAttribute.InsertPageFlg);
+            tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.InsertedSheet, DtAttribute.InsertedSheet);
             tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.SecurityPrint, DtAttribute.SecurityPrint);
-            tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.Borderline, DtAttribute.PrintAreaCutLine);
+            tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.Borderline, DtAttribute.Borderline);
 
-            tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.ScaleAccordingPrintArea, DtAttribute.PrintAreaEnlargeReduction);
+            tableOfBindingSourceKeyAndAttributeID.Add(DtBindingSourceKey.ScaleAccordingPrintArea, DtAttribute.ScaleAccordingPrintArea);
 
             // PrintMode and PreviewWithColorMode are deliberately absent. They are written through
             // their own processor calls and bound from separate result fields.

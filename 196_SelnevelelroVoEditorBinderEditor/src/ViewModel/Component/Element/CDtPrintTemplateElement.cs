@@ -254,13 +254,13 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
                             // テンプレートに登録不可能な文字が含まれています
                             CDtCanNotRegistTemplateNameException t_canNotRegistTemplateNameException = t_registrationDialog.ErrorContent as CDtCanNotRegistTemplateNameException;
                             CDtMessageBox.ShowMessageBox(CDtUIUtility.GetCurrentThreadWindow(),
-                                "MG_BND_0124", CDtMessageBox.FormatErrorCode(t_canNotRegistTemplateNameException.GetModuleId(), t_canNotRegistTemplateNameException.GetReturnCode()));
+                                "MG_BND_0124", CDtMessageBox.FormatErrorCode(t_canNotRegistTemplateNameException._ModuleId, t_canNotRegistTemplateNameException._ReturnCode));
                         }
                         else if (typeof(CIwException) == t_registrationDialog.ErrorContent.GetType())
                         {
                             CIwException t_iwException = t_registrationDialog.ErrorContent as CIwException;
                             CDtMessageBox.ShowMessageBox(CDtUIUtility.GetCurrentThreadWindow(),
-                                "MG_BND_0108", CDtMessageBox.FormatErrorCode(t_iwException.GetModuleId(), t_iwException.GetReturnCode()));
+                                "MG_BND_0108", CDtMessageBox.FormatErrorCode(t_iwException._ModuleId, t_iwException._ReturnCode));
                         }
                         else
                         {
@@ -399,7 +399,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
             {
                 CDtDefines.Logger.LogErrorException(e);
                 CDtMessageBox.ShowMessageBox(CDtUIUtility.GetCurrentThreadWindow(),
-                    "MG_BND_0076", CDtMessageBox.FormatErrorCode(e.GetModuleId(), e.GetReturnCode()));
+                    "MG_BND_0076", CDtMessageBox.FormatErrorCode(e._ModuleId, e._ReturnCode));
             }
             catch (Exception e)
             {
@@ -590,13 +590,13 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
                 // keep its own message.
                 CDtDefines.Logger.LogErrorException(e);
                 CDtMessageBox.ShowMessageBox(CDtUIUtility.GetCurrentThreadWindow(),
-                    "MG_ITE_0134", CDtMessageBox.FormatErrorCode(e.GetModuleId(), e.GetReturnCode()));
+                    "MG_ITE_0134", CDtMessageBox.FormatErrorCode(e._ModuleId, e._ReturnCode));
             }
             catch (CIwException e)
             {
                 CDtDefines.Logger.LogErrorException(e);
                 CDtMessageBox.ShowMessageBox(CDtUIUtility.GetCurrentThreadWindow(),
-                    "MG_BND_0031", CDtMessageBox.FormatErrorCode(e.GetModuleId(), e.GetReturnCode()));
+                    "MG_BND_0031", CDtMessageBox.FormatErrorCode(e._ModuleId, e._ReturnCode));
             }
             catch (Exception e)
             {
@@ -1354,7 +1354,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
                                         // IsSilentLaunch is passed along with the message.
                                         CDtMessageBox.ShowMessageBox(CDtUIUtility.GetCurrentThreadWindow(), 
                                             m_binderStatusViewModel.CommonStatusViewModel.IsSilentLaunch,
-                                            "MG_BND_0110", CDtMessageBox.FormatErrorCode(t_iwException.GetModuleId(), t_iwException.GetReturnCode()));
+                                            "MG_BND_0110", CDtMessageBox.FormatErrorCode(t_iwException._ModuleId, t_iwException._ReturnCode));
                                     }
                                     else
                                     {

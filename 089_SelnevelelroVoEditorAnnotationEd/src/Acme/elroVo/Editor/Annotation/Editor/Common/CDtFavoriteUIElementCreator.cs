@@ -46,31 +46,31 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                 switch (i_favoriteAnnotationViewModel.AnnotationType)
                 {
                     // 矩形アノテーション
-                    case AnnotationTypes.Square:
+                    case AnnotationTypes.RectAngle:
                     // These types are previewed as rectangles from shape settings.
-                    case AnnotationTypes.ChangeProperties:
-                    case AnnotationTypes.CreatePolyGon:
+                    case AnnotationTypes.Marker:
+                    case AnnotationTypes.MaskRectAngle:
 
                         ret_annotationElement = createFavoriteRectAngleAnnotationElement(shapeAnnotationViewModel);
 
                         break;
 
                     // 丸アノテーション
-                    case AnnotationTypes.Circle:
-                    case AnnotationTypes.Round:
+                    case AnnotationTypes.MaskEllipse:
+                    case AnnotationTypes.Ellipse:
 
                         ret_annotationElement = createFavoriteEllipseAnnotationElement(shapeAnnotationViewModel);
                         break;
 
                     // 直線アノテーション
-                    case AnnotationTypes.CreateLine:
+                    case AnnotationTypes.Line:
 
                         ret_annotationElement = createFavoriteLineAnnotationElement(lineAnnotationViewModel);
                         break;
 
                     // 画像アノテーション
                     case AnnotationTypes.Image:
-                    case AnnotationTypes.Stamp:
+                    case AnnotationTypes.ImageStamp:
 
                         CDtImageAnnotationViewModel imageAnnotationViewModel = i_favoriteAnnotationViewModel as CDtImageAnnotationViewModel;
                         // The rotated size is passed as the outer size, and the unrotated width
@@ -92,17 +92,17 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                         break;
 
                     // テキストボックスアノテーション
-                    case AnnotationTypes.FreeText:
-                    case AnnotationTypes.PDFToolPaste:
-                    case AnnotationTypes.TextConvert:
+                    case AnnotationTypes.StickyNoteL:
+                    case AnnotationTypes.TextBox:
+                    case AnnotationTypes.StickyNoteM:
 
                         ret_annotationElement = createFavoriteTextBoxAnnotationElement(i_favoriteAnnotationViewModel);
                         break;
 
                     // テキストスタンプ注釈
-                    case AnnotationTypes.TextStamp:
+                    case AnnotationTypes.HorizontalTextStampV410:
                         Grid textAnnoGrid = CDtAnnotationDrawer.GetTextStampAnnotationUIElement(
-                            CDtAnnotationDrawerUtility.CreateTextStampAnnotationDrawArgs(textStampAnnotationViewModel, DtTextStampSizings.StampSizing)) as Grid;
+                            CDtAnnotationDrawerUtility.CreateTextStampAnnotationDrawArgs(textStampAnnotationViewModel, DtTextStampSizings.SpecifiedOuterSize)) as Grid;
                         // LayoutTransform, unlike RenderTransform, makes the rotated bounds part
                         // of the layout size, so the panel sizes the preview for its rotation.
                         textAnnoGrid.LayoutTransform = new RotateTransform(textStampAnnotationViewModel.RotateRatio);
@@ -118,10 +118,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
 
                         // A vertical stamp with zero box width or zero box height is sized by
                         // trimming to its text. Otherwise the stored box size is used.
-                        DtTextStampSizings stampSizings = DtTextStampSizings.TrimmingTextBoxSize;
+                        DtTextStampSizings stampSizings = DtTextStampSizings.SpecifiedFixedSize;
                         if (drawingInfo.BoxWidth != 0d && drawingInfo.BoxHeight != 0d)
                         {
-                            stampSizings = DtTextStampSizings.StampSizing;
+                            stampSizings = DtTextStampSizings.SpecifiedOuterSize;
                         }
 
                         // The chosen sizing is written into the drawing info before the draw
@@ -250,7 +250,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                             Settings.ShapeSettings.LinePattern),
                         Settings.ShapeSettings.CloudBezierPoints,
                         Settings.ShapeSettings.FillColor,
-                        new Rect(0, 0, rect_anno_vm.Width, rect_anno_vm.Height)));
+                        new Rect(0, 0, rect_anno_vm.Width, rect_anno_vm.Height), null));
             // 丸アノテーションお気に入り要素を生成
             Image ellipseAnnotation = new Image()
             {
@@ -282,7 +282,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                             Settings.ShapeSettings.LinePattern),
                         Settings.ShapeSettings.CloudBezierPoints,
                         Settings.ShapeSettings.FillColor,
-                        new Rect(0, 0, rect_anno_vm.Width, rect_anno_vm.Height)));
+                        new Rect(0, 0, rect_anno_vm.Width, rect_anno_vm.Height), null));
             // 矩形アノテーションお気に入り要素を生成
             Image ellipseAnnotation = new Image()
             {
@@ -359,7 +359,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
 
                     try
                     {
-                        textThunm = new CDtTextAnnotationThumb();
+                        textThunm = new CDtTextAnnotationThumb(null);
                         textThunm.DataContext = textAnnoViewModel;
                         // Size change requests raised during layout go to the copied view model,
                         // not to the favourite's view model.
@@ -453,7 +453,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
 
                     try
                     {
-                        textBoxThunm = new CDtTextBoxAnnotationThumb();
+                        textBoxThunm = new CDtTextBoxAnnotationThumb(null);
                         textBoxThunm.DataContext = textAnnoViewModel;
 
                         textBoxThunm.Style = Application.Current.FindResource("TextBoxAnnotationThumbBindingStyle") as Style;
@@ -463,7 +463,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
 
                         // Ordinary borders are drawn by the thumb itself. Cloud borders are drawn
                         // as a separate image placed under the thumb.
-                        if (settings.ShapeSettings.LineType != LineTypes.CloudRectangle && settings.ShapeSettings.LineType != LineTypes.CloudShape)
+                        if (settings.ShapeSettings.LineType != LineTypes.Cloud && settings.ShapeSettings.LineType != LineTypes.LargeCloud)
                         {
                             Canvas annotationDrawingCanvas = new Canvas();
                             annotationDrawingCanvas.Children.Add(textBoxThunm);
@@ -506,7 +506,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                                             settings.ShapeSettings.LinePattern),
                                         settings.ShapeSettings.CloudBezierPoints,
                                         settings.ShapeSettings.FillColor,
-                                        new Rect(0, 0, textAnnoViewModel.Width, textAnnoViewModel.Height)));
+                                        new Rect(0, 0, textAnnoViewModel.Width, textAnnoViewModel.Height), null));
 
                             Image image = new Image();
                             image.Source = imageSource;
@@ -635,7 +635,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                     // A cloud text box reports its rectangle from the cloud drawing, which may
                     // start at a negative offset. isMarginSetting lets that negative offset be
                     // corrected below even when the line does not lie further left or up.
-                    if (Settings.ShapeSettings.LineType == LineTypes.CloudRectangle || Settings.ShapeSettings.LineType == LineTypes.CloudShape)
+                    if (Settings.ShapeSettings.LineType == LineTypes.Cloud || Settings.ShapeSettings.LineType == LineTypes.LargeCloud)
                     {
                         textDefX = textBoxRect.X;
                         textDefY = textBoxRect.Y;
@@ -754,7 +754,11 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                         linePen,
                         settings.ShapeSettings.CloudBezierPoints,
                         settings.ShapeSettings.FillColor,
-                        points
+                        points,
+                        null,
+                        true,
+                        // closed and with mitered joins, as CDtPolygonAnnotationViewModel draws it
+                        true
                         ));
 
             // お気に入りアノテーションの生成
@@ -855,8 +859,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
             if (0 < inkPointsList.Count)
             {
                 bool highlighter = false;
-                // The first stroke alone decides whether the whole ink is drawn as highlighter.
-                if (i_inkAnnotationViewModel.InkStrokes[0].InkType == InkTypes.Highlight)
+                // The first stroke alone decides whether the whole ink is drawn from Bezier points.
+                if (i_inkAnnotationViewModel.InkStrokes[0].InkType == InkTypes.Bezier)
                 {
                     highlighter = true;
                 }
@@ -866,7 +870,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                         CDtAnnotationDrawer.GetInkAnnotationDrawing(
                             linePen,
                             inkPointsList,
-                            highlighter));
+                            highlighter,
+                            null,
+                            null));
 
                 inkAnnotation.Source = imageSource;
                 inkAnnotation.Opacity = i_inkAnnotationViewModel.Opacity;
@@ -891,7 +897,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
             try
             {
                 CDtDefines.LOGGER.LogLocalFunctionStart("CDtFavoriteUIElementCreator.createFavoriteTextMemoAnnotationsTextBoxElement", "Argument1 = {0} : Argument2 = {1}", i_commentViewModel, i_commentSettings);
-                textBoxThunm = new CDtTextBoxAnnotationThumb();
+                textBoxThunm = new CDtTextBoxAnnotationThumb(null);
                 textBoxThunm.DataContext = i_commentViewModel;
 
                 textBoxThunm.Style = Application.Current.FindResource("TextMemoTextBoxAnnotationThumbBindingStyle") as Style;
@@ -916,7 +922,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                 double defTextY = i_commentViewModel.TextY - i_commentViewModel.Y - marginValue;
                 double defTextWidth = i_commentViewModel.OriginalWidth + marginValue;
                 double defTextHeight = i_commentViewModel.OriginalHeight + marginValue;
-                if (i_commentSettings.ShapeSettings.LineType == LineTypes.CloudRectangle || i_commentSettings.ShapeSettings.LineType == LineTypes.CloudShape)
+                if (i_commentSettings.ShapeSettings.LineType == LineTypes.Cloud || i_commentSettings.ShapeSettings.LineType == LineTypes.LargeCloud)
                 {
                     // Making the view model's own border and fill transparent leaves only the
                     // cloud drawing below it visible. This changes the copy built by the caller,
@@ -932,7 +938,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                                     i_commentSettings.ShapeSettings.LinePattern),
                                 i_commentSettings.ShapeSettings.CloudBezierPoints,
                                 i_commentSettings.ShapeSettings.FillColor,
-                                new Rect(0, 0, i_commentViewModel.Width, i_commentViewModel.Height)));
+                                new Rect(0, 0, i_commentViewModel.Width, i_commentViewModel.Height), null));
 
                     Image image = new Image();
                     image.Source = imageSource;

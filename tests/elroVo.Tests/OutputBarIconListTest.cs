@@ -1,0 +1,59 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Xml;
+using Selnevel.elroVo.Browser.Common;
+using Xunit;
+
+namespace Selnevel.elroVo.Tests
+{
+    /// <summary>
+    /// The output bar's basic list as 113 CDtOutputBarManager loads it (084 CDtXmlFileAccess, from the common application
+    /// data's localized Browser folder, where the installer puts the output's Browser folder): one OutputButton for each
+    /// output-bar plug-in of the plug-in list (084 CDtXmlFileAccess.GetProgramData, as the plug-in manager reads it), since an
+    /// icon of a function without one is never added, and menu items that 113 CDtOutputBarMenuManager can parse.
+    /// </summary>
+    [Collection("CIwLib")]
+    public class OutputBarIconListTest
+    {
+        private static void install(string i_subFolder, string i_fileName, string i_targetFolder)
+        {
+            Directory.CreateDirectory(i_targetFolder);
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Browser", i_subFolder, i_fileName), Path.Combine(i_targetFolder, i_fileName), true);
+        }
+
+        [Fact]
+        public void EveryOutputBarPlugInHasItsBasicNodeWithParsableMenuItems()
+        {
+            install("Neutral", "BrowserStartUp.xml", CDtBrowserDataFileConstants.NEUTRAL_XML_DATA_FOLDER_PATH);
+            install("en-US", CDtBrowserDataFileConstants.OUTPUT_BAR_LIST_XML_FILE_NAME, CDtBrowserDataFileConstants.LOCALIZE_XML_DATA_FOLDER_PATH);
+
+            var list = new XmlDocument();
+            Assert.False(new CDtXmlFileAccess().LoadXmlFile(ref list, CDtBrowserDataFileConstants.LOCALIZE_XML_DATA_FOLDER_PATH + CDtBrowserDataFileConstants.OUTPUT_BAR_LIST_XML_FILE_NAME));
+            Assert.Equal("OutputButtons", list.DocumentElement.Name);
+
+            var functionNames = new List<string>();
+            foreach (XmlElement button in list.DocumentElement.SelectNodes("OutputButton"))
+            {
+                functionNames.Add(button.GetAttribute("functionName"));
+                foreach (XmlElement item in button.SelectNodes("IconMenuList/Item|OutputBarMenuList/Item"))
+                {
+                    Assert.True(Enum.IsDefined(typeof(DtCommandId), item.GetAttribute("commandId")), item.GetAttribute("commandId"));
+                    Assert.Equal("DynamicResource", item.FirstChild.Name);
+                    Assert.StartsWith("GL_", item.FirstChild.Attributes[0].Value.Trim());
+                }
+            }
+
+            var outputBarPlugIns = new List<string>();
+            foreach (XmlElement plugIn in ((XmlNode)CDtXmlFileAccess.GetProgramData("PlugInDataSet.xml")).ChildNodes)
+            {
+                if ((plugIn.Name == "OutputBar" || plugIn.Name == "OuterOutputBar") && !outputBarPlugIns.Contains(plugIn.GetAttribute("PlugInName")))
+                {
+                    outputBarPlugIns.Add(plugIn.GetAttribute("PlugInName"));
+                }
+            }
+            Assert.NotEmpty(outputBarPlugIns);
+            Assert.Equal(outputBarPlugIns, functionNames);
+        }
+    }
+}
