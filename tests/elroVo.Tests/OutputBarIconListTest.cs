@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Xml;
 using Selnevel.elroVo.Browser.Common;
+using Selnevel.elroVo.CommonUI.Controls.Ribbon.Dialog;
 using Xunit;
 
 namespace Selnevel.elroVo.Tests
@@ -11,7 +13,10 @@ namespace Selnevel.elroVo.Tests
     /// The output bar's basic list as 113 CDtOutputBarManager loads it (084 CDtXmlFileAccess, from the common application
     /// data's localized Browser folder, where the installer puts the output's Browser folder): one OutputButton for each
     /// output-bar plug-in of the plug-in list (084 CDtXmlFileAccess.GetProgramData, as the plug-in manager reads it), since an
-    /// icon of a function without one is never added, and menu items that 113 CDtOutputBarMenuManager can parse.
+    /// icon of a function without one is never added, and menu items that 113 CDtOutputBarMenuManager can parse. The default
+    /// work icons (DefaultWorkIconList.xml, same manager) are kept only for a work-icon id that the default ribbon layout
+    /// (DefaultCustomizeTabList.xml, read by 122 CDtRibbonCustomizeXmlDocument) lists as a dynamic control, and are built
+    /// only by a function of the basic list.
     /// </summary>
     [Collection("CIwLib")]
     public class OutputBarIconListTest
@@ -54,6 +59,17 @@ namespace Selnevel.elroVo.Tests
             }
             Assert.NotEmpty(outputBarPlugIns);
             Assert.Equal(outputBarPlugIns, functionNames);
+
+            install("en-US", "DefaultWorkIconList.xml", CDtBrowserDataFileConstants.LOCALIZE_XML_DATA_FOLDER_PATH);
+            install("Neutral", "DefaultCustomizeTabList.xml", CDtBrowserDataFileConstants.NEUTRAL_XML_DATA_FOLDER_PATH);
+            var workIcons = new XmlDocument();
+            Assert.False(new CDtXmlFileAccess().LoadXmlFile(ref workIcons, CDtBrowserDataFileConstants.LOCALIZE_XML_DATA_FOLDER_PATH + "DefaultWorkIconList.xml"));
+            CDtRibbonCustomizeRibbonInfo ribbon = CDtRibbonCustomizeXmlDocument.LoadRibbonCustomizeRibbonInfo(Path.Combine(CDtBrowserDataFileConstants.NEUTRAL_XML_DATA_FOLDER_PATH, "DefaultCustomizeTabList.xml"), false);
+            Assert.Equal(
+                ribbon.Tabs.SelectMany(tab => tab.Groups).SelectMany(group => group.Controls).Where(control => control.IsDynamic).Select(control => control.ID),
+                workIcons.DocumentElement.SelectNodes("OutputButton").Cast<XmlElement>()
+                    .Where(button => functionNames.Contains(button.GetAttribute("functionName")) && CDtOutputBarCheckCommon.IsWorkIcon(button.SelectSingleNode("ID")?.InnerText))
+                    .Select(button => button.SelectSingleNode("ID").InnerText));
         }
     }
 }

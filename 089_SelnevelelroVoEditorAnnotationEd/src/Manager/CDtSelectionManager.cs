@@ -2086,14 +2086,14 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                         case AnnotationTypes.Polyline:
                             ret = CDtAnnotationSettingsMerger.MergeLineSettingsList(settingsList);
                             break;
-                        case AnnotationTypes.Square:
-                        case AnnotationTypes.Circle:
+                        case AnnotationTypes.RectAngle:
+                        case AnnotationTypes.Marker:
                         case AnnotationTypes.Polygon:
                         case AnnotationTypes.MaskRectAngle:
                             ret = CDtAnnotationSettingsMerger.MergeRectangleSettingsList(settingsList);
                             break;
                         case AnnotationTypes.Ellipse:
-                        case AnnotationTypes.Highlight:
+                        case AnnotationTypes.MaskEllipse:
                             ret = CDtAnnotationSettingsMerger.MergeEllipseSettingsList(settingsList);
                             break;
                         case AnnotationTypes.Ink:
@@ -2153,7 +2153,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                                 IsHack = false;
                             }
                             break;
-                        case AnnotationTypes.ManuscriptText:
+                        case AnnotationTypes.Highlight:
                         case AnnotationTypes.Underline:
                         case AnnotationTypes.TextNote:
                         case AnnotationTypes.Strikethrough:

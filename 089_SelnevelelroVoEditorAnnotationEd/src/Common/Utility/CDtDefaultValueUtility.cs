@@ -1134,7 +1134,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                         break;
                     }
 
-                case AnnotationTypes.FreehandLine:
+                case AnnotationTypes.Ink:
                     {
                         CDtInkAnnotationInfo inkAnnotationInfo;
                         inkAnnotationInfo = io_annotationInfo as CDtInkAnnotationInfo;
@@ -1222,7 +1222,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                     pdfCircumFigureInfo = (io_annotationInfo as CDtCircleAnnotationInfo).PDFFigureInfo;
                     break;
 
-                case AnnotationTypes.FreehandLine:
+                case AnnotationTypes.Ink:
                     pdfCircumFigureInfo = (io_annotationInfo as CDtInkAnnotationInfo).PDFFigureInfo;
                     break;
             }

@@ -469,7 +469,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Behavior
                             // argument is false for stamps and true for signatures.
                             case AnnotationTypes.Stamp:
                             case AnnotationTypes.DateStamp:
-                            case AnnotationTypes.TextStamp:
+                            case AnnotationTypes.HorizontalTextStampV410:
                             case AnnotationTypes.ImageStamp:
                                 tracker = new CDtAddStampAnnotationTracker(i_adornedElement, i_settings, false);
                                 break;
@@ -1022,7 +1022,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Behavior
                     case AnnotationTypes.Ellipse:
                     case AnnotationTypes.Circle:
                     case AnnotationTypes.DateStamp:
-                    case AnnotationTypes.TextStamp:
+                    case AnnotationTypes.HorizontalTextStampV410:
                     case AnnotationTypes.ImageStamp:
                     case AnnotationTypes.Signature:
                     case AnnotationTypes.Arrow:

@@ -259,7 +259,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Tracker
                     {
                         case AnnotationTypes.Highlight:
                         case AnnotationTypes.Marker:
-                        case AnnotationTypes.Square:
+                        case AnnotationTypes.RectAngle:
                         case AnnotationTypes.MaskRectAngle:
                             if (!rect.IsEmpty)
                             {
@@ -275,7 +275,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Tracker
 
                             break;
 
-                        case AnnotationTypes.Circle:
+                        case AnnotationTypes.Ellipse:
                         case AnnotationTypes.MaskEllipse:
                             if (!rect.IsEmpty)
                             {

@@ -184,7 +184,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Tracker
                         // the element stays null, and SetPreviewImage clears the preview.
                         UIElement element = null;
 
-                        if (stampSettings.AnnotationType == AnnotationTypes.TextStamp)
+                        if (stampSettings.AnnotationType == AnnotationTypes.HorizontalTextStampV410)
                         {
                             // テキストスタンプの場合
                             element = createTextStampPreview(stampSettings as CDtTextStampAnnotationSettings);
@@ -215,7 +215,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Tracker
             switch (this.AddAnnotaionType)
             {
                 case AnnotationTypes.DateStamp:
-                case AnnotationTypes.TextStamp:
+                case AnnotationTypes.HorizontalTextStampV410:
                 case AnnotationTypes.VerticalTextStampV410:
                     // Text and date stamp previews are used at their drawn size.
                     rect = this.GetPreviewImageRect();

@@ -125,11 +125,11 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                 switch (AnnotationType)
                 {
                     case PDFModelCommon.AnnotationTypes.RectAngle:
-                    case PDFModelCommon.AnnotationTypes.Squiggly:
-                    case PDFModelCommon.AnnotationTypes.Strikethrough:
-                    case PDFModelCommon.AnnotationTypes.Redact:
-                    case PDFModelCommon.AnnotationTypes.Circle:
-                    case PDFModelCommon.AnnotationTypes.Square:
+                    case PDFModelCommon.AnnotationTypes.MaskEllipse:
+                    case PDFModelCommon.AnnotationTypes.Polygon:
+                    case PDFModelCommon.AnnotationTypes.MaskRectAngle:
+                    case PDFModelCommon.AnnotationTypes.Ellipse:
+                    case PDFModelCommon.AnnotationTypes.Marker:
                         CDtShapeAnnotationSettings shapeAnnotationSettings = new CDtShapeAnnotationSettings();
                         shapeAnnotationSettings.Author = Author;
                         shapeAnnotationSettings.ColorOpacity = m_drawingInfo.Opacity;
@@ -365,17 +365,17 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                         m_drawingInfo as CDtShapeAnnotationDrawingInfo;
                     if (null != shapeAnnotationDrawingInfo)
                     {
-                        // REDACT is drawn as a rectangle and SQUIGGLY as an ellipse. Any type not
-                        // listed here, STRIKEOUT included, leaves the drawing null.
+                        // The mask rectangle is drawn as a rectangle and the mask ellipse as an
+                        // ellipse. Any type not listed here, Polygon included, leaves the drawing null.
                         switch (m_drawingInfo.AnnotationType)
                         {
                             case PDFModelCommon.AnnotationTypes.RectAngle:
-                            case PDFModelCommon.AnnotationTypes.Square:
-                            case PDFModelCommon.AnnotationTypes.Redact:
+                            case PDFModelCommon.AnnotationTypes.Marker:
+                            case PDFModelCommon.AnnotationTypes.MaskRectAngle:
                                 drawing = createRectangleRenderData(renderMode, shapeAnnotationDrawingInfo);
                                 break;
-                            case PDFModelCommon.AnnotationTypes.Circle:
-                            case PDFModelCommon.AnnotationTypes.Squiggly:
+                            case PDFModelCommon.AnnotationTypes.Ellipse:
+                            case PDFModelCommon.AnnotationTypes.MaskEllipse:
                                 drawing = createEllipseRenderData(renderMode, shapeAnnotationDrawingInfo);
                                 break;
                             default:

@@ -216,9 +216,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                 {
                     switch (AnnotationType)
                     {
-                        // Only the Stamp type produces a drawing; any other type leaves
+                        // Only the date stamp produces a drawing; any other type leaves
                         // RenderDrawing null.
-                        case AnnotationTypes.Stamp:
+                        case AnnotationTypes.DateStamp:
                             var stampAnnotationUIElement =
                                 Editor.View.Annotation.CDtAnnotationDrawer.GetDateStampAnnotationUIElement(
                                     m_stampDrawingInfo);

@@ -294,7 +294,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                     richTextInfo = v.RichTextInfo;
                     break;
 
-                case AnnotationTypes.TextStamp:
+                case AnnotationTypes.Text:
                 case AnnotationTypes.TextBox:
                     var ts = m_drawingInfo as CDtTextAnnotationDrawingInfo;
                     richTextInfo = ts.RichTextInfo;

@@ -311,7 +311,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
 
             // Only a text stamp being moved is drawn as the real stamp. Every other case draws
             // just the box outline.
-            if ((DtRenderMode.MoveMode.Equals(renderMode)) && ((this.AnnotationType == AnnotationTypes.TextStamp)))
+            if ((DtRenderMode.MoveMode.Equals(renderMode)) && ((this.AnnotationType == AnnotationTypes.HorizontalTextStampV410)))
             {
                 Visual renderVisual = null;
 

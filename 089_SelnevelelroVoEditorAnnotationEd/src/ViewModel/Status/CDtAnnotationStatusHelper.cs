@@ -300,11 +300,11 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status
                 CDtAbstractAnnotationViewModel selectedAnnotation = i_context.SelectionManager.GetSelectedAnnotationViewModelFromIndex(loop);
                 switch (selectedAnnotation.AnnotationType)
                 {
-                    case AnnotationTypes.ManuscriptText:
-                    case AnnotationTypes.FreeText:        // 注釈文字入力
-                    case AnnotationTypes.Stamp:           // スタンプ
-                    case AnnotationTypes.FormField:
-                    case AnnotationTypes.TextNote:
+                    case AnnotationTypes.Text:
+                    case AnnotationTypes.TextBox:         // 注釈文字入力
+                    case AnnotationTypes.StickyNoteM:
+                    case AnnotationTypes.StickyNoteL:
+                    case AnnotationTypes.TextMemo:
                         IDtTextEditableAnnotationViewModel editAnnotation = selectedAnnotation as IDtTextEditableAnnotationViewModel;
                         if (editAnnotation == null)
                         {
@@ -314,7 +314,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status
 
                         editing = editAnnotation.IsEditing;
                         break;
-                    case AnnotationTypes.Popup:
+                    case AnnotationTypes.TextNote:
                         // A popup manuscript text counts as editing only while its popup is
                         // visible. A hidden popup leaves editing false for this pass, and the loop
                         // continues.
@@ -359,11 +359,11 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status
             {
                 switch (selectedAnnotation.AnnotationType)
                 {
-                    case AnnotationTypes.ManuscriptText:
-                    case AnnotationTypes.FreeText:        // 注釈文字入力
-                    case AnnotationTypes.Stamp:           // スタンプ
-                    case AnnotationTypes.FormField:
-                    case AnnotationTypes.TextNote:
+                    case AnnotationTypes.Text:
+                    case AnnotationTypes.TextBox:         // 注釈文字入力
+                    case AnnotationTypes.StickyNoteM:
+                    case AnnotationTypes.StickyNoteL:
+                    case AnnotationTypes.TextMemo:
                         IDtTextEditableAnnotationViewModel editAnnotation = selectedAnnotation as IDtTextEditableAnnotationViewModel;
                         // Here break only leaves the switch, so a view model that is not
                         // text-editable yields false.
@@ -375,7 +375,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status
 
                         editing = editAnnotation.IsEditing;
                         break;
-                    case AnnotationTypes.Popup:
+                    case AnnotationTypes.TextNote:
                         if (selectedAnnotation.IsPopupVisible)
                         {
                             CDtManuscriptTextAnnotationViewModel manuscriptTextInPopup = selectedAnnotation as CDtManuscriptTextAnnotationViewModel;

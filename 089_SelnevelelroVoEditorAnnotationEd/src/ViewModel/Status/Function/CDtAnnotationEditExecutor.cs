@@ -1047,8 +1047,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
                         var selectedAnnotationViewModel = this.m_context.SelectionManager.GetSelectedAnnotationViewModelFromIndex(i);
                         switch (selectedAnnotationViewModel.AnnotationType)
                         {
-                            case AnnotationTypes.FreeText:
-                            case AnnotationTypes.Callout:
+                            case AnnotationTypes.StickyNoteM:
+                            case AnnotationTypes.StickyNoteL:
                             case AnnotationTypes.TextBox:
                             case AnnotationTypes.TextMemo:
                             case AnnotationTypes.Text:

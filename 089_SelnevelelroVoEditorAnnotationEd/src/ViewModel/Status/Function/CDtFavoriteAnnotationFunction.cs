@@ -1014,7 +1014,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
                 if (i_viewModel != null)
                 {
                     if (i_viewModel.AnnotationType == AnnotationTypes.Text ||
-                        i_viewModel.AnnotationType == AnnotationTypes.FreeText ||
+                        i_viewModel.AnnotationType == AnnotationTypes.StickyNoteL ||
                         i_viewModel.AnnotationType == AnnotationTypes.TextBox ||
                         i_viewModel.AnnotationType == AnnotationTypes.StickyNoteM ||
                         i_viewModel.AnnotationType == AnnotationTypes.TextMemo)
@@ -1024,7 +1024,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
                         // without a null check.
                         result = (i_viewModel as CDtTextAnnotationViewModelBase).IsMatchingFont();
                     }
-                    else if (i_viewModel.AnnotationType == AnnotationTypes.Stamp)
+                    else if (i_viewModel.AnnotationType == AnnotationTypes.DateStamp)
                     {
                         CDtStampAnnotationSettings settings =
                             (i_viewModel as CDtStampAnnotationViewModel).GetAnnotationSettings(
@@ -1036,7 +1036,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
 
                         result = !string.IsNullOrEmpty(font);
                     }
-                    else if (i_viewModel.AnnotationType == AnnotationTypes.TextStamp ||
+                    else if (i_viewModel.AnnotationType == AnnotationTypes.HorizontalTextStampV410 ||
                         i_viewModel.AnnotationType == AnnotationTypes.VerticalTextStampV410)
                     {
                         CDtTextStampAnnotationSettings settings =
