@@ -14,7 +14,7 @@ using Selnevel.elroVo.Editor.Integrate.Editor.ViewModel;
 
 namespace Selnevel.elroVo.Editor.Layout.UI
 {
-    internal partial class LE_HfSettings : CDtEditingMode, IDisposable
+    internal class LE_HfSettings : CDtEditingMode, IDisposable
     {
         /// <summary>
         /// This value and the Method_ID numbers are passed to LE_Exception to identify where an

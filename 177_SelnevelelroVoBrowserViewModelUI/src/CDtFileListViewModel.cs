@@ -653,13 +653,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         /// </summary>
         private void previewMouseLeftButtonDown(object param)
         {
-            MouseButtonEventArgs e = param as MouseButtonEventArgs;
-            if (e == null)
-            {
-                // The list's trigger (MVVM toolkit) hands the event's arguments wrapped in CDtTriggerActionCommandArgs.
-                var triggerArgs = param as Selnevel.elroVo.CommonUI.MVVMToolKit.Behavior.CDtTriggerActionCommandArgs;
-                e = (triggerArgs != null) ? triggerArgs.EventArgs as MouseButtonEventArgs : null;
-            }
+            // The list's trigger (MVVM toolkit) hands the event's arguments wrapped in CDtTriggerActionCommandArgs.
+            MouseButtonEventArgs e = CDtUIViewModelUtility.GetEventArgs<MouseButtonEventArgs>(param);
 
             //メモ編集時
             if (Status.SelectedFileListItems != null

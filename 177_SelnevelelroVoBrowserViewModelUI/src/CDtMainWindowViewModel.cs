@@ -1151,12 +1151,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
             // The window's Closing trigger (MVVM toolkit) hands the event's arguments wrapped in
             // CDtTriggerActionCommandArgs. Any parameter other than CancelEventArgs is ignored, and the
             // close goes ahead.
-            var e = param as CancelEventArgs;
-            if (e == null)
-            {
-                var triggerArgs = param as Selnevel.elroVo.CommonUI.MVVMToolKit.Behavior.CDtTriggerActionCommandArgs;
-                e = (triggerArgs != null) ? triggerArgs.EventArgs as CancelEventArgs : null;
-            }
+            var e = CDtUIViewModelUtility.GetEventArgs<CancelEventArgs>(param);
             if (e == null)
             {
                 return;
@@ -1536,13 +1531,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         /// <param name="param">コマンドパラメータ</param>
         private void executePaneSizeChanged(object param)
         {
-            var args = param as SizeChangedEventArgs;
-            if (args == null)
-            {
-                // The size triggers (MVVM toolkit) hand the event's arguments wrapped in CDtTriggerActionCommandArgs.
-                var triggerArgs = param as Selnevel.elroVo.CommonUI.MVVMToolKit.Behavior.CDtTriggerActionCommandArgs;
-                args = (triggerArgs != null) ? triggerArgs.EventArgs as SizeChangedEventArgs : null;
-            }
+            // The size triggers (MVVM toolkit) hand the event's arguments wrapped in CDtTriggerActionCommandArgs.
+            var args = CDtUIViewModelUtility.GetEventArgs<SizeChangedEventArgs>(param);
             if (args != null)
             {
                 // setWindowProperty must run first, because it updates the window width and the

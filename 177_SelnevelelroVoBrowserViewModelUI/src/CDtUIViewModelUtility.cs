@@ -33,6 +33,23 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
 
     #region 公開メソッド
 
+    /// <summary>
+    /// コマンドパラメータのイベント引数を取得する。トリガー (MVVM toolkit) が CDtTriggerActionCommandArgs に包んで渡す引数も取り出す。
+    /// </summary>
+    /// <typeparam name="T">イベント引数の型</typeparam>
+    /// <param name="i_param">コマンドパラメータ</param>
+    /// <returns>イベント引数。型が違う場合は null</returns>
+    internal static T GetEventArgs<T>(object i_param) where T : EventArgs
+    {
+      T eventArgs = i_param as T;
+      if (eventArgs == null)
+      {
+        var triggerArgs = i_param as Selnevel.elroVo.CommonUI.MVVMToolKit.Behavior.CDtTriggerActionCommandArgs;
+        eventArgs = (triggerArgs != null) ? triggerArgs.EventArgs as T : null;
+      }
+      return eventArgs;
+    }
+
     #region GetWindowViewPoint
 
     /// <summary>

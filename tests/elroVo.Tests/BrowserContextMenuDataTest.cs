@@ -19,7 +19,8 @@ namespace Selnevel.elroVo.Tests
     [Collection("CIwLib")]
     public class BrowserContextMenuDataTest
     {
-        private static void install(string i_subFolder, string i_fileName, string i_targetFolder)
+        /// <summary>Copies a data file of the output's Browser folder to where the installer puts it.</summary>
+        internal static void install(string i_subFolder, string i_fileName, string i_targetFolder)
         {
             Directory.CreateDirectory(i_targetFolder);
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Browser", i_subFolder, i_fileName), Path.Combine(i_targetFolder, i_fileName), true);

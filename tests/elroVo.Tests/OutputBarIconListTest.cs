@@ -21,17 +21,11 @@ namespace Selnevel.elroVo.Tests
     [Collection("CIwLib")]
     public class OutputBarIconListTest
     {
-        private static void install(string i_subFolder, string i_fileName, string i_targetFolder)
-        {
-            Directory.CreateDirectory(i_targetFolder);
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Browser", i_subFolder, i_fileName), Path.Combine(i_targetFolder, i_fileName), true);
-        }
-
         [Fact]
         public void EveryOutputBarPlugInHasItsBasicNodeWithParsableMenuItems()
         {
-            install("Neutral", "BrowserStartUp.xml", CDtBrowserDataFileConstants.NEUTRAL_XML_DATA_FOLDER_PATH);
-            install("en-US", CDtBrowserDataFileConstants.OUTPUT_BAR_LIST_XML_FILE_NAME, CDtBrowserDataFileConstants.LOCALIZE_XML_DATA_FOLDER_PATH);
+            BrowserContextMenuDataTest.install("Neutral", "BrowserStartUp.xml", CDtBrowserDataFileConstants.NEUTRAL_XML_DATA_FOLDER_PATH);
+            BrowserContextMenuDataTest.install("en-US", CDtBrowserDataFileConstants.OUTPUT_BAR_LIST_XML_FILE_NAME, CDtBrowserDataFileConstants.LOCALIZE_XML_DATA_FOLDER_PATH);
 
             var list = new XmlDocument();
             Assert.False(new CDtXmlFileAccess().LoadXmlFile(ref list, CDtBrowserDataFileConstants.LOCALIZE_XML_DATA_FOLDER_PATH + CDtBrowserDataFileConstants.OUTPUT_BAR_LIST_XML_FILE_NAME));
@@ -60,8 +54,8 @@ namespace Selnevel.elroVo.Tests
             Assert.NotEmpty(outputBarPlugIns);
             Assert.Equal(outputBarPlugIns, functionNames);
 
-            install("en-US", "DefaultWorkIconList.xml", CDtBrowserDataFileConstants.LOCALIZE_XML_DATA_FOLDER_PATH);
-            install("Neutral", "DefaultCustomizeTabList.xml", CDtBrowserDataFileConstants.NEUTRAL_XML_DATA_FOLDER_PATH);
+            BrowserContextMenuDataTest.install("en-US", "DefaultWorkIconList.xml", CDtBrowserDataFileConstants.LOCALIZE_XML_DATA_FOLDER_PATH);
+            BrowserContextMenuDataTest.install("Neutral", "DefaultCustomizeTabList.xml", CDtBrowserDataFileConstants.NEUTRAL_XML_DATA_FOLDER_PATH);
             var workIcons = new XmlDocument();
             Assert.False(new CDtXmlFileAccess().LoadXmlFile(ref workIcons, CDtBrowserDataFileConstants.LOCALIZE_XML_DATA_FOLDER_PATH + "DefaultWorkIconList.xml"));
             CDtRibbonCustomizeRibbonInfo ribbon = CDtRibbonCustomizeXmlDocument.LoadRibbonCustomizeRibbonInfo(Path.Combine(CDtBrowserDataFileConstants.NEUTRAL_XML_DATA_FOLDER_PATH, "DefaultCustomizeTabList.xml"), false);

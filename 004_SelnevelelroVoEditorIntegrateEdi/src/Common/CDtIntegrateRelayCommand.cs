@@ -23,9 +23,6 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
         /// <summary>実行処理</summary>
         private readonly Action<object> m_execute;
 
-        /// <summary>実行可否判定処理 (null の場合は常に実行可)</summary>
-        private readonly Predicate<object> m_canExecute;
-
         /// <summary>コマンドの実行をログに出力するかどうか</summary>
         private readonly bool m_isLogCommand;
 
@@ -110,7 +107,6 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
             }
 
             this.m_execute = i_execute;
-            this.m_canExecute = i_canExecute;
             this.CommonStatusViewModel = i_commonStatusViewModel;
             this.m_isLogCommand = i_isLogCommand;
         }
@@ -141,7 +137,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
                 return false;
             }
 
-            return (this.m_canExecute == null) || this.m_canExecute(i_parameter);
+            return base.CanExecute(i_parameter);
         }
 
         /// <summary>

@@ -10,7 +10,6 @@ using Selnevel.elroVo.Editor.Integrate.DocumentImport;
 using Selnevel.elroVo.Editor.Integrate.Editor.Common;
 using Selnevel.elroVo.Editor.Integrate.Editor.ViewModel;
 using Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog;
-using Selnevel.elroVo.Common.EditorSystemSettingsPlugin.Common;
 using Selnevel.elroVo.Editor.Integrate.Editor.Configuration;
 using Selnevel.elroVo.Common.Utility;
 using Selnevel.elroVo.Common.EditorSystemSettingsPlugin.Common;

@@ -48,6 +48,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Resources
         internal static IEnumerable<string> GetResourceKeys()
         {
             List<string> keys = new List<string>();
+            HashSet<string> seen = new HashSet<string>();
             lock (s_lockObject)
             {
                 foreach (ResourceDictionary resource in s_resources)
@@ -55,7 +56,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Resources
                     foreach (object key in resource.Keys)
                     {
                         string stringKey = key as string;
-                        if (stringKey != null && !keys.Contains(stringKey))
+                        if (stringKey != null && seen.Add(stringKey))
                         {
                             keys.Add(stringKey);
                         }

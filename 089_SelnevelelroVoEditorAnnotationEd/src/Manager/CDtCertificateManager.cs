@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 
@@ -202,20 +203,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
         /// <returns>自己署名証明書なら true</returns>
         private static bool isSelfSigned(X509Certificate2 i_certificate)
         {
-            byte[] subject = i_certificate.SubjectName.RawData;
-            byte[] issuer = i_certificate.IssuerName.RawData;
-            if (subject.Length != issuer.Length)
-            {
-                return false;
-            }
-            for (int i = 0; i < subject.Length; i++)
-            {
-                if (subject[i] != issuer[i])
-                {
-                    return false;
-                }
-            }
-            return true;
+            return i_certificate.SubjectName.RawData.SequenceEqual(i_certificate.IssuerName.RawData);
         }
         #endregion
     }

@@ -141,11 +141,6 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
         /// </summary>
         private Rect outerMostBounds = Rect.Empty;
 
-        /// <summary>
-        /// Indexes of the selected objects that reach furthest left, up, right and down, found by SetOuterMostIndex
-        /// </summary>
-        private int[] outerMostIndexes = new int[] { -1, -1, -1, -1 };
-
         private CDtIntegrateRelayCommand m_loadedCommand;
         private CDtIntegrateRelayCommand m_previewMouseLeftButtonDownCommand;
         private CDtIntegrateRelayCommand m_previewMouseLeftButtonUpCommand;
@@ -753,8 +748,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
         }
 
         /// <summary>
-        /// Finds the selected objects that reach furthest left, up, right and down, and the bounds enclosing them,
-        /// for IsMovedBoundWithinEditArea.
+        /// Finds the bounds enclosing the selected objects, for IsMovedBoundWithinEditArea.
         /// </summary>
         internal void SetOuterMostIndex()
         {
@@ -762,7 +756,6 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
             {
                 Rect[] bounds = DetailStatusViewModel.DetailPageInfoProperty.GetElementBounds();
                 outerMostBounds = Rect.Empty;
-                outerMostIndexes = new int[] { -1, -1, -1, -1 };
                 foreach (int selectedIndex in DetailStatusViewModel.DetailPageInfoProperty.SelectedObjectIndex)
                 {
                     if (bounds == null || selectedIndex < 0 || selectedIndex >= bounds.Length)
@@ -770,22 +763,6 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                         continue;
                     }
                     Rect bound = bounds[selectedIndex];
-                    if (outerMostIndexes[0] == -1 || bound.Left < bounds[outerMostIndexes[0]].Left)
-                    {
-                        outerMostIndexes[0] = selectedIndex;
-                    }
-                    if (outerMostIndexes[1] == -1 || bound.Top < bounds[outerMostIndexes[1]].Top)
-                    {
-                        outerMostIndexes[1] = selectedIndex;
-                    }
-                    if (outerMostIndexes[2] == -1 || bound.Right > bounds[outerMostIndexes[2]].Right)
-                    {
-                        outerMostIndexes[2] = selectedIndex;
-                    }
-                    if (outerMostIndexes[3] == -1 || bound.Bottom > bounds[outerMostIndexes[3]].Bottom)
-                    {
-                        outerMostIndexes[3] = selectedIndex;
-                    }
                     outerMostBounds.Union(bound);
                 }
             }
@@ -814,13 +791,9 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 {
                     return false;
                 }
-                ScaleTransform scale = WorkPaneManager.ScaleOle;
-                double left = (outerMostBounds.Left + WorkPaneManager.ObjPosition.X) * scale.ScaleX;
-                double right = (outerMostBounds.Right + WorkPaneManager.ObjPosition.X) * scale.ScaleX;
-                double top = (outerMostBounds.Top + WorkPaneManager.ObjPosition.Y) * scale.ScaleY;
-                double bottom = (outerMostBounds.Bottom + WorkPaneManager.ObjPosition.Y) * scale.ScaleY;
-                return left >= CommonViewModel.EditAreaLeft && right <= CommonViewModel.EditAreaRight
-                    && top >= CommonViewModel.EditAreaTop && bottom <= CommonViewModel.EditAreaBottom;
+                Rect moved = outerMostBounds;
+                moved.Offset(WorkPaneManager.ObjPosition.X, WorkPaneManager.ObjPosition.Y);
+                return CommonViewModel.IsPointWithinEditArea(moved.TopLeft) && CommonViewModel.IsPointWithinEditArea(moved.BottomRight);
             }
             catch (LE_Exception x)
             {

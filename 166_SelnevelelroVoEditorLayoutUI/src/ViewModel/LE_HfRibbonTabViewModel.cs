@@ -609,11 +609,11 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 // currentHfOperation is never null here, because the setter rejects null. The
                 // labels in HFOperationString are indexed by the HFSetting values. Any label that
                 // matches neither the delete entry nor the retain entry maps to NOSETTING.
-                if (currentHfOperation.Equals(hfSettings.HFOperationString[(int)LE_HfSettings.HFSetting.DELETEASSETTING]))
+                if (currentHfOperation.Equals(hfSettings.HFOperationString[(int)CDtHFOperation.DeleteHF]))
                 {
                     HfStatusViewModel.HfOperation = CDtHFOperation.DeleteHF;
                 }
-                else if (currentHfOperation.Equals(hfSettings.HFOperationString[(int)LE_HfSettings.HFSetting.RETAINASSETTTING]))
+                else if (currentHfOperation.Equals(hfSettings.HFOperationString[(int)CDtHFOperation.RetainHF]))
                 {
                     HfStatusViewModel.HfOperation = CDtHFOperation.RetainHF;
                 }
@@ -749,7 +749,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                     // delete entry is picked by its enum index. This default applies only when no
                     // panel has been selected yet. The null test reads the property above, so it
                     // also runs its lookup by Name.
-                    HfOperationsCombobox.SelectedItem = HfOperationsCombobox.Items[(int)LE_HfSettings.HFSetting.DELETEASSETTING] as StackPanel;
+                    HfOperationsCombobox.SelectedItem = HfOperationsCombobox.Items[(int)CDtHFOperation.DeleteHF] as StackPanel;
                 }
             }
             catch (Exception ex)

@@ -49,8 +49,8 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade.Utility
 
         #region フィールド
 
-        /// <summary>リソースキーの行（最初に一致した行が使われる）</summary>
-        private readonly List<CDtAlternativeResourceKeyData> m_resourceKeyDataList = new List<CDtAlternativeResourceKeyData>();
+        /// <summary>リソースキーの行（キーの本体ごと）</summary>
+        private readonly Dictionary<string, CDtAlternativeResourceKeyData> m_resourceKeyDataTable = new Dictionary<string, CDtAlternativeResourceKeyData>();
 
         /// <summary>行リストの排他用オブジェクト</summary>
         private readonly object m_lockObject = new object();
@@ -257,42 +257,34 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade.Utility
 
         /// <summary>
         /// 代替種類・属性値・条件に一致する行を取得します。無ければキーを組み立てた行を追加して返します。
-        /// 条件に null を渡した項目は比較しません（行の側も null）。
+        /// 条件に null を渡した項目はキーに含めません（行の側も null）。
         /// </summary>
         private CDtAlternativeResourceKeyData findResourceKeyData(DtAlternativeKind i_alternativeKind, int i_attributeValue,
             Enum i_paperOrient, Enum i_pageLayout, Enum i_folding, Enum i_outputOffset, Enum i_outputRotate)
         {
+            // 代替種類_属性値[_条件...] をキーの本体にする（行のキーはすべてこの本体から作る）
+            string baseKey = string.Format(CultureInfo.InvariantCulture, "{0}{1}_{2}", KEY_PREFIX, i_alternativeKind, i_attributeValue);
+            foreach (Enum condition in new Enum[] { i_paperOrient, i_pageLayout, i_folding, i_outputOffset, i_outputRotate })
+            {
+                if (condition != null)
+                {
+                    baseKey += "_" + condition.ToString();
+                }
+            }
+
             lock (this.m_lockObject)
             {
-                foreach (CDtAlternativeResourceKeyData keyData in this.m_resourceKeyDataList)
+                CDtAlternativeResourceKeyData keyData;
+                if (this.m_resourceKeyDataTable.TryGetValue(baseKey, out keyData))
                 {
-                    if (keyData.AlternativeKind == i_alternativeKind
-                        && keyData.AttributeValue == i_attributeValue
-                        && object.Equals(keyData.PaperOrient, i_paperOrient)
-                        && object.Equals(keyData.PageLayout, i_pageLayout)
-                        && object.Equals(keyData.Folding, i_folding)
-                        && object.Equals(keyData.OutputOffset, i_outputOffset)
-                        && object.Equals(keyData.OutputRotate, i_outputRotate))
-                    {
-                        return keyData;
-                    }
-                }
-
-                // 代替種類_属性値[_条件...] をキーの本体にする
-                string baseKey = string.Format(CultureInfo.InvariantCulture, "{0}{1}_{2}", KEY_PREFIX, i_alternativeKind, i_attributeValue);
-                foreach (Enum condition in new Enum[] { i_paperOrient, i_pageLayout, i_folding, i_outputOffset, i_outputRotate })
-                {
-                    if (condition != null)
-                    {
-                        baseKey += "_" + condition.ToString();
-                    }
+                    return keyData;
                 }
 
                 CDtAlternativeResourceKeyData newKeyData = new CDtAlternativeResourceKeyData(i_alternativeKind, i_attributeValue,
                     default(DtPaperOrient), default(DtPageLayout), default(DtFolding), default(DtOutputOffset), default(DtOutputRotate),
                     baseKey, baseKey + SHORT_NAME_SUFFIX, baseKey + LONG_NAME_SUFFIX, baseKey + READING_SUFFIX, baseKey + TOOLTIP_SUFFIX,
                     baseKey + ICON_SUFFIX, baseKey + SMALL_ICON_SUFFIX, baseKey + LARGE_ICON_SUFFIX);
-                // 条件に指定されなかった項目は null のまま持つ（比較で区別するため）
+                // 条件に指定されなかった項目は null のまま持つ
                 newKeyData.PaperOrient = i_paperOrient;
                 newKeyData.PageLayout = i_pageLayout;
                 newKeyData.Folding = i_folding;
@@ -300,7 +292,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade.Utility
                 newKeyData.OutputRotate = i_outputRotate;
 
                 CDtDefines.Logger.LogInformation(LOG_CLASS_NAME + ".findResourceKeyData : {0}", newKeyData);
-                this.m_resourceKeyDataList.Add(newKeyData);
+                this.m_resourceKeyDataTable.Add(baseKey, newKeyData);
                 return newKeyData;
             }
         }
