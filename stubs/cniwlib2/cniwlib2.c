@@ -7,9 +7,11 @@
  * The install folder is the folder this library was loaded from: like cniwlib2.dll beside the programs on Windows,
  * the .so sits beside the program that calls it (Mono loads it from the calling assembly's folder), so that folder
  * holds the programs and their locale folders (en-US/gl_elrovo_*.xaml, ms_elrovo_*.xml).
+ * The common application data folder is the install folder's CommonAppData (and CommonAppData/Plugin), where the build
+ * puts the program data that the installer puts in the machine's common application data folder.
  * Everything else lives under the user's home, in ~/.cniwlib2:
  *   Log/cniwlib2.log       log lines, one per call:  time <TAB> pid <TAB> module <TAB> kind <TAB> file(line) <TAB> text
- *   Temp, CommonTemp, LocalAppData, CommonAppData, CommonAppData/Plugin   the folders the path calls return
+ *   Temp, CommonTemp, LocalAppData   the folders the path calls return
  *   SelectedLanguage, TempSelectedLanguage   the selected language (code, id, install path; one per line)
  * Strings cross the boundary as UTF-16 (CharSet.Unicode); buffer sizes are in bytes unless noted.
  */
@@ -328,23 +330,25 @@ uint32_t IwLib_GetCodecExtentions(wchar16 *buffer, uint32_t *size)
 
 /* ---------------------------------------------------------------- folders */
 
-/* The folder holding this library, found from the address of one of its own functions. */
-uint32_t IwLib_GetInstallPath(wchar16 *buffer, uint32_t *size)
+/* The folder holding this library, found from the address of one of its own functions, with sub after it. */
+static uint32_t return_install_folder(const char *sub, wchar16 *buffer, uint32_t *size)
 {
     Dl_info info;
     char path[PATH_MAX], *slash;
-    if (dladdr((void *)&IwLib_GetInstallPath, &info) == 0 || info.dli_fname == NULL) return ERROR_FILE_NOT_FOUND;
+    if (dladdr((void *)&return_install_folder, &info) == 0 || info.dli_fname == NULL) return ERROR_FILE_NOT_FOUND;
     if (info.dli_fname[0] == '/') snprintf(path, sizeof path, "%s", info.dli_fname);
     else if (realpath(info.dli_fname, path) == NULL) return ERROR_FILE_NOT_FOUND;
     slash = strrchr(path, '/');
     if (slash == NULL) return ERROR_FILE_NOT_FOUND;
     if (slash == path) slash[1] = 0; else *slash = 0;
+    if (sub != NULL) { strncat(path, sub, sizeof path - strlen(path) - 1); make_dirs(path); }
     return return_string(path, buffer, size);
 }
 
+uint32_t IwLib_GetInstallPath(wchar16 *buffer, uint32_t *size) { return return_install_folder(NULL, buffer, size); }
 uint32_t IwLib_GetLocalAppDataPath(wchar16 *buffer, uint32_t *size) { return return_folder("LocalAppData", buffer, size); }
-uint32_t IwLib_GetCommonAppDataPath(wchar16 *buffer, uint32_t *size) { return return_folder("CommonAppData", buffer, size); }
-uint32_t IwLib_GetCommonAppDataPluginPath(wchar16 *buffer, uint32_t *size) { return return_folder("CommonAppData/Plugin", buffer, size); }
+uint32_t IwLib_GetCommonAppDataPath(wchar16 *buffer, uint32_t *size) { return return_install_folder("/CommonAppData", buffer, size); }
+uint32_t IwLib_GetCommonAppDataPluginPath(wchar16 *buffer, uint32_t *size) { return return_install_folder("/CommonAppData/Plugin", buffer, size); }
 
 uint32_t IwLib_GetMyDocumentsPath(wchar16 *buffer, uint32_t *size)
 {

@@ -56,6 +56,7 @@ namespace Selnevel.elroVo.Tests
             string installed = File.Exists(defaultPath) ? File.ReadAllText(defaultPath) : null;
             Directory.CreateDirectory(temporaryFolder);
             Directory.CreateDirectory(Path.GetDirectoryName(defaultPath));
+            Directory.CreateDirectory(userFolder);
             File.Delete(Path.Combine(userFolder, "StampImpression.xml"));
             try
             {

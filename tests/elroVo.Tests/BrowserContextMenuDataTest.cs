@@ -13,19 +13,12 @@ namespace Selnevel.elroVo.Tests
     /// <summary>
     /// The browser's context menu data as its readers take it: each menu of 001 CDtContextMenuXmlDocument from the
     /// delayed start-up data (084 CDtXmlFileAccess.GetProgramData), and the send button menu that 113 CDtInputBarManager
-    /// loads, both from the common application data's Browser folder, where the installer puts the output's Browser folder.
+    /// loads, both from the common application data's Browser folder, where the build puts them.
     /// WPF does not run here, so the menus are checked as the data 177 CDtMenuItemCreater and CDtInputBarViewModel walk.
     /// </summary>
     [Collection("CIwLib")]
     public class BrowserContextMenuDataTest
     {
-        /// <summary>Copies a data file of the output's Browser folder to where the installer puts it.</summary>
-        internal static void install(string i_subFolder, string i_fileName, string i_targetFolder)
-        {
-            Directory.CreateDirectory(i_targetFolder);
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Browser", i_subFolder, i_fileName), Path.Combine(i_targetFolder, i_fileName), true);
-        }
-
         private static List<string> commandIds(IXPathNavigable i_menu)
         {
             var ids = new List<string>();
@@ -39,7 +32,6 @@ namespace Selnevel.elroVo.Tests
         [Fact]
         public void EveryMenuTheBrowserBuildsHasItsItemsWithCommandIdsAndCaptions()
         {
-            install("Neutral", "BrowserDelayStartUp.xml", CDtBrowserDataFileConstants.NEUTRAL_XML_DATA_FOLDER_PATH);
             var document = new CDtContextMenuXmlDocument();
 
             foreach (PropertyInfo property in typeof(CDtContextMenuXmlDocument).GetProperties())
@@ -67,7 +59,6 @@ namespace Selnevel.elroVo.Tests
         [Fact]
         public void SendButtonMenuIsReadFromItsFileWithTheEditAndRemoveCommands()
         {
-            install("en-US", CDtBrowserDataFileConstants.SEND_CONTEXT_MENU_FILE_NAME, CDtBrowserDataFileConstants.LOCALIZE_XML_DATA_FOLDER_PATH);
             var menu = new XmlDocument();
             Assert.False(new CDtXmlFileAccess().LoadXmlFile(ref menu, CDtBrowserDataFileConstants.LOCALIZE_XML_DATA_FOLDER_PATH + CDtBrowserDataFileConstants.SEND_CONTEXT_MENU_FILE_NAME));
 

@@ -24,9 +24,6 @@ namespace Selnevel.elroVo.Tests
         [Fact]
         public void EveryOutputBarPlugInHasItsBasicNodeWithParsableMenuItems()
         {
-            BrowserContextMenuDataTest.install("Neutral", "BrowserStartUp.xml", CDtBrowserDataFileConstants.NEUTRAL_XML_DATA_FOLDER_PATH);
-            BrowserContextMenuDataTest.install("en-US", CDtBrowserDataFileConstants.OUTPUT_BAR_LIST_XML_FILE_NAME, CDtBrowserDataFileConstants.LOCALIZE_XML_DATA_FOLDER_PATH);
-
             var list = new XmlDocument();
             Assert.False(new CDtXmlFileAccess().LoadXmlFile(ref list, CDtBrowserDataFileConstants.LOCALIZE_XML_DATA_FOLDER_PATH + CDtBrowserDataFileConstants.OUTPUT_BAR_LIST_XML_FILE_NAME));
             Assert.Equal("OutputButtons", list.DocumentElement.Name);
@@ -54,8 +51,6 @@ namespace Selnevel.elroVo.Tests
             Assert.NotEmpty(outputBarPlugIns);
             Assert.Equal(outputBarPlugIns, functionNames);
 
-            BrowserContextMenuDataTest.install("en-US", "DefaultWorkIconList.xml", CDtBrowserDataFileConstants.LOCALIZE_XML_DATA_FOLDER_PATH);
-            BrowserContextMenuDataTest.install("Neutral", "DefaultCustomizeTabList.xml", CDtBrowserDataFileConstants.NEUTRAL_XML_DATA_FOLDER_PATH);
             var workIcons = new XmlDocument();
             Assert.False(new CDtXmlFileAccess().LoadXmlFile(ref workIcons, CDtBrowserDataFileConstants.LOCALIZE_XML_DATA_FOLDER_PATH + "DefaultWorkIconList.xml"));
             CDtRibbonCustomizeRibbonInfo ribbon = CDtRibbonCustomizeXmlDocument.LoadRibbonCustomizeRibbonInfo(Path.Combine(CDtBrowserDataFileConstants.NEUTRAL_XML_DATA_FOLDER_PATH, "DefaultCustomizeTabList.xml"), false);
