@@ -2205,7 +2205,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                 }
             }
             CDtNewArrivalUpdateQueueData newArrivalUpdateQueueData =
-                new CDtNewArrivalUpdateQueueData(DtNewArrivalUpdateDataTypes.ConfirmedFileAddition, collection);
+                new CDtNewArrivalUpdateQueueData(DtNewArrivalUpdateDataTypes.Add, collection);
             CDtNewArrivalDataManager.Instance.Enqueue(newArrivalUpdateQueueData);
         }
 

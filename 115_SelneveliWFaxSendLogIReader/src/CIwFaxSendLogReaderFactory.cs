@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Selnevel.elroVo.DMS.Utility;
 
 namespace Selnevel.iW.FaxSendLog.IReader
 {
@@ -41,11 +42,10 @@ namespace Selnevel.iW.FaxSendLog.IReader
         /// <returns>FaxSendLogReader型のインスタンスを作成して返却する。</returns>
         public IDtSendLogReader Create()
         {
-            // If the class is missing, GetType returns null and CreateInstance throws. A class not
-            // implementing IDtSendLogReader fails the cast.
-            return (IDtSendLogReader)Activator.CreateInstance(System.Reflection.Assembly
-                                          .LoadFrom(_moduleFilePath)
-                                          .GetType(_className));
+            // The reader class is looked up in the core library first and in the plug-in DLL only
+            // when the core has no such class. A class not implementing IDtSendLogReader fails the
+            // cast.
+            return (IDtSendLogReader)CDtCommonFunctions.LoadPluginObject(_moduleFilePath, _className);
         }
     }
 }
