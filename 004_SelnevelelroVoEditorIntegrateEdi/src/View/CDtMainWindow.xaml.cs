@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Reflection;
 using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Input;
 using Selnevel.elroVo.CommonUI.MVVMToolKit.Behavior;
 using Selnevel.elroVo.Editor.Integrate.Common;
@@ -70,6 +71,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.View
                 this.Activated += (sender, e) => executeCommand(this.m_viewModel.MainWindowViewModelActions.IsActiveChangedCommand, this);
                 this.Deactivated += (sender, e) => executeCommand(this.m_viewModel.MainWindowViewModelActions.IsActiveChangedCommand, this);
                 this.LocationChanged += (sender, e) => executeCommand(this.m_viewModel.MainWindowViewModelActions.LocationChangedCommand, this);
+                this.Ribbon.SelectionChanged += this.ribbonSelectionChanged;
                 this.PreviewKeyDown += (sender, e) => executeCommand(this.m_viewModel.MainWindowViewModelActions.PreviewKeyDownCommand, new CDtTriggerActionCommandArgs(e, null, this));
                 this.PreviewKeyUp += (sender, e) => executeCommand(this.m_viewModel.MainWindowViewModelActions.PreviewKeyUpCommand, new CDtTriggerActionCommandArgs(e, null, this));
 
@@ -173,6 +175,17 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.View
             }
 
             this.m_viewModel.WindowClosed(i_e);
+        }
+
+        /// <summary>
+        /// リボンタブの選択変更: 選択したタブの編集モードに切り替える (タブ内のコンボボックス等から上がってきた選択変更は除く)
+        /// </summary>
+        private void ribbonSelectionChanged(object i_sender, SelectionChangedEventArgs i_e)
+        {
+            if (ReferenceEquals(i_e.OriginalSource, this.Ribbon))
+            {
+                this.m_viewModel.PanesViewModel.RibbonViewModel.DoSelectionChanged(this.Ribbon);
+            }
         }
 
         /// <summary>
