@@ -179,7 +179,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
                         {
                             io_StartupInformation.StartModeKey = "Annotation";
                             io_StartupInformation.LaunchType = DtLaunchType.LocalByLocalRefresh;
-                            io_StartupInformation.CommandType = DtCommandType.Annotation;
+                            io_StartupInformation.CommandType = DtCommandType.Open;
                             io_StartupInformation.OpenFilePath = tempBeginnerManualPath;
                             io_StartupInformation.DMSFileData = null;
                         }
@@ -394,7 +394,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
 
                     # region ドキュメントモデルの取得
 
-                    if (DtCommandType.Annotation == startupInformation.CommandType)
+                    if (DtCommandType.Open == startupInformation.CommandType)
                     {
                         // A file still being edited in the preview cannot also be opened in an
                         // editor.
@@ -447,7 +447,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
                     }
                     else
                     {
-                        // The empty model for non-Annotation commands is built on the application
+                        // The empty model for commands other than Open is built on the application
                         // dispatcher thread.
                         Application.Current.Dispatcher.Invoke(() =>
                         {

@@ -684,7 +684,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess {
 				//起動中プロセスに前面起動を依頼する
 				CDtIpcResultData result = editorProcessMgr.OpenEditor(StartupInformation, StartupInformation.OpenFilePath);
 				//依頼結果がエラー（通信の問題・プロセスからの応答エラー）
-				if (result == null || result.Result == DtResultType.Error) {
+				if (result == null || result.Result == DtResultType.Failure) {
 					isErrorResult = true;
 					if (result != null) {
 						// MG_BRW_0002 is replaced by the default message ID, but its error code is
@@ -1962,8 +1962,8 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess {
 					s_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "openEditor=" + i_StartupInformation.CommandType);
 					CDtIpcResultData openResult = app.EditorManager.OpenEditor(i_StartupInformation, i_StartupInformation.OpenFilePath, DtPreviewWindow.None, aquiredLicenseForLaunchEditor);
 					if (openResult != null) {
-						// A message appears only for ERROR with a non-empty message ID.
-						if (openResult.Result == DtResultType.Error && openResult.ErrorMessageID != null && !openResult.ErrorMessageID.Equals("")) {
+						// A message appears only for a failure with a non-empty message ID.
+						if (openResult.Result == DtResultType.Failure && openResult.ErrorMessageID != null && !openResult.ErrorMessageID.Equals("")) {
 							//エラーメッセージ表示
 							showMessageByLaunchEditor(openResult.ErrorMessageID, openResult.ErrorCode);
 						}

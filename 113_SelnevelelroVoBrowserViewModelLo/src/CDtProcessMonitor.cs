@@ -304,12 +304,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                         if ( isPdf || m_annotationEditorOpenable )
                         {
-                            return this.excuteEditorProcess( DtEditorStartUpType.AnnotationEditor );
+                            return this.excuteEditorProcess( DtEditorStartUpType.Annotation );
                         }
 
                         if ( isIwb )
                         {
-                            return this.excuteEditorProcess( DtEditorStartUpType.IwbEditor );
+                            return this.excuteEditorProcess( DtEditorStartUpType.Binder );
                         }
                     }
 
@@ -485,7 +485,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 CDtDefines.Logger.LogComment( CIwLogger.LogLevel.LOG_LEVEL_MESSAGE, "StartMonitorForSampleLibrary:libraryFileData={0}", fileData.ToString() );
 
                 var startupInformation = new CDtStartupInformation();
-                startupInformation.StartModeKey = DtEditorStartUpType.AnnotationEditor.ToString();
+                startupInformation.StartModeKey = DtEditorStartUpType.Annotation.ToString();
                 startupInformation.CommandType = DtCommandType.Open;
                 startupInformation.OpenFilePath = localPath;
                 startupInformation.ReadOnly = false;

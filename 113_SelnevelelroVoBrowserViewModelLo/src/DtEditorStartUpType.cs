@@ -8,11 +8,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         /// <summary>
         /// アノテーションエディタ
         /// </summary>
-        AnnotationEditor,
+        Annotation,
 
         /// <summary>
         /// バインダーエディタ
         /// </summary>
-        IwbEditor,
+        Binder,
     }
 }

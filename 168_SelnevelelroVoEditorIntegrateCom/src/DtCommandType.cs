@@ -41,9 +41,6 @@ namespace Selnevel.elroVo.Editor.Integrate.Common
 		/// <summary>プレビューからの起動 (the first start of a preview is redirected to the beginners' manual)</summary>
 		Preview,
 
-		/// <summary>注釈モードで開く (the beginners' manual opened from a preview start)</summary>
-		Annotation,
-
 		/// <summary>かんたん設定からの起動 (the editor configures itself automatically)</summary>
 		EasySetup,
 
