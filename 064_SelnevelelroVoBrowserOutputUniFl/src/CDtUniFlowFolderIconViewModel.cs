@@ -206,7 +206,7 @@ namespace Selnevel.elroVo.Browser.Output.UniFlowFolder
                     // The argument array is positional, and its order must match what the export
                     // worker reads. Duplicate handling and the final flag are always true here,
                     // and the hot-folder-area flag is always false.
-                    object[] args = new object[] { m_logicVM.Agent.Browser.Status.FileListData.ParentNode.LogicalRootNode, i_targetItems,
+                    object[] args = new object[] { m_logicVM.Agent.Browser.Status.FileListData.ParentNode.LogicalRootNode.ViewItem, i_targetItems,
                         this.IconInfo.DisplayName, iconInfo.FolderPath, m_moveDialog, m_logicVM.Agent.OwnerWindow, isDuplicated, isFinal, fileItemChild, i_isHotFolderArea };
                     m_exporCommand.RunWorkerArgument = args;
 

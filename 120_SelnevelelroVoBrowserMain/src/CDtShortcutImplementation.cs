@@ -458,7 +458,7 @@ namespace Selnevel.elroVo.Browser.Main
                 {
                     // Render runs ahead of the Input and Background items queued by the other
                     // members, so the message can appear before pending preview updates.
-                    s_windowViewModel.CommandPublisher.Execute(DtCommandId.DisplayMessage, i_displayType, i_filePath, i_previewWindow);
+                    s_windowViewModel.CommandPublisher.Execute(DtCommandId.PreviewDisplayMessageCommand, i_displayType, i_filePath, i_previewWindow);
                 });
                 s_window.Dispatcher.BeginInvoke(DispatcherPriority.Render, action);
             }
@@ -591,7 +591,7 @@ namespace Selnevel.elroVo.Browser.Main
                     // An id with no bound output-bar icon is ignored.
                     if (icon != null)
                     {
-                        s_windowViewModel.CommandPublisher.Execute(DtCommandId.MovesShortcut, icon);
+                        s_windowViewModel.CommandPublisher.Execute(DtCommandId.OutputIconExecute, icon);
                     }
                 });
                 s_window.Dispatcher.BeginInvoke(DispatcherPriority.Input, action);
@@ -708,7 +708,7 @@ namespace Selnevel.elroVo.Browser.Main
                             StandardViewWidthZoom = i_zoomSettingArgs.StandardViewWidthZoomValue,
                             IsBrowserProcess = false,
                         };
-                        windowVM.CommandPublisher.Execute(DtCommandId.ActionFromOutside, arg);
+                        windowVM.CommandPublisher.Execute(DtCommandId.CmdPreviewPaneZoomSetting, arg);
                     });
                     s_window.Dispatcher.BeginInvoke(DispatcherPriority.Input, action);
                 }
@@ -1068,7 +1068,7 @@ namespace Selnevel.elroVo.Browser.Main
                     CDtWindowViewModelBase vm = s_window.DataContext as CDtWindowViewModelBase;
                     if (vm != null)
                     {
-                        vm.CommandPublisher.Execute(DtCommandId.Edit);
+                        vm.CommandPublisher.Execute(DtCommandId.DtFunc_PreviewEditStart);
                     }
                 });
                 s_window.Dispatcher.BeginInvoke(DispatcherPriority.Input, action);
@@ -1097,7 +1097,7 @@ namespace Selnevel.elroVo.Browser.Main
                     CDtWindowViewModelBase vm = s_window.DataContext as CDtWindowViewModelBase;
                     if (vm != null)
                     {
-                        vm.CommandPublisher.Execute(DtCommandId.EndEdit, true, i_previewEditArgs);
+                        vm.CommandPublisher.Execute(DtCommandId.DtFunc_PreviewEditEnd, true, i_previewEditArgs);
                     }
                 });
                 s_window.Dispatcher.BeginInvoke(DispatcherPriority.Input, action);

@@ -80,11 +80,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 return returnValue;
 
             // コマンド毎に実行の可否を判定。
-            if (DtCommandId.FaxLibrarySetting.Equals(i_commandParameter.Id))
+            if (DtCommandId.FaxLibrarySetting.Equals(i_commandParameter.Id) || DtCommandId.UI_OptionSettingiFax.Equals(i_commandParameter.Id))
             {
                 returnValue = canExecuteFaxLibrarySettingCommand(i_commandParameter);
             }
-            else if (DtCommandId.FaxLibraryRemove.Equals(i_commandParameter.Id))
+            else if (DtCommandId.FaxLibraryRemove.Equals(i_commandParameter.Id) || DtCommandId.UI_ManualDeleteOldHistory.Equals(i_commandParameter.Id))
             {
                 returnValue = canExecuteFaxLibraryRemoveCommand(i_commandParameter);
             }
@@ -134,11 +134,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 return returnValue;
 
             // コマンド毎に実行
-            if (DtCommandId.FaxLibrarySetting.Equals(i_commandParameter.Id))
+            if (DtCommandId.FaxLibrarySetting.Equals(i_commandParameter.Id) || DtCommandId.UI_OptionSettingiFax.Equals(i_commandParameter.Id))
             {
                 returnValue = executeFaxLibrarySettingCommand(i_commandParameter);
             }
-            else if (DtCommandId.FaxLibraryRemove.Equals(i_commandParameter.Id))
+            else if (DtCommandId.FaxLibraryRemove.Equals(i_commandParameter.Id) || DtCommandId.UI_ManualDeleteOldHistory.Equals(i_commandParameter.Id))
             {
                 returnValue = executeFaxLibraryRemoveCommand(i_commandParameter);
             }

@@ -107,6 +107,10 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 isExecutable = executeSearchConditionSortCommand(temp);
             }
+            else if (DtCommandId.CategorySearchBrowse.Equals(i_commandParameter.Id))
+            {
+                isExecutable = executeCategorySearchBrowseCommand(i_commandParameter as CDtCommandParameter<CDtTreeItemViewModel>);
+            }
             else
             {
                 isExecutable = null;
@@ -296,6 +300,29 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
             return isExecutable;
         }
+        #endregion
+
+        #region 詳細検索機能_詳細検索ダイアログから検索を実行するとき
+
+        /// <summary>
+        /// 詳細検索ダイアログの検索実行 (ノードの一覧を取得する)
+        /// </summary>
+        /// <param name="i_commandParameter">Args:検索対象のナビゲーションノード</param>
+        /// <returns></returns>
+        private bool executeCategorySearchBrowseCommand(CDtCommandParameter<CDtTreeItemViewModel> i_commandParameter)
+        {
+            if (i_commandParameter == null
+                || i_commandParameter.Args == null)
+            {
+                return false;
+            }
+
+            // The node's list is fetched as the navigation fetches it: a category search node
+            // pushes CDtCategorySearchItemListGetCommand, which ends the dialog's search.
+            CDtDisplayChangeCommandUtility.UpdateItemList(i_commandParameter, i_commandParameter.Args, false, LogicViewModel);
+            return true;
+        }
+
         #endregion
 
         #region 詳細検索機能_お気に入りの並び順を保存するとき

@@ -844,7 +844,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 DtBrowserDialogResult result = DtBrowserDialogResult.None;
                 // Only CONTINUE counts as yes. CANCEL, and any other result left as None, cancels
                 // the command below.
-                if (showMessageResult.MessageResult.Equals(DtMessageResult.OK))
+                if (showMessageResult.MessageResult.Equals(DtMessageResult.Yes))
                 {
                     // はい
                     result = DtBrowserDialogResult.Yes;
@@ -922,7 +922,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     DtBrowserDialogResult result = DtBrowserDialogResult.None;
                     // Same handling as above: only CONTINUE proceeds, and the checkbox suppresses
                     // both warnings.
-                    if (showMessageResult.MessageResult.Equals(DtMessageResult.OK))
+                    if (showMessageResult.MessageResult.Equals(DtMessageResult.Yes))
                     {
                         // はい
                         result = DtBrowserDialogResult.Yes;

@@ -63,7 +63,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 result = canExecuteSearchExecuteCommand(adSearchParameter);
             }
-            else if (DtCommandId.LoadSearchResultCommand.Equals(i_commandParameter.Id))
+            else if (DtCommandId.LoadSearchResultCommand.Equals(i_commandParameter.Id) || DtCommandId.DtFunc_Search.Equals(i_commandParameter.Id))
             {
                 result = canExecuteSearchEasyExecuteCommand(i_commandParameter);
             }
@@ -144,7 +144,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 result = executeSearchExecuteCommand(adSearchParameter);
             }
-            else if (DtCommandId.LoadSearchResultCommand.Equals(i_commandParameter.Id))
+            else if (DtCommandId.LoadSearchResultCommand.Equals(i_commandParameter.Id) || DtCommandId.DtFunc_Search.Equals(i_commandParameter.Id))
             {
                 result = executeSearchEasyExecuteCommand(adStrParameter);
             }

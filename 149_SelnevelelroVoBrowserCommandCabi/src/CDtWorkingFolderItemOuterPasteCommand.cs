@@ -291,7 +291,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // as its owner.
                     CDtMessageBoxResultData resultMessageData = (CDtMessageBoxResultData)LogicViewModel.Agent.Invoke(method, this.ProgressDialog, messageData);
                     DtBrowserDialogResult result = DtBrowserDialogResult.None;
-                    if (resultMessageData.MessageResult.Equals(DtMessageResult.OK))
+                    if (resultMessageData.MessageResult.Equals(DtMessageResult.Yes))
                     {
                         result = DtBrowserDialogResult.OK;
                         if (resultMessageData.CheckBoxResult)
@@ -344,7 +344,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     ShowMessageBoxDelegate method = CDtBrowserMessageBoxHelper.ShowMessageBox;
                     CDtMessageBoxResultData resultMessageData = (CDtMessageBoxResultData)LogicViewModel.Agent.Invoke(method, this.ProgressDialog, messageData);
                     DtBrowserDialogResult result = DtBrowserDialogResult.None;
-                    if (resultMessageData.MessageResult.Equals(DtMessageResult.OK))
+                    if (resultMessageData.MessageResult.Equals(DtMessageResult.Yes))
                     {
                         result = DtBrowserDialogResult.OK;
                         if (resultMessageData.CheckBoxResult)

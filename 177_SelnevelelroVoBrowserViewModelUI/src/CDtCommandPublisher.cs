@@ -639,6 +639,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                     case DtCommandId.OutCooperationWindowOpenFolder:
                     case DtCommandId.MainCaptionBeforeClose:
                     case DtCommandId.LoadSearchResultCommand:
+                    case DtCommandId.DtFunc_Search:
                     case DtCommandId.SelectTargetLocation:
                         if (i_args.Length == 1)
                         {

@@ -210,6 +210,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         break;
 
                     case DtCommandId.AnnotationConvert:
+                    case DtCommandId.AnnotationLibExcute:
                         result = executeAnnotationConvertCommand(i_commandParameter);
                         break;
 

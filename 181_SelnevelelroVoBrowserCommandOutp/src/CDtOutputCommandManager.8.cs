@@ -848,8 +848,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
                                                                                                                                              CDtBrowserErrorCodeManager.Instance.GetProperty("031"),
                                                                                                                                              Path.GetFileName(filePath)));
             // ボタンのアクションに応じて処理する
-            // OKだったら、簡単PDF用のXMLファイルを削除する
-            if (DtMessageResult.OK.Equals(messageBoxResult.MessageResult))
+            // はいだったら、簡単PDF用のXMLファイルを削除する
+            if (DtMessageResult.Yes.Equals(messageBoxResult.MessageResult))
             {
                 // Failures from the existence check or the delete are logged and not rethrown.
                 try

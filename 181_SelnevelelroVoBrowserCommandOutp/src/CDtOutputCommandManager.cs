@@ -247,7 +247,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 return this.canExecutePdfEditRedoCommand(i_commandParameter);
             }
-            else if (DtCommandId.AnnotationConvert.Equals(i_commandParameter.Id))
+            else if (DtCommandId.AnnotationConvert.Equals(i_commandParameter.Id) || DtCommandId.AnnotationLibExcute.Equals(i_commandParameter.Id))
             {
                 return canExecuteAnnotationConvertCommand();
             }

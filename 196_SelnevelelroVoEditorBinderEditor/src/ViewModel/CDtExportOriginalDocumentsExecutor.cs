@@ -360,9 +360,9 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
                 // エクスポート用のフォルダ選択ダイアログ表示
                 while (CDtFormsFolderBrowserDialogHelper.IsShowDialog)
                 {
-                    // While another folder browser is open, each OK on this message checks again.
+                    // While another folder browser is open, each Retry on this message checks again.
                     // Any other answer abandons the export before anything is written.
-                    if (Selnevel.elroVo.Editor.Integrate.Editor.Common.CDtMessageBox.ShowMessageBox(i_owner, "MG_ITE_0158") != DtMessageResult.OK)
+                    if (Selnevel.elroVo.Editor.Integrate.Editor.Common.CDtMessageBox.ShowMessageBox(i_owner, "MG_ITE_0158") != DtMessageResult.Retry)
                     {
                         return;
                     }
