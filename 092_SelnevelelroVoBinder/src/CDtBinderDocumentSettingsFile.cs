@@ -766,13 +766,13 @@ namespace Selnevel.elroVo.Binder
 		/// </summary>
 		private void updateHeaderFooterImagePath()
 		{
-			CDtHeaderFooter headerObject = Editor.GetDocumentValue(DtAttribute.Header) as CDtHeaderFooter;
-			CDtHeaderFooter footerObject = Editor.GetDocumentValue(DtAttribute.Footer) as CDtHeaderFooter;
+			CDtHeaderFooter headerObject = Editor.GetDocumentValue(DtAttribute.HeaderFooterLayoutedPageSettings) as CDtHeaderFooter;
+			CDtHeaderFooter footerObject = Editor.GetDocumentValue(DtAttribute.HeaderFooterDocumentPageSettings) as CDtHeaderFooter;
 			CDtHeaderFooterImageCoordinator.SetHeaderFooterImageFileSaveDirectoryPath(
 				Path.GetDirectoryName(m_headerFooterImageSaveDirectoryPath), headerObject, footerObject);
 
-			Editor.SetDocumentValue(DtAttribute.Header, headerObject);
-			Editor.SetDocumentValue(DtAttribute.Footer, footerObject);
+			Editor.SetDocumentValue(DtAttribute.HeaderFooterLayoutedPageSettings, headerObject);
+			Editor.SetDocumentValue(DtAttribute.HeaderFooterDocumentPageSettings, footerObject);
 		}
 
 		/// <summary>
@@ -1046,8 +1046,8 @@ namespace Selnevel.elroVo.Binder
 				}
 
 				// ヘッダー/フッタ画像ファイルを全て保存します
-				CDtHeaderFooter headerObject = Editor.GetDocumentValue(DtAttribute.Header) as CDtHeaderFooter;
-				CDtHeaderFooter footerObject = Editor.GetDocumentValue(DtAttribute.Footer) as CDtHeaderFooter;
+				CDtHeaderFooter headerObject = Editor.GetDocumentValue(DtAttribute.HeaderFooterLayoutedPageSettings) as CDtHeaderFooter;
+				CDtHeaderFooter footerObject = Editor.GetDocumentValue(DtAttribute.HeaderFooterDocumentPageSettings) as CDtHeaderFooter;
 				IList<string> filePaths = CDtHeaderFooterImageCoordinator.GetHeaderFooterImageFilePath(headerObject, footerObject);
 
 				foreach (string path in filePaths)
@@ -1334,8 +1334,8 @@ namespace Selnevel.elroVo.Binder
 			}
 
 			// ヘッダー/フッタ画像を全て取り出します
-			CDtHeaderFooter headerObject = Editor.GetDocumentValue(DtAttribute.Header) as CDtHeaderFooter;
-			CDtHeaderFooter footerObject = Editor.GetDocumentValue(DtAttribute.Footer) as CDtHeaderFooter;
+			CDtHeaderFooter headerObject = Editor.GetDocumentValue(DtAttribute.HeaderFooterLayoutedPageSettings) as CDtHeaderFooter;
+			CDtHeaderFooter footerObject = Editor.GetDocumentValue(DtAttribute.HeaderFooterDocumentPageSettings) as CDtHeaderFooter;
 			// Path.GetDirectoryName of the HeaderFooterImages path is the temporary folder. This
 			// is the same base updateHeaderFooterImagePath uses when saving, and it is only valid
 			// after MakeTemporaryFolderName.
@@ -1343,11 +1343,11 @@ namespace Selnevel.elroVo.Binder
 
 			if (headerObject != null)
 			{
-				Editor.SetDocumentValue(DtAttribute.Header, headerObject);
+				Editor.SetDocumentValue(DtAttribute.HeaderFooterLayoutedPageSettings, headerObject);
 			}
 			if (footerObject != null)
 			{
-				Editor.SetDocumentValue(DtAttribute.Footer, footerObject);
+				Editor.SetDocumentValue(DtAttribute.HeaderFooterDocumentPageSettings, footerObject);
 			}
 
 			IList<string> filePaths = CDtHeaderFooterImageCoordinator.GetHeaderFooterImageFilePath(headerObject, footerObject);

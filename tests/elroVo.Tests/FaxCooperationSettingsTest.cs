@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using Selnevel.elroVo.Browser.Common;
@@ -46,6 +47,21 @@ namespace Selnevel.elroVo.Tests
             Assert.Equal(DtResultType.Success, r2.Result);
             CDtFaxCooperationSystemSettingManager.Refresh(false);
             Assert.Equal("_", CDtFaxCooperationSystemSettingManager.SelectedSplitCharacter);
+        }
+
+        /// <summary>
+        /// A user who never saved fax settings gets the installed defaults (DefaultFAXConfiguration.xml), read as the fax
+        /// send dialog's CDtFaxCooperationManager (129) reads them: its send key list has no fall-back of its own.
+        /// </summary>
+        [Fact]
+        public void WithoutUserSettingsTheInstalledDefaultsAreRead()
+        {
+            File.Delete(m_path);
+            CDtSystemConfiguration configuration = new CDtSystemConfiguration();
+            configuration.Open(false, CDtSystemConfiguration.DtConfigurationType.FAXConfiguration);
+            IList<string> keys = new List<string>();
+            configuration.GetValueFAX<string, IList<string>>("FAXSendKeyList", ref keys);
+            Assert.Equal(new[] { "registName", "faxNumber" }, keys);
         }
     }
 }
