@@ -391,6 +391,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     case LineTypes.DashDotLarge:
                         cpdflLineType = IwLineStyle.LineStyle_1P_Chain_3;
                         break;
+                    // The library has one two-point chain, so the short one is saved as it too.
+                    case LineTypes.DashDotDotMiddle:
                     case LineTypes.DashDotDot:
                         cpdflLineType = IwLineStyle.LineStyle_2P_Chain;
                         break;

@@ -348,7 +348,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                             stampAnnotationInfo.StampStyle = DtStampStyles.Image;
                             break;
                         default:
-                            stampAnnotationInfo.StampStyle = DtStampStyles.Text;
+                            stampAnnotationInfo.StampStyle = DtStampStyles.None;
                             break;
                     }
                 }
@@ -487,7 +487,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                             stampAnnotationInfo.StampStyle = DtStampStyles.Image;
                             break;
                         default:
-                            stampAnnotationInfo.StampStyle = DtStampStyles.Text;
+                            stampAnnotationInfo.StampStyle = DtStampStyles.None;
                             break;
                     }
                 }

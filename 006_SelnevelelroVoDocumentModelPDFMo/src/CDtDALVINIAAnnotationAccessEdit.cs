@@ -431,9 +431,9 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         {
             IW_DALVINIA_FIXED fxTransparency = CIwTypeConverter.DoubleToFixed(i_textInfo.TextTransparency);
             CIwCharState charState = MakeCharState(i_textInfo, i_pageSize);
-            IwValidTextStateFlag validtextStateFlag = IwValidTextStateFlag.ValidTextState_Transparency;
+            IwValidTextStateFlag validtextStateFlag = 0;
 
-            // The blend mode is always valid. Transparency is flagged only when it is non-zero, so
+            // The blend mode has no flag of its own. Transparency is flagged only when it is non-zero, so
             // 0 sends no transparency value.
             if (i_textInfo.TextTransparency != 0)
             {

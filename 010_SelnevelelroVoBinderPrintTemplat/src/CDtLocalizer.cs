@@ -1815,7 +1815,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                     stampData.Name = s_resourceDictionary["GL_BND_0073_0032"] as string;
                     stampData.DependenceDevice = false;
                     stampData.Attribute = DtTemplateAttribute.StampData;
-                    CDtStampManager dtStampManager = s_printSettings.GetValue(DtAttribute.Stamp) as CDtStampManager;
+                    CDtStampManager dtStampManager = s_printSettings.GetValue(DtAttribute.StampSetting) as CDtStampManager;
                     int validStampCount = 0;
                     CDtStampData firstStampData = null;
                     // Only stamps in the Effective state are counted. firstStampData ends up on

@@ -51,7 +51,12 @@ namespace Selnevel.elroVo.Binder.Common
         /// <summary>
         /// 文書の設定に従う(IWD)
         /// </summary>
-        CDtDocument = 9
+        CDtDocument = 9,
+
+        /// <summary>
+        /// 個別 (Separate: the page colour mode command is then disabled)
+        /// </summary>
+        PageChange = 10
     }
 
     /// <summary>

@@ -252,7 +252,7 @@ namespace Selnevel.elroVo.DMS
                             {
                                 connectionManager.ProtocolHandler.CabinetPath = addLibraryAccessInfo.LibraryRootPath;
                                 connectionManager.ProtocolHandler.CabinetId   = addLibraryAccessInfo.LibraryId;
-                                var disconnectResult = connectionManager.Disconnect(DtDisconnectReason.UserClosing);
+                                var disconnectResult = connectionManager.Disconnect(DtDisconnectReason.AbEnd);
                                 CDtLogging.LogComment("Call Disconnect {0}", new object[] { disconnectResult });
                             }
                         }
@@ -367,7 +367,7 @@ namespace Selnevel.elroVo.DMS
                         if (connectionManager != null)
                         {
                             //Disconnect
-                            connectionManager.Disconnect(DtDisconnectReason.UserClosing);
+                            connectionManager.Disconnect(DtDisconnectReason.TestConnect);
                             this.AccessInfo.ConnectionManager = connectionManager;
                         }
                     }
@@ -449,7 +449,7 @@ namespace Selnevel.elroVo.DMS
             {
                 if (connectionManager != null)
                 {
-                    connectionManager.Disconnect(DtDisconnectReason.UserClosing);
+                    connectionManager.Disconnect(DtDisconnectReason.TestConnect);
                 }
 
                 // Only a root created by this test is deleted; with an unchanged path this stays

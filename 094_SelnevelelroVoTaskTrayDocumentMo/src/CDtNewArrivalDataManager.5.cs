@@ -611,6 +611,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                     case DtNewArrivalUpdateDataTypes.ReadAll:
                     case DtNewArrivalUpdateDataTypes.CONFIRM_INCOMING_DOCUMENT:
                     case DtNewArrivalUpdateDataTypes.Read:
+                    case DtNewArrivalUpdateDataTypes.ReadDocument:
                     case DtNewArrivalUpdateDataTypes.UnRead:
                     case DtNewArrivalUpdateDataTypes.AutoExecution:
                     case DtNewArrivalUpdateDataTypes.AutoExecutionResult:

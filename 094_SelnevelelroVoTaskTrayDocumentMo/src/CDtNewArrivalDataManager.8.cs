@@ -540,6 +540,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 
             // RNXV̏ꍇɂ́A͍ϏԂɂȂ悤ɂFalseŌĂяo
             if (DtNewArrivalUpdateDataTypes.Read.Equals(updateQueueData.DataType)
+                || DtNewArrivalUpdateDataTypes.ReadDocument.Equals(updateQueueData.DataType)
                 || DtNewArrivalUpdateDataTypes.ReadAll.Equals(updateQueueData.DataType)
                 || DtNewArrivalUpdateDataTypes.CONFIRM_INCOMING_DOCUMENT.Equals(updateQueueData.DataType)
                 || DtNewArrivalUpdateDataTypes.UpdateComment.Equals(updateQueueData.DataType)
@@ -855,7 +856,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                 if (DtNewArrivalDocumentTypes.UnreadUpdateDocument.Equals(newArrivalDocumentData.DocumentType))
                                 {
                                     // t@CI[v^bNɂăLbV̐XVƓɒʗKv̂
-                                    if (DtNewArrivalUpdateDataTypes.Read.Equals(updateQueueData.DataType))
+                                    if (DtNewArrivalUpdateDataTypes.ReadDocument.Equals(updateQueueData.DataType))
                                     {
                                         // ǁ^XVĹAInZA_CXQ
                                         newArrivalDocumentData.DocumentType = DtNewArrivalDocumentTypes.UpdateDocument;

@@ -821,6 +821,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 
                     case DtNewArrivalUpdateDataTypes.UnRead:
                     case DtNewArrivalUpdateDataTypes.Read:
+                    case DtNewArrivalUpdateDataTypes.ReadDocument:
                     case DtNewArrivalUpdateDataTypes.ExecuteRefreshTargetNodeUpdate:
                     case DtNewArrivalUpdateDataTypes.MonitorItemDeletion:
                         {

@@ -1253,15 +1253,16 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     var updateDocumentMonitorWindowDelegate = i_agent.MainBrowserController.UpdateDocumentMonitorWindowDelegate;
                     if (updateDocumentMonitorWindowDelegate != null)
                     {
-                        // In this overload a cancelled emphasis is always reported as Read, as the
-                        // folder overload reports it.
+                        // In this overload a cancelled emphasis is always reported as ReadDocument
+                        // (opened). The folder overload reports Read unless a document open
+                        // triggered it.
                         if (i_isSetEmphasis)
                         {
                             i_agent.BeginInvoke(updateDocumentMonitorWindowDelegate, new object[] { i_setEmphasisItemPathList, false, DtNewArrivalUpdateDataTypes.UnRead });
                         }
                         else
                         {
-                            i_agent.BeginInvoke(updateDocumentMonitorWindowDelegate, new object[] { i_setEmphasisItemPathList, false, DtNewArrivalUpdateDataTypes.Read });
+                            i_agent.BeginInvoke(updateDocumentMonitorWindowDelegate, new object[] { i_setEmphasisItemPathList, false, DtNewArrivalUpdateDataTypes.ReadDocument });
                         }
                     }
 
@@ -1553,8 +1554,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 return;
             }
 
-            // Setting the emphasis is reported as UnRead, clearing it (by hand or because the
-            // document was opened) as Read.
+            // Setting the emphasis is reported as UnRead, clearing it by hand as Read, and
+            // clearing it because the document was opened as ReadDocument.
             if (i_isSetEmphasis)
             {
                 i_agent.BeginInvoke(loO_updateDocumentMonitorWindowDelegate, new object[] { setEmphasisItemPathList, false, DtNewArrivalUpdateDataTypes.UnRead });
@@ -1567,7 +1568,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 }
                 else
                 {
-                    i_agent.BeginInvoke(loO_updateDocumentMonitorWindowDelegate, new object[] { setEmphasisItemPathList, false, DtNewArrivalUpdateDataTypes.Read });
+                    i_agent.BeginInvoke(loO_updateDocumentMonitorWindowDelegate, new object[] { setEmphasisItemPathList, false, DtNewArrivalUpdateDataTypes.ReadDocument });
                 }
             }
         }

@@ -82,6 +82,12 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
                         new double[] { 10.6666666667, 5.3333333333, 5.3333333333, 5.3333333333 })
                 },
                 {
+                    LineTypes.DashDotDotMiddle,
+                    new CDtPatternData(
+                        new double[] { 4.0, 3.0, 2.0, 3.0, 2.0, 3.0 },
+                        new double[] { 5.3333333333, 4.0, 2.6666666667, 4.0, 2.6666666667, 4.0 })
+                },
+                {
                     LineTypes.DotLongDash,
                     new CDtPatternData(
                         new double[] { 4.0, 3.0, 16.0, 3.0 },

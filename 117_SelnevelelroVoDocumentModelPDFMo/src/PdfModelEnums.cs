@@ -825,6 +825,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
         DotLongDash = 10,
         Cloud = 11,
         LargeCloud = 12,
+        DashDotDotMiddle = 13,
         /// <summary>
         /// Unknown and MultiSelected sit at the top of the int range, apart from the numbered
         /// kinds, so new kinds numbered on from 12 never reach them.

@@ -1722,7 +1722,6 @@ namespace Selnevel.elroVo.DMS.Therefore
                         break;
 
                     case CDtThereforeException.ErrorKind.CREATE_FILE_ERROR:
-                    case CDtThereforeException.ErrorKind.SEARCH_CONDITION_ERROR:
                     case CDtThereforeException.ErrorKind.THEREFORE_API_ERROR:
                     case CDtThereforeException.ErrorKind.UNKNOWN_ERROR:
                         // To DMS.Exception like other than the above 
@@ -1743,6 +1742,9 @@ namespace Selnevel.elroVo.DMS.Therefore
                         break;
                     case CDtThereforeException.ErrorKind.INDEX_FIELD_NOT_FOUND:
                         exception = CDtIndexNotFoundException.NewInstance(message, ex);
+                        break;
+                    case CDtThereforeException.ErrorKind.SEARCH_CONDITION_ERROR: // keyword
+                        exception = CDtInvalidKeywordException.NewInstance(message, ex);
                         break;
                     case CDtThereforeException.ErrorKind.DOC_CHECKEDOUT_ANOTHER_USER:
                         exception = CDtItemLockedException.NewInstance(message, ex);

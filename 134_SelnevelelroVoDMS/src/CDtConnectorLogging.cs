@@ -67,6 +67,11 @@ namespace Selnevel.elroVo.DMS
 		/// the editor process closes its own connection to that library.
 		/// </summary>
 		SetupDialog = 9,
+
+		/// <summary>
+		/// When a library dialog ended abnormally and closes the connection of the library it added, before deleting it.
+		/// </summary>
+		AbEnd = 10,
 	};
 
 	/// <summary>

@@ -223,10 +223,10 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             }
                             else if (item.Item == "Selnevel.elroVo.MemoColor")
                             {
-                                // NONE_KEEP changes only the wrapper's icon. The stored colour
+                                // NoColor changes only the wrapper's icon. The stored colour
                                 // value is left as it was, yet the property is still queued for
                                 // saving.
-                                if (DtMemoIconType.None.Equals(memoColor))
+                                if (DtMemoIconType.NoColor.Equals(memoColor))
                                 {
                                     targetViewItemInfo.MemoIconType = memoColor;
                                 }
@@ -245,7 +245,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             else if (item.Item == "Selnevel.elroVo.HasMemo")
                             {
                                 // HasMemo follows the colour, not the text. An empty memo with
-                                // YELLOW stores true, NONE_KEEP also stores true, and only NONE
+                                // YELLOW stores true, NoColor also stores true, and only None
                                 // stores false.
                                 if (!DtMemoIconType.None.Equals(memoColor))
                                 {

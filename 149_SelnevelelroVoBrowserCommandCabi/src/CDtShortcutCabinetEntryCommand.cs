@@ -343,14 +343,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                     if (result != null)
                     {
-                        // A cabinet that is already registered counts as success, so the pane is
+                        // A cabinet that registered (OK) counts as success, so the pane is
                         // refreshed and no error is shown.
-                        if (DMS.DtLibraryRegistResultKinds.INFORMATION.Equals(result.Result))
+                        if (DMS.DtLibraryRegistResultKinds.OK.Equals(result.Result))
                         {
                             io_resultData.Result = DtResultType.Success;
                             io_resultData.DetailData = result.LibraryPath;
                         }
-                        else if (DMS.DtLibraryRegistResultKinds.NG.Equals(result.Result))
+                        else if (DMS.DtLibraryRegistResultKinds.INFORMATION.Equals(result.Result))
                         {
                             io_resultData.Result = DtResultType.Success;
                             io_resultData.DetailData = result.LibraryPath;

@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using Selnevel.iW.Common.Library.Data;
 using Selnevel.elroVo.Common.Therefore;
+using Selnevel.elroVo.DMS.Exception;
 using Therefore.API;
 using Xunit;
 
@@ -9,8 +11,8 @@ namespace Selnevel.elroVo.Tests
 {
     /// <summary>
     /// The Therefore category (019) where the Therefore client is not installed: the start-up check, the
-    /// sign-in, a server object handed over by the client, and a downloaded file moved under the name
-    /// restriction (NameRestrict.xml).
+    /// sign-in, a server object handed over by the client, a downloaded file moved under the name
+    /// restriction (NameRestrict.xml), and a search error as the protocol handler (123) passes it on.
     /// </summary>
     public class ThereforeTest
     {
@@ -32,6 +34,19 @@ namespace Selnevel.elroVo.Tests
         {
             CDtThereforeException e = Assert.Throws<CDtThereforeException>(() => CDtCategory.CreateInstance(new TheServer(), 1));
             Assert.Equal(CDtThereforeException.ErrorKind.INVALID_PARAMETER, e.ErrorCode);
+        }
+
+        [Fact]
+        public void ASearchConditionTheServerRejectsIsReportedAsAnInvalidKeyword()
+        {
+            // The search command (149) and the item list (113) catch CDtInvalidKeywordException.
+            MethodInfo convert = typeof(CDtInvalidKeywordException).Assembly
+                .GetType("Selnevel.elroVo.DMS.Therefore.CDtProtocolHandlerThereforeCategory")
+                .GetMethod("convertToCDtException", BindingFlags.NonPublic | BindingFlags.Static);
+
+            object converted = convert.Invoke(null, new object[] { new CDtThereforeException(CDtThereforeException.ErrorKind.SEARCH_CONDITION_ERROR, "search") });
+
+            Assert.IsType<CDtInvalidKeywordException>(converted);
         }
 
         [Fact]

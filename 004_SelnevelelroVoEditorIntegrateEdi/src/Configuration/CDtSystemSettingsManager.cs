@@ -310,7 +310,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Configuration
                 {
                     return;
                 }
-                // Only the EditorOption entry is acted on; any other DtApplicationType
+                // Only the EditorOption and General entries are acted on; any other DtApplicationType
                 // value in the list is ignored.
                 lock (s_lockObject)
                 {
@@ -321,9 +321,9 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Configuration
                         loadBinderSystemSettings();
                     }
                     //GeneralSystemSettingをだめもとてReloadしておく
-                    if (i_reloadTargetList.Contains(DtApplicationType.EditorOption))
+                    if (i_reloadTargetList.Contains(DtApplicationType.General))
                     {
-                        // The EditorOption target refreshes only the general settings; the editor-common
+                        // The General target refreshes only the general settings; the editor-common
                         // dictionary keeps the values read at Open.
                         CDtEditorCommonGeneralSystemSettings.CDtOutputSystemSettingsManager.Refresh(false); // Novel UCD - UC011 ダイアログを起動した際にシステム設定の内容は最新に更新しない
                         loadGeneralSystemSettings();

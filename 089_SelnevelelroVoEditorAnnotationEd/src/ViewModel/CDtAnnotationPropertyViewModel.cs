@@ -2120,7 +2120,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                 new CDtLineTypeData(LineTypes.DotLarge, Application.Current.TryFindResource("GL_ANO_8000_0013") as string),
                 new CDtLineTypeData(LineTypes.DotMiddle, Application.Current.TryFindResource("GL_ANO_8000_0014") as string),
                 new CDtLineTypeData(LineTypes.DashDotMiddle, Application.Current.TryFindResource("GL_ANO_8000_0015") as string),
-                new CDtLineTypeData(LineTypes.DashDotDot, Application.Current.TryFindResource("GL_ANO_8000_0016") as string),
+                new CDtLineTypeData(LineTypes.DashDotDotMiddle, Application.Current.TryFindResource("GL_ANO_8000_0016") as string),
                 new CDtLineTypeData(LineTypes.Unknown, Application.Current.TryFindResource("GL_ANO_8000_0017") as string)
             };
 
@@ -2740,7 +2740,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                 }
             }
             else if ((item.LineType == LineTypes.DashDotMiddle) ||
-                     (item.LineType == LineTypes.DashDotDot))
+                     (item.LineType == LineTypes.DashDotDotMiddle))
             {
                 // 該当線種設定が存在しないモードの選択の確認
 

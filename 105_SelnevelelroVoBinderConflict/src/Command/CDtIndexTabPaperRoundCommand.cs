@@ -86,9 +86,9 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
                 if (isCheck)
                 {
-                    // If the document fails validation for DocumentAndChapter, the chapter
+                    // If the document fails validation for the chapter target, the chapter
                     // settings are left untouched.
-                    isCheck = this.IsValidAttribute(DtAttributeTarget.Document, i_documentPrintSettings);
+                    isCheck = this.IsValidAttribute(DtAttributeTarget.Chapter, i_documentPrintSettings);
                 }
 
                 #endregion ドキュメントの有効性を検証する条件
@@ -426,9 +426,9 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
 
                 if (isValid)
                 {
-                    // Chapter validity first requires the document to pass validation for
-                    // DocumentAndChapter.
-                    isValid = this.IsValidAttribute(DtAttributeTarget.Document, i_documentPrintSettings);
+                    // Chapter validity first requires the document to pass validation for the
+                    // chapter target.
+                    isValid = this.IsValidAttribute(DtAttributeTarget.Chapter, i_documentPrintSettings);
                 }
 
                 #endregion ドキュメントの有効性を検証する条件

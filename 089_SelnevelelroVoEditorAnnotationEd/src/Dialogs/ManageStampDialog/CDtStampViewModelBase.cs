@@ -1431,7 +1431,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog {
             // colour and transparency changes set, skips it so that a colour-only redraw leaves
             // the size and font sizes as they are.
             if (this.PreviewMode != DtTextStampSizings.None) {
-                if (this.StampSizeType == DtTextStampSizings.SpecifiedOuterSize) {
+                if (this.StampSizeType == DtTextStampSizings.SpecifiedFontSize) {
                     // スタンプサイズ・フォントサイズの更新
                     try {
                         // Both suppressions stop the assignments below from requesting another
@@ -1541,14 +1541,14 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog {
         /// <param name="i_editMode">編集モード</param>
         /// <param name="i_boxSize">基本方形サイズ</param>
         protected void updateStampSizeType(DtStampEditMode i_editMode, Size i_boxSize) {
-            // The mode starts from BlockSizeSpecified. Adding or EditingAndSave with both box
-            // sides above zero switches both the type and the preview to StampSizeSpecified.
-            // Editing with a positive box keeps the type but previews WithoutSize, so
+            // The mode starts from SpecifiedFontSize. Adding or EditingAndSave with both box
+            // sides above zero switches both the type and the preview to SpecifiedOuterSize.
+            // Editing with a positive box keeps the type but previews None, so
             // UpdateStampSizeAndFontSize does not overwrite the loaded size. Any other mode, or a
-            // side of 0, keeps BlockSizeSpecified for both. Example: Adding with a 0 x 40 box
-            // stays BlockSizeSpecified.
-            DtTextStampSizings timeStampSizeType = DtTextStampSizings.SpecifiedOuterSize;
-            this.PreviewMode = DtTextStampSizings.SpecifiedOuterSize;
+            // side of 0, keeps SpecifiedFontSize for both. Example: Adding with a 0 x 40 box
+            // stays SpecifiedFontSize.
+            DtTextStampSizings timeStampSizeType = DtTextStampSizings.SpecifiedFontSize;
+            this.PreviewMode = DtTextStampSizings.SpecifiedFontSize;
 
             if (i_editMode == DtStampEditMode.EditingAndSave || i_editMode == DtStampEditMode.Adding) {
                 // スタンプサイズ指定ありの場合は以下のとおり

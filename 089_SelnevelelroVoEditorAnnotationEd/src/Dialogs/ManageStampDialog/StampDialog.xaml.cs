@@ -1164,6 +1164,12 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                 case DtTextStampAlignment.Center:
                     alignType = DtStampAlignType.Center;
                     break;
+                case DtTextStampAlignment.Top:
+                    alignType = DtStampAlignType.Top;
+                    break;
+                case DtTextStampAlignment.Bottom:
+                    alignType = DtStampAlignType.Bottom;
+                    break;
 
                 case DtTextStampAlignment.None:
                 default:

@@ -369,8 +369,8 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component
                 // Any one of the listed flags is enough. For example, arguments carrying only
                 // SheetStyles give a non-zero mask, so the result is true.
                 if (0 != (i_args.ChangedSettingFlags & (CDtBinderChangeEventArgs.DtChangedSettingFlags.BinderSettings |
-                                                        CDtBinderChangeEventArgs.DtChangedSettingFlags.DocumentPrintSettings |
-                                                        CDtBinderChangeEventArgs.DtChangedSettingFlags.PrintTempate |
+                                                        CDtBinderChangeEventArgs.DtChangedSettingFlags.ChapterCompositon |
+                                                        CDtBinderChangeEventArgs.DtChangedSettingFlags.PageCompositon |
                                                         CDtBinderChangeEventArgs.DtChangedSettingFlags.DocumentPrintSettings |
                                                         CDtBinderChangeEventArgs.DtChangedSettingFlags.ChapterPrintSettings |
                                                         CDtBinderChangeEventArgs.DtChangedSettingFlags.PrintTempate |

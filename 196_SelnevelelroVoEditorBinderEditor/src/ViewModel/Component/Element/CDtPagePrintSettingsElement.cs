@@ -990,7 +990,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Component.Element
                             // command even when a flag is set.
                             object s_colorModeValue = s_cacheDataManager.PrintSettings.GetValue(DtAttribute.ColorMode);
                             if (s_colorModeValue != null
-                                && (DtColorMode)s_colorModeValue == DtColorMode.Auto)
+                                && (DtColorMode)s_colorModeValue == DtColorMode.PageChange)
                             {
                                 s_ret = false;
                             }
