@@ -9,6 +9,16 @@ namespace Selnevel.elroVo.Browser.Common
         /// <summary>
         /// サムネイル表示行数
         /// </summary>
-        ThumbnailDisplayLine = 701
+        ThumbnailDisplayLine = 701,
+
+        /// <summary>
+        /// Browser のローカライズ文字列の用語集キー (BrowserLocalizeData.xml、CDtBrowserLocalizeData)
+        /// </summary>
+        BrowserLocalizeData = 702,
+
+        /// <summary>
+        /// 出力バーのローカライズ文字列の用語集キー (OutputBarLocalizeData.xml、CDtOutputBarLocalizeData)
+        /// </summary>
+        OutputBarLocalizeData = 703
     }
 }

@@ -11,7 +11,6 @@ namespace Selnevel.elroVo.Browser.Common
         Zero = 0,
 
         Default,
-        None,
         Main,
         Desktop,
         Navigation,

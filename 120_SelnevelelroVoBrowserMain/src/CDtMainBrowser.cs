@@ -46,11 +46,6 @@ namespace Selnevel.elroVo.Browser.Main
         #region 定数
 
         /// <summary>
-        /// 多重起動を判定するミューテックス名 (端末・ユーザごとの名前にして使う)
-        /// </summary>
-        private const string MAIN_BROWSER_MUTEX_NAME = "elroVo.Browser.MainBrowser";
-
-        /// <summary>
         /// IPC サーバのポート名 (端末・ユーザごとの名前にして使う。クライアントは 084 CDtBrowserUtility.GetBrowserRemotoObject)
         /// </summary>
         private const string IPC_PORT_NAME = "BrowserProcessIpcServerChannelPortName";
@@ -133,7 +128,7 @@ namespace Selnevel.elroVo.Browser.Main
                 CDtDefines.Logger.LogFunctionStart("CDtMainBrowser." + CIwLogger.GetMethodName("Main"));
 
                 // 2. 二つ目の起動は引数を起動中のブラウザに渡して終わる
-                mutex = new Mutex(false, CDtBrowserUtility.GetTerminalExclusiveName(CDtTerminalManager.DtExclusiveType.Mutex, MAIN_BROWSER_MUTEX_NAME));
+                mutex = CDtBrowserUtility.CreateMainBrowserMutex();
                 try
                 {
                     ownsMutex = mutex.WaitOne(0, false);
@@ -175,6 +170,8 @@ namespace Selnevel.elroVo.Browser.Main
                 s_mainWindowViewModel = new CDtMainWindowViewModel();
                 s_mainWindow = new CDtMainWindow(s_mainWindowViewModel);
                 s_mainWindowViewModel.Initialize(s_mainWindow, s_logicViewModel);
+                // ウィンドウの位置、サイズを設定ファイルから読み込む
+                s_mainWindowViewModel.LoadWindowSettingFile();
                 initializeRibbon(s_mainWindowViewModel.RibbonViewModel);
 
                 // 6. 遅延起動処理と終了処理が呼ぶ処理

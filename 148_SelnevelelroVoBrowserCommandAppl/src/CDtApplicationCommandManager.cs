@@ -390,7 +390,7 @@ namespace Selnevel.elroVo.Browser.Command.Application
                 CDtLogicViewModelUtility.SetNavigationTabItem(
                     CDtBrowserDataFileConstants.LOCALIZE_XML_DATA_FOLDER_PATH +
                     "BrowserNavigationTabItem.xml",
-                    DtTabId.None, LogicViewModel );
+                    DtTabId.Zero, LogicViewModel );
                 return true;
             }
             finally
@@ -1840,7 +1840,7 @@ namespace Selnevel.elroVo.Browser.Command.Application
                 CDtLogicViewModelUtility.SetNavigationTabItem(
                     CDtBrowserDataFileConstants.LOCALIZE_XML_DATA_FOLDER_PATH +
                     "CommonDialogNavigationTabItem.xml",
-                    DtTabId.None, LogicViewModel );
+                    DtTabId.Zero, LogicViewModel );
                 return true;
             }
             finally
