@@ -127,14 +127,14 @@ namespace Selnevel.elroVo.DMS.DBManager.Utility.Ipc
         {
             using (CDtExtendedInfoContainer container = new CDtExtendedInfoContainer(arg, i_isFirstPriority: true))
             {
-                if (arg.Method == DtExtendedInfoMethod.Annotation)
+                if (arg.Method == DtExtendedInfoMethod.Annotation || arg.Method == DtExtendedInfoMethod.Pdf)
                 {
                     s_log.LogComment(9u, "IPC({0}) GetExtended-Annotation Begin. target:{1}", this.GetType().Name, arg.Path);
                     CDtExtendedInfo extended = CDtExtendedRequestManager.GetAnnotationExtended(container);
                     s_log.LogComment(9u, "IPC({0}) GetExtended-Annotation End. target:{1}", this.GetType().Name, arg.Path);
                     return extended;
                 }
-                else if (arg.Method == DtExtendedInfoMethod.Iwe)
+                else if (arg.Method == DtExtendedInfoMethod.Iwe || arg.Method == DtExtendedInfoMethod.All)
                 {
                     s_log.LogComment(9u, "IPC({0}) GetExtended-Iwz Begin. target:{1}", this.GetType().Name, arg.Path);
                     CDtExtendedInfo extended = CDtExtendedRequestManager.GetIwzExtended(container);
