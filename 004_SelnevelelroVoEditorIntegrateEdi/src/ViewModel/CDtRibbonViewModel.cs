@@ -281,7 +281,9 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
 					// CheckStartupMode may replace the startup mode, and the caller receives it
 					// through the ref parameter.
 					io_currentEditMode = CustomizeTabManager.CheckStartupMode(io_currentEditMode, UserTabCustomizeRibbonInfo);
-					ApplyCustomizeRibbonTab(UserTabCustomizeRibbonInfo, null, io_currentEditMode.EditModeKey);
+					// Only order and visibility: the placeholders' view models get their resources when
+					// exchangeRibbonTab builds each tab, and customizeRibbonTab updates its groups then.
+					ApplyCustomizeRibbonTab(UserTabCustomizeRibbonInfo, null, io_currentEditMode.EditModeKey, DtUpdateRibbonTabTarget.None);
 				}
 
 				// The menu starts disabled. CreateApplicationMenuThread replaces it later with the
