@@ -17,6 +17,9 @@ namespace Selnevel.elroVo.Browser.Common
             /// <summary>印刷対象の全アイテム (IList&lt;CDtItem&gt;)</summary>
             AllPrintItems,
 
+            /// <summary>出力トレイに登録するアイテム (IList&lt;IDtViewItemInfo&gt;)</summary>
+            OutputTrayItems,
+
             /// <summary>要素数</summary>
             Total,
         }

@@ -99,7 +99,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 result = canExecutePreviewZoomSettingCommand();
             }
-            else if (DtCommandId.PreviewImage.Equals(i_commandParameter.Id))
+            else if (DtCommandId.PreviewImage.Equals(i_commandParameter.Id) || DtCommandId.SetFileViewThumbnailZoom.Equals(i_commandParameter.Id))
             {
                 result = canExecutePreviewZoomCommand();
             }
@@ -160,7 +160,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 result = executePreviewZoomSettingCommand(i_commandParameter);
             }
-            else if (DtCommandId.PreviewImage.Equals(i_commandParameter.Id))
+            else if (DtCommandId.PreviewImage.Equals(i_commandParameter.Id) || DtCommandId.SetFileViewThumbnailZoom.Equals(i_commandParameter.Id))
             {
                 result = executePreviewZoomCommand(i_commandParameter);
             }

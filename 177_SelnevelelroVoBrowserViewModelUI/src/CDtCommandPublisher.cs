@@ -1367,7 +1367,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
             }
             else if (i_commandId == DtCommandId.ChangePreview || i_commandId == DtCommandId.MoveBackPreviewHistory
                 || i_commandId == DtCommandId.CmdPreviewPaneZoomSetting || i_commandId == DtCommandId.CmdPreviewPaneUpdateStatus
-                || i_commandId == DtCommandId.PreviewImage)
+                || i_commandId == DtCommandId.PreviewImage || i_commandId == DtCommandId.SetFileViewThumbnailZoom)
             {
                 if (i_args == null || i_args.Length != 1)
                 {

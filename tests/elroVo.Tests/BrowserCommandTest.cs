@@ -1,3 +1,5 @@
+using System;
+using Selnevel.elroVo.Browser.Command.Cabinet;
 using Selnevel.elroVo.Browser.Command.Output;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.ViewModel.Common;
@@ -20,6 +22,15 @@ namespace Selnevel.elroVo.Tests
             bool? published = manager.CanExecute(new CDtCommandParameter(DtCommandId.AnnotationLibExcute, DtBrowserType.MainBrowser, false));
             Assert.NotNull(published);
             Assert.Equal(manager.CanExecute(new CDtCommandParameter(DtCommandId.AnnotationConvert, DtBrowserType.MainBrowser, false)), published);
+        }
+
+        [Fact]
+        public void TheStatusBarsZoomSliderIsAnsweredByThePreviewManagersZoom()
+        {
+            // 177 CDtStatusBarViewModel publishes SetFileViewThumbnailZoom for the zoom slider and zoom in/out;
+            // 149's preview manager (made by 149 CDtCabinetCommandManager) answers it as the preview zoom.
+            var manager = (CDtPreviewCommandManager)Activator.CreateInstance(typeof(CDtPreviewCommandManager), true);
+            Assert.True(manager.CanExecute(new CDtCommandParameter(DtCommandId.SetFileViewThumbnailZoom, DtBrowserType.MainBrowser, false)));
         }
     }
 }
