@@ -146,7 +146,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
             }
             else
             {
-                if (m_browserViewModel.Status.SelectedNavigationTab.Id.Equals(DtTabId.FaxLibrary))
+                if (m_browserViewModel.Status.SelectedNavigationTab.Id.Equals(DtTabId.FaxFolderTab))
                 {
                     m_browserViewModel.Status.CurrentAddress = CDtBrowserCheckUtility.FaxLibAddress;
                 }
@@ -462,7 +462,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
             // address.
             if (CDtBrowserCheckUtility.IsFaxLibraryName(i_address))
             {
-                var naviList = m_naviHelper.GetNavigationNodes(DtTabId.FaxLibrary);
+                var naviList = m_naviHelper.GetNavigationNodes(DtTabId.FaxFolderTab);
                 if (naviList != null && naviList.Count > 0)
                 {
                     return naviList[0];
@@ -515,7 +515,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
                 // A fax library address resolves to a root only while the fax library is active.
                 if (m_naviHelper.IsFaxLibraryActive)
                 {
-                    var faxLibNaviList = m_naviHelper.GetNavigationNodes(DtTabId.FaxLibrary);
+                    var faxLibNaviList = m_naviHelper.GetNavigationNodes(DtTabId.FaxFolderTab);
                     if (faxLibNaviList != null && faxLibNaviList.Count > 0)
                     {
                         return faxLibNaviList[0];

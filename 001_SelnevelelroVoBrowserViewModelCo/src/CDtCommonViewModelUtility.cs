@@ -22,7 +22,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
                 return false;
             }
 
-            if (i_browserVM.Status.SelectedNavigationTab.Id == DtTabId.FaxLibrary
+            if (i_browserVM.Status.SelectedNavigationTab.Id == DtTabId.FaxFolderTab
                 || (CDtBrowserCheckUtility.IsFaxLibraryName(i_browserVM.Status.CurrentAddress)
                     && i_browserVM.Status.SelectedNavigationTab.Id == DtTabId.AddressBar))
             {

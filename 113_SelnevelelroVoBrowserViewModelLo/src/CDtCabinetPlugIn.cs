@@ -110,6 +110,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 					{
 						return TreeViewItemList;
 					}
+					// 113's getTabId asks once before it inserts the tab (whether there is data) and again
+					// after; the roots are built and registered on the call that finds the tab.
+					if (((CDtLogicViewModel)i_logicViewModel).Agent.NavigationHelper.GetNavigationData(DtTabId.CabinetTab) == null)
+					{
+						return TreeViewItemList;
+					}
 
 					bool isInitialized = false;
 					CDtLogicViewModel logicViewModel = i_logicViewModel as CDtLogicViewModel;

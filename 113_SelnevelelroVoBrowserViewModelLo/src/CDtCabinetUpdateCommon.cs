@@ -151,7 +151,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
             CDtResultData resultData = new CDtResultData();
 
-            CDtNavigationTreeData navigationTreeData = i_logicViewModel.Agent.NavigationHelper.GetNavigationData(DtTabId.CabinetPlugIn) as CDtNavigationTreeData;
+            CDtNavigationTreeData navigationTreeData = i_logicViewModel.Agent.NavigationHelper.GetNavigationData(DtTabId.CabinetTab) as CDtNavigationTreeData;
 
             if (navigationTreeData == null)
             {
@@ -172,7 +172,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
         private static Collection<object> getInitialDataList(CDtLogicViewModel i_logicViewModel, CDtNavigationPanePlugInPointManager i_navigationPanePlugInPointManager)
         {
-            return i_navigationPanePlugInPointManager.GetInitialData("CabinetPlugIn", i_logicViewModel, DtTabId.CabinetPlugIn);
+            return i_navigationPanePlugInPointManager.GetInitialData("CabinetPlugIn", i_logicViewModel, DtTabId.CabinetTab);
         }
 
         private delegate void ManageNavigationPaneTreeViewItemDelegate(CDtNavigationTreeData navigationTreeData, Collection<object> treeViewItemList, CDtLogicViewModel i_logicViewModel, List<CDtLibraryData> i_deleteLibraryDataList);
@@ -184,7 +184,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 CDtDefines.Logger.LogLocalFunctionStart("CDtCabinetUpdateCommon." + CIwLogger.GetMethodName());
                 // The selected node and its root are read before anything is removed, so the
                 // removal step can tell whether the selected cabinet goes away.
-                CDtTreeItemViewModel selectedItem = i_logicViewModel.Agent.NavigationHelper.GetNavigationSelectedNode(DtTabId.CabinetPlugIn);
+                CDtTreeItemViewModel selectedItem = i_logicViewModel.Agent.NavigationHelper.GetNavigationSelectedNode(DtTabId.CabinetTab);
 
                 CDtTreeItemViewModel selectedItemRootItem = null;
                 if (selectedItem != null)
@@ -266,7 +266,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 if (selectItem != null)
                 {
-                    i_logicViewModel.Agent.NavigationHelper.SetNavigationSelectedNode(DtTabId.CabinetPlugIn, selectItem);
+                    i_logicViewModel.Agent.NavigationHelper.SetNavigationSelectedNode(DtTabId.CabinetTab, selectItem);
                 }
             }
             finally

@@ -144,15 +144,15 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // "name" attribute.
                 Collection<object> initialData = null;
                 // Approach and PCFacsimile tabs are built without initial data. Every other tab
-                // needs initial data from its first ItemList child, and Cabinet is left out
-                // entirely unless the Japan specification applies.
+                // needs initial data from its first ItemList child, and the fax library tab is
+                // left out entirely unless the Japan specification applies.
                 if (!DtTabId.Approach.Equals(i_tabId))
                 {
                     if (!DtTabId.PCFacsimile.Equals(i_tabId))
                     {
                         if (!i_isJapanSpecification)
                         {
-                            if (DtTabId.Cabinet.Equals(i_tabId))
+                            if (DtTabId.FaxFolderTab.Equals(i_tabId))
                             {
                                 continue;
                             }
@@ -169,10 +169,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             }
                         }
 
-                        // My Cabinet is already set by the time I_GetCabinetRootListAPI_UPD API is executed at startup.
-                        if (DtTabId.Cabinet.Equals(i_tabId) && initialData != null && initialData.Count != 1)
+                        if (DtTabId.FaxFolderTab.Equals(i_tabId) && initialData != null && initialData.Count != 1)
                         {
-                            // If there is no root, we should not create the My Cabinet Tab.
+                            // The fax library tab holds its one fax library; without it the tab is not built.
                             initialData = null;
                         }
 
@@ -198,7 +197,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // and such an entry is skipped the same way as one without initial data.
                 if (null != navigationData)
                 {
-                    // The tab is inserted before setTabItemList runs. For non-Cabinet tabs,
+                    // The tab is inserted before setTabItemList runs. For the other tabs,
                     // setTabItemList asks the plug-in for initial data again, so GetInitialData
                     // runs twice for those tabs.
                     insertNavigationTabItem(i_logicViewModel, navigationData, tabIndex);
@@ -206,10 +205,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     // Create and Set the display information of NavigationTabItem.
                     setTabItemList(navigationData, navigationTabItemElement, i_logicViewModel);
 
-                    if (DtTabId.Cabinet.Equals(i_tabId))
+                    if (DtTabId.FaxFolderTab.Equals(i_tabId))
                     {
                         var cabinetData = navigationData as CDtNavigationTreeData;
-                        // Only a Cabinet tab reaches this point, and only with exactly one initial
+                        // Only the fax library tab reaches this point, and only with exactly one initial
                         // item. Any other count was set to null above, and a null result skips or
                         // stops before the tab is built, so index 0 always exists here.
                         var navigationTreeItem = initialData[0] as CDtTreeItemViewModel;
@@ -345,9 +344,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         }
                         else if (element.Name.Equals("ItemList"))
                         {
-                            // Cabinet initial data is fetched once in getTabId, and its root is
+                            // The fax library tab's data is fetched once in getTabId, and its root is
                             // added there, so it is not requested again here.
-                            if (!DtTabId.Cabinet.Equals(navigationData.Id))
+                            if (!DtTabId.FaxFolderTab.Equals(navigationData.Id))
                             {
                                 getInitialData(navigationData.Id, element, i_logicViewModel);
                             }

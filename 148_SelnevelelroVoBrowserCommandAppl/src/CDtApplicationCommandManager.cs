@@ -859,7 +859,7 @@ namespace Selnevel.elroVo.Browser.Command.Application
                                 CDtTreeItemViewModel itemVm =
                                     LogicViewModel.Agent.NavigationHelper.
                                         GetNavigationSelectedNode(
-                                        DtTabId.Cabinet );
+                                        DtTabId.CabinetTab );
                                 // Only the Cabinet tab's selected node is cleared from view
                                 // monitoring, and only when the selected tab is not Search.
                                 if ( null != itemVm )

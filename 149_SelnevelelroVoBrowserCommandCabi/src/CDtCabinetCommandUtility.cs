@@ -805,7 +805,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     i_logicViewModel, "i_logicViewModel");
             }
 
-            CDtTreeItemViewModel itemViewModel = i_logicViewModel.Agent.NavigationHelper.GetNavigationSelectedNode(DtTabId.FaxLibraryTab);
+            CDtTreeItemViewModel itemViewModel = i_logicViewModel.Agent.NavigationHelper.GetNavigationSelectedNode(DtTabId.FaxFolderTab);
             IDtViewItemInfo viewItemInfo = null;
             if (null != itemViewModel)
             {

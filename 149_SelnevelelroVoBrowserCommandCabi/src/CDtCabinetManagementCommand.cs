@@ -189,7 +189,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             CancelExecutingSearchDelegate d = new CancelExecutingSearchDelegate(cancelExecutingSearch);
             base.LogicViewModel.Agent.Invoke(d, base.LogicViewModel, libraryData);
 
-            CDtNavigationTreeData tabItem = base.LogicViewModel.Agent.NavigationHelper.GetNavigationData(DtTabId.Cabinet) as CDtNavigationTreeData;
+            CDtNavigationTreeData tabItem = base.LogicViewModel.Agent.NavigationHelper.GetNavigationData(DtTabId.CabinetTab) as CDtNavigationTreeData;
             // Without a Cabinet tab there are no root nodes to detach, so the tree step is
             // skipped.
             if (null == tabItem)
@@ -247,7 +247,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             CancelExecutingSearchDelegate d = new CancelExecutingSearchDelegate(cancelExecutingSearch);
             base.LogicViewModel.Agent.Invoke(d, base.LogicViewModel, libraryData);
 
-            CDtNavigationTreeData tabItem = base.LogicViewModel.Agent.NavigationHelper.GetNavigationData(DtTabId.Cabinet) as CDtNavigationTreeData;
+            CDtNavigationTreeData tabItem = base.LogicViewModel.Agent.NavigationHelper.GetNavigationData(DtTabId.CabinetTab) as CDtNavigationTreeData;
             if (null == tabItem)
             {
                 return;
@@ -456,7 +456,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             RemoveRootItemDelegate del = CDtGetInitialDataMethodRemoveRootItemArgument.RemoveRootItem;
                             // The root item is removed from the Cabinet tab through the agent. The
                             // same plug-in point manager is later used by SetNavigationPaneItem.
-                            base.LogicViewModel.Agent.Invoke(del, NavigationPanePlugInPointManager, displayRootItem.LibraryData, DtTabId.Cabinet);
+                            base.LogicViewModel.Agent.Invoke(del, NavigationPanePlugInPointManager, displayRootItem.LibraryData, DtTabId.CabinetTab);
 
                             // Only the first matching root node is processed. Any later node with
                             // the same path and assembly file is not touched.

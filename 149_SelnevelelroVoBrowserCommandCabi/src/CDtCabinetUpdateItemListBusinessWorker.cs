@@ -321,7 +321,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 return;
             }
 
-            if (!this.LogicViewModel.Agent.Browser.Status.Equals(DtTabId.CabinetPlugIn))
+            if (!this.LogicViewModel.Agent.Browser.Status.Equals(DtTabId.CabinetTab))
             {
                 this.CabinetPlugInDataManager.PropertyItemsSelector.UpdatePropertyPaneData();
             }

@@ -56,7 +56,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet {
 
                 // 反映する情報と反映すべき Cabinet を選別する。
                 IDictionary<CDtCabinet, Collection<IList<string>>> updateDicts = new Dictionary<CDtCabinet, Collection<IList<string>>>();
-                var root = LogicViewModel.Agent.NavigationHelper.GetNavigationData(DtTabId.Cabinet) as CDtNavigationTreeData;
+                var root = LogicViewModel.Agent.NavigationHelper.GetNavigationData(DtTabId.CabinetTab) as CDtNavigationTreeData;
                 // A navigation root that isn't a tree gives an empty update set, not an error.
                 if (root != null) {
                     foreach (var rootNode in root.RootNodes) {

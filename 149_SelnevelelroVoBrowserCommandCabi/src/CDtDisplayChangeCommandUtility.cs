@@ -106,7 +106,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         if (viewModel != null)
                         {
                             CDtTreeItemViewModel currentRootNode = selectedItem.RootNode;
-                            CDtNavigationTreeData treeData = i_logicViewModel.Agent.NavigationHelper.GetNavigationData(DtTabId.Cabinet) as CDtNavigationTreeData;
+                            CDtNavigationTreeData treeData = i_logicViewModel.Agent.NavigationHelper.GetNavigationData(DtTabId.CabinetTab) as CDtNavigationTreeData;
                             if (treeData != null)
                             {
                                 foreach (CDtTreeItemViewModel node in treeData.RootNodes)
@@ -162,7 +162,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         private static bool isNeedUpdateAllGroups(CDtTreeItemViewModel i_selectedItem, bool i_tabChanged, CDtLogicViewModel i_logicViewModel)
         {
             CDtTreeItemViewModel oldItem = null;
-            if (i_logicViewModel.Agent.Browser.Status.SelectedNavigationTab.Id.Equals(DtTabId.Fax))
+            if (i_logicViewModel.Agent.Browser.Status.SelectedNavigationTab.Id.Equals(DtTabId.FaxFolderTab))
             {
                 oldItem = i_logicViewModel.Agent.Browser.Status.BeforeSelectedNavigationNode;
             }
@@ -1479,11 +1479,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             // selects the Cabinet tab.
             if (!CDtBrowserCheckUtility.IsFaxLibraryName(i_moveAddress))
             {
-                CDtLogicViewModelUtility.SelectNavigationTreeViewTab(i_logicViewModel, true, DtTabId.Cabinet);
+                CDtLogicViewModelUtility.SelectNavigationTreeViewTab(i_logicViewModel, true, DtTabId.CabinetTab);
                 return;
             }
 
-            CDtLogicViewModelUtility.SelectNavigationTreeViewTab(i_logicViewModel, true, DtTabId.Fax);
+            CDtLogicViewModelUtility.SelectNavigationTreeViewTab(i_logicViewModel, true, DtTabId.FaxFolderTab);
         }
 
         private static CDtTreeItemViewModel setSelectedItem(CDtLogicViewModel i_logicViewModel, string i_moveAddress)
@@ -1579,7 +1579,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // previous CanInputHistoryAdd value is restored right after.
                     bool addHistory = i_logicViewModel.Agent.AddressHelper.CanInputHistoryAdd;
                     i_logicViewModel.Agent.AddressHelper.CanInputHistoryAdd = false;
-                    i_logicViewModel.Agent.NavigationHelper.SetSelectedNavigationData(DtTabId.Cabinet);
+                    i_logicViewModel.Agent.NavigationHelper.SetSelectedNavigationData(DtTabId.CabinetTab);
                     i_logicViewModel.Agent.AddressHelper.CanInputHistoryAdd = addHistory;
                 }
 

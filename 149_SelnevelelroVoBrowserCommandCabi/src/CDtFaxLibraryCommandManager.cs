@@ -283,7 +283,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
             // Removal is offered only when the fax tab already has navigation data, meaning a
             // library has been set up.
-            if (false == LogicViewModel.Agent.NavigationHelper.ContainsNavigationData(DtTabId.FaxTabID ))
+            if (false == LogicViewModel.Agent.NavigationHelper.ContainsNavigationData(DtTabId.FaxFolderTab ))
             {
                 return false;
             }
@@ -341,7 +341,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
             // Total count, filter add and rebuild are offered only while the fax tab is the
             // selected navigation tab.
-            if (DtTabId.FaxTabID != LogicViewModel.Agent.Browser.Status.SelectedNavigationTab.Id)
+            if (DtTabId.FaxFolderTab != LogicViewModel.Agent.Browser.Status.SelectedNavigationTab.Id)
             {
                 return false;
             }
@@ -430,7 +430,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             if (null == i_commandParameter)
                 return false;
 
-            if (DtTabId.FaxTabID != LogicViewModel.Agent.Browser.Status.SelectedNavigationTab.Id)
+            if (DtTabId.FaxFolderTab != LogicViewModel.Agent.Browser.Status.SelectedNavigationTab.Id)
             {
                 return false;
             }
@@ -502,7 +502,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             if (null == i_commandParameter)
                 return false;
 
-            if (DtTabId.FaxTabID != LogicViewModel.Agent.Browser.Status.SelectedNavigationTab.Id)
+            if (DtTabId.FaxFolderTab != LogicViewModel.Agent.Browser.Status.SelectedNavigationTab.Id)
             {
                 return false;
             }
@@ -581,7 +581,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             if (null == i_commandParameter)
                 return false;
 
-            if (DtTabId.FaxTabID != LogicViewModel.Agent.Browser.Status.SelectedNavigationTab.Id)
+            if (DtTabId.FaxFolderTab != LogicViewModel.Agent.Browser.Status.SelectedNavigationTab.Id)
             {
                 return false;
             }
@@ -666,7 +666,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 return false;
 
 
-            if (DtTabId.FaxTabID != LogicViewModel.Agent.Browser.Status.SelectedNavigationTab.Id)
+            if (DtTabId.FaxFolderTab != LogicViewModel.Agent.Browser.Status.SelectedNavigationTab.Id)
             {
                 return false;
             }
@@ -680,7 +680,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             // The rebuild looks only at the first navigation node of the fax tab. It must be a
             // CDtCabinet that reports IsConnected. An empty or missing collection disables the
             // command.
-            CDtNavigationObservableCollection NavigationCabinets = LogicViewModel.Agent.NavigationHelper.GetNavigationNodes(DtTabId.FaxTabID);
+            CDtNavigationObservableCollection NavigationCabinets = LogicViewModel.Agent.NavigationHelper.GetNavigationNodes(DtTabId.FaxFolderTab);
 
             if (null == NavigationCabinets || NavigationCabinets.Count == 0)
             {
@@ -720,7 +720,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // The navigation nodes are read again after the CanExecute check because the
                     // tree can change between the check and this point. Each failed lookup returns
                     // false without a message.
-                    CDtNavigationObservableCollection NavigationCabinets = LogicViewModel.Agent.NavigationHelper.GetNavigationNodes(DtTabId.FaxTabID);
+                    CDtNavigationObservableCollection NavigationCabinets = LogicViewModel.Agent.NavigationHelper.GetNavigationNodes(DtTabId.FaxFolderTab);
 
                     if (null == NavigationCabinets || NavigationCabinets.Count == 0)
                     {

@@ -165,7 +165,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                     // BusinessLogicへの通知
                     RemoveRootItemDelegate removeTreeDelegate = CDtGetInitialDataMethodRemoveRootItemArgument.RemoveRootItem;
-                    this.LogicViewModel.Agent.Invoke(removeTreeDelegate, new object[] { NavigationPanePlugInPointManager, faxCabinet.LibraryData, DtTabId.FaxLibrary });
+                    this.LogicViewModel.Agent.Invoke(removeTreeDelegate, new object[] { NavigationPanePlugInPointManager, faxCabinet.LibraryData, DtTabId.FaxFolderTab });
                 }
 
                 // 設定ファイルの削除

@@ -119,7 +119,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 return faxCabinet;
             }
 
-            CDtNavigationObservableCollection navigationNodes = i_logicViewModel.Agent.NavigationHelper.GetNavigationNodes(DtTabId.FaxLibrary);
+            CDtNavigationObservableCollection navigationNodes = i_logicViewModel.Agent.NavigationHelper.GetNavigationNodes(DtTabId.FaxFolderTab);
 
             // Exactly one node is required; zero nodes or several nodes both give null.
             if (navigationNodes != null && navigationNodes.Count == 1)
@@ -161,7 +161,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     }
 
                     // キャビネットツリーの削除
-                    CDtNavigationData treeCollection = base.LogicViewModel.Agent.NavigationHelper.GetNavigationData(DtTabId.FaxLibrary);
+                    CDtNavigationData treeCollection = base.LogicViewModel.Agent.NavigationHelper.GetNavigationData(DtTabId.FaxFolderTab);
                     base.LogicViewModel.Agent.NavigationHelper.RemoveNavigationData(treeCollection);
                 }
             }

@@ -110,12 +110,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     if (isLibraryUpdate.HasValue && isLibraryUpdate.Value == true)
                     {
                         // 選択中のタブをFAX履歴ライブラリタブにしていなければ、
-                        if (!DtTabId.Library_FaxLibrary.Equals(LogicViewModel.Agent.Browser.Status.SelectedNavigationTab.Id))
+                        if (!DtTabId.FaxFolderTab.Equals(LogicViewModel.Agent.Browser.Status.SelectedNavigationTab.Id))
                         {
                             // Switches tabs only when another tab is selected, then moves focus to
                             // the navigation pane.
                             LogicViewModel.Agent.NavigationHelper.SetSelectedNavigationData(
-                                DtTabId.Library_FaxLibrary);
+                                DtTabId.FaxFolderTab);
 
                             CDtLogicViewModelUtility.SetCurrentPane(
                                 LogicViewModel.Agent,
@@ -128,7 +128,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         CDtLogicViewModelUtility.SetNavigationTabItem(
                             CDtBrowserDataFileConstants.LOCALIZE_XML_DATA_FOLDER_PATH
                             + "BrowserNavigationTabItem.xml",
-                            DtTabId.Library_FaxLibrary,
+                            DtTabId.FaxFolderTab,
                             LogicViewModel);
                     }
 

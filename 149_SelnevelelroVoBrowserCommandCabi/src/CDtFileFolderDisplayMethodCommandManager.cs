@@ -266,7 +266,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // With a focused navigation item, the Fax tab only allows non-filter search items.
                 // Otherwise only a connected cabinet root, a folder wrapper or a working folder
                 // qualifies, and anything else is refused.
-                if( DtTabId.Fax.Equals(navigationTreeData.Id) )
+                if( DtTabId.FaxFolderTab.Equals(navigationTreeData.Id) )
                 {
                     return canFaxLibraryFileListViewModeChange( rootItem );
                 }
@@ -846,7 +846,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // Net effect: with a fax library address only the Tree tab proceeds, and with
                     // any other address only the Fax tab proceeds. The other combination returns
                     // false.
-                    if ( DtTabId.Fax.Equals( this.LogicViewModel.Agent.Browser.Status.SelectedNavigationTab.Id ) )
+                    if ( DtTabId.FaxFolderTab.Equals( this.LogicViewModel.Agent.Browser.Status.SelectedNavigationTab.Id ) )
                     {
                         return false;
                     }
@@ -864,7 +864,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if ( DtTabId.Tree.Equals(this.LogicViewModel.Agent.Browser.Status.SelectedNavigationTab.Id) )
                 {
                     // ツリータブ表示の場合、Faxタブの選択ノードの監視をクリア
-                    CDtTreeItemViewModel mSelectedNode = this.LogicViewModel.Agent.NavigationHelper.GetNavigationSelectedNode(DtTabId.Fax);
+                    CDtTreeItemViewModel mSelectedNode = this.LogicViewModel.Agent.NavigationHelper.GetNavigationSelectedNode(DtTabId.FaxFolderTab);
                     if (mSelectedNode != null)
                     {
                         this.LogicViewModel.ViewMonitorManager.Clear( mSelectedNode );
@@ -872,7 +872,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // ツリータブに切り替えて、ファイルリスト表示・ナビゲーションツリー選択情報を設定
                     CDtDisplayChangeCommandUtility.SelectedNavigationNodeCommon( i_commandParameter, true, this.LogicViewModel );
                 }
-                else if ( DtTabId.Fax.Equals(this.LogicViewModel.Agent.Browser.Status.SelectedNavigationTab.Id) )
+                else if ( DtTabId.FaxFolderTab.Equals(this.LogicViewModel.Agent.Browser.Status.SelectedNavigationTab.Id) )
                 {
                     // ファクスタブ表示の場合、Treeタブの選択ノードの監視をクリア
                     CDtTreeItemViewModel mSelectedNode = this.LogicViewModel.Agent.NavigationHelper.GetNavigationSelectedNode(DtTabId.Tree);

@@ -303,13 +303,13 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
 					// NavigationTabのSelectedItemがnullで、直前にFAXライブラリの
 					// タブを選択していた場合は、現在のアドレスをFAXライブラリに戻します
 					if (this.Status.BeforeSelectedNavigationTab != null &&
-						this.Status.BeforeSelectedNavigationTab.Id == DtTabId.FaxLibrary)
+						this.Status.BeforeSelectedNavigationTab.Id == DtTabId.FaxFolderTab)
 					{
 						this.Status.CurrentAddress =
 							CDtBrowserCheckUtility.FaxLibAddress;
 					}
 				}
-				if(this.Status.SelectedNavigationTab.Id == DtTabId.FaxLibrary &&
+				if(this.Status.SelectedNavigationTab.Id == DtTabId.FaxFolderTab &&
 					CDtBrowserCheckUtility.IsFaxLibraryName(this.InputAddress))
 				{
 					this.ReloadButtonVisibility = Visibility.Visible;

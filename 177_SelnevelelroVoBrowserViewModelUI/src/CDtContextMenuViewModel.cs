@@ -1311,8 +1311,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                 return;
             }
 
-            // サブボリュームのタブ
-            if (Status.SelectedNavigationTab.Id == DtTabId.TABID_SUB)
+            // FAXライブラリのタブ
+            if (Status.SelectedNavigationTab.Id == DtTabId.FaxFolderTab)
             {
                 if (Status.ContextTabIds.Contains("RibbonFaxLibraryTabKey") == false)
                 {
@@ -1324,7 +1324,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                 }
             }
             // キャビネットのタブ
-            else if (Status.SelectedNavigationTab.Id == DtTabId.TABID_CABINET)
+            else if (Status.SelectedNavigationTab.Id == DtTabId.CabinetTab)
             {
                 CDtTreeItemViewModel parentNode = Status.FileListData.ParentNode;
                 if (parentNode == null)

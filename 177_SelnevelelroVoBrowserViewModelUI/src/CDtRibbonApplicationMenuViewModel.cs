@@ -107,7 +107,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         {
             // True when at least one navigation tab has the fax id, false for an empty tab list.
             // Several fax tabs still give true.
-            get { return OwnerViewModel.Status.NavigationTabs.Any(x => x.Id.Equals(DtTabId.Fax)); }
+            get { return OwnerViewModel.Status.NavigationTabs.Any(x => x.Id.Equals(DtTabId.FaxFolderTab)); }
         }
 
         #endregion
