@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Linq;
 using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
@@ -72,6 +73,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.View
                 this.Deactivated += (sender, e) => executeCommand(this.m_viewModel.MainWindowViewModelActions.IsActiveChangedCommand, this);
                 this.LocationChanged += (sender, e) => executeCommand(this.m_viewModel.MainWindowViewModelActions.LocationChangedCommand, this);
                 this.Ribbon.SelectionChanged += this.ribbonSelectionChanged;
+                this.Navigation.SelectionChanged += this.navigationSelectionChanged;
                 this.PreviewKeyDown += (sender, e) => executeCommand(this.m_viewModel.MainWindowViewModelActions.PreviewKeyDownCommand, new CDtTriggerActionCommandArgs(e, null, this));
                 this.PreviewKeyUp += (sender, e) => executeCommand(this.m_viewModel.MainWindowViewModelActions.PreviewKeyUpCommand, new CDtTriggerActionCommandArgs(e, null, this));
 
@@ -185,6 +187,25 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.View
             if (ReferenceEquals(i_e.OriginalSource, this.Ribbon))
             {
                 this.m_viewModel.PanesViewModel.RibbonViewModel.DoSelectionChanged(this.Ribbon);
+            }
+        }
+
+        /// <summary>
+        /// ナビゲーションタブの選択変更: 選択したタブを現在の編集モードのカレントナビゲーションタブ情報にする
+        /// </summary>
+        private void navigationSelectionChanged(object i_sender, SelectionChangedEventArgs i_e)
+        {
+            FrameworkElement selectedTab = this.Navigation.SelectedItem as FrameworkElement;
+            CDtNavigationTabItemViewModel tabViewModel = (selectedTab != null) ? selectedTab.DataContext as CDtNavigationTabItemViewModel : null;
+            if (ReferenceEquals(i_e.OriginalSource, this.Navigation) && tabViewModel != null && this.m_commonStatusViewModel != null
+                && this.m_commonStatusViewModel.ModeManager.CurrentEditingMode.NavigationInfo != null)
+            {
+                CDtNavigationTabInfo tabInfo = this.m_commonStatusViewModel.ModeManager.CurrentEditingMode.NavigationInfo.NavigationTabList
+                    .FirstOrDefault(eachTabInfo => eachTabInfo.NavigationTabID == tabViewModel.NavigationTabID);
+                if (tabInfo != null)
+                {
+                    this.m_commonStatusViewModel.InternalProperty.CurrentNavigationTabInfo = tabInfo;
+                }
             }
         }
 
