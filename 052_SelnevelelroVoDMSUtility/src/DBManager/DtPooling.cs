@@ -410,11 +410,11 @@ namespace Selnevel.elroVo.DMS.Utility.DBManager
 			lock(m_queLock)
 			{
 				m_que.Enqueue(cmd);
-			}
 			
-			if(!IsSuspend)
-			{
-				resetWait();
+				if(!IsSuspend)
+				{
+					resetWait();
+				}
 			}
 		}
 
@@ -427,6 +427,11 @@ namespace Selnevel.elroVo.DMS.Utility.DBManager
 		{
 			m_dequeue = Dequeue;
 			Start(m_que.Count == 0);
+			// A request enqueued before the wait handle existed still wakes the thread
+			if(m_que.Count != 0)
+			{
+				resetWait();
+			}
 		}
 
 		public void StartAutoStop()
@@ -446,10 +451,10 @@ namespace Selnevel.elroVo.DMS.Utility.DBManager
 			lock(m_queLock)
 			{
 				t = m_que.Dequeue();
-			}
-			if(m_que.Count == 0)
-			{
-				setWait();
+				if(m_que.Count == 0)
+				{
+					setWait();
+				}
 			}
 			return t;
 		}
