@@ -309,9 +309,11 @@ namespace Selnevel.elroVo.DMS.DBManager
             CDtLibraryInstance libraryInstance = getLibraryInstance(libKey);
             if (libraryInstance == null) return;
 
-            // Delete is called here instead of Dispose, and the settings are saved because the
-            // library leaves the stored configuration.
+            // Delete removes the library's tables and settings; the instance is then disposed like
+            // in DisposeInstanceLibrary (its notifier's timer and workers), and the settings are
+            // saved because the library leaves the stored configuration.
             libraryInstance.Delete();
+            libraryInstance.Dispose();
             m_libraries.Remove(libKey);
 
             m_settings.Save();
