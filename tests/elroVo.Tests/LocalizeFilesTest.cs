@@ -17,7 +17,7 @@ namespace Selnevel.elroVo.Tests
         [Fact]
         public void ScanHelperFindsItsGlossaryAndReadsItsMessagesInTheProgramFolder()
         {
-            string programFolder = Path.GetFullPath(AppDomain.CurrentDomain.BaseDirectory).TrimEnd(Path.DirectorySeparatorChar);
+            string programFolder = Path.GetFullPath(Path.GetDirectoryName(typeof(LocalizeFilesTest).Assembly.Location)).TrimEnd(Path.DirectorySeparatorChar);
             Assert.Equal(programFolder, CIwAppEnvironment.GetInstallPath());
             Assert.True(File.Exists(CIwAppEnvironment.GetResourcePath("gl_elrovo_common.xaml", RegistryLocaleType.OriginalLocaleString)));
 
