@@ -110,15 +110,14 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 					{
 						return TreeViewItemList;
 					}
+					bool isInitialized = false;
+					CDtLogicViewModel logicViewModel = i_logicViewModel as CDtLogicViewModel;
 					// 113's getTabId asks once before it inserts the tab (whether there is data) and again
 					// after; the roots are built and registered on the call that finds the tab.
-					if (((CDtLogicViewModel)i_logicViewModel).Agent.NavigationHelper.GetNavigationData(DtTabId.CabinetTab) == null)
+					if (logicViewModel.Agent.NavigationHelper.GetNavigationData(DtTabId.CabinetTab) == null)
 					{
 						return TreeViewItemList;
 					}
-
-					bool isInitialized = false;
-					CDtLogicViewModel logicViewModel = i_logicViewModel as CDtLogicViewModel;
 					// Only the first view model passed for the cabinet tab is kept. A later call
 					// with a different one returns an empty list. Only this first call wires the
 					// dialog handlers, editor process manager and settings delegate, and sets
