@@ -1,9 +1,12 @@
 using System;
+using System.Collections;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.IO.Pipes;
+using System.Runtime.Remoting.Channels;
+using System.Runtime.Remoting.Channels.Ipc;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading;
 using Selnevel.elroVo.Common.Data;
@@ -13,8 +16,10 @@ using Selnevel.elroVo.DMS.DBManager.DAO.DMConvert;
 using Selnevel.elroVo.DMS.DBManager.DAO.DMConvert.ProtocolHandler;
 using Selnevel.elroVo.DMS.DBManager.DMConvert;
 using Selnevel.elroVo.DMS.DBManager.Utility;
+using Selnevel.elroVo.DMS.DBManager.Utility.Ipc;
 using Selnevel.elroVo.DMS.Utility.DBManager;
 using Selnevel.elroVo.DMS.Utility.DBManager.ProcessHelper;
+using Selnevel.iW.Common.Library.Terminal;
 using Xunit;
 
 namespace elroVo.Tests
@@ -148,6 +153,63 @@ namespace elroVo.Tests
                 {
                     // Raising the priority again needs the right to do so.
                 }
+            }
+        }
+
+        [Fact]
+        public void TheBrowsersPdfRequestGetsTheExtendedInfoTheDBManagerHoldsForAPdf()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "s1test_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string pdf = Path.Combine(dir, "report.pdf");
+            File.WriteAllText(pdf, "%PDF-1.4");
+            try
+            {
+                CDtIpcExtendedInfoResult result = askForAPdfsExtendedInfoAsTheBrowser(new FileInfo(pdf));
+                Assert.Equal(3L, result.TotalPages);
+                Assert.Equal(true, result.HasAnnotation);
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
+        private static CDtIpcExtendedInfoResult askForAPdfsExtendedInfoAsTheBrowser(FileInfo pdf)
+        {
+            long created = pdf.CreationTime.ToFileTimeUtc();
+            long modified = pdf.LastWriteTime.ToFileTimeUtc();
+            // The DB manager in the Browser's mode serves the extended info over IPC (146 CDtDBManager).
+            CDtExtendedInfoIpcProvider provider = new CDtExtendedInfoIpcProvider();
+            provider.Register();
+            CDtExtendedRequestManager.Start();
+            try
+            {
+                // The PDF's info as the DB manager holds it once the file is indexed.
+                CDtExtendedInfo indexed = new CDtExtendedInfo { TotalPages = 3, HasAnnotation = true, State = DtExtendedInfoState.ExtendedCompleted };
+                indexed.SetThumbnailS(new byte[] { 1 });
+                using (CDtExtendedInfoContainer container = new CDtExtendedInfoContainer(new CDtIpcExtendedInfoArgument(pdf.FullName, created, modified, pdf.Length), true))
+                {
+                    container.ExtendedInfo = indexed;
+                    CDtExtendedRequestManager.SetAnnotationExtended(container);
+                }
+
+                // The Browser's client channel, given a sink provider: Mono's IPC client channel cannot make one itself.
+                IDictionary channel = new Hashtable();
+                channel["name"] = CDtTerminalManager.CreateTerminalExclusiveName(CDtTerminalManager.DtExclusiveType.IPC, "DBManagerThumbnailTaker Client");
+                ChannelServices.RegisterChannel(new IpcClientChannel(channel, new BinaryClientFormatterSinkProvider()), false);
+
+                // 032 CDtItemListClient's request: the argument's default id, Pdf.
+                CDtExtendedInfoIpcGetter browser = new CDtExtendedInfoIpcGetter();
+                CDtIpcExtendedInfoResult result = browser.GetAnnotationAtt(new CDtIpcExtendedInfoArgument(pdf.FullName, created, modified, pdf.Length));
+                browser.Unregister();
+                return result;
+            }
+            finally
+            {
+                CDtExtendedRequestManager.Stopping();
+                CDtExtendedRequestManager.Stop();
+                provider.Unregister();
             }
         }
 
