@@ -103,5 +103,17 @@ namespace elroVo.Tests
             settings.ContentsCopyPermission = DtPdfContentsCopyPermission.Approve;
             Assert.Equal(DtPdfPermissionSetting.Level128DenyPrint | DtPdfPermissionSetting.Level128Edit, settings.PermissionSetting);
         }
+
+        [Fact]
+        public void TheInstalledCompressionPresetsGiveTheEngineJpegPageImages()
+        {
+            // File size is the PDF settings' default compression (021 CDtPdfSettingsData); 062 stores page images at the
+            // color setting's quality.
+            CIwImageCompressionSettings fileSize = CDtOutputSettingsUtility.ConvertCompressionSettings(CDtPdfCompressionSettings.FavorFileSize);
+            CIwImageCompressionSettings imageQuality = CDtOutputSettingsUtility.ConvertCompressionSettings(CDtPdfCompressionSettings.FavorImageQuality);
+            Assert.Equal(IwFilterType.FilterDct, fileSize.ImageCompressionStateColor.FilterType);
+            Assert.True(fileSize.ImageCompressionStateGray.ImageQuality < imageQuality.ImageCompressionStateGray.ImageQuality);
+            Assert.True(CDtPdfCompressionSettings.FavorFileSize.SaveSettings.HasFlag(IwSaveFlags.SaveFull));
+        }
     }
 }
