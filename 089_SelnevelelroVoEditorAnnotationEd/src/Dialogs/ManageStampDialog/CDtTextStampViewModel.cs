@@ -377,13 +377,13 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
 				this.updateStampSizeType(i_editMode, i_settings.BoxSize);
 
 				// サイズ種別によるパラメータ設定
-				if (this.StampSizeType == DtTextStampSizings.SpecifiedOuterSize)
+				if (this.StampSizeType == DtTextStampSizings.SpecifiedFontSize)
 				{
 					// 指定フォントサイズの場合値を直接入力できないよう設定
 					this.StampSizeEnabled = false;
 					this.FontSizeEnabled = true;
 				}
-				else if (this.StampSizeType == DtTextStampSizings.SpecifiedFontSize)
+				else if (this.StampSizeType == DtTextStampSizings.SpecifiedOuterSize)
 				{
 					// 自動サイズの場合は値直接入力不可
 					this.StampSizeEnabled = true;
@@ -1082,8 +1082,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
 				}
 
 				// フォントサイズ/サイズを変更不で設定
-				this.FontSizeEnabled = (this.StampSizeType == DtTextStampSizings.SpecifiedOuterSize);
-				this.StampSizeEnabled = (this.StampSizeType == DtTextStampSizings.SpecifiedFontSize);
+				this.FontSizeEnabled = (this.StampSizeType == DtTextStampSizings.SpecifiedFontSize);
+				this.StampSizeEnabled = (this.StampSizeType == DtTextStampSizings.SpecifiedOuterSize);
 
 				// アノーテーションサンプルの変更
 				this.PreviewMode = this.StampSizeType;
