@@ -1,5 +1,7 @@
 using System;
 using System.Windows.Controls;
+using Selnevel.elroVo.CommonUI.MVVMToolKit.Behavior;
+using Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane;
 
 namespace Selnevel.elroVo.Editor.Binder.Editor.View.WorkPane {
     /// <summary>
@@ -31,6 +33,33 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.View.WorkPane {
                 this.DataContext = i_dataContext;  
                 
                 InitializeComponent();
+            }
+        }
+        #endregion
+
+        #region イベントハンドラ
+
+        /// <summary>
+        /// ワークペインのスクロール変更イベントハンドラ
+        /// </summary>
+        /// <param name="i_sender">CDtWorkPaneScrollViewer</param>
+        /// <param name="i_args">イベント引数</param>
+        /// <remarks>
+        /// The view model reads the scroll geometry (the zoom calculator's fit-page / fit-width viewport, the
+        /// visibility tests and layout updates); it is handed over before ScrollChangedCommand runs on it.
+        /// </remarks>
+        private void workPaneScrollViewerScrollChangedEventHandler(Object i_sender, ScrollChangedEventArgs i_args) {
+            ScrollViewer scrollViewer = i_sender as ScrollViewer;
+            CDtWorkPaneViewModel viewModel = this.DataContext as CDtWorkPaneViewModel;
+            if (scrollViewer != null && viewModel != null) {
+                viewModel.HorizontalOffset = scrollViewer.HorizontalOffset;
+                viewModel.VerticalOffset = scrollViewer.VerticalOffset;
+                viewModel.ViewportWidth = scrollViewer.ViewportWidth;
+                viewModel.ViewportHeight = scrollViewer.ViewportHeight;
+                viewModel.ExtentWidth = scrollViewer.ExtentWidth;
+                viewModel.ComputedHorizontalScrollBarVisibility = scrollViewer.ComputedHorizontalScrollBarVisibility;
+                viewModel.ComputedVerticalScrollBarVisibility = scrollViewer.ComputedVerticalScrollBarVisibility;
+                CDtTriggerActionBase.ExecuteCommand(viewModel.ScrollChangedCommand, new CDtTriggerActionCommandArgs(i_args, null, scrollViewer));
             }
         }
         #endregion
