@@ -530,9 +530,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
         {
             if (i_addressHistory != null)
             {
-                // Only the CompleteClassification tab is searched, and both the address and the
+                // Only the library tab is searched, and both the address and the
                 // item type must match. An entry from any other tab cannot be restored.
-                CDtNavigationObservableCollection naviList = m_naviHelper.GetNavigationNodes(DtTabId.CompleteClassification);
+                CDtNavigationObservableCollection naviList = m_naviHelper.GetNavigationNodes(DtTabId.CabinetTab);
                 if (naviList != null)
                 {
                     foreach (var navigation in naviList)

@@ -85,8 +85,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
                     {
                         l_cabinetViewMode = i_browserViewModel.GetRelatedViewModel(DtBrowserType.MainBrowser);
                     }
-                    // Single throws unless exactly one navigation tab has the Navigation id.
-                    foreach (var l_rootNode in (l_cabinetViewMode.Status.NavigationTabs.Single(x => x.Id.Equals(DtTabId.Navigation)) as CDtNavigationTreeData).RootNodes)
+                    // Single throws unless exactly one navigation tab is the library tab.
+                    foreach (var l_rootNode in (l_cabinetViewMode.Status.NavigationTabs.Single(x => x.Id.Equals(DtTabId.CabinetTab)) as CDtNavigationTreeData).RootNodes)
                     {
                         // Addresses are matched ignoring case.
                         if (l_rootNode.ViewItem.EqualsLocation(l_cabinetAddress, StringComparison.OrdinalIgnoreCase))
@@ -186,7 +186,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
 
                 // Navigation data that is not a CDtNavigationTreeData gives null, and then no
                 // history is written.
-                CDtNavigationTreeData navigationTreeData = i_mainAgent.NavigationHelper.GetNavigationData(DtTabId.Navigation) as CDtNavigationTreeData;
+                CDtNavigationTreeData navigationTreeData = i_mainAgent.NavigationHelper.GetNavigationData(DtTabId.CabinetTab) as CDtNavigationTreeData;
 
                 if ((navigationTreeData != null) && (navigationTreeData.RootNodes != null))
                 {

@@ -324,17 +324,17 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         {
                             // The tab switches only in these two directions. On any other tab the
                             // current tab is kept.
-                            if (DtTabId.MyCabinet.Equals(this.LogicViewModel.Agent.Browser.Status.SelectedNavigationTab.Id))
+                            if (DtTabId.CabinetTab.Equals(this.LogicViewModel.Agent.Browser.Status.SelectedNavigationTab.Id))
                             {
-                                this.LogicViewModel.Agent.NavigationHelper.SetSelectedNavigationData(DtTabId.Site);
+                                this.LogicViewModel.Agent.NavigationHelper.SetSelectedNavigationData(DtTabId.FaxFolderTab);
                             }
                         }
                         else
                         {
 
-                            if (DtTabId.Site.Equals(this.LogicViewModel.Agent.Browser.Status.SelectedNavigationTab.Id))
+                            if (DtTabId.FaxFolderTab.Equals(this.LogicViewModel.Agent.Browser.Status.SelectedNavigationTab.Id))
                             {
-                                this.LogicViewModel.Agent.NavigationHelper.SetSelectedNavigationData(DtTabId.MyCabinet);
+                                this.LogicViewModel.Agent.NavigationHelper.SetSelectedNavigationData(DtTabId.CabinetTab);
                             }
                         }
 

@@ -561,7 +561,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                     // 自動実行カラムの表示制御
                     CDtTreeItemViewModel node = i_logicViewModel.Agent.NavigationHelper.
-                        GetNavigationSelectedNode(DtTabId.Main);
+                        GetNavigationSelectedNode(DtTabId.CabinetTab);
                     CDtColumnConfig beforeColumnConfig = i_logicViewModel.CabinetPlugInDataManager.CabinetGridViewManager.GetGridView(node, i_logicViewModel);
 
                     if (beforeColumnConfig != null)
@@ -678,7 +678,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         /// <param name="i_folderMonitorResultList">更新対象アイテム一覧</param>
         private static void updateAutoExecutionTargetViewItem(CDtLogicViewModel i_logicViewModel, IList<CDtUpdateAutoExecutionTargetData> i_folderMonitorResultList)
         {
-            CDtNavigationObservableCollection cabinetItems = i_logicViewModel.Agent.NavigationHelper.GetNavigationNodes(DtTabId.Main);
+            CDtNavigationObservableCollection cabinetItems = i_logicViewModel.Agent.NavigationHelper.GetNavigationNodes(DtTabId.CabinetTab);
 
             if (cabinetItems != null)
             {

@@ -1408,7 +1408,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 CDtDefines.Logger.LogLocalFunctionStart("CDtFolderMonitorExecutor." + CIwLogger.GetMethodName("updateMonitorTargetType"));
 
                 // モニタ種別をツリーのNode情報に反映
-                CDtNavigationObservableCollection selectedRootNavigationNode = i_logicViewModel.Agent.NavigationHelper.GetNavigationNodes((DtTabId)DtBrowserType.MainBrowser);
+                CDtNavigationObservableCollection selectedRootNavigationNode = i_logicViewModel.Agent.NavigationHelper.GetNavigationNodes(DtTabId.CabinetTab);
                 if (selectedRootNavigationNode != null)
                 {
                     // ファイラーキャビネットモニタ更新対象情報分ループ
@@ -1640,7 +1640,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         }
 
                         // グリッドビュー
-                        CDtTreeItemViewModel navigationSelectedNode = i_logicViewModel.Agent.NavigationHelper.GetNavigationSelectedNode((DtTabId)DtBrowserType.MainBrowser);
+                        CDtTreeItemViewModel navigationSelectedNode = i_logicViewModel.Agent.NavigationHelper.GetNavigationSelectedNode(DtTabId.CabinetTab);
                         CDtColumnConfig gridView = i_logicViewModel.CabinetPlugInDataManager.CabinetGridViewManager.GetGridView(navigationSelectedNode, i_logicViewModel);
 
                         if (gridView != null)

@@ -47,7 +47,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             // GetInitialDataMethodArgument
             CDtGetInitialDataMethodArgument arg = getInitialDataMethodArgument(i_libraryData);
             // [CabinetPlugIn]のGetInitialDataメソッドを呼び出し
-            navigationPanePlugInPointManager.GetInitialData("CabinetPlugIn", arg, DtTabId.LocalTab);
+            navigationPanePlugInPointManager.GetInitialData("CabinetPlugIn", arg, DtTabId.CabinetTab);
 
             // Returns whatever the plug-in assigned, or null if it set no cabinet.
             return arg.Cabinet;
@@ -64,7 +64,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             // GetInitialDataMethodArgument
             CDtGetInitialDataMethodArgument arg = getInitialDataMethodArgument(i_libraryData);
             // [CabinetPlugIn]のGetInitialDataメソッドを呼び出し
-            navigationPanePlugInPointManager.GetInitialData("CabinetPlugIn", arg, DtTabId.LocalTab);
+            navigationPanePlugInPointManager.GetInitialData("CabinetPlugIn", arg, DtTabId.CabinetTab);
 
             // Each call builds a new argument and runs GetInitialData again, so getting both
             // cabinet and root item info costs two plug-in calls.

@@ -52,7 +52,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             // 初期データ取得情報作成
             CDtGetInitialDataMethodCustomArgument customArgument = getInitialDataMethodCustomArgument(i_libraryData, i_itemType, o_treeItemViewModel);
             // NetExplorerPanePlugInにSiteプラグイン(ルートアイテム設定）処理を実行するメソッドを呼び出し依頼
-            i_plugInPointManager.GetInitialData("CabinetPlugIn", customArgument, DtTabId.Tree);
+            i_plugInPointManager.GetInitialData("CabinetPlugIn", customArgument, DtTabId.CabinetTab);
         }
 
         private static CDtGetInitialDataMethodCustomArgument getInitialDataMethodCustomArgument(CDtLibraryData i_libraryData, DtItemType i_itemType, CDtTreeItemViewModel o_treeItemViewModel)

@@ -77,7 +77,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     }
 
                     // ブラウザ左ペインのワーキングフォルダノードを取得する
-                    CDtNavigationTreeData treeData = i_logicViewModel.Agent.NavigationHelper.GetNavigationData(DtTabId.FileBrowser) as CDtNavigationTreeData;
+                    CDtNavigationTreeData treeData = i_logicViewModel.Agent.NavigationHelper.GetNavigationData(DtTabId.CabinetTab) as CDtNavigationTreeData;
                     if (null != treeData)
                     {
                         CDtNavigationObservableCollection nodes = treeData.RootNodes;

@@ -1326,12 +1326,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             CDtViewItemInfoAdapter tmpInfo = CDtViewItemInfoAdapter.CreateInstance(i_folderPath);
 
             // This is a detached item for the folder. It is returned only if its library is found
-            // among the folder tab's navigation nodes, and it takes that entry's root and logical
+            // among the library tab's navigation nodes, and it takes that entry's root and logical
             // root.
             CDtTreeItemViewModel target = new CDtTreeItemViewModel(null, tmpInfo, false, 5000, DtBrowserType.SourceListDialog);
 
             //ナビゲーション情報がないなら終了
-            CDtNavigationObservableCollection navigationItems = i_agent.NavigationHelper.GetNavigationNodes(DtTabId.Folder);
+            CDtNavigationObservableCollection navigationItems = i_agent.NavigationHelper.GetNavigationNodes(DtTabId.CabinetTab);
             if (navigationItems == null)
             {
                 return null;

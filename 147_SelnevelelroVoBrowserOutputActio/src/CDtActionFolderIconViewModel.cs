@@ -444,7 +444,7 @@ namespace Selnevel.elroVo.Browser.Output.ActionFolder
 
             CDtViewItemInfoAdapter adapter = CDtViewItemInfoAdapter.CreateInstance(i_folderPath);
             CDtTreeItemViewModel targetDirectoryItem = new CDtTreeItemViewModel(null, adapter, false, 5000, DtBrowserType.MainBrowser);
-            CDtNavigationObservableCollection Navicollection = m_logicVM.Agent.NavigationHelper.GetNavigationNodes(DtTabId.Shared);
+            CDtNavigationObservableCollection Navicollection = m_logicVM.Agent.NavigationHelper.GetNavigationNodes(DtTabId.CabinetTab);
 
             if (Navicollection == null)
             {

@@ -104,10 +104,10 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 //-----
                 if (i_logicViewModel != null)
                 {
-                    // Only the Recent tab's nodes are scanned. The navigation helper is cast to
+                    // Only the library tab's nodes are scanned. The navigation helper is cast to
                     // CDtNavigationPaneViewModel, so any other helper type throws
                     // InvalidCastException here.
-                    CDtNavigationObservableCollection navigationNodes = i_logicViewModel.Agent.NavigationHelper.GetNavigationNodes(DtTabId.Recent);
+                    CDtNavigationObservableCollection navigationNodes = i_logicViewModel.Agent.NavigationHelper.GetNavigationNodes(DtTabId.CabinetTab);
 
                     if (navigationNodes == null)
                     {

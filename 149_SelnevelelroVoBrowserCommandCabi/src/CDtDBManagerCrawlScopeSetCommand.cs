@@ -233,9 +233,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 		{
 			if (folderBrowserViewModel != null)
 			{
-				// Single throws unless exactly one navigation tab has the Folder id. That
+				// Single throws unless exactly one navigation tab is the library tab. That
 				// exception escapes Invoke and is reported as a failure with code "021".
-				CDtNavigationTreeData navigationTreeData = folderBrowserViewModel.Status.NavigationTabs.Single(x => x.Id.Equals(DtTabId.Folder)) as CDtNavigationTreeData;
+				CDtNavigationTreeData navigationTreeData = folderBrowserViewModel.Status.NavigationTabs.Single(x => x.Id.Equals(DtTabId.CabinetTab)) as CDtNavigationTreeData;
 
 				if (navigationTreeData != null)
 				{
@@ -300,7 +300,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
 				if (i_folderBrowserViewModel != null)
 				{
-					CDtNavigationTreeData navigationTreeData = i_folderBrowserViewModel.Status.NavigationTabs.Single(x => x.Id.Equals(DtTabId.Folder)) as CDtNavigationTreeData;
+					CDtNavigationTreeData navigationTreeData = i_folderBrowserViewModel.Status.NavigationTabs.Single(x => x.Id.Equals(DtTabId.CabinetTab)) as CDtNavigationTreeData;
 
 					if (navigationTreeData != null)
 					{

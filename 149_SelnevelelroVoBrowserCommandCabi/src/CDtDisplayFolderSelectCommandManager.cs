@@ -588,7 +588,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogLocalFunctionStart(this.GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, null);
 
                 // ナビゲーションツリーペインのタブを選択状態にする
-                CDtLogicViewModelUtility.SelectNavigationTreeViewTab(this.LogicViewModel, true, DtTabId.Rental);
+                CDtLogicViewModelUtility.SelectNavigationTreeViewTab(this.LogicViewModel, true, DtTabId.CabinetTab);
 
                 CDtAddressHistoryViewModel f_selectedHistory = null;
 
@@ -678,7 +678,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogLocalFunctionStart(this.GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, null);
 
                 // ナビゲーションツリーペインのタブを選択状態にする
-                CDtLogicViewModelUtility.SelectNavigationTreeViewTab(this.LogicViewModel, true, DtTabId.Rental);
+                CDtLogicViewModelUtility.SelectNavigationTreeViewTab(this.LogicViewModel, true, DtTabId.CabinetTab);
 
                 CDtAddressHistoryViewModel f_selectedHistory = null;
 
@@ -761,7 +761,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtDefines.Logger.LogLocalFunctionStart(this.GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, null);
 
                 // ナビゲーションツリーペインのタブを選択状態にする
-                CDtLogicViewModelUtility.SelectNavigationTreeViewTab(this.LogicViewModel, true, DtTabId.Rental);
+                CDtLogicViewModelUtility.SelectNavigationTreeViewTab(this.LogicViewModel, true, DtTabId.CabinetTab);
 
                 // There is no null check here because canExecuteAddressUpperCommand returns false
                 // for a null selected node.

@@ -153,11 +153,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // worker, which cleans up for both Failed and Succeeded.
                 if (!DtResultType.Cancel.Equals(resultData.Result))
                 {
-                    // The selection moves to Desktop before the FaxLibrary tree is removed, so the
+                    // The selection moves to the library tab before the FaxLibrary tree is removed, so the
                     // removed tree is not left as the active one.
                     if (base.LogicViewModel.Agent.NavigationHelper.IsFaxLibraryActive)
                     {
-                        base.LogicViewModel.Agent.NavigationHelper.SetSelectedNavigationData(DtTabId.Desktop);
+                        base.LogicViewModel.Agent.NavigationHelper.SetSelectedNavigationData(DtTabId.CabinetTab);
                     }
 
                     // キャビネットツリーの削除

@@ -107,7 +107,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     = new CDtTreeItemViewModel(null, folder, false, 5000, DtBrowserType.MainBrowser);
 
                 CDtNavigationObservableCollection rootFolders
-                    = i_logicViewModel.Agent.NavigationHelper.GetNavigationNodes(DtTabId.Catalog);
+                    = i_logicViewModel.Agent.NavigationHelper.GetNavigationNodes(DtTabId.CabinetTab);
 
                 if (rootFolders == null)
                 {

@@ -853,7 +853,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
                 else
                 {
-                    if ( DtTabId.Tree.Equals( this.LogicViewModel.Agent.Browser.Status.SelectedNavigationTab.Id ) )
+                    if ( DtTabId.CabinetTab.Equals( this.LogicViewModel.Agent.Browser.Status.SelectedNavigationTab.Id ) )
                     {
                         return false;
                     }
@@ -861,7 +861,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 // Monitoring on the node selected in the tab being left is cleared before the new
                 // tab's node is selected.
-                if ( DtTabId.Tree.Equals(this.LogicViewModel.Agent.Browser.Status.SelectedNavigationTab.Id) )
+                if ( DtTabId.CabinetTab.Equals(this.LogicViewModel.Agent.Browser.Status.SelectedNavigationTab.Id) )
                 {
                     // ツリータブ表示の場合、Faxタブの選択ノードの監視をクリア
                     CDtTreeItemViewModel mSelectedNode = this.LogicViewModel.Agent.NavigationHelper.GetNavigationSelectedNode(DtTabId.FaxFolderTab);
@@ -875,7 +875,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 else if ( DtTabId.FaxFolderTab.Equals(this.LogicViewModel.Agent.Browser.Status.SelectedNavigationTab.Id) )
                 {
                     // ファクスタブ表示の場合、Treeタブの選択ノードの監視をクリア
-                    CDtTreeItemViewModel mSelectedNode = this.LogicViewModel.Agent.NavigationHelper.GetNavigationSelectedNode(DtTabId.Tree);
+                    CDtTreeItemViewModel mSelectedNode = this.LogicViewModel.Agent.NavigationHelper.GetNavigationSelectedNode(DtTabId.CabinetTab);
                     if (mSelectedNode != null)
                     {
                         this.LogicViewModel.ViewMonitorManager.Clear( mSelectedNode );

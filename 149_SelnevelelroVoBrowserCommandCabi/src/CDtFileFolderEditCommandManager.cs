@@ -207,7 +207,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     // A null selected tab does not block the command; only a tab other than the
                     // file list tab does.
-                    if (!DtTabId.FileList.Equals(browserAgent.Browser.Status.SelectedNavigationTab.Id))
+                    if (!DtTabId.CabinetTab.Equals(browserAgent.Browser.Status.SelectedNavigationTab.Id))
                     {
                         return false;
                     }

@@ -1265,7 +1265,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     // The switch to the navigation tab comes first; the selected node is read
                     // afterwards and handed to the new folder command.
-                    CDtLogicViewModelUtility.SelectNavigationTreeViewTab(this.LogicViewModel, true, DtTabId.NavigationTab);
+                    CDtLogicViewModelUtility.SelectNavigationTreeViewTab(this.LogicViewModel, true, DtTabId.CabinetTab);
 
                     CDtTreeItemViewModel navigationPaneSelectedItem = this.LogicViewModel.Agent.Browser.Status.SelectedNavigationNode;
 

@@ -960,7 +960,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             }
 
             //Get TreeItem of Object not replaced
-            CDtTreeItemViewModel navigationItem = i_logicViewModel.Agent.NavigationHelper.GetNavigationSelectedNode(DtTabId.CabinetType);
+            CDtTreeItemViewModel navigationItem = i_logicViewModel.Agent.NavigationHelper.GetNavigationSelectedNode(DtTabId.CabinetTab);
 
             if (navigationItem == null)
             {

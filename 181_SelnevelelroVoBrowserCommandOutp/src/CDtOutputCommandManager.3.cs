@@ -138,7 +138,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         }
 
                         var ownerWindow = ownerAgent.OwnerWindow;
-                        CDtLogicViewModelUtility.SelectNavigationTreeViewTab(this.LogicViewModel, false, DtTabId.Default);
+                        CDtLogicViewModelUtility.SelectNavigationTreeViewTab(this.LogicViewModel, false, DtTabId.CabinetTab);
                         if (fileItem.IsShortcutFile)
                         {
                             if (cabinet != null)
@@ -397,7 +397,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         {
                             openTargetItems = new List<IDtViewItemInfo> { viewItemInfo };
                         }
-                        CDtLogicViewModelUtility.SelectNavigationTreeViewTab(this.LogicViewModel, false, DtTabId.Default);
+                        CDtLogicViewModelUtility.SelectNavigationTreeViewTab(this.LogicViewModel, false, DtTabId.CabinetTab);
                         
                         CDtFileItemWrapper fileItemWrapper = viewItemInfo as CDtFileItemWrapper;
                         CDtTreeItemViewModel ownerNode = null;
@@ -545,7 +545,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     // open command. Subclasses therefore return false.
                     if (typeof(CDtFileItemWrapper).Equals(viewItemInfo.GetType()))
                     {
-                        CDtLogicViewModelUtility.SelectNavigationTreeViewTab(this.LogicViewModel, false, DtTabId.Default);
+                        CDtLogicViewModelUtility.SelectNavigationTreeViewTab(this.LogicViewModel, false, DtTabId.CabinetTab);
                         CDtFileItemWrapper fileItemWrapper = viewItemInfo as CDtFileItemWrapper;
                         CDtTreeItemViewModel ownerNode;
                         if (fileItemWrapper.IsSearchResult)

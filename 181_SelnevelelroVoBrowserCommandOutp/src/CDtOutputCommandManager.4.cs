@@ -212,7 +212,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             }
             else if (!this.LogicViewModel.Agent.Browser.Status.SelectedNavigationTab.Id.Equals(DtTabId.Search))
             {
-                if (!DtTabId.WorkingFolder.Equals(agent.Browser.Status.SelectedNavigationTab.Id) ||
+                if (!DtTabId.CabinetTab.Equals(agent.Browser.Status.SelectedNavigationTab.Id) ||
                     !DtPaneType.Navigation.Equals(agent.Browser.Status.CurrentPane))
                 {
                     selectedItems = CDtCabinetGetListCommon.GetFileListFocusedItems(agent);

@@ -590,7 +590,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 			}
 			else
 			{
-				CDtLogicViewModelUtility.SelectNavigationTreeViewTab(LogicViewModel, true, DtTabId.Default);
+				CDtLogicViewModelUtility.SelectNavigationTreeViewTab(LogicViewModel, true, DtTabId.CabinetTab);
 
 				LogicViewModel.Agent.Browser.Status.SelectedNavigationNode = hitDirectory;
 			}
@@ -606,7 +606,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 		{
 			// The tab switch happens before the duplicate check, so it takes effect even when
 			// nothing is opened.
-			CDtLogicViewModelUtility.SelectNavigationTreeViewTab(LogicViewModel, true, DtTabId.Default);
+			CDtLogicViewModelUtility.SelectNavigationTreeViewTab(LogicViewModel, true, DtTabId.CabinetTab);
 
 			// If any item in the list is already being opened, the whole batch is refused and none
 			// of the items is opened.
@@ -625,7 +625,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
 		private bool executeOpenItemCheckoutFolder(CDtCommandParameter i_commandParameter, IList<IDtViewItemInfo> i_viewItemInfoList, DtFileOpenType i_openType)
 		{
-			CDtLogicViewModelUtility.SelectNavigationTreeViewTab(LogicViewModel, true, DtTabId.Default);
+			CDtLogicViewModelUtility.SelectNavigationTreeViewTab(LogicViewModel, true, DtTabId.CabinetTab);
 
 			// If any item in the list is already being opened, the whole batch is refused, as with
 			// the working folder.
