@@ -15,11 +15,11 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.View
     public class CDtEnumValueConverter : IValueConverter
     {
         /// <summary>
-        /// 列挙値を変換先の列挙型の値に変換します。
+        /// 列挙値を変換先の列挙型 (parameter の型、なければ targetType) の値に変換します。
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return convert(value, targetType);
+            return convert(value, (parameter as Type) ?? targetType);
         }
 
         /// <summary>
