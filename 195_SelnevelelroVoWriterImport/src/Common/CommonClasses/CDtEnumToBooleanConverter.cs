@@ -45,9 +45,9 @@ namespace Selnevel.elroVo.Writer.Import.Common.CommonClasses
         /// <returns>変換された値</returns>
         public Object ConvertBack(Object value, Type targetType, Object parameter, System.Globalization.CultureInfo culture)
         {
-            // The parameter is returned whatever the boolean is, so an unchecked button also
-            // writes its parameter back.
-            return parameter;
+            // Only the checked button writes its parameter back; the one its group unchecks leaves
+            // the value as it is.
+            return true.Equals(value) ? parameter : Binding.DoNothing;
         }
     }
 }
