@@ -2,11 +2,13 @@ using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Documents;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Reflection;
 
 using Selnevel.elroVo.Editor.Variable.VariableEditor.Common;
+using Selnevel.elroVo.Editor.Variable.VariableEditor.Field;
 using Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel;
 
 namespace Selnevel.elroVo.Editor.Variable.VariableEditor.View
@@ -20,6 +22,40 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.View
         double m_addornerControlOpacity = 1.0;
         public CDtUIField()
         {
+            this.Loaded += this.fieldLoadedEventHandler;
+        }
+
+        /// <summary>
+        /// フィールドの要素にリサイズハンドルのアドーナーを付けます。
+        /// </summary>
+        /// <param name="sender">イベントの送信者</param>
+        /// <param name="e">イベントのデータ</param>
+        private void fieldLoadedEventHandler(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                CDtVariableEditorDefines.Logger.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
+
+                // The handles (UIFieldTemplate.xaml's FieldAdornerTemplate) adorn the view model's FieldElement, whose
+                // adorners CDtUIFieldViewModel shows and hides with the selection; a field loaded again keeps its own.
+                CDtUIFieldViewModel viewModel = this.DataContext as CDtUIFieldViewModel;
+                AdornerLayer layer = (viewModel != null) ? AdornerLayer.GetAdornerLayer(viewModel.FieldElement) : null;
+                if (layer == null || layer.GetAdorners(viewModel.FieldElement) != null)
+                {
+                    return;
+                }
+
+                Control handles = new Control();
+                handles.Template = this.TryFindResource("FieldAdornerTemplate") as ControlTemplate;
+                CDtFieldAdorner adorner = new CDtFieldAdorner(viewModel.FieldElement, handles);
+                adorner.Opacity = viewModel.BorderLineOpacity;
+                adorner.IsEnabled = viewModel.IsSelected;
+                layer.Add(adorner);
+            }
+            finally
+            {
+                CDtVariableEditorDefines.Logger.LogFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
+            }
         }
 
         internal void DragStartedField()
