@@ -249,6 +249,16 @@ namespace Selnevel.elroVo.DMS.Utility.DBManager
 			return m_wait(timeout);
 		}
 
+		protected void startQue(System.Collections.ICollection que)
+		{
+			Start(que.Count == 0);
+			// A request enqueued before the wait handle existed still wakes the thread
+			if(que.Count != 0)
+			{
+				resetWait();
+			}
+		}
+
 		protected void setWait()
 		{
 			if(m_mre != null)
@@ -426,18 +436,13 @@ namespace Selnevel.elroVo.DMS.Utility.DBManager
 		public new void Start()
 		{
 			m_dequeue = Dequeue;
-			Start(m_que.Count == 0);
-			// A request enqueued before the wait handle existed still wakes the thread
-			if(m_que.Count != 0)
-			{
-				resetWait();
-			}
+			startQue(m_que);
 		}
 
 		public void StartAutoStop()
 		{
 			m_dequeue = DequeueStop;
-			Start(m_que.Count == 0);
+			startQue(m_que);
 		}
 
 		public new void Resume()
@@ -596,11 +601,11 @@ namespace Selnevel.elroVo.DMS.Utility.DBManager
 			lock(m_queLock)
 			{
 				m_que.Enqueue(cmd);
-			}
 			
-			if(!IsSuspend)
-			{
-				resetWait();
+				if(!IsSuspend)
+				{
+					resetWait();
+				}
 			}
 		}
 
@@ -612,13 +617,13 @@ namespace Selnevel.elroVo.DMS.Utility.DBManager
 		public new void Start()
 		{
 			m_peek = Peek;
-			Start(m_que.Count == 0);
+			startQue(m_que);
 		}
 
 		public void StartAutoStop()
 		{
 			m_peek = PeekStop;
-			Start(m_que.Count == 0);
+			startQue(m_que);
 		}
 
 		public new void Resume()
@@ -639,11 +644,10 @@ namespace Selnevel.elroVo.DMS.Utility.DBManager
 				lock(m_queLock)
 				{
 					m_que.Dequeue();
-				}
-				
-				if(m_que.Count == 0)
-				{
-					setWait();
+					if(m_que.Count == 0)
+					{
+						setWait();
+					}
 				}
 			}
 		}
