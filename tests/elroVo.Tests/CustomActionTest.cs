@@ -53,7 +53,8 @@ namespace Selnevel.elroVo.Tests
         /// </summary>
         private static int runCustomAction(string i_switch, string i_installDir)
         {
-            string exe = Path.Combine(Path.GetDirectoryName(typeof(CustomActionTest).Assembly.Location), "Selnevel.elroVo.CustomAction.exe");
+            string folder = Path.GetDirectoryName(typeof(CustomActionTest).Assembly.Location);
+            string exe = Path.Combine(folder, "Selnevel.elroVo.CustomAction.exe");
             ProcessStartInfo info;
             if (Type.GetType("Mono.Runtime") != null)
             {
@@ -64,7 +65,7 @@ namespace Selnevel.elroVo.Tests
                 info = new ProcessStartInfo(exe, i_switch);
             }
             info.UseShellExecute = false;
-            info.WorkingDirectory = Path.GetDirectoryName(typeof(CustomActionTest).Assembly.Location);
+            info.WorkingDirectory = folder;
             info.EnvironmentVariables.Remove("INSTALLDIR");
             if (i_installDir != null)
             {
