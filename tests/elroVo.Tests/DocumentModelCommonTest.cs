@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.IO;
 using Selnevel.iW.Common.Exception;
+using Selnevel.iW.Common.Library.Data;
 using Selnevel.iW.Wrapper.CPDFL.Common;
 using Selnevel.elroVo.DocumentModel.Common;
 using Selnevel.elroVo.DocumentModel.Common.OutputSettings;
@@ -114,6 +116,25 @@ namespace elroVo.Tests
             Assert.Equal(IwFilterType.FilterDct, fileSize.ImageCompressionStateColor.FilterType);
             Assert.True(fileSize.ImageCompressionStateGray.ImageQuality < imageQuality.ImageCompressionStateGray.ImageQuality);
             Assert.True(CDtPdfCompressionSettings.FavorFileSize.SaveSettings.HasFlag(IwSaveFlags.SaveFull));
+        }
+
+        [Fact]
+        public void TheInstalledPrinterInfoKeepsEachPrinterInTheList()
+        {
+            // The reader joins its folder and the file name with '\' (a Windows path), a name of its own under Mono.
+            string folder = CIwAppEnvironment.GetCommonAppDataPath("DocumentModel", LocaleType.Neutral);
+            string readerPath = folder + "\\PrinterInfo.xml";
+            File.Copy(Path.Combine(folder, "PrinterInfo.xml"), readerPath, true);
+            try
+            {
+                // createInstalledPrinterInformations asks this for each printer's driver: without the printer info it
+                // throws and the printer is skipped.
+                Assert.False(CDtDeviceUtility.IsInvalidPrinter("Office MFP Driver"));
+            }
+            finally
+            {
+                File.Delete(readerPath);
+            }
         }
     }
 }

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Reflection;
 using Selnevel.elroVo.Browser.Common;
+using Selnevel.elroVo.HotFolder.HotFolderManager;
 using Selnevel.elroVo.HotFolder.Unit;
 using Selnevel.elroVo.HotFolder.Unit.Move;
 using Selnevel.elroVo.HotFolder.Unit.PDFConvert;
@@ -8,7 +10,10 @@ using Xunit;
 
 namespace elroVo.Tests
 {
-    /// <summary>The hot folder units (152 move, 110 PDF convert) that the working folder controller (153) runs.</summary>
+    /// <summary>
+    /// The hot folder units (152 move, 110 PDF convert) that the working folder controller (153) runs, and the hot
+    /// folders' common settings that 178 reads from the installed InputBarConfigList.xml.
+    /// </summary>
     public class HotFolderUnitTest : IDisposable
     {
         private readonly string m_root = Path.Combine(Path.GetTempPath(), "h178_" + Guid.NewGuid().ToString("N"));
@@ -45,6 +50,16 @@ namespace elroVo.Tests
             Assert.Equal(Path.Combine(destination, "m1.iwc"), data.MetaDataFilePath);
             Assert.False(File.Exists(Path.Combine(source, "doc.pdf")));
             Assert.False(File.Exists(Path.Combine(source, "m1.iwc")));
+        }
+
+        [Fact]
+        public void CommonSettingsGiveTheIntervalAndTheRetriesFromTheInstalledFile()
+        {
+            // As 178 CDtHotFolderManager.Initialize reads them (an attribute missing in the file throws there).
+            object config = typeof(CDtHotFolderXMLManager).GetMethod("ReadHotFolderCommonFile", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+
+            Assert.Equal(30u, config.GetType().GetField("HotFolderTerm").GetValue(config));
+            Assert.Equal(3u, config.GetType().GetField("RetryNum").GetValue(config));
         }
 
         [Fact]
