@@ -169,12 +169,12 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                         // 印刷対象属性(key, valueがテキスト)
                         var tmpSettings = new CDtPrintSettings(i_printTemplate.BasePrintSettings);
 
-                        if (tmpSettings.IsExistAttribute(DtAttribute.Stamp))
+                        if (tmpSettings.IsExistAttribute(DtAttribute.StampSetting))
                         {
                             // スタンプをbase64でテンプレートに入れる。
-                            var stampManager = tmpSettings.GetValue(DtAttribute.Stamp) as CDtStampManager;
+                            var stampManager = tmpSettings.GetValue(DtAttribute.StampSetting) as CDtStampManager;
                             stampManager.Base64 = true;
-                            tmpSettings.SetValue(DtAttribute.Stamp, stampManager);
+                            tmpSettings.SetValue(DtAttribute.StampSetting, stampManager);
                         }
 
                         if (tmpSettings.IsExistAttribute(DtAttribute.Header))

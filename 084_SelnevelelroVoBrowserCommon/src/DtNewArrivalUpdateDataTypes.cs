@@ -254,14 +254,8 @@ namespace Selnevel.elroVo.Browser.Common
         /// <summary>DocumentList</summary>
         DocumentList,
 
-        /// <summary>EmphasisCancel</summary>
-        EmphasisCancel,
-
         /// <summary>EmphasisUpdateOK</summary>
         EmphasisUpdateOK,
-
-        /// <summary>Emphasized</summary>
-        Emphasized,
 
         /// <summary>EnableAutoExecutionMenuItemStates</summary>
         EnableAutoExecutionMenuItemStates,
@@ -292,15 +286,6 @@ namespace Selnevel.elroVo.Browser.Common
 
         /// <summary>FileLeafName</summary>
         FileLeafName,
-
-        /// <summary>FileMonitorTargetAdd</summary>
-        FileMonitorTargetAdd,
-
-        /// <summary>FileMonitorTargetRemove</summary>
-        FileMonitorTargetRemove,
-
-        /// <summary>FileMonitorTargetResetExtern</summary>
-        FileMonitorTargetResetExtern,
 
         /// <summary>FileOpen</summary>
         FileOpen,
@@ -391,9 +376,6 @@ namespace Selnevel.elroVo.Browser.Common
 
         /// <summary>NotificationWindowReducedFilesUpdate</summary>
         NotificationWindowReducedFilesUpdate,
-
-        /// <summary>Opened</summary>
-        Opened,
 
         /// <summary>OTHER_DOCUMENT_INFO</summary>
         OTHER_DOCUMENT_INFO,

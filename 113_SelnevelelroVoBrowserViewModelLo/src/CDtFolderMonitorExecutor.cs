@@ -1581,8 +1581,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             }
                             else if (updateTargetData.UpdateTargetStatus.Equals(DtUpdateTargetStatus.Change))
                             {
-                                // 検索フォルダがSwapされたら、「モニタリング対象から削除される」ので本来ならこんな簡単な処理ではない
-                                // It is reset: its monitoring files and new-arrival entry are dropped, then it is checked again.
+                                // A swapped search folder is reset: its monitoring files and new-arrival entry are dropped, then it is checked again.
                                 documentMonitorWindowDelegate.DynamicInvoke(updateTargetData.FolderPath, false, DtNewArrivalUpdateDataTypes.UnsetFolderMonitoring);
                                 documentMonitorWindowDelegate.DynamicInvoke(updateTargetData.FolderPath, false, DtNewArrivalUpdateDataTypes.Check);
                             }

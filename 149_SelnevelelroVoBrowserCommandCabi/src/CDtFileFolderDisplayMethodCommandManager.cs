@@ -843,9 +843,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // ファクスライブラリの場合
                 if ( CDtBrowserCheckUtility.IsFaxLibraryName( this.LogicViewModel.Agent.Browser.Status.CurrentAddress ) )
                 {
-                    // Net effect: with a fax library address only the Tree tab proceeds, and with
-                    // any other address only the Fax tab proceeds. The other combination returns
-                    // false.
+                    // Net effect: with a fax library address only CabinetTab proceeds, and with any
+                    // other address only FaxFolderTab proceeds. The other combination returns false.
                     if ( DtTabId.FaxFolderTab.Equals( this.LogicViewModel.Agent.Browser.Status.SelectedNavigationTab.Id ) )
                     {
                         return false;

@@ -7,9 +7,9 @@ namespace Selnevel.elroVo.Examples.ThereforeAddIn
 {
     /// <summary>
     /// The Therefore client's part with an add-in: it creates the add-in, asks for the events it
-    /// handles, lets it add its items to the main and context menus, and raises a click on the
-    /// add-in's item (which opens the selected documents in the editor once the client is
-    /// connected to a Therefore server).
+    /// handles, lets it add its item to the context menu, and raises a click on the add-in's item
+    /// (which opens the selected documents in the editor once the client is connected to a
+    /// Therefore server).
     /// </summary>
     internal static class CDtThereforeClientExample
     {
@@ -36,9 +36,10 @@ namespace Selnevel.elroVo.Examples.ThereforeAddIn
                 Console.WriteLine("Connect: {0}", exception.Message);
             }
 
-            // The main menu and the context menu: the add-in adds its items on the init events.
-            TheMenuClass mainMenu = new TheMenuClass();
-            Console.WriteLine("InitMenu: {0}", addIn.HandleEvent(new CDtClientEvent(TheEventType.InitMenu, mainMenu, server)));
+            // The main menu (InitMenu, MenuClick) is not raised: its item is the client's own COM menu
+            // class, which the add-in creates by CLSID (CDtThereforeEventModel.CreateMenu) and only the
+            // installed client registers. Its click runs the same processing as the context menu's.
+            // The context menu: the add-in adds its item on the init event.
             TheMenuClass contextMenu = new TheMenuClass();
             Console.WriteLine("InitContextMenu: {0}", addIn.HandleEvent(new CDtClientEvent(TheEventType.InitContextMenu, contextMenu, server)));
 
@@ -48,7 +49,15 @@ namespace Selnevel.elroVo.Examples.ThereforeAddIn
                 Console.WriteLine("Context menu item {0} \"{1}\"", item.ID, item.Text);
                 if (item.Text != null)
                 {
-                    Console.WriteLine("ContextMenuClick: {0}", addIn.HandleEvent(new CDtClientEvent(TheEventType.ContextMenuClick, item, server)));
+                    // An exception out of the add-in reaches the client as a failed call.
+                    try
+                    {
+                        Console.WriteLine("ContextMenuClick: {0}", addIn.HandleEvent(new CDtClientEvent(TheEventType.ContextMenuClick, item, server)));
+                    }
+                    catch (Exception exception)
+                    {
+                        Console.WriteLine("ContextMenuClick: {0}", exception.GetBaseException().Message);
+                    }
                 }
             }
             return 0;

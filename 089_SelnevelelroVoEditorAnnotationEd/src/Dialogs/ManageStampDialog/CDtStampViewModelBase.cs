@@ -851,7 +851,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog {
 
                     this.NotifyPropertyChanged("UserBaseColor");
 
-                    // Colour changes preview with WithoutSize, so UpdateStampSizeAndFontSize
+                    // Colour changes preview with None, so UpdateStampSizeAndFontSize
                     // leaves the size and font sizes alone.
                     this.PreviewMode = DtTextStampSizings.None;
                     this.NotifyUpdatePreview();
@@ -891,7 +891,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog {
                     this.m_transparency = value;
                     this.NotifyPropertyChanged("Transparency");
 
-                    // This follows the same WithoutSize rule as the colour setters.
+                    // This previews with None, as the colour setters do.
                     this.PreviewMode = DtTextStampSizings.None;
                     this.NotifyUpdatePreview();
                 }
@@ -1427,7 +1427,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog {
         /// </summary>
         /// <param name="i_stampInfo">スタンプ情報</param>
         internal void UpdateStampSizeAndFontSize(CDtTextStampInfo i_stampInfo) {
-            // This writes the result of a rendered stamp back into the dialog. WithoutSize, which
+            // This writes the result of a rendered stamp back into the dialog. None, which
             // colour and transparency changes set, skips it so that a colour-only redraw leaves
             // the size and font sizes as they are.
             if (this.PreviewMode != DtTextStampSizings.None) {
@@ -2414,8 +2414,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog {
                 }
             }
 
-            // This is a colour-only change, so WithoutSize keeps the size and font sizes as they
-            // are. The preview is requested even when i_parameter is not a ComboBox.
+            // This is a colour-only change, so previewing with None keeps the size and font sizes
+            // as they are. The preview is requested even when i_parameter is not a ComboBox.
             this.PreviewMode = DtTextStampSizings.None;
             this.NotifyUpdatePreview();
         }
@@ -2488,7 +2488,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog {
                     }
                     this.NotifyPropertyChanged("Foreground");
 
-                    // Foreground is colour only, hence WithoutSize.
+                    // Foreground is colour only, hence the preview with None.
                     this.PreviewMode = DtTextStampSizings.None;
                     this.NotifyUpdatePreview();
                     break;

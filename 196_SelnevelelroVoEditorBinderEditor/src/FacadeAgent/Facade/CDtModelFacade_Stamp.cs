@@ -163,7 +163,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
                 {
                     // The stamp attribute must hold a CDtStampManager. Otherwise the cast yields
                     // null and the first loop throws before anything is changed.
-                    var modelStampManager = this.getDocumentValue(DtAttribute.Stamp) as CDtStampManager;
+                    var modelStampManager = this.getDocumentValue(DtAttribute.StampSetting) as CDtStampManager;
                     // バックアップを作成しておく
                     foreach (var stamp in modelStampManager.StampList)
                     {
@@ -247,7 +247,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
                     // The stamp manager is written back before the print settings are applied, so
                     // they are applied to the new stamp set and order.
                     modelStampManager.SetStampListOrder(order);
-                    this.setDocumentValue(DtAttribute.Stamp, modelStampManager);
+                    this.setDocumentValue(DtAttribute.StampSetting, modelStampManager);
                     this.applyPrintSettings();
                 }
                 finally
@@ -308,7 +308,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
         private IList<CDtStampItemData> getSelectedStampList()
         {
             List<CDtStampItemData> selectedStampList = new List<CDtStampItemData>();
-            var stampManager = this.getDocumentValue(DtAttribute.Stamp) as CDtStampManager;
+            var stampManager = this.getDocumentValue(DtAttribute.StampSetting) as CDtStampManager;
             // With no stamp manager, an empty list is returned rather than null.
             if (null != stampManager)
             {
