@@ -75,6 +75,7 @@ namespace Selnevel.elroVo.CommonUI.PdfSettingDialog {
 					// and every control stays visible.
 					this.m_tiffSettingData = new CDtTiffSettingsData();
 				}
+				this.DataContext = this.m_tiffSettingData;
 
 				this.m_colorSettingsComboBox.Focus();
 			} catch (Exception ex) {

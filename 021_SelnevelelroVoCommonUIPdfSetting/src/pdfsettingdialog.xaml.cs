@@ -104,6 +104,7 @@ namespace Selnevel.elroVo.CommonUI.PdfSettingDialog
                     // The dialog binds to and edits the object returned here, and PdfSettingsData
                     // exposes that object; i_pdfSettingsData is not used again after this line.
                     m_pdfSettingsData = i_pdfSettingsData.CopyToSettingData();
+                    this.DataContext = m_pdfSettingsData;
 
                     // ViewerダイアログからのPDF設定はTIFF画像化と高速Web表示最適化非対応に設定
                     if (DtTiffSettingType.MaskImagedPdf.Equals(i_settingType))

@@ -125,6 +125,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
             {
                 case SYSTEM_SETTING_PROPERTY_IS_AUTOEXECUTION_START_CONFIRMATION:
                     NotifyPropertyChanged(SYSTEM_SETTING_PROPERTY_IS_AUTOEXECUTION_START_CONFIRMATION);
+                    NotifyPropertyChanged("IsAutoExecutionStartAllFiles");
                     break;
                 case SYSTEM_SETTING_PROPERTY_IS_USE_NON_AUTOEXECUTION_EXTENSIONS:
                     NotifyPropertyChanged(SYSTEM_SETTING_PROPERTY_IS_USE_NON_AUTOEXECUTION_EXTENSIONS);
