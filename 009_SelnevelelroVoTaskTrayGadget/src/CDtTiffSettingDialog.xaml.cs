@@ -31,6 +31,7 @@ namespace Selnevel.elroVo.TaskTray.Gadget
         {
             InitializeComponent();
             m_settingData = i_settingData;
+            this.DataContext = m_settingData;
             //初期値としてカラー設定を選択する
             m_colorSettingsComboBox.Focus();
         }

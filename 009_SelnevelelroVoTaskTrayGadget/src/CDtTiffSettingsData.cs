@@ -53,7 +53,7 @@ namespace Selnevel.elroVo.TaskTray.Gadget
                 createItem((int)DtImageColorMode.Monochrome, "GL_GDT_0026_0004"),
             };
             m_resolutionSettingsList = new ObservableCollection<CDtItemControlData>(RESOLUTIONS.Select(x => createResolutionItem(x)));
-            m_resolutionSettingsMaskList = new ObservableCollection<CDtItemControlData>(RESOLUTIONS.Where(x => x <= MASK_MAX_RESOLUTION).Select(x => createResolutionItem(x)));
+            m_resolutionSettingsMaskList = new ObservableCollection<CDtItemControlData>(m_resolutionSettingsList.Where(x => x.ID <= MASK_MAX_RESOLUTION));
 
             int color = (i_pdfSetting != null) ? i_pdfSetting.ImagedSelectedColor : (int)DtImageColorMode.AutoColor;
             int resolution = (i_pdfSetting != null) ? i_pdfSetting.ImagedSelectedResolution : DEFAULT_RESOLUTION;

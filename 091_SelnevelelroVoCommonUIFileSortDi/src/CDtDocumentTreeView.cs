@@ -1030,7 +1030,7 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
                             else
                             {
                                 // ドロップ先のアイテムが取得できない場合は最終要素の末尾に挿入する
-                                _destinationItemData = OwnerWindow.TreeViewData.RootItems[OwnerWindow.TreeViewData.RootItems.Count];
+                                _destinationItemData = OwnerWindow.TreeViewData.RootItems[OwnerWindow.TreeViewData.RootItems.Count - 1];
                                 _completedEventArgs.InsertIndex = _destinationItemData.Parent.Children.IndexOf(_destinationItemData);
                                 _completedEventArgs.DataList = _destinationItemData.Parent.Children;
                             }

@@ -497,9 +497,10 @@ namespace Selnevel.elroVo.Browser.Dialog
         /// <param name="i_param">パラメータ</param>
         private void executeClosing(object i_param)
         {
-            CancelEventArgs closingEvent = i_param as CancelEventArgs;
-            // Only a CancelEventArgs parameter lets this handler veto the close or set Result. Any
-            // other parameter leaves the close untouched.
+            // The window's Closing trigger (MVVM toolkit) hands the CancelEventArgs wrapped in
+            // CDtTriggerActionCommandArgs. Only a CancelEventArgs lets this handler veto the close or
+            // set Result. Any other parameter leaves the close untouched.
+            CancelEventArgs closingEvent = Selnevel.elroVo.Browser.ViewModel.UI.CDtUIViewModelUtility.GetEventArgs<CancelEventArgs>(i_param);
             if (closingEvent == null)
             {
                 return;

@@ -15,7 +15,7 @@ namespace Selnevel.elroVo.Browser.Dialog
         private Selnevel.elroVo.Browser.ViewModel.Common.CDtColumnConfig m_columnConfig;
 
         /// <summary>表示するファイルリストの種類</summary>
-        private DtFileListType m_displayfileListType = DtFileListType.Mixed;
+        private DtFileListType m_displayfileListType = DtFileListType.Detail;
 
         /// <summary>サムネイルのデータタイプ</summary>
         private DtThumbnailDataType m_thumbnailDataType = DtThumbnailDataType.Mixed;

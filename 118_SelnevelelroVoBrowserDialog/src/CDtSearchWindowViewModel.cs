@@ -808,9 +808,9 @@ namespace Selnevel.elroVo.Browser.Dialog {
         /// </summary>
         /// <param name="param">パラメーター</param>
         private void closingExecute(object param) {
-            // Only a CancelEventArgs payload is handled. Any other parameter, including null,
-            // makes this a no-op.
-            CancelEventArgs e = param as CancelEventArgs;
+            // The window's Closing trigger (MVVM toolkit) hands the CancelEventArgs wrapped in
+            // CDtTriggerActionCommandArgs. Any other parameter, including null, makes this a no-op.
+            CancelEventArgs e = CDtUIViewModelUtility.GetEventArgs<CancelEventArgs>(param);
             if (e == null) {
                 return;
             }

@@ -624,6 +624,9 @@ namespace Selnevel.elroVo.Browser.BrowserLib
                 // calls below resolve against them. FindResource throws when a key is missing, and
                 // the catch below turns that into an initialize failure.
                 InitializeComponent();
+                // Joined after the markup's Closed trigger, so the view model's ClosedCommand runs before
+                // this handler clears the DataContext.
+                this.Closed += new EventHandler(folderBrowserDialogClosedEventHandler);
 
                
                 //フォルダブラウザダイアログタイプ

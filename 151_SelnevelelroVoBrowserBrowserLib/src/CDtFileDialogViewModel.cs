@@ -1667,9 +1667,11 @@ namespace Selnevel.elroVo.Browser.BrowserLib
         private void fileTypeSelectionChangedExecute( object param )
         {
             // Only Save mode rewrites the name's extension when the filter changes; in both modes
-            // the export range is cleared.
-            if ( DtBrowserType.CommonDialogSave.Equals( Type ) ) {
-                selectionChangedAppendExtension( param as SelectionChangedEventArgs );
+            // the export range is cleared. The combo's trigger (MVVM toolkit) hands the event's
+            // arguments wrapped in CDtTriggerActionCommandArgs. Rebuilding the file type list
+            // clears the selection first (index -1), which leaves no filter to append.
+            if ( DtBrowserType.CommonDialogSave.Equals( Type ) && 0 <= FileTypeSelectedIndex ) {
+                selectionChangedAppendExtension( CDtUIViewModelUtility.GetEventArgs<SelectionChangedEventArgs>( param ) );
             }
 
             // 出力範囲を初期化
@@ -1720,9 +1722,10 @@ namespace Selnevel.elroVo.Browser.BrowserLib
         private void executeClosing( object param )
         {
             // When the window command returns false, closing is cancelled, but only if the
-            // parameter is a CancelEventArgs.
-            if ( !CommandPublisher.Execute( DtCommandId.FileBrowserClosing, param ) ) {
-                var e = param as System.ComponentModel.CancelEventArgs;
+            // parameter carries a CancelEventArgs (the window's Closing trigger hands it wrapped in
+            // CDtTriggerActionCommandArgs).
+            var e = CDtUIViewModelUtility.GetEventArgs<System.ComponentModel.CancelEventArgs>( param );
+            if ( !CommandPublisher.Execute( DtCommandId.FileBrowserClosing, e ) ) {
                 if ( e != null ) {
                     e.Cancel = true;
                 }

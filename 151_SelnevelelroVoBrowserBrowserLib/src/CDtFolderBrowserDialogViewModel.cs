@@ -483,13 +483,14 @@ namespace Selnevel.elroVo.Browser.BrowserLib
         /// <param name="param">コマンドパラメータ</param>
         private void executeClosing(object param)
         {
+            // Closing can only be vetoed when the parameter carries a CancelEventArgs, as the
+            // window's Closing trigger (MVVM toolkit) hands it, wrapped in
+            // CDtTriggerActionCommandArgs. For any other parameter, a false result from
+            // FDLG_CLOSING has no effect.
+            CancelEventArgs e = CDtUIViewModelUtility.GetEventArgs<CancelEventArgs>(param);
             // Window Closeイベントが発生した場合の処理
-            if (!this.CommandPublisher.Execute(DtCommandId.FDLG_CLOSING, new object[] { param }))
+            if (!this.CommandPublisher.Execute(DtCommandId.FDLG_CLOSING, new object[] { e }))
             {
-                // Closing can only be vetoed when the parameter is a CancelEventArgs, as from the
-                // window's Closing event. For any other parameter, a false result from
-                // FDLG_CLOSING has no effect.
-                CancelEventArgs e = param as CancelEventArgs;
                 if (e != null)
                 {
                     e.Cancel = true;

@@ -618,6 +618,9 @@ namespace Selnevel.elroVo.Browser.BrowserLib
                 }
 
                 InitializeComponent();
+                // Joined after the markup's Closed trigger, so the view model's ClosedCommand runs before
+                // this handler clears the DataContext.
+                this.Closed += new EventHandler(FileDialogClosedEventHandler);
 
                 // Single selection is set here and restored to the same mode in clearDataContext.
                 FileListViewPane.ListView.SelectionMode = SelectionMode.Single;
