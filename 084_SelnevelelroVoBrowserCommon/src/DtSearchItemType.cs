@@ -8,7 +8,5 @@ namespace Selnevel.elroVo.Browser.Common
         All,
         File,
         Folder,
-        Document,
-        Text,
     }
 }

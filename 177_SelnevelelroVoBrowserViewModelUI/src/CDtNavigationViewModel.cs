@@ -161,7 +161,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         /// <param name="param"></param>
         private void tabSelectionChanged(object param)
         {
-            var args = param as System.Windows.Controls.SelectionChangedEventArgs;
+            var args = CDtUIViewModelUtility.GetEventArgs<System.Windows.Controls.SelectionChangedEventArgs>(param);
             // SelectionChanged is a bubbling routed event, so selectors nested inside the tab
             // control also arrive here. Only events whose first added or removed item is a tab
             // view model are forwarded. An event with both lists empty passes.

@@ -300,7 +300,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                 return;
             }
 
-            System.Windows.Controls.SelectionChangedEventArgs args = param as System.Windows.Controls.SelectionChangedEventArgs;
+            System.Windows.Controls.SelectionChangedEventArgs args = CDtUIViewModelUtility.GetEventArgs<System.Windows.Controls.SelectionChangedEventArgs>(param);
             // If nothing was added, or the text is not in the items source, nextLocation stays
             // empty and an empty location is still published.
             string nextLocation = String.Empty;
@@ -472,7 +472,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
             {
                 // A field whose property lacks the needed owner flag falls back to the first item
                 // property. The flag test requires every bit of that flag to be set.
-                if (Status.SearchViewModel.SearchItemType == DtSearchItemType.Text)
+                if (Status.SearchViewModel.SearchItemType == DtSearchItemType.All)
                 {
                     if (searchPropertyVM.SelectedItemProperty == null ||
                         (searchPropertyVM.SelectedItemProperty.Owner & (DtPropertyOwner.FILE | DtPropertyOwner.FOLDER)) != (DtPropertyOwner.FILE | DtPropertyOwner.FOLDER))

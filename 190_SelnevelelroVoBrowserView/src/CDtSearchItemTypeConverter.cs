@@ -47,13 +47,13 @@ namespace Selnevel.elroVo.Browser.View
 
             DtSearchItemType type = (DtSearchItemType)value;
 
-            // Folder maps to 1 and Document to 2. All and any other member map to 0.
+            // Folder maps to 1 and File (the document target) to 2. All and any other member map to 0.
             if (DtSearchItemType.Folder == type)
             {
                 return INDEX_SEARCH_TARGET_FOLDER;
             }
 
-            if (DtSearchItemType.Document == type)
+            if (DtSearchItemType.File == type)
             {
                 return INDEX_SEARCH_TARGET_DOCUMENT;
             }
@@ -87,7 +87,7 @@ namespace Selnevel.elroVo.Browser.View
 
             if (INDEX_SEARCH_TARGET_DOCUMENT == selectedValue.Value)
             {
-                return DtSearchItemType.Document;
+                return DtSearchItemType.File;
             }
 
             return DtSearchItemType.All;

@@ -65,7 +65,7 @@ namespace Selnevel.elroVo.Browser.View
                         searchProperties.Add(ip);
                     }
                 }
-                else if (DtSearchItemType.Document == searchTarget && (ip.Owner & DtPropertyOwner.FILE) == DtPropertyOwner.FILE)
+                else if (DtSearchItemType.File == searchTarget && (ip.Owner & DtPropertyOwner.FILE) == DtPropertyOwner.FILE)
                 {
                     // Document searches take only properties that carry the Browser owner flag.
                     // All takes every property unfiltered.
