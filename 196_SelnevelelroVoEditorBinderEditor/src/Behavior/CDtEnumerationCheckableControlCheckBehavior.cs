@@ -13,7 +13,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Behavior
     /// <summary>
     /// 列挙型のチェック情報
     /// </summary>
-    internal abstract class CDtEnumerationCheckableControlCheckParameter
+    public abstract class CDtEnumerationCheckableControlCheckParameter
     {
         #region 定数
         #endregion
@@ -199,7 +199,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Behavior
     /// IsCheckedプロパティをチェックするビヘイビア
     /// </summary>
     /// <typeparam name="T">チェックするコントロールの型</typeparam>
-    internal abstract class CDtEnumerationCheckableControlCheckBehavior<T> : Behavior<T>
+    public abstract class CDtEnumerationCheckableControlCheckBehavior<T> : Behavior<T>
         where T : FrameworkElement
     {
         #region 定数

@@ -12,7 +12,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Behavior
     /// <summary>
     /// CheckBox や ToggleButton で 二択の ON/OFF を 本 Behavior 経由で処理します。
     /// </summary>
-    internal class CDtEnumerationToggleButtonCheckBehavior : CDtEnumerationCheckableControlCheckBehavior<CheckBox>
+    public class CDtEnumerationToggleButtonCheckBehavior : CDtEnumerationCheckableControlCheckBehavior<CheckBox>
     {
         private const string LOG_CLASS_NAME = "CDtEnumerationToggleButtonCheckBehavior";
 

@@ -36,8 +36,6 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintSettings
 				"Argument1 = {0} : Argument2 = {1}", i_dialogUtility, i_EventMethd);
 
 				this.InitializeComponent();
-				// The XAML bindings resolve their SettingsData paths against this dialog.
-				this.DataContext = this;
 				this.Icon = CDtUIUtility.GetIcon();
 				m_dialogUtility = i_dialogUtility;
 				// SettingsData must exist before initializeBookletDetailSettings writes into it.
@@ -45,6 +43,9 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.PrintSettings
 				// Initialization runs before the change handlers below are attached, so loading
 				// the document values does not reach isChangedSettings or enable Apply.
 				this.initializeBookletDetailSettings();
+				// The XAML bindings resolve their SettingsData paths against this dialog. SettingsData raises no
+				// change of its own, so it is set and loaded before the bindings read it.
+				this.DataContext = this;
 
 				this.SettingsData.BookletPrintMethod.PropertyChanged += new PropertyChangedEventHandler(this.changeBookletPrintMethodEventHandler);
 				this.BookletSheetsnumericUpDownCtrl.PreviewLostKeyboardFocus += new KeyboardFocusChangedEventHandler(SpinBtnLostFocusEventHandler);

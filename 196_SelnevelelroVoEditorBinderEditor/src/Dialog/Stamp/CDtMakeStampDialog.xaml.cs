@@ -303,6 +303,9 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.Stamp
                 this.PointYDecimalNumericUpDownBox.InitiliazeValue = this.SettingsData.PositionYValue;
                 #endregion
 
+                // The markup binds the loaded settings data (a binding in markup would read SettingsData before it is set)
+                this.DataContext = this.SettingsData;
+
                 // Handlers are attached only after every initial value has been loaded. Attached
                 // earlier, the StampType assignment during setup would run
                 // changeStampTypeEventHandler and swap the positions, and each loaded field would

@@ -1,5 +1,7 @@
 using System;
+using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using Selnevel.elroVo.CommonUI.MVVMToolKit.Behavior;
 using Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane;
 
@@ -60,6 +62,19 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.View.WorkPane {
                 viewModel.ComputedHorizontalScrollBarVisibility = scrollViewer.ComputedHorizontalScrollBarVisibility;
                 viewModel.ComputedVerticalScrollBarVisibility = scrollViewer.ComputedVerticalScrollBarVisibility;
                 CDtTriggerActionBase.ExecuteCommand(viewModel.ScrollChangedCommand, new CDtTriggerActionCommandArgs(i_args, null, scrollViewer));
+            }
+        }
+
+        /// <summary>
+        /// コンテキストメニュー・サブメニューの表示イベントハンドラ。Tag のコマンドをメニュー自身を引数に実行する。
+        /// </summary>
+        /// <param name="i_sender">ContextMenu または MenuItem</param>
+        /// <param name="i_args">イベント引数</param>
+        private void menuOpenedEventHandler(Object i_sender, RoutedEventArgs i_args) {
+            FrameworkElement menu = i_sender as FrameworkElement;
+            ICommand command = (menu != null) ? menu.Tag as ICommand : null;
+            if ((i_args.OriginalSource == i_sender) && (command != null) && command.CanExecute(menu)) {
+                command.Execute(menu);
             }
         }
         #endregion

@@ -7,7 +7,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Utility
 {
     #region "クラス定義"
     /// <summary>属性値定数(Boolean)</summary>
-    internal enum DtAttributeValueOfBoolean
+    public enum DtAttributeValueOfBoolean
     {
         /// <summary>
         /// By default enum numbering, False is 0 and True is 1. default(DtAttributeValueOfBoolean)
