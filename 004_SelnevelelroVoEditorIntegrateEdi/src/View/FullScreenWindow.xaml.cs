@@ -1,4 +1,5 @@
 using System.Windows;
+using System.Windows.Data;
 
 namespace Selnevel.elroVo.Editor.Integrate.Editor.View
 {
@@ -17,6 +18,9 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.View
             Owner = i_owner;
             // 初期化
             InitializeComponent();
+            // The view model puts the context menu m_contextMenu on the work pane, whose data context is
+            // the work pane's; its items run this window's view model commands.
+            ((FrameworkElement)Resources["m_contextMenu"]).SetBinding(DataContextProperty, new Binding("DataContext") { Source = this });
         }
     }
 }

@@ -3158,10 +3158,13 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
             {
                 if (searchDialog != null)
                 {
+                    // Cleared before Close: the dialog's Closed trigger runs this command again.
+                    LE_SearchDialog dialog = searchDialog;
+                    searchDialog = null;
                     // The owner takes focus before Close so that focus returns to the owner
                     // window.
-                    searchDialog.Owner.Focus();
-                    searchDialog.Close();
+                    dialog.Owner.Focus();
+                    dialog.Close();
 
                     if (CommonStatusViewModel.IsCurrentEditMode(BLACKOUTEDITOR_MODENAME))
                     {
