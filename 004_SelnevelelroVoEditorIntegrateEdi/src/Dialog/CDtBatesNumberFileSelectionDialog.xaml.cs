@@ -28,5 +28,19 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Dialog
             NameScope.SetNameScope(this.DropDownMenuButtonContext, NameScope.GetNameScope(this));
         }
         #endregion
+
+        #region イベントハンドラ
+        /// <summary>
+        /// 追加ボタン押下時、追加方法のドロップダウンメニューをボタンの下に開く
+        /// </summary>
+        /// <param name="i_sender">押されたボタン</param>
+        /// <param name="i_args">イベント引数</param>
+        private void dropDownMenuButtonClickHandler(object i_sender, RoutedEventArgs i_args)
+        {
+            this.DropDownMenuButtonContext.PlacementTarget = i_sender as UIElement;
+            this.DropDownMenuButtonContext.Placement = PlacementMode.Bottom;
+            this.DropDownMenuButtonContext.IsOpen = true;
+        }
+        #endregion
     }
 }

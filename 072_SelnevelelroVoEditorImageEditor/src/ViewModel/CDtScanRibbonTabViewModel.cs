@@ -67,6 +67,7 @@ namespace Selnevel.elroVo.Editor.Image.Editor.ViewModel
 
                     // The editing, to acquire a group of ribbon tab for edit from the resource dictionary.
                     this._ribbonGroupList.Add(this.RibbonTabResource["_SCAN_RIBBONTAB_SCAN_GROUP"] as RibbonGroup);
+                    this._ribbonGroupList.Add(this.RibbonTabResource["_SCAN_RIBBONTAB_ADJUST_GROUP"] as RibbonGroup);
                 }
 
                 return this._ribbonGroupList;
