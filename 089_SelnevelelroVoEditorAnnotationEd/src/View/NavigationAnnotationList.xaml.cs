@@ -18,6 +18,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Interactivity;
+using System.Windows.Threading; // DispatcherTimer
 
 
 using Selnevel.elroVo.DocumentModel.PDFModel;
@@ -131,6 +132,87 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View
             lock (s_LockObject)
             {
                 InitializeComponent();
+            }
+
+            this.m_filterTimer = new DispatcherTimer();
+            this.m_filterTimer.Tick += this.filterTimerTickEventHandler;
+            this.DataContextChanged += this.dataContextChangedEventHandler;
+        }
+        #endregion
+
+        #region Filtering word
+
+        /// <summary>
+        /// Waits FilterTimeSpan after the view model's filtering word changes before the list is filtered again.
+        /// </summary>
+        private DispatcherTimer m_filterTimer;
+
+        /// <summary>
+        /// Follows the filtering word of the view model given as DataContext.
+        /// </summary>
+        /// <param name="i_sender">Sender</param>
+        /// <param name="i_e">The event arguments</param>
+        private void dataContextChangedEventHandler(object i_sender, DependencyPropertyChangedEventArgs i_e)
+        {
+            var oldViewModel = i_e.OldValue as INotifyPropertyChanged;
+            if (oldViewModel != null)
+            {
+                oldViewModel.PropertyChanged -= this.viewModelPropertyChangedEventHandler;
+            }
+
+            var newViewModel = i_e.NewValue as INotifyPropertyChanged;
+            if (newViewModel != null)
+            {
+                newViewModel.PropertyChanged += this.viewModelPropertyChangedEventHandler;
+            }
+        }
+
+        /// <summary>
+        /// A new filtering word filters the list after FilterTimeSpan milliseconds, at once when that is 0 (as the
+        /// view model sets it while it clears the word).
+        /// </summary>
+        /// <param name="i_sender">The view model</param>
+        /// <param name="i_e">The event arguments</param>
+        private void viewModelPropertyChangedEventHandler(object i_sender, PropertyChangedEventArgs i_e)
+        {
+            var viewModel = i_sender as CDtNavigationAnnotationListViewModel;
+            if (viewModel == null || i_e.PropertyName != "FilteringWord")
+            {
+                return;
+            }
+
+            this.m_filterTimer.Stop();
+            if (viewModel.FilterTimeSpan <= 0)
+            {
+                updateList(viewModel);
+            }
+            else
+            {
+                this.m_filterTimer.Interval = TimeSpan.FromMilliseconds(viewModel.FilterTimeSpan);
+                this.m_filterTimer.Start();
+            }
+        }
+
+        /// <summary>
+        /// The wait is over: the list is filtered again.
+        /// </summary>
+        /// <param name="i_sender">The timer</param>
+        /// <param name="i_e">The event arguments</param>
+        private void filterTimerTickEventHandler(object i_sender, EventArgs i_e)
+        {
+            this.m_filterTimer.Stop();
+            updateList(this.DataContext as CDtNavigationAnnotationListViewModel);
+        }
+
+        /// <summary>
+        /// Filters the list again with the view model's current word (UpdateListCommand without a filter item).
+        /// </summary>
+        /// <param name="i_viewModel">The view model</param>
+        private static void updateList(CDtNavigationAnnotationListViewModel i_viewModel)
+        {
+            if (i_viewModel != null && i_viewModel.UpdateListCommand.CanExecute(null))
+            {
+                i_viewModel.UpdateListCommand.Execute(null);
             }
         }
         #endregion

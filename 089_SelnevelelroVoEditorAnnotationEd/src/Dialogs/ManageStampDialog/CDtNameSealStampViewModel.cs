@@ -202,6 +202,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                 }
 
                 this.UpperBlockViewModel = this.createBlockViewModel(i_settings.BlockSettingList[0]);
+                this.NotifyPropertyChanged("LineSpacing");
 
                 // アノテーション色
                 if (null != i_settings.ShapeSettings.LineColor)

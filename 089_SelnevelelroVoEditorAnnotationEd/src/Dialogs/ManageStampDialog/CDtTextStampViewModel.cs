@@ -562,6 +562,12 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
 						}
 					}
 
+					// The page selects the loaded direction again; only a change swaps fonts and alignments.
+					if (assoiatedEnumValue == this.StampDirection)
+					{
+						return;
+					}
+
 					// フォント種別変
 					var fontDirecton = DtFontDirections.Horizontal;
 					if (assoiatedEnumValue == DtTextOrientation.Vertical)
