@@ -4,6 +4,7 @@ using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls.Ribbon;
+using System.Windows.Data;
 using Selnevel.elroVo.Editor.Integrate.Editor.ViewModel;
 
 namespace Selnevel.elroVo.Editor.Integrate.Editor.View
@@ -12,6 +13,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.View
     /// 統合エディタのリボンのアプリケーションメニュー。
     /// DataContext の <see cref="CDtRibbonApplicationMenuViewModel"/> のメニュー項目 (RegistAndManageMenuItemList とそのサブメニュー) を表示し、
     /// 読み込まれたときにビューモデルの LoadedCommand でメニュー項目を作らせる。
+    /// 補助ペインには最近使ったファイルの一覧 (ビューモデルの RecentlyOpenedFileListViewModel) を表示する。
     /// </summary>
     public class CDtRibbonApplicationMenu : RibbonApplicationMenu
     {
@@ -25,6 +27,10 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.View
         {
             this.DataContextChanged += dataContextChangedHandler;
             this.Loaded += loadedHandler;
+
+            CDtRecentlyOpenedFileListView recentlyOpenedFileListView = new CDtRecentlyOpenedFileListView();
+            recentlyOpenedFileListView.SetBinding(FrameworkElement.DataContextProperty, new Binding("RecentlyOpenedFileListViewModel"));
+            this.AuxiliaryPaneContent = recentlyOpenedFileListView;
         }
 
         /// <summary>

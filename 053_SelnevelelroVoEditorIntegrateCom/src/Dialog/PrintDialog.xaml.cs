@@ -1016,6 +1016,9 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog
                 CDtDefines.Logger.LogLocalFunctionStart("CDtPrintDialog.initializeCopies");
                 // CopiesMax must be set before the label is built, because the label shows it.
                 _printData.CopiesMax = getMaxCopies();
+                // Set here, not bound in the markup: a bound CopiesMax (1 until now) would clamp the copies already
+                // given (Copies) when the spin box's template is applied, before Loaded.
+                CopiesnumericUpDownCtrl.MaxValue = _printData.CopiesMax;
                 //Copies max Replaced by the actual value
                 CopiesRange.Content = FindResource("GL_ITE_1008_0005");
                 string copiesRangeString = Convert.ToString(CopiesRange.Content, CultureInfo.InvariantCulture);
