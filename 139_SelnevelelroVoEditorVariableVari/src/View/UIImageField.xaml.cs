@@ -26,10 +26,11 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.View
                     "Argument1 = {0}",
                     i_editStatusViewModel);
                 InitializeComponent();
-                // ImageArea and ImageFrame exist only after InitializeComponent and are handed to
-                // the view model, which draws the field's image into ImageFrame.
+                // ImageFrame and ImageArea exist only after InitializeComponent and are handed to
+                // the view model: the frame as the field's element (adorned with the handles), the
+                // image it draws into.
                 DataContext = new CDtUIImageFieldViewModel(i_editStatusViewModel,
-                    ImageArea, ImageFrame, i_variableDB, i_VariableEditIFManager);
+                    ImageFrame, ImageArea, i_variableDB, i_VariableEditIFManager);
             }
             finally
             {
