@@ -1280,7 +1280,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                     parameter = new CDtCommandParameter(i_commandId, m_browserType, i_isSync);
                 }
             }
-            else if (i_commandId == DtCommandId.ToggleSelectItem)
+            else if (i_commandId == DtCommandId.ToggleSelectItem || i_commandId == DtCommandId.AddThumbnailList || i_commandId == DtCommandId.RemoveThumbnailList)
             {
                 parameter = new CDtCommandParameter(i_commandId, m_browserType, i_isSync);
                 if (i_args.Length == 1)

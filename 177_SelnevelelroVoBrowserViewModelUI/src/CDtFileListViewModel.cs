@@ -618,8 +618,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         private void prepareContainerForItem(object param)
         {
             // AddThumbnailList here and RemoveThumbnailList in CleanupCommand form a pair for the
-            // same item.
-            this.OwnerViewModel.CommandPublisher.Execute(DtCommandId.AddThumbnailList, param);
+            // same item. The list's trigger (MVVM toolkit) hands the prepared container's routed event args wrapped in
+            // CDtTriggerActionCommandArgs; a pushed item (PushContainerForItems) comes as itself.
+            this.OwnerViewModel.CommandPublisher.Execute(DtCommandId.AddThumbnailList, CDtUIViewModelUtility.GetEventArgs<RoutedEventArgs>(param) ?? param);
         }
 
         public void CleanupCommand(IDtViewItemInfo i_item)
