@@ -292,8 +292,11 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.Stamp
                 // Log Start
                 CDtDefines.Logger.LogFunctionStart(LOG_CLASS_NAME + ".CDtSelectStampDialog",
                     "Argument1 = {0}", i_dialogUtility);
-                // This must come first, because AddButton, DeleteButton and the other named
-                // elements exist only after the XAML is loaded.
+                // SettingsData is a plain auto-property with no change notification, so it is
+                // created before the XAML bindings read it; initializeStampList fills its lists.
+                SettingsData = new CDtSelectStampData();
+                // This must come before the buttons are used, because AddButton, DeleteButton
+                // and the other named elements exist only after the XAML is loaded.
                 InitializeComponent();
                 m_dialogUtility = i_dialogUtility;
                 m_stampItem = null;
@@ -304,11 +307,6 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.Stamp
                 this.DeleteButton.IsEnabled = true;
                 
                 this.Icon = CDtUIUtility.GetIcon();
-
-                // SettingsData must be set before initializeStampList, which fills its lists. It
-                // is a plain auto-property with no change notification, so the XAML bindings would
-                // not pick up a later replacement.
-                SettingsData = new CDtSelectStampData();
 
                 initializeStampList();
             }

@@ -52,6 +52,9 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.Stamp
             {
                 CDtDefines.Logger.LogFunctionStart(LOG_CLASS_NAME + ".CDtStampManageDialog", "Argument1 = {0}", i_dialogUtility);
 
+                // Created before InitializeComponent: the markup's DataContext binding reads
+                // SettingsData, which raises no change.
+                SettingsData = new CDtStampManageData();
                 InitializeComponent();
                 this.m_dialogUtility = i_dialogUtility;
                 this.m_updown = false;
@@ -66,7 +69,6 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.Stamp
                 this.DeleteButton.IsEnabled = false;
                 this.Icon = CDt.CDtUIUtility.GetIcon();
 
-                SettingsData = new CDtStampManageData();
                 var validstamp = m_dialogUtility.GetFacadeAccessAgent().GetRegisterValidStampList();
                 foreach (var stampData in validstamp)
                 {
