@@ -84,6 +84,10 @@ namespace Selnevel.elroVo.Browser.View
 				// Set here because the inner TextBox of the editable ComboBox only exists after
 				// its template is applied.
 				innerTextBox.MaxLength = CDtBrowserDataFileConstants.SEARCH_KEYWORD_MAX_LENGTH;
+
+				// The text changed command hooks the text box it is set on; the ComboBox's binding resolved before
+				// the template made this box, so it is bound here as well (the command is still read from the ComboBox).
+				innerTextBox.SetBinding(CDtComboBoxBehavior.TextChangedCommandProperty, "TextChangedCommand");
 			}
 		}
 	}
