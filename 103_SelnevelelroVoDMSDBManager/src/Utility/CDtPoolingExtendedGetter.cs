@@ -299,11 +299,14 @@ namespace Selnevel.elroVo.DMS.DBManager.Utility
                 this.deletes( first );
 
                 // すべて削除終わったら待機
-                if ( this.m_que.Count == 0 )
+                lock ( this.m_lock )
                 {
-                    // When the queue is empty the wait handle is set back, so wait() blocks until
-                    // Enqueue releases it.
-                    this.setWait();
+                    if ( this.m_que.Count == 0 )
+                    {
+                        // When the queue is empty the wait handle is set back, so wait() blocks until
+                        // Enqueue releases it; under the lock, so an Enqueue's release is not undone.
+                        this.setWait();
+                    }
                 }
             }
 
@@ -462,7 +465,7 @@ namespace Selnevel.elroVo.DMS.DBManager.Utility
         {
             // m_peek must be set before the thread starts, because poolingQue calls it.
             this.m_peek = this.Peek;
-            this.Start( 0 == this.m_que.Count );
+            this.startQue( this.m_que );
         }
 
         /// <summary>
@@ -472,7 +475,7 @@ namespace Selnevel.elroVo.DMS.DBManager.Utility
         {
             // Uses PeekStop, which stops the thread once the queue is empty.
             this.m_peek = this.PeekStop;
-            this.Start( 0 == this.m_que.Count );
+            this.startQue( this.m_que );
         }
 
         /// <summary>
