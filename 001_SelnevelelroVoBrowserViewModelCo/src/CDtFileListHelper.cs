@@ -309,35 +309,28 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
                 }
 
                 var itemCount = i_insertItems.Count;
-                // Insert items already in the list are moved rather than added, so only itemCount
-                // - sameItemCount new positions open up.
-                var sameItemCount = getSameItemCount(i_insertItems, m_browserViewModel.Status.FileListItems);
-                // Maps each target position to the item that should end up there. Each insert item
-                // gets insertIndex plus its offset. Each listed item keeps its view index, pushed
-                // back by the number of new items when it sits at or after insertIndex. Example:
-                // list A B C D, target B, new item X: insertIndex 2 gives {0:A, 1:B, 2:X, 3:C,
-                // 4:D}. A later write to the same key replaces the earlier one.
+                // Maps each target position to the item that should end up there. The listed items
+                // that are not insert items keep their view order, and the insert items take the
+                // positions from insertIndex on; an insert item already in the list is moved there
+                // rather than added. Example: list A B C D, target B, new item X: insertIndex 2
+                // gives {0:A, 1:B, 2:X, 3:C, 4:D}; list A B C D, target A, listed item D gives
+                // {0:A, 1:D, 2:B, 3:C}.
                 var sortedList = new SortedList<int, IDtViewItemInfo>();
-                for (var count = 0; count < itemCount; count++)
+                var position = 0;
+                for (var viewIndex = 0; viewIndex <= viewProperty.Count; viewIndex++)
                 {
-                    var insertItem = i_insertItems[count];
-                    sortedList[insertIndex + count] = insertItem;
-                    foreach (IDtViewItemInfo viewItem in m_browserViewModel.Status.FileListItems)
+                    if (viewIndex == insertIndex)
                     {
-                        var listIndex = viewProperty.IndexOf(viewItem);
-                        if (insertIndex <= listIndex)
+                        foreach (var insertItem in i_insertItems)
                         {
-                            listIndex = listIndex + itemCount - sameItemCount;
+                            sortedList[position++] = m_browserViewModel.Status.FileListItems.FirstOrDefault(x => x.EqualsItem(insertItem)) ?? insertItem;
                         }
+                    }
 
-                        if (insertItem.EqualsItem(viewItem) && insertIndex + count != listIndex)
-                        {
-                            sortedList[listIndex] = viewItem;
-                        }
-                        else
-                        {
-                            sortedList[listIndex] = viewItem;
-                        }
+                    var viewItem = (viewIndex < viewProperty.Count) ? viewProperty.GetItemAt(viewIndex) as IDtViewItemInfo : null;
+                    if (viewItem != null && !i_insertItems.Any(x => x.EqualsItem(viewItem)))
+                    {
+                        sortedList[position++] = viewItem;
                     }
                 }
 
@@ -353,7 +346,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
                         IDtViewItemInfo sortedItem = null;
                         if (sortedList.TryGetValue(index, out sortedItem))
                         {
-                            this.moveAndInsert(sortedItem, insertItem, insertIndex + count, index);
+                            this.moveAndInsert(sortedItem, insertItem, index, index);
                         }
                     }
 
@@ -412,32 +405,6 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
             }
 
             return lastIndex;
-        }
-
-        /// <summary>
-        /// 同じアイテム数を取得する。
-        /// </summary>
-        /// <param name="i_insertItems">挿入するアイテム</param>
-        /// <param name="i_fileListItems">ファイルリスト</param>
-        /// <returns>アイテム数</returns>
-        private static int getSameItemCount(IList<IDtViewItemInfo> i_insertItems, IList i_fileListItems)
-        {
-            var result = 0;
-            for (var count = 0; count < i_insertItems.Count; count++)
-            {
-                foreach (IDtViewItemInfo viewItem in i_fileListItems)
-                {
-                    // Each insert item counts once, however many listed items match it. Duplicates
-                    // within the insert list each count.
-                    if (viewItem.EqualsItem(i_insertItems[count]))
-                    {
-                        result++;
-                        break;
-                    }
-                }
-            }
-
-            return result;
         }
 
         /// <summary>
