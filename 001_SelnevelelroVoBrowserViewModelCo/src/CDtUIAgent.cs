@@ -354,7 +354,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
         {
             // This returns the first owned window that implements IDtMemoWindow, or null when none
             // does.
-            if (this.OwnerWindow.OwnedWindows != null && this.OwnerWindow.OwnedWindows.Count > 0)
+            if (this.OwnerWindow != null && this.OwnerWindow.OwnedWindows != null && this.OwnerWindow.OwnedWindows.Count > 0)
             {
                 foreach (object ownedWindow in this.OwnerWindow.OwnedWindows)
                 {
