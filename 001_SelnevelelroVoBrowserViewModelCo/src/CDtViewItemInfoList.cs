@@ -819,6 +819,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
 				{
 					IDtViewItemInfo insertItem		= io_sourceInfos[0];
 					io_targetInfos.Insert( i, insertItem );
+					targetInfos.Insert( i, insertItem );
 					io_sourceInfos.Remove( insertItem );
 				}
 			}
