@@ -634,6 +634,7 @@ namespace Selnevel.elroVo.CommonUI.SettingImport
                         || (importGroup.IsAddDefaultGroup != baseGroup.IsAddDefaultGroup
                             || importGroup.Controls.Count != baseGroup.Controls.Count))
                     {
+                        isUnnecessaryGroups = false;
                         break;
                     }
 
@@ -843,7 +844,7 @@ namespace Selnevel.elroVo.CommonUI.SettingImport
                     {
                         if (importOutputBar.EqualsOutputButton(importQATItem, baseQATItem))
                         {
-                            checkQATList.Remove(baseQATItem);
+                            checkQATList.Remove(importQATItem);
                             break;
                         }
                     }
