@@ -44,6 +44,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor
 		/// <param name="i_eventArgs">イベント内容</param>
 		private static void applicationUnhandledExceptionHandler(object i_sender, DispatcherUnhandledExceptionEventArgs i_eventArgs)
 		{
+			bool isFlagSetHere = false;
 			try
 			{
 				CDtDefines.Logger.LogLocalFunctionStart("CDtEditor." + CIwLogger.GetMethodName("applicationUnhandledExceptionHandler"), "Argument1 = {0} : Argument2 = {1}", i_sender, i_eventArgs);
@@ -75,6 +76,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor
 				if (s_callingUnhandledException == false)
 				{
 					s_callingUnhandledException = true;
+					isFlagSetHere = true;
 					// Handled is set before the heavy work, so the exception stays marked handled
 					// even if a later step throws into the outer catch.
 					i_eventArgs.Handled = true;
@@ -168,7 +170,10 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor
 						// window closes.
 						if (window != null)
 						{
-							mainWindowViewModel.CommonStatusViewModel.IsIrregularEnding = true;
+							if (mainWindowViewModel?.CommonStatusViewModel != null)
+							{
+								mainWindowViewModel.CommonStatusViewModel.IsIrregularEnding = true;
+							}
 							window.Close();
 						}
 					}
@@ -187,6 +192,10 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor
 			}
 			finally
 			{
+				if (isFlagSetHere)
+				{
+					s_callingUnhandledException = false;
+				}
 				CDtDefines.Logger.LogLocalFunctionEnd("CDtUnHandledExceptionManager." + CIwLogger.GetMethodName("applicationUnhandledExceptionHandler"), null, null);
 			}
 		}
