@@ -574,12 +574,21 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common {
                         }
                     }
 
-                    if (0 < sourceFiles.Count)
+                    if (null != sourceFiles && 0 < sourceFiles.Count)
                     {
                         // The arguments are no sort dialog and append at the end. The Action's
                         // parameters are, in order: data, show sort dialog, import to top, import
                         // original, access block, settings manager.
                         i_importAction(sourceFiles, false, false, CDtSystemSettingsManager.IsImportOriginalDocument, i_documentModelAccessDisabled, i_deviceSettingsChangeManager);
+                    }
+                    else
+                    {
+                        //インポート中ダイアログを閉じる
+                        if (IsShowedDialog)
+                        {
+                            CloseImportingDialog();
+                        }
+                        IsImporting = false;
                     }
                 }
             }
@@ -930,9 +939,13 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common {
             IList<CDtImportFileList> sortedData = this.SortImportFiles(i_importData, i_isShowSortDialog, i_isImportOriginalFile);
 
             // A null or empty result, for example when the user cancels sorting, imports nothing.
-            // Only the helper is disposed, and IsImporting has not been touched at this point.
+            // The helper is disposed, and any importing dialog or IsImporting set by the caller is reset.
             if (sortedData == null || sortedData.Count == 0) {
                 this.DisposeHelper();
+                if (IsShowedDialog) {
+                    CloseImportingDialog();
+                }
+                IsImporting = false;
                 return;
             }
 
