@@ -98,7 +98,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
             CDtCommonStatusViewModel commonStatusVM,
             DtEditRelayCommandFunction disableFunction,
             bool i_isLogCommand)
-            : base(execute, canExecute, commonStatusVM, DtEditSubject.Page, disableFunction)
+            : base(execute, canExecute, commonStatusVM, DtCanExecuteReferenceScope.All, DtEditSubject.Page, disableFunction, i_isLogCommand)
         {
         }
 

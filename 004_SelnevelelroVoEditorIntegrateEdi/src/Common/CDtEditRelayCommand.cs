@@ -153,7 +153,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
         /// <summary>
         /// Commandクラスを初期化する (各コンストラクタの実体)
         /// </summary>
-        private CDtEditRelayCommand(Action<object> execute, Predicate<object> canExecute, CDtCommonStatusViewModel commonStatusVM, DtCanExecuteReferenceScope canExecuteReferenceScope, DtEditSubject editSubject, DtEditRelayCommandFunction disableFunction, bool i_isLogCommand)
+        protected CDtEditRelayCommand(Action<object> execute, Predicate<object> canExecute, CDtCommonStatusViewModel commonStatusVM, DtCanExecuteReferenceScope canExecuteReferenceScope, DtEditSubject editSubject, DtEditRelayCommandFunction disableFunction, bool i_isLogCommand)
             : base(execute, canExecute, commonStatusVM, i_isLogCommand)
         {
             this.m_editSubject = editSubject;
