@@ -246,7 +246,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
 
                 // This skips the language change caused by setting CurrentInputLanguage at the end
                 // of the restore, so only changes the user makes are recorded.
-                if (m_CanApplyIME && !s_imeManager.IsApplyingImeCacheData)
+                if (m_CanApplyIME && m_isAppliedImeCacheData && !s_imeManager.IsApplyingImeCacheData)
                 {
                     s_imeManager.ChangeInputLanguage(io_args.NewLanguage);
                 }
