@@ -165,9 +165,9 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
             {
                 throw new ArgumentNullException("i_controller");
             }
-            // _stockList is the caller's list itself until suppression starts and replaces it with
-            // a copy. Until then, the Clear after a replay empties the caller's list too.
-            this._stockList = i_list;
+            // _stockList holds a copy of the caller's list until suppression starts and replaces it
+            // with a fresh snapshot, so the Clear after a replay leaves the caller's list intact.
+            this._stockList = new List<T>(i_list);
             this._controller = i_controller;
         }
 
