@@ -648,6 +648,11 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
 
                 m_commonStatusViewModel.InternalProperty.CurrentRibbonTabInfo = currentRibbonTabInfo;
 
+                if (currentRibbonTabInfo != null)
+                {
+                    m_commonStatusViewModel.ModeManager.CurrentEditingModeKey = currentRibbonTabInfo.EditModeKey;
+                }
+
                 postChangeMode();
             }
             finally
