@@ -70,7 +70,8 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Configuration
             
             if (parentElement == null)
             {
-               parentElement = CreateElement(i_xmlDocumen, i_xpath);
+               string rootPrefix = i_xmlDocumen.DocumentElement.Name + "/";
+               parentElement = CreateElement(i_xmlDocumen, i_xpath.StartsWith(rootPrefix, StringComparison.Ordinal) ? i_xpath.Substring(rootPrefix.Length) : i_xpath);
             }
             parentElement.SetAttributeNode(attribute);
 
