@@ -254,11 +254,11 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Controls
         protected override void OnItemsChanged(NotifyCollectionChangedEventArgs e)
         {
             base.OnItemsChanged(e);
-            // The check against Last() treats the collection as ascending. Only Add shifts
-            // indexes; other actions leave them as they are.
+            // The check against Max() does not depend on the order of the collection. Add and
+            // Remove shift indexes; other actions leave them as they are.
             if ((e != null)
                 && (0 < this.SelectedIndexes.Count)
-                && (e.NewStartingIndex <= this.SelectedIndexes.Last()))
+                && (e.NewStartingIndex <= this.SelectedIndexes.Max()))
             {
                 switch (e.Action)
                 {
@@ -280,6 +280,23 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Controls
                         foreach (int i in newSelectedIndexes)
                         {
                             this.SelectedIndexes.Add(i);
+                        }
+
+                        break;
+                    case NotifyCollectionChangedAction.Remove:
+                        // Entries are visited in ascending order of index, so each shifted entry
+                        // reselects the item that an earlier entry deselected.
+                        foreach (int selectedIndex in this.SelectedIndexes.OrderBy(x => x).ToList())
+                        {
+                            int position = this.SelectedIndexes.IndexOf(selectedIndex);
+                            if (e.OldStartingIndex + e.OldItems.Count <= selectedIndex)
+                            {
+                                this.SelectedIndexes[position] = selectedIndex - e.OldItems.Count;
+                            }
+                            else if (e.OldStartingIndex <= selectedIndex)
+                            {
+                                this.SelectedIndexes.RemoveAt(position);
+                            }
                         }
 
                         break;
