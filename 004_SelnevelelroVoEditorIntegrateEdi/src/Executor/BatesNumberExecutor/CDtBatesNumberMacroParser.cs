@@ -782,7 +782,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor.BatesNumberExecutor
             }
 
             // replaceText.Replaceだと、挿入された文字列が置換対象になったり、番号の前方一致で先に挿入された番号が置き換わったりする可能性があるので順に検索を行う
-            int textStartPosition = i_replaceTargetText.IndexOf(BATESNUMBER_SUBSTITUTED_MACRO, StringComparison.CurrentCultureIgnoreCase);
+            int textStartPosition = i_replaceTargetText.IndexOf(BATESNUMBER_SUBSTITUTED_MACRO, StringComparison.Ordinal);
             if (textStartPosition != -1)
             {
                 string replaceText = string.Empty;
@@ -807,7 +807,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor.BatesNumberExecutor
                     copyStartPosition = textStartPosition + BATESNUMBER_SUBSTITUTED_MACRO.Length;
 
                     // 置き換え文字列の検索
-                    textStartPosition = i_replaceTargetText.IndexOf(BATESNUMBER_SUBSTITUTED_MACRO, copyStartPosition, StringComparison.CurrentCultureIgnoreCase);
+                    textStartPosition = i_replaceTargetText.IndexOf(BATESNUMBER_SUBSTITUTED_MACRO, copyStartPosition, StringComparison.Ordinal);
                 }
 
                 // Skipped when the last marker is the final character.
