@@ -714,6 +714,11 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                 // ロック取得でき、画像補正中でない場合
                 result = this.m_settingMutex.WaitOne(0);
             }
+            catch (AbandonedMutexException)
+            {
+                // 所有権は取得できているため成功として即時解放する
+                result = true;
+            }
             catch (Exception e)
             {
                 // エラーログ出力
