@@ -336,6 +336,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                 {
                     i_scanSettingConfigurator.TwainDriverName = this.m_selectDriverName;
                     i_scanSettingConfigurator.SaveSetting();
+                    this.m_selectDriverName = string.Empty;
                 }
 
                 if (disabler != null)
@@ -525,7 +526,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                 if ((((i + 1) % 2) == 0)
                     && (configurator.ImageRotate == DtScanImageRotate.Rotate))
                 {
-                    using (Bitmap bitmap = new Bitmap(fileName))
+                    using (Bitmap bitmap = new Bitmap(new MemoryStream(File.ReadAllBytes(fileName))))
                     {
                         bitmap.RotateFlip(System.Drawing.RotateFlipType.Rotate180FlipNone);
                         // Overwrites the scanned file as BMP, whatever its original format.
