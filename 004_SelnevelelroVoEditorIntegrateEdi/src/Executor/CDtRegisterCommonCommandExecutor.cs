@@ -521,7 +521,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                     disabled = this.m_editorParameter.CommonStatusViewModel.DocumentViewModel.DisablePagePropertyChanged();
                 }
                 result = this.m_editorParameter.UndoRedoManager.Redo();
-                this.undoRedoViewModelUpdate(result, true, disabled);
+                this.undoRedoViewModelUpdate(result, false, disabled);
             }
             finally
             {
