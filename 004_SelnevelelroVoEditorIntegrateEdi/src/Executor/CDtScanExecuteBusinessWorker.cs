@@ -171,6 +171,11 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                 }
 
             }
+            catch (Exception ex)
+            {
+                CDtDefines.Logger.LogErrorException(ex);
+                m_scanResultData.Result = DtScanResultType.Failure;
+            }
             finally
             {
                 if (pipe != null)
@@ -220,8 +225,8 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
         /// <returns>String received by process</returns>
         private static string messageReceive(CDtTwainProcessCommunicator i_communicator)
         {
-            // A caught exception returns an empty string, not null. Only end of stream (ReadLine
-            // returning null) means the driver process has gone.
+            // A caught out-of-memory exception returns an empty string. End of stream (ReadLine
+            // returning null) or an I/O error returns null, meaning the driver process has gone.
             string receiveMessage = string.Empty;
             try
             {
@@ -230,6 +235,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
             catch (IOException ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
+                receiveMessage = null;
             }
             catch (OutOfMemoryException ex)
             {
@@ -272,9 +278,10 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                         foreach (Object file in files)
                         {
                             // File names reach the result only when SCANFILEEND arrives. Each
-                            // marker copies every name collected so far.
+                            // marker copies the names collected since the previous marker.
                             m_scanResultData.Files.Add(file);
                         }
+                        files.Clear();
                     }
                     else if (receiveData.Equals("CLOSED"))
                     {
