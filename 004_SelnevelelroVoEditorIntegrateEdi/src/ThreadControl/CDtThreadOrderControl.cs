@@ -567,13 +567,17 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ThreadControl
                     // An unknown key makes Start a no-op. A key that is already running is
                     // excluded by the selection queries, so it is not started twice.
                     l_registFlag = this.m_threadCollections.Keys.Contains(i_key);
+
+                    // 指定したキーがスレッド管理情報に登録されていること
+                    if (l_registFlag)
+                    {
+                        // 実行可能状態にする
+                        this.m_threadCollections[i_key].CanStarted = true;
+                    }
                 }
 
-                // 指定したキーがスレッド管理情報に登録されていること
                 if (l_registFlag)
                 {
-                    // 実行可能状態にする
-                    this.m_threadCollections[i_key].CanStarted = true;
 
                     // スレッドを実行する
                     executeThread();
@@ -603,7 +607,6 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ThreadControl
                     // An unknown key, including the key of a job that has already finished, makes
                     // Abort a no-op.
                     l_registFlag = this.m_threadCollections.Keys.Contains(i_key);
-                }
 
                 // 指定したキーがスレッド管理情報に登録されていること
                 if (l_registFlag)
@@ -627,6 +630,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ThreadControl
                             this.m_threadCollections.Remove(i_key);
                         }
                     }
+                }
                 }
             }
             finally
