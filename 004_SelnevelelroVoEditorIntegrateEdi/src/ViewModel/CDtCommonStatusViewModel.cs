@@ -1649,9 +1649,16 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
             {
                 // The supported font list is fetched only after the document view model step
                 // returns, on the same worker thread.
-                this.m_CommonStatusViewModel.DocumentViewModel.onLaunchDisplayFinishedAfterExecuteAsync();
+                try
+                {
+                    this.m_CommonStatusViewModel.DocumentViewModel.onLaunchDisplayFinishedAfterExecuteAsync();
 
-                CDtPDFDocument.GetSupportFontNames(); // サポートしているフォント一覧を取得
+                    CDtPDFDocument.GetSupportFontNames(); // サポートしているフォント一覧を取得
+                }
+                catch (Exception ex)
+                {
+                    CDtDefines.Logger.LogErrorException(ex);
+                }
             }
 
             Action m_LaunchedCallback;
