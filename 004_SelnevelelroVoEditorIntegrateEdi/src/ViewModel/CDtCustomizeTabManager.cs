@@ -536,8 +536,8 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
             if (this.m_commonStatusViewModel.InternalProperty.CurrentRibbonTabInfo != null)
             {
                 // i_rootInfo must not be null. The current tab stays selected as long as its ID
-                // still appears in the customisation, whatever its IsVisible flag says.
-                CDtRibbonCustomizeTabInfo customizeTabInfo = i_rootInfo.Tabs.Where(tabInfo => tabInfo.ID.Equals(this.m_commonStatusViewModel.InternalProperty.CurrentRibbonTabInfo.RibbonTabID)).FirstOrDefault();
+                // still appears in the customisation and its IsVisible flag is set.
+                CDtRibbonCustomizeTabInfo customizeTabInfo = i_rootInfo.Tabs.Where(tabInfo => tabInfo.ID.Equals(this.m_commonStatusViewModel.InternalProperty.CurrentRibbonTabInfo.RibbonTabID) && tabInfo.IsVisible).FirstOrDefault();
 
                 if (customizeTabInfo == null)
                 {
