@@ -946,9 +946,9 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
 						//処理量を減らす為に削除するページが連番になる場合はまとめて実行
 						int offset = movePages(removeSettingsList, removeSortListIndex);
 						// movePages applies the run of consecutive Move entries that starts at
-						// this position and returns the length of that run, which advances the
-						// loop index.
-						removeSortListIndex += offset;
+						// this position and returns the length of that run. The loop's own
+						// increment adds one, so the index advances by the run length minus one.
+						removeSortListIndex += offset - 1;
 						break;
 					default:
 						// 無効非対処
