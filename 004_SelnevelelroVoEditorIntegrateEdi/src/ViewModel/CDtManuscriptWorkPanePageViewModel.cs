@@ -63,13 +63,13 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
             CDtPageViewModel pageViewModel = i_sender as CDtPageViewModel;
 
             // Only "CropBox" and "Angle" recompute the height; other property names are ignored.
-            // At 90 or 180 degrees the crop box width is used, otherwise its height. For example,
+            // At 90 or 270 degrees the crop box width is used, otherwise its height. For example,
             // a 600×800 crop box at 90 gives a Height of 600.
             switch (i_args.PropertyName)
             {
                 case "CropBox":
                 case "Angle":
-                    if (pageViewModel.Angle == 90 || pageViewModel.Angle == 180)
+                    if (pageViewModel.Angle == 90 || pageViewModel.Angle == 270)
                     {
                         this.Height = pageViewModel.CropBox.Width;
                     }
