@@ -430,6 +430,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                     }
                     if (this._commonStatusViewModel != null)
                     {
+                        this._commonStatusViewModel.PropertyChanged -= this.commonStatusViewModelPropertyChanged;
                         this._commonStatusViewModel = null;
                     }
                 }
