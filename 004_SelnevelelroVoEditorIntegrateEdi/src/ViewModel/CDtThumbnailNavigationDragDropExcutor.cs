@@ -461,11 +461,12 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                     throw new ArgumentNullException("i_args");
                 }
 
-                // The destination returned here is always marked droppable. Whether the drop is
+                // The destination returned here is marked droppable when it names a page or the
+                // document is empty. Whether the drop is
                 // allowed is decided afterwards through GetDragDropEffects and CanDrop for the
                 // computed index.
                 returnValue = this.getDestinationItemObject(i_args, i_bDragOver, i_firstItemIndex, i_lastItemIndex);
-                returnValue.CanDrop = true;
+                returnValue.CanDrop = null != returnValue.DestinationItemObject || 0 == m_editorParameter.CommonStatusViewModel.DocumentViewModel.PageCount;
 
                 return returnValue;
             }
