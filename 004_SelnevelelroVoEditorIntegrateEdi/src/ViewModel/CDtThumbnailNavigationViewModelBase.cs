@@ -874,7 +874,11 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                         // Abort raises Aborted, whose handler removes the operation from
                         // m_notifyDocumentChangeOperationList, so the loop runs over a copy rather
                         // than over the list being changed.
-                        IList<DispatcherOperation> targetCopy = new List<DispatcherOperation>(m_notifyDocumentChangeOperationList);
+                        IList<DispatcherOperation> targetCopy;
+                        lock (m_notifyDocumentOperationLockObject)
+                        {
+                            targetCopy = new List<DispatcherOperation>(m_notifyDocumentChangeOperationList);
+                        }
 
                         foreach (DispatcherOperation operation in targetCopy)
                         {
@@ -883,8 +887,11 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
 
                         targetCopy.Clear();
                         targetCopy = null;
-                        m_notifyDocumentChangeOperationList.Clear();
-                        m_notifyDocumentChangeOperationList = null;
+                        lock (m_notifyDocumentOperationLockObject)
+                        {
+                            m_notifyDocumentChangeOperationList.Clear();
+                            m_notifyDocumentChangeOperationList = null;
+                        }
                     }
 
                     m_isDisposed = true;
@@ -1069,7 +1076,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                 }
 
                 double width = 0.0;
-                for (int i = 0; i < panel.Children.Count; i++)
+                for (int i = 0; i < panel.Children.Count && i < CommonStatusViewModel.DocumentViewModel.Pages.Count; i++)
                 {
                     CDtViewModelBase thumbnailVm = null;
 
@@ -1807,7 +1814,10 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                 // by the Completed and Aborted handlers, so every access takes this lock.
                 lock (m_notifyDocumentOperationLockObject)
                 {
-                    m_notifyDocumentChangeOperationList.Add(result);
+                    if (m_notifyDocumentChangeOperationList != null)
+                    {
+                        m_notifyDocumentChangeOperationList.Add(result);
+                    }
                 }
             }
         }
@@ -1849,7 +1859,10 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
 
             lock (m_notifyDocumentOperationLockObject)
             {
-                m_notifyDocumentChangeOperationList.Remove(io_targetOperation);
+                if (m_notifyDocumentChangeOperationList != null)
+                {
+                    m_notifyDocumentChangeOperationList.Remove(io_targetOperation);
+                }
             }
         }
 
