@@ -119,7 +119,7 @@ namespace Selnevel.elroVo.TaskTray.Utility
                 XmlSerializer serializer = new XmlSerializer(m_serializeType);
                 // FileMode.Open requires the file to exist; otherwise the FileNotFoundException
                 // becomes code 123.
-                fs = new FileStream(i_fileName, FileMode.Open);
+                fs = new FileStream(i_fileName, FileMode.Open, FileAccess.Read);
 
                 s_logger.LogComment(15, "Read_FileName:{0}", i_fileName);
 
