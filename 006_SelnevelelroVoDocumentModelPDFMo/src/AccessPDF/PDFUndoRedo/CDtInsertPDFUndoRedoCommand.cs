@@ -171,7 +171,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.AccessPDF.PDFUndoRedo
                     int documentNumber = this.m_insertPDFPageNumberList[i];
                     this.m_accessPDF.InsertPage(this.m_insertPageIndex, documentNumber);
                     // ロールバック用に格納
-                    int insertedIndex = this.m_insertPageIndex + i;
+                    int insertedIndex = this.m_insertPageIndex + insertPageIndexList.Count;
                     insertPageIndexList.Add(insertedIndex);
 
                     CDtPageChangeSettings pageSettings = new CDtPageChangeSettings();
