@@ -240,10 +240,14 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.AccessPDF.PDFUndoRedo
             {
                 // 関数開始ログ
                 CDtDefines.LOGGER.LogFunctionStart("CDtPDFUndoRedoManager.DeleteNewBuffer", null);
-                // Removes only the last entry and leaves m_undoRedoIndex as it is. On an empty
+                // Removes only the last entry and keeps m_undoRedoIndex within the list. On an empty
                 // list RemoveAt(-1) throws ArgumentOutOfRangeException.
                 int removeTargetIndex = m_undoRedoItemList.Count - 1;
                 this.m_undoRedoItemList.RemoveAt(removeTargetIndex);
+                if (m_undoRedoIndex >= m_undoRedoItemList.Count)
+                {
+                    m_undoRedoIndex = m_undoRedoItemList.Count - 1;
+                }
             }
             finally
             {
