@@ -4591,7 +4591,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     CDtBoundaryBox bleedBox = getClip(targetPageNumber, IwPdfBoxType.BleedBox);
 
                     List<CDtBoundaryBox> clipList = new List<CDtBoundaryBox>();
-                    clipList.Add(cropBox);
+                    clipList.Add(new CDtBoundaryBox(cropBox));
                     clipList.Add(artBox);
                     clipList.Add(bleedBox);
 
