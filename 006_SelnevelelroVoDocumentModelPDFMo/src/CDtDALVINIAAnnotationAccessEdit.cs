@@ -72,12 +72,12 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             if ((int)IwValidPathStateFlag.ValidPathState_TransParency == ((int)i_validStateFlag & (int)IwValidPathStateFlag.ValidPathState_TransParency))
             {
                 // This applies only when the fill transparency flag is valid, the mode is stroke
-                // only, stroke transparency is non-zero and fill transparency is exactly 1. In
+                // only, stroke transparency is non-zero and fill transparency is exactly 0. In
                 // that case the fill transparency takes the stroke's fixed value rather than its
                 // own.
                 if (IwDrawingMode.DrawMode_Stroke == i_drawingMode
                         && (0 != i_lineTrans)
-                        && (1 == i_fillTrans))
+                        && (0 == i_fillTrans))
                 {
                     pathState.fxTransFill = pathState.fxTransStroke;
                 }
@@ -826,7 +826,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 }
                 if (!isContainsMyFont)
                 {
-                    if (CDtFontManager.IsInitialized())
+                    if (!CDtFontManager.IsInitialized())
                     {
                         // 取得した文字属性情報に設定文字列自身を入れた情報を生成して設定する処理を追加
                         CDtTextPropertySettings settingTextData = new CDtTextPropertySettings();
