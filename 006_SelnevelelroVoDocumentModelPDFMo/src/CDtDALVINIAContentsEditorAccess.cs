@@ -740,7 +740,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 IW_DALVINIA_FIXED fxBottom = (IW_DALVINIA_FIXED)Math.Min((int)i_editEllipseRect.Top, (int)i_editEllipseRect.Bottom);
 
                 IW_DALVINIA_FIXED transStroke = (IW_DALVINIA_FIXED)CIwTypeConverter.DoubleToFixed(i_transStroke);
-                IW_DALVINIA_FIXED transFill = (IW_DALVINIA_FIXED)CIwTypeConverter.DoubleToFixed(i_transStroke);
+                IW_DALVINIA_FIXED transFill = (IW_DALVINIA_FIXED)CIwTypeConverter.DoubleToFixed(i_transFill);
 
                 IwValidPathStateFlag pathStateFlag = CDtDALVINIAAccessCommon.SetPathStateFlag(
                                                         IwValidPathStateFlag.ValidPathState_DrawingMode,
@@ -810,7 +810,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 IW_DALVINIA_FIXED fxBottom = (IW_DALVINIA_FIXED)Math.Min((int)i_editRectArea.Top, (int)i_editRectArea.Bottom);
 
                 IW_DALVINIA_FIXED transStroke = (IW_DALVINIA_FIXED)CIwTypeConverter.DoubleToFixed(i_transStroke);
-                IW_DALVINIA_FIXED transFill = (IW_DALVINIA_FIXED)CIwTypeConverter.DoubleToFixed(i_transStroke);
+                IW_DALVINIA_FIXED transFill = (IW_DALVINIA_FIXED)CIwTypeConverter.DoubleToFixed(i_transFill);
 
                 IwValidPathStateFlag pathStateFlag = CDtDALVINIAAccessCommon.SetPathStateFlag(
                                                         IwValidPathStateFlag.ValidPathState_DrawingMode,
@@ -881,7 +881,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 IW_DALVINIA_FIXED fxBottom = (IW_DALVINIA_FIXED)Math.Min((int)i_editRectArea.Top, (int)i_editRectArea.Bottom);
 
                 IW_DALVINIA_FIXED transStroke = (IW_DALVINIA_FIXED)CIwTypeConverter.DoubleToFixed(i_transStroke);
-                IW_DALVINIA_FIXED transFill = (IW_DALVINIA_FIXED)CIwTypeConverter.DoubleToFixed(i_transStroke);
+                IW_DALVINIA_FIXED transFill = (IW_DALVINIA_FIXED)CIwTypeConverter.DoubleToFixed(i_transFill);
 
                 IwValidPathStateFlag pathStateFlag = CDtDALVINIAAccessCommon.SetPathStateFlag(
                                                         IwValidPathStateFlag.ValidPathState_DrawingMode,
@@ -1116,8 +1116,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         internal bool DrawContentsTexts(IList<CDtDrawContentsTextInfo> i_textList)
         {
             // This starts true and is never set back to true. Once one text fails with a listed
-            // font error, every later text is still passed to CreateText, but it skips pitch
-            // setting and the next-position update, and the method returns false.
+            // font error, every later text is still passed to CreateText and processed as usual,
+            // and the method returns false.
             bool isCompleteSuccess = true;
 
             // Initialize the TextState
@@ -1201,9 +1201,9 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     }
                 }
 
-                // After a handled failure createdText is null, so this guard also keeps that null
+                // After a handled failure createdText is null, so this guard keeps that null
                 // away from setCharacterPitches and GetBBox.
-                if (isCompleteSuccess)
+                if (createdText != null)
                 {
                     // Determines whether it is a vertically written font
                     bool isVerticalFont = text.FontName.StartsWith("@", StringComparison.Ordinal);
