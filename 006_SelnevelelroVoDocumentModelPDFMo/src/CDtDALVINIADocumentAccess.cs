@@ -1203,7 +1203,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                 for (int pageIndex = 0; pageIndex < pageNumberList.Length; pageIndex++)
                 {
-                    CDtDALVINIAPageAccess dalviniaPageAccess = this.GetPage(pageIndex);
+                    CDtDALVINIAPageAccess dalviniaPageAccess = this.GetPage(pageNumberList[pageIndex]);
                     dalviniaPageAccess.SetPageCompatibleVersion(compatibleVersion);
                 }
             }
