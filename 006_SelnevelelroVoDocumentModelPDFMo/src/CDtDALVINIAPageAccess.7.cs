@@ -679,6 +679,11 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     circumFigureObj = i_contentsEditorAccess.CreateEditImage(i_drawingArea, (IW_DALVINIA_FIXED)CIwTypeConverter.DoubleToFixed(i_stampAnnotationInfo.TransFill), (IW_DALVINIA_FIXED)CIwTypeConverter.DoubleToFixed(i_stampAnnotationInfo.DrawRotateAngle), i_stampAnnotationInfo.LogoFilePath);
                 }
 
+                if (circumFigureObj == null)
+                {
+                    return;
+                }
+
                 if (i_stampAnnotationInfo.RotateAngle != 0)
                 {
                     CDtQuad edObjQuad = CDtPDFModelCommon.ConvertPixcelQuad(circumFigureObj.GetEditObjectBBox());
