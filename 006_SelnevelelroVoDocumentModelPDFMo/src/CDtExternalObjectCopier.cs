@@ -276,10 +276,10 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     }
                     catch (CIwAPIException ex)
                     {
-                        // An API error while pasting or saving is logged here and not rethrown, so
-                        // the caller gets no exception for it. Errors raised before this block
-                        // still reach the outer handlers.
+                        // An API error while pasting or saving is logged here and rethrown, so it
+                        // reaches the outer handlers like errors raised before this block.
                         CDtDefines.LOGGER.LogErrorException(ex);
+                        throw;
                     }
                 }
             }
