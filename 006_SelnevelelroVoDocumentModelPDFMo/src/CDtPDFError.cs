@@ -222,7 +222,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             IwErrorCode l_eErrorCode = default(IwErrorCode);
 
             // Font and Data become warnings and the exception is dropped. An exception carrying no
-            // CPDFL code also returns None without throwing.
+            // CPDFL code is rethrown as is.
             if (GetCPDFLErrorCode(i_pdfException, ref l_eErrorCode))
             {
                 switch (l_eErrorCode)
@@ -241,6 +241,10 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         l_pdfException = i_pdfException;
                         break;
                 }
+            }
+            else
+            {
+                l_pdfException = i_pdfException;
             }
 
             if (l_pdfException != null)
