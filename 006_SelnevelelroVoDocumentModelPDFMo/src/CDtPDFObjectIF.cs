@@ -1487,7 +1487,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             }
             catch (CIwException ciwEx)
             {
-                if (false == isUndoable)
+                if (true == isUndoable)
                 {
                     m_originalPdf.CancelEditObject();
                 }
@@ -1500,7 +1500,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             }
             catch (Exception ex)
             {
-                if (false == isUndoable)
+                if (true == isUndoable)
                 {
                     m_originalPdf.CancelEditObject();
                 }
@@ -1603,7 +1603,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             }
             catch (CIwException ciwEx)
             {
-                if (false == isUndoable)
+                if (true == isUndoable)
                 {
                     m_originalPdf.CancelEditObject();
                 }
@@ -1616,7 +1616,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             }
             catch (Exception ex)
             {
-                if (false == isUndoable)
+                if (true == isUndoable)
                 {
                     m_originalPdf.CancelEditObject();
                 }
