@@ -270,6 +270,10 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                                 // Clips each note to the rendered part, so trimmed-away portions
                                 // are not reported.
                                 scaleBounds.Intersect(resizeRect);
+                                if (scaleBounds.IsEmpty)
+                                {
+                                    continue;
+                                }
                                 scaleBounds.Offset(offsetX, offsetY);
                                 ret.OutsideStickyNoteBoundsList.Add(scaleBounds);
                             }
@@ -438,6 +442,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                                             // Saving to PNG keeps the alpha channel that
                                             // MakeTransparent produced.
                                             workBitmap.Save(convertMS, System.Drawing.Imaging.ImageFormat.Png);
+                                            convertMS.Seek(0, SeekOrigin.Begin);
                                             tempImage = CDtImageConvert.MemoryStream2BitmapImage(convertMS, 100);
                                             tempImage.Freeze();
                                         }
