@@ -503,6 +503,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             }
             else
             {
+                bitmap.Freeze();
                 param.BitmapSource = bitmap;
             }
             
@@ -652,7 +653,10 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 encoder.Save(stream);
                 // Rewinds before reading, because the encoder leaves the position at the end.
                 stream.Seek(0, SeekOrigin.Begin);
-                bmp = new System.Drawing.Bitmap(stream);
+                using (System.Drawing.Bitmap streamBmp = new System.Drawing.Bitmap(stream))
+                {
+                    bmp = new System.Drawing.Bitmap(streamBmp);
+                }
             }
 
             return bmp;
