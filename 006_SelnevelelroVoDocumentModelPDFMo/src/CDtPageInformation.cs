@@ -95,12 +95,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         {
             get
             {
-                // This flag is only ever set to true, so once a page reads as empty it stays empty
-                // for this instance.
-                if (GetValidElements().Length <= 0)
-                {
-                    isEmptyPage = true;
-                }
+                // The flag follows the current valid elements on every read.
+                isEmptyPage = GetValidElements().Length <= 0;
                 return isEmptyPage;
             }
         }
@@ -679,6 +675,18 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 m_headerObjects = m_headerObjects.OrderBy((x) => x.Item2.Bottom).ToList();
                 m_footerObjects = m_footerObjects.OrderBy((x) => x.Item2.Top).ToList();
 
+                //Rollback changes if reversion is enabled
+                if (UngroupInHFDetection)
+                {
+                    // The header sets are reverted before the footer sets. RevertNonHFObjects
+                    // drops each header set that is also a footer set from the footer list, so
+                    // those sets are regrouped only once. These lists are the scan's own, reverted
+                    // before DetectHeaderFooter replaces them.
+                    RevertNonHFObjects(CDtHFBlock.Header);
+                    RevertNonHFObjects(CDtHFBlock.Footer);
+                    RevertSharedNonHFObjects();
+                }
+
                 //Perform the detection again
                 hfDetectionState = HFDetectionState.NoDetectionPerformed;
                 // Forcing NoDetectionPerformed makes DetectHeaderFooter run instead of returning
@@ -686,19 +694,6 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 resDetection = DetectHeaderFooter();
 
                 retVal = resDetection;
-
-                //Rollback changes if reversion is enabled
-                if (UngroupInHFDetection)
-                {
-                    // The header sets are reverted before the footer sets. RevertNonHFObjects
-                    // drops each header set that is also a footer set from the footer list, so
-                    // those sets are regrouped only once. These lists are the ones left by
-                    // DetectHeaderFooter, or the scan's own lists when detection returned before
-                    // replacing them.
-                    RevertNonHFObjects(CDtHFBlock.Header);
-                    RevertNonHFObjects(CDtHFBlock.Footer);
-                    RevertSharedNonHFObjects();
-                }
 
                 return resDetection;
             }
@@ -1388,6 +1383,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                                 while (ungroupedObjects.Length == 1 && ungroupInfo.ObjectType == EditObjectType.Group)
                                 {                                    
                                     ungroupedObjects = objIF.UngroupObjects(pageIdx, new int[] { docIdx1 },false);
+                                    ungroupInfo = new CDtObjectInformation(docIdx1, this.originalPdf, pageIdx, false);
                                 }
                             }
                         }
@@ -1943,6 +1939,9 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                     //Revert Shared Objects
                     RevertSharedNonHFObjects();
+
+                    headerElements = ResolveCurrentElements(headerElements);
+                    footerElements = ResolveCurrentElements(footerElements);
                 }
 
                 //Evaluate Page HF Existence
@@ -1986,6 +1985,19 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             finally
             {
             }
+        }
+
+        /// <summary>
+        /// Maps the target objects to the matching instances in the current object list.
+        /// </summary>
+        /// <param name="targets"></param>
+        /// <returns></returns>
+        private IList<CDtObjectInformation> ResolveCurrentElements(IList<CDtObjectInformation> targets)
+        {
+            if (targets == null) return null;
+
+            var elements = GetElements();
+            return targets.Select((x) => IndexOf(x)).Where((x) => x >= 0).Select((x) => elements[x]).ToArray();
         }
 
         /// <summary>
