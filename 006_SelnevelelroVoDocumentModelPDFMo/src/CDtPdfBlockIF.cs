@@ -1010,8 +1010,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     // While previous checks determine blank page. Search for possible H/F after set
                     while (fBlankPage && m_dstPage < lastIdx)
                     {
-                        RemoveNestedGroup(m_dstPage);
                         SetDestPage();
+                        RemoveNestedGroup(m_dstPage);
                         fBlankPage = IsBlankPage(m_dstPage);
 
                         // Report progress while merging blank pages
