@@ -298,7 +298,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelIF.MergeObjectLayout
                     IDictionary<int, int> destPageIndexList;
                     // Once copies were terminated, the remaining copies have moved down and the
                     // terminated ones carry -1, so the recalculated table gives their current
-                    // indices. Otherwise the copies are still where duplicateTargetPages put them.
+                    // indices. Otherwise copiedPagesInfo holds the copies' current indices, since
+                    // controlTerminatePages updates it when it fails after terminating copies.
                     // If duplication itself failed, copiedPagesInfo is still the empty dictionary,
                     // because that method removed its own copies.
                     if(null != revisedResult)
@@ -484,6 +485,10 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelIF.MergeObjectLayout
                 revisedResult = calculateRevisedMergeInfo(i_result
                                                         , i_targetPageIndexTable
                                                         , terminatedPageIndexList);
+                foreach (KeyValuePair<int, int> revisedPage in revisedResult.TargetPageIndexTable)
+                {
+                    i_targetPageIndexTable[revisedPage.Key] = revisedPage.Value;
+                }
                 // The catch and the finally both build the recalculated table from the copies
                 // terminated so far. This flag keeps the finally from building it a second time
                 // after the catch has run.
@@ -1144,7 +1149,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelIF.MergeObjectLayout
 
             if (null != i_deletePageNumberIndexPairList)
             {
-                foreach (CDtNumberIndexPair deletePageNumberIndexPair in i_deletePageNumberIndexPairList)
+                foreach (CDtNumberIndexPair deletePageNumberIndexPair in i_deletePageNumberIndexPairList.Reverse())
                 {
                     // 削除したページはPDFオブジェクトを削除した分は再挿入すればPDF状態はロールバック可能
                     // UndoRedo情報に詰めてあるページは余白詰め結果の余白削除で削除されてるページ
