@@ -226,7 +226,7 @@ namespace Selnevel.elroVo.TaskTray.Gadget
                     //BottomRoght
                     list[i].Corner = CornerType.BottomRight;
                 }
-                else
+                else if (!TopLeft && !TopRight)
                 {
                     //No Corner
                     list[i].Corner = CornerType.None;
