@@ -1591,7 +1591,7 @@ namespace Selnevel.elroVo.TaskTray.Gadget
 
             // There is no prompt when the other gadget would lose all its printers. Otherwise
             // there is one prompt per shared printer, with a separate message for faxes.
-            bool isAllChanged = !i_gadget.PrinterList.All( x => i_newPrinters.Any(y => y.PrinterName.Equals(x.PrinterName, StringComparison.OrdinalIgnoreCase)));
+            bool isAllChanged = i_gadget.PrinterList.All( x => i_newPrinters.Any(y => y.PrinterName.Equals(x.PrinterName, StringComparison.OrdinalIgnoreCase)));
             if (result.Count() > 0 && !isAllChanged)
             {
                 foreach (CDtPrinterData printer in result)
