@@ -3388,6 +3388,12 @@ namespace Selnevel.elroVo.TaskTray.Gadget
                     return result;
                 }
 
+                if (firstWarningFileIndex < 0)
+                {
+                    Utilities.ShowMessageBox(this, "MG_GDT_0008", new[] { "GDT30501" });
+                    return result;
+                }
+
                 DtImportResult firstResult = i_errorList[firstWarningFileIndex].Result;
                 s_logger.LogComment(65535u, "i_errorList[{0}].Result=[{1}]", firstWarningFileIndex.ToString(CultureInfo.InvariantCulture), firstResult.ToString());
                 if (firstResult == DtImportResult.ArgumentError)
