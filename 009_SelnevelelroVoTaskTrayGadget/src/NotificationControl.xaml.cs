@@ -145,7 +145,8 @@ namespace Selnevel.elroVo.TaskTray.Gadget
 
             if (m_onGuide)
             {
-                // Inlines.Add appends, so showing the same control twice repeats the guide text.
+                // Inlines.Add appends, so the old guide text is cleared first.
+                hyperLinkGuide.Inlines.Clear();
                 hyperLinkGuide.Inlines.Add(i_thirdMessage);
             }
 
