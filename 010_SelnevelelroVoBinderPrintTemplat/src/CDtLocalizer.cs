@@ -210,8 +210,8 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
 
                 // There are no null checks here. A null compatible settings object or a null
                 // dictionary surfaces as an exception inside the first getter that uses it.
-                // s_isAutoPaperOrient is not assigned, so the getters see the value left by the
-                // last GetSettingStrings call, or true if there has been none.
+                // s_isAutoPaperOrient is cleared below, so the getters use the stored settings
+                // whatever the last GetSettingStrings call passed.
                 lock (s_lockObject)
                 {
                     s_printSettings = i_compatiblePrintSettings;
@@ -220,9 +220,10 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                     // reference until the next call to this method.
                     s_latestPrintSettings = i_latestPrintSettings;
                     s_templateAttributeSettingsStrings = i_templateAttributeSettingsStrings;
-                    // Compatible output always uses the non-preset resource keys, whatever the
-                    // last preview call passed.
+                    // Compatible output always uses the non-preset, non-auto-orient resource
+                    // keys, whatever the last preview call passed.
                     s_isPreset = false;
+                    s_isAutoPaperOrient = false;
 
                     // This list is separate from the preview list and is also built once. It uses
                     // different getters for paper size, fit-to-printable-area and staple, and a
