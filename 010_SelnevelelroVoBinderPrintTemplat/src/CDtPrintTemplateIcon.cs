@@ -165,16 +165,20 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                 #region serialize for image
 
                 // Add Image to XML document
-                var stream = this.Image.StreamSource;
-                // Image must be set, and its StreamSource must report a Length and accept seeking.
-                var buffer = new byte[stream.Length];
-                // Decoding may have moved the stream position, so it is rewound before the bytes
-                // are copied.
-                stream.Position = 0;
-                // The checked cast throws OverflowException for a stream longer than int.MaxValue
-                // bytes.
-                stream.Read(buffer, 0, checked((int)stream.Length));
-                xml += CDtXmlSerializer.ToXml(XML_ELEMENTNAME_IMAGE, buffer);
+                var stream = this.Image != null ? this.Image.StreamSource : null;
+                // Without an image stream the optional Image element is omitted. A StreamSource
+                // must report a Length and accept seeking.
+                if (stream != null)
+                {
+                    var buffer = new byte[stream.Length];
+                    // Decoding may have moved the stream position, so it is rewound before the bytes
+                    // are copied.
+                    stream.Position = 0;
+                    // The checked cast throws OverflowException for a stream longer than int.MaxValue
+                    // bytes.
+                    stream.Read(buffer, 0, checked((int)stream.Length));
+                    xml += CDtXmlSerializer.ToXml(XML_ELEMENTNAME_IMAGE, buffer);
+                }
 
                 #endregion
             }
