@@ -177,7 +177,7 @@ namespace Selnevel.elroVo.Common.DMImageLib
         {
             if( null == i_fontFamily || null == i_win32Name )
             {
-                return System.Windows.FontStyles.Italic;
+                return System.Windows.FontStyles.Normal;
             }
             return GetNormalStyle( GetWin32Typefaces( i_fontFamily, i_win32Name ) );
         }
