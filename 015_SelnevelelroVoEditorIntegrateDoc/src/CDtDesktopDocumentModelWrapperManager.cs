@@ -515,6 +515,10 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentModel
                         foundKey.Key.DocumentFilePath = i_saveFilePath;
                         foundKey.Key.LibraryPath = i_saveLibraryPath;
                         foundKey.Key.T4DocumentID = i_t4DocumentID;
+                        foreach (CDtWrapperKeyData otherKey in this.m_wrapperList.Keys.Where(x => x.Equals(foundKey.Key)).ToList())
+                        {
+                            this.m_wrapperList.Remove(otherKey);
+                        }
                         this.m_wrapperList.Add(foundKey.Key, io_wrapper);
                     }
                     else if(newKeyData != null)
