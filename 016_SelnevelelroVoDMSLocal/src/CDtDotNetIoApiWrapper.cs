@@ -1159,6 +1159,10 @@ namespace Selnevel.elroVo.DMS.Local
 			// 開けない場合はStreamコピーを行わない。
 			if (fs == FileShare.None)
 			{
+				if (i_destFileStream != null)
+				{
+					i_destFileStream.Dispose();
+				}
 				// FileDeleteWrap throws when the destination is missing, because GetAttributes
 				// fails first. Every exception here is therefore ignored, and the copy below
 				// overwrites any remaining file.
@@ -1342,6 +1346,10 @@ namespace Selnevel.elroVo.DMS.Local
 			{
 				//セキュリティエラー
 			}
+			catch (System.UnauthorizedAccessException)
+			{
+				// アクセス拒否
+			}
 			catch (System.IO.IOException)
 			{
 				// 指定のファイルを開くことができませんでした→Readを拒否されている場合
@@ -1360,6 +1368,10 @@ namespace Selnevel.elroVo.DMS.Local
 			catch (System.Security.SecurityException)
 			{
 				// セキュリティエラー
+			}
+			catch (System.UnauthorizedAccessException)
+			{
+				// アクセス拒否
 			}
 			catch (System.IO.IOException)
 			{
