@@ -290,8 +290,9 @@ namespace Selnevel.elroVo.DMS.Local
             List<CDtRecycleBinItem> allResult = (List<CDtRecycleBinItem>)GetRecycleBinItems();
             IList<CDtRecycleBinItem> result = null;
             // With 500 items and i_maxCount 300: the first call returns items 0-299 with key
-            // "300", and the second call returns 200 items with key null. The key must not exceed
-            // the item count, or GetRange rejects the range.
+            // "300", and the second call returns 200 items with key null. A key beyond the item
+            // count gives an empty final page.
+            if (startIndex > allResult.Count) { startIndex = allResult.Count; }
             if (allResult.Count <= startIndex + i_maxCount)/* last */
             {
                 result = allResult.GetRange(startIndex, allResult.Count - startIndex);
