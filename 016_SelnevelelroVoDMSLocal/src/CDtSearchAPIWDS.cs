@@ -1737,7 +1737,7 @@ namespace Selnevel.elroVo.DMS.Local
                 i_adjustRow["IIDMS.DateCreatedTicks"] = GetRoundTicks(dateCreated);
             }
 
-            if (i_adjustRow["System.DateModified"] != null)
+            if (!(i_adjustRow["System.DateModified"] is DBNull))
             {
                 DateTime dateModified = (DateTime)i_adjustRow["System.DateModified"];
                 i_adjustRow["IIDMS.DateModifiedTicks"] = GetRoundTicks(dateModified);
@@ -1859,7 +1859,7 @@ namespace Selnevel.elroVo.DMS.Local
                                     // io_docTable has the same URL followed by ".iwx".
                                     foreach (DataRow match in io_docTable.Select("System.ItemUrl='" + Injection((String)row["System.ItemUrl"]) + iwx + "'"))
                                     {
-                                        if ((match["System.ItemUrl"] as string).StartsWith(Injection((String)row["System.ItemUrl"]) + iwx, StringComparison.OrdinalIgnoreCase))
+                                        if ((match["System.ItemUrl"] as string).StartsWith((String)row["System.ItemUrl"] + iwx, StringComparison.OrdinalIgnoreCase))
                                         {
                                             // Copying the file columns, ItemUrl included, turns
                                             // the .iwx hit row into a row for its main file.
