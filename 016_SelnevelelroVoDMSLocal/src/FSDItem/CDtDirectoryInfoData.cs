@@ -105,9 +105,10 @@ namespace Selnevel.elroVo.DMS.Local.FSDItem
                 // The file is read at most once per instance. A loaded m_iwz is returned as
                 // cached, and after a failed load m_iwzLoadError stops any retry, so later calls
                 // return null without touching the disk.
+                CDtFolderIwz iwz = null;
                 try
                 {
-                    m_iwz = new CDtFolderIwz(m_iwzFile.FullName);
+                    m_iwz = iwz = new CDtFolderIwz(m_iwzFile.FullName);
                     m_iwz.OpenFile(DtIwzFileOpenMode.Read);
 
                     //try getting iwz file informations.
@@ -134,13 +135,13 @@ namespace Selnevel.elroVo.DMS.Local.FSDItem
                     try
                     {
                         // It is Loaded memory by copy, original item file data closes.
-                        if (m_iwz != null)
+                        if (iwz != null)
                         {
                             // CloseFile does nothing once the file is closed, so repeating it
-                            // after a normal load is harmless. catchException clears m_iwz, so
-                            // after a caught failure this branch is skipped. It still closes the
-                            // file when an exception of another type is on its way out.
-                            m_iwz.CloseFile();
+                            // after a normal load is harmless. The local reference outlives
+                            // catchException clearing m_iwz, so the file is also closed after a
+                            // caught failure, and when an exception of another type is on its way out.
+                            iwz.CloseFile();
                         }
                     }
                     catch (IOException e)
