@@ -487,6 +487,21 @@ namespace Selnevel.elroVo.DMS.Local.FSDItem
             // Records the error, blocks any retry and drops the partly loaded sidecar.
             RaisedException = ex;
             m_iwzLoadError = true;
+            if (m_iwz != null)
+            {
+                try
+                {
+                    m_iwz.CloseFile();
+                }
+                catch (IOException)
+                {
+                    Debug.Assert(false);
+                }
+                catch (ObjectDisposedException)
+                {
+                    Debug.Assert(false);
+                }
+            }
             m_iwz = null;
         }
 
