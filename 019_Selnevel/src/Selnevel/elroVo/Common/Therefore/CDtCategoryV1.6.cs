@@ -186,6 +186,7 @@ namespace Selnevel.elroVo.Common.Therefore
             {
                 Action<TheServer> action = (TheServer thereforeServer) =>
                 {
+                    bool fileCreated = false;
                     try
                     {
                         doc = new TheDocument();
@@ -245,6 +246,7 @@ namespace Selnevel.elroVo.Common.Therefore
 
                                 try
                                 {
+                                    fileCreated = true;
                                     using (FileStream fs = new FileStream(destinationFilePath, FileMode.Create, FileAccess.Write))
                                     {
                                         ms.WriteTo(fs);
@@ -288,9 +290,9 @@ namespace Selnevel.elroVo.Common.Therefore
                     finally
                     {
                         DocumentDispose(doc);
-                        // Any failure inside the job deletes the file at destinationFilePath, and
+                        // A failure after the file is created deletes the file at destinationFilePath, and
                         // delete errors are only logged.
-                        if (errorOccured)
+                        if (errorOccured && fileCreated)
                         {
                             // 途中で失敗したらダウンロード済みのファイルを削除
                             try
