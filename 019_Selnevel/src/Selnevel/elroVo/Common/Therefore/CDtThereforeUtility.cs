@@ -212,7 +212,10 @@ namespace Selnevel.elroVo.Common.Therefore {
                 string localAppThereforeDirectoryPath = CIwAppEnvironment.GetLocalAppDataPath( THEREFORE_DIRECTORY );
 
                 // If i_deleteDirectory is not included in the designated folder, exception occurs.
-                if( !i_deleteDirectoryPath.StartsWith( localAppThereforeDirectoryPath, StringComparison.OrdinalIgnoreCase ) ) {
+                string fullDeletePath = Path.GetFullPath( i_deleteDirectoryPath ).TrimEnd( Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar );
+                string fullThereforePath = Path.GetFullPath( localAppThereforeDirectoryPath ).TrimEnd( Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar );
+                if( !string.Equals( fullDeletePath, fullThereforePath, StringComparison.OrdinalIgnoreCase )
+                  && !fullDeletePath.StartsWith( fullThereforePath + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase ) ) {
                     throw new ArgumentException( MS_PARAMETER_PATH_DELETEAPATH_ERROR );
                 }
 
