@@ -459,20 +459,26 @@ namespace Selnevel.elroVo.Common.Therefore
             string MethodName = MethodBase.GetCurrentMethod().Name;
             debugLogger.MethodEnter(MethodName);
 
+            List<Worker> currentList = workerList;
+            if (currentList == null)
+            {
+                debugLogger.MethodLeave(MethodName);
+                return;
+            }
             debugLogger.Information(
                 3758096386u,
-                "[Stop WorderThread (Before)] WorkerThread Count. [{0}]", workerList.Count);
+                "[Stop WorderThread (Before)] WorkerThread Count. [{0}]", currentList.Count);
             try
             {
                 // If the lock is not free within 10 s, this tick does nothing and the next one
                 // tries again.
-                if (true == Monitor.TryEnter(workerList, GET_LOCK_TIMEOUT))
+                if (true == Monitor.TryEnter(currentList, GET_LOCK_TIMEOUT))
                 {
                     try
                     {
                         // Never prunes below the minimum. With min 1 and 1 worker, the tick
                         // returns at once.
-                        if (workerList.Count <= THREAD_COUNT_MIN)
+                        if (workerList == null || workerList.Count <= THREAD_COUNT_MIN)
                         {
                             return;
                         }
@@ -517,7 +523,7 @@ namespace Selnevel.elroVo.Common.Therefore
                     }
                     finally
                     {
-                        Monitor.Exit(workerList);
+                        Monitor.Exit(currentList);
                     }
                 }
             }
@@ -525,7 +531,7 @@ namespace Selnevel.elroVo.Common.Therefore
             {
                 debugLogger.Information(
                     3758096386u,
-                    "[Stop WorkerThread (After)] WorkerThread Count. [{0}]", workerList.Count);
+                    "[Stop WorkerThread (After)] WorkerThread Count. [{0}]", currentList.Count);
                 debugLogger.MethodLeave(MethodName);
             }
         }
