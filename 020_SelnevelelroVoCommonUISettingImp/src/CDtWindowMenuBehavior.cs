@@ -247,9 +247,9 @@ namespace Selnevel.elroVo.CommonUI.SettingImportExport
             }
             else
             {
-                // With the bit set, XOR clears it. For example, 0x00030000 ^ 0x00010000 =
+                // AND with the complement clears the bit. For example, 0x00030000 & ~0x00010000 =
                 // 0x00020000.
-                result = style ^ i_windowStyle;
+                result = style & ~i_windowStyle;
             }
 
             // The style is written back only when it changed. A return of 0 is logged as a failed
