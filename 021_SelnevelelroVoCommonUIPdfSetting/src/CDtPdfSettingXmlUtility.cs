@@ -261,7 +261,16 @@ namespace Selnevel.elroVo.CommonUI.PdfSettingDialog
                     foreach ( XmlNode child in element.ChildNodes )
                     {
                         XmlNode propertyNode = child.Attributes.GetNamedItem( PDF_XMLNODE_PROPERTY );
-                        child.Attributes.GetNamedItem( PDF_XMLNODE_VALUE ).Value = getDataFromProperty( propertyNode.Value, xmlData );
+                        if ( propertyNode == null )
+                        {
+                            continue;
+                        }
+                        XmlNode valueNode = child.Attributes.GetNamedItem( PDF_XMLNODE_VALUE );
+                        if ( valueNode == null )
+                        {
+                            valueNode = child.Attributes.Append( element.OwnerDocument.CreateAttribute( PDF_XMLNODE_VALUE ) );
+                        }
+                        valueNode.Value = getDataFromProperty( propertyNode.Value, xmlData );
                         if(originalItemChildNodeList.ContainsKey(propertyNode.Value))
                         {
                             originalItemChildNodeList.Remove(propertyNode.Value);
