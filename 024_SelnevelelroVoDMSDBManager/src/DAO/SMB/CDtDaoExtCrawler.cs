@@ -174,8 +174,8 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB
             this.m_sel.Parameters.Limit = 300;
             Collection<CDtInsertExtendedInfs.Param> needExts;
 
-            // Offset is never set in this loop. The loop ends only when the select returns no rows
-            // or the crawler is stopped.
+            // Offset is never set in this loop. The loop ends when the select returns no rows, when
+            // a page stores no rows, or when the crawler is stopped.
             do
             {
                 // ここで拡張情報未処理のアイテムを取得する。
@@ -187,7 +187,12 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB
                 {
                     break;
                 }
-                count += insertExtendeds(con, needExts);
+                int stored = insertExtendeds(con, needExts);
+                count += stored;
+                if (stored <= 0)
+                {
+                    break;
+                }
             } while (this.IsStop != true);
             s_log.LogComment(LogLevel.Trace, "{0}, {1} NotProcessed result={2}", this.DbName, this.GetType().Name, count);
             return count;
