@@ -57,6 +57,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB
                 }
             } catch (Exception e) {
                 s_log.LogErrorException(e);
+                iRet = -1;
             } finally {
                 s_log.LogLocalFunctionEnd(a_myName, "DbName : {0}", this.DbName);
             }
