@@ -94,6 +94,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB
             }  catch (Exception e) {
                 // Exceptions are logged and swallowed; the caller only sees the return value.
                 s_log.LogErrorException(e);
+                ret = -1;
             }
             finally {
                 s_log.LogLocalFunctionEnd(a_myName, "DbName : {0}, data count : {1}", DbName,a_name);
@@ -175,9 +176,9 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB
                     }
                 }
             } catch (Exception e) {
-                // Logged and swallowed. ret keeps its value, so an error after a successful check
-                // still returns 0.
+                // Logged and swallowed. Any error returns -1.
                 s_log.LogErrorException(e);
+                ret = -1;
             }
             finally {
                 s_log.LogLocalFunctionEnd(a_myName, "DbName : {0}, data count : {1}", DbName, a_name);
