@@ -114,7 +114,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB
                         // deleted through m_delete instead of being renamed.
                         if (checkIsInExcludeFolder(con, Parameters.NewPath, Parameters.RootPath))
                         {
-                            m_delete.Parameters.Path = Parameters.NewPath;
+                            m_delete.Parameters.Path = oldPath;
 
                             ret = InternalExecuteInnerCmd(con, m_delete);
                         }
