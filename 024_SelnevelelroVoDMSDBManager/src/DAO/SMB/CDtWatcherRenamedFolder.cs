@@ -46,7 +46,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB
                 )
                 .Append(CDtCreateFolderTable.Columns.EncodedAbsLocation)
             )
-            .Append("@like_old2")
+            .Append("@like_old2 ESCAPE '!'")
             .Append(";")
             .ToString();
 
@@ -137,9 +137,17 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB
             // Path.Combine gives C:\a\% for C:\a. The LIKE therefore matches only rows beneath the
             // folder, not the folder itself (already handled by the first statement) and not a
             // sibling such as C:\ab.
-            dbParameters[idx++].Value = Path.Combine(Parameters.OldPath, "%");
+            dbParameters[idx++].Value = Path.Combine(EscapeLike(Parameters.OldPath), "%");
 
             s_logger.LogDbParameters(GetType().Name, dbParameters);
+        }
+
+        /// <summary>
+        /// LIKE の特殊文字をエスケープ文字 '!' でエスケープする。
+        /// </summary>
+        private static string EscapeLike(string value)
+        {
+            return value.Replace("!", "!!").Replace("%", "!%").Replace("_", "!_");
         }
 
         #endregion //Methods
