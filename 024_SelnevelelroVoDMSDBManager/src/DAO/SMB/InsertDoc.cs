@@ -204,6 +204,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB
                 result.FileLeafName = r.GetString(i++);
                 result.Name = r.GetString(i++);
                 result.FileExtension = r.GetString(i++);
+                result.FileAttributes = r.GetInt32(i++);
                 result.FileSize = r.GetInt64(i++);
                 result.Created = r.GetInt64(i++);
                 result.Modified = r.GetInt64(i++);
@@ -219,7 +220,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB
                     result.TotalPages = r.GetInt64(i++);
                 }
                 else { i++; }
-                result.EncodedAbsLocation = r.GetString(i++);
+                result.EncodedAbsLocation = r.GetString(r.FieldCount - 1);
             }
 
             return result;
