@@ -466,14 +466,13 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler
                             // " 0 ". If it was joined by OR, the trailing " OR 0 " (six
                             // characters) is cut off, so "A OR B" on a folder search reduces to
                             // "A".
-                            if (Regex.IsMatch(i_stb.ToString(), " OR 0 $"))
+                            if (nLoop == searchValue.Count - 1 && Regex.IsMatch(i_stb.ToString(), " OR 0 $"))
                             {
                                 // Delete the SQL statements when it is in conjunction with OR. 
                                 i_stb.Remove(i_stb.Length - 6, 6);
                             }
-                            // Stops processing this list level. Any terms after the first
-                            // non-folder condition in the same list are not appended.
-                            break;
+                            // Processing continues with the next term of this list level.
+                            continue;
                         }
                     }
 
