@@ -143,7 +143,7 @@ namespace Selnevel.elroVo.DMS.DBManager.SMB
                     while (wait())
                     {
                         m_ctl.Execute(m_crawle);
-                        if (m_crawle.IsComplete || !isStop())
+                        if (m_crawle.IsComplete || isStop())
                         {
                             break;
                         }
