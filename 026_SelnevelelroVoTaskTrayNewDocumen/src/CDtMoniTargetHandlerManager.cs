@@ -249,7 +249,7 @@ namespace Selnevel.elroVo.TaskTray.NewDocumentArrival.MonitorTargetManager
         {
             get
             {
-                return DEFAULTMAXNUMTARGETS;
+                return Selnevel.elroVo.TaskTray.NewDocumentArrival.Common.CDtMonitorTargetCountManager.DEFAULT_MAX_TARGETS;
             }
         }
 
