@@ -356,6 +356,11 @@ namespace Selnevel.elroVo.JobManager.Import
         {
             uint historyID = getHistoryID(i_filterPropertyName);
 
+            if (i_jobHistory.Properties.ContainsKey(historyID) == false)
+            {
+                return false;
+            }
+
             return compareValue(i_filterPropertyName, i_filterPropertyValue, i_jobHistory.Properties[historyID]);
         }
 
@@ -743,9 +748,10 @@ namespace Selnevel.elroVo.JobManager.Import
                 if (i_itemKey == CDtCabinetItemConstants.FAX_SendTime)
                 {
                     // Both sides are converted to UTC before comparing, and a filter equal to
-                    // DateTime.MinValue never matches. Both values must be boxed DateTime;
-                    // anything else fails the cast, which is logged, and false is returned.
-                    DateTime itemValue = ((DateTime)i_itemValue).ToUniversalTime();
+                    // DateTime.MinValue never matches. The filter value may be a DateTime or text
+                    // that parses as one, and the history value must be a boxed DateTime;
+                    // anything else fails the conversion, which is logged, and false is returned.
+                    DateTime itemValue = Convert.ToDateTime(i_itemValue, CultureInfo.InvariantCulture).ToUniversalTime();
                     DateTime histValue = ((DateTime)i_historyValue).ToUniversalTime();
                     if (itemValue.CompareTo(DateTime.MinValue) != 0 && itemValue.CompareTo(histValue) == 0)
                     {
