@@ -563,10 +563,14 @@ namespace Selnevel.elroVo.JobManager.Import
 
                                 // Job info is built even when upload is disabled. In that case the
                                 // entry is only recorded locally.
-                                target = CDtFaxSendHistoryConverter.ConvertToJobInfo(historyItem);
-                                target = mergeMultiJobInfo(target);
-                                foreach (CDtFaxSendJobInfo item3 in target)
+                                IList<CDtFaxSendJobInfo> jobInfos = mergeMultiJobInfo(CDtFaxSendHistoryConverter.ConvertToJobInfo(historyItem));
+                                if (target == null)
                                 {
+                                    target = new List<CDtFaxSendJobInfo>();
+                                }
+                                foreach (CDtFaxSendJobInfo item3 in jobInfos)
+                                {
+                                    target.Add(item3);
                                     CDtImporterConstants.Logger.LogComment(2u, "{0}::: ::: jobInfo=[{1}]", methodName, item3.ToFullString());
                                     if (item3.FaxCommStateList != null && item3.FaxCommStateList.Count > 0)
                                     {
