@@ -350,7 +350,7 @@ namespace Selnevel.elroVo.JobManager.Import
                                         // PreservationError, the stored protocol is 2 or 3, and
                                         // the communication used protocol 1 or 3. In every other
                                         // case the stored value stays.
-                                        if (jobInfo.JobState == DtJobState.PreservationError || (faxProtocolList[index] != 2 && faxProtocolList[index] != 3) || (commInfo.FaxProtocol != 1 && commInfo.FaxProtocol != 3))
+                                        if (jobInfo.JobState == DtJobState.PreservationError || faxProtocolList == null || (faxProtocolList[index] != 2 && faxProtocolList[index] != 3) || (commInfo.FaxProtocol != 1 && commInfo.FaxProtocol != 3))
                                         {
                                             break;
                                         }
