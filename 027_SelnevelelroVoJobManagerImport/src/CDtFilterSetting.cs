@@ -314,7 +314,10 @@ namespace Selnevel.elroVo.JobManager.Import
                                         pluginProperty.Order = orderType;
                                     }
                                     XmlNode pathAttribute = childNode2.Attributes.GetNamedItem(NODE_PLUGIN_PATH);
-                                    pluginProperty.PluginPath = pathAttribute.InnerText;
+                                    if (pathAttribute != null)
+                                    {
+                                        pluginProperty.PluginPath = pathAttribute.InnerText;
+                                    }
                                 }
                                 // An entry without attributes is still added with a null
                                 // PluginPath, which LoadPlugIn then skips.
