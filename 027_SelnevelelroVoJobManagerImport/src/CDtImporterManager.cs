@@ -1215,6 +1215,12 @@ namespace Selnevel.elroVo.JobManager.Import
                                 m_importer.CancelAsync();
                                 isBusy = true;
                             }
+                            // On the owner thread, pending owner work such as a waiting
+                            // ImportJobEvent call is processed so the importer can finish.
+                            if (m_ownerDispatcher != null && m_ownerDispatcher.CheckAccess())
+                            {
+                                m_ownerDispatcher.Invoke(DispatcherPriority.Background, new Action(delegate { }));
+                            }
                         }
                         if (isBusy)
                         {
