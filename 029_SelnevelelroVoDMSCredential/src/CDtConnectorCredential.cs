@@ -1374,13 +1374,14 @@ namespace Selnevel.elroVo.DMS.Credential
 			if ( !capability.AcceptIPAddress )
 			{
 				// The server reported that it does not accept this address. A message with code
-				// 080 is shown and the connect fails. Connected has already been set by connectBy
-				// and is not reset here.
+				// 080 is shown and the connect fails. Connected, already set by connectBy, is
+				// reset here.
 				CDtMessageData messageInfo = CDtLibraryUIWrapper.GetMessageData( "MG_FLV_0079", new object[]
 				{
 					getMessagePrefix() + "080"
 				} );
 				presenter.ShowMessage( messageInfo, m_ownerWindow );
+				Connected = false;
 				// thrown exception.
 				throw new CDtLibraryConnectionException(
 					"This URL cannot be connected because it is not registered in the alternative access mapping of the shared library server. " );
