@@ -252,11 +252,10 @@ namespace Selnevel.iW.Wrapper.CPDFL.ThreadManaged
                 }
                 catch (InvalidOperationException e)
                 {
-                    // Only InvalidOperationException is allowed to leave the finalizer. In .NET an
-                    // exception escaping a finalizer ends the process. Every other exception is
-                    // logged and absorbed by the catch below.
+                    // In .NET an exception escaping a finalizer ends the process, so this one is
+                    // logged and absorbed like every other exception below.
                     CIwDefines.LOGGER.LogErrorException(e);
-                    throw;
+                    CIwDefines.LOGGER.LogWarning("{0}を吸収しました", e.GetType().FullName);
                 }
                 catch (Exception except)
                 {
@@ -312,7 +311,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.ThreadManaged
                     if (i_disposing)
                     {
                         // Nothing is dispatched when the document was detached or never set. In
-                        // that case the thread's count is not lowered on this path either.
+                        // that case only the thread's count is lowered.
                         if (m_managedDocument != null && _thread != null)
                         {
                             // The managed Dispose runs on the worker like every other call on the
@@ -340,6 +339,10 @@ namespace Selnevel.iW.Wrapper.CPDFL.ThreadManaged
                             // when the managed Dispose failed.
                             _thread.DecrementRefCount();
                             CIwCommon.verifyWrapperException(wrapperException);
+                        }
+                        else if (_thread != null)
+                        {
+                            _thread.DecrementRefCount();
                         }
                     }
                 }
