@@ -203,7 +203,7 @@ namespace Selnevel.elroVo.DMS.SMB
                     {
                         // An abandoned mutex counts as acquired by this thread, so that exception
                         // is ignored.
-                        mutex.WaitOne(0, false);
+                        mutex.WaitOne();
                     }
                     catch (AbandonedMutexException)
                     { }
@@ -766,8 +766,12 @@ namespace Selnevel.elroVo.DMS.SMB
         public void Delete()
         {
             Mutex mutex = null;
+            bool isLocked = false;
             try
             {
+                // this is locked before the mutex, in the order RecycleBinDirectoryInfo takes them,
+                // because Clear below locks this while the mutex is held.
+                Monitor.Enter(this, ref isLocked);
                 s_logger.LogFunctionStart(this.GetType().Name + "." + CIwLogger.GetMethodName(), null);
                 // ごみ箱を管理しているフォルダ
                 CDtDirectoryInfo rootDirectoryInfo = new CDtDirectoryInfo(RECYCLEBIN_ALL_FOLDER_PATH);
@@ -784,7 +788,7 @@ namespace Selnevel.elroVo.DMS.SMB
                 mutex = new Mutex(false, MUTEX_NAME);
                 try
                 {
-                    mutex.WaitOne(0, false);
+                    mutex.WaitOne();
                 }
                 catch (AbandonedMutexException)
                 { }
@@ -906,6 +910,10 @@ namespace Selnevel.elroVo.DMS.SMB
                 // The field is cleared so the next use of RecycleBinDirectoryInfo runs initialize
                 // again instead of pointing at the removed slot.
                 this.m_recycleBinDirectoryInfo = null;
+                if (isLocked)
+                {
+                    Monitor.Exit(this);
+                }
                 s_logger.LogFunctionEnd(this.GetType().Name + "." + CIwLogger.GetMethodName(), null);
             }
         }
@@ -951,7 +959,12 @@ namespace Selnevel.elroVo.DMS.SMB
             // With 25 items and i_maxCount 10, a null key gives items 0–9 and key "10", then items
             // 10–19 and key "20", then items 20–24 with the key set to null, which marks the end.
             // The key is an index into the list as reloaded on each call, so items added or
-            // removed between calls shift the pages.
+            // removed between calls shift the pages. A key beyond the item count gives an empty
+            // final page.
+            if (startIndex > allItems.Count)
+            {
+                startIndex = allItems.Count;
+            }
             if (allItems.Count <= (startIndex + i_maxCount))
             {
                 resultItems = allItems.GetRange(startIndex, allItems.Count - startIndex);
