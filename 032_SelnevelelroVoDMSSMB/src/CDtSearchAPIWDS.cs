@@ -1320,7 +1320,7 @@ namespace Selnevel.elroVo.DMS.SMB
         i_adjustRow.SetField<long>("IIDMS.DateCreatedTicks", getRoundTicks(date));
       }
 
-      if (i_adjustRow["System.DateModified"] != null)
+      if (!(i_adjustRow["System.DateModified"] is DBNull))
       {
         DateTime date = (DateTime)i_adjustRow["System.DateModified"];
         i_adjustRow.SetField<long>("IIDMS.DateModifiedTicks", getRoundTicks(date));
