@@ -121,6 +121,7 @@ namespace Selnevel.elroVo.Common.Utility
 			StreamReader sr = null;
 			StreamWriter sw = null;
 			StreamWriter sw2 = null;
+			FileAttributes? orgAttributes = null;
 			try
 			{
 				// Tests real access by reading the file, appending a test line, then rewriting the
@@ -132,13 +133,13 @@ namespace Selnevel.elroVo.Common.Utility
 				}
 
 				//属性情報の退避
-				FileAttributes orgAttributes = File.GetAttributes(i_filePath);
+				orgAttributes = File.GetAttributes(i_filePath);
 				//属性情報クリア
 				SetAttributesWrap(i_filePath, FileAttributes.Normal);
 
 				// Read, append and rewrite all use this one encoding, so the text goes through a
 				// single encoding.
-				Encoding enc = Encoding.GetEncoding("utf-16LE");
+				Encoding enc = Encoding.GetEncoding("iso-8859-1");
 
 
 				if (string.IsNullOrEmpty(i_filePath))
@@ -147,7 +148,7 @@ namespace Selnevel.elroVo.Common.Utility
 				}
 
 				//ファイル読み込み(子ファイルの書込み可能チェックを行うため、読込むのみのチェックが必要)
-				sr = new StreamReader(i_filePath, enc);
+				sr = new StreamReader(i_filePath, enc, false);
 				// The whole content is kept in memory so it can be written back after the append
 				// test.
 				string str = sr.ReadToEnd();
@@ -167,7 +168,7 @@ namespace Selnevel.elroVo.Common.Utility
 				sw2 = null;
 
 				//属性情報を退避情報で復元
-				SetAttributesWrap(i_filePath, orgAttributes);
+				SetAttributesWrap(i_filePath, orgAttributes.Value);
 
 				// Reached only after the attributes were cleared, the writes succeeded and the
 				// saved attributes were set back.
@@ -214,6 +215,11 @@ namespace Selnevel.elroVo.Common.Utility
 				if (sw2 != null)
 				{
 					sw2.Close();
+				}
+
+				if (orgAttributes.HasValue)
+				{
+					SetAttributesWrap(i_filePath, orgAttributes.Value);
 				}
 			}
 
@@ -280,8 +286,14 @@ namespace Selnevel.elroVo.Common.Utility
 
 				// Rules are checked in document order and the first failure returns false.
 				// Elements with other names leave the result unchanged.
-				foreach (XmlElement childElement in xmlNodeFileName)
+				foreach (XmlNode childNode in xmlNodeFileName)
 				{
+					XmlElement childElement = childNode as XmlElement;
+					if (childElement == null)
+					{
+						continue;
+					}
+
 					if (childElement.Name.Equals("format"))
 					{
 						isEnableFileName = canIdentifyXmlElement(childElement, fileName, extension);
