@@ -1310,12 +1310,12 @@ namespace Selnevel.elroVo.Common.Utility
                 XmlNode choiceXmlNode = null;
                 XmlNode decimalXmlNode = null;
                 // For each section the last matching child wins. index.string is used only with
-                // exactly one child node; otherwise the string rules keep their current values.
+                // at least one child node; otherwise the string rules keep their current values.
                 foreach (XmlNode childNode in node.ChildNodes)
                 {
                     if ("index.string".Equals(childNode.Name))
                     {
-                        if (1 == childNode.ChildNodes.Count)
+                        if (0 < childNode.ChildNodes.Count)
                         {
                             stringXmlNode = childNode;
                         }
