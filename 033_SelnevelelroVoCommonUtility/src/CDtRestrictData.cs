@@ -249,7 +249,7 @@ namespace Selnevel.elroVo.Common.Utility {
                 // A title limit of zero or below falls back to the index property limit, so title
                 // 0 and index 255 gives 255. That field is only set when the rule set has an index
                 // section.
-                if (restrictTitleMaxLength <= 0) {
+                if (restrictTitleMaxLength <= 0 && m_documentIndexPropertyRules != null) {
                     restrictTitleMaxLength = m_documentIndexPropertyRules.MaxLength;
                 }
 
@@ -308,7 +308,10 @@ namespace Selnevel.elroVo.Common.Utility {
         public void ExtendPropertyCheck(IList<CDtItemProperty> extendProperties) {
             try {
                 m_logger.LogFunctionStart(GetType().Name + "." + CIwLogger.GetMethodName("ExtendPropertyCheck"));
-                m_documentIndexPropertyRules.canUseExtendProperty(extendProperties);
+                // Without an index section there are no index rules to check against.
+                if (m_documentIndexPropertyRules != null) {
+                    m_documentIndexPropertyRules.canUseExtendProperty(extendProperties);
+                }
             } catch (Exception e) {
                 m_logger.LogErrorException(e);
                 throw;
