@@ -288,7 +288,7 @@ namespace Selnevel.elroVo.JobManager.Trace
                     }
                     else
                     {
-                        CDtTracerConstants.Logger.LogError("get2Response.StatusCode=[{0}] at [{1}]", get2Response.StatusCode.ToString(CultureInfo.InvariantCulture));
+                        CDtTracerConstants.Logger.LogError("get2Response.StatusCode=[{0}] at [{1}]", get2Response.StatusCode.ToString(CultureInfo.InvariantCulture), i_objHandle.ToString(CultureInfo.InvariantCulture));
                     }
                 }
                 else
