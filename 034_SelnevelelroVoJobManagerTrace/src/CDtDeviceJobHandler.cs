@@ -278,12 +278,16 @@ namespace Selnevel.elroVo.JobManager.Trace
                 {
                     CDtTracerConstants.Logger.LogErrorException(ex);
                     // Only a timeout gets one retry, after 500 ms. An exception from the retry is
-                    // not caught here and reaches the caller. Other socket errors are only logged.
+                    // not caught here and reaches the caller. Other socket errors are logged and rethrown.
                     if (ex.SocketErrorCode == SocketError.TimedOut)
                     {
                         CDtTracerConstants.Logger.LogComment(CDtTracerConstants.DEBUG_LEVEL_2, "GetUdpResponse retry start. ex=[{0}]", ex.Message);
                         Thread.Sleep(500);
                         response = (CpcaListObjects2)listObject2.GetUdpResponse(CpcaIdTypeMap.OperationMap, i_ipAddress);
+                    }
+                    else
+                    {
+                        throw;
                     }
                 }
 
