@@ -477,7 +477,7 @@ namespace Selnevel.elroVo.JobManager.Trace
             finally
             {
                 CDtTracerConstants.Logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "IsUpdated=[{0}]",
-                    m_LogReasource.IsUpdated.ToString());
+                    (m_LogReasource != null) ? m_LogReasource.IsUpdated.ToString() : "null");
             }
         }
 
