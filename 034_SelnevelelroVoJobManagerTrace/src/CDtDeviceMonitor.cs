@@ -250,12 +250,14 @@ namespace Selnevel.elroVo.JobManager.Trace {
 			} catch (Exception e) {
 				CDtTracerConstants.Logger.LogErrorException(e);
 			} finally {
-				// Cleared whenever the worker ends. Only the printer-name path loads them again,
-				// on its next poll.
-				m_ipAddress = null;
-				m_deviceModel = DtDeviceModel.None;
-				m_snmpCommunityName = null;
-				m_snmpDeviceIndex = 0;
+				// Cleared when the worker ends in printer-name mode, which loads them again on its
+				// next poll. An address-built monitor keeps them so it can be started again.
+				if (!string.IsNullOrEmpty(m_printerName)) {
+					m_ipAddress = null;
+					m_deviceModel = DtDeviceModel.None;
+					m_snmpCommunityName = null;
+					m_snmpDeviceIndex = 0;
+				}
 
 				CDtTracerConstants.Logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "."
 						+ MethodBase.GetCurrentMethod().Name);
