@@ -275,7 +275,8 @@ namespace Selnevel.elroVo.JobManager.Trace
                 // to, at the listener port.
                 IPEndPoint endPoint
                     = new IPEndPoint( new IPAddress( ( ( IPEndPoint )udpClient.Client.LocalEndPoint ).Address.GetAddressBytes() ),
-                                      DEFAULT_EVENT_PORT_IPV4 );
+                                      ( ( IPEndPoint )udpClient.Client.LocalEndPoint ).AddressFamily == AddressFamily.InterNetworkV6
+                                      ? DEFAULT_EVENT_PORT_IPV6 : DEFAULT_EVENT_PORT_IPV4 );
 
                 // Address Family
                 CpcaID.EndpointFamily endPointFamily = endPoint.AddressFamily == AddressFamily.InterNetwork
@@ -368,6 +369,11 @@ namespace Selnevel.elroVo.JobManager.Trace
                 }
 
                 udpClient.Close();
+
+                if ( statusCode != 0 )
+                {
+                    throw new SocketException();
+                }
             }
             finally
             {
