@@ -794,7 +794,7 @@ namespace Selnevel.elroVo.JobManager.Trace
                                     // The completion time is the latest destination end. For
                                     // example, a start of 10:00:00 with a duration of 90 s gives
                                     // 10:01:30. With no destinations it stays DateTime.MinValue.
-                                    DateTime time = faxCommInfo.CommTime.StartTime.Add(faxCommInfo.CommTime.Time);
+                                    DateTime time = (faxCommInfo.CommTime != null) ? faxCommInfo.CommTime.StartTime.Add(faxCommInfo.CommTime.Time) : DateTime.MinValue;
                                     if (time > jobCompleteTime)
                                     {
                                         jobCompleteTime = time;
