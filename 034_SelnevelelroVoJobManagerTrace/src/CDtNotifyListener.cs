@@ -386,6 +386,7 @@ namespace Selnevel.elroVo.JobManager.Trace
                     {
                         CDtTracerConstants.Logger.LogComment(2,
                         "Not notification target. faxResult.Class=[{0}]", faxResult.Class.ToString((IFormatProvider)CultureInfo.InvariantCulture));
+                        return;
                     }
 
                     CDtFaxCommInfo commInfo = new CDtFaxCommInfo();
