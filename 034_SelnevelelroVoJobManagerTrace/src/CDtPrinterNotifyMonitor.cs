@@ -382,6 +382,7 @@ namespace Selnevel.elroVo.JobManager.Trace
         /// <param name="i_handle">The EventWaitHandle object.</param>
         private void monitorPrinterNotify(object i_handle)
         {
+            bool isSignalled = false;
             try
             {
                 CDtTracerConstants.Logger.LogLocalFunctionStart(
@@ -394,6 +395,7 @@ namespace Selnevel.elroVo.JobManager.Trace
                 initialize();
 
                 (i_handle as EventWaitHandle).Set();
+                isSignalled = true;
 
                 // Dispatcher.Run pumps the actions posted by AddPrinter, RemovePrinter and
                 // shutdown, and keeps this thread alive until shutdown aborts it.
@@ -411,6 +413,10 @@ namespace Selnevel.elroVo.JobManager.Trace
             catch (Exception e)
             {
                 CDtTracerConstants.Logger.LogErrorException(e);
+                if (!isSignalled)
+                {
+                    (i_handle as EventWaitHandle).Set();
+                }
             }
             finally
             {
