@@ -36,7 +36,8 @@ namespace Selnevel.elroVo.JobManager.Trace
                     string targetPrinter = null;
                     foreach (CDtJobInfoBase job in trackingJobList)
                     {
-                        if (string.IsNullOrEmpty(targetPrinterList.Find(delegate(string printer) { return printer.Equals(job.PrinterName, StringComparison.OrdinalIgnoreCase); })))
+                        if (!string.IsNullOrEmpty(job.PrinterName) &&
+                            string.IsNullOrEmpty(targetPrinterList.Find(delegate(string printer) { return printer.Equals(job.PrinterName, StringComparison.OrdinalIgnoreCase); })))
                         {
                             targetPrinter = job.PrinterName;
                             break;
@@ -154,13 +155,19 @@ namespace Selnevel.elroVo.JobManager.Trace
                                                                                     }
                                                                                     finally
                                                                                     {
-                                                                                        // Each spooler job object is disposed after it is
-                                                                                        // examined.
-                                                                                        jobInfo.Dispose();
+                                                                                        // Spooler job objects are disposed once every
+                                                                                        // tracking job has been compared with them.
                                                                                     }
                                                                                 }
                                                                             }
                                                                             ++count;
+                                                                        }
+                                                                        foreach (PrintSystemJobInfo spoolerJob in jobInfoCollection)
+                                                                        {
+                                                                            if (spoolerJob != null)
+                                                                            {
+                                                                                spoolerJob.Dispose();
+                                                                            }
                                                                         }
                                                                     }
                                                                 }
