@@ -121,11 +121,11 @@ namespace Selnevel.elroVo.CPCA.Common
             }
             // The handle list has no size of its own in the structure, so it is sized from the
             // bytes left over. Example: a DataLength of 28 leaves 12 bytes, which is three 4-byte
-            // handles.
+            // handles. A zero length (a reply with no body) gives an empty handle list.
             if (HEADER_SIZE != DataLength)
             {
                 ((CpcaListObjects2RxData)Data).SetDataSize(
-                    (UInt16)(DataLength - HEADER_SIZE));
+                    (UInt16)((DataLength > HEADER_SIZE) ? (DataLength - HEADER_SIZE) : 0));
             }
         }
 
