@@ -210,6 +210,11 @@ namespace Selnevel.elroVo.Browser.Output.Application
                 // The icon info is written before DialogResult is set, so the caller reads the
                 // updated values once ShowDialog returns.
                 this.updateIconInfo();
+                if (false != this.m_userImageButton.IsChecked
+                    && null == this.m_iconInfo.UserImagePath)
+                {
+                    return;
+                }
                 this.DialogResult = true;
                 this.Close();
             }
