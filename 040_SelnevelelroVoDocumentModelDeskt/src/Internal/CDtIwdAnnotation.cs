@@ -277,6 +277,24 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 		}
 
 		/// <summary>
+		/// 指定したアンマネージデータを構造体に変換し、アンマネージデータを解放する
+		/// </summary>
+		/// <param name="i_ptr">readStreamData で取得したデータ</param>
+		/// <param name="i_type">変換先の型</param>
+		/// <returns>変換した構造体</returns>
+		private static object ptrToStructureAndFree(IntPtr i_ptr, Type i_type)
+		{
+			try
+			{
+				return Marshal.PtrToStructure(i_ptr, i_type);
+			}
+			finally
+			{
+				Marshal.FreeHGlobal(i_ptr);
+			}
+		}
+
+		/// <summary>
 		/// 指定したファイルからアノテーションのインデックス情報を取得する
 		/// </summary>
 		/// <param name="i_indexFilePath">読み込むインデックスファイルのパス</param>
@@ -293,7 +311,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 			{
 				// InteropServices 用のアンマネージセクションの確保・解放とマネージセクションの変換を行っています。
 				DT_INDEX_FILEHEADER index_filehdr =
-					(DT_INDEX_FILEHEADER)Marshal.PtrToStructure(
+					(DT_INDEX_FILEHEADER)ptrToStructureAndFree(
 						readStreamData(stream, Marshal.SizeOf(typeof(DT_INDEX_FILEHEADER))),
 						typeof(DT_INDEX_FILEHEADER));
 				// 読み込んだ値のチェック
@@ -317,7 +335,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 						{
 							// InteropServices 用のアンマネージセクションの確保・解放とマネージセクションの変換を行っています。
 							DT_INDEX_RECORD index_record =
-								(DT_INDEX_RECORD)Marshal.PtrToStructure(
+								(DT_INDEX_RECORD)ptrToStructureAndFree(
 									readStreamData(stream, Marshal.SizeOf(typeof(DT_INDEX_RECORD))),
 									typeof(DT_INDEX_RECORD));
 							if (index_filehdr.FileVersion == 10000)
@@ -358,7 +376,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 			{
 				// ファイルヘッダー本体取得
 				// InteropServices 用のアンマネージセクションの確保・解放とマネージセクションの変換を行っています。
-				data_filehdr = (DT_DATA_FILEHEADER)Marshal.PtrToStructure(
+				data_filehdr = (DT_DATA_FILEHEADER)ptrToStructureAndFree(
 					readStreamData(stream, Marshal.SizeOf(typeof(DT_DATA_FILEHEADER))),
 					typeof(DT_DATA_FILEHEADER));
 				// 読み込んだ値のチェック
@@ -383,7 +401,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 						// InteropServices 用のアンマネージセクションの確保・解放とマネージセクションの変換を行っています。
 						// 指定されたサイズ分、読み込めなかった場合はストリームの長さの例外
 						DT_OBJECT_HEADER object_header =
-							(DT_OBJECT_HEADER)Marshal.PtrToStructure(
+							(DT_OBJECT_HEADER)ptrToStructureAndFree(
 								readStreamData(stream, buff.Length),
 								typeof(DT_OBJECT_HEADER));
 						// オブジェクトデータのインデックス情報を取得
@@ -435,7 +453,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 					CDtDefines.LOGGER.LogError(MethodBase.GetCurrentMethod().Name, null, null);
 					throw new InvalidDataException();
 				}
-				DT_OBJECT_COMMON objectCommon = (DT_OBJECT_COMMON)Marshal.PtrToStructure(objectCommonPtr, typeof(DT_OBJECT_COMMON));
+				DT_OBJECT_COMMON objectCommon = (DT_OBJECT_COMMON)ptrToStructureAndFree(objectCommonPtr, typeof(DT_OBJECT_COMMON));
 				// オブジェクトバージョンけん制チェック
 				if (isCompatibleObjectVersion(objectCommon.Version))
 				{
@@ -642,7 +660,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 				// InteropServices 用のアンマネージセクションの確保・解放とマネージセクションの変換を行っています。
 				// 指定されたサイズ分、読み込めなかった場合はストリームの長さの例外
 				DT_PM_TEXT_W objectAnnounceInfo =
-					(DT_PM_TEXT_W)Marshal.PtrToStructure(
+					(DT_PM_TEXT_W)ptrToStructureAndFree(
 						readStreamData(i_stream, announceSize), 
 						announceType);
 				objectAnnounceInfo.Frame = normalizeRect(objectAnnounceInfo.Frame);
@@ -657,7 +675,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 				// InteropServices 用のアンマネージセクションの確保・解放とマネージセクションの変換を行っています。
 				// 指定されたサイズ分、読み込めなかった場合はストリームの長さの例外
 				DT_PM_TEXT_A objectAnnounceInfo =
-					(DT_PM_TEXT_A)Marshal.PtrToStructure(
+					(DT_PM_TEXT_A)ptrToStructureAndFree(
 						readStreamData(i_stream, announceSize),
 						announceType);
 				objectAnnounceInfo.Frame = normalizeRect(objectAnnounceInfo.Frame);
@@ -697,7 +715,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 				int announceSize = Marshal.SizeOf(announceType);
 				// InteropServices 用のアンマネージセクションの確保・解放とマネージセクションの変換を行っています。
 				DT_PM_MEMO_W objectAnnounceInfo =
-					(DT_PM_MEMO_W)Marshal.PtrToStructure(
+					(DT_PM_MEMO_W)ptrToStructureAndFree(
 						readStreamData(i_stream, announceSize),
 						announceType);
 				objectAnnounceInfo.Frame = normalizeRect(objectAnnounceInfo.Frame);
@@ -711,7 +729,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 				int announceSize = Marshal.SizeOf(announceType);
 				// InteropServices 用のアンマネージセクションの確保・解放とマネージセクションの変換を行っています。
 				DT_PM_MEMO_A objectAnnounceInfo =
-					(DT_PM_MEMO_A)Marshal.PtrToStructure(
+					(DT_PM_MEMO_A)ptrToStructureAndFree(
 						readStreamData(i_stream, announceSize),
 						announceType);
 				objectAnnounceInfo.Frame = normalizeRect(objectAnnounceInfo.Frame);
@@ -751,7 +769,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 				int announceSize = Marshal.SizeOf(announceType);
 				// InteropServices 用のアンマネージセクションの確保・解放とマネージセクションの変換を行っています。
 				DT_PM_MARKER_W objectAnnounceInfo =
-					(DT_PM_MARKER_W)Marshal.PtrToStructure(
+					(DT_PM_MARKER_W)ptrToStructureAndFree(
 						readStreamData(i_stream, announceSize),
 						announceType);
 				objectAnnounceInfo.Frame = normalizeRect(objectAnnounceInfo.Frame);
@@ -765,7 +783,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 				int announceSize = Marshal.SizeOf(announceType);
 				// InteropServices 用のアンマネージセクションの確保・解放とマネージセクションの変換を行っています。
 				DT_PM_MARKER_A objectAnnounceInfo =
-					(DT_PM_MARKER_A)Marshal.PtrToStructure(
+					(DT_PM_MARKER_A)ptrToStructureAndFree(
 						readStreamData(i_stream, announceSize),
 						announceType);
 				objectAnnounceInfo.Frame = normalizeRect(objectAnnounceInfo.Frame);
@@ -805,7 +823,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 				int announceSize = Marshal.SizeOf(announceType);
 				// InteropServices 用のアンマネージセクションの確保・解放とマネージセクションの変換を行っています。
 				DT_PM_LINE_W objectAnnounceInfo =
-					(DT_PM_LINE_W)Marshal.PtrToStructure(
+					(DT_PM_LINE_W)ptrToStructureAndFree(
 						readStreamData(i_stream, announceSize),
 						announceType);
 				io_objectRecordList.Add(i_objectCommon.Id, objectAnnounceInfo);
@@ -818,7 +836,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 				int announceSize = Marshal.SizeOf(announceType);
 				// InteropServices 用のアンマネージセクションの確保・解放とマネージセクションの変換を行っています。
 				DT_PM_LINE_A objectAnnounceInfo =
-					(DT_PM_LINE_A)Marshal.PtrToStructure(
+					(DT_PM_LINE_A)ptrToStructureAndFree(
 						readStreamData(i_stream, announceSize),
 						announceType);
 				io_objectRecordList.Add(i_objectCommon.Id, objectAnnounceInfo);
@@ -857,7 +875,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 				int announceSize = Marshal.SizeOf(announceType);
 				// InteropServices 用のアンマネージセクションの確保・解放とマネージセクションの変換を行っています。
 				DT_PM_RECT_W objectAnnounceInfo =
-					(DT_PM_RECT_W)Marshal.PtrToStructure(
+					(DT_PM_RECT_W)ptrToStructureAndFree(
 						readStreamData(i_stream, announceSize),
 						announceType);
 				objectAnnounceInfo.Frame = normalizeRect(objectAnnounceInfo.Frame);
@@ -871,7 +889,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 				int announceSize = Marshal.SizeOf(announceType);
 				// InteropServices 用のアンマネージセクションの確保・解放とマネージセクションの変換を行っています。
 				DT_PM_RECT_A objectAnnounceInfo =
-					(DT_PM_RECT_A)Marshal.PtrToStructure(
+					(DT_PM_RECT_A)ptrToStructureAndFree(
 						readStreamData(i_stream, announceSize),
 						announceType);
 				objectAnnounceInfo.Frame = normalizeRect(objectAnnounceInfo.Frame);
@@ -911,7 +929,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 				int announceSize = Marshal.SizeOf(announceType);
 				// InteropServices 用のアンマネージセクションの確保・解放とマネージセクションの変換を行っています。
 				DT_PM_ROUNDRECT_W objectAnnounceInfo =
-					(DT_PM_ROUNDRECT_W)Marshal.PtrToStructure(
+					(DT_PM_ROUNDRECT_W)ptrToStructureAndFree(
 						readStreamData(i_stream, announceSize),
 						announceType);
 				objectAnnounceInfo.Frame = normalizeRect(objectAnnounceInfo.Frame);
@@ -925,7 +943,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 				int announceSize = Marshal.SizeOf(announceType);
 				// InteropServices 用のアンマネージセクションの確保・解放とマネージセクションの変換を行っています。
 				DT_PM_ROUNDRECT_A objectAnnounceInfo =
-					(DT_PM_ROUNDRECT_A)Marshal.PtrToStructure(
+					(DT_PM_ROUNDRECT_A)ptrToStructureAndFree(
 						readStreamData(i_stream, announceSize),
 						announceType);
 				objectAnnounceInfo.Frame = normalizeRect(objectAnnounceInfo.Frame);
@@ -965,7 +983,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 				int announceSize = Marshal.SizeOf(announceType);
 				// InteropServices 用のアンマネージセクションの確保・解放とマネージセクションの変換を行っています。
 				DT_PM_CIRCLE_W objectAnnounceInfo =
-					(DT_PM_CIRCLE_W)Marshal.PtrToStructure(
+					(DT_PM_CIRCLE_W)ptrToStructureAndFree(
 						readStreamData(i_stream, announceSize),
 						announceType);
 				objectAnnounceInfo.Frame = normalizeRect(objectAnnounceInfo.Frame);
@@ -979,7 +997,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 				int announceSize = Marshal.SizeOf(announceType);
 				// InteropServices 用のアンマネージセクションの確保・解放とマネージセクションの変換を行っています。
 				DT_PM_CIRCLE_A objectAnnounceInfo =
-					(DT_PM_CIRCLE_A)Marshal.PtrToStructure(
+					(DT_PM_CIRCLE_A)ptrToStructureAndFree(
 						readStreamData(i_stream, announceSize),
 						announceType);
 				objectAnnounceInfo.Frame = normalizeRect(objectAnnounceInfo.Frame);
@@ -1019,7 +1037,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 				int announceSize = Marshal.SizeOf(announceType);
 				// InteropServices 用のアンマネージセクションの確保・解放とマネージセクションの変換を行っています。
 				DT_PM_IMAGE_W objectAnnounceInfo =
-					(DT_PM_IMAGE_W)Marshal.PtrToStructure(
+					(DT_PM_IMAGE_W)ptrToStructureAndFree(
 						readStreamData(i_stream, announceSize),
 						announceType);
 				objectAnnounceInfo.Frame = normalizeRect(objectAnnounceInfo.Frame);
@@ -1034,7 +1052,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 				int announceSize = Marshal.SizeOf(announceType);
 				// InteropServices 用のアンマネージセクションの確保・解放とマネージセクションの変換を行っています。
 				DT_PM_IMAGE_A objectAnnounceInfo =
-					(DT_PM_IMAGE_A)Marshal.PtrToStructure(
+					(DT_PM_IMAGE_A)ptrToStructureAndFree(
 						readStreamData(i_stream, announceSize),
 						announceType);
 				objectAnnounceInfo.Frame = normalizeRect(objectAnnounceInfo.Frame);
@@ -1076,7 +1094,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 				int announceSize = Marshal.SizeOf(announceType);
 				// InteropServices 用のアンマネージセクションの確保・解放とマネージセクションの変換を行っています。
 				DT_PM_RECTMASK_W objectAnnounceInfo =
-					(DT_PM_RECTMASK_W)Marshal.PtrToStructure(
+					(DT_PM_RECTMASK_W)ptrToStructureAndFree(
 						readStreamData(i_stream, announceSize),
 						announceType);
 				objectAnnounceInfo.Frame = normalizeRect(objectAnnounceInfo.Frame);
@@ -1090,7 +1108,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 				int announceSize = Marshal.SizeOf(announceType);
 				// InteropServices 用のアンマネージセクションの確保・解放とマネージセクションの変換を行っています。
 				DT_PM_RECTMASK_A objectAnnounceInfo =
-					(DT_PM_RECTMASK_A)Marshal.PtrToStructure(
+					(DT_PM_RECTMASK_A)ptrToStructureAndFree(
 						readStreamData(i_stream, announceSize),
 						announceType);
 				objectAnnounceInfo.Frame = normalizeRect(objectAnnounceInfo.Frame);
@@ -1130,7 +1148,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 				int announceSize = Marshal.SizeOf(announceType);
 				// InteropServices 用のアンマネージセクションの確保・解放とマネージセクションの変換を行っています。
 				DT_PM_CIRCLEMASK_W objectAnnounceInfo =
-					(DT_PM_CIRCLEMASK_W)Marshal.PtrToStructure(
+					(DT_PM_CIRCLEMASK_W)ptrToStructureAndFree(
 						readStreamData(i_stream, announceSize),
 						announceType);
 				objectAnnounceInfo.Frame = normalizeRect(objectAnnounceInfo.Frame);
@@ -1144,7 +1162,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 				int announceSize = Marshal.SizeOf(announceType);
 				// InteropServices 用のアンマネージセクションの確保・解放とマネージセクションの変換を行っています。
 				DT_PM_CIRCLEMASK_A objectAnnounceInfo =
-					(DT_PM_CIRCLEMASK_A)Marshal.PtrToStructure(
+					(DT_PM_CIRCLEMASK_A)ptrToStructureAndFree(
 						readStreamData(i_stream, announceSize),
 						announceType);
 				objectAnnounceInfo.Frame = normalizeRect(objectAnnounceInfo.Frame);
@@ -1184,7 +1202,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 				int announceSize = Marshal.SizeOf(announceType);
 				// InteropServices 用のアンマネージセクションの確保・解放とマネージセクションの変換を行っています。
 				DT_PM_WATERMARK_TEXT_W objectAnnounceInfo =
-					(DT_PM_WATERMARK_TEXT_W)Marshal.PtrToStructure(
+					(DT_PM_WATERMARK_TEXT_W)ptrToStructureAndFree(
 						readStreamData(i_stream, announceSize),
 						announceType);
 				io_objectRecordList.Add(i_objectCommon.Id, objectAnnounceInfo);
@@ -1197,7 +1215,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 				int announceSize = Marshal.SizeOf(announceType);
 				// InteropServices 用のアンマネージセクションの確保・解放とマネージセクションの変換を行っています。
 				DT_PM_WATERMARK_TEXT_A objectAnnounceInfo =
-					(DT_PM_WATERMARK_TEXT_A)Marshal.PtrToStructure(
+					(DT_PM_WATERMARK_TEXT_A)ptrToStructureAndFree(
 						readStreamData(i_stream, announceSize),
 						announceType);
 				io_objectRecordList.Add(i_objectCommon.Id, objectAnnounceInfo);
@@ -1236,7 +1254,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 				int announceSize = Marshal.SizeOf(announceType);
 				// InteropServices 用のアンマネージセクションの確保・解放とマネージセクションの変換を行っています。
 				DT_PM_WATERMARK_IMAGE_W objectAnnounceInfo =
-					(DT_PM_WATERMARK_IMAGE_W)Marshal.PtrToStructure(
+					(DT_PM_WATERMARK_IMAGE_W)ptrToStructureAndFree(
 						readStreamData(i_stream, announceSize),
 						announceType);
 				objectAnnounceInfo.SourceFilePath = Path.Combine(m_rootFolder, objectAnnounceInfo.SourceFilePath);
@@ -1250,7 +1268,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 				int announceSize = Marshal.SizeOf(announceType);
 				// InteropServices 用のアンマネージセクションの確保・解放とマネージセクションの変換を行っています。
 				DT_PM_WATERMARK_IMAGE_A objectAnnounceInfo =
-					(DT_PM_WATERMARK_IMAGE_A)Marshal.PtrToStructure(
+					(DT_PM_WATERMARK_IMAGE_A)ptrToStructureAndFree(
 						readStreamData(i_stream, announceSize),
 						announceType);
 				objectAnnounceInfo.SourceFilePath = Path.Combine(m_rootFolder, objectAnnounceInfo.SourceFilePath);
@@ -1290,7 +1308,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 				int announceSize = Marshal.SizeOf(announceType);
 				// InteropServices 用のアンマネージセクションの確保・解放とマネージセクションの変換を行っています。
 				DT_PM_HEADER_W objectAnnounceInfo =
-					(DT_PM_HEADER_W)Marshal.PtrToStructure(
+					(DT_PM_HEADER_W)ptrToStructureAndFree(
 						readStreamData(i_stream, announceSize),
 						announceType);
 				io_objectRecordList.Add(i_objectCommon.Id, objectAnnounceInfo);
@@ -1303,7 +1321,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 				int announceSize = Marshal.SizeOf(announceType);
 				// InteropServices 用のアンマネージセクションの確保・解放とマネージセクションの変換を行っています。
 				DT_PM_HEADER_A objectAnnounceInfo =
-					(DT_PM_HEADER_A)Marshal.PtrToStructure(
+					(DT_PM_HEADER_A)ptrToStructureAndFree(
 						readStreamData(i_stream, announceSize),
 						announceType);
 				io_objectRecordList.Add(i_objectCommon.Id, objectAnnounceInfo);
@@ -1342,7 +1360,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 				int announceSize = Marshal.SizeOf(announceType);
 				// InteropServices 用のアンマネージセクションの確保・解放とマネージセクションの変換を行っています。
 				DT_PM_FOOTER_W objectAnnounceInfo =
-					(DT_PM_FOOTER_W)Marshal.PtrToStructure(
+					(DT_PM_FOOTER_W)ptrToStructureAndFree(
 						readStreamData(i_stream, announceSize),
 						announceType);
 				io_objectRecordList.Add(i_objectCommon.Id, objectAnnounceInfo);
@@ -1355,7 +1373,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 				int announceSize = Marshal.SizeOf(announceType);
 				// InteropServices 用のアンマネージセクションの確保・解放とマネージセクションの変換を行っています。
 				DT_PM_FOOTER_A objectAnnounceInfo =
-					(DT_PM_FOOTER_A)Marshal.PtrToStructure(
+					(DT_PM_FOOTER_A)ptrToStructureAndFree(
 						readStreamData(i_stream, announceSize),
 						announceType);
 				io_objectRecordList.Add(i_objectCommon.Id, objectAnnounceInfo);
@@ -1394,7 +1412,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 				int announceSize = Marshal.SizeOf(announceType);
 				// InteropServices 用のアンマネージセクションの確保・解放とマネージセクションの変換を行っています。
 				DT_PM_TAB_STRING_W objectAnnounceInfo =
-					(DT_PM_TAB_STRING_W)Marshal.PtrToStructure(
+					(DT_PM_TAB_STRING_W)ptrToStructureAndFree(
 						readStreamData(i_stream, announceSize),
 						announceType);
 				io_objectRecordList.Add(i_objectCommon.Id, objectAnnounceInfo);
@@ -1407,7 +1425,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 				int announceSize = Marshal.SizeOf(announceType);
 				// InteropServices 用のアンマネージセクションの確保・解放とマネージセクションの変換を行っています。
 				DT_PM_TAB_STRING_A objectAnnounceInfo =
-					(DT_PM_TAB_STRING_A)Marshal.PtrToStructure(
+					(DT_PM_TAB_STRING_A)ptrToStructureAndFree(
 						readStreamData(i_stream, announceSize),
 						announceType);
 				io_objectRecordList.Add(i_objectCommon.Id, objectAnnounceInfo);
@@ -1446,7 +1464,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 				int announceSize = Marshal.SizeOf(announceType);
 				// InteropServices 用のアンマネージセクションの確保・解放とマネージセクションの変換を行っています。
 				DT_PM_BORDER_W objectAnnounceInfo =
-					(DT_PM_BORDER_W)Marshal.PtrToStructure(
+					(DT_PM_BORDER_W)ptrToStructureAndFree(
 						readStreamData(i_stream, announceSize),
 						announceType);
 				io_objectRecordList.Add(i_objectCommon.Id, objectAnnounceInfo);
@@ -1459,7 +1477,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 				int announceSize = Marshal.SizeOf(announceType);
 				// InteropServices 用のアンマネージセクションの確保・解放とマネージセクションの変換を行っています。
 				DT_PM_BORDER_A objectAnnounceInfo =
-					(DT_PM_BORDER_A)Marshal.PtrToStructure(
+					(DT_PM_BORDER_A)ptrToStructureAndFree(
 						readStreamData(i_stream, announceSize),
 						announceType);
 				io_objectRecordList.Add(i_objectCommon.Id, objectAnnounceInfo);
@@ -1498,7 +1516,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 				int announceSize = Marshal.SizeOf(announceType);
 				// InteropServices 用のアンマネージセクションの確保・解放とマネージセクションの変換を行っています。
 				DT_PM_EXTRATEXT_W objectAnnounceInfo =
-					(DT_PM_EXTRATEXT_W)Marshal.PtrToStructure(
+					(DT_PM_EXTRATEXT_W)ptrToStructureAndFree(
 						readStreamData(i_stream, announceSize),
 						announceType);
 				io_objectRecordList.Add(i_objectCommon.Id, objectAnnounceInfo);
@@ -1511,7 +1529,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 				int announceSize = Marshal.SizeOf(announceType);
 				// InteropServices 用のアンマネージセクションの確保・解放とマネージセクションの変換を行っています。
 				DT_PM_EXTRATEXT_A objectAnnounceInfo =
-					(DT_PM_EXTRATEXT_A)Marshal.PtrToStructure(
+					(DT_PM_EXTRATEXT_A)ptrToStructureAndFree(
 						readStreamData(i_stream, announceSize),
 						announceType);
 				io_objectRecordList.Add(i_objectCommon.Id, objectAnnounceInfo);
@@ -1550,7 +1568,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 				int announceSize = Marshal.SizeOf(announceType);
 				// InteropServices 用のアンマネージセクションの確保・解放とマネージセクションの変換を行っています。
 				DT_PM_EXTRAIMAGE_W objectAnnounceInfo =
-					(DT_PM_EXTRAIMAGE_W)Marshal.PtrToStructure(
+					(DT_PM_EXTRAIMAGE_W)ptrToStructureAndFree(
 						readStreamData(i_stream, announceSize),
 						announceType);
 				objectAnnounceInfo.SourceFilePath = Path.Combine(m_rootFolder, objectAnnounceInfo.SourceFilePath);
@@ -1564,7 +1582,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 				int announceSize = Marshal.SizeOf(announceType);
 				// InteropServices 用のアンマネージセクションの確保・解放とマネージセクションの変換を行っています。
 				DT_PM_EXTRAIMAGE_A objectAnnounceInfo =
-					(DT_PM_EXTRAIMAGE_A)Marshal.PtrToStructure(
+					(DT_PM_EXTRAIMAGE_A)ptrToStructureAndFree(
 						readStreamData(i_stream, announceSize),
 						announceType);
 				objectAnnounceInfo.SourceFilePath = Path.Combine(m_rootFolder, objectAnnounceInfo.SourceFilePath);
@@ -1604,7 +1622,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 				int announceSize = Marshal.SizeOf(announceType);
 				// InteropServices 用のアンマネージセクションの確保・解放とマネージセクションの変換を行っています。
 				DT_PM_EXTRAFILL_W objectAnnounceInfo =
-					(DT_PM_EXTRAFILL_W)Marshal.PtrToStructure(
+					(DT_PM_EXTRAFILL_W)ptrToStructureAndFree(
 						readStreamData(i_stream, announceSize),
 						announceType);
 				io_objectRecordList.Add(i_objectCommon.Id, objectAnnounceInfo);
@@ -1617,7 +1635,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 				int announceSize = Marshal.SizeOf(announceType);
 				// InteropServices 用のアンマネージセクションの確保・解放とマネージセクションの変換を行っています。
 				DT_PM_EXTRAFILL_A objectAnnounceInfo =
-					(DT_PM_EXTRAFILL_A)Marshal.PtrToStructure(
+					(DT_PM_EXTRAFILL_A)ptrToStructureAndFree(
 						readStreamData(i_stream, announceSize),
 						announceType);
 				io_objectRecordList.Add(i_objectCommon.Id, objectAnnounceInfo);
@@ -1656,7 +1674,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 				int announceSize = Marshal.SizeOf(announceType);
 				// InteropServices 用のアンマネージセクションの確保・解放とマネージセクションの変換を行っています。
 				DT_PM_BLEEDMARK_W objectAnnounceInfo =
-					(DT_PM_BLEEDMARK_W)Marshal.PtrToStructure(
+					(DT_PM_BLEEDMARK_W)ptrToStructureAndFree(
 						readStreamData(i_stream, announceSize),
 						announceType);
 				io_objectRecordList.Add(i_objectCommon.Id, objectAnnounceInfo);
@@ -1669,7 +1687,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 				int announceSize = Marshal.SizeOf(announceType);
 				// InteropServices 用のアンマネージセクションの確保・解放とマネージセクションの変換を行っています。
 				DT_PM_BLEEDMARK_A objectAnnounceInfo =
-					(DT_PM_BLEEDMARK_A)Marshal.PtrToStructure(
+					(DT_PM_BLEEDMARK_A)ptrToStructureAndFree(
 						readStreamData(i_stream, announceSize),
 						announceType);
 				io_objectRecordList.Add(i_objectCommon.Id, objectAnnounceInfo);
@@ -1708,7 +1726,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 				int announceSize = Marshal.SizeOf(announceType);
 				// InteropServices 用のアンマネージセクションの確保・解放とマネージセクションの変換を行っています。
 				DT_PM_FACE_OPTION_W objectAnnounceInfo =
-					(DT_PM_FACE_OPTION_W)Marshal.PtrToStructure(
+					(DT_PM_FACE_OPTION_W)ptrToStructureAndFree(
 						readStreamData(i_stream, announceSize),
 						announceType);
 				io_objectRecordList.Add(i_objectCommon.Id, objectAnnounceInfo);
@@ -1721,7 +1739,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 				int announceSize = Marshal.SizeOf(announceType);
 				// InteropServices 用のアンマネージセクションの確保・解放とマネージセクションの変換を行っています。
 				DT_PM_FACE_OPTION_A objectAnnounceInfo =
-					(DT_PM_FACE_OPTION_A)Marshal.PtrToStructure(
+					(DT_PM_FACE_OPTION_A)ptrToStructureAndFree(
 						readStreamData(i_stream, announceSize),
 						announceType);
 				io_objectRecordList.Add(i_objectCommon.Id, objectAnnounceInfo);
