@@ -50,6 +50,11 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 		private volatile Collection<CDtPreviewBitmapData> m_bitmapDataList;
 
 		/// <summary>
+		/// プレビューイメージ情報排他用オブジェクト
+		/// </summary>
+		private readonly object m_bitmapDataListLock = new object();
+
+		/// <summary>
 		/// イメージ作成スレッド
 		/// </summary>
 		private volatile Thread m_getBitmapDataThread;
@@ -875,6 +880,10 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 								catch (ObjectDisposedException)
 								{
 								}
+								catch (InvalidOperationException)
+								{
+									// 未完了のタスクは完了後の継続処理で破棄される
+								}
 							}
 						}
 
@@ -941,9 +950,12 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 		public void ClearBitmapDataList(bool i_collectGarbage)
 		{
 			// The collection is replaced with a new one, not just emptied.
-			this.m_bitmapDataList.Clear();
-			this.m_bitmapDataList = null;
-			this.m_bitmapDataList = new Collection<CDtPreviewBitmapData>();
+			lock (this.m_bitmapDataListLock)
+			{
+				this.m_bitmapDataList.Clear();
+				this.m_bitmapDataList = null;
+				this.m_bitmapDataList = new Collection<CDtPreviewBitmapData>();
+			}
 
 			// プラグインリソースを破棄する
 			if (i_collectGarbage)
@@ -1549,16 +1561,19 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 						bitmapData.TrimmingOffset = new Vector(-stickyNotePageImageData.StickyNotePageImageBounds.Left, -stickyNotePageImageData.StickyNotePageImageBounds.Top);
 					}
 					
-					this.m_bitmapDataList.Add(bitmapData);
-
-					//追加した場合、10を超えて保持していたら、先頭を削除する
-					if (this.m_bitmapDataList.Count > 10)
+					lock (this.m_bitmapDataListLock)
 					{
-						// Keeps at most ten rendered pages. Adding an eleventh removes the oldest
-						// by insertion order, not the least recently shown. A collection is then
-						// forced to release the dropped bitmap.
-						this.m_bitmapDataList.RemoveAt(0);
-						CDtViewUtility.CollectGarbageCollection();
+						this.m_bitmapDataList.Add(bitmapData);
+
+						//追加した場合、10を超えて保持していたら、先頭を削除する
+						if (this.m_bitmapDataList.Count > 10)
+						{
+							// Keeps at most ten rendered pages. Adding an eleventh removes the oldest
+							// by insertion order, not the least recently shown. A collection is then
+							// forced to release the dropped bitmap.
+							this.m_bitmapDataList.RemoveAt(0);
+							CDtViewUtility.CollectGarbageCollection();
+						}
 					}
 				}
 
@@ -1635,13 +1650,16 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 				CDtDefines.Logger.LogLocalFunctionStart(GetType().Name + "." + CIwLogger.GetMethodName());
 
 				// 指定したページの表示倍率Cacheがあるか
-				foreach (CDtPreviewBitmapData bitmapData in this.m_bitmapDataList)
+				lock (this.m_bitmapDataListLock)
 				{
-					if (bitmapData.PageNumber == i_pageNum)
+					foreach (CDtPreviewBitmapData bitmapData in this.m_bitmapDataList)
 					{
-						if (bitmapData.Magnification == i_zoom)
+						if (bitmapData.PageNumber == i_pageNum)
 						{
-							return bitmapData;
+							if (bitmapData.Magnification == i_zoom)
+							{
+								return bitmapData;
+							}
 						}
 					}
 				}
