@@ -735,7 +735,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                 // 0 and the viewer does not take focus.
                 if (previousShowPreviewDataViewerType != DtPreviewViewerType.Unknown && previousShowPreviewDataViewerType != tempShowPreviewData.PreviewViewerType)
                 {
-                    this.ChangePreviewViewer(tempShowPreviewData.PreviewViewerType, i_selectPages, 0, false);
+                    resultData = this.ChangePreviewViewer(tempShowPreviewData.PreviewViewerType, i_selectPages, 0, false);
                 }
                 else if (DtPreviewViewerType.PagePreview.Equals(tempShowPreviewData.PreviewViewerType))
                 {
