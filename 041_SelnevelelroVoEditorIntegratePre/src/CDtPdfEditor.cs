@@ -2275,6 +2275,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             }
             else
             {
+                wrapper.DocumentUsageMode = currentDocumentUsageMode;
                 wrapper = null;
             }
 
