@@ -59,7 +59,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             }
 
             //表示中のメッセージが閉じられるまで待つ
-            while (s_messageShowingList.Count > 1)
+            while (isWaitingForPreviousMessage(messageData.MessageId + libraryFilePath))
             {
             }
 
@@ -80,6 +80,14 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             }
         }
         
+        private static bool isWaitingForPreviousMessage(string i_key)
+        {
+            lock (s_messageShowingListLock)
+            {
+                return s_messageShowingList.IndexOf(i_key) > 0;
+            }
+        }
+
         private void showMessageWorkerRunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             object[] result = e.Result as object[];
