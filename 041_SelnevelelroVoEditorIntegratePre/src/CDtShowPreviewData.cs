@@ -522,7 +522,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             lock (s_allPageSizeLockObject)
             {
                 // An empty list or an index past the end gives Size.Empty.
-                if ((0 < m_stickyNotePageSize.Count) && (i_pageIndex < m_stickyNotePageSize.Count))
+                if ((0 <= i_pageIndex) && (i_pageIndex < m_stickyNotePageSize.Count))
                 {
                     return m_stickyNotePageSize[i_pageIndex];
                 }
@@ -568,7 +568,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             {
                 // An out-of-range index gives (0, 0), which looks the same as a page actually
                 // placed at the origin.
-                if ((0 < m_pageLocation.Count) && (i_pageIndex < m_pageLocation.Count))
+                if ((0 <= i_pageIndex) && (i_pageIndex < m_pageLocation.Count))
                 {
                     return m_pageLocation[i_pageIndex];
                 }
