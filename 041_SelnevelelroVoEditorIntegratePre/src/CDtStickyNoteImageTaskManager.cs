@@ -275,7 +275,15 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                                 // Blocks the caller while holding the lock until the task ends, so
                                 // once this returns normally no task for the old zoom is still
                                 // running.
-                                item.ExecuteTask.Wait();
+                                try
+                                {
+                                    item.ExecuteTask.Wait();
+                                }
+                                catch (AggregateException ae)
+                                {
+                                    // The task has ended (cancelled or faulted); continue with the rest.
+                                    CDtDefines.Logger.LogComment(LOG_LEVEL, "create 付箋 image task ended with exception. ({0})", ae.InnerException?.Message);
+                                }
 
                                 CDtDefines.Logger.LogComment(LOG_LEVEL, "cancel end create 付箋 image task.");
                             }
