@@ -44,7 +44,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer {
         /// <summary>Gets the hash of the CDtCreateImageData class</summary>
         /// <returns>hash code</returns>
         public override int GetHashCode() {
-            return base.GetHashCode();
+            return unchecked( ( this.ImageIndex.GetHashCode() * 31 ) + this.IsCreateSkip.GetHashCode() );
         }
 
         /// <summary>Image Index.</summary>
