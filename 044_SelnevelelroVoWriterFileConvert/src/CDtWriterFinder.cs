@@ -161,7 +161,7 @@ namespace Selnevel.elroVo.Writer.FileConvert
                                 if (!String.IsNullOrEmpty(printerNameTemp))
                                 {
                                     //ドライバータイプで判定
-                                    if (oneinfo.DriverType == DRIVER_TYPE_DOCUMENT_SYSTEM)
+                                    if (oneinfo.DriverType == DRIVER_TYPE_DOCUMENT_WRITER)
                                     {
                                         //成功
                                         isFind = true;
