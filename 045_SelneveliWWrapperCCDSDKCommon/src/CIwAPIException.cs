@@ -200,6 +200,21 @@ namespace Selnevel.iW.Wrapper.CCDSDK.Common
         }
 
         /// <summary>
+        /// シリアル化されたデータからクラスのインスタンスを初期化する。
+        /// </summary>
+        /// <param name="info">
+        /// [SerializationInfo] シリアル化されたオブジェクトデータ。
+        /// </param>
+        /// <param name="context">
+        /// [StreamingContext]  このシリアル化ストリームのソースと宛先。
+        /// </param>
+        protected CIwAPIException(SerializationInfo info, StreamingContext context)
+          : base(info, context)
+        {
+            _errorCode = (IwReturnCode)info.GetValue("_errorCode", typeof(IwReturnCode));
+        }
+
+        /// <summary>
         /// シリアライズ化するためのメソッド。
         /// </summary>
         /// <param name="info">
