@@ -83,7 +83,8 @@ namespace Selnevel.elroVo.HotFolder.AutoImport
         /// </summary>
         public CDtHotFolderCabinet()
         {
-            // Starts empty. SetProtocolHandler adds one entry per library, and GetProtocolHandler
+            // Starts empty. SetProtocolHandler adds one entry per library whose handler could be
+            // created, and GetProtocolHandler
             // searches the entries in the order they were added.
             this.m_protocolHandlerArray = new ArrayList();
         }
@@ -115,7 +116,10 @@ namespace Selnevel.elroVo.HotFolder.AutoImport
                         // have CanInitialize false. GetProtocolHandler reuses them as they are
                         // until CanInitialize is set back to true.
                         CDtProtocolHandlerData protocolData = this.createProtocolHandlerSet(libData);
-                        this.m_protocolHandlerArray.Add(protocolData);
+                        if (protocolData != null)
+                        {
+                            this.m_protocolHandlerArray.Add(protocolData);
+                        }
                     }
                 }
             }
