@@ -181,6 +181,7 @@ namespace Selnevel.elroVo.CPCA.Common.Packet
                 try
                 {
                     reply = udpCommunication(i_dictionary, i_client);
+                    break;
                 }
                 catch (InvalidDataException)
                 {
@@ -192,7 +193,7 @@ namespace Selnevel.elroVo.CPCA.Common.Packet
                 }
             }
 
-            if (null == reply)
+            if (null == reply && this.FlagRequestReply)
             {
                 throw new InvalidDataException(retryCount.ToString() + " consecutive failures.");
             }
@@ -228,7 +229,7 @@ namespace Selnevel.elroVo.CPCA.Common.Packet
                 break;
             }
 
-            if (null == reply)
+            if (null == reply && this.FlagRequestReply)
             {
                 throw new InvalidDataException(retryCount.ToString() + " consecutive failures.");
             }
@@ -378,6 +379,7 @@ namespace Selnevel.elroVo.CPCA.Common.Packet
 				while (flagContinue | (receiveByte.Length != 0))
 				{
 					int receiveSize = stream.Read(buffer, 0x00, CPCA_PACKET_MAX_SIZE);
+					if (0 == receiveSize) { throw new IOException(); }
 
 					// Accumulates across reads, since one read may hold part of a packet or
 					// several packets.
