@@ -259,8 +259,14 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert
                     break;
                 }
 
-                // The loop only goes on after a full page of 300 and only while no stop is set.
-                ret += insertExtendeds(con, needExts);
+                // The loop only goes on after a full page of 300 that stored at least one row and
+                // only while no stop is set.
+                int stored = insertExtendeds(con, needExts);
+                ret += stored;
+                if (stored <= 0)
+                {
+                    break;
+                }
 
             } while (needExts.Count >= m_sel.Parameters.Limit && !IsStop);
             s_log.LogComment(2u, "{0}, {1} NotProcessed result={2}", DbName, GetType().Name, ret);
