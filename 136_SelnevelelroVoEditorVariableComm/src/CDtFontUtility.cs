@@ -229,7 +229,7 @@ namespace Selnevel.elroVo.Editor.Variable.Common
         /// <returns>OS に備わっている標準書体</returns>
         public static FontStyle GetNormalStyle(FontFamily i_fontFamily, string i_win32Name)
         {
-            FontStyle o = FontStyles.Italic;
+            FontStyle o = FontStyles.Normal;
 
             if (i_fontFamily == null || i_win32Name == null)
             {
