@@ -191,7 +191,12 @@ namespace Selnevel.elroVo.DMS.SMB
 
 		private static void validateOutOfCabinetHasSpecified(string i_cabinetPath, CDtItem i_item)
 		{
-			if (!i_item.Location.StartsWith(i_cabinetPath, StringComparison.OrdinalIgnoreCase)) {
+			// The prefix ends in "/" so a sibling folder sharing the cabinet's name start does not match.
+			string cabinetPrefix = i_cabinetPath.EndsWith("/", StringComparison.OrdinalIgnoreCase)
+				? i_cabinetPath
+				: i_cabinetPath + "/";
+			if (!i_item.Location.StartsWith(cabinetPrefix, StringComparison.OrdinalIgnoreCase)
+				&& !i_item.Location.Equals(i_cabinetPath, StringComparison.OrdinalIgnoreCase)) {
 				throw CDtDMSArgumentException.NewInstance(
 					"Item.Location is out of cabinet scope. CabinetRootLocation=" + i_cabinetPath, i_item.Location, 4);
 			}
