@@ -653,6 +653,11 @@ namespace Selnevel.elroVo.DMS.Fax
                 // sharing mode. In that case the destination is deleted and File.Copy overwrites
                 // it, and the method returns false.
                 if (tryOpenFileResult == FileShare.None) { //ファイルがReadOnlyで開くことができない時は、try-cacth-finallyで WriteBytes をしようとすると Access Denied になる
+                    // The caller's stream holds the destination open, so it is released before
+                    // the destination is deleted and copied over.
+                    if (i_destFileStream != null) {
+                        i_destFileStream.Dispose();
+                    }
                     try {
                         FileDeleteWrap(i_fileSystemDestinationPath);
                     } catch (System.Exception) {
