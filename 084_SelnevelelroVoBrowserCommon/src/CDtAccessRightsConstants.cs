@@ -191,12 +191,12 @@ namespace Selnevel.elroVo.Browser.Common
 
             if (parentNode != null)
             {
-                // foreach casts every child to XmlElement, so a comment or text node inside
-                // fileName throws InvalidCastException.
-                foreach (XmlElement node in parentNode)
+                // Children other than elements, such as comments, are skipped.
+                foreach (XmlNode childNode in parentNode)
                 {
+                    XmlElement node = childNode as XmlElement;
                     //フォルダ最大パス文字数のみチェック
-                    if (node.Name.Equals("length.max") && node.GetAttribute("type").Equals("folder"))
+                    if (node != null && node.Name.Equals("length.max") && node.GetAttribute("type").Equals("folder"))
                     {
                         // Invariant culture keeps parsing independent of the UI locale.
                         // short.Parse throws on non-numeric text or on values outside -32768 to
