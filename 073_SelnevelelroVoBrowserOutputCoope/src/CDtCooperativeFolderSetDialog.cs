@@ -146,9 +146,14 @@ namespace Selnevel.elroVo.Browser.Output.CooperativeFolder
                     return;
                 }
 
-                // m_iconInfo is written only from here, so Cancel or a failed check leaves the
-                // caller's object as it was.
+                // m_iconInfo is written only from here, so Cancel or a failed check above leaves
+                // the caller's object as it was. A user image that fails to load below keeps the
+                // dialog open with the other fields already written.
                 this.updateIconInfo();
+                if (false != this.m_userImageButton.IsChecked && null == m_iconInfo.UserImagePath)
+                {
+                    return;
+                }
 
                 DialogResult = true;
 

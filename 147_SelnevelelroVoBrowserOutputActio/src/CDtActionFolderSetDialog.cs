@@ -109,6 +109,10 @@ namespace Selnevel.elroVo.Browser.Output.ActionFolder
                 // This mutates the caller's icon info object before the dialog closes with a true
                 // result.
                 this.updateIconInfo();
+                if (false != this.m_userImageButton.IsChecked && null == this.m_iconInfo.UserImagePath)
+                {
+                    return;
+                }
 
                 this.DialogResult = true;
                 this.Close();
@@ -828,8 +832,8 @@ namespace Selnevel.elroVo.Browser.Output.ActionFolder
 
                 if (m_userImageButton.IsChecked.Value)
                 {
-                    // A missing or empty image path only shows a message. The dialog still closes,
-                    // with UserImagePath null.
+                    // A missing or empty image path shows a message and leaves UserImagePath null,
+                    // so the OK handler keeps the dialog open.
                     if (m_userImagePathBox.Text.Length == 0 || !File.Exists(m_userImagePathBox.Text))
                     {
                         var errorCode = CDtOutputBarException.GetErrorCode("010");

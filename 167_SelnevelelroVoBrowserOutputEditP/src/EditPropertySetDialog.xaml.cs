@@ -177,6 +177,10 @@ namespace Selnevel.elroVo.Browser.Output.EditProperty
 
                 // 入力した値を対応するデータに入れ・出力バーアイコン情報を更新する
                 updateIconInfo();
+                if (false != m_userImageButton.IsChecked && null == m_iconInfo.UserImagePath)
+                {
+                    return;
+                }
 
                 DialogResult = true;
                 Close();
@@ -874,9 +878,8 @@ namespace Selnevel.elroVo.Browser.Output.EditProperty
                 // ユーザ画像ファイルパス
                 if (m_userImageButton.IsChecked.Value)
                 {
-                    // An empty or missing path shows a message but does not end the OK path. The
-                    // icon info is still updated without a user image, and the dialog closes with
-                    // true.
+                    // An empty or missing path shows a message and clears the user image, so the
+                    // OK handler keeps the dialog open.
                     if (m_userImagePathBox.Text.Length == 0 || !System.IO.File.Exists(m_userImagePathBox.Text))
                     {
                         // ファイルの入力が必須となるようにエラーメッセージを出す
