@@ -31,6 +31,9 @@ namespace Selnevel.iW.Wrapper.CPDFL.ThreadManaged {
                 this._returnCode = cIwException._ReturnCode;
             }
         }
+        protected CIwAPIException(global::System.Runtime.Serialization.SerializationInfo info, global::System.Runtime.Serialization.StreamingContext context) : 
+                base(info, context) {
+        }
         /// <summary>
         /// A null info is logged and thrown here, then logged a second time by the catch below
         /// before it is rethrown, so it shows up twice in the log.

@@ -98,6 +98,15 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
         {
         }
 
+        /// <br>Note		: シリアル化データから復元するコンストラクタ</br>
+        protected CIwAPIException(
+            SerializationInfo info,
+            StreamingContext context)
+            : base(info, context)
+        {
+            _errorCode = (IwErrorCode)info.GetValue("_errorCode", typeof(IwErrorCode));
+        }
+
         /// <br>Note		: ISerializable実装のGetObjectDataメソッド(オーバーライド)</br>
         /// 
         /// <Param name="info">SerializationInfoオブジェクト</Param>
