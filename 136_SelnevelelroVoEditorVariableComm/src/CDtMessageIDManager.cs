@@ -42,7 +42,7 @@ namespace Selnevel.elroVo.Editor.Variable.Common
                         // The path does not depend on i_appName. Every name reads the same file
                         // but gets its own deserialized instance.
                         var commonAppDataPath = CIwAppEnvironment.GetCommonAppDataPath(CDtDefines.COMPONENT_ID, LocaleType.Neutral);
-                        stream2 = new FileStream(commonAppDataPath + Path.DirectorySeparatorChar + EXT, FileMode.Open);
+                        stream2 = new FileStream(commonAppDataPath + Path.DirectorySeparatorChar + EXT, FileMode.Open, FileAccess.Read);
                         using (XmlDictionaryReader reader = XmlDictionaryReader.CreateTextReader(stream2, new XmlDictionaryReaderQuotas()))
                         {
                             // Once the reader wraps the stream, the local is cleared and closing
