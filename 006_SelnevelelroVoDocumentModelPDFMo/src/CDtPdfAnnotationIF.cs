@@ -2201,6 +2201,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
           using (MemoryStream pngStream = new MemoryStream())
           {
             bmp.Save(pngStream, ImageFormat.Png);
+            pngStream.Seek(0, SeekOrigin.Begin);
             // The bitmap is frozen below so that it can be read from threads other than the one
             // that built it.
             resultBitmapImage = CDtImageConvert.MemoryStream2BitmapImage(pngStream, 100);
