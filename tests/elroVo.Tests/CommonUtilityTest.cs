@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Xml;
+using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.Common.PrinterCacheManager;
 using Selnevel.elroVo.Common.Utility;
 using Xunit;
@@ -70,6 +72,46 @@ namespace Selnevel.elroVo.Tests
             Assert.Equal(AttributesFile.InAttribute | AttributesFile.StoreOrient | AttributesFile.OutAttribute | AttributesFile.Attributes,
                 CDtFileAccessRights.GetFileAccessRights(report, restricts));
             Assert.Equal(AttributesFile.Attributes, CDtFileAccessRights.GetFileAccessRights(lockFile, restricts));
+        }
+
+        [Fact]
+        public void RuleSetWithoutAnIndexSectionStillChecksTitlesAndProperties()
+        {
+            // RESTRICT_XML has no title limit and no index section, so there are no index rules.
+            var restrict = new CDtRestrictData(RESTRICT_XML);
+
+            restrict.DocumentTitleCheck("Quarterly report");
+            restrict.ExtendPropertyCheck(new List<CDtItemProperty> { new CDtItemProperty("Customer", typeof(string), "Acme", "Customer") });
+        }
+
+        [Fact]
+        public void IndexStringSpecWithLengthAndCharacterRulesRefusesATooLongValue()
+        {
+            var restrict = new CDtRestrictData(
+                "<restrict><rule_list><index>" +
+                "<index.string><length.max>5</length.max><character.check action=\"reject\"><format type=\"part\">*</format></character.check></index.string>" +
+                "</index></rule_list></restrict>");
+            var customer = new CDtItemProperty("Customer", typeof(string), "Acme", "Customer") { TextType = DtTextType.String };
+
+            restrict.ExtendPropertyCheck(new List<CDtItemProperty> { customer });
+            customer.Value = "Acme Corporation";
+            Assert.Throws<CDtTextRangeOverException>(() => restrict.ExtendPropertyCheck(new List<CDtItemProperty> { customer }));
+        }
+
+        [Fact]
+        public void AccessControlCheckLeavesAPlainTextFileAsItWas()
+        {
+            string iniFile = Path.Combine(m_folder, "desktop.ini");
+            byte[] bytes = { (byte)'a', (byte)'b', (byte)'c', (byte)'\r', (byte)'\n' };
+            File.WriteAllBytes(iniFile, bytes);
+
+            Assert.True(CDtFileAccessRights.CanFileAccessControl(iniFile));
+            Assert.Equal(bytes, File.ReadAllBytes(iniFile));
+
+            // A comment inside the fileName rules is skipped, not taken for a rule.
+            var restricts = new XmlDocument();
+            restricts.LoadXml("<restrict><fileName><!-- Office lock files --><format type=\"pre\">~$</format></fileName></restrict>");
+            Assert.Equal(AttributesFile.Attributes, CDtFileAccessRights.GetFileAccessRights(Path.Combine(m_folder, "~$report.docx"), restricts));
         }
 
         [Fact]

@@ -1,4 +1,8 @@
 using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
 using Selnevel.elroVo.CPCA.Common;
 using Selnevel.elroVo.CPCA.Common.Attribute;
 using Selnevel.elroVo.CPCA.Common.Data;
@@ -8,8 +12,8 @@ using Xunit;
 namespace Selnevel.elroVo.Tests
 {
     /// <summary>
-    /// The device protocol (CPCA): a Get2 request as sent to a device, and a device's Get2 reply
-    /// read into attributes by id.
+    /// The device protocol (CPCA): a Get2 request as sent to a device, a device's Get2 and
+    /// ListObjects2 replies read back, and a TCP exchange with a device that hangs up.
     /// </summary>
     public class CpcaProtocolTest
     {
@@ -66,6 +70,39 @@ namespace Selnevel.elroVo.Tests
             byte[] reply = { 0xCD, 0xCA, 0x10, 0x01, 0x00, 0x66, 0x00, 0x01, 0x00, 0x12, 0, 0, 0, 0, 0, 0, 0, 0, 0, 1, 0x00 };
             CpcaPacket packet = CpcaPacketFactory.CreateCpcaPacket(CpcaIdTypeMap.OperationMap, reply, reply.Length);
             Assert.Throws<System.IO.InvalidDataException>(() => packet.Decode(reply));
+        }
+
+        [Fact]
+        public void ListObjects2ReplyWithoutBodyHasNoHandles()
+        {
+            byte[] reply = { 0xCD, 0xCA, 0x10, 0x01, 0x00, 0x72, 0x00, 0x01, 0x00, 0x00, 0, 0, 0, 0, 0, 0, 0, 0, 0x00, 0x07 };
+
+            CpcaPacket packet = CpcaPacketFactory.CreateCpcaPacket(CpcaIdTypeMap.OperationMap, reply, reply.Length);
+            Assert.Equal(reply.Length, packet.Decode(reply));
+            Assert.Empty(((CpcaListObjects2)packet).ToObjectHandleList());
+        }
+
+        [Fact]
+        public void TcpPeerThatHangsUpWithoutReplyingFailsTheRequest()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            try
+            {
+                int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+                Task<IList<CpcaPacket>> request = Task.Run(() => new CpcaEcho().GetTcpResponse(CpcaIdTypeMap.OperationMap, IPAddress.Loopback, port));
+                // The device accepts and closes its side at once, sending no reply.
+                using (TcpClient peer = listener.AcceptTcpClient())
+                {
+                    peer.Client.Shutdown(SocketShutdown.Send);
+                    Assert.True(Task.WaitAny(new Task[] { request }, 5000) == 0, "the request never returned");
+                }
+                Assert.IsType<IOException>(request.Exception?.InnerException);
+            }
+            finally
+            {
+                listener.Stop();
+            }
         }
     }
 }

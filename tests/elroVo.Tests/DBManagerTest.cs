@@ -9,6 +9,7 @@ using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Ipc;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading;
+using System.Threading.Tasks;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS.DBManager;
 using Selnevel.elroVo.DMS.DBManager.DAO;
@@ -21,11 +22,12 @@ using Selnevel.elroVo.DMS.Utility.DBManager;
 using Selnevel.elroVo.DMS.Utility.DBManager.ProcessHelper;
 using Selnevel.iW.Common.Library.Terminal;
 using Xunit;
+using SMB = Selnevel.elroVo.DMS.DBManager.DAO.SMB;
 
 namespace elroVo.Tests
 {
     /// <summary>
-    /// The DB manager's per-library SQLite database (103 DAO, 049 DM-Convert commands) over the
+    /// The DB manager's per-library SQLite database (103 DAO, 049 DM-Convert and 024 SMB commands) over the
     /// System.Data.SQLite stand-in, and the DB manager (146) taking the browser's messages from its pipe.
     /// </summary>
     public class DBManagerTest
@@ -98,6 +100,102 @@ namespace elroVo.Tests
             {
                 ctl.DeleteDb();
             }
+        }
+
+        [Fact]
+        public void AFullPageOfUnprocessedDocumentsThatStoresNothingEndsTheExtendedInfoPass()
+        {
+            string dbName = "s1test_" + Guid.NewGuid().ToString("N");
+            string dir = Path.Combine(Path.GetTempPath(), dbName);
+            Directory.CreateDirectory(dir);
+            var creater = new CDtDaoCommandCreaterConvert();
+            var ctl = new CDtDaoController(dbName, creater, "DMConvert");
+            // A size limit of 0 bytes: the database counts as full, so every NotProcessed row is skipped.
+            var crawler = new CDtDaoExtCrawler(0);
+            try
+            {
+                var root = new CDtFindData();
+                root.SetRoot(new DirectoryInfo(dir));
+                ctl.Execute(new CDtFindDataInsertFolder { Parameters = root });
+                // The folder's colour is set as the crawler's folder stage leaves it (that stage reads it through WPF,
+                // which Mono lacks).
+                var folders = new CDtSelectFolderNeedGetExtendedInfs();
+                folders.Parameters.Limit = 1;
+                foreach (CDtUpdateFolderExt.Param folder in ctl.Execute(folders))
+                {
+                    folder.FolderColor = string.Empty;
+                    ctl.Execute(new CDtUpdateFolderExt { Parameters = folder });
+                }
+                // One full page (the crawler's limit of 300) of documents not yet processed.
+                for (int i = 0; i < 300; i++)
+                {
+                    var insertDoc = (CDtInsertDoc)creater.CreateDaoCommand(DtMessageType.AddDocument);
+                    insertDoc.Parameters = new CDtDbmItemInfo { EncodedAbsLocation = Path.Combine(dir, i + ".pdf"), FileLeafName = i + ".pdf", Name = i.ToString(CultureInfo.InvariantCulture), FileExtension = "pdf" };
+                    ctl.Execute(insertDoc);
+                }
+
+                crawler.Initialize();
+                Task<int> pass = Task.Run(() => ctl.Execute(crawler));
+                Assert.True(pass.Wait(10000));
+                Assert.Equal(0, pass.Result);
+            }
+            finally
+            {
+                crawler.Stop();
+                ctl.DeleteDb();
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
+        public void RenamingAFolderWithAnUnderscoreLeavesTheFoldersOfALookAlikeSibling()
+        {
+            string dbName = "s1test_" + Guid.NewGuid().ToString("N");
+            string dir = Path.Combine(Path.GetTempPath(), dbName);
+            string underscore = Path.Combine(dir, "a_b");
+            string lookAlike = Path.Combine(dir, "aXb", "c");
+            Directory.CreateDirectory(underscore);
+            Directory.CreateDirectory(lookAlike);
+            var ctl = new CDtDaoController(dbName, new SMB.CDtDaoCommandCreaterSMB(), "SMB");
+            try
+            {
+                foreach (string folder in new[] { underscore, lookAlike })
+                {
+                    var insert = new SMB.CDtWatcherRepFolder();
+                    insert.Parameters.DirectoryInfo = new DirectoryInfo(folder);
+                    ctl.Execute(insert);
+                }
+
+                // The watcher's rename of <root>/a_b to <root>/z.
+                var rename = new SMB.CDtWatcherRenamedFolder();
+                rename.Parameters.OldPath = underscore;
+                rename.Parameters.NewPath = Path.Combine(dir, "z");
+                rename.Parameters.NewName = "z";
+                ctl.Execute(rename);
+
+                var select = new SMB.CDtWatcherSelect();
+                select.Parameters.EncodedAbsLocation = lookAlike;
+                Assert.NotNull(ctl.Execute(select));
+                select.Parameters.EncodedAbsLocation = Path.Combine(dir, "z");
+                Assert.NotNull(ctl.Execute(select));
+            }
+            finally
+            {
+                ctl.DeleteDb();
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
+        public void AFolderSearchKeepsTheFolderTermOredAfterADocumentOnlyTerm()
+        {
+            var condition = new CDtSearchCondition();
+            condition.Add(new CDtItemProperty { Item = "Selnevel.elroVo.Title", Format = typeof(string) }, "x", DtSearchOperator.Contains).Or
+                .Add(new CDtItemProperty { Item = "Selnevel.elroVo.FileLeafName", Format = typeof(string) }, "rep", DtSearchOperator.Contains);
+
+            // Folders have no title, so that term is false; the file name term must still be asked.
+            string where = SMB.ProtocolHandler.CDtQueryCreater.GetWhereString(condition, DtSearchItemTypeValue.FOLDER);
+            Assert.Contains("like '%rep%'", where);
         }
 
         [Fact]

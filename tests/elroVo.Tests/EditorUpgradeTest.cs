@@ -1,8 +1,13 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization;
 using Selnevel.elroVo.Common.Configuration.Upgrade;
+using Selnevel.elroVo.DocumentModel.Common;
+using Selnevel.elroVo.Editor.Integrate.Editor.Common;
 using Selnevel.elroVo.Editor.Integrate.Editor.Configuration;
+using Selnevel.elroVo.Editor.Integrate.Editor.ViewModel;
 using Selnevel.iW.Common.Library.Data;
 using Xunit;
 
@@ -10,7 +15,8 @@ namespace Selnevel.elroVo.Tests
 {
     /// <summary>
     /// The editors' user-data upgrades, each found and run as 193's upgrader does: the class
-    /// "&lt;NameSpace&gt;.CDtComponentUpgradeImpl" of UpgradeComponents.xml in the core, called with the old version.
+    /// "&lt;NameSpace&gt;.CDtComponentUpgradeImpl" of UpgradeComponents.xml in the core, called with the old version;
+    /// and the integrated editor's page list as a document change updates it.
     /// </summary>
     public class EditorUpgradeTest
     {
@@ -77,6 +83,28 @@ namespace Selnevel.elroVo.Tests
                     }
                 }
             }
+        }
+
+        [Fact]
+        public void EditorPages_AMoveFollowedByADeleteAppliesBoth()
+        {
+            // The editor's page list of a document of five pages, without the document model (UpdatePages needs it
+            // only for added or updated pages).
+            const BindingFlags ANY = BindingFlags.NonPublic | BindingFlags.Instance;
+            var document = (CDtDocumentViewModel)FormatterServices.GetUninitializedObject(typeof(CDtDocumentViewModel));
+            var pages = new CDtObservableCollection<CDtPageViewModel>(new CDtPropertyChangedEventController(),
+                Enumerable.Range(0, 5).Select(i => (CDtPageViewModel)FormatterServices.GetUninitializedObject(typeof(CDtPageViewModel))).ToList());
+            typeof(CDtDocumentViewModel).GetField("_pages", ANY).SetValue(document, pages);
+            CDtPageViewModel fourth = pages[3];
+
+            document.UpdatePages(new[]
+            {
+                new CDtPageChangeSettings { Kind = CDtPageChangeSettings.DtKind.Move, OldPageIndex = 0, NewPageIndex = 1 },
+                new CDtPageChangeSettings { Kind = CDtPageChangeSettings.DtKind.Delete, OldPageIndex = 3, NewPageIndex = -1 },
+            });
+
+            Assert.Equal(4, document.Pages.Count);
+            Assert.DoesNotContain(fourth, document.Pages);
         }
 
         private static void upgrade(string i_nameSpace, string i_oldVersion)

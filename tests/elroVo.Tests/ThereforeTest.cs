@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
@@ -12,7 +13,8 @@ namespace Selnevel.elroVo.Tests
     /// <summary>
     /// The Therefore category (019) where the Therefore client is not installed: the start-up check, the
     /// sign-in, a server object handed over by the client, a downloaded file moved under the name
-    /// restriction (NameRestrict.xml), and a search error as the protocol handler (123) passes it on.
+    /// restriction (NameRestrict.xml), a search error as the protocol handler (123) passes it on, a failed
+    /// extraction over an existing file, and the deletion of a folder beside the work folder.
     /// </summary>
     public class ThereforeTest
     {
@@ -64,6 +66,50 @@ namespace Selnevel.elroVo.Tests
             Assert.Equal(220, target.Length);
             Assert.EndsWith(".pdf", target);
             Assert.True(File.Exists(target));
+        }
+
+        [Fact]
+        public void AnExtractionThatFailsBeforeWritingLeavesTheExistingDestinationFile()
+        {
+            // The category is built on a server object as the client hands it over; the stand-in's
+            // document cannot be opened, so nothing is ever written to the destination.
+            Type categoryType = typeof(CDtCategory).Assembly.GetType("Selnevel.elroVo.Common.Therefore.CDtCategoryV1");
+            string root = Path.Combine(CIwAppEnvironment.GetLocalAppDataPath("Therefore"), "test");
+            Directory.CreateDirectory(root);
+            string destination = Path.Combine(root, "dest.pdf");
+            File.WriteAllText(destination, "keep");
+
+            using (CDtCategory category = (CDtCategory)Activator.CreateInstance(categoryType, new object[] { new TheServer() }))
+            {
+                MethodInfo extract = categoryType.GetMethod("ExtractFileFromThex", BindingFlags.NonPublic | BindingFlags.Instance,
+                    null, new[] { typeof(string), typeof(string), typeof(bool) }, null);
+
+                TargetInvocationException e = Assert.Throws<TargetInvocationException>(() => extract.Invoke(category, new object[] { "x.thex", destination, true }));
+                Assert.IsType<CDtThereforeException>(e.InnerException);
+            }
+
+            Assert.Equal("keep", File.ReadAllText(destination));
+            File.Delete(destination);
+        }
+
+        [Fact]
+        public void AFolderBesideTheWorkFolderIsNotDeleted()
+        {
+            string sibling = CIwAppEnvironment.GetLocalAppDataPath("Therefore") + "Old";
+            Directory.CreateDirectory(sibling);
+            File.WriteAllText(Path.Combine(sibling, "keep.txt"), "keep");
+            try
+            {
+                Assert.Throws<ArgumentException>(() => CDtThereforeUtility.DeleteThereforeDirectory(sibling));
+                Assert.True(File.Exists(Path.Combine(sibling, "keep.txt")));
+            }
+            finally
+            {
+                if (Directory.Exists(sibling))
+                {
+                    Directory.Delete(sibling, true);
+                }
+            }
         }
     }
 }
