@@ -309,28 +309,26 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
                 }
 
                 var itemCount = i_insertItems.Count;
-                // Maps each target position to the item that should end up there. The listed items
+                // Lists, by target position, the item that should end up there. The listed items
                 // that are not insert items keep their view order, and the insert items take the
                 // positions from insertIndex on; an insert item already in the list is moved there
                 // rather than added. Example: list A B C D, target B, new item X: insertIndex 2
-                // gives {0:A, 1:B, 2:X, 3:C, 4:D}; list A B C D, target A, listed item D gives
-                // {0:A, 1:D, 2:B, 3:C}.
-                var sortedList = new SortedList<int, IDtViewItemInfo>();
-                var position = 0;
+                // gives A B X C D; list A B C D, target A, listed item D gives A D B C.
+                var sortedList = new List<IDtViewItemInfo>();
                 for (var viewIndex = 0; viewIndex <= viewProperty.Count; viewIndex++)
                 {
                     if (viewIndex == insertIndex)
                     {
                         foreach (var insertItem in i_insertItems)
                         {
-                            sortedList[position++] = m_browserViewModel.Status.FileListItems.FirstOrDefault(x => x.EqualsItem(insertItem)) ?? insertItem;
+                            sortedList.Add(m_browserViewModel.Status.FileListItems.FirstOrDefault(x => x.EqualsItem(insertItem)) ?? insertItem);
                         }
                     }
 
                     var viewItem = (viewIndex < viewProperty.Count) ? viewProperty.GetItemAt(viewIndex) as IDtViewItemInfo : null;
                     if (viewItem != null && !i_insertItems.Any(x => x.EqualsItem(viewItem)))
                     {
-                        sortedList[position++] = viewItem;
+                        sortedList.Add(viewItem);
                     }
                 }
 
@@ -338,16 +336,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
                 {
                     var insertItem = i_insertItems[count];
                     // Positions are visited in ascending order so each one is settled before the
-                    // next, and keys that are missing are skipped by TryGetValue. In the example
-                    // above only X is inserted, at 2; A, B, C and D are already in place, so their
-                    // moves do nothing.
+                    // next. In the example above only X is inserted, at 2; A, B, C and D are
+                    // already in place, so their moves do nothing.
                     for (var index = 0; index < sortedList.Count; index++)
                     {
-                        IDtViewItemInfo sortedItem = null;
-                        if (sortedList.TryGetValue(index, out sortedItem))
-                        {
-                            this.moveAndInsert(sortedItem, insertItem, index, index);
-                        }
+                        this.moveAndInsert(sortedList[index], insertItem, index, index);
                     }
 
                     // Item info is updated once per insert item, after that item is placed.

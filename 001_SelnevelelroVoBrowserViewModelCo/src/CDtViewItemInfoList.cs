@@ -804,10 +804,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
 		{
 			if( null == io_sourceInfos ) return;
 			Collection<IDtViewItemInfo> removeViewItemInfoList		= new Collection<IDtViewItemInfo>();
-			// The loop walks a copy because io_targetInfos gets items inserted during the loop and
-			// items removed after it.
-			Collection<IDtViewItemInfo> targetInfos					= new Collection<IDtViewItemInfo>( io_targetInfos );
-			for( Int32 i = 0; i < targetInfos.Count; i++ )
+			// An item inserted at i moves the current target to i + 1, where it is compared again
+			// with the next source item; items are removed only after the loop.
+			for( Int32 i = 0; i < io_targetInfos.Count; i++ )
 			{
 				// In insert mode the helper compares each target only with the first remaining
 				// source item, so a false return means that item is new at this position. It is
@@ -815,11 +814,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
 				// the loop over the sources, so io_sourceInfos[0] always exists here. Items
 				// inserted this way are not written to the added caches and do not go through the
 				// cap check.
-				if( !updateInfo( targetInfos[i], io_sourceInfos, removeViewItemInfoList, i_isInsert ) )
+				if( !updateInfo( io_targetInfos[i], io_sourceInfos, removeViewItemInfoList, i_isInsert ) )
 				{
 					IDtViewItemInfo insertItem		= io_sourceInfos[0];
 					io_targetInfos.Insert( i, insertItem );
-					targetInfos.Insert( i, insertItem );
 					io_sourceInfos.Remove( insertItem );
 				}
 			}

@@ -177,9 +177,6 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor
 							window.Close();
 						}
 					}
-					// Resetting the flag lets later exceptions on this thread take the full path
-					// again.
-					s_callingUnhandledException = false;
 				}
 				// Every path that reaches this line marks the exception handled, so the dispatcher
 				// keeps running.
@@ -192,6 +189,8 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor
 			}
 			finally
 			{
+				// Resetting the flag, also after a step above threw, lets later exceptions on this
+				// thread take the full path again.
 				if (isFlagSetHere)
 				{
 					s_callingUnhandledException = false;

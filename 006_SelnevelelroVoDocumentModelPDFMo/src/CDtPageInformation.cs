@@ -55,7 +55,6 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
         #region Fields
 
-        private bool isEmptyPage;
         /// <summary>
         /// UpdateSharedHFElements sets this when it ungroups, and nothing in this class clears it.
         /// Every later detection on this page then runs the revert step.
@@ -95,9 +94,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         {
             get
             {
-                // The flag follows the current valid elements on every read.
-                isEmptyPage = GetValidElements().Length <= 0;
-                return isEmptyPage;
+                // Follows the current valid elements on every read.
+                return GetValidElements().Length <= 0;
             }
         }
 

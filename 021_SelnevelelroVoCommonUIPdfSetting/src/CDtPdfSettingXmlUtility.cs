@@ -265,12 +265,7 @@ namespace Selnevel.elroVo.CommonUI.PdfSettingDialog
                         {
                             continue;
                         }
-                        XmlNode valueNode = child.Attributes.GetNamedItem( PDF_XMLNODE_VALUE );
-                        if ( valueNode == null )
-                        {
-                            valueNode = child.Attributes.Append( element.OwnerDocument.CreateAttribute( PDF_XMLNODE_VALUE ) );
-                        }
-                        valueNode.Value = getDataFromProperty( propertyNode.Value, xmlData );
+                        ( ( XmlElement )child ).SetAttribute( PDF_XMLNODE_VALUE, getDataFromProperty( propertyNode.Value, xmlData ) );
                         if(originalItemChildNodeList.ContainsKey(propertyNode.Value))
                         {
                             originalItemChildNodeList.Remove(propertyNode.Value);

@@ -536,7 +536,7 @@ namespace Selnevel.elroVo.DMS.Credential
 				throw;
 			}
 			// The address check runs only after a successful connect. It can still throw after
-			// Connected has been set to true.
+			// Connected has been set to true; it then sets Connected back to false.
 			if ( result )
 			{
 				checkCabinetCapability( i_silentMode );

@@ -250,15 +250,10 @@ namespace Selnevel.iW.Wrapper.CPDFL.ThreadManaged
                         throw except;
                     }
                 }
-                catch (InvalidOperationException e)
-                {
-                    // In .NET an exception escaping a finalizer ends the process, so this one is
-                    // logged and absorbed like every other exception below.
-                    CIwDefines.LOGGER.LogErrorException(e);
-                    CIwDefines.LOGGER.LogWarning("{0}を吸収しました", e.GetType().FullName);
-                }
                 catch (Exception except)
                 {
+                    // In .NET an exception escaping a finalizer ends the process, so every
+                    // exception, the unreleased-document one above included, is logged and absorbed.
                     CIwDefines.LOGGER.LogErrorException(except);
                     CIwDefines.LOGGER.LogWarning("{0}を吸収しました", except.GetType().FullName);
                 }

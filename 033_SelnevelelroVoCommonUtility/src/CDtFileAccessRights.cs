@@ -167,11 +167,8 @@ namespace Selnevel.elroVo.Common.Utility
 				sw2.Close();
 				sw2 = null;
 
-				//属性情報を退避情報で復元
-				SetAttributesWrap(i_filePath, orgAttributes.Value);
-
-				// Reached only after the attributes were cleared, the writes succeeded and the
-				// saved attributes were set back.
+				// Reached only after the attributes were cleared and the writes succeeded; the
+				// finally below sets the saved attributes back (属性情報を退避情報で復元).
 				returnValue = true;
 			}
 			catch (UnauthorizedAccessException)

@@ -1561,6 +1561,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 						bitmapData.TrimmingOffset = new Vector(-stickyNotePageImageData.StickyNotePageImageBounds.Left, -stickyNotePageImageData.StickyNotePageImageBounds.Top);
 					}
 					
+					bool isOldestRemoved = false;
 					lock (this.m_bitmapDataListLock)
 					{
 						this.m_bitmapDataList.Add(bitmapData);
@@ -1569,11 +1570,15 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 						if (this.m_bitmapDataList.Count > 10)
 						{
 							// Keeps at most ten rendered pages. Adding an eleventh removes the oldest
-							// by insertion order, not the least recently shown. A collection is then
-							// forced to release the dropped bitmap.
+							// by insertion order, not the least recently shown. A collection then
+							// forces the dropped bitmap out, outside the lock.
 							this.m_bitmapDataList.RemoveAt(0);
-							CDtViewUtility.CollectGarbageCollection();
+							isOldestRemoved = true;
 						}
+					}
+					if (isOldestRemoved)
+					{
+						CDtViewUtility.CollectGarbageCollection();
 					}
 				}
 

@@ -2245,10 +2245,11 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             }
             
             DtDocumentUsageMode currentDocumentUsageMode = wrapper.DocumentUsageMode;
-            wrapper.DocumentUsageMode = DtDocumentUsageMode.Separate;
 
             if (DtDocumentUsageMode.Preview.Equals(currentDocumentUsageMode) && wrapper.IsOpen)
             {
+                // Only a wrapper that is handed back is switched; any other keeps its mode.
+                wrapper.DocumentUsageMode = DtDocumentUsageMode.Separate;
                 if (i_isCancel && DtPreviewWindow.ThumbnailViewer.Equals(i_previewWindow))
                 {
                     // Called directly when already on the browser dispatcher's thread, otherwise
@@ -2275,7 +2276,6 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             }
             else
             {
-                wrapper.DocumentUsageMode = currentDocumentUsageMode;
                 wrapper = null;
             }
 

@@ -47,19 +47,20 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
             if (messageData == null)
                 return;
 
+            string messageKey = messageData.MessageId + libraryFilePath;
             //メッセージボックス表示中でなければ、メッセージ表示リストへ登録する
             lock (s_messageShowingListLock)
             {
-                if (s_messageShowingList.Contains(messageData.MessageId + libraryFilePath))
+                if (s_messageShowingList.Contains(messageKey))
                 {
                     // メッセージ表示中のメッセージID＋ファイルパスと同じIDの場合は何もしない
                     return;
                 }
-                s_messageShowingList.Add(messageData.MessageId + libraryFilePath);
+                s_messageShowingList.Add(messageKey);
             }
 
             //表示中のメッセージが閉じられるまで待つ
-            while (isWaitingForPreviousMessage(messageData.MessageId + libraryFilePath))
+            while (isWaitingForPreviousMessage(messageKey))
             {
             }
 

@@ -36,7 +36,6 @@ namespace Selnevel.elroVo.Writer.FileConvert
         /// getDriverType and getCCDDriverType only ever return this value or -1.
         /// </summary>
         private const uint DRIVER_TYPE_DOCUMENT_WRITER = 520;
-        private const uint DRIVER_TYPE_DOCUMENT_SYSTEM = 515;
         /// <summary>
         /// Drivers that report a smaller version through the item query are not asked for their
         /// type.

@@ -84,8 +84,7 @@ namespace Selnevel.elroVo.HotFolder.AutoImport
         public CDtHotFolderCabinet()
         {
             // Starts empty. SetProtocolHandler adds one entry per library whose handler could be
-            // created, and GetProtocolHandler
-            // searches the entries in the order they were added.
+            // created, and GetProtocolHandler searches the entries in the order they were added.
             this.m_protocolHandlerArray = new ArrayList();
         }
 

@@ -622,13 +622,10 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ThreadControl
                     else
                     {
                         // 破棄待ちのリストから廃棄対象のスレッドを削除する
-                        lock (this.m_lockObject)
-                        {
-                            // An entry that has not started is disposed and removed at once, so it
-                            // never runs and takes no slot.
-                            this.m_threadCollections[i_key].Dispose();
-                            this.m_threadCollections.Remove(i_key);
-                        }
+                        // An entry that has not started is disposed and removed at once, so it
+                        // never runs and takes no slot.
+                        this.m_threadCollections[i_key].Dispose();
+                        this.m_threadCollections.Remove(i_key);
                     }
                 }
                 }

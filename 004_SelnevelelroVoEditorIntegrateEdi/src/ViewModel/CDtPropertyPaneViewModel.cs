@@ -422,8 +422,8 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                 }
                 else
                 {
-                    // Only the references are dropped. Neither the pane element nor the shared
-                    // state is disposed here.
+                    // The handler on the shared state is detached and the references dropped.
+                    // Neither the pane element nor the shared state is disposed here.
                     if (this._propertyPane != null)
                     {
                         this._propertyPane = null;

@@ -1076,7 +1076,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                 }
 
                 double width = 0.0;
-                for (int i = 0; i < panel.Children.Count && i < CommonStatusViewModel.DocumentViewModel.Pages.Count; i++)
+                for (int i = 0; itemCountFlag && i < panel.Children.Count; i++)
                 {
                     CDtViewModelBase thumbnailVm = null;
 
@@ -1087,8 +1087,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                         CDtThumbnailViewModel thumbnailViewModel = thumbnailVm as CDtThumbnailViewModel;
 
                         // PageLongLength becomes the width of the widest thumbnail; widths 120,
-                        // 150 and 90 give 150. When the counts differ the loop still runs, but its
-                        // result is dropped.
+                        // 150 and 90 give 150. When the counts differ the loop does not run.
                         width = Math.Max(thumbnailViewModel.ItemWidth, width);
                     }
                 }

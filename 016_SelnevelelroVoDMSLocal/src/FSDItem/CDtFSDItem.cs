@@ -175,9 +175,10 @@ namespace Selnevel.elroVo.DMS.Local.FSDItem
             // call returns null without retrying.
             if (false == m_iwzLoadError && null == m_iwz && null != IwzFile)
             {
+                CDtFileIwz iwz = null;
                 try
                 {
-                    m_iwz = new CDtFileIwz(IwzFile.FullName);
+                    m_iwz = iwz = new CDtFileIwz(IwzFile.FullName);
                     m_iwz.OpenFile(DtIwzFileOpenMode.Read);
                     // The version check below compares strings ordinally, ignoring case. So "3.0"
                     // and "2.9" sort before "3.1", and so does "10.0".
@@ -211,13 +212,13 @@ namespace Selnevel.elroVo.DMS.Local.FSDItem
                 }
                 finally
                 {
-                    // catchException has already set m_iwz to null, so after a caught error this
-                    // close does not run.
-                    if (this.m_iwz != null)
+                    // The local reference outlives catchException clearing m_iwz, so the file is
+                    // also closed after a caught error.
+                    if (iwz != null)
                     {
                         try
                         {
-                            this.m_iwz.CloseFile();
+                            iwz.CloseFile();
                         }
                         catch (IOException)
                         {
@@ -487,21 +488,6 @@ namespace Selnevel.elroVo.DMS.Local.FSDItem
             // Records the error, blocks any retry and drops the partly loaded sidecar.
             RaisedException = ex;
             m_iwzLoadError = true;
-            if (m_iwz != null)
-            {
-                try
-                {
-                    m_iwz.CloseFile();
-                }
-                catch (IOException)
-                {
-                    Debug.Assert(false);
-                }
-                catch (ObjectDisposedException)
-                {
-                    Debug.Assert(false);
-                }
-            }
             m_iwz = null;
         }
 

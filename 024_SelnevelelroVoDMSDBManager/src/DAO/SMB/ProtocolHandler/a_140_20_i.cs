@@ -463,9 +463,9 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler
                             // Search for the Folder SQl query does not include the file items. 
                             i_stb.Append(" 0 ");
                             // A non-folder condition in a folder query becomes the constant false
-                            // " 0 ". If it was joined by OR, the trailing " OR 0 " (six
-                            // characters) is cut off, so "A OR B" on a folder search reduces to
-                            // "A".
+                            // " 0 ". If it is the last term of the list and was joined by OR, the
+                            // trailing " OR 0 " (six characters) is cut off, so "A OR B" on a
+                            // folder search reduces to "A".
                             if (nLoop == searchValue.Count - 1 && Regex.IsMatch(i_stb.ToString(), " OR 0 $"))
                             {
                                 // Delete the SQL statements when it is in conjunction with OR. 
