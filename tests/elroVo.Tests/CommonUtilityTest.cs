@@ -63,7 +63,8 @@ namespace Selnevel.elroVo.Tests
         public void FileWhoseNameTheRestrictionsRejectHasOnlyTheAttributesRight()
         {
             var restricts = new XmlDocument();
-            restricts.LoadXml("<restrict><fileName><format type=\"pre\">~$</format></fileName></restrict>");
+            // A comment inside the fileName rules is skipped, not taken for a rule.
+            restricts.LoadXml("<restrict><fileName><!-- Office lock files --><format type=\"pre\">~$</format></fileName></restrict>");
             string report = Path.Combine(m_folder, "report.docx");
             string lockFile = Path.Combine(m_folder, "~$report.docx");
             File.WriteAllText(report, "x");
@@ -107,11 +108,6 @@ namespace Selnevel.elroVo.Tests
 
             Assert.True(CDtFileAccessRights.CanFileAccessControl(iniFile));
             Assert.Equal(bytes, File.ReadAllBytes(iniFile));
-
-            // A comment inside the fileName rules is skipped, not taken for a rule.
-            var restricts = new XmlDocument();
-            restricts.LoadXml("<restrict><fileName><!-- Office lock files --><format type=\"pre\">~$</format></fileName></restrict>");
-            Assert.Equal(AttributesFile.Attributes, CDtFileAccessRights.GetFileAccessRights(Path.Combine(m_folder, "~$report.docx"), restricts));
         }
 
         [Fact]
