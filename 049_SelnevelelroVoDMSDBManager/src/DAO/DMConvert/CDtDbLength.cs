@@ -111,7 +111,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert
             public long LengthPlus { get; set; }
 
             /// <summary>
-            /// ドキュメント行数
+            /// サムネイル行数
             /// </summary>
             public long Rows { get; set; }
 
