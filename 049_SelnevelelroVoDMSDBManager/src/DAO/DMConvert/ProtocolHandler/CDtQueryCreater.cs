@@ -48,7 +48,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert.ProtocolHandler
                     var wheres = this.createWhere((CDtSearchValueList)value);
                     if (wheres != null && !string.IsNullOrWhiteSpace(wheres.ToString()))
                     {
-                        buf.Append(ope).Append("(");
+                        buf.Append(buf.Length > 0 ? ope : string.Empty).Append("(");
                         buf.Append(wheres);
                         buf.Append(")");
                     }
@@ -58,7 +58,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert.ProtocolHandler
                     var expre = this.createExpression((CDtSearchData)value);
                     if (expre != null)
                     {
-                        buf.Append(ope).Append(expre);
+                        buf.Append(buf.Length > 0 ? ope : string.Empty).Append(expre);
                     }
                     ope = string.Empty;
                 }
