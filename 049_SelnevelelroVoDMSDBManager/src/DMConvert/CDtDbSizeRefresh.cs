@@ -108,6 +108,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DMConvert
 
             // Reset on every run, so an early return or a failure reports false.
             IsExecutedRefresh = false;
+            bool errorRaised = false;
 
             try
             {
@@ -153,19 +154,24 @@ namespace Selnevel.elroVo.DMS.DBManager.DMConvert
             catch (DbException ex)
             {
                 s_log.LogWarning("{0}, {1}#execute, {2}:{3}", m_ctl.Name, GetType().Name, ex.GetType().Name, ex.Message);
-                // Raised asynchronously on a thread-pool thread. On failure, handlers get this
-                // error event and then the plain one from finally.
+                // Raised asynchronously on a thread-pool thread. On failure, handlers get only this
+                // error event and not the plain one from finally.
+                errorRaised = true;
                 EndEvent?.BeginInvoke(this, new EndEventArgs(m_isStop, true, ex), null, null);
             }
             catch (Exception ex)
             {
                 s_log.LogWarning("{0}, {1}#execute, {2}:{3}", m_ctl.Name, GetType().Name, ex.GetType().Name, ex.Message);
+                errorRaised = true;
                 EndEvent?.BeginInvoke(this, new EndEventArgs(m_isStop, true, ex), null, null);
             }
             finally
             {
                 s_log.LogLocalFunctionEnd(nameof(execute), "{0}, {1}", m_ctl.Name, GetType().Name);
-                EndEvent?.BeginInvoke(this, new EndEventArgs(m_isStop), null, null);
+                if (!errorRaised)
+                {
+                    EndEvent?.BeginInvoke(this, new EndEventArgs(m_isStop), null, null);
+                }
             }
         }
 
