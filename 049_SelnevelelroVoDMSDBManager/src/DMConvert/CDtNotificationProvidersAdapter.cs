@@ -54,6 +54,11 @@ namespace Selnevel.elroVo.DMS.DBManager.DMConvert
         /// </summary>
         private bool m_refreshAfter;
 
+        /// <summary>
+        /// Guards the check and set of m_processing in StartNew and StartUpdate.
+        /// </summary>
+        private readonly object m_startLock = new object();
+
         #endregion
 
         #region function
@@ -212,6 +217,8 @@ namespace Selnevel.elroVo.DMS.DBManager.DMConvert
         {
             CDtDbmLogging.LogFunctionStart(m_dbName);
 
+            lock (m_startLock)
+            {
             // A start request made while a run is in progress is dropped, not queued.
             if (m_processing)
             {
@@ -248,6 +255,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DMConvert
             {
                 CDtDbmLogging.LogFunctionEnd(m_dbName);
             }
+            }
         }
 
         /// <summary>
@@ -256,6 +264,9 @@ namespace Selnevel.elroVo.DMS.DBManager.DMConvert
         public override void StartUpdate(bool connected)
         {
             CDtDbmLogging.LogFunctionStart(m_dbName);
+
+            lock (m_startLock)
+            {
 
             if (m_processing)
             {
@@ -285,6 +296,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DMConvert
             finally
             {
                 CDtDbmLogging.LogFunctionEnd(m_dbName);
+            }
             }
         }
 
