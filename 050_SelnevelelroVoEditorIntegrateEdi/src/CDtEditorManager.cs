@@ -523,7 +523,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
                 Logger.LogErrorException(e);
                 if (editorWrapper != null)
                 {
-                    OnClosed(editorWrapper, startupInformation.DMSFileData);
+                    onClosedWork(editorWrapper, startupInformation.DMSFileData);
                 }
                 // Any exception during opening is reported as one generic failure. IsOpeningEditor
                 // is also reset in finally.
