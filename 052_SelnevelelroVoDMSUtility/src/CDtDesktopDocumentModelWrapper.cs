@@ -502,9 +502,9 @@ namespace Selnevel.elroVo.DMS.Utility
                 string extension = Path.GetExtension(i_saveFilePath);
 
                 DtDocumentType docType = default(DtDocumentType);
-                // Only the exact lowercase ".iwb" selects IWB. Any other extension, including
-                // ".IWB" or no extension at all, saves as PDF.
-                if (extension == ".iwb")
+                // The ".iwb" extension, in any letter case, selects IWB. Any other extension,
+                // or no extension at all, saves as PDF.
+                if (string.Equals(extension, ".iwb", StringComparison.OrdinalIgnoreCase))
                 {
                     docType = DtDocumentType.Iwb;
                 }
