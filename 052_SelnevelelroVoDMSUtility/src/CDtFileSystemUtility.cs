@@ -61,11 +61,12 @@ namespace Selnevel.elroVo.DMS.Utility
 			// An invalid cabinet path throws CDtDMSNotFoundException from GetAbsoluteFilePath.
 			// Both sides go through the same slash conversion so that the prefix test compares
 			// like with like, ordinally and ignoring case.
-			cabinetPath = CDtCommonFunctions.ReplaceSlashFromEn( cabinetPath );
+			cabinetPath = CDtCommonFunctions.ReplaceSlashFromEn( cabinetPath ).TrimEnd( '/' );
 			i_fileSystemPath = CDtCommonFunctions.ReplaceSlashFromEn( i_fileSystemPath );
 
 			// Check whether it is an inner cabinet path.
-			if ( !i_fileSystemPath.StartsWith( cabinetPath, StringComparison.OrdinalIgnoreCase ) )
+			if ( !i_fileSystemPath.Equals( cabinetPath, StringComparison.OrdinalIgnoreCase )
+				&& !i_fileSystemPath.StartsWith( cabinetPath + "/", StringComparison.OrdinalIgnoreCase ) )
 			{
 				return false;
 			}
