@@ -65,11 +65,11 @@ namespace Selnevel.elroVo.DMS.Utility
             /// <param name="localName">ローカルデバイス名</param>
             public NETRESOURCE(string connectPath, string localName)
             {
-                // Only the local and remote names vary; scope, type, display type and usage are
-                // fixed. A null localName makes WNetAddConnection3 connect the share without
-                // assigning a drive letter.
+                // Only the local and remote names, and the type that follows the local name, vary;
+                // scope, display type and usage are fixed. A null localName makes WNetAddConnection3
+                // connect the share without assigning a drive letter.
                 dwScope = ResourceScope.Connected;
-                dwType = ResourceType.Any;
+                dwType = (localName == null) ? ResourceType.Any : ResourceType.Disk;
                 dwDisplayType = ResourceDisplayType.Generic;
                 dwUSage = ResourceUsage.Connectable;
                 lpLocalName = localName;
