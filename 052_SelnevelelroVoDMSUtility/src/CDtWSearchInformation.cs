@@ -165,7 +165,7 @@ namespace Selnevel.elroVo.DMS.Utility
             //画面にてOKボタンが押下可能となった場合に詳細条件GUIを操作するため(属性+テキスト検索が対象)
             //検索影響回避の場合はWindowsローカル検索、メタデータ独自検索の影響が無いため
             //チェックを行わない(=GUIを操作しない)
-            if (!i_canAttributeSearch && !i_canFullTextSearch)
+            if (i_canAttributeSearch || i_canFullTextSearch)
             {
                 // 問い合わせ文字列（標準列）の前提条件を確認する
 
