@@ -69,7 +69,7 @@ namespace Selnevel.elroVo.DMS.Utility
         /// <param name="pszName">パラメータ名</param>
         /// <param name="pValue">パラメータ</param>
         void SetParameter([In, MarshalAs(UnmanagedType.LPWStr)] string pszName
-                        , [In, MarshalAs(UnmanagedType.Struct)] _PROPVARIANT pValue);
+                        , [In, MarshalAs(UnmanagedType.Struct)] ref _PROPVARIANT pValue);
         /// <summary>
         /// 状況取得
         /// </summary>
@@ -143,7 +143,7 @@ namespace Selnevel.elroVo.DMS.Utility
         /// </summary>
         /// <param name="pszURL">URL</param>
         /// <param name="pdwState">状態</param>
-        void GetURLIndexingState([MarshalAs(UnmanagedType.LPWStr)] out string pszURL
+        void GetURLIndexingState([In, MarshalAs(UnmanagedType.LPWStr)] string pszURL
                                           , [MarshalAs(UnmanagedType.U4)] out uint pdwState);
         /// <summary>
         /// 項目取得
@@ -159,7 +159,7 @@ namespace Selnevel.elroVo.DMS.Utility
         /// <param name="pViewChangedSink">通知先情報</param>
         /// <param name="pdwCookie">クッキー情報</param>
         void RegisterViewForNotification([In, MarshalAs(UnmanagedType.LPWStr)] string pszView
-                                              , [MarshalAs(UnmanagedType.Interface)] out object pViewChangedSink, [MarshalAs(UnmanagedType.U4)] out uint pdwCookie);
+                                              , [In, MarshalAs(UnmanagedType.Interface)] object pViewChangedSink, [MarshalAs(UnmanagedType.U4)] out uint pdwCookie);
 
         /// <summary>
         /// アイテム情報取得
@@ -172,7 +172,7 @@ namespace Selnevel.elroVo.DMS.Utility
         /// <param name="pdwLastCheckPointNumber">通知番号</param>
         void GetItemsChangedSink([In, MarshalAs(UnmanagedType.Interface)]
                                                   object pISearchNotifyInlineSite
-                                            , [In, MarshalAs(UnmanagedType.Struct)] Guid riid
+                                            , [In, MarshalAs(UnmanagedType.LPStruct)] Guid riid
                                             , [MarshalAs(UnmanagedType.Interface)] out object ppv
                                             , [MarshalAs(UnmanagedType.Struct)] out Guid pGUIDCatalogResetSignature
                                             , [MarshalAs(UnmanagedType.Struct)] out Guid pGUIDCheckPointSignature
