@@ -760,7 +760,7 @@ namespace Selnevel.elroVo.DMS.Utility.DBManager.Fax
             // is reloaded from disk.
             if (m_fs != null)
             {
-                return true;
+                return IsInitialized;
             }
 
             if (m_targetXmlPath != null)
