@@ -456,7 +456,7 @@ namespace Selnevel.elroVo.DMS.Utility.DBManager.ProcessHelper
         {
             try
             {
-                if(bufs != null
+                if(bufs != null && bufs.CanWrite
                 && m_pipe != null && m_pipe.IsConnected)
                 {
                     m_formatter.Serialize(bufs, new CDtEnd());
