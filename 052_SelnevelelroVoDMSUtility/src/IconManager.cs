@@ -495,7 +495,10 @@ namespace Selnevel.elroVo.DMS.Utility
             {
                 pbe.Save(memStream);
                 memStream.Seek(0, SeekOrigin.Begin);
-                btp = new System.Drawing.Bitmap(memStream);
+                using (System.Drawing.Bitmap streamBitmap = new System.Drawing.Bitmap(memStream))
+                {
+                    btp = new System.Drawing.Bitmap(streamBitmap);
+                }
             }
 
             return btp;
