@@ -414,14 +414,15 @@ namespace Selnevel.elroVo.DMS.Utility.IwzToolkit
             {
                 XPathNavigator nav = node.CreateNavigator();
                 // The element's first child, normally its text node, supplies the value. An
-                // element with no child is recorded as null so positions match the XML.
+                // element with no child is recorded as null, or the type's default value for a
+                // non-nullable value type, so positions match the XML.
                 if (nav.MoveToFirstChild())
                 {
                     list.Add(ConvertStringToItemPropertyValue(nav.Value, type));
                 }
                 else
                 {
-                    list.Add(null);
+                    list.Add(type.IsValueType && null == Nullable.GetUnderlyingType(type) ? Activator.CreateInstance(type) : null);
                 }
             }
 
