@@ -474,7 +474,7 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Behavior
                         Window o_window = Window.GetWindow(base.AssociatedObject);
                         // Windows are compared by instance. A target in another window skips the
                         // check here and leaves it to the Activated handling.
-                        if (! o_newFocus.Equals(o_window))
+                        if (! object.Equals(o_newFocus, o_window))
                         {
                             // ウィンドウの切替はActivatedイベントが発生するため、
                             // バリデート処理は行わない。
