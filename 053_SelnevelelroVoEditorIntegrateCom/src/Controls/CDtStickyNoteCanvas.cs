@@ -152,6 +152,7 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Controls
             // never share the canvas.
             if (e.OldValue != null)
             {
+                ((ObservableCollection<CDtStickyNotePageData>)e.OldValue).CollectionChanged -= new NotifyCollectionChangedEventHandler(canvas.stickyNoteImagesCollectionChanged);
                 canvas.terminate();
             }
 
@@ -190,9 +191,9 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Controls
         {
             CDtStickyNoteCanvas canvas = d as CDtStickyNoteCanvas;
             // While DataUpdating is true, collection change events are ignored, and going to true
-            // does nothing here. Going back to false rebuilds every image from StickyNotePages in
-            // one pass, so StickyNotePages must not be null at that moment.
-            if ( !(Boolean)(e.NewValue) )
+            // does nothing here. Going back to false while IsEffective rebuilds every image from
+            // StickyNotePages in one pass, so StickyNotePages must not be null at that moment.
+            if ( !(Boolean)(e.NewValue) && canvas.IsEffective )
             {
                 //コントロールのクリア
                 canvas.clearControl();
@@ -247,7 +248,10 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Controls
         {
             //イベントハンドラの削除
             this.SizeChanged -= new SizeChangedEventHandler(canvasSizeChanged);
-            this.StickyNotePages.CollectionChanged -= new NotifyCollectionChangedEventHandler(stickyNoteImagesCollectionChanged);
+            if (this.StickyNotePages != null)
+            {
+                this.StickyNotePages.CollectionChanged -= new NotifyCollectionChangedEventHandler(stickyNoteImagesCollectionChanged);
+            }
 
             //コントロールのクリア
             this.clearControl();
