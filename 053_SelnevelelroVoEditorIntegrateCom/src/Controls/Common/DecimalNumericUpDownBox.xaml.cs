@@ -589,10 +589,12 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Controls.Common
 
 			// Create regular expressions.
 			StringBuilder regularExpression = new StringBuilder();
-			// The integer digit count comes from the ceiling of MaxValue. With MaxValue 99.5, the
-			// ceiling is 100, so up to 3 integer digits are allowed.
-			int maxDigits =
-				Math.Ceiling(this.MaxValue).ToString(CultureInfo.CurrentCulture).Length;
+			// The integer digit count comes from the ceiling of MaxValue or the floor of MinValue,
+			// whichever is longer. With MaxValue 99.5, the ceiling is 100, so up to 3 integer
+			// digits are allowed.
+			int maxDigits = Math.Max(
+				Math.Ceiling(this.MaxValue).ToString(CultureInfo.CurrentCulture).Length,
+				Math.Abs(Math.Floor(this.MinValue)).ToString(CultureInfo.CurrentCulture).Length);
 
 			if (0 > this.MinValue)
 			{
