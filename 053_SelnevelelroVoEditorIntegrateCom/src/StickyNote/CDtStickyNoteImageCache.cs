@@ -216,7 +216,7 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.StickyNote
         {
             lock (this.m_dataLockObject)
             {
-                var pageIndexes = this.m_cacheData.Where(page => page.CacheStatus == DtStickyNoteImageCache.None).Select(page => page.PageIndex);
+                var pageIndexes = this.m_cacheData.Where(page => page.CacheStatus == DtStickyNoteImageCache.None).Select(page => page.PageIndex).ToList();
                 return pageIndexes;
             }
         }
@@ -515,7 +515,11 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.StickyNote
                         lock (this.m_dataLockObject)
                         {
                             var savedImage = this.m_cacheData.SelectMany(page => page.ImageData, (page, image) => new { page, image }).Where(c => (c.image.AnnotationID == imageData.AnnotationID)).Select(c => c.image);
-                            savedImage.First().FileNames.Add(imageName);
+                            var target = savedImage.FirstOrDefault();
+                            if (null != target)
+                            {
+                                target.FileNames.Add(imageName);
+                            }
                         }
                     }
                 }
