@@ -158,6 +158,11 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
                 CDtDefines.Logger.LogLocalFunctionStart(this.GetType().Name + "." + MethodBase.GetCurrentMethod().Name, string.Empty, null);
                 // The worker was started on the UI thread, so this runs on that thread and may set
                 // view model properties directly.
+                if (e.Error != null)
+                {
+                    CDtDefines.Logger.LogErrorException(e.Error);
+                    return;
+                }
                 CDtResultData resultData = e.Result as CDtResultData;
                 // A cancelled dialog or any result other than OK leaves the current selection as
                 // it is.
