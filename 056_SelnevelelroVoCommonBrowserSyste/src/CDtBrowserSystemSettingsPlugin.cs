@@ -136,8 +136,8 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
         }
 
         /// <summary>
-        /// Writes only when the model reports pending changes. The return value is the NeedSave
-        /// flag read on entry, not the result of SetSettings, which is ignored here.
+        /// Writes only when the model reports pending changes. The return value is false when
+        /// nothing is pending, otherwise the result of SetSettings.
         /// </summary>
         public bool SaveSystemSetting()
         {
@@ -148,10 +148,13 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
                 needWrite = m_browserSystemSettingsModel.NeedSave;
                 if (needWrite)
                 {
-                    CDtBrowserSystemSettingsManager.SetSettings(m_settingsDictionary);
-                    // The flag is cleared only after SetSettings returns, so if it throws the flag
-                    // stays set and the next save writes again.
-                    m_browserSystemSettingsModel.NeedSave = false;
+                    needWrite = CDtBrowserSystemSettingsManager.SetSettings(m_settingsDictionary);
+                    // The flag is cleared only after SetSettings succeeds, so if it fails or throws
+                    // the flag stays set and the next save writes again.
+                    if (needWrite)
+                    {
+                        m_browserSystemSettingsModel.NeedSave = false;
+                    }
                 }
             }
             catch (Exception ex)
@@ -174,7 +177,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
                 CDtDefines.Logger.LogFunctionStart(GetType().Name + "." + MethodBase.GetCurrentMethod().Name);
                 // Reloads the stored settings, then refreshes the model. NeedSave is cleared last,
                 // so nothing is left pending whatever Update does to the flag.
-                m_settingsDictionary = CDtBrowserSystemSettingsManager.GetAllSettings();
+                m_browserSystemSettingsModel.SetSettingsDictionary(CDtBrowserSystemSettingsManager.GetAllSettings());
                 m_browserSystemSettingsModel.Update();
                 m_browserSystemSettingsModel.NeedSave = false;
             }
