@@ -624,7 +624,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
             {
                 // The comparison uses the current value, so setting "" when nothing is stored adds
                 // no key and raises no notification.
-                if (false == NonAutoExecutionExtensions.Equals(value))
+                if (false == string.Equals(NonAutoExecutionExtensions, value))
                 {
                     m_settingsDictionary[DtDocMonSettingsKind.NonAutoExecutionExtensions] = value;
                     NotifyPropertyChanged(PROPERTY_NAME_NON_AUTOEXECUTION_EXTENSIONS);
