@@ -140,9 +140,12 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
                 // Nothing is written when no unit has marked the model changed.
                 if (needWrite)
                 {
-                    // The result of SetSettings is not checked here, unlike in
+                    // The result of SetSettings is checked here, as in
                     // ForceSaveSystemSetting.
-                    CDtDocumentMonitorSystemSettingsManager.SetSettings(m_settingsDictionary);
+                    if (!CDtDocumentMonitorSystemSettingsManager.SetSettings(m_settingsDictionary))
+                    {
+                        throw new InvalidOperationException("CDtDocumentMonitorSystemSettingsManager.SetSettings failed.");
+                    }
                     m_docMonSystemSettingsModel.NeedSave = false;
                 }
                 
