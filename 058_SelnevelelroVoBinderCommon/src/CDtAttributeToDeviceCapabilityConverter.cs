@@ -684,7 +684,8 @@ namespace Selnevel.elroVo.Binder.Common
 			CDtDeviceCapabilityData capabilityData = null;
 
 			if ((i_printSettings.ContainsKey (DtAttribute.PrintStyle))
-				|| ((DtPrintStyle)i_printSettings [DtAttribute.PrintStyle] == DtPrintStyle.Booklet)) {
+				&& ((DtPrintStyle)i_printSettings [DtAttribute.PrintStyle] == DtPrintStyle.Booklet)
+				&& (i_printSettings.ContainsKey (DtAttribute.PaperOrient))) {
 				Dictionary<DtAttribute,object> attribute = new Dictionary<DtAttribute, object> (){
 					{ DtAttribute.PaperOrient, i_printSettings [DtAttribute.PaperOrient] },
 				};
