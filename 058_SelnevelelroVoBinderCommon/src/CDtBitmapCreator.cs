@@ -206,6 +206,12 @@ namespace Selnevel.elroVo.Binder.Common
 				// see the resolved mode, never AutoColor.
 				using (MemoryStream bitMapImageMemoryStream = this.DrawPdfPage(i_pdfDocument, i_targetPageNo)) {
 
+					// 描画がスキップされたページは出力しない
+					if (null == bitMapImageMemoryStream) {
+
+						return;
+					}
+
 					if (ColorMode.Monochrome == this.ColorFormat) {
 						
 						//二値化処理は出力サイズが大きくなる要因となるのでWPFを使用しています。
