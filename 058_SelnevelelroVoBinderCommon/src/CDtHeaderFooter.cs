@@ -129,7 +129,7 @@ namespace Selnevel.elroVo.Binder.Common
         /// @~japanese
         /// ロックオブジェクト
         /// </summary>
-        private object m_lockObject = new object();
+        private static readonly object s_lockObject = new object();
 
         #region static member
         /// <summary>
@@ -616,7 +616,7 @@ namespace Selnevel.elroVo.Binder.Common
             {
                 CDtDefines.LOGGER.LogLocalFunctionStart(this.GetType().Name + "." + MethodBase.GetCurrentMethod().Name);
 
-                lock( this.m_lockObject )
+                lock( s_lockObject )
                 {
                     // The defaults are read from disk once and then cached in a static field for
                     // the life of the process, so later edits to the file are not seen. If Open
