@@ -505,6 +505,7 @@ namespace Selnevel.elroVo.Binder.Common
 			{
 				ret.m_image = new MemoryStream();
 				this.m_image.WriteTo(ret.m_image);
+				ret.m_image.Seek(0, SeekOrigin.Begin);
 				using (System.Drawing.Bitmap image = new System.Drawing.Bitmap(ret.m_image))
 				{
 					ret.ImageWidth = image.Width;
