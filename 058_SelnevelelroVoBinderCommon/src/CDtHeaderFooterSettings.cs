@@ -308,6 +308,18 @@ namespace Selnevel.elroVo.Binder.Common
                     // FreeText compares ordinally and case-sensitively.
                     l_canCompare = FreeText.Equals(l_other.FreeText);
                 }
+                if (l_canCompare)
+                {
+                    // A subject that was never set counts as None, as in GetPosition.
+                    foreach (DtHeaderFooterSubject l_subject in Enum.GetValues(typeof(DtHeaderFooterSubject)))
+                    {
+                        if (GetPosition(l_subject) != l_other.GetPosition(l_subject))
+                        {
+                            l_canCompare = false;
+                            break;
+                        }
+                    }
+                }
             }
             finally
             {
