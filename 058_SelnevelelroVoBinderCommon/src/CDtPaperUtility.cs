@@ -284,8 +284,7 @@ namespace Selnevel.elroVo.Binder.Common {
 
                                     if (paper.Count() == 0) {
                                         //名前とサイズが重複しないものだけ追加する
-                                        paperSize.RawKind = int.MinValue;
-                                        s_usableCustomPaperList.Add(paperSize);
+                                        s_usableCustomPaperList.Add(new PaperSize(paperSize.PaperName, paperSize.Width, paperSize.Height) { RawKind = int.MinValue });
                                     }
                                 }
                             }
