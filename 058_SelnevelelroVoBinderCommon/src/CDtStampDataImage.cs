@@ -320,7 +320,9 @@ namespace Selnevel.elroVo.Binder.Common
                 }
                 else
                 {
-                    string relativePath = convertAbsolutePathToRelativePath(this._stampImagePath, StampFileDirectory);
+                    string relativePath = string.IsNullOrEmpty(StampFileDirectory)
+                        ? this._stampImagePath
+                        : convertAbsolutePathToRelativePath(this._stampImagePath, StampFileDirectory);
                     sb.Append(CDtXmlSerializer.ToXml(XML_ELEMENT_NAME_IMAGE_FILE, relativePath));
                 }
 
