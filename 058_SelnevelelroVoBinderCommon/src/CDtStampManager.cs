@@ -701,7 +701,7 @@ namespace Selnevel.elroVo.Binder.Common
 
                 //・iWとあわせてMutex
                 string mutexName = string.Format(CultureInfo.InvariantCulture, CDtStampManager.STAMP_MANAGER_FILE_MUTEX, this.m_stampFilePath);
-                mutexName = mutexName.Replace("\\", ""); //使用不可文字を無効化
+                mutexName = mutexName.Replace("\\", "-"); //使用不可文字を無効化
                 //排他の開始
                 using (System.Threading.Mutex xmlMutex = new System.Threading.Mutex(false, mutexName))
                 {
