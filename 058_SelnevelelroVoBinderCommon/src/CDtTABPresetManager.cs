@@ -309,6 +309,8 @@ namespace Selnevel.elroVo.Binder.Common
                     // does not exist, nothing is read.
                     string filePath = string.Format(CultureInfo.InvariantCulture, @"{0}\{1}", CIwAppEnvironment.GetCommonAppDataPath("BinderLib", LocaleType.Neutral), CDtTabPresetManager.INDEX_TAB_FINE);
 
+                    CDtTabPresetManager.s_presetTabShapeList = new List<CDtTabShape>();
+
                     if(!string.IsNullOrEmpty(filePath) && File.Exists(filePath))
                     {
                         using (XmlReader reader = XmlReader.Create(filePath))
