@@ -416,6 +416,11 @@ namespace Selnevel.elroVo.Binder.Common
                     {
                         DeserializeXml(bodyElementNode);
                     }
+                    else
+                    {
+                        this.m_readFileVerion = new Version(CDtTabCustomDataFile.LATEST_MAJOR_VERSION, CDtTabCustomDataFile.LATEST_MINOR_VERSION);
+                        this.m_currentCustomTabDataList = new List<CDtTabCustomData>();
+                    }
                 }
             }
 
