@@ -788,7 +788,7 @@ namespace Selnevel.elroVo.Common.PrinterCacheManager
         {
             string strMethodName = $"{LOG_CLASS_NAME}.{CIwLogger.GetMethodName()}";
             string folderFullPath = string.Empty;
-            using (new CDtUsingLocker(CDtUsingLocker.DtAction.Read, s_lockObject))
+            using (new CDtUsingLocker(CDtUsingLocker.DtAction.Write, s_lockObject))
             {
                 try
                 {
@@ -1586,7 +1586,7 @@ namespace Selnevel.elroVo.Common.PrinterCacheManager
                         var subDirectoryList = Directory.GetDirectories(launchCacheRootFolderPath);
                         foreach (var subDirectory in subDirectoryList)
                         {
-                            fileDelete(Path.Combine(subDirectory, TEMPLATE_FOLDER, i_templateName + XML_FILE_EXTENSION));
+                            fileDelete(Path.Combine(subDirectory, TEMPLATE_FOLDER, Path.GetFileNameWithoutExtension(i_templateName) + XML_FILE_EXTENSION));
                         }
                     }
                 }
