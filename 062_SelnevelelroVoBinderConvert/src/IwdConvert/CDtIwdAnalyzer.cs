@@ -1334,6 +1334,7 @@ namespace Selnevel.elroVo.Binder.Convert.IwdConvert
                     if( null == editInformationData )
                     {
                         CDtDefines.LOGGER.LogComment( 1, "IWD編集情報ファイルが破損しています。", new object[0] );
+                        break;
                     }
 
                     // A start tag ends the current block only once the target already holds at
