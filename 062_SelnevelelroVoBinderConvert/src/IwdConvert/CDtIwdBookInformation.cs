@@ -178,11 +178,11 @@ namespace Selnevel.elroVo.Binder.Convert.IwdConvert
                     {
                         // Items are compared by their own Equals overrides, so this walks the
                         // whole tree of control, header/footer and face entries, in order.
-                        rt_result = this._headerFooterControlInformationList.SequenceEqual(i_bookInformation.HeaderFooterControlInformationList);
+                        rt_result = (i_bookInformation.HeaderFooterControlInformationList != null) && this._headerFooterControlInformationList.SequenceEqual(i_bookInformation.HeaderFooterControlInformationList);
                     }
-                    else if (i_bookInformation.HeaderFooterControlInformationList == null)
+                    else
                     {
-                        rt_result = true;
+                        rt_result = (i_bookInformation.HeaderFooterControlInformationList == null);
                     }
                 }
             }
