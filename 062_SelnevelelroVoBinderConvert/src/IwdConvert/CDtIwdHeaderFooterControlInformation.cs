@@ -176,11 +176,12 @@ namespace Selnevel.elroVo.Binder.Convert.IwdConvert
                     {
                         // Order matters. Each header/footer item is compared by its own Equals,
                         // which in turn compares its face entries.
-                        rt_result = this._headerFooterInformationList.SequenceEqual(i_headerFooterConrotlInformation.HeaderFooterInformationList);
+                        rt_result = (i_headerFooterConrotlInformation.HeaderFooterInformationList != null)
+                            && this._headerFooterInformationList.SequenceEqual(i_headerFooterConrotlInformation.HeaderFooterInformationList);
                     }
-                    else if (i_headerFooterConrotlInformation.HeaderFooterInformationList == null)
+                    else
                     {
-                        rt_result = true;
+                        rt_result = (i_headerFooterConrotlInformation.HeaderFooterInformationList == null);
                     }
                 }
             }
