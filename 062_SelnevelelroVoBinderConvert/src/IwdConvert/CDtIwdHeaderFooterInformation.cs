@@ -174,11 +174,11 @@ namespace Selnevel.elroVo.Binder.Convert.IwdConvert
                     {
                         // Faces are compared in order, each by its attribute lists and its face
                         // type. The same faces in swapped order make the result false.
-                        rt_result = this._headerFooterFaceInformationList.SequenceEqual(i_headerFooterInformation.HeaderFooterFaceInformationList);
+                        rt_result = (i_headerFooterInformation.HeaderFooterFaceInformationList != null) && this._headerFooterFaceInformationList.SequenceEqual(i_headerFooterInformation.HeaderFooterFaceInformationList);
                     }
-                    else if (i_headerFooterInformation.HeaderFooterFaceInformationList == null)
+                    else
                     {
-                        rt_result = true;
+                        rt_result = (i_headerFooterInformation.HeaderFooterFaceInformationList == null);
                     }
                 }
             }
