@@ -1854,7 +1854,7 @@ namespace Selnevel.elroVo.Binder.Convert.IwdConvert
 			, PrivateJdfQualSharpnessval = 32517	//鮮明値
 			, PrivateJdfQualGradsmooth = 32518		//グラデーションスムージング
 			, PrivateJdfQualGrphcondence = 32519	//グラフィック
-			, PrivateJdfQualRendercolspc = 32502	//作業カラースペース
+			, PrivateJdfQualRendercolspc = 32520	//作業カラースペース
 			, PrivateJdfQualReosgamma = 32521		//オリジナルγ補正
 			, PrivateJdfQualReosgammaval = 32522	//オリジナルγ補正値
 			, PrivateJdfQualEnd = 32523				//PJDF 画質情報終了
