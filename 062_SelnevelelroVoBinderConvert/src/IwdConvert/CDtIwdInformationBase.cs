@@ -235,7 +235,7 @@ namespace Selnevel.elroVo.Binder.Convert.IwdConvert
                     {
                         // SequenceEqual is order-sensitive and compares items with their own
                         // Equals. The same values added in a different order are unequal.
-                        rt_result = this._informationList.SequenceEqual(i_iwdInformationBase.InformationList);
+                        rt_result = (i_iwdInformationBase.InformationList != null) && this._informationList.SequenceEqual(i_iwdInformationBase.InformationList);
                     }
                     else if (i_iwdInformationBase.InformationList == null)
                     {
@@ -249,11 +249,11 @@ namespace Selnevel.elroVo.Binder.Convert.IwdConvert
                 {
                     if (_unknownInformationList != null)
                     {
-                        rt_result = this._unknownInformationList.SequenceEqual(i_iwdInformationBase.UnknownInformationList);
+                        rt_result = (i_iwdInformationBase.UnknownInformationList != null) && this._unknownInformationList.SequenceEqual(i_iwdInformationBase.UnknownInformationList);
                     }
-                    else if (i_iwdInformationBase.UnknownInformationList == null)
+                    else
                     {
-                        rt_result = true;
+                        rt_result = (i_iwdInformationBase.UnknownInformationList == null);
                     }
                 }
             }
