@@ -67,8 +67,8 @@ namespace Selnevel.elroVo.Feeder
                 // A zero timeout means this test never blocks. A false result means another
                 // process holds the mutex, and this launch only activates that instance. If the
                 // previous holder ended without releasing, WaitOne throws AbandonedMutexException,
-                // which lands in the catch below.
-                if (s_mutex.WaitOne(0, false))
+                // but this thread still owns the mutex, so the launch proceeds.
+                if (waitFeederMutex())
                 {
                     //Feeder用IpcServerChannelを登録
                     string portName = CDtBrowserUtility.GetTerminalExclusiveName(CDtTerminalManager.DtExclusiveType.IPC, "FeederProcessIpcServerChannelPortName");
@@ -412,6 +412,19 @@ namespace Selnevel.elroVo.Feeder
         private static Mutex createFeederMutex()
         {
             return new Mutex(false, feederMutexName);
+        }
+
+        private static bool waitFeederMutex()
+        {
+            try
+            {
+                return s_mutex.WaitOne(0, false);
+            }
+            catch (AbandonedMutexException)
+            {
+                // The previous holder ended without releasing; ownership passes to this thread.
+                return true;
+            }
         }
 
         private static string feederMutexName
