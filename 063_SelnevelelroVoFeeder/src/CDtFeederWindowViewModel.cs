@@ -478,7 +478,7 @@ namespace Selnevel.elroVo.Feeder
                 return;
             }
             CDtColumnInfo sortColumn = ColumnConfig.GetColumn(ColumnConfig.SortKey);
-            bool isAscSort = sortColumn.IsAscSort;
+            bool isAscSort = sortColumn != null && sortColumn.IsAscSort;
             if (sortColumn != null)
             {
                 // The column flags are set before sorting so they match the comparer's key and
@@ -558,6 +558,16 @@ namespace Selnevel.elroVo.Feeder
             catch (CDtFeederWindowXmlException error)
             {
                 // ウィンドウ設定ファイルの保存処理が失敗した場合
+                CDtDefines.Logger.LogErrorException(error);
+                var message = CDtMessageBoxHelper.GetMessageData(
+                    "MG_FED_0001",
+                    new object[] { "FED"
+                                    + CDtFeederUtility.CreateFullErrorCode(CLASS_ID, errorID, "001")});
+                CDtMessageBoxHelper.ShowMessageBox(message);
+            }
+            catch (CDtBrowserXmlSaveException error)
+            {
+                // ウィンドウ設定の更新処理が失敗した場合
                 CDtDefines.Logger.LogErrorException(error);
                 var message = CDtMessageBoxHelper.GetMessageData(
                     "MG_FED_0001",
@@ -1363,8 +1373,7 @@ namespace Selnevel.elroVo.Feeder
                 "LevelImageSource", string.Empty, WindowXmlDocument.LevelWidth);
 
             // Each ID must be a key of s_columnDefaultAscSortDictionary. s_columnDictionary is
-            // static, and Dictionary.Add throws ArgumentException for an ID that is already
-            // present.
+            // static, and the entry for an ID that is already present is replaced.
             createColumnInfo("Selnevel.elroVo.Feeder.Status", DtColumnStyle.TextStyle,
                 "ReadStatus",
                 " " + Application.Current.TryFindResource("GL_FED_0001_0002"), WindowXmlDocument.StatusWidth);
@@ -1404,7 +1413,7 @@ namespace Selnevel.elroVo.Feeder
             // Width comes from the window XML.
             columnInfo.Width = i_width;
             
-            s_columnDictionary.Add(i_columnId, columnInfo);
+            s_columnDictionary[i_columnId] = columnInfo;
         }
         #endregion Private Method
     }
