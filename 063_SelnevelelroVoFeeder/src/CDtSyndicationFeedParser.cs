@@ -236,9 +236,9 @@ namespace Selnevel.elroVo.Feeder
                     // if exist pubDate.
                     if (!string.IsNullOrEmpty(pubDate))
                     {
-                        // Parsed with the current culture. Text that does not parse raises
+                        // Parsed with the invariant culture. Text that does not parse raises
                         // FormatException, which is reported as a content parse error.
-                        DateTime datestr = DateTime.Parse(pubDate, CultureInfo.CurrentCulture);
+                        DateTime datestr = DateTime.Parse(pubDate, CultureInfo.InvariantCulture);
                         i_content.PubDate = datestr.ToString(DATE_FORMAT, m_cultureInfo);
                     }
                 }
