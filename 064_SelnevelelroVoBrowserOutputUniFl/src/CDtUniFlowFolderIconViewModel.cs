@@ -289,8 +289,9 @@ namespace Selnevel.elroVo.Browser.Output.UniFlowFolder
         /// <param name="e">Event arguments</param>
         private void exportCompletedEventHandler(object sender, RunWorkerCompletedEventArgs e)
         {
-            // A result of any other type leaves null, and Execute then raises no cancel error.
-            m_exportResult = e.Result as CDtResultData;
+            // A result of any other type, a worker error or a cancelled run leaves null, and
+            // Execute then raises no cancel error.
+            m_exportResult = (e.Error == null && !e.Cancelled) ? e.Result as CDtResultData : null;
 
             if (m_moveDialog != null)
             {
