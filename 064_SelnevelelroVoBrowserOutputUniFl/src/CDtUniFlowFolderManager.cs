@@ -142,6 +142,7 @@ namespace Selnevel.elroVo.Browser.Output.UniFlowFolder
                 // returned.
                 if (!string.IsNullOrEmpty(desktopHFPath))
                 {
+                    bool hotFolderReady = false;
                     try
                     {
                         if (!Directory.Exists(desktopHFPath))
@@ -172,6 +173,7 @@ namespace Selnevel.elroVo.Browser.Output.UniFlowFolder
                                 return iconInfo;
                             }
                         }
+                        hotFolderReady = true;
                     }
                     catch (UnauthorizedAccessException exception) 
                     {
@@ -207,10 +209,10 @@ namespace Selnevel.elroVo.Browser.Output.UniFlowFolder
                     }  
                     finally
                     {
-                        // This runs on every exit from the try, including the early returns after
-                        // a cancel or a shown error, so the hot folder is written even then.
+                        // This runs on every exit from the try, but the hot folder is written only
+                        // when the try completed without a cancel or a shown error.
                         // Status and post-setup happen only if the write succeeds.
-                        bool setHotFolderResult = CDtHotFolderConstants.WriteWorkingFolderHF(desktopHFPath, CDtHotFolderConstants.ELEMENT_UNIFLOW_HF);
+                        bool setHotFolderResult = hotFolderReady && CDtHotFolderConstants.WriteWorkingFolderHF(desktopHFPath, CDtHotFolderConstants.ELEMENT_UNIFLOW_HF);
                         if (setHotFolderResult)
                         {
                             CDtHotFolderConstants.SetStatusWorkingFolderHF(DtWorkingFolderKind.UniFlowWatchFolder, CDtHotFolderConstants.VALID_WATCH_STATUS);
