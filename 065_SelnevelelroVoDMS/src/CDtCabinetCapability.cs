@@ -154,9 +154,10 @@ namespace Selnevel.elroVo.DMS {
             // GetProperties returns the public instance properties in no guaranteed order. That
             // does not matter here, because each property is set at most once.
             foreach (PropertyInfo info in typeof(CDtCabinetCapability).GetProperties()) {
-                // Enum properties take a separate path. Only these three names are read from the
-                // source, each by direct indexing, so its key must be present or a
-                // KeyNotFoundException is thrown.
+                // Enum properties take a separate path. These three names are read from the
+                // source by direct indexing, so their keys must be present or a
+                // KeyNotFoundException is thrown. Other enum properties are set only when their
+                // key exists.
                 if (info.PropertyType.IsEnum) {
                     if (info.Name == "HistoryManagement")
                         this.HistoryManagement = (DtHistoryManagementType)i_source[info.Name];
@@ -164,6 +165,8 @@ namespace Selnevel.elroVo.DMS {
                         this.PropertySet = (DtPropertySet)i_source[info.Name];
                     else if (info.Name == "ThumbnailManagement")
                         this.ThumbnailManagement = (DtAccessibility)i_source[info.Name];
+                    else if (i_source.ContainsKey(info.Name))
+                        info.SetValue(this, i_source[info.Name], null);
                 } else if (info.Name != "NameRestrict" && i_source.ContainsKey(info.Name)) {
                     // A non-enum property is set only when its key exists. The stored value must
                     // match the property's type for the default binder, otherwise InvokeMember
