@@ -43,7 +43,7 @@ namespace Selnevel.elroVo.DMS.Exception
 												 i_exception);
 			}
 			return new CDtDMSIwuNotFoundException(createErrorIdString(i_message, "051"), i_exception,
-											Attribute.ModuleId, getErrorCode(Attribute.ApiNumber, "050"));
+											Attribute.ModuleId, getErrorCode(Attribute.ApiNumber, "051"));
 		}
 		/// <summary>
 		/// Create an instance of this class with the specified parameters as
