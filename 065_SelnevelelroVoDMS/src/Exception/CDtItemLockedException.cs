@@ -46,7 +46,7 @@ namespace Selnevel.elroVo.DMS.Exception
                                                  i_exception);
             }
             return new CDtItemLockedException(createErrorIdString(i_message, "011"), i_exception,
-                                            Attribute.ModuleId, getErrorCode(Attribute.ApiNumber, "010"));
+                                            Attribute.ModuleId, getErrorCode(Attribute.ApiNumber, "011"));
         }
 
 
