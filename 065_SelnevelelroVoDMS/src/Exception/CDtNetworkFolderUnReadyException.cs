@@ -29,7 +29,7 @@ namespace Selnevel.elroVo.DMS.Exception
                                                    i_exception);
             }
 			return new CDtNetworkFolderUnReadyException(createErrorIdString(i_message, "160"), i_exception,
-											Attribute.ModuleId, getErrorCode(Attribute.ApiNumber, "090"));
+											Attribute.ModuleId, getErrorCode(Attribute.ApiNumber, "160"));
 		}
 		/// <summary>
 		/// Create an instance of this class with the specified parameters as
