@@ -896,7 +896,7 @@ namespace Selnevel.elroVo.Editor.Binder.Upgrade
                         XmlDocument oldDocument = new XmlDocument();
                         CIwFile.Load(ref oldDocument, oldFilePath, false);
                         bool isHideDialogValue = false;
-                        XmlNode node = oldDocument.SelectSingleNode("IsHideDialog");
+                        XmlNode node = oldDocument.SelectSingleNode("//IsHideDialog");
                         if (node != null)
                         {
                             isHideDialogValue = Convert.ToBoolean(node.InnerText, CultureInfo.InvariantCulture);
