@@ -184,8 +184,14 @@ namespace Selnevel.elroVo.CustomAction.AccessInfoStore
     	        string  pathPipeline = innerInstallPath + @plugInNames[index] + @"\PipelineSegments.store";
 		        // A missing file is not an error, so uninstall also succeeds for plug-ins whose
 		        // stores were never created. The folders themselves are left in place.
-		        File.Delete(pathAddin);
-		        File.Delete(pathPipeline);
+		        if (File.Exists(pathAddin))
+		        {
+		            File.Delete(pathAddin);
+		        }
+		        if (File.Exists(pathPipeline))
+		        {
+		            File.Delete(pathPipeline);
+		        }
             }
 
             writeFunctionEnd();
