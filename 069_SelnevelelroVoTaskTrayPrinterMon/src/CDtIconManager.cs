@@ -28,6 +28,8 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
         private SortedList<IconType, CDtAbstractIcon> m_showingIconList;
         private int m_currentIconIndex;
         private int m_previousIndex;
+        // Entry whose click handlers are attached to m_notifyIcon.
+        private CDtAbstractIcon m_attachedIcon;
 
         // アイコンタイマ
         private DispatcherTimer m_iconTimer;
@@ -248,10 +250,16 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
         /// <param name="i_icon">差し換えるアイコン</param>
         private void updateNotifyIcon(CDtAbstractIcon i_icon)
         {
-            // Every call adds this entry's click handlers to the shared NotifyIcon.
+            // Every call moves the click handlers on the shared NotifyIcon to this entry.
             m_notifyIcon.Icon = i_icon.Icon;
+            if (m_attachedIcon != null)
+            {
+                m_notifyIcon.MouseClick -= m_attachedIcon.ClickHandler;
+                m_notifyIcon.MouseDoubleClick -= m_attachedIcon.DoubeClickHandler;
+            }
             m_notifyIcon.MouseClick += i_icon.ClickHandler;
             m_notifyIcon.MouseDoubleClick += i_icon.DoubeClickHandler;
+            m_attachedIcon = i_icon;
             m_notifyIcon.Text = createTooltip();
 
             // 表示させていなかったら表示させる
@@ -321,6 +329,10 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
                         // 保持しているアイコンの状態文字列を改行で区切りで表示する
                         tooltip = tooltip + System.Environment.NewLine + iconList[i].Text;
                     }
+                }
+                if (tooltip.Length > 63)
+                {
+                    tooltip = tooltip.Substring(0, 63);
                 }
             }
             else
