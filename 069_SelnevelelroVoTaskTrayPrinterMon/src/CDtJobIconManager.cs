@@ -28,6 +28,9 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
         /// </summary>
         private CDtJobStatusIcon m_jobStatusIcon;
         private CDtJobCompletionIcon m_jobCompletionIcon;
+        // The completion icon's double-click handler as one instance, so that it can be removed
+        // from the status icon again.
+        private EventHandler m_completionIconDoubeClickHandler;
 
         /// <summary>
         /// s_moduleId can be declared after this line only because it is a const and is substituted
@@ -49,6 +52,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
 
                 m_jobStatusIcon = new CDtJobStatusIcon();
                 m_jobCompletionIcon = new CDtJobCompletionIcon();
+                m_completionIconDoubeClickHandler = m_jobCompletionIcon.DoubeClickHandler;
 
                 // The log-open handler is attached here and detached while a job is sending,
                 // processing or in error. showJobCompletedIcon attaches it again, so the log opens
@@ -341,7 +345,8 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
             m_jobStatusIcon.Icon = m_jobCompletionIcon.Icon;
             // The completion icon's own double-click handler is wired to the visible icon, because
             // the completion icon itself is not shown.
-            m_jobStatusIcon.MouseDoubleClick += m_jobCompletionIcon.DoubeClickHandler;
+            m_jobStatusIcon.MouseDoubleClick -= m_completionIconDoubeClickHandler;
+            m_jobStatusIcon.MouseDoubleClick += m_completionIconDoubeClickHandler;
 
             //コンテキストメニューのクリーア処理、
 
@@ -358,6 +363,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
                     m_jobCompletionIcon.ContextMenu.MenuItems[x].CloneMenu());
             }
 
+            m_jobCompletionIcon.IconDoubleClickEvent -= completionIconDoubleClickEventHandler;
             m_jobCompletionIcon.IconDoubleClickEvent += new EventHandler(completionIconDoubleClickEventHandler);
             
             m_jobStatusIcon.Text = m_jobCompletionIcon.Text;
