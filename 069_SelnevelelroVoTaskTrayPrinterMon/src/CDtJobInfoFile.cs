@@ -367,6 +367,18 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
                             CDtFaxSendJobInfo faxSendJobInfo = jobInfo as CDtFaxSendJobInfo;
                             if (faxSendJobInfo != null)
                             {
+                                // ファイル名
+                                XmlNode fileNameNode = xmlJobInfoDoc.CreateNode(XmlNodeType.Element, NODE_FILE_NAME, null);
+                                fileNameNode.InnerText = faxSendJobInfo.FileName;
+                                jobInfoNode.AppendChild(fileNameNode);
+                                // JHD識別コード
+                                XmlNode jhdIDNode = xmlJobInfoDoc.CreateNode(XmlNodeType.Element, NODE_JHD_ID, null);
+                                jhdIDNode.InnerText = faxSendJobInfo.JHDID;
+                                jobInfoNode.AppendChild(jhdIDNode);
+                                // JHD登録日時
+                                XmlNode jhdDateNode = xmlJobInfoDoc.CreateNode(XmlNodeType.Element, NODE_JHD_DATE, null);
+                                jhdDateNode.InnerText = faxSendJobInfo.JHDDate;
+                                jobInfoNode.AppendChild(jhdDateNode);
                                 // --送信先リスト情報--
                                 XmlNode faxCommStateListNode = xmlJobInfoDoc.CreateNode(XmlNodeType.Element, NODE_FAX_COMM_STATE_LIST, null);
                                 // A null or empty recipient list still writes an empty
@@ -706,7 +718,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
                     {
                         CDtFaxSendJobInfo fsInfo = IO_jobInfo as CDtFaxSendJobInfo;
 
-                        // These three fields are read when present, but Save does not write them.
+                        // These three fields are read when present, as Save writes them.
                         if (node.Name.Equals(NODE_FILE_NAME))
                         {
                             fsInfo.FileName = node.InnerText;
