@@ -2784,6 +2784,11 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                 while (m_isConfiguring) {
                     Thread.Sleep(100); // 0.1 seconds wait
 
+                    // On the owner thread, queued calls from the job manager thread are run here,
+                    // since that work cannot finish while this thread does not process them.
+                    if (m_ownerDispatcher.CheckAccess())
+                        m_ownerDispatcher.Invoke(DispatcherPriority.Background, new Action(() => { }));
+
                     if (count > 600) {
                         CDtMonitorConstants.Logger.LogComment(CDtTracerConstants.DEBUG_LEVEL_2, "Waiting...");
                         count = 0;
