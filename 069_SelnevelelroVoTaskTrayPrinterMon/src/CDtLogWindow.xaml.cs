@@ -250,15 +250,15 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
                 // from both check events never add it twice.
                 if (gridViewFaxSend.Columns.IndexOf(columnFaxSendDestinationName) == -1)
                 {
-                    gridViewFaxSend.Columns.Insert(m_indexFaxSendDestinationName, columnFaxSendDestinationName);
+                    gridViewFaxSend.Columns.Insert(Math.Min(m_indexFaxSendDestinationName, gridViewFaxSend.Columns.Count), columnFaxSendDestinationName);
                 }
                 if (gridViewFaxSend.Columns.IndexOf(columnFaxSendCompanyName) == -1)
                 {
-                    gridViewFaxSend.Columns.Insert(m_indexFaxSendCompanyName, columnFaxSendCompanyName);
+                    gridViewFaxSend.Columns.Insert(Math.Min(m_indexFaxSendCompanyName, gridViewFaxSend.Columns.Count), columnFaxSendCompanyName);
                 }
                 if (gridViewFaxSend.Columns.IndexOf(columnFaxSendDepartmentName) == -1)
                 {
-                    gridViewFaxSend.Columns.Insert(m_indexFaxSendDepartmentName, columnFaxSendDepartmentName);
+                    gridViewFaxSend.Columns.Insert(Math.Min(m_indexFaxSendDepartmentName, gridViewFaxSend.Columns.Count), columnFaxSendDepartmentName);
                 }
             }
             else
