@@ -99,7 +99,7 @@ namespace Selnevel.elroVo.Common.FaxCooperationSystemSettingsPlugin
                 var wroteItem = false;
                 // Only the child units are written, not the root itself. Returns true only if at
                 // least one unit wrote. Any exception, including a null RootUnit before
-                // GetRootSettingUnit, yields false with no log or message.
+                // GetRootSettingUnit, is logged and yields false.
                 foreach( CDtSettingUnitBase item in this.RootUnit.SubCategory )
                 {
                     if( item.NeedWrite() )
@@ -110,8 +110,9 @@ namespace Selnevel.elroVo.Common.FaxCooperationSystemSettingsPlugin
                 }
                 return wroteItem;
             }
-            catch( Exception )
+            catch( Exception exception )
             {
+                CDtDefines.Logger.LogErrorException( exception );
                 return false;
             }
         }
