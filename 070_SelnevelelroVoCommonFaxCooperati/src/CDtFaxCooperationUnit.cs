@@ -252,6 +252,7 @@ namespace Selnevel.elroVo.Common.FaxCooperationSystemSettingsPlugin
                     this.initializeModel();
                 }
 
+                this.FaxCooperationModel.NeedSave = true;
                 this.Write();
 
                 // Write clears NeedSave only on success, so true here means the save completed.
