@@ -380,7 +380,7 @@ namespace Selnevel.elroVo.DMS.Fax
                 CDtItemProperty cabItemProperty = i_targetIwz.GetCabinetProperty("Selnevel.elroVo.FaxActiveSpan");
 
                 // ActiveSpanが存在した場合は内容の差分を確認して書き換えるかの確認をする
-                if (cabItemProperty.Value != null)
+                if (cabItemProperty != null && cabItemProperty.Value != null)
                 {
                     // The stored value is parsed with the invariant culture, and a non-numeric or
                     // out-of-range value throws here.
