@@ -240,7 +240,10 @@ namespace Selnevel.elroVo.Editor.Image.Editor.ViewModel
                     this.m_commonStatusViewModel.PropertyChanged -= this.commonStatusViewModelPropertyChangedEventHandler;
 
                     // Removing the document change notification command.
-                    this.m_commonStatusViewModel.DocumentViewModel.NotifyDocumentChangeCommandList.Remove(NotifyDocumentChangeCommand);
+                    if (this.m_commonStatusViewModel.DocumentViewModel != null)
+                    {
+                        this.m_commonStatusViewModel.DocumentViewModel.NotifyDocumentChangeCommandList.Remove(NotifyDocumentChangeCommand);
+                    }
 
                     // Object to be disposed later at Disposing, but you need to look at it.
                     this.m_commonStatusViewModel = null;
