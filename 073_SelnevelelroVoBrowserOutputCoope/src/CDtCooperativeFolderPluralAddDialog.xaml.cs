@@ -27,6 +27,11 @@ namespace Selnevel.elroVo.Browser.Output.CooperativeFolder
 		private IList<string> m_addFolderPathList = new List<string>();
 
 		/// <summary>
+		/// リスト表示したフォルダのパス
+		/// </summary>
+		private string m_listedFolderPath = String.Empty;
+
+		/// <summary>
 		/// 協働フォルダリスト
 		/// </summary>
 		private IList<CDtCooperativeFolderIconViewModel> m_coopFolderButtonList;
@@ -348,6 +353,7 @@ namespace Selnevel.elroVo.Browser.Output.CooperativeFolder
 				// The list and OK are reset first, so a missing folder or a failed enumeration
 				// leaves an empty list with OK disabled.
 				m_folderListBox.Items.Clear();
+				m_listedFolderPath = i_shareFolderPath;
 				// OKボタンを非活性状態にする
 				m_okButton.IsEnabled = false;
 
@@ -506,7 +512,7 @@ namespace Selnevel.elroVo.Browser.Output.CooperativeFolder
 			// paths twice.
 			m_addFolderPathList.Clear();
 
-			string basePath = m_pathTextBox.Text.Trim();
+			string basePath = m_listedFolderPath;
 
 			foreach (var item in m_folderListBox.Items)
 			{
@@ -518,7 +524,7 @@ namespace Selnevel.elroVo.Browser.Output.CooperativeFolder
 						if ((Boolean)target.IsChecked == true)
 						{
 							string targetPath = target.Tag as string;
-							// The path is rebuilt from the current text box and the row's Tag. For
+							// The path is rebuilt from the listed folder and the row's Tag. For
 							// example, "D:\share" and "A" give "D:\share\A".
 							m_addFolderPathList.Add(basePath + System.IO.Path.DirectorySeparatorChar + targetPath);
 						}
