@@ -525,11 +525,19 @@ namespace Selnevel.elroVo.Binder.PrinterProperty
                 CDtDefines.Logger.LogLocalFunctionStart("CDtDialogProcessManager.dialogProcessExited",
                     "Argument1 = {0} : Argument2 = {1}", i_sender, i_args);
 
-                if (!onExitedDialogProcess() && m_isAutoRestart)
+                lock (m_lockInstance)
                 {
-                    // Marks the restart as in progress, so a concurrent Dispose is deferred.
-                    IsDialogProcessStarting = true;
-                    prepareProcess();
+                    if (m_disposed || (m_dialogProcess == null) || !ReferenceEquals(i_sender, m_dialogProcess))
+                    {
+                        return;
+                    }
+
+                    if (!onExitedDialogProcess() && m_isAutoRestart)
+                    {
+                        // Marks the restart as in progress, so a concurrent Dispose is deferred.
+                        IsDialogProcessStarting = true;
+                        prepareProcess();
+                    }
                 }
             }
             finally
