@@ -287,10 +287,19 @@ namespace Selnevel.elroVo.Binder.PrinterProperty
                     // 指定されたバイト数をすべて読み出すまで, 一定量のバイトを読み出し続ける
                     do
                     {
-                        // This read blocks with no timeout, so cancellation is only seen after a
-                        // chunk arrives.
-                        var byteBuffer = new byte[256];
-                        var byteCount  = this.m_inboundStream.Read(byteBuffer, 0, byteBuffer.Length);
+                        // Each read asks only for the bytes still missing from this body and is
+                        // polled every 100 ms, so cancellation is seen while no data arrives.
+                        var byteBuffer = new byte[Math.Min(256, i_readByteCount - (int)msBuffer.Position)];
+                        var asyncResult = this.m_inboundStream.BeginRead(byteBuffer, 0, byteBuffer.Length, null, null);
+                        while (!asyncResult.AsyncWaitHandle.WaitOne(100))
+                        {
+                            this.m_cancelToken.Token.ThrowIfCancellationRequested();
+                        }
+                        var byteCount  = this.m_inboundStream.EndRead(asyncResult);
+                        if (byteCount == 0)
+                        {
+                            throw new EndOfStreamException();
+                        }
 
                         // ある一定量を読み出す毎にキャンセルが要求されていないかを判定
                         this.m_cancelToken.Token.ThrowIfCancellationRequested();
