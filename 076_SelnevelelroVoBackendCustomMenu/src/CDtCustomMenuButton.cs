@@ -675,6 +675,8 @@ namespace Selnevel.elroVo.Backend.CustomMenu
                 WebException ie = e.InnerException as WebException;
                 if (ie != null)
                 {
+                    client.Abort();
+                    openedService = false;
                     if (ie.Status == WebExceptionStatus.ProtocolError)
                     {
                         if (!retry)
