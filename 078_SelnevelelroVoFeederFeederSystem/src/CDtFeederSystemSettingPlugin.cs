@@ -194,9 +194,9 @@ namespace Selnevel.elroVo.Feeder.FeederSystemSettingsPlugin
             try
             {
                 CDtDefines.Logger.LogLocalFunctionStart(this.GetType().Name + "." + Selnevel.iW.Common.Library.Log.CIwLogger.GetMethodName(), string.Empty);
-                // This reloads settings into a new dictionary object. The model keeps the instance
-                // it was given in the constructor.
-                m_settingsDictionary = CDtFeederSystemSettingsManager.GetAllSettings();
+                // This reloads settings and copies them into the instance the model was given in
+                // the constructor.
+                m_feederSystemSettingsModel.SetSettingsDictionary(CDtFeederSystemSettingsManager.GetAllSettings());
                 // Raises change notifications only, so bindings re-read the model's values. It
                 // does not copy any data.
                 m_feederSystemSettingsModel.Update();
