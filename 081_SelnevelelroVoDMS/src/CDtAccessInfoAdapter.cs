@@ -88,11 +88,11 @@ namespace Selnevel.elroVo.DMS
             {
                 if (null != i_adaptersView)
                 {
-                    // Only these four exact strings enable the extended interfaces. The comparison
+                    // Only these exact strings enable the extended interfaces. The comparison
                     // is ordinal, so "3.10", " 3.1" or null fall to the else branch. Any other
-                    // version, including later ones such as "4.1", is treated like 3.0 and leaves
-                    // every extended field null.
-                    if (("3.0" == i_pluginVersion) || ("3.1" == i_pluginVersion) || ("3.3" == i_pluginVersion) || ("3.4" == i_pluginVersion))
+                    // version is treated like 3.0 and leaves every extended field null.
+                    if (("3.0" == i_pluginVersion) || ("3.1" == i_pluginVersion) || ("3.3" == i_pluginVersion) || ("3.4" == i_pluginVersion)
+                        || ("4.1" == i_pluginVersion) || ("4.2" == i_pluginVersion) || ("4.3" == i_pluginVersion))
                     {
                         // Each `as` cast yields null when the plugin does not implement that
                         // interface. An extended field is therefore set only when the version
