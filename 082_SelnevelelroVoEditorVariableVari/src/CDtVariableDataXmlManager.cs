@@ -974,6 +974,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib
                     }
                     CDtImageFieldProperty imageField = new CDtImageFieldProperty(posiSetting, decoSetting, imageSetting);
                     CDtImageField image = new CDtImageField(name, id, imageField);
+                    image.FieldProperty.IsFieldShared = isShared;
 
                     io_FieldDictionary.AddField(image);
                     break;
