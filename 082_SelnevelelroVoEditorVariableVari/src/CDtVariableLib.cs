@@ -274,11 +274,13 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib
                 {
                     m_PDFManager = new CDtPDFManager(m_PDFBasicIF);
                     m_VariableBinderPages = new Collection<CDtVariableBinderPage>();
+                    m_VariableBinderPagesAtStarting.Clear();
 
                     foreach (var pair in pairList)
                     {
                         var newVariableBinderPage = new CDtVariableBinderPage(new Collection<string>(pair.VariableFieldList));
                         m_VariableBinderPages.Add(newVariableBinderPage);
+                        m_VariableBinderPagesAtStarting.Add(newVariableBinderPage.Copy());
                     }
 
                     // The document is created in the current coordinate system, normally PDF, and
