@@ -50,7 +50,16 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.Common
             // Dispose runs from the finalizer only when it has not already been called explicitly.
             if (!m_Disposed)
             {
-                Dispose();
+                try
+                {
+                    Dispose();
+                }
+                catch (IOException)
+                {
+                }
+                catch (UnauthorizedAccessException)
+                {
+                }
             }
         }
 
