@@ -347,6 +347,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.Common
                     // the redo entries stay unchanged.
                     updateUndoRedoResult = getUpdateUndoRedoResult(m_CommandGroup, true);
                     m_CommandGroup = null;
+                    this.CanUndo = this.m_CurrentPosition > 0;
 
                     undoretunValue.CommandResultList = undoCommandResult;
                     undoretunValue.UpdateUndoRedoResult = updateUndoRedoResult;
