@@ -343,6 +343,9 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.DataBase
                 }
                 m_FilePath = i_FilePath;
                 m_ActualFilePath = newFilePath;
+                if (createNewVDBConnector) {
+                    m_IsCopiedVDBConnector = false;
+                }
 
             } finally {
                 CDtDefines.Logger.LogFunctionEnd(GetType().Name + "." + MethodBase.GetCurrentMethod().Name);
