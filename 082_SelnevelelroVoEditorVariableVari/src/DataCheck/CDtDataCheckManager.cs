@@ -479,8 +479,8 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.DataCheck
         }
 
         /// <summary>
-        /// The left edge is tested on the first glyph run only. The right edge is tested on the run
-        /// whose index matches the DrawingGroup's child count minus one.
+        /// The left edge is tested on the first glyph run only. The right edge is tested on the last
+        /// glyph run.
         /// </summary>
         private static bool IsTextOverFlowAtSide(
             Selnevel.elroVo.DocumentModel.PDFModel.Variable.CDtDrawingGroup i_DrawingGroup,
@@ -512,7 +512,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.DataCheck
                         }
                     }
 
-                    if (i == (i_DrawingGroup.DrawingGroup.Children.Count - 1))
+                    if (i == (i_DrawingGroup.GlyphRunDrawings.Count - 1))
                     {
                         // The decoration LinePoint, converted to device pixels, is kept free at
                         // the right edge.
