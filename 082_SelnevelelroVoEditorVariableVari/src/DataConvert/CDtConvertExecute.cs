@@ -221,8 +221,13 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.DataConvert
                     }
                     else
                     {
+                        m_Exception = null;
                         ConvertFieldDataHandler h = new ConvertFieldDataHandler(PreConvertFieldData);
                         System.Windows.Application.Current.Dispatcher.Invoke(h);
+                        if (m_Exception != null)
+                        {
+                            throw m_Exception;
+                        }
                     }
                 }
 
@@ -269,7 +274,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.DataConvert
         private delegate void ConvertFieldDataHandler();
         /// <summary>
         /// Exceptions are logged and stored in m_Exception rather than thrown. The caller checks
-        /// that field on the STA path. With no RichTextBox, this method does nothing.
+        /// that field. With no RichTextBox, this method does nothing.
         /// </summary>
         private void PreConvertFieldData()
         {
@@ -432,6 +437,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.DataConvert
             {
                 CDtDefines.Logger.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 
+                Dictionary<string, string> renamedFiles = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
                 foreach (var column in table.Columns)
                 {
                     string correctData = column.Data;
@@ -451,6 +457,11 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.DataConvert
                             // keeps its text.
                             if (!IsPathInFolder(path, imageFolderPath))
                             {
+                                continue;
+                            }
+                            if (renamedFiles.ContainsKey(path))
+                            {
+                                row.Data = renamedFiles[path];
                                 continue;
                             }
                             if (File.Exists(path))
@@ -481,6 +492,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.DataConvert
                                 }
 
                                 File.Move(pathWithoutImageExt, path);
+                                renamedFiles[pathWithoutImageExt] = row.Data;
                             }
                         }
                     }
