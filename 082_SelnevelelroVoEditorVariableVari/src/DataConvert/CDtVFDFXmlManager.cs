@@ -587,7 +587,10 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.DataConvert
                                 lv_VFDFFieldProperty.Attributes = ReadAttributes(i_Reader);
                                 break;
                             case CDtXmlDefine.FORMAT:
-                                lv_VFDFFieldProperty.Format = ReadFormat(i_Reader);
+                                if (!i_Reader.IsEmptyElement)
+                                {
+                                    lv_VFDFFieldProperty.Format = ReadFormat(i_Reader);
+                                }
                                 break;
                         }
 
