@@ -193,16 +193,15 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.DrawInfo
                                                     double totalPointX = 0;
                                                     double startPointAtWord = 0;
                                                     string called = "";
-                                                    // Each advance width is paired with the character at
-                                                    // the same index, so this relies on the run's
-                                                    // Characters and AdvanceWidths having the same
-                                                    // count. Widths are summed in device pixels and
+                                                    // Each character takes the advance widths of its
+                                                    // cluster's glyphs through the run's ClusterMap.
+                                                    // Widths are summed in device pixels and
                                                     // converted to points only in CreateGlyphDataAtWord.
-                                                    for (int j = 0; j < gLyphRun.AdvanceWidths.Count; j++)
+                                                    for (int j = 0; j < data.Text.Length; j++)
                                                     {
                                                         string text = data.Text[j].ToString();
                                                         called += text;
-                                                        totalPointX = totalPointX + gLyphRun.AdvanceWidths[j];
+                                                        totalPointX = totalPointX + GetCharacterAdvance(gLyphRun, j);
                                                         //単語区切りデリミタとして空白を使う
                                                         if (text.Equals(" "))
                                                         {
@@ -252,14 +251,41 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.DrawInfo
             double startPointAtChar = 0;
             // A character's offset is the sum of the advances before it. The first character is at
             // 0, and the second is at the first character's advance.
-            for (int j = 0; j < i_GlyphRun.AdvanceWidths.Count; j++)
+            for (int j = 0; j < i_GlyphData.Text.Length; j++)
             {
                 string text = i_GlyphData.Text[j].ToString();
                 dataCollection.Add(CreateGlyphDataAtWord(i_GlyphData, text, startPointAtChar));
-                startPointAtChar += i_GlyphRun.AdvanceWidths[j];
+                startPointAtChar += GetCharacterAdvance(i_GlyphRun, j);
             }
             return dataCollection;
         }
+        /// <summary>
+        /// 文字の属するクラスタのグリフ送り幅を取得します。クラスタ末尾以外の文字は0を返します。
+        /// </summary>
+        private static double GetCharacterAdvance(GlyphRun i_GlyphRun, int i_CharIndex)
+        {
+            IList<ushort> clusterMap = i_GlyphRun.ClusterMap;
+            if (clusterMap == null)
+            {
+                return i_CharIndex < i_GlyphRun.AdvanceWidths.Count ? i_GlyphRun.AdvanceWidths[i_CharIndex] : 0;
+            }
+            int end = i_GlyphRun.AdvanceWidths.Count;
+            if (i_CharIndex + 1 < clusterMap.Count)
+            {
+                if (clusterMap[i_CharIndex + 1] == clusterMap[i_CharIndex])
+                {
+                    return 0;
+                }
+                end = clusterMap[i_CharIndex + 1];
+            }
+            double width = 0;
+            for (int g = clusterMap[i_CharIndex]; g < end; g++)
+            {
+                width += i_GlyphRun.AdvanceWidths[g];
+            }
+            return width;
+        }
+
         /// <summary>
         /// 改行毎に入力されたText単位のデータから単語（デリミタ単位、デフォルトは空白を指定）単位のGlyphDataを作成して返却
         /// </summary>
@@ -645,7 +671,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.DrawInfo
                 {
                     if (drawingGroup.DrawingGroup.Children[i] is System.Windows.Media.GeometryDrawing)
                     {
-                        returnFlg = IsUnderLineOverFlow(drawingGroup.DrawingGroup.Children[i] as System.Windows.Media.GeometryDrawing, i_TextField, drawingGroup.OffsetPoint.Y);
+                        returnFlg |= IsUnderLineOverFlow(drawingGroup.DrawingGroup.Children[i] as System.Windows.Media.GeometryDrawing, i_TextField, drawingGroup.OffsetPoint.Y);
                     }
                 }
             }
