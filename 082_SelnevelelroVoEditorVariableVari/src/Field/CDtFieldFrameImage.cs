@@ -145,8 +145,8 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.Field
 				// bounds. Sizes are truncated, so bounds of 120.8 by 40.3 give a 120 by 40 bitmap.
 				// At 96 DPI one pixel equals one device-independent unit, so the Image's size
 				// matches the drawing's coordinates.
-				WriteableBitmap bitmap = new WriteableBitmap((int)child.ContentBounds.Width
-					, (int)child.ContentBounds.Height, FIELD_FRAME_DPI, FIELD_FRAME_DPI
+				WriteableBitmap bitmap = new WriteableBitmap(Math.Max(1, (int)child.ContentBounds.Width)
+					, Math.Max(1, (int)child.ContentBounds.Height), FIELD_FRAME_DPI, FIELD_FRAME_DPI
 					, FIELD_FRAME_PIXELFORMAT, FIELD_FRAME_PALETTE);
 				this.Source = bitmap;
 				// The child is drawn over the blank source in the element's own coordinates and is
