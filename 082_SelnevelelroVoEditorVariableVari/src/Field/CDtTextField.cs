@@ -499,7 +499,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.Field
 						SqueezeLine(item.ParentNode);
 					}
 
-					textNode.Value = strDBValue;
+					textNode.Value = strDBValue.StartsWith("{", StringComparison.Ordinal) ? "{}" + strDBValue : strDBValue;
 				}
 
 				// データベースフィールドのデータ値に置き換えられたXmlNodeをRunのXMLに置き換える
@@ -960,20 +960,21 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.Field
 			if (!outputStyleSetting.IsCurrencyZeroOutput && -1 < dValue && dValue < 1)
 			{
 				// 出力ゼロ抑止
-				// マイナスの場合、
-				if (dValue < 0)
-				{
-					// マイナス記号削除
-					detailedPreview = detailedPreview.Remove(outputStyleSetting.NumberFormatInfo.NegativeSign.Length, 1);
-				}
-				else
-				{
-					// 先頭削除
-					detailedPreview = detailedPreview.Remove(0, 1);
-				}
+				detailedPreview = RemoveLeadingZero(detailedPreview);
 			}
 
 			return detailedPreview;
+		}
+
+		/// <summary>
+		/// 最初の数字が0の場合、その0を削除する
+		/// </summary>
+		/// <param name="i_Text">表示文字列</param>
+		/// <returns>表示文字列</returns>
+		private static string RemoveLeadingZero(string i_Text)
+		{
+			int index = i_Text.IndexOfAny("0123456789".ToCharArray());
+			return (index >= 0 && i_Text[index] == '0') ? i_Text.Remove(index, 1) : i_Text;
 		}
 
 		/// <summary>
