@@ -593,6 +593,7 @@ namespace Selnevel.elroVo.DMS.NewDM
             m_cabinetProperties = null;
             m_cabinetPropertyDefinition = null;
             m_propertyDefinition = null;
+            m_extensionItemProperties = null;
             m_nameRestrict = null;
             m_getListNode = null;
             m_versionInformation = null;
