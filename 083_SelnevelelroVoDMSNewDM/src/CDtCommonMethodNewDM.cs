@@ -36,7 +36,9 @@ namespace Selnevel.elroVo.DMS.NewDM
                     // Decoding happens inside the using block, because the image reads from the
                     // stream. Non-bitmap images such as metafiles give null, and the method then
                     // returns null.
-                    var source = System.Drawing.Image.FromStream(stream) as System.Drawing.Bitmap;
+                    using (var image = System.Drawing.Image.FromStream(stream))
+                    {
+                    var source = image as System.Drawing.Bitmap;
                     if (source != null)
                     {
                         // GetHbitmap creates a GDI handle that must be released with DeleteObject.
@@ -52,6 +54,7 @@ namespace Selnevel.elroVo.DMS.NewDM
                             ret.Freeze();
                         }
                         return ret;
+                    }
                     }
                 }
             }
