@@ -595,6 +595,8 @@ namespace Selnevel.elroVo.DMS.NewDM
 			// stay unchanged.
 			IList<CDtItemProperty> remainingProperties = new List<CDtItemProperty>(i_properties);
 
+			// The ID is read before any rename, while the item is still at its old location.
+			string itemId = remainingProperties.Any(x => x.Item != "Selnevel.elroVo.Name" && x.Item != "Selnevel.elroVo.FolderColor") ? GetID(i_item) : null;
 			string newLocation = getNewLocation(i_item, remainingProperties);
 
 			cutAnnotationString(remainingProperties);
@@ -603,7 +605,7 @@ namespace Selnevel.elroVo.DMS.NewDM
 			// update is made.
 			if (0 < remainingProperties.Count)
 			{
-				XmlElement updates = CDtXmlQueryFactory.CreateBatchUpdate(newLocation, GetID(i_item), remainingProperties, this.ClientEnvironment.ServerDateInfo);
+				XmlElement updates = CDtXmlQueryFactory.CreateBatchUpdate(newLocation, itemId, remainingProperties, this.ClientEnvironment.ServerDateInfo);
 				parseReturnNode(this.ClientEnvironment.WebServiceCommunicator.UpdateListItemsNode(
 					this.ClientEnvironment.SitePath, this.ClientEnvironment.GUID, updates));
 			}
@@ -841,7 +843,10 @@ namespace Selnevel.elroVo.DMS.NewDM
 			{
 				encoder.Save(stream);
 				stream.Seek(0, SeekOrigin.Begin);
-				bitmap = new Bitmap(stream);
+				using (Bitmap streamBitmap = new Bitmap(stream))
+				{
+					bitmap = new Bitmap(streamBitmap);
+				}
 			}
 			return bitmap;
 		}
