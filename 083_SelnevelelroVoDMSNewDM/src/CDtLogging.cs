@@ -239,11 +239,13 @@ namespace Selnevel.elroVo.DMS.NewDM
 						{
 							// The whole response body is read and decoded as UTF-8, whatever
 							// charset the response declares.
-							StreamReader reader = new StreamReader(answer, Encoding.UTF8);
-							LogComment(
-								errorHeader,
-								webEx.GetType().FullName + RESPONCE_STR + reader.ReadToEnd(),
-								0x00000001);
+							using (StreamReader reader = new StreamReader(answer, Encoding.UTF8))
+							{
+								LogComment(
+									errorHeader,
+									webEx.GetType().FullName + RESPONCE_STR + reader.ReadToEnd(),
+									0x00000001);
+							}
 						}
 					}
 					else
@@ -268,7 +270,7 @@ namespace Selnevel.elroVo.DMS.NewDM
 					{
 						LogComment(
 							errorHeader,
-							soapEx.GetType().FullName + DETAIL_STR + soapEx.Detail.OuterXml,
+							soapEx.GetType().FullName + (null != soapEx.Detail ? DETAIL_STR + soapEx.Detail.OuterXml : MESSAGE_STR + soapEx.Message),
 							0x00000004);
 					}
 					else
