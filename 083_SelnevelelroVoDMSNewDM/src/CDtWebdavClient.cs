@@ -151,10 +151,10 @@ namespace Selnevel.elroVo.DMS.NewDM
                                 logHttpWebResponseStatusCode(response);
 
                                 HttpStatusCode status = response.StatusCode;
-                                // Only 201 and 200 count as success. Other 2xx codes such as 204
-                                // are raised as CDtDMSException, because non-2xx codes already
+                                // Only 201, 200 and 204 count as success. Other 2xx codes are
+                                // raised as CDtDMSException, because non-2xx codes already
                                 // arrive as WebException.
-                                if (!HttpStatusCode.Created.Equals(status) && !HttpStatusCode.OK.Equals(status))
+                                if (!HttpStatusCode.Created.Equals(status) && !HttpStatusCode.OK.Equals(status) && !HttpStatusCode.NoContent.Equals(status))
                                 {
                                     throw CDtDMSException.NewInstance(status.ToString(), CDtDMSException.NewInstance(response.StatusDescription));
                                 }
