@@ -42,7 +42,7 @@ namespace Selnevel.elroVo.DMS.NewDM
             var nsq = new XmlNamespaceManager(i_listNode.OwnerDocument.NameTable);
             nsq.AddNamespace("soap", XML_NAMESPACE_SOAP);
 
-            XmlNodeList result = i_listNode.SelectNodes("/soap:Fields/soap:Field", nsq);
+            XmlNodeList result = i_listNode.SelectNodes("soap:Fields/soap:Field", nsq);
             return result;
         }
         /// <summary>
@@ -86,38 +86,26 @@ namespace Selnevel.elroVo.DMS.NewDM
             return result;
         }
 
-        // avoid memory growth. 
-        //  if it creates body part every method call, memory usage too much up.
-        static XmlDocument s_doc4ParseListItems = new XmlDocument();
-        static XmlNamespaceManager s_XmlNamespaceManager4ParseListItems = null;
-
         /// <summary>
         /// Parses ListItems node from result value which executes GetListItems.
         /// </summary>
         public static XmlNodeList ParseListItems(XmlNode i_listItemsNode)
         {
-            // The shared document and namespace manager are reused across calls, so the lock keeps
-            // concurrent callers from loading into the same document at once.
-            lock (s_doc4ParseListItems)
-            {
-                var str = i_listItemsNode.InnerXml.Replace("\n", "");
-                s_doc4ParseListItems.LoadXml(str);
+            // Each call loads into a document and namespace manager of its own, so the returned
+            // nodes stay valid while other calls run.
+            var str = i_listItemsNode.InnerXml.Replace("\n", "");
+            var doc = new XmlDocument();
+            doc.LoadXml(str);
 
-                if (s_XmlNamespaceManager4ParseListItems == null)
-                {
-                    s_XmlNamespaceManager4ParseListItems = new XmlNamespaceManager(s_doc4ParseListItems.NameTable);
-                }
-                s_XmlNamespaceManager4ParseListItems.AddNamespace("z", "#RowsetSchema");
-                s_XmlNamespaceManager4ParseListItems.AddNamespace("rs", "urn:schemas-microsoft-com:rowset");
+            var nsq = new XmlNamespaceManager(doc.NameTable);
+            nsq.AddNamespace("z", "#RowsetSchema");
+            nsq.AddNamespace("rs", "urn:schemas-microsoft-com:rowset");
 
-                // Note : SelectNodes is faster than SelectSingleNode in single data.
-                // SelectSingleNode takes five times as long as SelectNodes.
+            // Note : SelectNodes is faster than SelectSingleNode in single data.
+            // SelectSingleNode takes five times as long as SelectNodes.
 
-                XmlNodeList result = s_doc4ParseListItems.SelectNodes("/rs:data/z:row", s_XmlNamespaceManager4ParseListItems);
-                // The returned nodes belong to the shared document, and the next call reloads that
-                // document with new content.
-                return result;
-            }
+            XmlNodeList result = doc.SelectNodes("/rs:data/z:row", nsq);
+            return result;
         }
         /// <summary>
         /// Parse a element of CDtXmlNode form 
