@@ -754,7 +754,15 @@ namespace Selnevel.elroVo.Browser.Common
                 {
                     // NumberStyles.Number accepts group separators, so "1,234" reads as 1234 under
                     // en-US. A non-zero fraction throws.
-                    TmpValue = ulong.Parse(i_numberStr, NumberStyles.Number, CultureInfo.CurrentCulture);
+                    long signedValue;
+                    if (long.TryParse(i_numberStr, NumberStyles.Number, CultureInfo.CurrentCulture, out signedValue))
+                    {
+                        TmpValue = signedValue;
+                    }
+                    else
+                    {
+                        TmpValue = ulong.Parse(i_numberStr, NumberStyles.Number, CultureInfo.CurrentCulture);
+                    }
                 }
 
                 // The output uses current-culture formatting without group separators, so
