@@ -734,7 +734,7 @@ namespace Selnevel.elroVo.Browser.Common
                     // The value is read as text and parsed with the invariant culture, so a string
                     // "1" and a DWORD 1 both count. Non-numeric text raises FormatException, which
                     // is caught and gives false.
-                    int enable = int.Parse(registryKey.GetValue(BROWSER_UNIFLOW_REGISTRY_NAME).ToString(), CultureInfo.InvariantCulture);
+                    int enable = int.Parse(registryKey.GetValue(BROWSER_UNIFLOW_REGISTRY_NAME, 0).ToString(), CultureInfo.InvariantCulture);
                     // Both conditions are needed: the value must be exactly 1, and the uniFlow
                     // working folder must be set.
                     if (UNIFLOW_ENABLE.Equals(enable) &&
