@@ -455,8 +455,12 @@ namespace Selnevel.elroVo.Browser.Common
                 changedProperty.Add("SettingText");
             }
             // This compares the composed names before the item list and separator are copied.
-            // SettingText can end up listed twice, which raises that notification twice.
+            // SettingText can end up listed more than once, and each entry raises the notification.
             if (!string.Equals(cloneData.getCustomizeFileName(), getCustomizeFileName(), StringComparison.CurrentCulture))
+            {
+                changedProperty.Add("SettingText");
+            }
+            if (!string.Equals(cloneData.SettingText, SettingText, StringComparison.CurrentCulture))
             {
                 changedProperty.Add("SettingText");
             }
