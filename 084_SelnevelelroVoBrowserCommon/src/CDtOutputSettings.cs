@@ -279,8 +279,8 @@ namespace Selnevel.elroVo.Browser.Common
                                 {
                                     var key = element.GetAttribute(XML_ATTR_PROPERTY);
                                     // Takes the last child's value: <Item property="k">text</Item>
-                                    // gives "text". An Item needs at least one child node.
-                                    var value = element.LastChild.Value;
+                                    // gives "text". An Item with no child node gives an empty string.
+                                    var value = element.LastChild != null ? element.LastChild.Value : string.Empty;
 
                                     // A key already present makes Add throw ArgumentException,
                                     // which is caught below, so items after it are not loaded.
