@@ -1686,9 +1686,16 @@ namespace Selnevel.elroVo.Browser.Common
                     return false;
                 }
 
+                // A row has an item name on one side only when the other side was loaded without a
+                // version, and such rows compare unequal.
+                if ((i < m_itemName.Count) != (i < i_compData.SearchItemName.Count))
+                {
+                    return false;
+                }
+
                 // Item names are compared with string.Equals, so a null item name on this side
                 // throws NullReferenceException.
-                if (!m_itemName[i].Equals(i_compData.SearchItemName[i]))
+                if ((i < m_itemName.Count) && !m_itemName[i].Equals(i_compData.SearchItemName[i]))
                 {
                     return false;
                 }
