@@ -976,7 +976,11 @@ namespace Selnevel.elroVo.Browser.Common
                                 // Puts the previous file back under its own name, then rethrows so
                                 // the caller still sees the failure. If this move also throws,
                                 // that exception replaces the original one.
-                                File.Move(BackupFilePath, i_xmlFilePath);
+                                // The backup path is cleared first, so the finally block keeps the
+                                // backup when this move fails.
+                                string rollbackSourcePath = BackupFilePath;
+                                BackupFilePath = @"";
+                                File.Move(rollbackSourcePath, i_xmlFilePath);
                                 throw;
                             }
                         }
