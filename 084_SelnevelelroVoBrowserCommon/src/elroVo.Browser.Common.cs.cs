@@ -277,8 +277,9 @@ namespace Selnevel.elroVo.Browser.Common
                     if (i_targetDrivers != null)
                     {
                         // 対象ドライバに含まれ、CCDSDKが対応しているかチェック
-                        if (!i_targetDrivers.Keys.Any(x => x.Equals(driverName, StringComparison.OrdinalIgnoreCase))
-                            || isDriverForFaxLibrary(deviceName, i_targetDrivers[driverName]) == false)
+                        string targetKey = i_targetDrivers.Keys.FirstOrDefault(x => x.Equals(driverName, StringComparison.OrdinalIgnoreCase));
+                        if (targetKey == null
+                            || isDriverForFaxLibrary(deviceName, i_targetDrivers[targetKey]) == false)
                         {
                             continue;
                         }
@@ -598,9 +599,9 @@ namespace Selnevel.elroVo.Browser.Common
                 {
                     foreach (PrintQueue pq in server.GetPrintQueues())
                     {
-                        // Queues are matched by driver name, not by queue name, so the first queue
-                        // that uses the same driver decides the status.
-                        if (structPrinter.pDriverName == pq.QueueDriver.Name)
+                        // Queues are matched by full queue name, so only the requested printer
+                        // decides the status.
+                        if (string.Equals(deviceName, pq.FullName, StringComparison.OrdinalIgnoreCase))
                         {
                             // An offline queue adds the string form of
                             // PrinterState.PRINTER_STATUS_OFFLINE instead of the numeric Win32
@@ -620,7 +621,7 @@ namespace Selnevel.elroVo.Browser.Common
                     }
                 }
 
-                // A count of 3 means the local server had no queue with this driver. Only then,
+                // A count of 3 means the local server had no queue with this name. Only then,
                 // and only when a server name is present, are the remote queues searched.
                 if (values.Count == 3 && !string.IsNullOrEmpty(structPrinter.pServerName))
                 {
@@ -629,7 +630,7 @@ namespace Selnevel.elroVo.Browser.Common
                     {
                         foreach (PrintQueue pq in remoteServer.GetPrintQueues())
                         {
-                            if (structPrinter.pDriverName == pq.QueueDriver.Name)
+                            if (string.Equals(deviceName, pq.FullName, StringComparison.OrdinalIgnoreCase))
                             {
                                 if (pq.IsOffline)
                                 {
