@@ -390,6 +390,12 @@ namespace Selnevel.elroVo.DMS.Fax
             // tree.
             String[] subdir = (String[])this.ExecuteSingleArgumentApiItemNotFoundExceptionThrown(typeof(System.IO.Directory), "GetDirectories", directoryPath);
             foreach (String _subdir in subdir) {
+                // A junction or symbolic link is removed as a link only; its target is not entered.
+                FileAttributes subdirAttributes = (FileAttributes)this.ExecuteSingleArgumentApiItemNotFoundExceptionThrown(typeof(System.IO.File), "GetAttributes", _subdir);
+                if ((subdirAttributes & FileAttributes.ReparsePoint) == FileAttributes.ReparsePoint) {
+                    this.ExecuteSingleArgumentApiItemNotFoundExceptionThrown(typeof(System.IO.Directory), "Delete", _subdir);
+                    continue;
+                }
                 this.deleteDirectory(_subdir);
             }
 
