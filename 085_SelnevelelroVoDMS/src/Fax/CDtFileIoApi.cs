@@ -344,7 +344,7 @@ namespace Selnevel.elroVo.DMS.Fax
 			catch ( CDtItemLockedException )
 			{
 				//Move can transfer a locked item.
-				if ( !i_isCopy ) { throw; }
+				if ( i_isCopy ) { throw; }
 			}
 
 			assertDestFilePathAtCopyMove(i_destinationFilePath);
