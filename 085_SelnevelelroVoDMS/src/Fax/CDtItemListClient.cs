@@ -379,6 +379,11 @@ namespace Selnevel.elroVo.DMS.Fax
                 {
                     return false;
                 }
+                else if (extension.Equals(".iwfl", StringComparison.OrdinalIgnoreCase)
+                    || extension.Equals(".iwfu", StringComparison.OrdinalIgnoreCase))
+                {
+                    return false;
+                }
 
                 //一時ファイル
                 if (extension.Equals(".tmp", StringComparison.OrdinalIgnoreCase)
