@@ -176,7 +176,16 @@ namespace Selnevel.elroVo.DMS.Fax
             // the case-insensitive prefix test.
             cabinetPath = CDtCommonFunctions.ReplaceSlashFromEn(cabinetPath);
             i_fileSystemPath = CDtCommonFunctions.ReplaceSlashFromEn(i_fileSystemPath);
-            return i_fileSystemPath.StartsWith(cabinetPath, StringComparison.OrdinalIgnoreCase);
+            if (!i_fileSystemPath.StartsWith(cabinetPath, StringComparison.OrdinalIgnoreCase))
+            {
+                return false;
+            }
+            if (i_fileSystemPath.Length == cabinetPath.Length || cabinetPath.EndsWith("/", StringComparison.Ordinal) || cabinetPath.EndsWith("\\", StringComparison.Ordinal))
+            {
+                return true;
+            }
+            char next = i_fileSystemPath[cabinetPath.Length];
+            return next == '/' || next == '\\';
         }
 
         /// <summary>
