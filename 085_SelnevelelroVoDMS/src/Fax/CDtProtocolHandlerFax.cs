@@ -1107,8 +1107,9 @@ namespace Selnevel.elroVo.DMS.Fax
 		[CDtApiIdAttribute("FAX", "43")]
 		public IList<string> GetFileSystemWatcherPathList()
 		{
-			// Unlike the other forwarding members, this reads Adaptee directly, without the
-			// initialization or the cabinet check.
+			// Unlike the other forwarding members, this reads Adaptee without the cabinet
+			// check.
+			this.DoInitializeIfNotDone();
 			return this.Adaptee.GetFileSystemWatcherPathList();
 		}
 
