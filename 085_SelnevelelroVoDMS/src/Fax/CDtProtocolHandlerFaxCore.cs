@@ -443,15 +443,15 @@ namespace Selnevel.elroVo.DMS.Fax
                 // and the new folder is "Fax(3)".
                 if (parentFolderPath.EndsWith(')'.ToString(), StringComparison.OrdinalIgnoreCase))
                 {
-                    int openParenthesis = i_destItemLocation.LastIndexOf('(') + 1;
-                    int closeParenthesis = i_destItemLocation.LastIndexOf(')');
+                    int openParenthesis = parentFolderPath.LastIndexOf('(') + 1;
+                    int closeParenthesis = parentFolderPath.LastIndexOf(')');
 
                     // Non-numeric text between the parentheses raises FormatException, and a value
                     // beyond Int32 raises OverflowException. Both are logged and rethrown as
                     // CDtDMSException.
                     number = Convert.ToInt32(parentFolderPath.Substring(openParenthesis, closeParenthesis - openParenthesis), CultureInfo.InvariantCulture);
                     number++;
-                    parentFolderPath = parentFolderPath.Substring(0, i_destItemLocation.LastIndexOf('('));
+                    parentFolderPath = parentFolderPath.Substring(0, parentFolderPath.LastIndexOf('('));
                 }
 
                 string folderName = Path.GetFileName(parentFolderPath) + "({0})";
