@@ -378,7 +378,7 @@ namespace Selnevel.elroVo.Common.ImageLib
             try
             {
                 CDtDefines.Logger.LogFunctionStart(s_Type + "." + MethodBase.GetCurrentMethod().Name, string.Empty, null);
-                stream = new FileStream(i_imageFileName, FileMode.Open);
+                stream = new FileStream(i_imageFileName, FileMode.Open, FileAccess.Read);
                 bitmapImage = new BitmapImage();
                 bitmapImage.BeginInit();
                 bitmapImage.StreamSource = stream;
