@@ -75,7 +75,7 @@ namespace Selnevel.elroVo.Editor.Variable.DBConnector
                     throw new CDtArgumentException("FilePath null", "VDB", MethodBase.GetCurrentMethod());
                 }
                 // 拡張子による判定（参考：[Workbook.FileFormat @ Excel 2007] http://msdn.microsoft.com/ja-jp/library/Microsoft.Office.Interop.Excel.XlFileFormat.aspx）
-                switch (Path.GetExtension(i_FilePath))
+                switch (Path.GetExtension(i_FilePath).ToLowerInvariant())
                 {
                     // Excel
                     case Common.CDtDefines.EXTENTION_EXCEL_XLS:
@@ -90,8 +90,8 @@ namespace Selnevel.elroVo.Editor.Variable.DBConnector
                         retVal = DtDBFileType.Text;
                         break;
                 }
-                // The switch compares the extension, leading dot included, with the constants as
-                // exact, case-sensitive strings. A path without an extension gives None.
+                // The switch compares the lower-cased extension, leading dot included, with the
+                // constants. A path without an extension gives None.
                 return retVal;
             }
             finally
