@@ -237,7 +237,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                                 ICommand command = (item as RibbonToggleButton)?.Command;
                                 // The match is made with the command's own Equals, not by the
                                 // button's content.
-                                if(command != null && command.Equals(i_prepareAddAnnotationCommand))
+                                if(command != null && (item as RibbonToggleButton).IsChecked == true && command.Equals(i_prepareAddAnnotationCommand))
                                 {
                                     return false;
                                 }
