@@ -303,6 +303,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                         // Save RichTextBox for the DummyRichTextBox for acquisition.
                         TextRange tempTextRange = new TextRange(i_originalRichTextBox.Document.ContentStart, i_originalRichTextBox.Document.ContentEnd);
                         tempTextRange.Save(memoryStream, DataFormats.Xaml);
+                        memoryStream.Seek(0, SeekOrigin.Begin);
 
                         // Paste RichTextBox for the DummyRichTextBox for acquisition.
                         if (i_dummyRichTextBox.Selection != null)
