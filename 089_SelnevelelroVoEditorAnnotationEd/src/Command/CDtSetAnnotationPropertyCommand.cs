@@ -214,7 +214,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                                 case AnnotationTypes.StickyNoteL:
                                     // Text types go through a view model to get the rendered text
                                     // size. The result is null when no view model or rich text
-                                    // data is built, and that null is still added to the list.
+                                    // data is built, and that null is not added to the list.
                                     annotationInfo = convertTextDrawingInfoToPDFAnnotationInfo(
                                                     drawingInfo, this.m_residentWindowManager, pageRect);
                                     break;
@@ -223,7 +223,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                                         CDtAnnotationInfoConverter.ConvertToPDFAnnotationInfo(drawingInfo);
                                     break;
                             }
-                            annotationInfoList.Add(annotationInfo);                        
+                            if (null != annotationInfo)
+                            {
+                                annotationInfoList.Add(annotationInfo);
+                            }
                         }
                     }
                 }
@@ -242,10 +245,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                     }
                 }
 
-                // Needs at least one converted annotation; an empty list makes the index throw
-                // ArgumentOutOfRangeException. Only the first annotation's type picks the path for
-                // the whole list.
-                if (!cannotCreateTextExceptionFlag)
+                // Runs only with at least one converted annotation. Only the first annotation's
+                // type picks the path for the whole list.
+                if (!cannotCreateTextExceptionFlag && 0 < annotationInfoList.Count)
                 {
                     bool textEditDate = false;
 
@@ -1047,11 +1049,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                         }
 
                         // 使用するフォント情報が無ければ黒色としてアウトライン色へ
-                        if (null != drawFontTextProperty.FontColor)
+                        if (null != drawFontTextProperty && null != drawFontTextProperty.FontColor)
                         {
-                            // Needs a font picked by the loop above; with several blocks and none
-                            // in use, drawFontTextProperty is still null here. When the picked
-                            // font has no colour, the stroke colour resource is used instead.
+                            // Uses the font picked by the loop above. When no font was picked or
+                            // it has no colour, the stroke colour resource is used instead.
                             textStampAnnotationDrawingInfo.ShapeSettings.LineColor =
                                                     drawFontTextProperty.FontColor;
                         }
@@ -1860,7 +1861,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
             CDtAbstractAnnotationDrawingInfo i_drawingInfo, CDtResidentWindowManager i_residentWindowManger, Rect i_restrictRect)
         {
             // Returns null for non-text types or when no view model or rich text data is built,
-            // and the caller adds that null to its list. This is an instance method only because
+            // and the caller skips that null. This is an instance method only because
             // it uses TargetPageNumber.
             CDtAbstractAnnotationInfo convertedInfo = null;
             CDtAbstractAnnotationViewModel viewModel = null;
