@@ -228,7 +228,7 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.StickyNote
                 // Pages with a note at another scale and no saved file at the requested one, so
                 // new images are needed. Distinct because a page yields one row per note.
                 var pageIndexes = this.m_cacheData.SelectMany(page => page.ImageData, (page, image) => new { page, image }).Where(c => ((c.page.CacheStatus == DtStickyNoteImageCache.ExistData) && (c.image.CurrentScale != i_imageScale) && (!c.image.FileNames.Contains(getImageFileName(c.image, i_imageScale))))).Select(c => c.page.PageIndex);
-                return pageIndexes.Distinct();
+                return pageIndexes.Distinct().ToList();
             }
         }
 
@@ -240,7 +240,7 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.StickyNote
                 // image can be reloaded from disk.
                 var pageIndexes = this.m_cacheData.SelectMany(page => page.ImageData, (page, image) => new { page, image }).Where(c => ((c.page.CacheStatus == DtStickyNoteImageCache.ExistData) && (c.image.CurrentScale != i_imageScale) && (c.image.FileNames.Contains(getImageFileName(c.image, i_imageScale))))).Select(c => c.page.PageIndex);
 
-                return pageIndexes.Distinct();
+                return pageIndexes.Distinct().ToList();
             }
         }
 
@@ -250,7 +250,7 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.StickyNote
             {
                 // A page counts if at least one of its notes is already at the requested scale.
                 var pageIndexes = this.m_cacheData.SelectMany(page => page.ImageData, (page, image) => new { page, image }).Where(c => ((c.page.CacheStatus == DtStickyNoteImageCache.ExistData) && (c.image.CurrentScale == i_imageScale))).Select(c => c.page.PageIndex);
-                return pageIndexes.Distinct();
+                return pageIndexes.Distinct().ToList();
             }
         }
 
