@@ -179,8 +179,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
                 // Re get settings.
                 CDtDocumentMonitorSystemSettingsManager.IsGetAllSettingsByCancel = true;
                 // The cancel flag stays set after this reload. Only the constructor clears it.
-                // Later saves write this newly fetched dictionary.
-                m_settingsDictionary = CDtDocumentMonitorSystemSettingsManager.GetAllSettings();
+                m_docMonSystemSettingsModel.SetSettingsDictionary(CDtDocumentMonitorSystemSettingsManager.GetAllSettings());
                 // The model is refreshed before NeedSave is cleared, so the pages show the
                 // reloaded values with no pending change.
                 m_docMonSystemSettingsModel.Update();
