@@ -105,6 +105,11 @@ namespace Selnevel.elroVo.Binder.Common
                     {
                         DeserializeXml(headerFooterCustomSettingsListNode);
                     }
+                    else
+                    {
+                        this.m_readFileVersion = new Version(LATEST_MAJOR_VERSION, LATEST_MINOR_VERSION);
+                        this.m_headerFooterCustomSettingsList = new List<CDtHeaderFooterCustomSettings>();
+                    }
                 }
             }
 
