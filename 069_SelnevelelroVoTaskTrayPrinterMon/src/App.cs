@@ -245,7 +245,17 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
                 }
 
                 // 複数起動チェック
-                if (s_mutex.WaitOne(0, false))
+                bool ownsMutex;
+                try
+                {
+                    ownsMutex = s_mutex.WaitOne(0, false);
+                }
+                catch (AbandonedMutexException)
+                {
+                    // 前のインスタンスが解放せずに終わった
+                    ownsMutex = true;
+                }
+                if (ownsMutex)
                 {
                     // TaskTray常駐
                     CDtMonitorRemoteObjectManager remoteObjectMgr = new CDtMonitorRemoteObjectManager();
