@@ -62,7 +62,17 @@ namespace Selnevel.iW.FaxSendLog.JobMonitor
 			{
 				// A zero timeout makes a second instance return at once, without initialising
 				// anything, and exit normally.
-				if (processMutex.WaitOne(0, false))
+				bool ownsMutex;
+				try
+				{
+					ownsMutex = processMutex.WaitOne(0, false);
+				}
+				catch (AbandonedMutexException)
+				{
+					// 前のプロセスが解放せずに終わった
+					ownsMutex = true;
+				}
+				if (ownsMutex)
 				{
 					// MSDTCの初期化
 					CDtDbmUtility.CoInitialize();
