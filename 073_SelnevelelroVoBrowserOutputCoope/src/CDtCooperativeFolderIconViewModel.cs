@@ -432,7 +432,7 @@ namespace Selnevel.elroVo.Browser.Output.CooperativeFolder
         private void exportCompletedEventHandler(object sender, RunWorkerCompletedEventArgs e)
         {
             // Closeprogressbar
-            this.m_exportResult = e.Result as CDtResultData;
+            this.m_exportResult = (e.Error == null && !e.Cancelled) ? e.Result as CDtResultData : null;
 
             // The result is stored before the dialog closes. Closing it releases ShowDialog in
             // runExportWorker, after which Execute reads m_exportResult.
