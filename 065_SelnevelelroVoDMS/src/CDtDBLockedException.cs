@@ -54,12 +54,12 @@ namespace Selnevel.elroVo.DMS
                     i_innerException);
             }
             // With an attribute, the module ID is copied from it and the error code is built from
-            // its API number and "060". The message tag uses "190".
+            // its API number and "190", the id the message tag uses.
             return new CDtDBLockedException(createErrorIdString(i_message, "190"),
                 i_innerException,
                 attribute.ModuleId,
                 getErrorCode(attribute.ApiNumber
-                    , "060"));
+                    , "190"));
         }
 
         /// <summary>
