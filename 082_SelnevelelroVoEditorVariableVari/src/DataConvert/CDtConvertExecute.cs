@@ -112,8 +112,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.DataConvert
                     return true;
                 }
 
-                string strExt = Path.GetExtension(m_VFDFData.FileNameOrDSN);
-                // The extension check is case-sensitive, so "data.CSV" returns false.
+                string strExt = Path.GetExtension(m_VFDFData.FileNameOrDSN).ToLowerInvariant();
                 if ( strExt == ".xls"
                   || strExt == ".xlsx"
                   || strExt == ".xlsb"
@@ -289,9 +288,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.DataConvert
                     {
                         if (!string.IsNullOrEmpty(strDBFilePath))
                         {
-                            string strExt = Path.GetExtension(strDBFilePath);
-                            // The extension check is case-sensitive, so ".CSV" is not treated as
-                            // text.
+                            string strExt = Path.GetExtension(strDBFilePath).ToLowerInvariant();
                             if (string.Equals(strExt, ".txt") || string.Equals(strExt, ".csv"))
                             {
                                 // テキスト・カンマ区切りテキスト(CSV)
