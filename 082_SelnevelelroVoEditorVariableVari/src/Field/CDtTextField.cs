@@ -720,17 +720,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.Field
 			if (!outputStyleSetting.IsNumberZeroOutput && (-1 < dValue && dValue < 1))
 			{
 				// 出力ゼロ抑止
-				// マイナスの場合、
-				if (dValue < 0)
-				{
-					// マイナス記号削除
-					detailedPreview = detailedPreview.Remove(outputStyleSetting.NumberFormatInfo.NegativeSign.Length, 1);
-				}
-				else
-				{
-					// 先頭削除
-					detailedPreview = detailedPreview.Remove(0, 1);
-				}
+				detailedPreview = RemoveLeadingZero(detailedPreview);
 			}
 
 			return detailedPreview;
