@@ -813,6 +813,15 @@ namespace Selnevel.elroVo.DMS.Local
             // because the single-argument Directory.Delete only removes an empty folder.
             foreach (string childDirsPath in dirsPath)
             {
+                // A junction or symbolic link is removed as a link only; its target is not entered.
+                FileAttributes childAttributes = (FileAttributes)ExecuteSingleArgumentApiItemNotFoundExceptionThrown(
+                                    typeof(System.IO.File), "GetAttributes", new object[] { childDirsPath });
+                if ((childAttributes & FileAttributes.ReparsePoint) == FileAttributes.ReparsePoint)
+                {
+                    ExecuteSingleArgumentApiItemNotFoundExceptionThrown(
+                        typeof(System.IO.Directory), "Delete", new object[] { childDirsPath });
+                    continue;
+                }
                 //ディレクトリ配下のすべてのディレクトリを削除
                 deleteDirectory(childDirsPath);
             }
