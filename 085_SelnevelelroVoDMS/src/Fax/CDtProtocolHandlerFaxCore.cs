@@ -788,8 +788,8 @@ namespace Selnevel.elroVo.DMS.Fax
             // .tmp files always block removal. Any other file depends on its attributes. Extension
             // includes the leading dot and is compared ignoring case.
             if (info.Extension.Equals(".iwf", StringComparison.OrdinalIgnoreCase)
-                || info.Extension.Equals(".iwf", StringComparison.OrdinalIgnoreCase)
-                || info.Extension.Equals(".iwf", StringComparison.OrdinalIgnoreCase)
+                || info.Extension.Equals(".iwfl", StringComparison.OrdinalIgnoreCase)
+                || info.Extension.Equals(".iwfu", StringComparison.OrdinalIgnoreCase)
                 || info.Extension.Equals(".iwu", StringComparison.OrdinalIgnoreCase)
                 || info.Extension.Equals(".~lock", StringComparison.OrdinalIgnoreCase)
                 || info.Extension.Equals(".iwaefo", StringComparison.OrdinalIgnoreCase)
