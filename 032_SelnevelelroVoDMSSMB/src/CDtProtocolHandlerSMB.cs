@@ -988,8 +988,7 @@ namespace Selnevel.elroVo.DMS.SMB
         [CDtApiId("SMB", "43")]
         public IList<string> GetFileSystemWatcherPathList()
         {
-           // This does not call DoInitializeIfNotDone, so it relies on an earlier operation having
-           // created Adaptee, which is null before that.
+           DoInitializeIfNotDone();
            return Adaptee.GetFileSystemWatcherPathList();
         }
         #endregion
