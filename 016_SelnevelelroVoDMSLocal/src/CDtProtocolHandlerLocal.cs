@@ -94,8 +94,7 @@ namespace Selnevel.elroVo.DMS.Local
             {
                 m_cabinetPath = value;
                 // Changing the path clears the flag so that the next operation builds a fresh
-                // adaptee for the new path. Until then the old Adaptee stays in place, and members
-                // that read Adaptee without initializing still see it.
+                // adaptee for the new path. Until then the old Adaptee stays in place.
                 m_isInitialized = false;
             }
         }
@@ -883,8 +882,8 @@ namespace Selnevel.elroVo.DMS.Local
         [CDtApiId("DML", "43")]
         public IList<string> GetFileSystemWatcherPathList()
         {
-            // Unlike the other members, this neither initializes nor checks the cabinet. It
-            // reports the watchers of whichever adaptee the last initializing call created.
+            // Unlike the other members, this does not check the cabinet.
+            DoInitializeIfNotDone();
             return Adaptee.GetFileSystemWatcherPathList();
         }
 
