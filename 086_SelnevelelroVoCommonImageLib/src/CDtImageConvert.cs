@@ -424,7 +424,7 @@ namespace Selnevel.elroVo.Common.ImageLib
             {
                 // Only the file name, not its directory, goes into the log.
                 CDtDefines.Logger.LogFunctionStart(s_Type + "." + MethodBase.GetCurrentMethod().Name, "ImageFileName: {0}, ReductionRate: {1}", ((string.IsNullOrEmpty(imageFileName))? imageFileName : new FileInfo(imageFileName).Name), reductionRate);
-                stream = new FileStream(imageFileName, FileMode.Open);
+                stream = new FileStream(imageFileName, FileMode.Open, FileAccess.Read);
                 // Both the full-size and reduced paths load with OnLoad, so the image stays usable
                 // after the file is closed below.
                 bitmapImage = MemoryStream2BitmapImage(stream, reductionRate);
