@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Selnevel.elroVo.Binder.Common;
 using Xunit;
 
@@ -21,6 +22,16 @@ namespace elroVo.Tests
             DtAttributeTarget target = CDtAttributeInformation.GetAttributeTarget(DtAttribute.PaperSize);
             Assert.Equal(DtAttributeTarget.Document | DtAttributeTarget.Chapter, target);
             Assert.Contains(DtAttribute.PaperSize, CDtAttributeInformation.GetUsableIDList(DtAttributeTarget.Chapter));
+        }
+
+        [Fact]
+        public void BookletSettingsWithoutAPaperOrientationStillConvertToDeviceCapabilities()
+        {
+            var settings = new Dictionary<DtAttribute, object> { { DtAttribute.PrintStyle, DtPrintStyle.Booklet } };
+
+            IList<CDtDeviceCapabilityData> capabilities = CDtAttributeToDeviceCapabilityConverter.Convert(settings);
+
+            Assert.DoesNotContain(capabilities, c => c.DeviceCapabilityIdentifier == DtDeviceCapabilityIdentifier.BookletBindingLocationAlternative);
         }
 
         [Fact]

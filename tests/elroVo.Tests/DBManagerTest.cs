@@ -33,6 +33,30 @@ namespace elroVo.Tests
     public class DBManagerTest
     {
         [Fact]
+        public void ASearchWhoseFirstTermIsBlankStillRunsOnTheLibraryDb()
+        {
+            string dbName = "s1test_" + Guid.NewGuid().ToString("N");
+            string dir = Path.Combine(Path.GetTempPath(), dbName);
+            Directory.CreateDirectory(dir);
+            var ctl = new CDtDaoController(dbName, new CDtDaoCommandCreaterConvert(), "DMConvert");
+            try
+            {
+                // The user left the first file name box empty, so only the second term is asked.
+                var condition = new CDtSearchCondition();
+                condition.Add(new CDtItemProperty { Item = "Selnevel.elroVo.FileLeafName", Format = typeof(string) }, "", DtSearchOperator.Contains).Or
+                    .Add(new CDtItemProperty { Item = "Selnevel.elroVo.FileLeafName", Format = typeof(string) }, "rep", DtSearchOperator.Contains);
+                var search = new CDtSearchSelectDoc(condition);
+                search.Parameters = new CDtSearchSelectDoc.Param { Path = dir };
+                Assert.Empty(ctl.Execute(search));
+            }
+            finally
+            {
+                ctl.DeleteDb();
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
         public void LibraryDbIsCreatedAndAnAddedDocumentIsReadBack()
         {
             string dbName = "s1test_" + Guid.NewGuid().ToString("N");

@@ -43,6 +43,29 @@ namespace Selnevel.elroVo.Tests
         }
 
         [Fact]
+        public void DeletingALibraryFolderRemovesALinkInItButNotTheFilesItPointsTo()
+        {
+            string outside = Path.Combine(m_folder, "outside");
+            Directory.CreateDirectory(outside);
+            File.WriteAllText(Path.Combine(outside, "keep.pdf"), "keep");
+            string jobs = Path.Combine(m_folder, "sub", "jobs");
+            Directory.CreateDirectory(jobs);
+            string link = Path.Combine(jobs, "link");
+            bool windows = Path.DirectorySeparatorChar == '\\';
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(windows ? "cmd" : "ln",
+                windows ? "/c mklink /J \"" + link + "\" \"" + outside + "\"" : "-s \"" + outside + "\" \"" + link + "\"") { UseShellExecute = false }).WaitForExit();
+
+            Type wrapperType = typeof(CDtDirectoryInfo).Assembly.GetType("Selnevel.elroVo.DMS.Local.CDtDotNetIoApiWrapper", true);
+            object wrapper = Activator.CreateInstance(wrapperType, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic,
+                null, new object[] { new Uri(Path.Combine(m_folder, "sub")).AbsoluteUri, false }, null);
+            wrapper.GetType().GetMethod("DirectoryDeleteWrap", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(wrapper, new object[] { jobs, true });
+
+            Assert.False(Directory.Exists(jobs));
+            Assert.Equal("keep", File.ReadAllText(Path.Combine(outside, "keep.pdf")));
+        }
+
+        [Fact]
         public void AMovedFileReplacesTheDestinationOnlyWhenForced()
         {
             string dest = Path.Combine(m_folder, "sub", "b.pdf");

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Xml.Serialization;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Utility;
@@ -74,6 +75,18 @@ namespace Selnevel.elroVo.Tests
         }
 
         [Fact]
+        public void APathInASiblingFolderWhoseNameStartsLikeTheLibraryIsNotInsideIt()
+        {
+            // The library connectors keep their root as a cabinet id and ask with local paths.
+            string root = Path.Combine(Path.GetTempPath(), "Library A");
+            string cabinetId = CDtCommonFunctions.ConvertFromLocalPathToCabinetId(root);
+
+            Assert.True(CDtFileSystemUtility.IsInnerCabinetPath(Path.Combine(root, "a.pdf"), cabinetId));
+            Assert.True(CDtFileSystemUtility.IsInnerCabinetPath(root, cabinetId));
+            Assert.False(CDtFileSystemUtility.IsInnerCabinetPath(Path.Combine(root + "2", "a.pdf"), cabinetId));
+        }
+
+        [Fact]
         public void AHostIsResolvedOnlyForAPathOfASupportedScheme()
         {
             Assert.Null(CDtCommonFunctions.GetHostDataForUri("http://server/site", 1000, new string[] { Uri.UriSchemeFile }, "1"));
@@ -82,6 +95,30 @@ namespace Selnevel.elroVo.Tests
             Assert.Equal(DtHostConvertStatus.Failed, local.Status);
             Assert.Equal("1", local.PluginID);
             Assert.Empty(local.HostList);
+        }
+
+        [Fact]
+        public void ACapabilityFileSetsTheDeleteAndEditCapabilitiesOfTheCabinet()
+        {
+            // CabinetCapability.xml keeps enum values as numbers, as the settings dictionary takes no enum.
+            var saved = new CDtXmlSerializableDictionary
+            {
+                { "HistoryManagement", (int)DtHistoryManagementType.NONE },
+                { "PropertySet", (int)DtPropertySet.Local },
+                { "ThumbnailManagement", (int)DtAccessibility.Gettable },
+                { "DeleteCapability", (int)(DtDeleteCapability.FileDelete | DtDeleteCapability.FolderDelete) },
+                { "EditCapability", (int)DtEditCapability.Readonly },
+            };
+            var serializer = new XmlSerializer(typeof(CDtXmlSerializableDictionary));
+            var writer = new StringWriter();
+            serializer.Serialize(writer, saved);
+            var loaded = (CDtXmlSerializableDictionary)serializer.Deserialize(new StringReader(writer.ToString()));
+
+            var capability = new CDtCabinetCapability(loaded);
+
+            Assert.Equal(DtDeleteCapability.FileDelete | DtDeleteCapability.FolderDelete, capability.DeleteCapability);
+            Assert.Equal(DtEditCapability.Readonly, capability.EditCapability);
+            Assert.Equal(DtPropertySet.Local, capability.PropertySet);
         }
     }
 }

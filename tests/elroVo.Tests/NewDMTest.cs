@@ -68,6 +68,31 @@ namespace Selnevel.elroVo.Tests
             Assert.Equal("C", where.FirstChild.LastChild.FirstChild.Attributes["Name"].Value);
         }
 
+        [Fact]
+        public void TheRowsOfAListingStayItsOwnAfterTheNextListingIsParsed()
+        {
+            Type parser = s_core.GetType("Selnevel.elroVo.DMS.NewDM.CDtXmlParser", true);
+            MethodInfo parseListItems = parser.GetMethod("ParseListItems", BindingFlags.Public | BindingFlags.Static);
+
+            XmlNodeList first = (XmlNodeList)parseListItems.Invoke(null, new object[] { listItems("1;#a.txt") });
+            parseListItems.Invoke(null, new object[] { listItems("2;#b.txt", "3;#c.txt") });
+
+            Assert.Equal(1, first.Count);
+            Assert.Equal("1;#a.txt", first[0].Attributes["ows_FileLeafRef"].Value);
+        }
+
+        private static XmlNode listItems(params string[] i_fileLeafRefs)
+        {
+            XmlDocument doc = new XmlDocument();
+            string rows = string.Empty;
+            foreach (string fileLeafRef in i_fileLeafRefs)
+            {
+                rows += "<z:row ows_FileLeafRef=\"" + fileLeafRef + "\" />";
+            }
+            doc.LoadXml("<listitems><rs:data ItemCount=\"" + i_fileLeafRefs.Length + "\" xmlns:rs=\"urn:schemas-microsoft-com:rowset\" xmlns:z=\"#RowsetSchema\">" + rows + "</rs:data></listitems>");
+            return doc.DocumentElement;
+        }
+
         private static CDtItemProperty property(string i_name)
         {
             CDtItemPropertyNewDM result = new CDtItemPropertyNewDM();

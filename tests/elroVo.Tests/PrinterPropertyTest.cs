@@ -143,6 +143,30 @@ namespace Selnevel.elroVo.Tests
         }
 
         [Fact]
+        public void TwoRequestsSentBackToBackAreReadOneAfterTheOther()
+        {
+            Type link = type("CDtInterProcessLink");
+            Type data = type("CDtInterProcessData");
+            using (IDisposable parentEnd = (IDisposable)Activator.CreateInstance(link, true))
+            using (IDisposable helperEnd = (IDisposable)Activator.CreateInstance(link, ANY, null, new object[] { get(parentEnd, "LinkID") }, null))
+            {
+                using (IDisposable dialogShow = (IDisposable)data.GetConstructor(new[] { typeof(IntPtr), typeof(DT_PAPERSIZE?), typeof(short), typeof(bool) })
+                    .Invoke(new object[] { new IntPtr(0x1234), (DT_PAPERSIZE?)new DT_PAPERSIZE(9, 595, 842, "A4"), (short)3, true }))
+                using (IDisposable exit = (IDisposable)Activator.CreateInstance(data))
+                {
+                    call(data, null, "WriteData", dialogShow, parentEnd);
+                    call(data, null, "WriteData", exit, parentEnd);
+                }
+
+                Task<object[]> read = Task.Run(() => new[] { call(data, null, "ReadData", helperEnd), call(data, null, "ReadData", helperEnd) });
+                Assert.True(read.Wait(5000), "the second request was not read");
+                Assert.Equal("DialogShow", get(read.Result[0], "DataType").ToString());
+                Assert.Equal((short)3, get(read.Result[0], "Copies"));
+                Assert.Equal("None", get(read.Result[1], "DataType").ToString());
+            }
+        }
+
+        [Fact]
         public void DisposingTheDialogWithNoHelperRunningClosesItsLink()
         {
             CDtPrinterPropertyDialog dialog = new CDtPrinterPropertyDialog();
