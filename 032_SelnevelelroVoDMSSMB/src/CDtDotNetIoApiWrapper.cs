@@ -176,6 +176,12 @@ namespace Selnevel.elroVo.DMS.SMB
 		{
 			foreach (string childDirectory in DirectoryGetDirectoriesWrap(i_directoryPath))
 			{
+				// A junction or symbolic link is removed as a link only; its target is not entered.
+				if ((GetAttributesWrap(childDirectory) & FileAttributes.ReparsePoint) == FileAttributes.ReparsePoint)
+				{
+					executeSingleItemNotFound(childDirectory, () => Directory.Delete(childDirectory));
+					continue;
+				}
 				deleteDirectory(childDirectory, i_progress, i_cancellationToken);
 			}
 			foreach (string filePath in DirectoryGetFilesWrap(i_directoryPath))

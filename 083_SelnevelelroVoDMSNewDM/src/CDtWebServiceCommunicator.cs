@@ -1636,7 +1636,8 @@ namespace Selnevel.elroVo.DMS.NewDM
             parseWssStandardSoapException(errorCode, ex);
 
             // Each table either throws or returns. When all of them return, this method returns
-            // and the caller throws the generic CDtDMSException.
+            // and the caller throws the generic CDtDMSException with the detail XML, or throws it
+            // here with the message for a fault without a detail element.
             switch (parseType)
             {
                 case ParseSoapExceptionType.Custom:
@@ -1658,6 +1659,10 @@ namespace Selnevel.elroVo.DMS.NewDM
                 default:
                     parseNewDmCustomSoapException(errorCode, ex);
                     break;
+            }
+            if (ex.Detail == null)
+            {
+                throw CDtDMSException.NewInstance(ex.Message, ex);
             }
         }
 

@@ -195,7 +195,12 @@ namespace Selnevel.elroVo.DMS.NewDM
         {
             var ret = "";
             // Lookup order: an errorcode element first, then a code found in the detail text, then
-            // one found in the first detail element's text or in the exception message.
+            // one found in the first detail element's text or in the exception message. A fault
+            // without a detail element gives the code found in the message.
+            if (ex.Detail == null)
+            {
+                return parseErrorCodeFromStringMessage(ex.Message);
+            }
             var node = ex.Detail.SelectSingleNode("/errorcode");
             if (node != null)
             {

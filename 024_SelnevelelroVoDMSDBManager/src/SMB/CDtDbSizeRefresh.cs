@@ -72,6 +72,7 @@ namespace Selnevel.elroVo.DMS.DBManager.SMB
             s_log.LogLocalFunctionStart("execute", "{0}, {1}", m_ctl.Name, this.GetType().Name);
             IsExecutedRefresh = false;
             IsNoFreeSpace = false;
+            bool errorRaised = false;
             
             try
             {
@@ -125,8 +126,9 @@ namespace Selnevel.elroVo.DMS.DBManager.SMB
                 s_log.LogWarning("{0}, {1}#execute, {2}:{3}",
                     m_ctl.Name, GetType().Name, e.GetType().Name, e.Message);
 
-                // On failure, subscribers get this error event first and then the plain end event
-                // from the finally block.
+                // On failure, subscribers get only this error event, not the plain end event from
+                // the finally block.
+                errorRaised = true;
                 if (EndEvent != null)
                 {
                     EndEvent.BeginInvoke(this, new Selnevel.elroVo.DMS.Utility.DBManager.EndEventArgs(m_isStop, true, e), null, null);
@@ -137,6 +139,7 @@ namespace Selnevel.elroVo.DMS.DBManager.SMB
                 s_log.LogWarning("{0}, {1}#execute, {2}:{3}",
                     m_ctl.Name, GetType().Name, e.GetType().Name, e.Message);
 
+                errorRaised = true;
                 if (EndEvent != null)
                 {
                     EndEvent.BeginInvoke(this, new Selnevel.elroVo.DMS.Utility.DBManager.EndEventArgs(m_isStop, true, e), null, null);
@@ -146,7 +149,7 @@ namespace Selnevel.elroVo.DMS.DBManager.SMB
             {
                 s_log.LogLocalFunctionEnd("execute", "{0}, {1}", m_ctl.Name, this.GetType().Name);
 
-                if (EndEvent != null)
+                if (!errorRaised && EndEvent != null)
                 {
                     EndEvent.BeginInvoke(this, new Selnevel.elroVo.DMS.Utility.DBManager.EndEventArgs(m_isStop), null, null);
                 }

@@ -353,6 +353,8 @@ namespace Selnevel.elroVo.DMS.DBManager.SMB
         public override void StartNew(bool connected)
         {
             CDtDbmLogging.LogFunctionStart(m_dbName);
+            lock (m_startLock)
+            {
             // Calls made while a crawl is marked as running are ignored. The flag is cleared when
             // the crawl ends or the timer fires.
             if (m_processing)
@@ -388,6 +390,7 @@ namespace Selnevel.elroVo.DMS.DBManager.SMB
             {
                 CDtDbmLogging.LogFunctionEnd(m_dbName);
             }
+            }
         }
 
         /// <summary>
@@ -397,6 +400,8 @@ namespace Selnevel.elroVo.DMS.DBManager.SMB
         public override void StartUpdate(bool connected)
         {
             CDtDbmLogging.LogFunctionStart(m_dbName);
+            lock (m_startLock)
+            {
             if (m_processing)
             {
                 CDtDbmLogging.LogFunctionEnd("{0}, already processing", m_dbName);
@@ -425,6 +430,7 @@ namespace Selnevel.elroVo.DMS.DBManager.SMB
             finally
             {
                 CDtDbmLogging.LogFunctionEnd(m_dbName);
+            }
             }
         }
 
@@ -974,6 +980,11 @@ namespace Selnevel.elroVo.DMS.DBManager.SMB
         /// In processing.
         /// </summary>
         private bool m_processing;
+
+        /// <summary>
+        /// Guards the check and set of m_processing in StartNew and StartUpdate.
+        /// </summary>
+        private readonly object m_startLock = new object();
 
         /// <summary>
         /// Vaccume count.

@@ -872,7 +872,7 @@ namespace Selnevel.elroVo.Binder.Convert.IwdConvert
                 // stopped on BookHfStart by rewinding, because the book already had attributes, so
                 // this peek sees it. Any other record leaves the book without header/footer
                 // control entries.
-                CDtIwdInformation.DtIwdAttributeId id = (CDtIwdInformation.DtIwdAttributeId)editInformationData.Id;
+                CDtIwdInformation.DtIwdAttributeId id = ( null == editInformationData ) ? CDtIwdInformation.DtIwdAttributeId.None : (CDtIwdInformation.DtIwdAttributeId)editInformationData.Id;
                 if( CDtIwdInformation.DtIwdAttributeId.BookHfStart.Equals( id ) )
                 {
                     // BOOK_HFなので、BOOK_HFを解析する
@@ -885,6 +885,10 @@ namespace Selnevel.elroVo.Binder.Convert.IwdConvert
                         CDtIwdHeaderFooterControlInformation headerFooterContorlInformation = analyzeHeaderFooterControlInformation( i_fileStream );
                         bookInformation.AddHeaderFooterControlInformation( headerFooterContorlInformation );
                         CDtEditInformationData headerFooterContorlData = readAttributeData( i_fileStream, false );
+                        if( null == headerFooterContorlData )
+                        {
+                            break;
+                        }
                         if( Enum.IsDefined( typeof( CDtIwdInformation.DtIwdAttributeId ), headerFooterContorlData.Id ) )
                         {
                             CDtIwdInformation.DtIwdAttributeId headerFooterControllInformationId = (CDtIwdInformation.DtIwdAttributeId)headerFooterContorlData.Id;
@@ -933,7 +937,7 @@ namespace Selnevel.elroVo.Binder.Convert.IwdConvert
 
                 // 次のデータを参照し、ヘッダフッタ情報であるかを判定する
                 CDtEditInformationData editInformationData = readAttributeData( i_fileStream, false );
-                CDtIwdInformation.DtIwdAttributeId id = (CDtIwdInformation.DtIwdAttributeId)editInformationData.Id;
+                CDtIwdInformation.DtIwdAttributeId id = ( null == editInformationData ) ? CDtIwdInformation.DtIwdAttributeId.None : (CDtIwdInformation.DtIwdAttributeId)editInformationData.Id;
                 if( CDtIwdInformation.DtIwdAttributeId.HfinfStart.Equals( id ) )
                 {
                     // ヘッダフッタ情報なので、ヘッダフッタ情報を解析する
@@ -946,6 +950,10 @@ namespace Selnevel.elroVo.Binder.Convert.IwdConvert
                         CDtIwdHeaderFooterInformation headerFooterInformation = analyzeHeaderFooterInformation( i_fileStream );
                         headerFooterControlInformation.AddHeaderFooterInformation( headerFooterInformation );
                         CDtEditInformationData headerFooterData = readAttributeData( i_fileStream, false );
+                        if( null == headerFooterData )
+                        {
+                            break;
+                        }
                         if( Enum.IsDefined( typeof( CDtIwdInformation.DtIwdAttributeId ), headerFooterData.Id ) )
                         {
                             CDtIwdInformation.DtIwdAttributeId headerFooterInformationId = (CDtIwdInformation.DtIwdAttributeId)headerFooterData.Id;
@@ -986,7 +994,7 @@ namespace Selnevel.elroVo.Binder.Convert.IwdConvert
 
                 // 次のデータを参照し、ヘッダフッタ面情報であるかを判定する
                 CDtEditInformationData editInformationData = readAttributeData( i_fileStream, false );
-                CDtIwdInformation.DtIwdAttributeId id = (CDtIwdInformation.DtIwdAttributeId)editInformationData.Id;
+                CDtIwdInformation.DtIwdAttributeId id = ( null == editInformationData ) ? CDtIwdInformation.DtIwdAttributeId.None : (CDtIwdInformation.DtIwdAttributeId)editInformationData.Id;
                 if( CDtIwdInformation.DtIwdAttributeId.HfinfFaceFrontStart.Equals( id )
                  || CDtIwdInformation.DtIwdAttributeId.HfinfFaceBackStart.Equals( id ) )
                 {
@@ -1000,6 +1008,10 @@ namespace Selnevel.elroVo.Binder.Convert.IwdConvert
                         CDtIwdHeaderFooterFaceInformation headerFooterFaceInformation = analyzeHeaderFooterFaceInformation( i_fileStream );
                         headerFooterInformation.AddHeaderFooterFaceInformation( headerFooterFaceInformation );
                         CDtEditInformationData headerFooterFaceData = readAttributeData( i_fileStream, false );
+                        if( null == headerFooterFaceData )
+                        {
+                            break;
+                        }
                         if( Enum.IsDefined( typeof( CDtIwdInformation.DtIwdAttributeId ), headerFooterFaceData.Id ) )
                         {
                             CDtIwdInformation.DtIwdAttributeId headerFooterInformationId = (CDtIwdInformation.DtIwdAttributeId)headerFooterFaceData.Id;

@@ -93,6 +93,7 @@ namespace Selnevel.elroVo.DMS.DBManager.Fax
             s_log.LogLocalFunctionStart("execute","{0}, {1}",m_ctl.Name,GetType().Name);
 
             this.IsExecutedRefresh = false;
+            bool errorRaised = false;
 
             try
             {
@@ -139,23 +140,25 @@ namespace Selnevel.elroVo.DMS.DBManager.Fax
             catch (DbException ex)
             {
                 s_log.LogWarning("{0}, {1}#execute, {2}:{3}", m_ctl.Name, this.GetType().Name, ex.GetType().Name, ex.Message);
-                // Raised asynchronously with the error flag set. The finally block raises EndEvent
-                // again on every exit, including this one.
+                // Raised asynchronously with the error flag set. The finally block then raises no
+                // plain EndEvent.
+                errorRaised = true;
                 if (this.EndEvent != null)
                     this.EndEvent.BeginInvoke(this, new EndEventArgs(this.m_isStop, true, ex), null, null);
             }
             catch (Exception ex)
             {
                 s_log.LogWarning("{0}, {1}#execute, {2}:{3}", m_ctl.Name, this.GetType().Name,ex.GetType().Name, ex.Message);
+                errorRaised = true;
                 if (this.EndEvent != null)
                     this.EndEvent.BeginInvoke(this, new EndEventArgs(this.m_isStop, true, ex), null, null);
             }
             finally
             {                
                 s_log.LogLocalFunctionEnd("execute","{0}, {1}", m_ctl.Name,GetType().Name);
-                // Raised asynchronously on every exit, including the early returns taken after a
-                // stop request.
-                if (this.EndEvent != null)
+                // Raised asynchronously on every exit without an error event, including the early
+                // returns taken after a stop request.
+                if (!errorRaised && this.EndEvent != null)
                     this.EndEvent.BeginInvoke(this, new EndEventArgs(this.m_isStop), null, null);
             }
 

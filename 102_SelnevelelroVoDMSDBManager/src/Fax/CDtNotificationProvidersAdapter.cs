@@ -54,6 +54,10 @@ namespace Selnevel.elroVo.DMS.DBManager.Fax
         /// start another refresh.
         /// </summary>
         private bool m_refreshAfter;
+        /// <summary>
+        /// Guards the check and set of m_processing in preprocessBeforeCrawl.
+        /// </summary>
+        private readonly object m_startLock = new object();
 
         private Func<bool> m_getIsABoxFunc;
 
@@ -287,6 +291,8 @@ namespace Selnevel.elroVo.DMS.DBManager.Fax
         {
             CDtDbmLogging.LogFunctionStart(m_dbName);
 
+            lock (m_startLock)
+            {
             // Overlapping crawls are refused before anything is stopped or changed.
             if (m_processing)
             {
@@ -337,6 +343,7 @@ namespace Selnevel.elroVo.DMS.DBManager.Fax
             finally
             {
                 CDtDbmLogging.LogFunctionEnd(m_dbName);
+            }
             }
         }
 
