@@ -137,7 +137,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
 
         /// <summary>
         /// Writes only when the model reports pending changes. The return value is false when
-        /// nothing is pending, otherwise the result of SetSettings.
+        /// nothing is pending, otherwise the result of SetSettings, or true if SetSettings throws.
         /// </summary>
         public bool SaveSystemSetting()
         {
@@ -194,7 +194,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
         }
 
         /// <summary>
-        /// Writes even when NeedSave is false. Unlike SaveSystemSetting, this returns the
+        /// Writes even when NeedSave is false, unlike SaveSystemSetting. This returns the
         /// SetSettings result and clears NeedSave only when that result is true.
         /// </summary>
         public bool ForceSaveSystemSetting(Window i_ownerWindow)

@@ -316,8 +316,6 @@ namespace Selnevel.elroVo.Binder.Common
                         using (XmlReader reader = XmlReader.Create(filePath))
                         {
 
-                            CDtTabPresetManager.s_presetTabShapeList = new List<CDtTabShape>();
-
                             while (reader.Read())
                             {
                                 // Each IndexTabDetail element holds one preset. Its child elements

@@ -478,9 +478,9 @@ namespace Selnevel.elroVo.Feeder
                 return;
             }
             CDtColumnInfo sortColumn = ColumnConfig.GetColumn(ColumnConfig.SortKey);
-            bool isAscSort = sortColumn != null && sortColumn.IsAscSort;
             if (sortColumn != null)
             {
+                bool isAscSort = sortColumn.IsAscSort;
                 // The column flags are set before sorting so they match the comparer's key and
                 // direction.
                 setCurrentSort(sortColumn, isAscSort);

@@ -527,7 +527,7 @@ namespace Selnevel.elroVo.Binder.PrinterProperty
 
                 lock (m_lockInstance)
                 {
-                    if (m_disposed || (m_dialogProcess == null) || !ReferenceEquals(i_sender, m_dialogProcess))
+                    if (m_disposed || !ReferenceEquals(i_sender, m_dialogProcess))
                     {
                         return;
                     }

@@ -694,8 +694,6 @@ namespace Selnevel.elroVo.Backend.CustomMenu
                         else
                         {
                             m_logger.LogError(e.Message + e.StackTrace);
-                            client.Abort();
-                            openedService = false;
                             throw;
                         }
                     }

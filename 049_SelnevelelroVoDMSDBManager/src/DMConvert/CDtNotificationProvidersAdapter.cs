@@ -267,7 +267,6 @@ namespace Selnevel.elroVo.DMS.DBManager.DMConvert
 
             lock (m_startLock)
             {
-
             if (m_processing)
             {
                 CDtDbmLogging.LogFunctionEnd("{0}, already processing", m_dbName);

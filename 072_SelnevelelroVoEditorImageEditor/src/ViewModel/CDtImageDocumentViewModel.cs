@@ -234,16 +234,13 @@ namespace Selnevel.elroVo.Editor.Image.Editor.ViewModel
                     {
                         // Removing the property changed notification.
                         this.m_commonStatusViewModel.DocumentViewModel.PropertyChanged -= this.documentViewModelPropertyChangedEventHandler;
+
+                        // Removing the document change notification command.
+                        this.m_commonStatusViewModel.DocumentViewModel.NotifyDocumentChangeCommandList.Remove(NotifyDocumentChangeCommand);
                     }
 
                     // Removing the property changed notification.
                     this.m_commonStatusViewModel.PropertyChanged -= this.commonStatusViewModelPropertyChangedEventHandler;
-
-                    // Removing the document change notification command.
-                    if (this.m_commonStatusViewModel.DocumentViewModel != null)
-                    {
-                        this.m_commonStatusViewModel.DocumentViewModel.NotifyDocumentChangeCommandList.Remove(NotifyDocumentChangeCommand);
-                    }
 
                     // Object to be disposed later at Disposing, but you need to look at it.
                     this.m_commonStatusViewModel = null;

@@ -174,18 +174,10 @@ namespace Selnevel.elroVo.DMS.Fax
             string cabinetPath = GetAbsoluteFilePath(i_environment.CabinetPath);
             // Both sides pass through the same slash conversion, so separator style cannot affect
             // the case-insensitive prefix test.
-            cabinetPath = CDtCommonFunctions.ReplaceSlashFromEn(cabinetPath);
+            cabinetPath = CDtCommonFunctions.ReplaceSlashFromEn(cabinetPath).TrimEnd('/');
             i_fileSystemPath = CDtCommonFunctions.ReplaceSlashFromEn(i_fileSystemPath);
-            if (!i_fileSystemPath.StartsWith(cabinetPath, StringComparison.OrdinalIgnoreCase))
-            {
-                return false;
-            }
-            if (i_fileSystemPath.Length == cabinetPath.Length || cabinetPath.EndsWith("/", StringComparison.Ordinal) || cabinetPath.EndsWith("\\", StringComparison.Ordinal))
-            {
-                return true;
-            }
-            char next = i_fileSystemPath[cabinetPath.Length];
-            return next == '/' || next == '\\';
+            return i_fileSystemPath.Equals(cabinetPath, StringComparison.OrdinalIgnoreCase)
+                || i_fileSystemPath.StartsWith(cabinetPath + "/", StringComparison.OrdinalIgnoreCase);
         }
 
         /// <summary>
