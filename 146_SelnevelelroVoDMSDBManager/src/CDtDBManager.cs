@@ -522,7 +522,17 @@ namespace Selnevel.elroVo.DMS.DBManager
             // once returns without initializing anything.
             using (System.Threading.Mutex mutex = new System.Threading.Mutex(false, name))
             {
-                if (mutex.WaitOne(0, false) == true)
+                bool ownsMutex;
+                try
+                {
+                    ownsMutex = mutex.WaitOne(0, false);
+                }
+                catch (System.Threading.AbandonedMutexException)
+                {
+                    // 前のプロセスが解放せずに終わった
+                    ownsMutex = true;
+                }
+                if (ownsMutex)
                 {
                     // The finally tears these down in reverse order: PDF library, then CIwLib,
                     // then COM.
