@@ -340,7 +340,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
                     // already in place, so their moves do nothing.
                     for (var index = 0; index < sortedList.Count; index++)
                     {
-                        this.moveAndInsert(sortedList[index], insertItem, index, index);
+                        this.moveAndInsert(sortedList[index], insertItem, index);
                     }
 
                     // Item info is updated once per insert item, after that item is placed.
@@ -426,12 +426,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
         /// </summary>
         /// <param name="sortedItem">ソート済みアイテム</param>
         /// <param name="insertItem">挿入する前にあったアイテム</param>
-        /// <param name="insertIndex">挿入するインデックス</param>
-        /// <param name="sortedListIndex">それより小さいファイルリストのインデックス</param>
-        private void moveAndInsert(IDtViewItemInfo sortedItem, IDtViewItemInfo insertItem, int insertIndex, int sortedListIndex)
+        /// <param name="sortedListIndex">挿入・移動先のインデックス</param>
+        private void moveAndInsert(IDtViewItemInfo sortedItem, IDtViewItemInfo insertItem, int sortedListIndex)
         {
             // When this is the item being inserted, an instance already in the list is moved to
-            // its target position; otherwise it is inserted at insertIndex. IndexOf below uses the
+            // its target position; otherwise it is inserted there. IndexOf below uses the
             // collection's default equality rather than EqualsItem. When it finds nothing, move
             // gets -1 and changes nothing.
             if (sortedItem.EqualsItem(insertItem))
@@ -445,7 +444,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
                 }
                 else
                 {
-                    m_browserViewModel.Status.FileListItems.Insert(insertIndex, insertItem);
+                    m_browserViewModel.Status.FileListItems.Insert(sortedListIndex, insertItem);
                     return;
                 }
             }
