@@ -176,7 +176,7 @@ namespace Selnevel.elroVo.CPCA.Common.Packet
 
             CpcaPacket reply = null;
             int retryCount = 0;
-            while (null == reply && retryCount < MAX_RETRY_COUNT)
+            while (retryCount < MAX_RETRY_COUNT)
             {
                 try
                 {
