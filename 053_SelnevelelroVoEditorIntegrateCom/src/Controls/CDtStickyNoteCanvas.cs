@@ -136,7 +136,7 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Controls
                     }
                     else
                     {
-                        canvas.terminate();
+                        canvas.terminate(canvas.StickyNotePages);
                     }
                 }
             }
@@ -152,8 +152,7 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Controls
             // never share the canvas.
             if (e.OldValue != null)
             {
-                ((ObservableCollection<CDtStickyNotePageData>)e.OldValue).CollectionChanged -= new NotifyCollectionChangedEventHandler(canvas.stickyNoteImagesCollectionChanged);
-                canvas.terminate();
+                canvas.terminate((ObservableCollection<CDtStickyNotePageData>)e.OldValue);
             }
 
             if (e.NewValue != null)
@@ -244,14 +243,12 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Controls
         }
 
         /// <summary>終端処理</summary>
-        private void terminate()
+        /// <param name="i_stickyNotePages">ハンドラを付与した付箋接着剤リソース</param>
+        private void terminate(ObservableCollection<CDtStickyNotePageData> i_stickyNotePages)
         {
             //イベントハンドラの削除
             this.SizeChanged -= new SizeChangedEventHandler(canvasSizeChanged);
-            if (this.StickyNotePages != null)
-            {
-                this.StickyNotePages.CollectionChanged -= new NotifyCollectionChangedEventHandler(stickyNoteImagesCollectionChanged);
-            }
+            i_stickyNotePages.CollectionChanged -= new NotifyCollectionChangedEventHandler(stickyNoteImagesCollectionChanged);
 
             //コントロールのクリア
             this.clearControl();
