@@ -555,19 +555,9 @@ namespace Selnevel.elroVo.Feeder
                 // Set only after both the settings update and the file save have returned.
                 result = true;
             }
-            catch (CDtFeederWindowXmlException error)
+            catch (Exception error) when (error is CDtFeederWindowXmlException || error is CDtBrowserXmlSaveException)
             {
-                // ウィンドウ設定ファイルの保存処理が失敗した場合
-                CDtDefines.Logger.LogErrorException(error);
-                var message = CDtMessageBoxHelper.GetMessageData(
-                    "MG_FED_0001",
-                    new object[] { "FED"
-                                    + CDtFeederUtility.CreateFullErrorCode(CLASS_ID, errorID, "001")});
-                CDtMessageBoxHelper.ShowMessageBox(message);
-            }
-            catch (CDtBrowserXmlSaveException error)
-            {
-                // ウィンドウ設定の更新処理が失敗した場合
+                // ウィンドウ設定ファイルの保存処理、またはウィンドウ設定の更新処理が失敗した場合
                 CDtDefines.Logger.LogErrorException(error);
                 var message = CDtMessageBoxHelper.GetMessageData(
                     "MG_FED_0001",
