@@ -142,7 +142,6 @@ namespace Selnevel.elroVo.Browser.Output.UniFlowFolder
                 // returned.
                 if (!string.IsNullOrEmpty(desktopHFPath))
                 {
-                    bool hotFolderReady = false;
                     try
                     {
                         if (!Directory.Exists(desktopHFPath))
@@ -173,7 +172,6 @@ namespace Selnevel.elroVo.Browser.Output.UniFlowFolder
                                 return iconInfo;
                             }
                         }
-                        hotFolderReady = true;
                     }
                     catch (UnauthorizedAccessException exception) 
                     {
@@ -207,17 +205,15 @@ namespace Selnevel.elroVo.Browser.Output.UniFlowFolder
                         showMessageBox(i_ownerWindow, messageData);
                         return iconInfo;
                     }  
-                    finally
+
+                    // Reached only when the try completed, since a cancel or a shown error returns
+                    // above, so the hot folder is written only then.
+                    // Status and post-setup happen only if the write succeeds.
+                    bool setHotFolderResult = CDtHotFolderConstants.WriteWorkingFolderHF(desktopHFPath, CDtHotFolderConstants.ELEMENT_UNIFLOW_HF);
+                    if (setHotFolderResult)
                     {
-                        // This runs on every exit from the try, but the hot folder is written only
-                        // when the try completed without a cancel or a shown error.
-                        // Status and post-setup happen only if the write succeeds.
-                        bool setHotFolderResult = hotFolderReady && CDtHotFolderConstants.WriteWorkingFolderHF(desktopHFPath, CDtHotFolderConstants.ELEMENT_UNIFLOW_HF);
-                        if (setHotFolderResult)
-                        {
-                            CDtHotFolderConstants.SetStatusWorkingFolderHF(DtWorkingFolderKind.UniFlowWatchFolder, CDtHotFolderConstants.VALID_WATCH_STATUS);
-                            CDtHotFolderConstants.PostsetHotFolder(desktopHFPath);
-                        }
+                        CDtHotFolderConstants.SetStatusWorkingFolderHF(DtWorkingFolderKind.UniFlowWatchFolder, CDtHotFolderConstants.VALID_WATCH_STATUS);
+                        CDtHotFolderConstants.PostsetHotFolder(desktopHFPath);
                     }
                 }
                 
