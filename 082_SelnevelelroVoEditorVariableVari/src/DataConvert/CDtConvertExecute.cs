@@ -205,28 +205,23 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.DataConvert
                     s_Pages = pages;
 
                     Dispatcher dispatcher = Dispatcher.CurrentDispatcher;
-                    // On an STA thread the conversion runs directly, and any exception it captured
-                    // is rethrown here. Otherwise it is marshalled to the application's
-                    // dispatcher.
+                    // On an STA thread the conversion runs directly. Otherwise it is marshalled to
+                    // the application's dispatcher. Either way any exception it captured is
+                    // rethrown here.
+                    // This is reset so that a failure from an earlier call is not rethrown.
+                    m_Exception = null;
                     if (dispatcher.Thread.GetApartmentState() == System.Threading.ApartmentState.STA)
                     {
-                        // This is reset so that a failure from an earlier call is not rethrown.
-                        m_Exception = null;
                         PreConvertFieldData();
-                        if (m_Exception != null)
-                        {
-                            throw m_Exception;
-                        }
                     }
                     else
                     {
-                        m_Exception = null;
                         ConvertFieldDataHandler h = new ConvertFieldDataHandler(PreConvertFieldData);
                         System.Windows.Application.Current.Dispatcher.Invoke(h);
-                        if (m_Exception != null)
-                        {
-                            throw m_Exception;
-                        }
+                    }
+                    if (m_Exception != null)
+                    {
+                        throw m_Exception;
                     }
                 }
 
