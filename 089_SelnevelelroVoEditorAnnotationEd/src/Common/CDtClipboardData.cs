@@ -429,10 +429,6 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                                                 int h = bitmapData.Height;
                                                 double dpiX = bitmapData.HorizontalResolution;
                                                 double dpiY = bitmapData.VerticalResolution;
-                                                // This disposes the caller's Bitmap, so the object
-                                                // passed in as i_data cannot be used after this call
-                                                // returns.
-                                                bitmapData.Dispose();
                                                 bitmapData = null;
                                                 GC.Collect();
 
@@ -527,6 +523,15 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                             }
                         }
                     } while (bRetryPolicy);
+
+                    // This disposes the caller's Bitmap, so the object
+                    // passed in as i_data cannot be used after this call
+                    // returns.
+                    D.Bitmap sourceBitmap = i_data as D.Bitmap;
+                    if (DtHandlingDataFormats.ImageAnnotationFormat.Equals(i_format) && null != sourceBitmap)
+                    {
+                        sourceBitmap.Dispose();
+                    }
 
                     // The argument exception is thrown only after the retry loop, so it is not
                     // treated as a clipboard failure and the end log in finally still runs.
@@ -850,15 +855,30 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                     BITMAPINFOHEADER dibInfo = convertToStruct<BITMAPINFOHEADER>(dibBytes);
 
                     int fileHeaderSize = Marshal.SizeOf(typeof(BITMAPFILEHEADER));
+                    // カラーテーブルおよび BI_BITFIELDS のマスク分のサイズ
+                    int colorTableSize = 0;
+                    if (0 < dibInfo.biClrUsed)
+                    {
+                        colorTableSize = dibInfo.biClrUsed * 4;
+                    }
+                    else if (0 < dibInfo.biBitCount && dibInfo.biBitCount <= 8)
+                    {
+                        colorTableSize = (1 << dibInfo.biBitCount) * 4;
+                    }
+                    if (3 == dibInfo.biCompression && Marshal.SizeOf(typeof(BITMAPINFOHEADER)) == dibInfo.biSize)
+                    {
+                        colorTableSize += 12;
+                    }
                     // The file header is built from the DIB's own header. Example: biSize 40 and
-                    // biSizeImage 30000 give bfSize 14+40+30000 = 30054 and bfOffBits 54.
+                    // biSizeImage 30000 with no colour table give bfSize 14+40+30000 = 30054 and
+                    // bfOffBits 54.
                     byte[] fileHeaderBytes = convertToByteArray(new BITMAPFILEHEADER()
                     {
                         bfType = BITMAP_FILE_SIGNATURE,
-                        bfSize = fileHeaderSize + dibInfo.biSize + dibInfo.biSizeImage,
+                        bfSize = fileHeaderSize + dibInfo.biSize + colorTableSize + dibInfo.biSizeImage,
                         bfReserved1 = 0,
                         bfReserved2 = 0,
-                        bfOffBits = fileHeaderSize + dibInfo.biSize
+                        bfOffBits = fileHeaderSize + dibInfo.biSize + colorTableSize
                     });
 
                     using (System.IO.MemoryStream stream = new System.IO.MemoryStream())
