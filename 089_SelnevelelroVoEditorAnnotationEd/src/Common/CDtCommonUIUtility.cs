@@ -350,7 +350,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common {
                         this.m_duringBusyWaitList.Remove(l_isBusy);
 
                         // M20131004-01
-                        if (this.m_commonFacade.IsValid
+                        if (this.m_commonFacade != null
+                            && this.m_commonFacade.IsValid
                             && this.m_commonFacade.IsEnding == false
                             && this.m_commonFacade.IsDuringSaveAndSend == false
                             && this.m_duringBusyWaitList.Count <= 0) {
