@@ -391,9 +391,17 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                     // Items is the inner list and raises no events. The old item is taken out only
                     // so getIndexOf can place the new value among the others.
                     Items.RemoveAt(index);
-                    // With insert set, getIndexOf never returns a negative value; it throws if the
-                    // new value duplicates an existing one.
-                    newIndex = getIndexOf(i_newSourceItem, true);
+                    // With insert set, getIndexOf never returns a negative value;
+                    // it throws if the new value duplicates an existing one, and that case is
+                    // treated as having no new position.
+                    try
+                    {
+                        newIndex = getIndexOf(i_newSourceItem, true);
+                    }
+                    catch (ArgumentException)
+                    {
+                        newIndex = -1;
+                    }
                     if (0 <= newIndex && newDisplayItem != null)
                     {
                         if (Count <= index)
@@ -425,8 +433,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                     }
                     else
                     {
-                        // In this branch the old item stays out of the list, and only a log entry
-                        // is written.
+                        // In this branch the old item is removed with notification, and a log
+                        // entry is written.
+                        Items.Insert(index, oldDisplayItem);
+                        RemoveAt(index);
                         CDtDefines.LOGGER.LogInformation("NavigationDisplayItem(Source:{0})は置き換えられずに削除されました. ", i_oldSourceItem);
                     }
                     break;
