@@ -230,7 +230,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
 			io_fontStyle = wpfTextPropaty.FontStyle;
 			wpfTextPropaty.FontWeight = i_esealData.FontWeight;
 			io_fontWeight = wpfTextPropaty.FontWeight;
-			io_fontStrech = wpfTextPropaty.FontStretch;
+			io_fontStrech = i_esealData.FontStretch;
 
 			// The conversion uses the invariant culture, so the result does not depend on the
 			// user's locale.
