@@ -1062,9 +1062,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                             }
 
                             string searchedText = string.Empty;
-                            // An entry longer than the whole run cannot match, so searchedText
+                            // An entry longer than the rest of the run cannot match, so searchedText
                             // stays empty.
-                            if (sourcePDFTextInfoTextLength <= richTextRunTextStringInfoLength)
+                            if (searchIndex + sourcePDFTextInfoTextLength <= richTextRunTextStringInfoLength)
                             {
                                 searchedText = richTextRunTextStringInfo.SubstringByTextElements(searchIndex, sourcePDFTextInfoTextLength);
                             }
