@@ -101,7 +101,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Controls
                         {
                             //全選択する
                             this.TextBox.CaretIndex = start;
-                            this.TextBox.SelectedText = s;
+                            this.TextBox.SelectionLength = s.Length;
                             break;
                         }
                         count++;
