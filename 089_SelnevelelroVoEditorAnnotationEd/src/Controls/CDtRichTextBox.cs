@@ -2072,10 +2072,15 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Controls
 
                 // Only the last run of the last paragraph updates the remembered formatting. Runs
                 // loading elsewhere in the document leave it unchanged.
-                Run callLastRun = ((this.Document.Blocks.LastBlock as Paragraph).Inlines.LastInline as Run);
+                Paragraph lastParagraph = this.Document.Blocks.LastBlock as Paragraph;
+                Run callLastRun = lastParagraph != null ? (lastParagraph.Inlines.LastInline as Run) : null;
                 if (run == callLastRun)
                 {
                     CDtRichTextRunData runData = CDtRichTextBoxRangeHelper.GetRichTextRunData(callLastRun);
+                    if (this.m_lastTextFontData == null)
+                    {
+                        this.m_lastTextFontData = new CDtRichTextParagraphData();
+                    }
                     this.m_lastTextFontData.RunList.Clear();
                     this.m_lastTextFontData.RunList.Add(runData);
                 }
@@ -2950,7 +2955,19 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Controls
 
                 if (i_textRange.IsEmpty)
                 {
-                    i_textRange.Start.Paragraph.LineHeight = i_lineHeight;
+                    Paragraph paragraph = i_textRange.Start.Paragraph;
+                    if (paragraph != null)
+                    {
+                        paragraph.LineHeight = i_lineHeight;
+                    }
+                    else
+                    {
+                        FlowDocument flowDocument = i_textRange.Start.Parent as FlowDocument;
+                        if (flowDocument != null)
+                        {
+                            flowDocument.LineHeight = i_lineHeight;
+                        }
+                    }
                 }
                 else
                 {
