@@ -130,6 +130,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Controls
                                 var tempEncoder = new TiffBitmapEncoder();
                                 tempEncoder.Frames.Add(BitmapFrame.Create(tempBitmapSource));
                                 tempEncoder.Save(tempMemoryStream);
+                                tempMemoryStream.Position = 0;
 
                                 tempBitmapImage = new BitmapImage();
                                 tempBitmapImage.BeginInit();
