@@ -720,6 +720,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageSignatureDialog
                         DuplicateButton.Focus();
 
                         // INDEX設定
+                        SignatureList.BeginInit();
                         SignatureList.SelectedIndex = SignatureList.Items.Count - 1;
 
                         SignatureList.EndInit();
