@@ -153,7 +153,12 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
                     try
                     {
                         // The AutoResetEvent releases one wait per Set and then resets itself.
-                        m_updateStampPreviewSignal.WaitOne();
+                        var signal = m_updateStampPreviewSignal;
+                        if (null == signal)
+                        {
+                            continue;
+                        }
+                        signal.WaitOne();
                     }
                     catch (ObjectDisposedException ex)
                     {
