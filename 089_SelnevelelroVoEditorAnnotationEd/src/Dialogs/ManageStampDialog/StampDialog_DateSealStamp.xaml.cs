@@ -536,9 +536,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
             try
             {
                 CDtDefines.LOGGER.LogFunctionStart(this.GetType().Name + "." + CIwLogger.GetMethodName(), "Argument1 = {0} : Argument2 = {1}", new Object[] { i_sender, io_e });
-                // There is no type check here. validateSpinBoxLimitValue returns false for a
-                // sender that is not a CDtDecimalNumericUpDownBox, which would keep focus. Only
-                // decimal boxes are registered for this handler.
+                // There is no type check here. While warnings are shown, validateSpinBoxLimitValue
+                // returns false for a sender that is not a CDtDecimalNumericUpDownBox, which would
+                // keep focus. Only decimal boxes are registered for this handler.
                 if (!this.validateSpinBoxLimitValue(i_sender, "MG_ANO_0146", "WANO81046"))
                 {
                     io_e.Handled = true;
@@ -559,13 +559,13 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
         /// <returns>入力値が制限内の場合はTrue。</returns>
         private bool validateSpinBoxLimitValue(Object i_sender, String i_messageID, String i_errorID)
         {
-            bool result = false;
+            bool result = !this.ShowWarningMessage;
 
             try
             {
                 CDtDefines.LOGGER.LogLocalFunctionStart(this.GetType().Name + "." + CIwLogger.GetMethodName(), null);
 
-                // With warnings off, no box is checked or corrected and false is returned.
+                // With warnings off, no box is checked or corrected and true is returned.
                 if (this.ShowWarningMessage)
                 {
                     CDtDecimalNumericUpDownBox spin = i_sender as CDtDecimalNumericUpDownBox;
