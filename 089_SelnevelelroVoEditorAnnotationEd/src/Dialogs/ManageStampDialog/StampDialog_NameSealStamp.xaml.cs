@@ -546,12 +546,12 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
         /// </returns>
         private bool validateSpinBoxLimitValue(object i_sender)
         {
-            bool l_return = false;
+            bool l_return = !ShowWarningMessage;
             try
             {
                 //Function Starts
                 CDtDefines.LOGGER.LogLocalFunctionStart(this.GetType().Name + "." + CIwLogger.GetMethodName(nameof(validateSpinBoxLimitValue)));
-                // When warnings are off, no box is checked and the result stays false.
+                // When warnings are off, no box is checked and the result stays true.
                 if (ShowWarningMessage)
                 {
                     CDtDecimalNumericUpDownBox paddingSpinBox = i_sender as CDtDecimalNumericUpDownBox;
