@@ -684,7 +684,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog
         /// <returns>検査結果</returns>
         private bool validateSpinBoxLimitValue(object i_sender, string i_messageID, string i_errorID)
         {
-            bool retVal = false;
+            bool retVal = !this.ShowWarningMessage;
             try
             {
                 CDtDefines.LOGGER.LogLocalFunctionStart(GetType().Name + "." + CIwLogger.GetMethodName("validateSpinBoxLimitValue"));
