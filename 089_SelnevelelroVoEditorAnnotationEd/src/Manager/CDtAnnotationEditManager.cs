@@ -1010,7 +1010,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 				CDtSelectedData movableData = getMovableTargetData(i_annotationViewModelList, i_groupViewModelList);
 				CDtAbstractAnnotationDrawingInfo drawingInfo = null;
 				CDtRichTextData richTextData = null;
-				if (0 < movableData.MovableAnnotationIDs.Count || 0 < movableData.GroupInfoList.Count)
+				if (0 < movableData.MovableAnnotationIDs.Count)
 				{
 					// Only the first movable annotation's drawing info and text-memo rich text are
 					// sent with the resize. The remaining movable IDs go along as the ID list.
@@ -1800,17 +1800,17 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 					IList<CDtAbstractAnnotationInfo> annotationInfoList = null;
 					CDtAnnotationUndoRedoCommandResult commandResult =
 						command.Do(null) as CDtAnnotationUndoRedoCommandResult;
-					// Recording here depends only on endTextEdit. The command is added to undo
-					// even when its update list is null.
+					// Recording depends on endTextEdit and on the command returning an update
+					// list.
 					if (endTextEdit())
 					{
 						if (commandResult != null && commandResult.UpdateAnnotationInfoList != null)
 						{
 							annotationInfoList = commandResult.UpdateAnnotationInfoList;
-						}
 
-						m_undoRedoManager.AddCommand(command);
-						result = resizeAnnotationEditResult(annotationInfoList, drawInfoList);
+							m_undoRedoManager.AddCommand(command);
+							result = resizeAnnotationEditResult(annotationInfoList, drawInfoList);
+						}
 					}
 				}
 			}
@@ -1892,16 +1892,16 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 					IList<CDtAbstractAnnotationInfo> annotationInfoList = null;
 					CDtAnnotationUndoRedoCommandResult commandResult =
 						command.Do(null) as CDtAnnotationUndoRedoCommandResult;
-					// Recording depends only on endTextEdit, as in ResizeTextAnnotation.
+					// Recording depends on endTextEdit and the update list, as in ResizeTextAnnotation.
 					if (endTextEdit())
 					{
 						if (commandResult != null && commandResult.UpdateAnnotationInfoList != null)
 						{
 							annotationInfoList = commandResult.UpdateAnnotationInfoList;
-						}
 
-						m_undoRedoManager.AddCommand(command);
-						result = resizeAnnotationEditResult(annotationInfoList, drawInfoList);
+							m_undoRedoManager.AddCommand(command);
+							result = resizeAnnotationEditResult(annotationInfoList, drawInfoList);
+						}
 					}
 				}
 			}
