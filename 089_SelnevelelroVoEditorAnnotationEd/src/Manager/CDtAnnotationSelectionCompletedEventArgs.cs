@@ -131,7 +131,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
             {
                 s_logger.LogFunctionStart(
                 this.GetType().Name + "." + MethodBase.GetCurrentMethod().Name,
-                "Argument1 = {0} : Argument2 = {1} : Argument3 = {2}",
+                "Argument1 = {0} : Argument2 = {1}",
                 i_callRequest,
                 i_userData);
 
@@ -166,7 +166,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
             {
                 s_logger.LogFunctionStart(
                 this.GetType().Name + "." + MethodBase.GetCurrentMethod().Name,
-                "Argument1 = {0} : Argument2 = {1} : Argument3 = {2} : Argument4 = {3} : Argument5 = {4} : Argument6 = {5}",
+                "Argument1 = {0} : Argument2 = {1} : Argument3 = {2} : Argument4 = {3} : Argument5 = {4}",
                 i_callRequest,
                 i_userData,
                 i_isAnnotationActive,
