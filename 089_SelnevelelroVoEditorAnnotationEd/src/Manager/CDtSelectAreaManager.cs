@@ -614,8 +614,11 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                         horizontalChange, verticalChange);
 
                     // 選択領域を移動
-                    m_selectedArea.Move(adjustMoveChangeData.HorizontalChange,
-                        adjustMoveChangeData.VerticalChange, false);
+                    if (adjustMoveChangeData != null)
+                    {
+                        m_selectedArea.Move(adjustMoveChangeData.HorizontalChange,
+                            adjustMoveChangeData.VerticalChange, false);
+                    }
 
                     // 表示領域に、選択領域を表示
                     senderThumb.BringIntoView();
