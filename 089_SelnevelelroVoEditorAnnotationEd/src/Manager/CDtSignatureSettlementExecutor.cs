@@ -783,7 +783,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 
                     // A non-zero ProvisionalSignatureID marks the stamp as registered.
                     // settledSigatureDecided picks entries by this ID, across all pages.
-                    o_signatureData.ProvisionalSignatureID = m_createManager.EntryProvisionalSignatureData(CurrentPageIndex, sigatureDataSet);
+                    o_signatureData.ProvisionalSignatureID = m_createManager.EntryProvisionalSignatureData(o_signatureData.PageIndex, sigatureDataSet);
                 }
             }
             finally
@@ -948,7 +948,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                         sigatureSettings.Author = m_systemSettingsManager.GetSystemSettingsAuthorName();
                     }
 
-                    nResult = m_createManager.CreateTemporarySignatureAnnotation(sigatureSettings, CurrentPageIndex, io_temporaryData.FieldRect.TopLeft, io_temporaryData.FieldRect.BottomRight, true, false);
+                    nResult = m_createManager.CreateTemporarySignatureAnnotation(sigatureSettings, io_temporaryData.PageIndex, io_temporaryData.FieldRect.TopLeft, io_temporaryData.FieldRect.BottomRight, true, false);
 
                     if (nResult != null)
                     {
