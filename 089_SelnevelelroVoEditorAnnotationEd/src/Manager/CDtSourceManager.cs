@@ -779,28 +779,31 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                         foreach (var movePair in movePairQue)
                         {
                             // The moved page gets target minus source. Moving page 1 to 3 gives it
-                            // +2 and gives pages 2 and 3 -1 each. Moving page 4 to 1 gives it -3
-                            // and gives pages 3, 2 and 1 +1 each. Pages that are themselves the
-                            // source of a move are not shifted by the neighbour loops.
+                            // +2, and moving page 4 to 1 gives it -3.
                             this.adjustAffectedPageIndex(movePair.Item1, movePair.Item2 - movePair.Item1, affectedInfoDictionary);
-                            if (movePair.Item1 < movePair.Item2)
+                        }
+
+                        // Every other page closes up over the sources before it, then steps past
+                        // each target at or before its new place. Moving page 1 to 3 gives pages 2
+                        // and 3 -1 each; moving pages 0 and 1 to 3 and 4 gives pages 2, 3 and 4 -2
+                        // each. Pages that are themselves the source of a move are not shifted here.
+                        var moveTargetList = movePairQue.Select(pair => pair.Item2).OrderBy(a => a).ToList();
+                        for (var i = 0; 0 < moveTargetList.Count && i <= dirtyPageList.Max(); i++)
+                        {
+                            if (!moveOriginalQue.Contains(i))
                             {
-                                for (var i = movePair.Item1 + 1; i <= movePairQue.Select(a => a.Item2).Max(); i++)
+                                var newIndex = i - moveOriginalQue.Count(a => a < i);
+                                foreach (var target in moveTargetList)
                                 {
-                                    if (!moveOriginalQue.Contains(i))
+                                    if (target <= newIndex)
                                     {
-                                        this.adjustAffectedPageIndex(i, -1, affectedInfoDictionary);
+                                        newIndex++;
                                     }
                                 }
-                            }
-                            else
-                            {
-                                for (var i = movePair.Item1 - 1; movePairQue.Select(a => a.Item2).Min() <= i; i--)
+
+                                if (newIndex != i)
                                 {
-                                    if (!moveOriginalQue.Contains(i))
-                                    {
-                                        this.adjustAffectedPageIndex(i, 1, affectedInfoDictionary);
-                                    }
+                                    this.adjustAffectedPageIndex(i, newIndex - i, affectedInfoDictionary);
                                 }
                             }
                         }
@@ -2341,20 +2344,23 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
 
                     if (i_result != null)
                     {
-                        // Every item is queued and posted as its own dispatcher operation at Input
-                        // priority. The queue length is the number of items not yet applied.
-                        this.m_result = new Queue();
-
-                        foreach (var result in i_result)
+                        lock (s_lockObject)
                         {
-                            this.m_result.Enqueue(result);
+                            // Every item is queued and posted as its own dispatcher operation at Input
+                            // priority. The queue length is the number of items not yet applied.
+                            this.m_result = new Queue();
 
-                            var operation = this.Dispatcher.BeginInvoke(this.m_delegate, DispatcherPriority.Input, this.Request, result);
-                            operation.Completed += this.operationCompleted;
-                            this.m_operations.Add(operation);
+                            foreach (var result in i_result)
+                            {
+                                this.m_result.Enqueue(result);
+
+                                var operation = this.Dispatcher.BeginInvoke(this.m_delegate, DispatcherPriority.Input, this.Request, result);
+                                operation.Completed += this.operationCompleted;
+                                this.m_operations.Add(operation);
+                            }
+
+                            this.Status = DtCacheStates.Notification;
                         }
-
-                        this.Status = DtCacheStates.Notification;
                     }
 
                     // When nothing was posted (a null or empty result) there is nothing to wait
@@ -2408,19 +2414,25 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
             {
                 // Each finished operation removes one item; only the count matters here. After the
                 // last item the state completes and Completed fires.
-                if (this.m_result != null)
-                {
-                    this.m_result.Dequeue();
-                    if (this.m_result.Count <= 0)
-                    {
-                        this.m_operations.Clear();
-                        this.Status = DtCacheStates.Completion;
+                var completed = false;
 
-                        if (this.Completed != null)
+                lock (s_lockObject)
+                {
+                    if (this.m_result != null)
+                    {
+                        this.m_result.Dequeue();
+                        if (this.m_result.Count <= 0)
                         {
-                            this.Completed(this, EventArgs.Empty);
+                            this.m_operations.Clear();
+                            this.Status = DtCacheStates.Completion;
+                            completed = true;
                         }
                     }
+                }
+
+                if (completed && this.Completed != null)
+                {
+                    this.Completed(this, EventArgs.Empty);
                 }
             }
             #endregion
