@@ -108,7 +108,14 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
             {
                 // This blocks the calling thread until the image build finishes. The task itself
                 // is not interrupted.
-                this.m_currentTask.Wait();
+                try
+                {
+                    this.m_currentTask.Wait();
+                }
+                catch (AggregateException)
+                {
+                    /* タスクが例外終了しても中止処理を続ける */
+                }
                 this.m_currentTask.Dispose();
                 this.m_currentTask = null;
             }
@@ -157,18 +164,21 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
             // this run's result.
             this.m_isCancel = false;
             BitmapImage result = null;
+            Task<BitmapImage> task = null;
+            bool cancelled = false;
 
             try
             {
                 // The image is built on a thread-pool thread. i_args is captured so the result is
                 // drawn with the same arguments even after m_currentArgs is cleared.
-                this.m_currentTask = Task.Run(() => this.m_annotationStatusViewModel.GetVerticalTextStampImage(i_args));
+                task = Task.Run(() => this.m_annotationStatusViewModel.GetVerticalTextStampImage(i_args));
+                this.m_currentTask = task;
 
                 try
                 {
                     // Any exception from the view model is swallowed here. result stays null, so
                     // the preview is left unchanged.
-                    result = await this.m_currentTask;
+                    result = await task;
                 }
                 catch (Exception)
                 {
@@ -177,19 +187,27 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
             }
             finally
             {
-                // This is null when Cancel has already waited on and disposed the task.
-                if (this.m_currentTask != null)
+                // This differs from task when Cancel has already waited on and disposed the task,
+                // or a newer run has stored its own task.
+                if (this.m_currentTask == task)
                 {
-                    if (!this.m_currentTask.IsCompleted)
+                    if (task != null)
                     {
-                        this.m_currentTask.Wait();
+                        if (!task.IsCompleted)
+                        {
+                            task.Wait();
+                        }
+
+                        task.Dispose();
                     }
-
-                    this.m_currentTask.Dispose();
                     this.m_currentTask = null;
-                }
 
-                this.m_currentArgs = null;
+                    this.m_currentArgs = null;
+                }
+                else
+                {
+                    cancelled = true;
+                }
             }
 
             // Invoke is synchronous and runs the check and the callback on the screen thread.
@@ -197,7 +215,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
             this.m_uiDispatcher.Invoke(new Action(() =>
             {
                 // 中断要求または取得結果がnullなら、プレビュー更新しない
-                if (this.m_isCancel || result == null)
+                if (cancelled || this.m_isCancel || result == null)
                 {
                     return;
                 }
