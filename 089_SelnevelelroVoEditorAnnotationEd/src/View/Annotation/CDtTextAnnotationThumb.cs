@@ -1211,7 +1211,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Annotation
                     }
                     //変更終了(2013/12/17注釈の翻訳合わせこみ.0025) Common.Common 不具合で、非回転の文字が回転する.0055：テキストの規定着弾点を変更
 
-                    Rect textArea = new Rect(offsetX + InnerTextBox.Padding.Left, offsetY + InnerTextBox.Padding.Right, areaWidth, areaHeight);
+                    Rect textArea = new Rect(offsetX + InnerTextBox.Padding.Left, offsetY + InnerTextBox.Padding.Top, areaWidth, areaHeight);
 
                     // RotateAngle, Opacity and the position are read now. A move or resize needs
                     // another call, as CompleteMove and AdjustResizedSize make.
