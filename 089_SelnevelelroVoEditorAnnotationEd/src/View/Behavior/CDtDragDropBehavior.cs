@@ -782,7 +782,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Behavior
                     end = new Point(start.Value.X, beforeRect.Value.Bottom);
                 }
             }
-            else if (pointMouseOnPresenter.Y < currentRect.Value.Top)
+            else if (currentRect != null && pointMouseOnPresenter.Y < currentRect.Value.Top)
             {
                 // 挿入位置のアイテムより上にマウスがあるとき
                 if (beforeRect != null)
