@@ -147,6 +147,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Tracker
             // in place.
             if (DraggedProperty != null)
             {
+                if (DraggedProperty == true)
+                {
+                    Mouse.Capture(null);
+                }
                 DraggedProperty = null;
                 StartPointProperty = new Point();
                 EndPointProperty = new Point();
