@@ -294,6 +294,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                 }
                 this.IsMoving = false;
                 this.IsDuplicating = false;
+                this.m_isStartedMode = false;
             }
             finally
             {
