@@ -200,6 +200,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
                 selectionParagraphDatas = new List<CDtRichTextParagraphData>();
                 RichTextBoxViewModel.GetSelectionParagraphAction.Execute(selectionParagraphDatas);
             }
+            if (selectionParagraphDatas == null)
+            {
+                return;
+            }
 
             // Runの操作
             foreach (var paragraphData in selectionParagraphDatas)
