@@ -355,7 +355,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                     // 変更対象プロパティがテキスト寄せ以外の場合は、他の装飾プロパティ変更フラグの状態を参照
                     if (DtAnnotationPropertyTypes.TextAlignment ==
                         (io_args.Parameter as
-                        CDtRichTextPropertyChangeEventArgs).AnnotationPropertyType)
+                        CDtRichTextPropertyChangeEventArgs)?.AnnotationPropertyType)
                     {
                         // For text-type annotations, alignment is always allowed. The other
                         // styling properties depend on the flag set by
