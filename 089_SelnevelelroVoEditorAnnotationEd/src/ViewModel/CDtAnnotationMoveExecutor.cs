@@ -744,7 +744,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel {
 
                 //サイズ変更中ではない時はカーソルキー操作を行う
                 CDtAbstractThumb t_thumb = io_args.Source as CDtAbstractThumb;
-                if (t_thumb != null && !t_thumb.IsResizing) {
+                if (t_thumb != null && !t_thumb.IsResizing && this.m_movableAreaInfo != null) {
                     RoutedEventArgs t_keyEventArgs = io_args.Parameter as RoutedEventArgs;
                     // Only one axis moves per command. Keys are tested in the order right, left,
                     // up, down, so the first match wins and an unrecognized key gives a zero step.
@@ -782,6 +782,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel {
                     // for this sequence. Move clamps the step to the movable range, and the
                     // clamped values are applied to every annotation and group alike.
                     CDtMoveChangeData t_info = this.m_movableAreaInfo.Move(t_horizontalChange, t_verticalChange);
+                    if (t_info == null) {
+                        return;
+                    }
                     t_horizontalChange = t_info.HorizontalChange;
                     t_verticalChange = t_info.VerticalChange;
                     foreach (CDtAbstractAnnotationViewModel t_viewModel in t_viewModels) {
