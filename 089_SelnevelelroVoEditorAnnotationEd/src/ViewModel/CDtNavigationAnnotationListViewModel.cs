@@ -618,7 +618,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                         // Each handler must be removed, or the status view model keeps this
                         // instance alive through its events.
                         this.AnnotationStatusViewModel.Search.SearchFoundManuscriptEvent -= searchFoundManuscriptEventHandler;
-                        this.AnnotationStatusViewModel.AnnotationSourceCollection.CollectionChanged -= annotationCollectionChangedEventHandler;
+                        if (this.AnnotationStatusViewModel.AnnotationSourceCollection != null)
+                        {
+                            this.AnnotationStatusViewModel.AnnotationSourceCollection.CollectionChanged -= annotationCollectionChangedEventHandler;
+                        }
                         this.AnnotationStatusViewModel.Selection.SelectedAnnotationChanged -= selectedAnnotationChanged;
                         this.AnnotationStatusViewModel.PageEdited -= pageEditedEventHandler;
                         this.AnnotationStatusViewModel.Common.DisplayAnnotationChanged -= commonAccessDisplayAnnotationChangedEventHandler;
