@@ -259,7 +259,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
 
 					if ( this.AnnotationStatusViewModel != null ) {
 						AnnotationStatusViewModel.Search.SearchFoundManuscriptEvent -= this.searchFoundManuscriptEventHandler;
-						AnnotationStatusViewModel.SignatureSourceCollection.CollectionChanged -= signatureCollectionChangedEventHandler;
+						if ( AnnotationStatusViewModel.SignatureSourceCollection != null ) {
+							AnnotationStatusViewModel.SignatureSourceCollection.CollectionChanged -= signatureCollectionChangedEventHandler;
+						}
 						AnnotationStatusViewModel.Selection.SelectedAnnotationChanged -= selectedAnnotationChanged;
 						AnnotationStatusViewModel.SignatureVerified -= signatureVerifiedEventHandler;
 						AnnotationStatusViewModel.PropertyChanged -= this.annotationStatusVMPropertyChangedEventHandler;
