@@ -431,6 +431,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
 					if (null != AnnotationStatusViewModel)
 					{
 						_annotationStatusViewModel.PropertyChanged -= annotationStatusViewModelPropertyChanged;
+						_annotationStatusViewModel.UserDataManager.ObjectDataModified -= annotationStatusViewModelObjectDataModified;
+						_annotationStatusViewModel.UserDataManager.FavoriteDataManager.ObjectDataModified -= annotationStatusViewModelObjectDataModified;
 						_annotationStatusViewModel = null;
 					}
 					if (null != m_duringPrepareAddImageCheck)
@@ -640,7 +642,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
 			}
 			// The CanEdit notice is raised as soon as the document state is settled: adding is
 			// allowed, the document has no pages, or it does not permit annotation insertion.
-			if (canPrepareAddAnnotation || AnnotationStatusViewModel.Common.PageCount == 0 || !AnnotationStatusViewModel.Common.IsEditableDocument)
+			if (null != AnnotationStatusViewModel && (canPrepareAddAnnotation || AnnotationStatusViewModel.Common.PageCount == 0 || !AnnotationStatusViewModel.Common.IsEditableDocument))
 			{
 				if (!m_calledCanEdit)
 				{
