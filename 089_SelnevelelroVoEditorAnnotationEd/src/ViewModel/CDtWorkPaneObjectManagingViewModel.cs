@@ -362,6 +362,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                 if (i_isDisposing)
                 {
                     // マネージ リソースを解放する。
+                    this.AnnotationStatusViewModel.Selection.SelectedAnnotationChanged -= annotationStatusVMSelectedAnnotationChangedEventHandler;
+                    this.AnnotationStatusViewModel.Selection.AnnotationSelectionCompleted -= annotationStatusVMAnnotationSelectionCompletedEventHandler;
                     if (null != m_annotationManager)
                     {
                         m_annotationManager.Dispose();
