@@ -1334,7 +1334,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
 					// Alignment can always be changed while a popup note is current and shown.
 					// Every other font property also needs IsFunctionFontSetting, which
 					// popupEnableFunctionFontSettingExecute keeps up to date.
-					if (properyChangeEventArgs.AnnotationPropertyType == DtAnnotationPropertyTypes.PopupTextAlignment)
+					if (properyChangeEventArgs != null && properyChangeEventArgs.AnnotationPropertyType == DtAnnotationPropertyTypes.PopupTextAlignment)
 					{
 						result = true;
 					}
