@@ -199,7 +199,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status
         {
             // 最終ページの場合はFalse
             if (i_context.Common.CurrentPageIndex == i_context.Common.PageCount - 1 ||
+                                   !i_context.Common.IsEditableDocument ||
+                                   i_context.Common.PageCount <= 0 ||
                                    i_context.PDFModel == null ||
+                                   i_context.EditManager == null ||
                                    i_isInsertTracking == true)
             {
                 return false;
