@@ -235,7 +235,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
             CDtAbstractAnnotationDrawingInfo annotationDrawingInfo = (CDtAbstractAnnotationDrawingInfo) null;
             using (this.m_context.SourceManager.RefuseAsync())
             {
-              CDtAbstractAnnotationInfo o_annotationInfo = this.m_context.CreateManager.CreateManuscriptTextAnnotation(this.m_context.CurrentAnnotationSettings, this.m_context.Common.CurrentPageIndex, i_textSelection);
+              CDtAbstractAnnotationInfo o_annotationInfo = this.m_context.CreateManager.CreateManuscriptTextAnnotation(annotationSettings ?? this.m_context.CurrentAnnotationSettings, this.m_context.Common.CurrentPageIndex, i_textSelection);
               this.m_context.SourceManager.UpdateAnnotation(o_annotationInfo);
               annotationDrawingInfo = CDtAnnotationInfoConverter.ConvertToAnnotationDrawingInfo(o_annotationInfo);
             }
