@@ -647,7 +647,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
 
                 if (this.m_context.EditManager != null)
                 {
-                    canExecute = this.m_context.EditManager.CheckCapabilityOfSelectedCount(DtAnnotationCapabilities.CreateGroup);
+                    canExecute = canExecute && this.m_context.EditManager.CheckCapabilityOfSelectedCount(DtAnnotationCapabilities.CreateGroup);
                 }
             }
             return canExecute;
@@ -724,7 +724,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
                     canExecute = true;
                 }
 
-                canExecute = this.m_context.EditManager.CheckSelectedGroupCapability(DtAnnotationCapabilities.CancelGroup, false, true);
+                canExecute = canExecute && this.m_context.EditManager.CheckSelectedGroupCapability(DtAnnotationCapabilities.CancelGroup, false, true);
             }
             return canExecute;
         }
@@ -1409,7 +1409,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
                     IList<CDtAbstractAnnotationDrawingInfo> newSelectedTargetInfoList = new List<CDtAbstractAnnotationDrawingInfo>(selectSourceList);
 
                     // 編集出来ないアノテーションの情報を追加する
-                    foreach (CDtAbstractAnnotationDrawingInfo info in editResult.UnEditableDrawingInfoList)
+                    foreach (CDtAbstractAnnotationDrawingInfo info in editResult.UnEditableDrawingInfoList ?? Enumerable.Empty<CDtAbstractAnnotationDrawingInfo>())
                     {
                         bool canAdd = true;
                         foreach (CDtAbstractAnnotationDrawingInfo editedInfo in selectSourceList)
