@@ -1052,7 +1052,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
 
                 // 指定したグループに属する要素のうち最初の要素とそのインデックスを取得
                 var currentItemPair = items.Select((CDtAbstractAnnotationInfo info, int index) => Tuple.Create(index, info))
-                                           .Join(groups.FirstOrDefault(a => i_currentGroupID.Equals(a.Key)), a => a.Item2, a => a, (t, g) => t)
+                                           .Join(groups.FirstOrDefault(a => i_currentGroupID.Equals(a.Key)) ?? Enumerable.Empty<CDtAbstractAnnotationInfo>(), a => a.Item2, a => a, (t, g) => t)
                                            .DefaultIfEmpty(Tuple.Create(-1, (CDtAbstractAnnotationInfo)null))
                                            .FirstOrDefault();
 
