@@ -153,7 +153,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
             {
                 CDtDefines.LOGGER.LogFunctionStart(
                     TYPE_CLASS_NAME + "." + CIwLogger.GetMethodName(MethodInfo.GetCurrentMethod()),
-                    "Argument1 = {0} : Argument2 = {1} : Argument3 = {2}",
+                    "Argument1 = {0} : Argument2 = {1}",
                     i_startPoint, i_endPoint);
 
                 CDtAbstractAnnotationDrawingInfo signatureInfo = null;
