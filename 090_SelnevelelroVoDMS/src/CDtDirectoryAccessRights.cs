@@ -601,12 +601,11 @@ namespace Selnevel.elroVo.DMS
                         if (directoryFullPath.StartsWith(sharepath + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase)
                             && (!(shareName.Substring(shareName.Length - 1, 1) == "$")))
                         {
-                            DirectoryInfo targetDir = new DirectoryInfo(directoryFullPath);
                             string HostName = System.Net.Dns.GetHostName();
-                            // Only the last folder name is appended. With share "pub" on
-                            // "D:\Shared", both "D:\Shared\b" and "D:\Shared\a\b" give
-                            // "\\HOST\pub\b".
-                            networkpath = @"\\" + HostName + Path.DirectorySeparatorChar + shareName + Path.DirectorySeparatorChar + targetDir.Name;
+                            // The path below the share is appended. With share "pub" on
+                            // "D:\Shared", "D:\Shared\b" gives "\\HOST\pub\b" and
+                            // "D:\Shared\a\b" gives "\\HOST\pub\a\b".
+                            networkpath = @"\\" + HostName + Path.DirectorySeparatorChar + shareName + Path.DirectorySeparatorChar + directoryFullPath.Substring(sharepath.Length + 1).TrimEnd(Path.DirectorySeparatorChar);
                             // The first matching share in WMI enumeration order wins.
                             break;
                         }
