@@ -113,11 +113,10 @@ namespace Selnevel.elroVo.DMS
                     }
                     catch (System.Exception ex)
                     {
-                        // Any other read failure also starts from an empty set, so the save below
-                        // replaces the file with this single entry.
+                        // Any other read failure reaches the caller, so the file is left as it is.
                         s_logger.LogErrorException(ex);
 
-                        allLibraryConfigurationDictionary = new CDtXmlSerializableDictionary();
+                        throw CDtLibraryException.NewInstance(i_libraryData, "[save]" + ex.Message, ex);
                     }
 
                     // search disctionary( Dictionary<Library Configuration Key,Library Configuration Value )
