@@ -5167,7 +5167,11 @@ namespace Selnevel.elroVo.DMS
             try
             {
                 IList<CDtAccessInfoData> accessInfoDataList = GetAccessInfoDataList();
-                accessInfoDataList.Add(GetSampleLibraryAccessInfoData());
+                CDtAccessInfoData sampleAccessInfoData = GetSampleLibraryAccessInfoData();
+                if (sampleAccessInfoData != null)
+                {
+                    accessInfoDataList.Add(sampleAccessInfoData);
+                }
 
                 foreach (CDtAccessInfoData accessInfoData in accessInfoDataList)
                 {
