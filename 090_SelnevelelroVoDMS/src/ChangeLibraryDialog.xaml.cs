@@ -263,7 +263,7 @@ namespace Selnevel.elroVo.DMS
                         }
 
                         //Delete Library
-                        CDtLibraryAccessInfo deleteLibraryAccessInfo = createAccessInfo();
+                        CDtLibraryAccessInfo deleteLibraryAccessInfo = addLibraryAccessInfo;
                         this.AccessInfo.Delete(deleteLibraryAccessInfo);
                     }
                 }
