@@ -173,9 +173,9 @@ namespace Selnevel.elroVo.DMS
 
                     if (null != libraries)
                     {
-                        // The DB manager is told about the libraries returned by the dialog. A
+                        // The DB manager is told about the libraries that were registered. A
                         // failed request is only logged, and the library stays registered.
-                        foreach (CDtLibraryData libraryData in libraries)
+                        foreach (CDtLibraryData libraryData in addedLibraryList)
                         {
                             if (true == CDtDBManagerUtility.IsNotifiedDBManager(
                                         libraryData.ProtoclolHandlerAssemblyFile,
