@@ -49,8 +49,8 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
         /// <returns>一時保存領域へ保存したMsgファイルの情報を追加したEventArgsです。</returns>
         public static CDtImportFileEventArgs copyMemoryStreem(IDataObject i_dataObject, CDtImportFileEventArgs args)
         {
-            // One timestamped folder (yyyyMMddHHmmssfff) is used for all files of a message drop.
-            // Two descriptors with the same name therefore land on the same path.
+            // One timestamped folder (yyyyMMddHHmmssfff) with the file's number appended is used
+            // for each file of a message drop, so descriptors with the same name get separate paths.
             var dataFormats = i_dataObject.GetFormats(true);
             var sendFolder = CIwAppEnvironment.GetLocalTempPath("Browser") + Path.DirectorySeparatorChar + @"Outlook" + Path.DirectorySeparatorChar + DateTime.Now.ToString("yyyyMMddHHmmssfff", CultureInfo.InvariantCulture);
 
@@ -98,7 +98,7 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
                         MemoryStream fileContent = CDtDragDropUtility.GetData(i_dataObject, "FileContents", i, fileSize);
 
                         // メールファイルを一時領域へ保存 
-                        string dirFullPath = sendFolder;
+                        string dirFullPath = sendFolder + "_" + i.ToString(CultureInfo.InvariantCulture);
                         // The dragged name's extension is dropped and ".msg" is appended below, so
                         // every saved file has that extension.
                         string fileName = CDtDataImportUtility.TrimWhiteSpaceAndTab(Path.GetFileNameWithoutExtension(fileDescriptorW.cFileName));
@@ -116,8 +116,8 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
                             try
                             {
                                 Directory.CreateDirectory(dirFullPath);
-                                // File.Create truncates an existing file, so a second item with
-                                // the same name in this drop overwrites the first.
+                                // Each item has its own folder, so items with the same name in
+                                // this drop do not overwrite each other.
                                 fileStream = File.Create(filePath);
                                 fileContent.WriteTo(fileStream);
                             }
@@ -1062,16 +1062,15 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
                                 Outlook.MailItem mailItem = null;
                                 try
                                 {
-                                    // Read before the item type is checked, so index must still be
-                                    // inside the list even when the item is not a mail. Non-mail
-                                    // items take no slot, because index moves only after a
-                                    // successful save.
-                                    string dirFullPath = Path.GetDirectoryName(i_fileFolderPathList[index]);
                                     mailItem = item as Outlook.MailItem;
                                     if (mailItem != null)
                                     {
                                         try
                                         {
+                                            // Read inside this try, so a mail beyond the list end is
+                                            // logged and skipped. Non-mail items take no slot,
+                                            // because index moves only after a successful save.
+                                            string dirFullPath = Path.GetDirectoryName(i_fileFolderPathList[index]);
                                             // メールファイルを一時領域へ保存  
                                             string sendFolder = dirFullPath;
                                             Directory.CreateDirectory(sendFolder);
