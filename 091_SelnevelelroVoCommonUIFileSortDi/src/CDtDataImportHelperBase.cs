@@ -263,6 +263,9 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
 
                 IList<string> eleminatePaths = new List<string>();
                 result = new CDtSortResult();
+                m_tempfile = null;
+                m_outlookItem = null;
+                m_dataObject = new DataObject();
 
                 if (i_data == null)
                 {
@@ -292,6 +295,7 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
                         CDtItem dtItem = null;
                         DtItemType dtType = (DtItemType)(importData.Tag);
 
+                        isFaxItem = false;
                         IDictionary<String, String> attributes = importData.Attributes;
                         if(attributes != null)
                         {
@@ -371,7 +375,7 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
                         }
                     }
 
-                    if (!isFaxItem)
+                    if (eleminatePaths.Count == 0)
                     {
                         return SortImportData(fileFolderItems, i_owner, i_checker, i_isShowSortDialog, browserData[0].Location);
                     }
@@ -1064,7 +1068,7 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
                                 // MSGファイルを最後尾に配置する
                                 if (CDtDataImportUtility.IsMsg(tempFileFolderItemList[j].Location))
                                 {
-                                    i_fileFolderItemList.RemoveAt(j);
+                                    i_fileFolderItemList.Remove(tempFileFolderItemList[j]);
                                     i_fileFolderItemList.Add(tempFileFolderItemList[j]);
                                     tempFileFolderItemList.RemoveAt(j);
                                     j--;
@@ -1403,6 +1407,9 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
 
                 IList<string> eleminatePaths = null;
                 result = new CDtSortResult();
+                m_tempfile = null;
+                m_outlookItem = null;
+                m_dataObject = new DataObject();
 
                 if (i_data == null)
                 {
@@ -3289,7 +3296,7 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
                 Window i_ownerWindow = args[1] as Window;
                 IDtDataImportChecker i_checker = args[2] as IDtDataImportChecker;
 
-                if (importDataList == null || i_ownerWindow == null || i_checker == null)
+                if (importDataList == null || i_checker == null)
                 {
                     CDtDialogConstants.Logger.LogErrorException(new ArgumentException("args is illegal."));
                     return;
