@@ -123,7 +123,7 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
                 {
                     // With a viewer, the width comes from the viewport, not from the text. For
                     // example, a viewport of 300 gives 300 - 40 = 260.
-                    width = Scrollviewer.ViewportWidth - EDITBOX_WIDTH_OFFSET;
+                    width = Math.Max(0.0, Scrollviewer.ViewportWidth - EDITBOX_WIDTH_OFFSET);
                 }
 
                 res = new Size(width, this.EditBox.DesiredSize.Height);
