@@ -129,6 +129,7 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
 		/// <returns>インデックスの列挙</returns>
 		public IEnumerator GetEnumerator()
 		{
+			this.Reset();
 			return this;
 		}
 		#endregion
