@@ -6,6 +6,7 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 
 
@@ -364,6 +365,7 @@ namespace Selnevel.elroVo.Binder
                         {
                             //デシリアライズするためのフォーマッタを作成
                             BinaryFormatter format = new BinaryFormatter();
+                            format.Binder = new ExtensionInfoBinder();
 
                             m_savedVersion = (uint)format.Deserialize(fileStream);
                         }
@@ -439,6 +441,7 @@ namespace Selnevel.elroVo.Binder
                         {
                             //デシリアライズするためのフォーマッタを作成
                             var format = new BinaryFormatter();
+                            format.Binder = new ExtensionInfoBinder();
 
                             //新規 -> nullが返ってくる 保存済 -> 型変換OK 意図しないファイル -> 型変換エラー
                             m_savedExtensionInfo = format.Deserialize(fileStream) as CDtExtensionInfo;
@@ -452,6 +455,28 @@ namespace Selnevel.elroVo.Binder
             {
                 CDtDefines.LOGGER.LogErrorException(exception);
                 throw;
+            }
+        }
+
+        /// <summary>
+        /// デシリアライズ可能な型を限定するバインダ
+        /// </summary>
+        private sealed class ExtensionInfoBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                // The version file holds a boxed uint, and CDtExtensionInfo has only uint fields,
+                // so these two are all the files need. Only the type name is compared, as in
+                // CDtBinderMinPaperSizeFile.
+                if (typeName == typeof(uint).FullName)
+                {
+                    return typeof(uint);
+                }
+                if (typeName == typeof(CDtExtensionInfo).FullName)
+                {
+                    return typeof(CDtExtensionInfo);
+                }
+                throw new SerializationException("許可されていない型です: " + typeName);
             }
         }
     }
