@@ -1015,9 +1015,12 @@ namespace Selnevel.elroVo.Binder
 					catch (Exception ex)
 					{
 						CDtDefines.LOGGER.LogErrorException(ex);
-						// Deleting the chapter at chapterIndex undoes the structure change made
-						// for this insert before the error is passed on.
-						io_editor.DeleteChapter(chapterIndex);
+						// For a chapter insert, deleting the chapter at chapterIndex undoes the
+						// structure change made for this insert before the error is passed on.
+						if (!i_insertDocumentArgs.IsPageImport)
+						{
+							io_editor.DeleteChapter(chapterIndex);
+						}
 						throw;
 					}
 				}
