@@ -243,6 +243,7 @@ namespace Selnevel.elroVo.Binder
                 }
 
                 CDtDevModeHandle devMode = this.DevMode;
+                CDtDevModeHandle ownedDevMode = devMode;
                 // Only continuous print mode falls back to settings taken from a clone of the
                 // device made without its current settings. In any other mode, a missing handle
                 // means nothing is saved.
@@ -255,9 +256,19 @@ namespace Selnevel.elroVo.Binder
 
                 if (null != devMode)
                 {
-                    // 作業ファイルに内容を保存
-                    CDtDevice.WriteDevModeFile(this.m_devmodeTempFilePath, devMode, i_device.Name);
-                    isNeedSave = true;
+                    try
+                    {
+                        // 作業ファイルに内容を保存
+                        CDtDevice.WriteDevModeFile(this.m_devmodeTempFilePath, devMode, i_device.Name);
+                        isNeedSave = true;
+                    }
+                    finally
+                    {
+                        if (null != ownedDevMode)
+                        {
+                            ownedDevMode.Dispose();
+                        }
+                    }
                 }
             }
 
