@@ -338,7 +338,7 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl.AnnotationSettings
                 case AnnotationPropertyType.Bold:
                 case AnnotationPropertyType.Underline:
                 case AnnotationPropertyType.Italic:
-                    CDtTextPropertySettings textProperty = this.BlockSettingList[0].TextProperty;
+                    CDtTextPropertySettings textProperty = this.BlockSettingList.Count > 0 ? this.BlockSettingList[0].TextProperty : null;
 
                     // With one block, its settings are used whether or not it is marked for use.
                     // With several, the last block whose IsUse is true and that has text settings
@@ -346,7 +346,7 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl.AnnotationSettings
                     // qualifies the result is null.
                     if (BlockSettingList.Count == 1)
                     {
-                        result = textProperty.GetPropertyValue(i_property);
+                        result = textProperty != null ? textProperty.GetPropertyValue(i_property) : null;
                     }
                     else
                     {
