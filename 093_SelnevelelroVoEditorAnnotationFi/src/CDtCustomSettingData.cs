@@ -107,9 +107,9 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl
             if (typeof(T).Equals(typeof(double)))
             {
                 double retD = 0.0;
-                // TryParse uses the current culture, so "1.5" can fail under a culture that uses a
-                // comma as the decimal separator. A null or unparsable value keeps the default.
-                if (double.TryParse(content, out retD))
+                // TryParse uses the invariant culture, so "1.5" is read the same under every
+                // user culture. A null or unparsable value keeps the default.
+                if (double.TryParse(content, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out retD))
                 {
                     ret = retD;
                 }
