@@ -558,7 +558,7 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl
 		}
 
 		/// <summary>ハッシュ関数のオーバーライド</summary>
-		/// <remarks>全アイテムのハッシュ値より作成する。</remarks>
+		/// <remarks>比較対象アイテムのハッシュ値より作成する。</remarks>
 		/// <returns>ハッシュ値</returns>
 		public override int GetHashCode()
 		{
@@ -569,11 +569,11 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl
 			}
             if (Date != null)
             {
-                hashValue ^= Date.GetHashCode();
+                hashValue ^= Date.Value.Date.GetHashCode();
             }
             if (Time != null)
             {
-                hashValue ^= Time.GetHashCode();
+                hashValue ^= Time.Value.TimeOfDay.GetHashCode();
             }
 			if (DateFormat != null)
 			{
@@ -589,7 +589,7 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl
 			}
 			if (Calendar != null)
 			{
-				hashValue ^= Calendar.GetHashCode();
+				hashValue ^= Calendar.AlgorithmType.GetHashCode();
 			}
 			// CalendarName and CalendarType are never null, so they always contribute, as the
 			// empty string's hash when no Calendar is set.
@@ -605,11 +605,6 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl
 			{
 				hashValue ^= Culture.GetHashCode();
 			}
-			hashValue ^= MaxDateTime.GetHashCode();
-			hashValue ^= MinDateTime.GetHashCode();
-			hashValue ^= MaxCalendarSupportedDateTime.GetHashCode();
-			hashValue ^= MinCalendarSupportedDateTime.GetHashCode();
-
 			return hashValue;
 		}
 
