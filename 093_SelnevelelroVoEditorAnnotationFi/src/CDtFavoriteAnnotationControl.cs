@@ -514,18 +514,25 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl
 						favoriteAnnotationList = new List<CDtFavoriteAnnotationData>();
 						foreach (var favoriteAnnotationID in i_favoriteAnnotationIDList)
 						{
-							// Each ID must already be in m_favoriteAnnotationDataList. Unlike
-							// GetFavoriteAnnotationIndex there is no HasFavoriteAnnotationIndex
-							// check here, so an unknown ID puts a null entry into the list.
-							favoriteAnnotationList.Add(extractFavoriteAnnotationIndexData(favoriteAnnotationID));
+							// Each ID is looked up in m_favoriteAnnotationDataList. Unknown IDs
+							// are skipped, as in GetFavoriteAnnotationIndex.
+							var indexData = extractFavoriteAnnotationIndexData(favoriteAnnotationID);
+							if (null != indexData)
+							{
+								favoriteAnnotationList.Add(indexData);
+							}
 						}
 					}
 
 					if (0 != favoriteAnnotationList.Count)
 					{
-						// Children are appended to each item's FavoriteAnnotationChildList and
-						// nothing here empties it first. Reading the same cached favourite twice
-						// adds its children twice.
+						// Children are appended to each item's FavoriteAnnotationChildList, so
+						// each list is emptied first. Reading the same cached favourite twice
+						// leaves its children listed once.
+						foreach (var favoriteData in favoriteAnnotationList)
+						{
+							favoriteData.FavoriteAnnotationChildList.Clear();
+						}
 						ReadFavoriteAnnotationData(favoriteAnnotationList, m_favoriteAnnotationDataFilePath);
 						// The query yields one element per unknown child, not one per favourite.
 						// The items here are the same objects as in m_favoriteAnnotationDataList,
@@ -2762,7 +2769,7 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl
 								prop.SetValue(retData, colorBrush, null);
 							}
 						}
-						else if (typeof(IList<System.Windows.Point>) == prop.PropertyType)
+						else if ((null != prop) && (typeof(IList<System.Windows.Point>) == prop.PropertyType))
 						{
 							var pointCollectionConverter = new PointCollectionConverter();
 							var pointCollection = (PointCollection)pointCollectionConverter.ConvertFromInvariantString(curFavoriteChild.InnerText);
@@ -4161,9 +4168,9 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl
 			{
 				foreach (var data in i_favoriteAnnotationDataList)
 				{
-					// Every entry's button image is opened, so one unreadable image fails the
-					// whole call.
-					var imageSize = getImageSizeFromPNGFile(data.FavoriteAnnotationImagePath);
+					// Every entry's button image is opened when it exists; a missing image is
+					// treated as a small image.
+					var imageSize = File.Exists(data.FavoriteAnnotationImagePath) ? getImageSizeFromPNGFile(data.FavoriteAnnotationImagePath) : new Size();
 					// Either side reaching its limit selects the large tooltip. Example: a 400×100
 					// image gives 330×270, and a 329×269 image gives 165×135, exactly half the
 					// large size.
@@ -4274,8 +4281,7 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl
 			Size size = new Size();
 			int readAmount = 0;
 			// FileMode.Open throws FileNotFoundException when the button image does not exist.
-			// Nothing here catches it, so it passes out through setFavoriteTooltipSize and
-			// Initialize.
+			// setFavoriteTooltipSize checks for the file before calling this.
 			using (var fs = new FileStream(i_imageFilePath, FileMode.Open, FileAccess.Read))
 			{
 				// A PNG file starts with an 8-byte signature followed by the IHDR chunk's 4-byte
