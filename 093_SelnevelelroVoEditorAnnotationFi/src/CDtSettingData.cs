@@ -2239,8 +2239,8 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl
 
 					// When the local file could not be loaded, it is deleted and the shared
 					// default copy is loaded in its place. File.Delete does not throw for a file
-					// that is absent. If the shared file does not exist, the document is left as
-					// it was created.
+					// that is absent. If the shared file does not exist, a bare SettingData root
+					// is added.
 					if (!alreadyLoad)
 					{
 						try
@@ -2257,12 +2257,16 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl
 							{
 								this._settingDataFile.Load(commonFolderPath);
 							}
+							else
+							{
+								this._settingDataFile.AppendChild(this._settingDataFile.CreateElement("SettingData"));
+							}
 						}
 						catch (Exception e)
 						{
 							CDtDefines.LOGGER.LogErrorException(e);
 
-							// A bare SettingData root is added only when deleting or loading the
+							// A bare SettingData root is also added when deleting or loading the
 							// shared copy throws, so later writes have a DocumentElement to append
 							// to.
 							var element = this._settingDataFile.CreateElement("SettingData");
