@@ -81,6 +81,7 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl
                 returnStampBlockData.FontData = this.FontData.Clone();
                 returnStampBlockData.Align = this.Align;
                 returnStampBlockData.IsUse = this.IsUse;
+                returnStampBlockData.BlockType = this.BlockType;
                 returnStampBlockData.Text = this.Text;
             }
             finally
