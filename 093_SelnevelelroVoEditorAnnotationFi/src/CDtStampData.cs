@@ -523,9 +523,18 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl
         /// <returns>Return clone</returns>
         public object Clone()
         {
-            // MemberwiseClone copies every field and reference as is. Only DateData is then given
-            // its own clone.
+            // MemberwiseClone copies every field and reference as is. The block list, shape and
+            // DateData are then given their own clones.
             CDtStampData returnStampData = this.MemberwiseClone() as CDtStampData;
+            returnStampData._stampBlockData = new List<CDtStampBlockData>();
+            foreach (var stampBlockData in this._stampBlockData)
+            {
+                returnStampData._stampBlockData.Add(stampBlockData.Clone());
+            }
+            if (this.StampShapeData != null)
+            {
+                returnStampData.StampShapeData = this.StampShapeData.Clone();
+            }
             if (this.DateData != null)
             {
                 returnStampData.DateData = (CDtDateSettingsData)this.DateData.Clone();
