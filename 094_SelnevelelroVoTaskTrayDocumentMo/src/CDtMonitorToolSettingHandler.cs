@@ -188,10 +188,8 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                         if (childNode.Name.Equals(MONITORTOOLSETTING_NUM_FOLDER_NODE))
                         {
                             // An empty element, or one whose last child is not text (a comment,
-                            // for example), leaves text null. Reading Value then throws
-                            // NullReferenceException, caught below, so IsSuccess becomes false and
-                            // the remaining children are not read. The same holds for every tag
-                            // below.
+                            // for example), leaves text null, and the default is used as for text
+                            // that does not parse. The same holds for every tag below.
                             XmlText text = childNode.LastChild as XmlText;
                             // NumberStyles.Integer with the current culture allows surrounding
                             // white space and a leading sign, so 0 and negative values pass with
@@ -199,7 +197,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                             // fallback: " 25 " gives 25, "2147483648" gives the default.
                             int result;
                             //最大監視対象数を取得。
-                            if (int.TryParse(text.Value, System.Globalization.NumberStyles.Integer, System.Threading.Thread.CurrentThread.CurrentCulture, out result))
+                            if (text != null && int.TryParse(text.Value, System.Globalization.NumberStyles.Integer, System.Threading.Thread.CurrentThread.CurrentCulture, out result))
                             {
                                 m_monitorToolSetting.NumOfFolder = int.Parse(text.Value, System.Threading.Thread.CurrentThread.CurrentCulture);
                             }
@@ -215,7 +213,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                             XmlText text = childNode.LastChild as XmlText;
                             int result;
                             //最大監視対象数を取得。
-                            if (int.TryParse(text.Value, System.Globalization.NumberStyles.Integer, System.Threading.Thread.CurrentThread.CurrentCulture, out result))
+                            if (text != null && int.TryParse(text.Value, System.Globalization.NumberStyles.Integer, System.Threading.Thread.CurrentThread.CurrentCulture, out result))
                             {
                                 m_monitorToolSetting.NumOfSeitonFaxTarget = int.Parse(text.Value, System.Threading.Thread.CurrentThread.CurrentCulture);
                             }
@@ -231,7 +229,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                             XmlText text = childNode.LastChild as XmlText; 
                             int result;
                             //ログ取得期間を取得。
-                            if (int.TryParse(text.Value, System.Globalization.NumberStyles.Integer, System.Threading.Thread.CurrentThread.CurrentCulture, out result))
+                            if (text != null && int.TryParse(text.Value, System.Globalization.NumberStyles.Integer, System.Threading.Thread.CurrentThread.CurrentCulture, out result))
                             {
                                 m_monitorToolSetting.NewArrivalLogPeriod = int.Parse(text.Value, System.Threading.Thread.CurrentThread.CurrentCulture);
                             }
@@ -252,7 +250,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                     // Values are added exactly as written, with no trimming, case
                                     // folding or duplicate check.
                                     XmlText extText = grandChildNode.LastChild as XmlText;
-                                    if (!string.IsNullOrEmpty(extText.Value))
+                                    if (extText != null && !string.IsNullOrEmpty(extText.Value))
                                     {
                                         m_monitorToolSetting.NewArrivalExcludedExtensionList.Add(extText.Value);
                                     }
@@ -268,7 +266,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                             // Accepts only "true" or "false", ignoring case and surrounding white
                             // space. Anything else, such as "1" or "yes", turns the notification
                             // off.
-                            if (bool.TryParse(text.Value, out boolResult))
+                            if (text != null && bool.TryParse(text.Value, out boolResult))
                             {
                                 m_monitorToolSetting.IsNotifyUpdateDocumentOnLocalLibrary = bool.Parse(text.Value);
                             }
@@ -283,7 +281,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                             XmlText text = childNode.LastChild as XmlText;
                             int result;
                             //サウンド再生時間を取得。
-                            if (int.TryParse(text.Value, System.Globalization.NumberStyles.Integer, System.Threading.Thread.CurrentThread.CurrentCulture, out result))
+                            if (text != null && int.TryParse(text.Value, System.Globalization.NumberStyles.Integer, System.Threading.Thread.CurrentThread.CurrentCulture, out result))
                             {
                                 m_monitorToolSetting.PlayTimeOfNotifySound = int.Parse(text.Value, System.Threading.Thread.CurrentThread.CurrentCulture);
                             }
@@ -298,7 +296,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                             XmlText text = childNode.LastChild as XmlText;
                             int result;
                             //サウンド再生ファイルサイズ上限を取得。
-                            if (int.TryParse(text.Value, System.Globalization.NumberStyles.Integer, System.Threading.Thread.CurrentThread.CurrentCulture, out result))
+                            if (text != null && int.TryParse(text.Value, System.Globalization.NumberStyles.Integer, System.Threading.Thread.CurrentThread.CurrentCulture, out result))
                             {
                                 m_monitorToolSetting.MaxFileSizeOfNotifySound = int.Parse(text.Value, System.Threading.Thread.CurrentThread.CurrentCulture);
                             }
