@@ -478,8 +478,8 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                                         {
                                                             dispatcher.Invoke((Action)(() =>
                                                                 {
-                                                                    // 対象の単一のフォルダを追加します。
-                                                                    m_failedFolderList.Add(hitFolderItem);
+                                                                    // 対象の単一のフォルダを削除します。
+                                                                    m_failedFolderList.Remove(hitFolderItem);
                                                                 }
                                                             ));
                                                         }
