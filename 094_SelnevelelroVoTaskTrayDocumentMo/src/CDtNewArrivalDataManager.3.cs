@@ -326,9 +326,9 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                         {
                             CDtAutoExecutionTarget target = CDtAutoExecutionFolderManager.Instance.GetAutoExecutionTarget(updateQueueData.FolderPath);
 
-                            // The check short-circuits, so a suspended target is monitored without
-                            // an access check, and with false as the second argument.
-                            if (target.IsSuspended || checkAutoExecutionFolderAccess(target.FolderPath))
+                            // Only an active target that passes the access check is monitored, with
+                            // false as the second argument.
+                            if (!target.IsSuspended && checkAutoExecutionFolderAccess(target.FolderPath))
                             {
                                 bRet = monitorAutoExecutionFolder(target.FolderPath, false);
                             }
