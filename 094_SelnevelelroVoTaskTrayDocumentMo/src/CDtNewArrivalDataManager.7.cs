@@ -125,7 +125,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                             {
                                 localItemList = itemListDictionary[folderPath];
                             }
-                            if ( localItemList == null )
+                            else
                             {
                                 localItemList = wrapper.GetItemList( folderPath );
                                 itemListDictionary.Add( folderPath, localItemList );
