@@ -283,6 +283,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                     newItem.Editor, newItem.LastModified, newMonitorFileItem.IsEmphasis, true);
                                 List<CDtMonitorFileItem> updateFileItemList = new List<CDtMonitorFileItem>();
                                 updateFileItemList.Add(updateFileItem);
+                                setEmphasisFiles(ctrlFolderPath, updateFileItemList, new ArrayList(), false);
 
                                 // ŏIeł݂ꍇ͖ǁA݂Ȃꍇ͒ʏtOɂă_~[[쐬
                                 if (newMonitorFileItem.IsEmphasis)
