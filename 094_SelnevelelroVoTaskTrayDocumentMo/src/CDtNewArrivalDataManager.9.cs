@@ -165,8 +165,11 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
             {
                 // The children-changed handler is detached for the whole batch, and the finally
                 // block reattaches it even when the dispatched action throws.
-                hitFolderData.UnsetChildrenCollectionChangedEventHandler();
-                if (removeDataList.Count > 0 || insertDataList.Count > 0)
+                if (hitFolderData != null)
+                {
+                    hitFolderData.UnsetChildrenCollectionChangedEventHandler();
+                }
+                if (hitFolderData != null && (removeDataList.Count > 0 || insertDataList.Count > 0))
                 {
                     if (insertDataList.Count > 0)
                     {
