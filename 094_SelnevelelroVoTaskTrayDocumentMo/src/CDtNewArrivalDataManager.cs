@@ -271,7 +271,8 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                     // The merge loops remove entries from m_dataQueue, so they walk this snapshot;
                     // changing a List while enumerating it would throw InvalidOperationException.
                     // After a Clear, the loop goes on over the snapshot, so later entries in it
-                    // can still set enableEnqueue to false.
+                    // can still set enableEnqueue to false; the empty-queue check below then
+                    // queues the request all the same.
                     ArrayList dataQueue = new ArrayList(this.m_dataQueue);
                     switch (i_queueData.DataType)
                     {
@@ -525,7 +526,9 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                     }
                 }
 
-                if (enableEnqueue)
+                // Only a RemoveMonitoringFolder entry's Clear can leave the queue empty with
+                // enableEnqueue false, and then nothing queued stands for the new request.
+                if (enableEnqueue || this.m_dataQueue.Count == 0)
                 {
                     this.m_dataQueue.Add(i_queueData);
                 }
