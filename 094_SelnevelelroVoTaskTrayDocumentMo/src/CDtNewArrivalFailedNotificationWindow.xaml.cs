@@ -241,10 +241,10 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor {
                 this.m_windowLocationLeft = location.Left;
                 this.m_windowLocationHeight = location.Height;
                 this.m_windowLocationWidth = location.Width;
-                this.Left = this.m_windowLocationLeft;
-                this.Top = this.m_windowLocationTop;
-                this.Height = this.m_windowLocationHeight;
-                this.Width = this.m_windowLocationWidth;
+                this.Left = location.Left;
+                this.Top = location.Top;
+                this.Height = location.Height;
+                this.Width = location.Width;
             }
         }
 
