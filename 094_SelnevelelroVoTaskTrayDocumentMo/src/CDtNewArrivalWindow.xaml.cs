@@ -121,10 +121,16 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
         /// </summary>
         ~CDtNewArrivalWindow()
         {
-            // On finalization the expand states are saved, as in windowClosingEventHandler.
-            var expandStatus = GetExpandData();
-            CDtSettigInfoHandler.TaskTrayUISetting.SetAllExpandStatus(expandStatus);
-            CDtSettigInfoHandler.SaveUISettingInfo();
+            // On finalization the expand states are saved, as in windowClosingEventHandler, when the tree can be read from this thread.
+            try
+            {
+                var expandStatus = GetExpandData();
+                CDtSettigInfoHandler.TaskTrayUISetting.SetAllExpandStatus(expandStatus);
+                CDtSettigInfoHandler.SaveUISettingInfo();
+            }
+            catch (InvalidOperationException)
+            {
+            }
         }
         #endregion
 
@@ -1262,11 +1268,14 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
             {
                 CDtClearNewArrivalEventArgs argument = new CDtClearNewArrivalEventArgs();
                 var list = new List<CDtNewArrivalDocumentData>();
-                // Every selected item is cast to document data, so callers must ensure the
-                // selection holds only documents.
-                foreach (CDtNewArrivalDocumentData itemData in m_newArrivalTreeView.SelectedItems)
+                // Only document data is collected; other selected items are skipped.
+                foreach (var item in m_newArrivalTreeView.SelectedItems)
                 {
-                    list.Add(itemData);
+                    var itemData = item as CDtNewArrivalDocumentData;
+                    if (itemData != null)
+                    {
+                        list.Add(itemData);
+                    }
                 }
                 // No event is raised for an empty list.
                 if (list.Count > 0)
