@@ -163,7 +163,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 				CDtDefines.Logger.LogLocalFunctionStart(
 					MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
 					"Result={0};Cancelled={1};Error={2}",
-					e.Result, e.Cancelled, e.Error);
+					(e.Error == null && !e.Cancelled) ? e.Result : null, e.Cancelled, e.Error);
 
 				// 監視完了を通知する
 				if (this.NewArrivalCompletedEvent != null && !this.m_isDisposed && !e.Cancelled)
