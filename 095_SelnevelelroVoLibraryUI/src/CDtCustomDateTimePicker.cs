@@ -397,7 +397,7 @@ namespace Selnevel.elroVo.Library.UI
                             if (this.TextBox.CaretIndex <= indexTotal) {
                                 // Caretの位置を確定させて、段落を選択状態にしておく.
                                 this.TextBox.CaretIndex = currentFirstIndex;
-                                this.TextBox.SelectedText = blockString;
+                                this.TextBox.SelectionLength = blockString.Length;
                                 break;
                             }
                             // 区切り文字分加算
@@ -493,7 +493,7 @@ namespace Selnevel.elroVo.Library.UI
                 this.m_isValueChanged = true;
             }
 
-            if (this.IsOpen == true || (this.Format == DateTimeFormat.ShortDate && newValue != null)) {
+            if ((this.IsOpen == true || this.Format == DateTimeFormat.ShortDate) && newValue != null) {
                 // The time part is dropped whenever the popup is open, and also for ShortDate when
                 // a value is set.
                 newValue = newValue.Value.Date;
