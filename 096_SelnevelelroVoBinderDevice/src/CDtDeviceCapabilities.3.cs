@@ -933,7 +933,7 @@ namespace Selnevel.elroVo.Binder.Device
                                                        }
 
                                                        _ccdSdkWrapper.SelnevelDeviceModeExEnumItems(IwItemID._PF_COLORADJUST_COLORCOMBINATION,
-                                                                                   _devMode, items);
+                                                                                   _copyDevMode, items);
 
                                                        for (var i = 0; i < items.Length; i++)
                                                        {
