@@ -228,10 +228,10 @@ namespace Selnevel.elroVo.Binder.Device
 							Marshal.Copy(tmpDevMode, 0, SrcDevMode, tmpDevMode.Length);
 
 							IntPtr DstDevMode = _devModeHandle.GetDevMode();
-							if (DstDevMode != IntPtr.Zero)
+							if (DstDevMode != IntPtr.Zero && NativeMethods.GlobalSize(_devModeHandle.HDevMode).ToUInt64() >= (ulong)tmpDevMode.Length)
 							{
 								// The copy length comes from the cached bytes, so the buffer
-								// behind _devModeHandle must be at least that large. It is
+								// behind _devModeHandle is checked to be at least that large. It is
 								// overwritten in place, and the handle object itself is kept.
 								NativeMethods.CopyMemory(DstDevMode, SrcDevMode, Convert.ToUInt32(tmpDevMode.Length));
 							}
