@@ -565,8 +565,8 @@ namespace Selnevel.elroVo.Binder.Device
                                         {
                                             XmlNode parentNode = CDtXmlSerializer.Open(pathConfigure);
                                             // If the file does not deserialize to this dictionary
-                                            // type, the result is null.
-                                            s_maskSdkItems = CDtXmlSerializer.ToObject(parentNode, "MaskSdkItems") as Dictionary<string, List<IwItemID>>;
+                                            // type, an empty table is cached and nothing is masked.
+                                            s_maskSdkItems = CDtXmlSerializer.ToObject(parentNode, "MaskSdkItems") as Dictionary<string, List<IwItemID>> ?? new Dictionary<string, List<IwItemID>>();
                                         }
                                         else
                                         {
