@@ -664,6 +664,9 @@ namespace Selnevel.elroVo.Binder.Device
 
                     if (l_isSuccess == false || l_needSize == 0)
                     {
+                        // 失敗
+                        l_isError = true;
+
                         // 失敗原因を取得
                         int l_errCode = Marshal.GetLastWin32Error();
 
