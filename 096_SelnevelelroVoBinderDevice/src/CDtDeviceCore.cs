@@ -944,6 +944,7 @@ namespace Selnevel.elroVo.Binder.Device
                         CDtDeviceManager.ReleaseDeviceCapabilities(Name, _deviceCapabilities.IsDeletionCache);
                     }
 
+                    _deviceCapabilities = null;
                     setDeviceCapabilities(false);
                     m_isReferenceDeviceCapabilities = false;
                 }
@@ -1430,6 +1431,7 @@ namespace Selnevel.elroVo.Binder.Device
                 {
                     _devmode = null;
                 }
+                m_disposeCcdSdkWrapperAndDevmode = false;
                 clearDeviceCapabilities();
             }
             finally
@@ -1958,6 +1960,7 @@ namespace Selnevel.elroVo.Binder.Device
                     if(m_isReferenceDeviceCapabilities)
                     {
                         CDtDeviceManager.ReleaseDeviceCapabilities(Name, _deviceCapabilities.IsDeletionCache);
+                        _deviceCapabilities = null;
                     }
 
                     // Wrapper and devmode are freed here only when they were built from a devmode
