@@ -255,7 +255,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                 }
 
                 result = iwdConvertInformation;
-                io_binderFile = iwdConvertInformation.BinderFile;
+                io_binderFile = materialsExist ? iwdConvertInformation.BinderFile : null;
             }
             catch (CDtProgramDataException progData)
             {
