@@ -972,10 +972,13 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     {
                         // The template thread builds its own worker, so disposing this one first
                         // does not touch a thread still running when the wait below begins.
-                        if (m_conflictWorker != null)
+                        lock (m_lockObjectExecutingResolveConflict)
                         {
-                            m_conflictWorker.Dispose();
-                            m_conflictWorker = null;
+                            if (m_conflictWorker != null)
+                            {
+                                m_conflictWorker.Dispose();
+                                m_conflictWorker = null;
+                            }
                         }
                         if (m_resolveConflictPrintTemplateExitEvent != null)
                         {
@@ -1134,13 +1137,25 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
             {
                 // Cancellation discards all settings changed by the resolution. It leaves
                 // IsExecutedResolveConflict as it was and stores no exception.
-                m_conflictWorker.CancelAllPrintSettings();
+                lock (m_lockObjectExecutingResolveConflict)
+                {
+                    if (m_conflictWorker != null)
+                    {
+                        m_conflictWorker.CancelAllPrintSettings();
+                    }
+                }
             }
             catch (Exception e)
             {
                 // Any other failure also discards the changes. The error goes to
                 // asyncArgs.Exception, for the caller to read after ExitWaitHandle is set.
-                m_conflictWorker.CancelAllPrintSettings();
+                lock (m_lockObjectExecutingResolveConflict)
+                {
+                    if (m_conflictWorker != null)
+                    {
+                        m_conflictWorker.CancelAllPrintSettings();
+                    }
+                }
 
                 if (asyncArgs != null)
                 {
