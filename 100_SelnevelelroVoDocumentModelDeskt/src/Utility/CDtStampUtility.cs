@@ -248,10 +248,10 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     result = new CDtStampPreviewImage();
 
                     result.PreviewImage = CDtPreviewCreator.GetStampImage(stampDecoList);
-                 }
 
-                // Imageの大きさ設定
-                result.ImageScale = ( i_actualHeight / CIwUnitConverter.PtToDevPixel( i_defaultPaperHeight ) );
+                    // Imageの大きさ設定
+                    result.ImageScale = ( i_actualHeight / CIwUnitConverter.PtToDevPixel( i_defaultPaperHeight ) );
+                 }
             }
             finally
             {
@@ -867,6 +867,9 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     catch( Exception ex)
                     {
                         CDtDefines.LOGGER.LogErrorException(ex);
+
+                        s_installStampManager.Dispose();
+                        s_installStampManager = null;
 
                         // A read failure is logged and rethrown as CDtProgramDataException,
                         // carrying the install directory path.
