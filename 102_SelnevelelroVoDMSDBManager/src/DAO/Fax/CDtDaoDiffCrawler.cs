@@ -206,7 +206,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
                 {
                     // LastWriteTime is a Windows file time. FromFileTime converts it to local
                     // time.
-                    return new DtParamItemInfo(i_findData.FullPath.Replace(".iwfu", string.Empty)) { Modified = System.DateTime.FromFileTime(i_findData.LastWriteTime) };
+                    return new DtParamItemInfo(i_findData.FullPath.Substring(0, i_findData.FullPath.Length - ".iwfu".Length)) { Modified = System.DateTime.FromFileTime(i_findData.LastWriteTime) };
                 }
             }
             catch (System.Exception ex)
