@@ -430,6 +430,14 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
         {
             if (impl == null) throw new ArgumentNullException("impl");
 
+            // Every recipient protocol is read and converted before anything is written, so a
+            // missing or out-of-range value throws while no row of this item has been inserted or
+            // deleted.
+            for (int p = 0; p < impl.FaxRecipientCount; ++p)
+            {
+                Convert.ToInt32(impl.FaxRecipientProtocolList[p], CultureInfo.InvariantCulture);
+            }
+
             #region Init
             if (!this.checkDuplicated(impl))    // 重複データがあれば削除
             {
