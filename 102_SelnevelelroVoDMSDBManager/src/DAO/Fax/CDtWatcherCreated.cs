@@ -23,6 +23,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
         private CDtInsertRecipientManagement m_insertRM = new CDtInsertRecipientManagement();
         private CDtInsertSendHistorySummary m_insertSHS = new CDtInsertSendHistorySummary();
         private CDtDeleteSendHistory m_deleteSH = new CDtDeleteSendHistory();
+        private CDtDbmItemInfo m_duplicatedHistory;
 
         public CDtWatcherCreated()
             :
@@ -208,7 +209,14 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
                     using (InternalConnectedCmd(con, m_insertR))
                     using (InternalConnectedCmd(con, m_insertRM))
                     using (InternalConnectedCmd(con, m_insertSHS))
+                    using (InternalConnectedCmd(con, m_deleteSH))
                     {
+                        if (null != m_duplicatedHistory)
+                        {
+                            m_deleteSH.Parameters = m_duplicatedHistory;
+                            InternalExecuteParam(m_deleteSH);
+                        }
+
                         if (impl.IsResend)
                         {
                             m_insertSHMResend.Parameters = impl;
@@ -322,11 +330,12 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
 
         /// <summary>
         /// Returns true when no history shares impl's job id, or when impl is strictly newer, in
-        /// which case the older history is deleted first. Equal or older Modified returns false:
+        /// which case the older history is deleted inside insert's transaction. Equal or older Modified returns false:
         /// with both at 10:00, CompareTo gives 0 and the new file is skipped.
         /// </summary>
         private bool checkDuplicated(System.Data.Common.DbConnection con, CDtDbmItemInfo impl)
         {
+            m_duplicatedHistory = null;
             using (InternalConnectedCmd(con, m_selectSHMJhdId))
             {
                 m_selectSHMJhdId.Parameters.Item = impl;
@@ -340,13 +349,9 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
                 if (impl.Modified.CompareTo(result.Modified) > 0)
                 {
                     s_logger.LogError("{0}'s JhdId({1}) duplicated. Delete duplicated history({2}).", impl.FaxFileName, impl.FaxJhdId, result.FaxFileName);
-                    // This delete runs before insert opens its transaction, so it is not part of
-                    // that transaction.
-                    using (InternalConnectedCmd(con, m_deleteSH))
-                    {
-                        m_deleteSH.Parameters = result;
-                        InternalExecuteParam(m_deleteSH);
-                    }
+                    // The delete is deferred to insert's transaction, so it is rolled back with
+                    // the insert.
+                    m_duplicatedHistory = result;
 
                     return true;
                 }
