@@ -11,7 +11,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax.ProtocolHandler
 {
     /// <summary>
     /// Read-only access to a cabinet's master database for group, attribute and duplicate searches.
-    /// Each search holds one per-instance lock and retries continuable DB errors.
+    /// Each search holds one lock shared by all instances and retries continuable DB errors.
     /// </summary>
     public class CDtCustomDBManager
     {
@@ -55,7 +55,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax.ProtocolHandler
         /// <summary>
         /// マスタDB読み込み用のロックオブジェクト
         /// </summary>
-        private object lockObjOfDBAccess = new object();
+        private static object lockObjOfDBAccess = new object();
 
         #endregion
 
