@@ -267,6 +267,7 @@ namespace Selnevel.elroVo.DMS.DBManager.Fax
 				{
 					Stop();
 				}
+                StopWait();
                 if (m_newCrawle != null)
                 {
                     m_newCrawle.Dispose();
