@@ -346,12 +346,6 @@ namespace Selnevel.elroVo.DMS.DBManager.Fax
                     CDtFileSystemEventArgs e = new CDtFileSystemEventArgs(changetype, Path.GetDirectoryName(path), Path.GetFileName(path), path, path);
                     notifyWatcherHandler(notifyInfo, e);
                 }
-                else
-                {
-                    // A rename leaves changetype at All, which ends the loop. Entries after a
-                    // rename are not queued in this call.
-                    break;
-                }
             }
 
             // エラーリストにあるNotifyInfoをリストから削除
