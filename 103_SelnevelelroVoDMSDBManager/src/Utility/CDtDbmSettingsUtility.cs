@@ -212,6 +212,8 @@ namespace Selnevel.elroVo.DMS.DBManager.Utility
                             var appSettings = new CDtDbmLibrarySettings(this, key, path, type);
                             foreach (XmlNode item in nodeLibrary.ChildNodes)
                             {
+                                if (item.NodeType != XmlNodeType.Element)
+                                    continue;
                                 appSettings.SetAdd(item.Name, item.InnerText);
                             }
                             m_settings.AddLibrary(type, appSettings);
