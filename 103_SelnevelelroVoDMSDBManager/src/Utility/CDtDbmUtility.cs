@@ -427,10 +427,13 @@ namespace Selnevel.elroVo.DMS.DBManager.Utility
                 else
                 {
                     // Expects the decimal number produced by DateTimeToFileTimeString. Text that
-                    // is neither a date nor an integer makes long.Parse throw instead of giving
-                    // null.
-                    convDT = DateTime.FromFileTimeUtc(long.Parse(i_value, CultureInfo.InvariantCulture));
-                    result = convDT;
+                    // is neither a date nor an integer leaves the result null.
+                    long fileTime;
+                    if (long.TryParse(i_value, NumberStyles.Integer, CultureInfo.InvariantCulture, out fileTime))
+                    {
+                        convDT = DateTime.FromFileTimeUtc(fileTime);
+                        result = convDT;
+                    }
                 }
             }
             else if (i_convertToType.Equals(typeof(long)))
