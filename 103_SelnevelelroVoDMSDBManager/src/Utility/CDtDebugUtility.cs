@@ -99,13 +99,14 @@ namespace Selnevel.elroVo.DMS.DBManager.Utility
             }
             finally
             {
-                // Handled=true keeps WPF from treating the exception as unhandled; unlike the
-                // domain handler, this one does not end the process.
+                // Handled=true keeps WPF from treating the exception as unhandled; like the
+                // domain handler, this one then ends the process.
                 e.Handled = true;
                 CDtExtendedRequestManager.Stop();
                 CDtAnnotationUtility.TerminatePDFL();
                 CIwLib.Shutdown();
                 CDtDbmUtility.CoUninitialize();
+                Environment.Exit(1);
             }
         }
 
