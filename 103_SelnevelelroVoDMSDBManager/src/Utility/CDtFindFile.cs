@@ -369,7 +369,7 @@ namespace Selnevel.elroVo.DMS.DBManager.Utility
                 }
             }
 
-            return true;
+            return result ? true : (bool?)null;
         }
 
         /// <summary>
