@@ -55,7 +55,10 @@ namespace Selnevel.elroVo.DMS.DBManager.Utility
         /// <returns></returns>
         public bool ContainsKey(TKey key)
         {
-            return this.m_dic.ContainsKey(key);
+            lock (this.m_lock)
+            {
+                return this.m_dic.ContainsKey(key);
+            }
         }
 
         /// <summary>
@@ -116,6 +119,10 @@ namespace Selnevel.elroVo.DMS.DBManager.Utility
             {
                 lock (this.m_lock)
                 {
+                    if (!this.m_dic.ContainsKey(key))
+                    {
+                        this.m_list.Add(key);
+                    }
                     this.m_dic[key] = value;
                     this.limit();
                 }
@@ -186,7 +193,10 @@ namespace Selnevel.elroVo.DMS.DBManager.Utility
             if (this.m_dic != null)
             {
                 // 内部のdicオブジェクトをそのまま返さず、コピーを返す
-                return new Dictionary<TKey, TValue>(this.m_dic);
+                lock (this.m_lock)
+                {
+                    return new Dictionary<TKey, TValue>(this.m_dic);
+                }
             }
             return null;
         }
