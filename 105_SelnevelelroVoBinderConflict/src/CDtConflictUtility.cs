@@ -133,7 +133,8 @@ namespace Selnevel.elroVo.Binder.Conflict
                 {
                     // 用紙サイズ取得で取得できないときはロングサイズ
                     Size? paperSize = i_device.GetPhysicalPaperSize(i_paperSize);
-                    // When the device reports no size for the ID, the result stays false.
+                    // When the device reports no size for the ID, the result is true.
+                    returnValue = !paperSize.HasValue;
                     if (paperSize.HasValue)
                     {
                         // 横幅の縦比で判定を行う
