@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading;
 using Selnevel.iW.Common.Library.Log;
@@ -1208,6 +1209,7 @@ namespace Selnevel.elroVo.Binder.Conflict
                     {
                         stream.Seek(0, SeekOrigin.Begin);
                         BinaryFormatter binFormatter = new BinaryFormatter();
+                        binFormatter.Binder = new CacheSerializationBinder();
                         CDtPrintSettings result = (CDtPrintSettings)binFormatter.Deserialize(stream);
                         if (null != result)
                         {
@@ -1335,6 +1337,7 @@ namespace Selnevel.elroVo.Binder.Conflict
                     {
                         stream.Seek(0, SeekOrigin.Begin);
                         BinaryFormatter binFormatter = new BinaryFormatter();
+                        binFormatter.Binder = new CacheSerializationBinder();
                         CDtConflictResultSet.CDtPrintSettingsConflictResult result = (CDtConflictResultSet.CDtPrintSettingsConflictResult)binFormatter.Deserialize(stream);
                         if (null != result)
                         {
@@ -1509,5 +1512,51 @@ namespace Selnevel.elroVo.Binder.Conflict
         }
 
         #endregion 非同期処理関係のメソッド
+
+        /// <summary>
+        /// キャッシュファイルの読み込みで許可する型のみを解決します。
+        /// </summary>
+        private sealed class CacheSerializationBinder : SerializationBinder
+        {
+            public override Type BindToType(String assemblyName, String typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName, false);
+                if ((null == type) || (false == isAllowedType(type)))
+                {
+                    throw new SerializationException(typeName);
+                }
+                return type;
+            }
+
+            private static Boolean isAllowedType(Type i_type)
+            {
+                if (i_type.IsArray)
+                {
+                    return isAllowedType(i_type.GetElementType());
+                }
+                if (i_type.IsGenericType)
+                {
+                    foreach (Type arg in i_type.GetGenericArguments())
+                    {
+                        if (false == isAllowedType(arg)) { return false; }
+                    }
+                    i_type = i_type.GetGenericTypeDefinition();
+                }
+                if (typeof(Delegate).IsAssignableFrom(i_type))
+                {
+                    return false;
+                }
+                if (i_type.IsPrimitive || i_type.IsEnum || i_type == typeof(String) || i_type == typeof(Decimal)
+                    || i_type == typeof(DateTime) || i_type == typeof(TimeSpan) || i_type == typeof(Guid) || i_type == typeof(Nullable<>)
+                    || i_type == typeof(Object) || i_type == typeof(Version) || i_type == typeof(MemoryStream)
+                    || i_type == typeof(System.Drawing.Rectangle) || i_type == typeof(System.Drawing.Color))
+                {
+                    return true;
+                }
+                String ns = i_type.Namespace;
+                return (null != ns) && (ns.StartsWith("Selnevel.", StringComparison.Ordinal)
+                    || ns == "System.Collections.Generic" || ns == "System.Collections");
+            }
+        }
     }
 }
