@@ -262,7 +262,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                 // i_pagePrintSettings is not read.
                 if (result)
                 {
-                    result = this.IsValidAttribute(DtAttributeTarget.Chapter, i_documentPrintSettings);
+                    result = this.IsValidAttribute(DtAttributeTarget.Page, i_documentPrintSettings);
                 }
 
                 if (result)
