@@ -234,7 +234,8 @@ namespace Selnevel.elroVo.OfficeToolbar {
                 // 無事にアンロードを行う
                 if( unloadRequiredUserFolder != null ) {
                     // The unload is in finally so that hives loaded above are released even when
-                    // removal throws. A null list means loading failed and nothing is unloaded.
+                    // removal throws. A null list means loading failed; the hives loaded before
+                    // the failure were already unloaded there.
                     this.unloadForUnregister( unloadRequiredUserFolder );
                 }
                 m_logger.LogFunctionEnd( System.Reflection.MethodBase.GetCurrentMethod().Name, "End" );
@@ -455,13 +456,14 @@ namespace Selnevel.elroVo.OfficeToolbar {
                     path + "\\" + NTUSERDAT );
 
                 // ファイルが読み取り専用である時は返ってくるかもだが、気にしていられないので無視する
-                if( rval == 32 ) {
+                if( rval == 32 || rval == 2 ) {
                     // 32 is ERROR_SHARING_VIOLATION, returned while the hive file is in use, for
                     // example when that user is signed in. Such users are skipped and never added
                     // to the unload list.
                     continue;
                 } else if( rval != 0 ) {
                     // Any other error code aborts the whole loop.
+                    this.unloadForUnregister( lst_unloadRequiredUserFolder.ToArray() );
                     throw new Win32Exception( rval,
                         string.Format(
                             CultureInfo.CurrentCulture,
