@@ -339,12 +339,25 @@ namespace Selnevel.elroVo.HotFolder.Unit.PDFConvert
           // exactly one source file.
           handleMakePDFError(makePdfResult.ErrorInputFiles[0].Result, result, nonDupDstFilePath);
         }
+        else
+        {
+          var errorMessage = string.Format(CultureInfo.CurrentCulture,"PDF convert is failed. Document file path:{0} DtMakeFileResult:{1} ", nonDupDstFilePath, makePdfResult.MakeResult);
+          result.Result = ResultKinds.NG;
+          result.ErrorType = DtErrorType.ExecutorError;
+          result.AddToErrorInfoCollection(new CDtErrorInfo("0x0200001F",errorMessage, ""));
+          s_logger.LogComment(65535u, "Error Message=[{0}]", errorMessage);
+        }
       }
 
       catch (ArgumentException argE)
       {
         s_logger.LogComment(15u, "srcFile={0},dstFile={1}", i_executeMetaData.SourceFilePath, i_executeMetaData.DestinationFilePath);
         s_logger.LogErrorException(argE);
+
+        var errorMessage = string.Format(CultureInfo.CurrentCulture,"PDF convert is failed. Document file path:{0} Detail:{1} ",i_executeMetaData.SourceFilePath,argE.Message);
+        result.Result = ResultKinds.NG;
+        result.ErrorType = DtErrorType.ExecutorError;
+        result.AddToErrorInfoCollection(new CDtErrorInfo("0x0200001F",errorMessage, ""));
       }
       catch (IOException ioE)
       {
