@@ -561,6 +561,7 @@ namespace Selnevel.elroVo.Browser.WebBrowserPreview
                 ThreadStart threadStart = new ThreadStart(action.Invoke);
                 Thread thread = new Thread(threadStart);
                 thread.Name = "DispatcherForBrowserWindowPreview";
+                thread.IsBackground = true;
                 thread.SetApartmentState(ApartmentState.STA);
 
                 // スレッド開始
@@ -726,6 +727,7 @@ namespace Selnevel.elroVo.Browser.WebBrowserPreview
                 ThreadStart threadStart = new ThreadStart(action.Invoke);
                 Thread thread = new Thread(threadStart);
                 thread.Name = "DispatcherForSearchWindowPreview";
+                thread.IsBackground = true;
                 thread.SetApartmentState(ApartmentState.STA);
 
                 // スレッド開始
