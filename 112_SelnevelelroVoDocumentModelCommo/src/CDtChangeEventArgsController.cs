@@ -36,6 +36,11 @@ namespace Selnevel.elroVo.DocumentModel.Common
         /// キャッシュしている変更データのパック.
         /// </summary>
         private CDtChangeIwbEventArgs _changeInfomation;
+
+        /// <summary>
+        /// 排他制御用のオブジェクト.
+        /// </summary>
+        private readonly object m_syncRoot = new object();
         #endregion
 
 
@@ -79,7 +84,7 @@ namespace Selnevel.elroVo.DocumentModel.Common
 
                 // Caching is a flag, not a count. Several BeginCache calls are all ended by a
                 // single EndCache.
-                lock(_changeInfomation)
+                lock(m_syncRoot)
                 {
                     this.m_isBegin = true;
                 }
@@ -102,7 +107,7 @@ namespace Selnevel.elroVo.DocumentModel.Common
                 // The cached data is sent only if Notifly is set and the data holds a change. The
                 // caching flag is cleared in finally even when notification throws, after the
                 // catch block has already reset the cache.
-                lock (_changeInfomation)
+                lock (m_syncRoot)
                 {
                     // キャッシュを開始してる場合はここで一旦通知（実際に通知するかは、パック内のbool値をチェック）
                     notifyChangeEventArgs(_changeInfomation);
@@ -138,7 +143,7 @@ namespace Selnevel.elroVo.DocumentModel.Common
             {
                 CDtDefines.LOGGER.LogFunctionStart(string.Format("CDtChangeEventArgsController.TryNotify"), string.Format("Argument1 = {0}","CDtChangeEventArgs"));
                 
-                lock (_changeInfomation)
+                lock (m_syncRoot)
                 {
                     // Outside a cache window, the argument is sent directly. True is returned even
                     // if Notifly is null or nothing changed. Inside a window, the argument is
@@ -178,7 +183,7 @@ namespace Selnevel.elroVo.DocumentModel.Common
             {
                 CDtDefines.LOGGER.LogFunctionStart(string.Format("CDtChangeEventArgsController.Reset"), null);
                 
-                lock (_changeInfomation)
+                lock (m_syncRoot)
                 {
                     // Replaces the cache with a new empty instance instead of clearing the old
                     // one, so an instance already passed to Notifly is not altered afterwards.
