@@ -87,12 +87,12 @@ namespace Selnevel.elroVo.DocumentModel.Common
                     throw new ArgumentNullException("i_printSettings");
                 }
 
-                // The new instance holds the same three collection objects as the source, not
-                // copies. A change made through either instance is seen through the other. Clone
-                // relies on this constructor.
-                this.ChangedAttributeList = i_printSettings.ChangedAttributeList;
-                this.IsValidAttributeList = i_printSettings.IsValidAttributeList;
-                this.UpdateAlternativeList = i_printSettings.UpdateAlternativeList;
+                // The new instance holds its own copies of the three collections. A change made
+                // through either instance is not seen through the other. Clone relies on this
+                // constructor.
+                this.ChangedAttributeList = new Dictionary<Enum, DtKind>(i_printSettings.ChangedAttributeList);
+                this.IsValidAttributeList = new Dictionary<Enum, bool>(i_printSettings.IsValidAttributeList);
+                this.UpdateAlternativeList = new List<Enum>(i_printSettings.UpdateAlternativeList);
             }
 
             /// <summary>
@@ -160,8 +160,7 @@ namespace Selnevel.elroVo.DocumentModel.Common
                 // 変更のチェック済み属性リスト
                 IDictionary<Enum, DtKind> change_list = new Dictionary<Enum, DtKind>(i_printSettings.ChangedAttributeList);
                 // The loop runs over a snapshot of the incoming entries. Merging an instance with
-                // itself, or with a clone that shares its collections, therefore never enumerates
-                // a collection that is being written.
+                // itself therefore never enumerates a collection that is being written.
                 for (int i = 0, length = change_list.Count; i < length; i++)
                 {
                     var l_pair = change_list.ElementAt(i);
@@ -219,7 +218,7 @@ namespace Selnevel.elroVo.DocumentModel.Common
             /// <returns>CDtPrintSettingsのインスタンス</returns>
             public CDtPrintSettings Clone()
             {
-                // The clone shares its collections with this instance; see the copy constructor.
+                // The clone holds its own copies of the collections; see the copy constructor.
                 return new CDtPrintSettings(this);
             }
 
@@ -362,8 +361,8 @@ namespace Selnevel.elroVo.DocumentModel.Common
                 throw new ArgumentNullException("i_arguments");
             }
             // The chapter list is the source's own list object. The print settings are cloned into
-            // new dictionaries, but those clones still share their inner collections with the
-            // source (see the CDtPrintSettings copy constructor).
+            // new dictionaries, and those clones hold their own copies of the inner collections
+            // (see the CDtPrintSettings copy constructor).
             this.ChapterSettingsList = i_arguments.ChapterSettingsList;
             // Requires the source's DocumentPrintSettings to be non-null; both other constructors
             // set it.
