@@ -104,7 +104,7 @@ namespace Selnevel.elroVo.DocumentModel.Common
                 {
                     initializeInvalidPrinterInfo();
                 }
-                return s_invalidPrinterNameList.AsReadOnly();
+                return (s_invalidPrinterNameList ?? new List<string>()).AsReadOnly();
             }
         }
 
@@ -732,19 +732,28 @@ namespace Selnevel.elroVo.DocumentModel.Common
 			{
 				CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME + "." + CIwLogger.GetMethodName("AddInvalidPrinterFriendlyName"), "Argument1 = {0}", i_invalidPrinterFriendlyName);
 
-				// Adding a name that is already present is ignored.
-				if (!s_invalidPrinterFriendlyNameList.Contains(i_invalidPrinterFriendlyName))
+				lock (s_lockObjectValidInstalledPrinterList)
 				{
-					s_invalidPrinterFriendlyNameList.Add(i_invalidPrinterFriendlyName);
+					// Adding a name that is already present is ignored.
+					if (!s_invalidPrinterFriendlyNameList.Contains(i_invalidPrinterFriendlyName))
+					{
+						s_invalidPrinterFriendlyNameList.Add(i_invalidPrinterFriendlyName);
+					}
+
+					// Caches that do not exist yet are skipped. The removal affects only the
+					// current caches. The rebuild
+					// filters by driver model alone, so this printer reappears after
+					// ClearInstalledPrinters.
+					if (s_validInstalledPrinterList != null)
+					{
+						s_validInstalledPrinterList.Remove(i_invalidPrinterFriendlyName);
+					}
+
+					if (s_validInstalledDriverNameTable != null)
+					{
+						s_validInstalledDriverNameTable.Remove(i_invalidPrinterFriendlyName);
+					}
 				}
-
-				// Both printer caches must already exist, which means GetInstalledPrinters or
-				// GetDriverName has run. The removal affects only the current caches. The rebuild
-				// filters by driver model alone, so this printer reappears after
-				// ClearInstalledPrinters.
-				s_validInstalledPrinterList.Remove(i_invalidPrinterFriendlyName);
-
-				s_validInstalledDriverNameTable.Remove(i_invalidPrinterFriendlyName);
 			}
 			finally
 			{
