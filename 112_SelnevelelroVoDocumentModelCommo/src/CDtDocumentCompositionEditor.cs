@@ -966,6 +966,8 @@ namespace Selnevel.elroVo.DocumentModel.Common
 						}
 						EditDocument.RemoveAtChapter(chapterIndex);
 					}
+					// キャッシュをクリアする
+					this.CompositionPlaceList.Clear();
 				}
 			}
 			finally
