@@ -359,7 +359,7 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
                         MemoryStream fileContent = CDtDragDropUtility.GetData(i_dataObject, "FileContents", i, fileSize);
 
                         // メールファイルを一時領域へ保存 
-                        string dirFullPath = sendFolder;
+                        string dirFullPath = sendFolder + "_" + i.ToString(CultureInfo.InvariantCulture);
                         string fileName = CDtDataImportUtility.TrimWhiteSpaceAndTab(Path.GetFileNameWithoutExtension(fileDescriptorW.cFileName));
                         if (fileName == null || fileName.Length == 0)
                         {
