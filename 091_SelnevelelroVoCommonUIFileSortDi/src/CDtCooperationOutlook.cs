@@ -624,7 +624,7 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
                             m_fileContent.Add(fileContent);
 
                             // 一時領域のファイルパスを作成
-                            string dirFullPath = sendFolder;
+                            string dirFullPath = sendFolder + "_" + i.ToString(CultureInfo.InvariantCulture);
                             string fileName = CDtDataImportUtility.TrimWhiteSpaceAndTab(Path.GetFileNameWithoutExtension(fileDescriptorW.cFileName));
                             if (fileName == null || fileName.Length == 0)
                             {
