@@ -254,10 +254,10 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
             m_windowLocationLeft = initialLocation.Left;
             m_windowLocationHeight = initialLocation.Height;
             m_windowLocationWidth = initialLocation.Width;
-            this.Left = m_windowLocationLeft;
-            this.Top = m_windowLocationTop;
-            this.Height = m_windowLocationHeight;
-            this.Width = m_windowLocationWidth;
+            this.Left = initialLocation.Left;
+            this.Top = initialLocation.Top;
+            this.Height = initialLocation.Height;
+            this.Width = initialLocation.Width;
         }
 
         /// <summary>
