@@ -327,7 +327,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
             {
                 if (i_findData.FullPath.EndsWith(".iwfu", StringComparison.OrdinalIgnoreCase))
                 {
-                    CDtDbmItemInfo impl = new CDtDbmItemInfo(i_findData.FullPath.Replace(".iwfu", string.Empty));
+                    CDtDbmItemInfo impl = new CDtDbmItemInfo(i_findData.FullPath.Substring(0, i_findData.FullPath.Length - ".iwfu".Length));
                     impl.SetAllPropertiesWithoutModified();
                     // The file's last write time, a FILETIME value, is used as Modified.
                     // checkDuplicated compares on it.
