@@ -160,6 +160,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DMConvert
                 {
                     Stop();
                 }
+                StopWait();
 
                 if (m_newCrawle != null)
                 {
