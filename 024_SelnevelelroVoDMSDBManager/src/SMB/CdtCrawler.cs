@@ -180,6 +180,7 @@ namespace Selnevel.elroVo.DMS.DBManager.SMB
                 {
                     Stop();
                 }
+                StopWait();
                 if (m_newCrawle != null) { m_newCrawle.Dispose(); }
                 m_newCrawle = null;
                 if (m_difCrawle != null) { m_difCrawle.Dispose(); }
