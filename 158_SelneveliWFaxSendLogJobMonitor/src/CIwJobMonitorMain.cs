@@ -258,8 +258,8 @@ namespace Selnevel.iW.FaxSendLog.JobMonitor
 		{
 			try
 			{
-				// The dispatcher exception is marked handled so the dispatcher keeps running;
-				// later ones skip the dump because the flag is cleared.
+				// The dispatcher exception is marked handled, and the process then ends like the
+				// domain handler.
 				if (s_isOutputError)
 				{
 					// システムエラーを隠す
@@ -296,6 +296,9 @@ namespace Selnevel.iW.FaxSendLog.JobMonitor
 
 				// MSDTCの終了処理
 				CDtDbmUtility.CoUninitialize();
+
+				// エラー終了
+				Environment.Exit(EXIT_CODE_ERROR);
 			}
 		}
 
