@@ -1,4 +1,10 @@
+using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Collections.Specialized;
+using System.Linq.Expressions;
+using System.Reflection;
 using Selnevel.elroVo.Common.EditorSystemSettingsPlugin.AnnotationSystemSettings.Common;
 using Selnevel.elroVo.Editor.Annotation.Editor.Common;
 using Selnevel.elroVo.Editor.Annotation.Editor.Manager;
@@ -36,6 +42,33 @@ namespace Selnevel.elroVo.Tests
                     manager.SetSettings(before);
                 }
             }
+        }
+
+        [Fact]
+        public void NavigationDisplayItems_SourceItemReplacedByOneWithoutDisplayItem_RaisesRemove()
+        {
+            // 089 CDtNavigationDisplayItemCollection follows its source list; a source item replaced by one the
+            // factory gives no display item for leaves the list, and bound views are told of it.
+            const BindingFlags ANY = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance;
+            Assembly core = typeof(CDtSystemSettingsManager).Assembly;
+            Type itemType = core.GetType("Selnevel.elroVo.Editor.Annotation.Editor.Common.CDtNavigationDisplayItemBase`1").MakeGenericType(typeof(int));
+            Type listType = core.GetType("Selnevel.elroVo.Editor.Annotation.Editor.Common.CDtNavigationDisplayItemCollection`1").MakeGenericType(typeof(int));
+            var source = new ObservableCollection<int> { 10, 20, 30 };
+            object display = Activator.CreateInstance(listType, ANY, null,
+                new object[] { EqualityComparer<int>.Default, Comparer<int>.Default, source }, null);
+            ParameterExpression value = Expression.Parameter(typeof(int));
+            Delegate factory = Expression.Lambda(typeof(Func<,>).MakeGenericType(typeof(int), itemType),
+                Expression.Condition(Expression.Equal(value, Expression.Constant(99)), Expression.Constant(null, itemType),
+                    Expression.New(itemType.GetConstructor(new[] { typeof(int) }), value)), value).Compile();
+            listType.GetProperty("CreateDisplayItem", ANY).SetValue(display, factory);
+            listType.GetMethod("ResetDisplayItemCollection", Type.EmptyTypes).Invoke(display, null);
+            var actions = new List<NotifyCollectionChangedAction>();
+            ((INotifyCollectionChanged)display).CollectionChanged += (sender, e) => actions.Add(e.Action);
+
+            source[1] = 99;
+
+            Assert.Equal(2, ((ICollection)display).Count);
+            Assert.Equal(NotifyCollectionChangedAction.Remove, Assert.Single(actions));
         }
     }
 }
