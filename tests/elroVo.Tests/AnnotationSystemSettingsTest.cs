@@ -3,8 +3,13 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
+using System.Linq;
 using System.Linq.Expressions;
 using System.Reflection;
+using System.Runtime.Serialization;
+using Selnevel.elroVo.DocumentModel.Common;
+using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
+using Selnevel.elroVo.Editor.Annotation.Editor;
 using Selnevel.elroVo.Common.EditorSystemSettingsPlugin.AnnotationSystemSettings.Common;
 using Selnevel.elroVo.Editor.Annotation.Editor.Common;
 using Selnevel.elroVo.Editor.Annotation.Editor.Manager;
@@ -69,6 +74,49 @@ namespace Selnevel.elroVo.Tests
 
             Assert.Equal(2, ((ICollection)display).Count);
             Assert.Equal(NotifyCollectionChangedAction.Remove, Assert.Single(actions));
+        }
+    }
+
+    /// <summary>
+    /// The annotation editor's source manager (089 CDtSourceManager): when pages are moved, every annotation ends on
+    /// the page its own page moved to.
+    /// </summary>
+    public class AnnotationSourceManagerTest
+    {
+        private static int[] pagesAfterMove(int[] i_annotationPages, params int[] i_oldNewPairs)
+        {
+            var source = new ObservableCollection<CDtAbstractAnnotationInfo>();
+            for (var i = 0; i < i_annotationPages.Length; i++)
+            {
+                source.Add(new CDtSquareAnnotationInfo(AnnotationTypes.RectAngle) { AnnotationID = (uint)(i + 1), PageNumber = i_annotationPages[i] });
+            }
+
+            var settings = new List<CDtPageChangeSettings>();
+            for (var i = 0; i < i_oldNewPairs.Length; i += 2)
+            {
+                settings.Add(new CDtPageChangeSettings { Kind = CDtPageChangeSettings.DtKind.Move, OldPageIndex = i_oldNewPairs[i], NewPageIndex = i_oldNewPairs[i + 1] });
+            }
+
+            // The facade is only checked for null; moving pages does not use it.
+            var facade = FormatterServices.GetUninitializedObject(typeof(CDtPDFModelFacade));
+            var managerType = typeof(CDtPDFModelFacade).Assembly.GetType("Selnevel.elroVo.Editor.Annotation.Editor.Manager.CDtSourceManager", true);
+            var manager = (IDisposable)Activator.CreateInstance(managerType, BindingFlags.Instance | BindingFlags.NonPublic, null,
+                new object[] { facade, source, new ObservableCollection<CDtSignatureData>() }, null);
+            using (manager)
+            {
+                managerType.GetMethod("MovePageAffect", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(manager, new object[] { settings });
+            }
+
+            return source.OrderBy(a => a.AnnotationID).Select(a => a.PageNumber).ToArray();
+        }
+
+        [Fact]
+        public void MovePageAffect_PagesMovedTogether_AnnotationsFollowTheirPages()
+        {
+            // Seven pages; pages 0 and 6 are dropped together after page 3: 1 2 3 0 6 4 5.
+            Assert.Equal(new[] { 3, 0, 1, 2, 5, 6, 4 }, pagesAfterMove(new[] { 0, 1, 2, 3, 4, 5, 6 }, 0, 3, 6, 4));
+            // Seven pages; pages 0 and 1 are dropped together after page 4: 2 3 4 0 1 5 6.
+            Assert.Equal(new[] { 3, 4, 0, 1, 2, 5, 6 }, pagesAfterMove(new[] { 0, 1, 2, 3, 4, 5, 6 }, 0, 3, 1, 4));
         }
     }
 }
