@@ -44,5 +44,28 @@ namespace Selnevel.elroVo.Tests
             Assert.Equal(2, list.FileCount);
             Assert.Equal(new[] { "Contract", @"C:\Scans\contract.pdf", @"\\dms\Sales\offer.pdf" }, values);
         }
+
+        [Fact]
+        public void ASortedListHandsOutAllItsItemsAgainWhenReadASecondTime()
+        {
+            // Callers read the sorted list more than once, for example to count and then to import.
+            var list = new CDtImportDataList();
+            list.InnerList.Add(new CDtImportData("Contract"));
+            list.InnerList.Add(new CDtImportData(@"C:\Scans\contract.pdf", DtImportCheckResult.Importable));
+
+            var first = new List<string>();
+            foreach (CDtImportData item in list)
+            {
+                first.Add(item.Value);
+            }
+            var second = new List<string>();
+            foreach (CDtImportData item in list)
+            {
+                second.Add(item.Value);
+            }
+
+            Assert.Equal(new[] { "Contract", @"C:\Scans\contract.pdf" }, first);
+            Assert.Equal(first, second);
+        }
     }
 }
