@@ -1,4 +1,10 @@
+using System;
+using System.IO;
+using System.Reflection;
+using Selnevel.elroVo.DMS.DBManager.DAO.Fax;
+using Selnevel.elroVo.DMS.DBManager.Fax;
 using Selnevel.elroVo.DMS.DBManager.Fax.DAO.ProtocolHandler;
+using Selnevel.elroVo.DMS.DBManager.Utility;
 using Selnevel.iW.FaxSendLog.IReader;
 using Xunit;
 
@@ -17,6 +23,22 @@ namespace Selnevel.elroVo.Tests
             IDtSendLogReader reader = new CIwFaxSendLogReaderFactory().Create();
 
             Assert.IsType<CDtSendHistoryReaderDB>(reader);
+        }
+
+        [Fact]
+        public void TheDiffCrawlerTakesTheExtensionOffAnUpperCaseIwfuFile()
+        {
+            // The find returned a fax file whose extension is in upper case.
+            var findData = new CDtFindData();
+            typeof(CDtFindData).GetField("m_fullPath", BindingFlags.Instance | BindingFlags.NonPublic)
+                .SetValue(findData, Path.Combine(Path.GetTempPath(), "2026", "12", "14", "123.IWFU"));
+            typeof(CDtFindData).GetField("m_lastWriteTime", BindingFlags.Instance | BindingFlags.NonPublic)
+                .SetValue(findData, DateTime.Now.ToFileTime());
+
+            var item = (CDtDbmItemInfo)typeof(CDtDaoDiffCrawler).GetMethod("getItemInfo", BindingFlags.Static | BindingFlags.NonPublic)
+                .Invoke(null, new object[] { findData });
+
+            Assert.Equal("123", item.FaxFileName);
         }
     }
 }
