@@ -61,6 +61,21 @@ namespace elroVo.Tests
         }
 
         [Fact]
+        public void AClearedDocumentNoLongerFindsItsFormerPages()
+        {
+            CDtDocumentCompositionEditor editor = new CDtDocumentCompositionEditor();
+            editor.InsertNewChapter(0, "Chapter 1");
+            editor.InsertNewPage(new CDtCompositionPlace(0, 0));
+            editor.InsertNewPage(new CDtCompositionPlace(0, 1));
+            Assert.Equal(1, editor.GetPageIndex(new CDtCompositionPlace(0, 1)));
+
+            editor.InitializeDocumentComposition();
+
+            Assert.Equal(-1, editor.GetPageIndex(new CDtCompositionPlace(0, 1)));
+            Assert.Throws<System.ArgumentOutOfRangeException>(() => editor.GetPositionFromPageIndex(0));
+        }
+
+        [Fact]
         public void ChangesMadeWhileCachingAreSentOnceMerged()
         {
             CDtChangeEventArgsController controller = new CDtChangeEventArgsController();
@@ -77,6 +92,22 @@ namespace elroVo.Tests
             Assert.Single(merged.PageSettingsList);
             Assert.Equal(DtImportMode.INSERT, merged.ImportMode);
             Assert.True(merged.IsChangedPrinter);
+        }
+
+        [Fact]
+        public void ACopiedChangeNoticeKeepsItsPrintSettingChangesToItself()
+        {
+            // 196 CDtBinderStatusViewModelBase keeps a copy of each notice until it is handled.
+            CDtChangeIwbEventArgs notice = new CDtChangeIwbEventArgs();
+            notice.DocumentPrintSettings.ChangedAttributeList.Add(Selnevel.elroVo.Binder.Common.DtAttribute.PaperSize, CDtChangeIwbEventArgs.CDtPrintSettings.DtKind.Update);
+            CDtChangeIwbEventArgs copy = new CDtChangeIwbEventArgs(notice);
+
+            CDtChangeIwbEventArgs later = new CDtChangeIwbEventArgs();
+            later.DocumentPrintSettings.ChangedAttributeList.Add(Selnevel.elroVo.Binder.Common.DtAttribute.HeaderFooterCustomSettings, CDtChangeIwbEventArgs.CDtPrintSettings.DtKind.Add);
+            copy.Merge(later);
+
+            Assert.Single(notice.DocumentPrintSettings.ChangedAttributeList);
+            Assert.Equal(2, copy.DocumentPrintSettings.ChangedAttributeList.Count);
         }
 
         [Fact]
@@ -135,6 +166,17 @@ namespace elroVo.Tests
             {
                 File.Delete(readerPath);
             }
+        }
+
+        [Fact]
+        public void APrinterMarkedInvalidBeforeAnyPrinterListIsReadIsKept()
+        {
+            // Opening a binder whose printer is invalid (092 CDtBinderFile, 187 CDtBinderPrinter) marks it before the
+            // printer list has been read.
+            CDtDeviceUtility.ClearInstalledPrinters();
+            CDtDeviceUtility.AddInvalidPrinterFriendlyName("Old Office Printer");
+
+            Assert.Contains("Old Office Printer", CDtDeviceUtility.InvalidPrinterFriendlyNameList);
         }
     }
 }
