@@ -211,6 +211,13 @@ namespace elroVo.Tests
         }
 
         [Fact]
+        public void AUserIndexDateThatIsNeitherADateNorAFileTimeIsReadAsNoValue()
+        {
+            // 049 CDtSelectUserIndex converts the stored text of a date index; an empty text has no date.
+            Assert.Null(CDtDbmUtility.ConvertStringToItemPropertyValue(string.Empty, typeof(DateTime)));
+        }
+
+        [Fact]
         public void AFolderSearchKeepsTheFolderTermOredAfterADocumentOnlyTerm()
         {
             var condition = new CDtSearchCondition();
@@ -220,6 +227,21 @@ namespace elroVo.Tests
             // Folders have no title, so that term is false; the file name term must still be asked.
             string where = SMB.ProtocolHandler.CDtQueryCreater.GetWhereString(condition, DtSearchItemTypeValue.FOLDER);
             Assert.Contains("like '%rep%'", where);
+        }
+
+        [Fact]
+        public void TheExtendedInfoCacheKeepsItsSizeWhenEntriesAreSetByKey()
+        {
+            // The pooling getter's cache (CDtPoolingExtendedGetter) holds 300 entries; here 2.
+            var cache = new CDtRingDictionary<string, int>(2);
+            cache["a"] = 1;
+            cache["b"] = 2;
+            cache["c"] = 3;
+
+            // The oldest entry makes room for the newest.
+            Assert.Equal(2, cache.Count);
+            Assert.False(cache.ContainsKey("a"));
+            Assert.True(cache.ContainsKey("c"));
         }
 
         [Fact]
