@@ -143,6 +143,7 @@ namespace Selnevel.elroVo.DMS.DBManager.SMB
                 {
                     this.Stop();
                 }
+                this.StopWait();
                 // The crawler is cleared after disposal so that later Suspend, Resume, Stop or
                 // StopWait calls skip it through their null checks.
                 if (null != m_extCrawle)
