@@ -149,6 +149,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DMConvert
                     // スレッドが実行されているかもしれない（ストップしてない）ので、止める（この中でリソースへのアクセスがブロックされる）。
                     this.Stop();
                 }
+                this.StopWait();
 
                 if (m_extCrawle != null)
                 {
