@@ -1017,7 +1017,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                             if (searchTargetTextElement.StartsWith("\u3000", StringComparison.Ordinal))
                             {
                                 int spaceCount = getContainsCount(sourcePDFTextInfoText, " ");
-                                if (spaceCount > 0)
+                                if (spaceCount > 0 && searchIndex + spaceCount <= richTextRunTextStringInfoLength)
                                 {
                                     string searchTargetText = richTextRunTextStringInfo.SubstringByTextElements(searchIndex, spaceCount);
                                     sourcePDFTextInfoText = replaceStartsWith(sourcePDFTextInfoText, searchTargetText);
