@@ -1114,6 +1114,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Annotation
 
                 IsMoving = false;
                 IsDuplicating = false;
+                m_isStartedMode = false;
             }
             finally
             {
