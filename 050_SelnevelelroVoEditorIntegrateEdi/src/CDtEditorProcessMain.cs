@@ -922,7 +922,8 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess {
 					CDtEditorPreviewMain.DispatcherForBrowserWindowPreview = Dispatcher.CurrentDispatcher;
 					Dispatcher.Run();
 				})) {
-					Name = "DispatcherForBrowserWindowPreview"
+					Name = "DispatcherForBrowserWindowPreview",
+					IsBackground = true
 				};
 
 				// The WPF dispatcher and windows on this thread need STA.
@@ -1052,7 +1053,8 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess {
 					CDtEditorPreviewMain.DispatcherForSearchWindowPreview = Dispatcher.CurrentDispatcher;
 					Dispatcher.Run();
 				})) {
-					Name = "DispatcherForSearchWindowPreview"
+					Name = "DispatcherForSearchWindowPreview",
+					IsBackground = true
 				};
 
 				dispatcherForSearchWindowPreview.SetApartmentState(ApartmentState.STA);
