@@ -134,8 +134,8 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB
         }
 
         /// <summary>
-        /// Returns false when the queue is empty and null when the current entry must be skipped.
-        /// It returns true otherwise, even when the dequeued directory could not be opened.
+        /// Returns false when the queue is empty and null when the current entry must be skipped
+        /// or the dequeued directory could not be opened. It returns true otherwise.
         /// </summary>
         protected override bool? nextSub()
         {
@@ -210,7 +210,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB
                     TempFolderPath.Add(DataSMB.FullPath);
                 }
             }
-            return true;
+            return ret ? true : (bool?)null;
         }
 
         /// <summary>
