@@ -211,6 +211,7 @@ namespace Selnevel.elroVo.TaskTray.Gadget
                     //No Corner
                     list[i].Corner = CornerType.None;
                 }
+                // Without a bottom corner the value set above, None included, is kept.
                 if (BottomLeft && BottomRight)
                 {
                     //BottomBoth
@@ -225,11 +226,6 @@ namespace Selnevel.elroVo.TaskTray.Gadget
                 {
                     //BottomRoght
                     list[i].Corner = CornerType.BottomRight;
-                }
-                else if (!TopLeft && !TopRight)
-                {
-                    //No Corner
-                    list[i].Corner = CornerType.None;
                 }
                 if (thisCount <= TopColCount)
                 {
