@@ -507,11 +507,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common {
             {
                 CDtDefines.Logger.LogErrorException(ex);
 
-                if (IsShowedDialog)
-                {
-                    CloseImportingDialog();
-                }
-                IsImporting = false;
+                resetImporting();
                 this.DisposeHelper();
 
                 throw;
@@ -551,12 +547,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common {
                 {
                     CDtMessageBox.ShowWithString(resultData.ErrorType, ImportingDialog, resultData.ErrorMessage);
 
-                    //インポート中ダイアログを閉じる
-                    if (IsShowedDialog)
-                    {
-                        CloseImportingDialog();
-                    }
-                    IsImporting = false;
+                    resetImporting();
                 }
                 else if (resultData.Result == DtResultType.Success || resultData.Result == DtResultType.Cancel)
                 {
@@ -583,24 +574,14 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common {
                     }
                     else
                     {
-                        //インポート中ダイアログを閉じる
-                        if (IsShowedDialog)
-                        {
-                            CloseImportingDialog();
-                        }
-                        IsImporting = false;
+                        resetImporting();
                     }
                 }
             }
             catch (Exception ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
-                //インポート中ダイアログを閉じる
-                if (IsShowedDialog)
-                {
-                    CloseImportingDialog();
-                }
-                IsImporting = false;
+                resetImporting();
                 this.DisposeHelper();
 
                 throw;
@@ -745,6 +726,16 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common {
             finally {
                 CDtDefines.Logger.LogFunctionEnd(CURRENT_METHOD);
             }
+        }
+
+        /// <summary>
+        /// インポート中ダイアログを開いていれば閉じ、インポート中フラグを戻す
+        /// </summary>
+        private void resetImporting() {
+            if (IsShowedDialog) {
+                CloseImportingDialog();
+            }
+            IsImporting = false;
         }
         #region public bool CanImport() インポート可能か
         /// <summary>
@@ -942,10 +933,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common {
             // The helper is disposed, and any importing dialog or IsImporting set by the caller is reset.
             if (sortedData == null || sortedData.Count == 0) {
                 this.DisposeHelper();
-                if (IsShowedDialog) {
-                    CloseImportingDialog();
-                }
-                IsImporting = false;
+                resetImporting();
                 return;
             }
 
