@@ -578,7 +578,6 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ThreadControl
 
                 if (l_registFlag)
                 {
-
                     // スレッドを実行する
                     executeThread();
                 }
@@ -600,34 +599,30 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ThreadControl
 
             try
             {
-                bool l_registFlag = false;
-
                 lock (this.m_lockObject)
                 {
                     // An unknown key, including the key of a job that has already finished, makes
                     // Abort a no-op.
-                    l_registFlag = this.m_threadCollections.Keys.Contains(i_key);
-
-                // 指定したキーがスレッド管理情報に登録されていること
-                if (l_registFlag)
-                {
-                    // 中止対象のスレッドが実行中だったら
-                    if (this.m_threadCollections[i_key].IsStarted)
+                    // 指定したキーがスレッド管理情報に登録されていること
+                    if (this.m_threadCollections.Keys.Contains(i_key))
                     {
-                        // A running entry is only asked to stop and is left in the collection. It
-                        // leaves through callback once it actually ends, and until then it still
-                        // counts toward the ten.
-                        this.m_threadCollections[i_key].Abort();
+                        // 中止対象のスレッドが実行中だったら
+                        if (this.m_threadCollections[i_key].IsStarted)
+                        {
+                            // A running entry is only asked to stop and is left in the collection. It
+                            // leaves through callback once it actually ends, and until then it still
+                            // counts toward the ten.
+                            this.m_threadCollections[i_key].Abort();
+                        }
+                        else
+                        {
+                            // 破棄待ちのリストから廃棄対象のスレッドを削除する
+                            // An entry that has not started is disposed and removed at once, so it
+                            // never runs and takes no slot.
+                            this.m_threadCollections[i_key].Dispose();
+                            this.m_threadCollections.Remove(i_key);
+                        }
                     }
-                    else
-                    {
-                        // 破棄待ちのリストから廃棄対象のスレッドを削除する
-                        // An entry that has not started is disposed and removed at once, so it
-                        // never runs and takes no slot.
-                        this.m_threadCollections[i_key].Dispose();
-                        this.m_threadCollections.Remove(i_key);
-                    }
-                }
                 }
             }
             finally
