@@ -305,39 +305,38 @@ namespace Selnevel.iW.Wrapper.CPDFL.ThreadManaged
                 {
                     if (i_disposing)
                     {
-                        // Nothing is dispatched when the document was detached or never set. In
-                        // that case only the thread's count is lowered.
-                        if (m_managedDocument != null && _thread != null)
+                        if (_thread != null)
                         {
-                            // The managed Dispose runs on the worker like every other call on the
-                            // managed document. m_managedDocument is set to null inside the
-                            // delegate, on the worker thread.
-                            _thread.Run(() =>
+                            // Nothing is dispatched when the document was detached or never set.
+                            // The thread's count is lowered either way.
+                            if (m_managedDocument != null)
                             {
-                                try
+                                // The managed Dispose runs on the worker like every other call on
+                                // the managed document. m_managedDocument is set to null inside
+                                // the delegate, on the worker thread.
+                                _thread.Run(() =>
                                 {
-                                    m_managedDocument.Dispose();
-                                }
-                                catch (Exception exception)
-                                {
-                                    CIwDefines.LOGGER.LogErrorException(exception);
-                                    wrapperException = exception;
-                                }
-                                finally
-                                {
-                                    // 最低保証 ネイティブ側がDisposeで不完全な状態になったとしても
-                                    // Disposeを何度も呼ばないようにする。
-                                    m_managedDocument = null;
-                                }
-                            });
+                                    try
+                                    {
+                                        m_managedDocument.Dispose();
+                                    }
+                                    catch (Exception exception)
+                                    {
+                                        CIwDefines.LOGGER.LogErrorException(exception);
+                                        wrapperException = exception;
+                                    }
+                                    finally
+                                    {
+                                        // 最低保証 ネイティブ側がDisposeで不完全な状態になったとしても
+                                        // Disposeを何度も呼ばないようにする。
+                                        m_managedDocument = null;
+                                    }
+                                });
+                            }
                             // The count is lowered before verifyWrapperException, so it drops even
                             // when the managed Dispose failed.
                             _thread.DecrementRefCount();
                             CIwCommon.verifyWrapperException(wrapperException);
-                        }
-                        else if (_thread != null)
-                        {
-                            _thread.DecrementRefCount();
                         }
                     }
                 }
