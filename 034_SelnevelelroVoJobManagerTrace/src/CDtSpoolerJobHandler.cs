@@ -101,67 +101,61 @@ namespace Selnevel.elroVo.JobManager.Trace
                                                                             {
                                                                                 if (jobInfo != null)
                                                                                 {
-                                                                                    try
+                                                                                    // Spooler job IDs are collected only during the
+                                                                                    // first tracking job's pass, so each ID appears once
+                                                                                    // in the log.
+                                                                                    if (count == 0)
                                                                                     {
-                                                                                        // Spooler job IDs are collected only during the
-                                                                                        // first tracking job's pass, so each ID appears once
-                                                                                        // in the log.
-                                                                                        if (count == 0)
-                                                                                        {
-                                                                                            jobids +=
-                                                                                                String.Format(
-                                                                                                    CultureInfo.InvariantCulture,
-                                                                                                    "[{0}]",
-                                                                                                    jobInfo.JobIdentifier.ToString(CultureInfo.InvariantCulture));
-                                                                                        }
-                                                                                        // A matching ID alone is not enough; the submission
-                                                                                        // times must also be close.
-                                                                                        if (trackingInfo.WindowsJobID == jobInfo.JobIdentifier)
-                                                                                        {
-                                                                                            TimeSpan timeSpan = TimeSpan.Zero;
-
-                                                                                            // Both times are converted to local time, and the
-                                                                                            // absolute difference is taken whichever is earlier.
-                                                                                            if (jobInfo.TimeJobSubmitted.ToLocalTime() >= trackingInfo.JobSubmittedTime.ToLocalTime())
-                                                                                            {
-                                                                                                timeSpan = jobInfo.TimeJobSubmitted.ToLocalTime() - trackingInfo.JobSubmittedTime.ToLocalTime();
-                                                                                            }
-                                                                                            else
-                                                                                            {
-                                                                                                timeSpan = trackingInfo.JobSubmittedTime.ToLocalTime() - jobInfo.TimeJobSubmitted.ToLocalTime();
-                                                                                            }
-                                                                                            CDtTracerConstants.Logger.LogComment(
-                                                                                                2,
-                                                                                                "ID[{0}] / TimeJobSubmitted:  Spooler=[{1}], Tracking=[{2}], span=[{3}]",
-                                                                                                jobInfo.JobIdentifier.ToString(CultureInfo.InvariantCulture),
-                                                                                                jobInfo.TimeJobSubmitted.ToLocalTime().ToString(),
-                                                                                                trackingInfo.JobSubmittedTime.ToLocalTime().ToString(),
-                                                                                                timeSpan.ToString());
-
-                                                                                            // The difference must be under 180 seconds. Example:
-                                                                                            // tracked at 10:00:00 and spooled at 10:02:59 gives
-                                                                                            // 179 seconds and matches; 10:03:00 gives exactly
-                                                                                            // 180 and does not. Only jobs still UnSubmitted
-                                                                                            // change state.
-                                                                                            if (timeSpan < TimeSpan.FromSeconds(180) &&
-                                                                                                trackingInfo.JobState == DtJobState.UnSubmitted)
-                                                                                            {
-                                                                                                trackingInfo.JobState = DtJobState.Executing;
-                                                                                                // Stops scanning spooler jobs for this tracking job
-                                                                                                // once it has been marked.
-                                                                                                break;
-                                                                                            }
-                                                                                        }
+                                                                                        jobids +=
+                                                                                            String.Format(
+                                                                                                CultureInfo.InvariantCulture,
+                                                                                                "[{0}]",
+                                                                                                jobInfo.JobIdentifier.ToString(CultureInfo.InvariantCulture));
                                                                                     }
-                                                                                    finally
+                                                                                    // A matching ID alone is not enough; the submission
+                                                                                    // times must also be close.
+                                                                                    if (trackingInfo.WindowsJobID == jobInfo.JobIdentifier)
                                                                                     {
-                                                                                        // Spooler job objects are disposed once every
-                                                                                        // tracking job has been compared with them.
+                                                                                        TimeSpan timeSpan = TimeSpan.Zero;
+
+                                                                                        // Both times are converted to local time, and the
+                                                                                        // absolute difference is taken whichever is earlier.
+                                                                                        if (jobInfo.TimeJobSubmitted.ToLocalTime() >= trackingInfo.JobSubmittedTime.ToLocalTime())
+                                                                                        {
+                                                                                            timeSpan = jobInfo.TimeJobSubmitted.ToLocalTime() - trackingInfo.JobSubmittedTime.ToLocalTime();
+                                                                                        }
+                                                                                        else
+                                                                                        {
+                                                                                            timeSpan = trackingInfo.JobSubmittedTime.ToLocalTime() - jobInfo.TimeJobSubmitted.ToLocalTime();
+                                                                                        }
+                                                                                        CDtTracerConstants.Logger.LogComment(
+                                                                                            2,
+                                                                                            "ID[{0}] / TimeJobSubmitted:  Spooler=[{1}], Tracking=[{2}], span=[{3}]",
+                                                                                            jobInfo.JobIdentifier.ToString(CultureInfo.InvariantCulture),
+                                                                                            jobInfo.TimeJobSubmitted.ToLocalTime().ToString(),
+                                                                                            trackingInfo.JobSubmittedTime.ToLocalTime().ToString(),
+                                                                                            timeSpan.ToString());
+
+                                                                                        // The difference must be under 180 seconds. Example:
+                                                                                        // tracked at 10:00:00 and spooled at 10:02:59 gives
+                                                                                        // 179 seconds and matches; 10:03:00 gives exactly
+                                                                                        // 180 and does not. Only jobs still UnSubmitted
+                                                                                        // change state.
+                                                                                        if (timeSpan < TimeSpan.FromSeconds(180) &&
+                                                                                            trackingInfo.JobState == DtJobState.UnSubmitted)
+                                                                                        {
+                                                                                            trackingInfo.JobState = DtJobState.Executing;
+                                                                                            // Stops scanning spooler jobs for this tracking job
+                                                                                            // once it has been marked.
+                                                                                            break;
+                                                                                        }
                                                                                     }
                                                                                 }
                                                                             }
                                                                             ++count;
                                                                         }
+                                                                        // Spooler job objects are disposed once every tracking job has been
+                                                                        // compared with them.
                                                                         foreach (PrintSystemJobInfo spoolerJob in jobInfoCollection)
                                                                         {
                                                                             if (spoolerJob != null)
