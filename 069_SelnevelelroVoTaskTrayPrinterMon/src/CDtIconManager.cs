@@ -22,12 +22,11 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
         private NotifyIcon m_notifyIcon;
         /// <summary>
         /// Entries are keyed by IconType, so rotation and tooltip lines follow key order.
-        /// m_currentIconIndex and m_previousIndex are positions in Values, not keys. Assigning to
+        /// m_currentIconIndex is a position in Values, not a key. Assigning to
         /// an existing key replaces that entry.
         /// </summary>
         private SortedList<IconType, CDtAbstractIcon> m_showingIconList;
         private int m_currentIconIndex;
-        private int m_previousIndex;
         // Entry whose click handlers are attached to m_notifyIcon.
         private CDtAbstractIcon m_attachedIcon;
 
@@ -208,20 +207,10 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
                 // a list that has shrunk since the last tick.
                 if ((iconList.Count > m_currentIconIndex) && (iconList[m_currentIconIndex] != null))
                 {
-                    // 前回と現在表示しているアイコンが異なる場合、イベントハンドラの登録を解除する
-                    if (m_previousIndex != m_currentIconIndex)
-                    {
-                        // The handlers of the entry shown last are removed before updateNotifyIcon
-                        // adds those of the next entry.
-                        m_notifyIcon.MouseClick -= iconList[m_previousIndex].ClickHandler;
-                        m_notifyIcon.MouseDoubleClick -= iconList[m_previousIndex].DoubeClickHandler;
-                        m_notifyIcon.Text = "";
-                    }
-
                     //アイコンの差し換えを行う
+                    // updateNotifyIcon removes the handlers of the entry shown last.
                     updateNotifyIcon(iconList[m_currentIconIndex]);
 
-                    m_previousIndex = m_currentIconIndex;
                     m_currentIconIndex++;
                 }
 
