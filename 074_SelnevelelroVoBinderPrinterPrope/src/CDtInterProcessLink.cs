@@ -225,17 +225,7 @@ namespace Selnevel.elroVo.Binder.PrinterProperty
                 var byteCountBuffer = new byte[sizeof(Int32)];
 
                 // 読み込みストリームからデータの読み込みを開始
-                // (Note) EndReadが呼ばれるまでawaitはされない.
-                var asyncResult = this.m_inboundStream.BeginRead(byteCountBuffer, 0, byteCountBuffer.Length, null, null);
-                // Polls every 100 ms, so a Dispose on another thread is noticed within about that
-                // time while no data arrives.
-                while (!asyncResult.AsyncWaitHandle.WaitOne(100))
-                {
-                    // ある一定間隔毎にキャンセルが要求されていないかを判定
-                    this.m_cancelToken.Token.ThrowIfCancellationRequested();
-                }
-
-                this.m_inboundStream.EndRead(asyncResult);
+                this.readPolled(byteCountBuffer);
 
                 // The header is the body's byte count, in BitConverter's byte order as written by
                 // Write. Anonymous pipes are local, so both ends use the same order.
@@ -253,6 +243,25 @@ namespace Selnevel.elroVo.Binder.PrinterProperty
             }
 
             return result;
+        }
+
+        /// <summary>
+        /// Reads once into the whole buffer. The read is polled every 100 ms, so a Dispose on
+        /// another thread is noticed within about that time while no data arrives.
+        /// (Note) EndReadが呼ばれるまでawaitはされない.
+        /// </summary>
+        /// <param name="io_buffer">読み込み先のバッファ</param>
+        /// <returns>読み込んだバイト数</returns>
+        private int readPolled(byte[] io_buffer)
+        {
+            var asyncResult = this.m_inboundStream.BeginRead(io_buffer, 0, io_buffer.Length, null, null);
+            while (!asyncResult.AsyncWaitHandle.WaitOne(100))
+            {
+                // ある一定間隔毎にキャンセルが要求されていないかを判定
+                this.m_cancelToken.Token.ThrowIfCancellationRequested();
+            }
+
+            return this.m_inboundStream.EndRead(asyncResult);
         }
 
         /// <summary>
@@ -290,12 +299,7 @@ namespace Selnevel.elroVo.Binder.PrinterProperty
                         // Each read asks only for the bytes still missing from this body and is
                         // polled every 100 ms, so cancellation is seen while no data arrives.
                         var byteBuffer = new byte[Math.Min(256, i_readByteCount - (int)msBuffer.Position)];
-                        var asyncResult = this.m_inboundStream.BeginRead(byteBuffer, 0, byteBuffer.Length, null, null);
-                        while (!asyncResult.AsyncWaitHandle.WaitOne(100))
-                        {
-                            this.m_cancelToken.Token.ThrowIfCancellationRequested();
-                        }
-                        var byteCount  = this.m_inboundStream.EndRead(asyncResult);
+                        var byteCount  = this.readPolled(byteBuffer);
                         if (byteCount == 0)
                         {
                             throw new EndOfStreamException();
