@@ -198,18 +198,13 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status
         internal static bool CanSubsequentPagesPaste(CDtAnnotationStatusContext i_context, bool i_isInsertTracking)
         {
             // 最終ページの場合はFalse
-            if (i_context.Common.CurrentPageIndex == i_context.Common.PageCount - 1 ||
-                                   !i_context.Common.IsEditableDocument ||
-                                   i_context.Common.PageCount <= 0 ||
-                                   i_context.PDFModel == null ||
-                                   i_context.EditManager == null ||
-                                   i_isInsertTracking == true)
+            if (i_context.Common.CurrentPageIndex == i_context.Common.PageCount - 1)
             {
                 return false;
             }
 
             // 選択オブジェクトの中に、コピー権限がないものがある場合はFalse
-            return i_context.EditManager.CheckSelectedCapability(DtAnnotationCapabilities.Copy, false);
+            return CanEditOperation(i_context, DtAnnotationCapabilities.Copy, i_isInsertTracking);
         }
 
         /// <summary>
