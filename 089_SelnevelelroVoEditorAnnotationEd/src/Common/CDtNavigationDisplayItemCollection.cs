@@ -402,21 +402,13 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                     {
                         newIndex = -1;
                     }
+                    // The old item goes back to its slot (at the end when it was last), so what
+                    // follows starts from the list observers last saw. Example: with 10, 20, 30
+                    // and 20 replaced by 35, the search gives 2, 20 is put back at 1 and moved to
+                    // 2, and that slot then takes the item for 35.
+                    Items.Insert(index, oldDisplayItem);
                     if (0 <= newIndex && newDisplayItem != null)
                     {
-                        if (Count <= index)
-                        {
-                            Items.Add(oldDisplayItem);
-                        }
-                        else
-                        {
-                            // The old item goes back to its slot so the Move below starts from the
-                            // list observers last saw. Example: with 10, 20, 30 and 20 replaced by
-                            // 35, the search gives 2, 20 is put back at 1 and moved to 2, and that
-                            // slot then takes the item for 35.
-                            Items.Insert(index, oldDisplayItem);
-                        }
-
                         if (index != newIndex)
                         {
                             // base.Move is needed because this class's Move throws; it raises the
@@ -435,7 +427,6 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                     {
                         // In this branch the old item is removed with notification, and a log
                         // entry is written.
-                        Items.Insert(index, oldDisplayItem);
                         RemoveAt(index);
                         CDtDefines.LOGGER.LogInformation("NavigationDisplayItem(Source:{0})は置き換えられずに削除されました. ", i_oldSourceItem);
                     }
