@@ -165,19 +165,11 @@ namespace Selnevel.elroVo.DMS.Fax
         /// <returns>エンジンパスの配下に存在する場合はtrue</returns>
         public static bool IsInnerCabinetPath(string i_fileSystemPath, CDtLibrarySettings i_environment)
         {
-            // A missing input returns false before any conversion.
-            if (string.IsNullOrEmpty(i_fileSystemPath) || i_environment == null || string.IsNullOrEmpty(i_environment.CabinetPath))
-            {
-                return false;
-            }
-
-            string cabinetPath = GetAbsoluteFilePath(i_environment.CabinetPath);
-            // Both sides pass through the same slash conversion, so separator style cannot affect
-            // the case-insensitive prefix test.
-            cabinetPath = CDtCommonFunctions.ReplaceSlashFromEn(cabinetPath).TrimEnd('/');
-            i_fileSystemPath = CDtCommonFunctions.ReplaceSlashFromEn(i_fileSystemPath);
-            return i_fileSystemPath.Equals(cabinetPath, StringComparison.OrdinalIgnoreCase)
-                || i_fileSystemPath.StartsWith(cabinetPath + "/", StringComparison.OrdinalIgnoreCase);
+            // A missing environment returns false. The rest is 052 CDtFileSystemUtility's test:
+            // a missing path or cabinet gives false, and the separator-bounded prefix test is
+            // made ignoring case after the same slash conversion on both sides.
+            return i_environment != null
+                && UTIL.CDtFileSystemUtility.IsInnerCabinetPath(i_fileSystemPath, i_environment.CabinetPath);
         }
 
         /// <summary>
