@@ -349,16 +349,6 @@ namespace Selnevel.elroVo.HotFolder.Unit.PDFConvert
         }
       }
 
-      catch (ArgumentException argE)
-      {
-        s_logger.LogComment(15u, "srcFile={0},dstFile={1}", i_executeMetaData.SourceFilePath, i_executeMetaData.DestinationFilePath);
-        s_logger.LogErrorException(argE);
-
-        var errorMessage = string.Format(CultureInfo.CurrentCulture,"PDF convert is failed. Document file path:{0} Detail:{1} ",i_executeMetaData.SourceFilePath,argE.Message);
-        result.Result = ResultKinds.NG;
-        result.ErrorType = DtErrorType.ExecutorError;
-        result.AddToErrorInfoCollection(new CDtErrorInfo("0x0200001F",errorMessage, ""));
-      }
       catch (IOException ioE)
       {
         // IOException and the final catch-all share code 0x0200001F, the same code
