@@ -23,7 +23,6 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
         private CDtInsertRecipientManagement m_insertRM = new CDtInsertRecipientManagement();
         private CDtInsertSendHistorySummary m_insertSHS = new CDtInsertSendHistorySummary();
         private CDtDeleteSendHistory m_deleteSH = new CDtDeleteSendHistory();
-        private CDtDbmItemInfo m_duplicatedHistory;
 
         public CDtWatcherCreated()
             :
@@ -195,7 +194,8 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
                     // impl's FaxJhdId and Modified.
                     impl.SetAllProperties();
 
-                    if (!this.checkDuplicated(con, impl))
+                    CDtDbmItemInfo duplicatedHistory;
+                    if (!this.checkDuplicated(con, impl, out duplicatedHistory))
                     {
                         CDtNotificationTimer.Instance.RemoveNotify(Parameters.Path, DtUpdateType.Created);
                         return false;
@@ -211,9 +211,9 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
                     using (InternalConnectedCmd(con, m_insertSHS))
                     using (InternalConnectedCmd(con, m_deleteSH))
                     {
-                        if (null != m_duplicatedHistory)
+                        if (null != duplicatedHistory)
                         {
-                            m_deleteSH.Parameters = m_duplicatedHistory;
+                            m_deleteSH.Parameters = duplicatedHistory;
                             InternalExecuteParam(m_deleteSH);
                         }
 
@@ -331,11 +331,12 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
         /// <summary>
         /// Returns true when no history shares impl's job id, or when impl is strictly newer, in
         /// which case the older history is deleted inside insert's transaction. Equal or older Modified returns false:
-        /// with both at 10:00, CompareTo gives 0 and the new file is skipped.
+        /// with both at 10:00, CompareTo gives 0 and the new file is skipped. o_duplicatedHistory
+        /// is the older history to delete, or null.
         /// </summary>
-        private bool checkDuplicated(System.Data.Common.DbConnection con, CDtDbmItemInfo impl)
+        private bool checkDuplicated(System.Data.Common.DbConnection con, CDtDbmItemInfo impl, out CDtDbmItemInfo o_duplicatedHistory)
         {
-            m_duplicatedHistory = null;
+            o_duplicatedHistory = null;
             using (InternalConnectedCmd(con, m_selectSHMJhdId))
             {
                 m_selectSHMJhdId.Parameters.Item = impl;
@@ -351,7 +352,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.Fax
                     s_logger.LogError("{0}'s JhdId({1}) duplicated. Delete duplicated history({2}).", impl.FaxFileName, impl.FaxJhdId, result.FaxFileName);
                     // The delete is deferred to insert's transaction, so it is rolled back with
                     // the insert.
-                    m_duplicatedHistory = result;
+                    o_duplicatedHistory = result;
 
                     return true;
                 }
