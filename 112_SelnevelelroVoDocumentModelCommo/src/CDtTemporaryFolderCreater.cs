@@ -57,8 +57,10 @@ namespace Selnevel.elroVo.DocumentModel.Common
                     // 排他ロックされている場合
                     if (hasHandle)
                     {
+                        try
+                        {
                         // For a uint the condition is always true; the loop ends only by break
-                        // after a successful create or by the throw at uint.MaxValue.
+                        // after a successful create or by a throw.
                         for (index = 0; index <= uint.MaxValue; index++)
                         {
                             // e.g. prefix "tmp" and index 7 give "tmp00007". Past 99999 the number
@@ -78,11 +80,16 @@ namespace Selnevel.elroVo.DocumentModel.Common
                                     }
                                     catch (IOException e)
                                     {
-                                        // An IOException only skips this index; the search goes on
-                                        // with the next number.
+                                        // An IOException skips this index and the search goes on
+                                        // with the next number, unless the root folder is missing
+                                        // or the path is too long.
                                         CDtDefines.LOGGER.LogError(
                                             "Directory.CreateDirectory()でエラーが発生しました : {0}, InnerException : {1}, FolderPath : {2}",
                                             e.Message, e.InnerException, folderPath);
+                                        if (e is PathTooLongException || !Directory.Exists(i_rootFolder))
+                                        {
+                                            throw;
+                                        }
                                     }
                                 }                               
                             }
@@ -97,7 +104,11 @@ namespace Selnevel.elroVo.DocumentModel.Common
                             }
                         }
 
-                        mutex.ReleaseMutex();
+                        }
+                        finally
+                        {
+                            mutex.ReleaseMutex();
+                        }
                     }
                 }
             }
