@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
+using System.Linq;
 using Selnevel.elroVo.DocumentModel.Common.Import;
 
 namespace Selnevel.elroVo.DocumentModel.Common.Import
@@ -312,7 +313,7 @@ namespace Selnevel.elroVo.DocumentModel.Common.Import
                 this._result.GetHashCode() ^
                 (this._exception == null ? 0 : this._exception.GetHashCode()) ^
                 this._isRemovedPdfReaderExtension.GetHashCode() ^
-                this._excludedPages.GetHashCode() ^
+                this._excludedPages.Count.GetHashCode() ^
                 this._isAttachedFile.GetHashCode();
         }
 
@@ -356,7 +357,7 @@ namespace Selnevel.elroVo.DocumentModel.Common.Import
                     string.Equals(_chapterName, i_other._chapterName) &&
                     object.Equals(_result, i_other._result) &&
                     object.Equals(_exception, i_other._exception) &&
-                    object.Equals(_excludedPages, i_other._excludedPages) &&
+                    _excludedPages.SequenceEqual(i_other._excludedPages) &&
                     object.Equals(_isAttachedFile, i_other._isAttachedFile))
                 {
                     ret = true;
@@ -385,6 +386,10 @@ namespace Selnevel.elroVo.DocumentModel.Common.Import
             {
                 ret = i_x.Equals(i_y);
             }
+            else
+            {
+                ret = (object)i_y == null;
+            }
 
             return ret;
         }
@@ -402,6 +407,10 @@ namespace Selnevel.elroVo.DocumentModel.Common.Import
             if ((object)i_x != null)
             {
                 ret = !i_x.Equals(i_y);
+            }
+            else
+            {
+                ret = (object)i_y != null;
             }
 
             return ret;
