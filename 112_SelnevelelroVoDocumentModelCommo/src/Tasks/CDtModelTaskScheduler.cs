@@ -185,7 +185,7 @@ namespace Selnevel.elroVo.DocumentModel.Common.Tasks
                                 // A task may run here only when its InterruptableTaskKind flags
                                 // include the kind of the task now running, which tryExecuteTask
                                 // sets.
-                                if ((taskKind != null) && taskKind.HasFlag(_currentTask))
+                                if ((taskKind != null) && (_currentTask != null) && taskKind.HasFlag(_currentTask))
                                 {
                                     isInterruptOk = true;
                                 }
