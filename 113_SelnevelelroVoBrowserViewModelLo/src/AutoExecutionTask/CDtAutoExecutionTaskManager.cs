@@ -72,8 +72,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic.AutoExecutionTask
         {
             m_threadCount = i_threadCount;
             m_logicViewModel = i_logicViewModel;
-            // Returns before the queue and processors exist, because an action posted to the
-            // dispatcher thread builds them, not the caller's thread.
+            // Returns after the queue and processors exist; an action run on the dispatcher
+            // thread builds them, not the caller's thread.
             initializeTaskManager();
         }
 
@@ -392,7 +392,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic.AutoExecutionTask
             while (this.TaskDispatcher == null)
             {
                 // Sleeps in 1 ms steps until the new thread publishes its dispatcher, which
-                // BeginInvoke below needs.
+                // Invoke below needs.
                 Thread.Sleep(1);
             }
 
@@ -405,7 +405,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic.AutoExecutionTask
                     m_taskProcessors.Add(new CDtAutoExecutionTaskProcessor(string.Format(CultureInfo.InvariantCulture, "AutoExecutionTaskProcessor_{0}", i), m_taskQueue));
                 }
             });
-            this.TaskDispatcher.BeginInvoke(action);
+            this.TaskDispatcher.Invoke(action);
         }
 
         /// <summary>
