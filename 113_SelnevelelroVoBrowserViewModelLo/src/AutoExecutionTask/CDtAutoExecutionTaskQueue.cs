@@ -142,7 +142,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic.AutoExecutionTask
                     task.Dispose();
                 }
 
-                this.m_queue = newQueue;
+                foreach (IDtAutoExecutionTask keptTask in newQueue)
+                {
+                    this.m_queue.Enqueue(keptTask);
+                }
 
                 if (this.m_queue.Count == 0)
                 {
@@ -184,8 +187,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic.AutoExecutionTask
                         alerdyDeleteTasks.Add(task);
                     }
 
-                    // The replacement queue keeps the remaining tasks in their original order.
-                    this.m_queue = newQueue;
+                    // The queue keeps the remaining tasks in their original order.
+                    this.m_queue.Clear();
+                    foreach (IDtAutoExecutionTask keptTask in newQueue)
+                    {
+                        this.m_queue.Enqueue(keptTask);
+                    }
                     isRemoveExistTasks = true;
                     if (this.m_queue.Count == 0 && this.m_enqueueEvent.IsSet)
                     {
