@@ -1044,11 +1044,14 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             bool result = false;
 
-            // Serializes the replacement of the field when the getter is used from several
+            // Serializes the creation of the field when the getter is used from several
             // threads. The base version always returns true.
             lock (m_syncObject)
             {
-                m_propertiesDataDictionary = new CDtExceptionlessDictionary<string, object>();
+                if (null == m_propertiesDataDictionary)
+                {
+                    m_propertiesDataDictionary = new CDtExceptionlessDictionary<string, object>();
+                }
                 result = true;
             }
 

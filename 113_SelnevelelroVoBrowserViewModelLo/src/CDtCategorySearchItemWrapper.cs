@@ -519,8 +519,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 }
 
 
-                // The properties dictionary is rebuilt after m_item is replaced, so it reflects
-                // the new item.
+                // The properties dictionary is created here only if it is missing; an existing
+                // one is kept.
                 this.createPropertiesDictionary();
 
                 // A null property name tells WPF bindings that every property may have changed.

@@ -409,8 +409,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             // I_data must be a CDtAbstractViewItemInfo. Only its ThumbnailsRequest is taken, and
             // the cabinet address and user name stay as they were.
             CDtAbstractViewItemInfo viewItem = i_data as CDtAbstractViewItemInfo;
-            // The request is assigned before the properties dictionary is rebuilt and before the
-            // change notice, so both see the new request.
+            // The request is assigned before the properties dictionary is created (an existing one
+            // is kept) and before the change notice, so both see the new request.
             this.ThumbnailsRequest = viewItem.ThumbnailsRequest;
 
             updateThumbnailInformation();
