@@ -206,7 +206,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             //キャンセルが終ったら待つ
                             while ((m_executingCommandList.Count > 0)
                                 && (this.m_isWindowClosing == false)
-                                && (this.IsContainActionCommand(CDtActionCommandInvokerUtility.ListGetActionCommandTypes, i_command.ActionCommandRunFrom)))
+                                && (this.containsActionCommandOfTypes(CDtActionCommandInvokerUtility.ListGetActionCommandTypes, i_command.ActionCommandRunFrom)))
                             {
                                 CDtBrowserUtility.DoEvents();
 
@@ -628,7 +628,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     // Only the first listed search command is flagged and cancelled.
                     // RequestClearFileList is set before Cancel so it is already true when the
                     // cancel runs.
-                    foreach (IDtListGetActionCommand command in m_executingCommandList)
+                    foreach (IDtActionCommandInvokable command in m_executingCommandList)
                     {
                         IDtSearchActionCommand searchCommand = command as IDtSearchActionCommand;
                         if (searchCommand != null)
@@ -908,6 +908,42 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 {
                     CDtDefines.Logger.LogFunctionEnd(this.GetType().Name + "." + CIwLogger.GetMethodName());
                 }
+            }
+        }
+
+        /// <summary>
+        /// 指定したタイプのいずれかに該当するActionCommandが指定ウインドウから実行中かを調べる
+        /// </summary>
+        private bool containsActionCommandOfTypes(Collection<Type> i_types, DtActionCommandRunFromType i_runFrom)
+        {
+            lock (m_lockObject)
+            {
+                if (i_types == null)
+                {
+                    return false;
+                }
+                foreach (IDtActionCommandInvokable command in m_executingCommandList)
+                {
+                    if (command.ActionCommandRunFrom != i_runFrom)
+                    {
+                        continue;
+                    }
+                    // A command whose worker has ended is not waited for: it may be the caller,
+                    // pushing from its own completion handler before it leaves the list.
+                    CDtCabinetActionCommandBase cabinetCommand = command as CDtCabinetActionCommandBase;
+                    if ((cabinetCommand != null) && !cabinetCommand.Worker.IsBusy)
+                    {
+                        continue;
+                    }
+                    foreach (Type type in i_types)
+                    {
+                        if (type.IsAssignableFrom(command.GetType()))
+                        {
+                            return true;
+                        }
+                    }
+                }
+                return false;
             }
         }
 
