@@ -42,6 +42,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             // Entries with no matching root, a file still in a process monitor, or a path in
             // NoAutoCheckInPdfList are skipped and left untouched.
             var resultData = new CDtResultData();
+            bool isNoAutoCheckInPdfListChecked = false;
 
             try
             {
@@ -193,11 +194,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                         break;
                                     }
                                 }
-                                // The list is cleared after the first entry that reaches this
-                                // check, matched or not, so later entries in the same pass are
-                                // never compared with it. Entries skipped earlier, by no root
-                                // match or a monitored process, do not clear it.
-                                i_logicViewModel.SetNoAutoCheckInPdfList(null);
+                                // The list is cleared at the end of the pass once any entry has
+                                // reached this check, matched or not. Entries skipped earlier, by
+                                // no root match or a monitored process, do not cause it.
+                                isNoAutoCheckInPdfListChecked = true;
                             }
                         }
 
@@ -226,6 +226,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             }
             finally
             {
+                if (isNoAutoCheckInPdfListChecked)
+                {
+                    i_logicViewModel.SetNoAutoCheckInPdfList(null);
+                }
                 CDtDefines.Logger.LogFunctionEnd("CDtAutoCheckInMain." + CIwLogger.GetMethodName(nameof(AutoCheckinInBrowser)), "Result={0}", resultData.Result);
             }
             return resultData;
