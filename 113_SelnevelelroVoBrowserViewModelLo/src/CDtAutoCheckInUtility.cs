@@ -896,10 +896,13 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 DtFileItemBind fileItemBind = createFileItemBind(i_rootNode, i_cabinet, i_fileItem, i_dlPath, fileInfo);
                 // The new entry is appended without looking for one with the same Path, so the
                 // list can hold duplicates; UpdateCheckoutMgnFile replaces an existing entry
-                // instead. The read and the write here are two separate locked calls.
-                Collection<DtFileItemBind> urlList = ReadCheckoutMgnFile();
-                urlList.Add(fileItemBind);
-                result = WriteCheckoutMgnFile(urlList);
+                // instead. The read and the write here run under one lock.
+                lock (s_fileLockObj)
+                {
+                    Collection<DtFileItemBind> urlList = ReadCheckoutMgnFile();
+                    urlList.Add(fileItemBind);
+                    result = WriteCheckoutMgnFile(urlList);
+                }
             }
             finally
             {
@@ -932,33 +935,36 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 bool exsit = false;
                 FileInfo fileInfo = new FileInfo(i_dlPath);
-                Collection<DtFileItemBind> urlList = ReadCheckoutMgnFile();
-                DtFileItemBind fileItemBind = default(DtFileItemBind);
-                for (ushort index = 0; index < urlList.Count; index++)
+                lock (s_fileLockObj)
                 {
-                    // The match is an ordinal, case-insensitive comparison of the raw strings,
-                    // without the GetFullPath normalization used by RemoveFileItemBind.
-                    // "C:\a\..\b.docx" and "C:\b.docx" therefore count as different entries.
-                    if (i_dlPath.Equals(urlList[index].Path, StringComparison.OrdinalIgnoreCase))
+                    Collection<DtFileItemBind> urlList = ReadCheckoutMgnFile();
+                    DtFileItemBind fileItemBind = default(DtFileItemBind);
+                    for (ushort index = 0; index < urlList.Count; index++)
                     {
-                        fileItemBind = createFileItemBind(i_rootNode, i_cabinet, i_fileItem, i_dlPath, fileInfo);
-                        // Inserting at index shifts the old entry to index + 1, and removing it
-                        // there replaces the entry in place while keeping list order.
-                        urlList.Insert(index, fileItemBind);
-                        urlList.RemoveAt((ushort)(index + 1));
-                        exsit = true;
-                        break;
+                        // The match is an ordinal, case-insensitive comparison of the raw strings,
+                        // without the GetFullPath normalization used by RemoveFileItemBind.
+                        // "C:\a\..\b.docx" and "C:\b.docx" therefore count as different entries.
+                        if (i_dlPath.Equals(urlList[index].Path, StringComparison.OrdinalIgnoreCase))
+                        {
+                            fileItemBind = createFileItemBind(i_rootNode, i_cabinet, i_fileItem, i_dlPath, fileInfo);
+                            // Inserting at index shifts the old entry to index + 1, and removing it
+                            // there replaces the entry in place while keeping list order.
+                            urlList.Insert(index, fileItemBind);
+                            urlList.RemoveAt((ushort)(index + 1));
+                            exsit = true;
+                            break;
+                        }
                     }
-                }
 
-                if (!exsit)
-                {
-                    // No entry has this path, so a new one is appended.
-                    fileItemBind = createFileItemBind(i_rootNode, i_cabinet, i_fileItem, i_dlPath, fileInfo);
-                    urlList.Add(fileItemBind);
-                }
+                    if (!exsit)
+                    {
+                        // No entry has this path, so a new one is appended.
+                        fileItemBind = createFileItemBind(i_rootNode, i_cabinet, i_fileItem, i_dlPath, fileInfo);
+                        urlList.Add(fileItemBind);
+                    }
 
-                result = WriteCheckoutMgnFile(urlList);
+                    result = WriteCheckoutMgnFile(urlList);
+                }
             }
             finally
             {
