@@ -195,7 +195,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
               }
             }
 
-            if (result == false) {
+            if (result == false && i_cabinet.ExtensionProperties != null) {
               //部分を指定した項目がある場合
               foreach (CDtItemProperty prop in i_cabinet.ExtensionProperties) {
                 if ("Selnevel.elroVo.TotalPages".Equals(prop.Item)) {
