@@ -713,7 +713,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             }
 
             // The fallback is the cabinet dictionary, the FileLeafName sort and the cabinet
-            // default. A search-result parent switches to the fax set. A category root switches to
+            // default. A search-result or fax-library parent switches to the fax set. A category root switches to
             // the category set with an empty sort key, and because that test runs last, a search
             // item under a category root also uses the category set.
             Dictionary<string, CDtColumnConfig> tmpDictionary = this.m_columnConfigFormatDictionary;
@@ -721,7 +721,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             CDtColumnConfig backup = this.m_defaultColumnConfigFormat;
 
             //FAXライブラリ
-            if (i_parentItem.ViewItem is CDtSearchItemWrapper)
+            if ((i_parentItem.ViewItem is CDtSearchItemWrapper) || ((i_parentItem.LogicalRootNode?.ViewItem as CDtCabinet)?.IsFaxLibrary == true))
             {
                 tmpDictionary = this.m_faxLibraryColumnConfigFormatDictionary;
                 defaultSortKey = this.FAXLIBRARY_DEFAULT_SORT_COLUMN_ID;
