@@ -557,7 +557,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 			{
 				CDtDefines.Logger.LogFunctionStart(GetType().Name + "." + CIwLogger.GetMethodName("Shutdown"));
 				//save the view info
-				this.saveViewInfo();
+				if (this.m_logicViewModel != null)
+				{
+					this.saveViewInfo();
+				}
 
 				foreach (CDtRootItem cabinetItem in s_cabinetItemList)
 				{
@@ -799,7 +802,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
 					if (rootItem != null)
 					{
-						CDtTreeItemViewModel libTreeItem = this.m_logicViewModel.CabinetPlugInDataManager.CreateNavigationPaneDirectoryItem(null, rootItem, i_browserType);
+						CDtCabinetPlugInDataManager dataManager = this.m_logicViewModel != null ? this.m_logicViewModel.CabinetPlugInDataManager : new CDtCabinetPlugInDataManager();
+						CDtTreeItemViewModel libTreeItem = dataManager.CreateNavigationPaneDirectoryItem(null, rootItem, i_browserType);
 						o_faxLibTreeItemViewModel = libTreeItem;
 					}
 				}
@@ -1024,7 +1028,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 					// The filter wrappers become the fax root's children, and the root is expanded
 					// to show them.
 					i_rootTreeItem.CacheItems.UpdateSubFolderFileInfos(itemInfoList, null, false, true, resultData);
-					i_rootTreeItem.ChildNodes.UpdateNavigationObservableCollection(new CDtViewItemInfoToNavigationPaneTreeViewItemConverter(this.m_logicViewModel.CabinetPlugInDataManager, null), i_rootTreeItem);
+					CDtCabinetPlugInDataManager dataManager = this.m_logicViewModel != null ? this.m_logicViewModel.CabinetPlugInDataManager : new CDtCabinetPlugInDataManager();
+					i_rootTreeItem.ChildNodes.UpdateNavigationObservableCollection(new CDtViewItemInfoToNavigationPaneTreeViewItemConverter(dataManager, null), i_rootTreeItem);
 					i_rootTreeItem.IsExpanded = true;
 				}
 			}
