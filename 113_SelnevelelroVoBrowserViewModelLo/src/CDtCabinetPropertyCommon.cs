@@ -652,8 +652,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 // Determines whether information acquired by that request is currently displayed on the property pane
                 bool isSelectedItem = false;
-                // For both request kinds, completion here is judged by the extended-property flag
-                // of the selected file list items.
+                // Summary requests of a category are judged by the summary flag of the selected
+                // file wrappers, other requests by the extended-property flag of the selected items.
+                bool isSummaryRequest = i_data.RootItemInfo is CDtCategory;
                 foreach (IDtViewItemInfo itemInfo in i_logicViewModel.Agent.Browser.Status.SelectedFileListItems)
                 {
                     if (((IDtLocationData)itemInfo).EqualsLocation(i_data.TargetItemInfo.Address, StringComparison.OrdinalIgnoreCase))
@@ -661,7 +662,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         isSelectedItem = true;
                     }
 
-                    if (!itemInfo.IsExtensionPropertyCompletedAcquisition)
+                    CDtFileItemWrapper summaryWrapper = itemInfo as CDtFileItemWrapper;
+                    bool isPending = isSummaryRequest
+                        ? ((summaryWrapper != null) && !summaryWrapper.IsSummaryCompletedAcquisition)
+                        : !itemInfo.IsExtensionPropertyCompletedAcquisition;
+                    if (isPending)
                     {
                         isSelectedItem = false;
                         break;
