@@ -516,6 +516,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
             CDtResultData result = new CDtResultData(DtResultType.@None);
             CDtPropertyPaneData propertyPaneData = i_propertyPaneData;
 
+            if(i_cabinet.@LibraryItem == null || i_cabinet.@LibraryItem.@BasicProperties == null) {
+                result.@Result = DtResultType.@Success;
+                result.@DetailData = propertyPaneData;
+                return result;
+            }
+
             foreach(CDtItemProperty basicProperty in i_cabinet.@LibraryItem.@BasicProperties) {
                 if(!m_propertySetCheckList.Contains(basicProperty.@Item)) {
                     result.@Result = DtResultType.@Failure;
@@ -551,6 +557,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                                                                      List<string> m_propertySetCheckList) {
             CDtResultData result = new CDtResultData(DtResultType.@None);
             CDtPropertyPaneData propertyPaneData = i_propertyPaneData;
+
+            if(i_site.@SiteItem == null || i_site.@SiteItem.@BasicProperties == null) {
+                result.@Result = DtResultType.@Success;
+                result.@DetailData = propertyPaneData;
+                return result;
+            }
 
             foreach(CDtItemProperty basicProperty in i_site.@SiteItem.@BasicProperties) {
                 if(!m_propertySetCheckList.Contains(basicProperty.@Item)) {
@@ -924,7 +936,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
 
                     // Every id in the display list needs an entry in
                     // PropertyDetailParameterDictionary, since it is indexed without a check.
-                    propertyPaneData.@AddPropertyItemData(new CDtItemProperty(visibilityPropertyId, propertyValue.@GetType(), propertyValue,
+                    propertyPaneData.@AddPropertyItemData(new CDtItemProperty(visibilityPropertyId,
+                        (propertyValue != null ? propertyValue.@GetType() : typeof(object)), propertyValue,
                         visibilityPropertyId, itemValue,
                         propertyPaneDisplayData.@PropertyDetailParameterDictionary[visibilityPropertyId].@IsRequired,
                         propertyPaneDisplayData.@PropertyDetailParameterDictionary[visibilityPropertyId].@IsVisible,
@@ -1011,7 +1024,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                         propertyValue = null;
                     }
 
-                    propertyPaneData.@AddPropertyItemData(new CDtItemProperty(visibilityPropertyId, propertyValue.@GetType(), propertyValue,
+                    propertyPaneData.@AddPropertyItemData(new CDtItemProperty(visibilityPropertyId,
+                        (propertyValue != null ? propertyValue.@GetType() : typeof(object)), propertyValue,
                         visibilityPropertyId, itemValue,
                         propertyPaneDisplayData.@PropertyDetailParameterDictionary[visibilityPropertyId].@IsRequired,
                         propertyPaneDisplayData.@PropertyDetailParameterDictionary[visibilityPropertyId].@IsVisible,
