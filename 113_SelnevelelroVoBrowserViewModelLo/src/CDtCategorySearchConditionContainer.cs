@@ -124,6 +124,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         /// Search condition dictionary data set of the last.
         /// </summary>
         private Dictionary<string, CDtCategoryLastSearchConditionData> m_lastConditionDictionary;
+
+        /// <summary>
+        /// True while the search condition file could not be opened at the last read.
+        /// </summary>
+        private bool m_isConditionFileReadFailed;
         /// <summary>
         /// One lock serves the instance methods and the static methods. C# lock is reentrant on the
         /// same thread, so public methods can call each other and the lazy properties while they
@@ -1162,6 +1167,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 CDtDefines.Logger.LogLocalFunctionStart(this.GetType().Name + "." + CIwLogger.GetMethodName("readSearchConditionFile"));
 
+                this.m_isConditionFileReadFailed = false;
+
                 // 指定したフォルダにファイルが存在するか確認を行います。
                 if (!File.Exists(CDtCategorySearchConditionContainer.CATEGORY_SEARCH_CONDITION_PATH))
                 {
@@ -1176,11 +1183,18 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 try
                 {
-                    accessXmlFile.LoadXmlFile(ref document, CDtCategorySearchConditionContainer.CATEGORY_SEARCH_CONDITION_PATH);
+                    // A file that is still there after a failed load (e.g. locked) is not
+                    // overwritten.
+                    if (accessXmlFile.LoadXmlFile(ref document, CDtCategorySearchConditionContainer.CATEGORY_SEARCH_CONDITION_PATH))
+                    {
+                        this.m_isConditionFileReadFailed = File.Exists(CDtCategorySearchConditionContainer.CATEGORY_SEARCH_CONDITION_PATH);
+                        return;
+                    }
                 }
                 catch (IOException)
                 {
                     // ファイル状態チェックしているため、ここに来ない。
+                    this.m_isConditionFileReadFailed = true;
                     return;
                 }
 
@@ -1212,7 +1226,17 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             {
                                 if (element.Name.Equals(CDtCategorySearchConditionContainer.XML_NODE_NAME_CONDITION))
                                 {
-                                    CDtSearchConditionDataInfo condition = readCategorySearchItem(element, true);
+                                    CDtSearchConditionDataInfo condition;
+                                    try
+                                    {
+                                        condition = readCategorySearchItem(element, true);
+                                    }
+                                    catch (NullReferenceException exception)
+                                    {
+                                        // A condition with a missing attribute is skipped and the rest are still read.
+                                        CDtDefines.Logger.LogErrorException(exception);
+                                        continue;
+                                    }
 
                                     // 取得件数制限確認を行います。
                                     if (searchConditionData.IsMaxItem)
@@ -1238,7 +1262,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             }
             catch (Exception exception)
             {
-                // Any error ends the read and keeps the entries added so far. The dictionary is
+                // An error outside a single Condition ends the read and keeps the entries added so far. The dictionary is
                 // already non-null, so the file is not read again during this run. The next write
                 // rebuilds the file from those entries only.
                 CDtDefines.Logger.LogErrorException(exception);
@@ -1360,7 +1384,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 if (i_isNeedId)
                 {
                     // GetNamedItem returns null for a missing attribute, and the dereference then
-                    // throws. The reader's catch stops the whole file at that point, so Name, Id
+                    // throws. readSearchConditionFile then skips that Condition, so Name, Id
                     // and Type are required on every saved Condition.
                     conditionDataInfo.Name = attributes.GetNamedItem(CDtCategorySearchConditionContainer.XML_ATTRIBUTE_NAME_NAME).Value;
                     conditionDataInfo.Id = attributes.GetNamedItem(CDtCategorySearchConditionContainer.XML_ATTRIBUTE_NAME_ID).Value;
@@ -1419,6 +1443,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             try
             {
                 CDtDefines.Logger.LogLocalFunctionStart(this.GetType().Name + "." + CIwLogger.GetMethodName("writeSearchConditionFile"));
+
+                // The file could not be read, so it is not overwritten from an incomplete dictionary.
+                if (this.m_isConditionFileReadFailed)
+                {
+                    return false;
+                }
 
                 // フォルダが存在しない場合は作成を行います。
                 this.createSearchConditionFile(CDtCategorySearchConditionContainer.CATEGORY_SEARCH_CONDITION_PATH);
