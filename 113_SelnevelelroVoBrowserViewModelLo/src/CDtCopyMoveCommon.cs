@@ -80,14 +80,19 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             // that key.
                             if (addedPath.Length <= splitFilePath.Length)
                             {
-                                isAdd = false;
+                                bool isParent = true;
                                 for (int i = 0; i < addedPath.Length; ++i)
                                 {
                                     if (!addedPath[i].Equals(splitFilePath[i], StringComparison.OrdinalIgnoreCase))
                                     {
-                                        isAdd = true;
+                                        isParent = false;
                                         break;
                                     }
+                                }
+
+                                if (isParent)
+                                {
+                                    isAdd = false;
                                 }
                             }
                             else
