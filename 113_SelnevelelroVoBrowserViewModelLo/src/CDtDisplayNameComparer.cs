@@ -34,11 +34,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 IDtViewItemInfo i_viewItemRight = y as IDtViewItemInfo;
                 if (i_viewItemLeft != null && i_viewItemRight != null)
                 {
-                    // A null name on the left returns 1 and a null name on the right returns -1,
+                    // A null name on the left returns 1 (0 when both are null) and a null name on the right returns -1,
                     // so items without a name sort after named ones.
                     if (i_viewItemLeft.FileLeafName == null)
                     {
-                        return 1;
+                        return i_viewItemRight.FileLeafName == null ? 0 : 1;
                     }
                     else if (i_viewItemRight.FileLeafName == null)
                     {
@@ -61,7 +61,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                     if (i_leftData.FileLeafName == null)
                     {
-                        return 1;
+                        return i_rightData.FileLeafName == null ? 0 : 1;
                     }
                     else if (i_rightData.FileLeafName == null)
                     {
@@ -79,7 +79,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 {
                     if (i_viewItemLeft.FilePath == null)
                     {
-                        return 1;
+                        return i_viewItemRight.FilePath == null ? 0 : 1;
                     }
                     else if (i_viewItemRight.FilePath == null)
                     {
