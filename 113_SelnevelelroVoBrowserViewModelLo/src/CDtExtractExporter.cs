@@ -437,15 +437,15 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                 regexPattern.InnerText,
                                 Convert.ToBoolean(regexClassifyCase.InnerText, System.Globalization.CultureInfo.InvariantCulture)))
                             {
-                                // The library name is changed in the loaded source document before
-                                // the copy, so the exported node carries the item's LibraryName.
+                                // The library name is changed in the imported copy, so the exported
+                                // node carries the item's LibraryName.
                                 // That source document is reused for every version in the outer
                                 // loop.
+                                extractSettingNode = exrXmlDoc.ImportNode(compNode, true);
                                 if (!i_item.ExtractSettingsData.LibraryName.Equals(i_item.LibraryName, StringComparison.Ordinal))
                                 {
-                                    libraryNameNode.InnerText = i_item.LibraryName;
+                                    extractSettingNode.SelectSingleNode(CDtExtractManager.XML_NODE_LIBRARYNAME).InnerText = i_item.LibraryName;
                                 }
-                                extractSettingNode = exrXmlDoc.ImportNode(compNode, true);
                                 break;
                             }
                         }
