@@ -446,9 +446,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 }
 
                 updateData.IsClassifyCase = extractData.RegexClassifyCase;
-                // Dictionary.Add throws if two settings of the library share a PropertyId;
-                // updateEmptyValueExtractSettingPropertyList keeps the first instead.
-                updateExtractTextDiction.Add( extractData.PropertyId, updateData );
+                // If two settings of the library share a PropertyId, the first is kept, as
+                // updateEmptyValueExtractSettingPropertyList also does.
+                if( !updateExtractTextDiction.ContainsKey( extractData.PropertyId ) )
+                {
+                    updateExtractTextDiction.Add( extractData.PropertyId, updateData );
+                }
             }
 
             return updateExtractTextDiction;
