@@ -1148,8 +1148,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             if (i_cabinet == null)
                 i_cabinet = CDtBrowserUtility.ValidateArgument<CDtCabinet>(i_cabinet, "i_cabinet");
 
-            CDtBrowserPathUtility.ConcatSeparator(i_oldParentItemLocation);
-            CDtBrowserPathUtility.ConcatSeparator(i_newParentItemLocaiton);
+            i_oldParentItemLocation = CDtBrowserPathUtility.ConcatSeparator(i_oldParentItemLocation);
+            i_newParentItemLocaiton = CDtBrowserPathUtility.ConcatSeparator(i_newParentItemLocaiton);
 
             // LocalLocationのボックス対応
             if(this.Address.StartsWith(i_oldParentItemLocation, StringComparison.OrdinalIgnoreCase))
