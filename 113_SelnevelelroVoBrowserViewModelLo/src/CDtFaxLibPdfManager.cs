@@ -293,9 +293,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     return pdfPathName;
                 }
 
-                // This is set before conversion. From here on the path is returned even if MakePdf
-                // does not succeed or an exception is caught below. Null comes back only when no
-                // path could be formed.
+                // This is set before conversion. Null comes back instead when no path could be
+                // formed, when MakePdf does not succeed or when an exception is caught below.
                 pdfPathName = uniqueDocumentFullPath;
 
                 // 変換元ファイルのパスを取得
@@ -315,8 +314,13 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     makePdfSettings.ReduceLargePaperSize = CDtLogicViewModelUtility.GetReduceLargePaperSize();
 
                     CDtDefines.Logger.LogPerformanceStart( "MakePdf" );
-                    CDtFileMaker.MakePdf( makePdfSettings );
+                    CDtMakeFileResult result = CDtFileMaker.MakePdf( makePdfSettings );
                     CDtDefines.Logger.LogPerformanceEnd( "MakePdf" );
+
+                    if ( !DtMakeFileResult.Success.Equals( result.MakeResult ) )
+                    {
+                        pdfPathName = null;
+                    }
                 }
                 else
                 {
@@ -334,7 +338,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             catch ( Exception ex )
             {
                 CDtDefines.Logger.LogErrorException( ex );
-                return pdfPathName;
+                return null;
             }
             finally
             {
