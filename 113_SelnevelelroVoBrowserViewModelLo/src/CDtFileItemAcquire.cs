@@ -105,8 +105,15 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     // clears m_WorkerThread and ends, and the next PushQ starts a fresh thread.
                     if (b)
                     {
-                        m_wakeUpEvent.Reset();
-                        m_WorkerThread = null;
+                        lock (this)
+                        {
+                            if (m_reqQ.Count > 0 && !m_disposed)
+                            {
+                                continue;
+                            }
+                            m_wakeUpEvent.Reset();
+                            m_WorkerThread = null;
+                        }
 
                         CDtDefines.Logger.LogComment(15, "ThumbnailAcquire Thread Stop.");
 
@@ -170,6 +177,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             catch (Exception ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
+                lock (this)
+                {
+                    m_WorkerThread = null;
+                }
             }
         }
 
@@ -177,8 +188,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             // Wakes a waiting worker, which sees m_disposed and exits. Join then blocks the caller
             // until the worker ends.
+            Thread worker = m_WorkerThread;
             m_wakeUpEvent.Set();
-            m_WorkerThread.Join();
+            if (worker != null)
+            {
+                worker.Join();
+            }
             m_WorkerThread = null;
         }
 
@@ -366,12 +381,14 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 // Dispose managed resources.
                 ClearQ();
+                bool running;
                 lock (this)
                 {
-                    if (m_WorkerThread != null)
-                    {
-                        actuallyStop();
-                    }
+                    running = m_WorkerThread != null;
+                }
+                if (running)
+                {
+                    actuallyStop();
                 }
             }
         }
