@@ -760,8 +760,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 i_cabinet = CDtBrowserUtility.ValidateArgument<CDtCabinet>(i_cabinet, "i_cabinet");
             }
             
-            CDtBrowserPathUtility.ConcatSeparator(i_oldParentItemLocation);
-            CDtBrowserPathUtility.ConcatSeparator(i_newParentItemLocaiton);
+            i_oldParentItemLocation = CDtBrowserPathUtility.ConcatSeparator(i_oldParentItemLocation);
+            i_newParentItemLocaiton = CDtBrowserPathUtility.ConcatSeparator(i_newParentItemLocaiton);
 
             // The prefix match ignores case, and items outside the old parent are left unchanged.
             // Example: Address "\\srv\a\b\f.txt", old parent "\\srv\a\", new parent "\\srv\x\"
