@@ -1164,6 +1164,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                 m_autoExecutionTargetType = i_value;
                 onNotifyPropertyChanged("AutoExecutionMonitoringFolderIconImageSource");
                 onNotifyPropertyChanged("IsAutoExecutionFolder");
+                onNotifyPropertyChanged("AutoExecutionFolderThumbnailIconImageSource");
+                onNotifyPropertyChanged("SeitonMonitoringIconImageSource");
             }
         }
 
@@ -1510,8 +1512,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                 i_oldParentItemLocation =
                     CDtBrowserUtility.ValidateArgument<string>(i_oldParentItemLocation, "i_oldParentItemLocation");
             }
-            CDtBrowserPathUtility.ConcatSeparator(i_oldParentItemLocation);
-            CDtBrowserPathUtility.ConcatSeparator(i_newParentItemLocaiton);
+            i_oldParentItemLocation = CDtBrowserPathUtility.ConcatSeparator(i_oldParentItemLocation);
+            i_newParentItemLocaiton = CDtBrowserPathUtility.ConcatSeparator(i_newParentItemLocaiton);
 
             // The prefix comparison ignores case. For example, old parent "A\B", new parent "C"
             // and Address "A\B\D" give the Location "C\D". When Address does not start with the
