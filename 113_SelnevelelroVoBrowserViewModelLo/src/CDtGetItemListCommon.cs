@@ -2097,7 +2097,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 					break;
 				}
 
-				int itemCount = subSiteLibraryInfos.Count;
+				int itemCount = io_siteAndLibraryItemCollection.Count;
 				if (i_totalMaxCount <= itemCount)
 				{
 					isLastItemName = false;
