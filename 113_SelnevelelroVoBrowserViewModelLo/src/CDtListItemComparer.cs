@@ -673,7 +673,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         return result;
                     }
 
-                    result = string.Compare(xCategorySearch.Item.Name, yCategorySearch.Item.Name, StringComparison.CurrentCultureIgnoreCase);
+                    result = string.Compare(xCategorySearch.Item != null ? xCategorySearch.Item.Name : null, yCategorySearch.Item != null ? yCategorySearch.Item.Name : null, StringComparison.CurrentCultureIgnoreCase);
                     return result;
                 }
             }
