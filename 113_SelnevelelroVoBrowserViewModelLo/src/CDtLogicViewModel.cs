@@ -1263,7 +1263,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     try
                     {
                         //When using the preview helper
-                        if (this.Agent != null && this.Agent.IsExistenceOfPreviewHelper)
+                        if (this.m_primaryAgent != null && this.Agent != null && this.Agent.IsExistenceOfPreviewHelper)
                         {
                             this.Agent.PreviewHelper.Terminate();
                         }
