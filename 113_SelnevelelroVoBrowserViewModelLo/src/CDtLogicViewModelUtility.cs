@@ -128,6 +128,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             foreach (XmlNode child in i_rootNode.ChildNodes)
             {
                 var navigationTabItemElement = child as XmlElement;
+                if (navigationTabItemElement == null)
+                {
+                    continue;
+                }
                 // "tabIndex" attribute.
                 int tabIndex = Convert.ToInt32(navigationTabItemElement.GetAttribute("tabIndex"),
                                                              Thread.CurrentThread.CurrentCulture);
