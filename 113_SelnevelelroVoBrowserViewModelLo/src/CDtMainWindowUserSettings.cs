@@ -81,9 +81,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     if (null != treeData)
                     {
                         CDtNavigationObservableCollection nodes = treeData.RootNodes;
-                        if (null == nodes)
+                        if (null == nodes || 0 == nodes.Count)
                         {
-                            // With no root collection there is nothing to add to or remove from,
+                            // With no root collection or no root nodes there is nothing to add to or remove from,
                             // so the tree is left untouched.
                             return;
                         }
