@@ -260,6 +260,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             lock (s_workIconsLock)
             {
+                m_logicVM.Agent.Browser.Status.WorkIcons.Clear();
+
                 foreach (CDtOutputIconViewModel workIcon in i_workIcons)
                 {
                     if (0 == workIcon.IconContextList.Count)
