@@ -187,7 +187,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             }
             finally
             {
-                CDtDefines.Logger.LogFunctionEnd(GetType().Name + "." + CIwLogger.GetMethodName(), "IconCount={0}", m_iconList.Count);
+                CDtDefines.Logger.LogFunctionEnd(GetType().Name + "." + CIwLogger.GetMethodName(), "IconCount={0}", (m_workIconList != null) ? m_workIconList.Count : 0);
             }
         }
 
@@ -280,7 +280,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 }
 
                 // Only these two commands take the settings lock here. AddIconWithMutex takes it
-                // for any command.
+                // for the other commands.
                 if (DtCommandId.CreateNewIcon.Equals(commandId) == true || DtCommandId.CreateNewEditableIcon.Equals(commandId) == true)
                 {
                     isNeedMutex = createMutex();
@@ -360,7 +360,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
             try
             {
-                isNeedMutex = createMutex();
+                if (DtCommandId.CreateNewIcon.Equals(commandId) == false && DtCommandId.CreateNewEditableIcon.Equals(commandId) == false)
+                {
+                    isNeedMutex = createMutex();
+                }
                 addIcon = AddIcon(functionName, null, commandId);
             }
             finally
@@ -687,10 +690,17 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 XmlElement userAllNavi = m_outputBarUserListXml.DocumentElement;
 
-                // The root is emptied and refilled in m_iconList order, so the saved order follows
-                // the list. User nodes whose icons are not in m_iconList, such as those added with
-                // AddPartialAppearIcon, are not written back.
-                userAllNavi.RemoveAll();
+                // The icon nodes are taken out and appended again in m_iconList order, so the saved
+                // order follows the list. User nodes whose icons are not in m_iconList, such as
+                // those added with AddPartialAppearIcon, and the root attributes are kept.
+                foreach (CDtOutputIconViewModel icon in m_iconList)
+                {
+                    XmlElement iconNavi = m_userXmlTable[icon.BaseIconInfo] as XmlElement;
+                    if (iconNavi != null && iconNavi.ParentNode == userAllNavi)
+                    {
+                        userAllNavi.RemoveChild(iconNavi);
+                    }
+                }
                 foreach (CDtOutputIconViewModel icon in m_iconList)
                 {
                     XmlElement userNavi = m_userXmlTable[icon.BaseIconInfo] as XmlElement;
@@ -1099,6 +1109,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             m_outputBarUserListXml = new XmlDocument();
             m_userXmlTable = new Dictionary<CDtOutputIconInfo, XmlNode>();
+            m_existUserFile = false;
 
             CDtXmlFileAccess access = new CDtXmlFileAccess();
             if (File.Exists(m_userXmlFilePath) == true && access.LoadXmlFile(ref m_outputBarUserListXml, m_userXmlFilePath) == false)
