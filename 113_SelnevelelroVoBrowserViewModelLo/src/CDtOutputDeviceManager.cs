@@ -622,10 +622,13 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // The spin below ends once the new thread publishes its dispatcher, before
                 // enumeration; calls that follow still wait for enumeration through the dispatcher
                 // queue. The loop spins without sleeping and gives up when disposing is set.
-                this.m_communicateThread = null;
-                this.m_threadDispatcher = null;
-                CDtDefines.Logger.LogWarning("Restart CommunicateThread at {0}.", MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
-                this.startCommunicateThread();
+                if ((this.m_communicateThread == null) || (!this.m_communicateThread.IsAlive))
+                {
+                    this.m_communicateThread = null;
+                    this.m_threadDispatcher = null;
+                    CDtDefines.Logger.LogWarning("Restart CommunicateThread at {0}.", MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
+                    this.startCommunicateThread();
+                }
 
                 //初期化完了まで待機
                 while (this.m_threadDispatcher == null)
@@ -634,6 +637,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     if (this.m_isDisposing == true)
                     {
                         return false;
+                    }
+                    Thread thread = this.m_communicateThread;
+                    if ((thread == null) || (!thread.IsAlive))
+                    {
+                        CDtDefines.Logger.LogWarning("Restart CommunicateThread at {0}.", MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
+                        this.startCommunicateThread();
                     }
                 }
             }
