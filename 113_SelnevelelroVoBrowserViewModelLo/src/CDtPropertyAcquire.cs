@@ -189,8 +189,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         // Any other failure cancels and drops both queues so the worker survives
                         // and waits for new requests.
                         CDtDefines.Logger.LogErrorException(ex);
-                        this.ClearRequestQueue();
-                        this.ClearResponseQueue();
+                        if (!bDisposed)
+                        {
+                            this.ClearRequestQueue();
+                            this.ClearResponseQueue();
+                        }
                         m_isPermittedEnqueueToResQueue = false;
                         continue;
                     }
