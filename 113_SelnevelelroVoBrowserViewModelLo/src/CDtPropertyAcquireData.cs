@@ -134,7 +134,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             var result = false;
 
             var instance = obj as CDtPropertyAcquireData;
-            if (instance != null && this.RootItemInfo.Equals(instance.RootItemInfo) && this.TargetItemInfo.Equals(instance.TargetItemInfo) && this.m_selectedDirectoryItem.Equals(instance.m_selectedDirectoryItem))
+            if (instance != null && object.Equals(this.RootItemInfo, instance.RootItemInfo) && object.Equals(this.TargetItemInfo, instance.TargetItemInfo) && object.Equals(this.m_selectedDirectoryItem, instance.m_selectedDirectoryItem))
             {
                 result = true;
             }
