@@ -196,7 +196,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         propertyPaneData.AddPropertyItemData(
                             new CDtItemProperty(
                             /* アイテムの識別子 */           langId,
-                            /* アイテムの型 */               propValue.GetType(),
+                            /* アイテムの型 */               propValue != null ? propValue.GetType() : typeof(object),
                             /* アイテムの値 */               propValue,
                             /* アイテム名(Id) */             langId,
                             /* 表示ラベル */                 glossaryText,
@@ -294,10 +294,15 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                     foreach (string itemName in this.m_propertyPaneDisplayData.VisibilityPropertyIdList)
                     {
-                        // Every configured id must have produced a row for the first item.
-                        // Otherwise the selection is treated as inconsistent.
+                        // Every configured id, except the Id row skipped for drawers without an
+                        // ID, must have produced a row for the first item. Otherwise the selection
+                        // is treated as inconsistent.
                         if (!additionalItemList.Contains(itemName))
+                        {
+                            if (DtDisplayItemType.DRAWER.Equals(propertyPaneData.ItemType) && "Selnevel.elroVo.Id".Equals(itemName))
+                                continue;
                             return new CDtPropertyPaneData();
+                        }
 
                         // プロパティの値を更新する。
                         object propValue;
@@ -561,7 +566,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 propertyPaneData.AddPropertyItemData(
                     new CDtItemProperty(
                     /* アイテムの識別子 */           langId,
-                    /* アイテムの型 */               propValue.GetType(),
+                    /* アイテムの型 */               propValue != null ? propValue.GetType() : typeof(object),
                     /* アイテムの値 */               propValue,
                     /* アイテム名(Id) */             langId,
                     /* 表示ラベル */                 glossaryText,
