@@ -467,6 +467,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     // 拡張子の指定がない場合
 
                     CDtFileItem fileItem = i_destItem as CDtFileItem;
+                    if (fileItem == null && DtItemType.FILE.Equals(i_destItem.FileType))
+                    {
+                        // A plain item of file type has no extension property; its location gives it.
+                        fileItem = CDtCommonDataUtility.CreateFileItem(i_destItem.Location);
+                        fileItem.FileExtension = Path.GetExtension(i_destItem.Location).TrimStart('.');
+                    }
                     // A null o_extension means no extension property was given. A file then keeps
                     // its current extension, so name "report" on "a.docx" becomes "report.docx".
                     // Folders and files without an extension get none.
