@@ -118,6 +118,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                                 CDtMessageDataCommon.CreateBrowserMessageData(ex, "MG_FLV_0350"
                                                                             , CDtBrowserErrorCodeManager.Instance.
                                                                                   GetProperty(ex._ReturnCode)));
+                            key = null;
                         }
                         // Running total across pages, not the size of the last page.
                         retriveCount = oldFileList.Count;
