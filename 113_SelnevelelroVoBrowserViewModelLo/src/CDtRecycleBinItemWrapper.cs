@@ -384,7 +384,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                                         this.m_recycleBinItem.DeleteTime.Kind),
                                         OriginalLocation = this.m_recycleBinItem.OriginalLocation,
                                         FileLeafName = this.m_recycleBinItem.FileLeafName,
-                                        FileSize = this.m_recycleBinItem.FileSize
+                                        FileSize = this.m_recycleBinItem.FileSize,
+                                        ItemType = this.m_recycleBinItem.ItemType
                                      };
             CDtRecycleBinItemWrapper wrapper = new CDtRecycleBinItemWrapper(item);
             // Passing the wrapper to itself reassigns the same item and runs the size formatting,
