@@ -698,6 +698,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     CreateScanRestrictList();
                 }
 
+                // Without a loaded list no name is forbidden. The build is tried again next call.
+                if (s_restrictList == null)
+                {
+                    return true;
+                }
+
                 foreach (string restrictName in s_restrictList)
                 {
 
