@@ -121,9 +121,13 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             {
                 foreach (KeyValuePair<string, bool> columnDispray in columnDisprayDic)
                 {
-                    // このオブジェクトは絶対に存在する
-                    CDtColumnInfo columnInfo = gridView.AllColumns.Single(
+                    // User display settings may hold IDs absent from this config; those are skipped.
+                    CDtColumnInfo columnInfo = gridView.AllColumns.SingleOrDefault(
                         x => x.ID == columnDispray.Key);
+                    if (columnInfo == null)
+                    {
+                        continue;
+                    }
                     columnInfoList.Add(columnInfo);
                     if ("Selnevel.elroVo.HasMemo".Equals(columnDispray.Key,
                         StringComparison.OrdinalIgnoreCase))
