@@ -931,11 +931,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     io_searchItemWrapper.SearchItem.Condition.Add(sendTimePropertyList[i], DtSearchOperator.LessThan);
                 }
 
-                // Each call appends another FileLeafName entry, valued with the filter's display
-                // name, to the definition passed in.
+                // The search item gets a FileLeafName entry valued with the filter's display
+                // name, as the fax handler names each group item it creates.
                 CDtItemProperty fileNameAlldelProperty = i_propertyDefinition.GetBasicItemProperty("Selnevel.elroVo.FileLeafName").CloneExceptValue();
                 fileNameAlldelProperty.Value = filterdata.DisplayName;
-                i_propertyDefinition.BasicProperties.Add(fileNameAlldelProperty);
+                io_searchItemWrapper.SearchItem.BasicProperties.Add(fileNameAlldelProperty);
 
                 // ソート順のセット
                 if ((io_searchItemWrapper.SearchItem.GroupByPropertyList != null) &&
