@@ -541,7 +541,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     }
 
                     //キーワードエラーでない　かつ　ロケーション情報がある
-                    if (!showMessage &&
+                    if (showMessage &&
                         !string.IsNullOrEmpty(i_condition.Location))
                     {
                         //ロケーション情報がLibraryだとしても、
