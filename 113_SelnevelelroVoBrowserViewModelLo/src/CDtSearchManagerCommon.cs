@@ -328,7 +328,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                 if (searchWindowAgent != null && searchWindowAgent.Browser.Status.SearchViewModel.IsContentRendered)
                                 {
                                     // 現在地が未設定の場合は制御しない
-                                    if (DtSearchLocationType.Nowhere.Equals(searchWindowAgent.Browser.Status.SearchViewModel.SearchLocationType))
+                                    if (!DtSearchLocationType.Nowhere.Equals(searchWindowAgent.Browser.Status.SearchViewModel.SearchLocationType))
                                     {
                                         CDtSearchUpdate.UpdateSearchControlIsEnableForAttributeSearch(
                                             searchWindowAgent,
