@@ -286,7 +286,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         /// <returns>読み込みファイル情報のリストを返します。</returns>
         public IList<string> ReadLocalShortcutFile(string i_path)
         {
-            // Returns null only when getInstance finds no matching shortcut type. Otherwise
+            // Returns null when getInstance finds no matching shortcut type or the reader returns no list. Otherwise
             // element 0 is the target. For lists of up to two elements it is resolved against the
             // library. Example: ["P"] with converted path "Q" and root "R" becomes ["Q","R"]. On
             // lookup failure a message is shown through Agent.Invoke and element 0 is cleared to
@@ -314,7 +314,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             }
 
             // URLスキーム対応高速化のため、引数の個数制限
-            int paramCount = retList.Count;
+            int paramCount = retList != null ? retList.Count : 0;
             // Lists longer than two elements skip the library lookup entirely.
             if (retList != null && paramCount <= 2)
             {
