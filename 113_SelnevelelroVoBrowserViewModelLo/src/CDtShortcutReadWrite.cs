@@ -482,7 +482,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             }
             address.Add(rootaddress);
             // The root node is added as a second entry only when field [4] is non-empty.
-            if (string.IsNullOrEmpty(arSeparated[4]))
+            if (arSeparated.Length <= 4 || string.IsNullOrEmpty(arSeparated[4]))
             {
                 return address;
             }
