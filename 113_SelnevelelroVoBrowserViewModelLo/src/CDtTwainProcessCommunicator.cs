@@ -367,6 +367,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 exclusiveName = exclusiveName + "_" + Process.GetCurrentProcess().Id.ToString(CultureInfo.InvariantCulture);
 
                 // 初期化
+                if (m_pipeServer != null)
+                {
+                    m_pipeServer.Dispose();
+                }
                 m_pipeServer = new NamedPipeServerStream(exclusiveName);
                 // The pipe server is created before the helper starts so that the helper has a
                 // pipe to connect to. The pipe name ends with this process ID, for example "_4120"
