@@ -128,7 +128,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         /// <returns>実装クラス</returns>
         public override object Clone()
         {
-            return CreateInstance(this.Address);
+            return CreateInstance(this.Address, this.Location, this.IdLocation);
         }
 
         #endregion
