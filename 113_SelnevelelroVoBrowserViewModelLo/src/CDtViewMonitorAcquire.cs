@@ -581,7 +581,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                             CDtDefines.Logger.LogErrorException(ex);
                             // A failing setter drops and cancels every pending response; queued
                             // requests stay.
-                            ClearResponseQueue();
+                            try {
+                                ClearResponseQueue();
+                            }
+                            catch (ObjectDisposedException) {
+                            }
                         }
                         m_isPermittedEnqueueToResQueue = false;
                         if (m_bShutdown) {
@@ -592,8 +596,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic {
                         CDtDefines.Logger.LogErrorException(ex);
                         // Any other failure inside a pass empties both queues, cancelling each
                         // entry, and the loop then waits again.
-                        ClearRequestQueue();
-                        ClearResponseQueue();
+                        try {
+                            ClearRequestQueue();
+                            ClearResponseQueue();
+                        }
+                        catch (ObjectDisposedException) {
+                        }
                         m_isPermittedEnqueueToResQueue = false;
                     }
                 }
