@@ -246,6 +246,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 if (this.CanPolling)
                 {
                     // Add the termination event of the thread for monitoring
+                    this.ViewMonitorPolling.ShutdownCompletedEvent -= this.shutdownCompletedEvent;
                     this.ViewMonitorPolling.ShutdownCompletedEvent += this.shutdownCompletedEvent;
                     // Reset Error Flag
                     this.ViewMonitorPolling.IsErrorStop = false;
@@ -267,6 +268,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     // completion handler of the working-folder poller.
                     if (DtFolderType.FaxLibraryFolder.Equals(this.m_folderType))
                     {
+                        this.FaxLibraryViewMonitorPolling.ShutdownCompletedEvent -= this.shutdownCompletedEvent;
                         this.FaxLibraryViewMonitorPolling.ShutdownCompletedEvent += this.shutdownCompletedEvent;
                         // Start polling
                         this.FaxLibraryViewMonitorPolling.Start();
@@ -688,7 +690,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         public void UpdateNavigationPane(Window i_window, CDtTreeItemViewModel i_directoryItemViewModel)
         {
             // Only the fax library folder deals it.
-            if (DtFolderType.FaxLibraryFolder.Equals(this.m_folderType))
+            if (DtFolderType.FaxLibraryFolder.Equals(this.m_folderType) && this.m_eventBackgroundWorker != null)
             {
                 ((IDtUpdateItemBusinessWorker)this.m_eventBackgroundWorker).UpdateNavigationPane(i_window, i_directoryItemViewModel);
             }
