@@ -687,7 +687,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             get
             {
-                // The result is computed on the first read and kept for the life of the instance.
+                // The result is computed on the first read and kept until UpdateData replaces the
+                // extended properties.
                 if (!this.m_isCheckedMemoProperties)
                 {
                     this.m_hasMemoProperties = false;
@@ -1111,8 +1112,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             if (viewItem != null)
             {
                 // アイテムのメタファイル、ドキュメントファイルパスが一致している場合、同一のアイテムとみなす
-                if (this.MetaDataFilePath.Equals(viewItem.MetaDataFilePath, StringComparison.OrdinalIgnoreCase)
-                    && this.DocumentFilePath.Equals(viewItem.DocumentFilePath, StringComparison.OrdinalIgnoreCase))
+                if (string.Equals(this.MetaDataFilePath, viewItem.MetaDataFilePath, StringComparison.OrdinalIgnoreCase)
+                    && string.Equals(this.DocumentFilePath, viewItem.DocumentFilePath, StringComparison.OrdinalIgnoreCase))
                 {
                     ret = true;
                 }
@@ -1144,6 +1145,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 this.Imported = viewItem.Imported; // 登録日時
                 this.TimeOutDate = viewItem.TimeOutDate;  // 取込期限切れ日
                 this.ExtendProperties = viewItem.ExtendProperties; // 拡張プロパティ情報リスト
+                this.m_isCheckedMemoProperties = false;
+                this.m_isCheckedCanEditMemo = false;
+                this.m_isCheckedCanEditMemoMenu = false;
                 this.FileExtension = viewItem.FileExtension; // ドキュメントファイル拡張子
                 this.FileLeafName = viewItem.FileLeafName; // ドキュメントファイル名
                 this.MetaDataFilePath = viewItem.MetaDataFilePath; // メタ情報ファイルパス
@@ -1156,6 +1160,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 this.FileSizeB = viewItem.FileSizeB; // ファイルサイズ（○○.○○ KBのような表示名表示用データを保持）
                 this.FileType = viewItem.FileType; // ドキュメントファイルタイプ
                 this.CircularComment = viewItem.CircularComment; // 回報文
+                this.ThumbnailL = viewItem.ThumbnailL; // 大サイズサムネイル
+                this.ThumbnailM = viewItem.ThumbnailM; // 中サイズサムネイル
+                this.ThumbnailS = viewItem.ThumbnailS; // 小サイズサムネイル
 
                 // 拡張プロパティはロードしている前提
                 if (!this.IsExtensionPropertyCompletedAcquisition)
