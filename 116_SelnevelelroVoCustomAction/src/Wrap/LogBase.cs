@@ -85,7 +85,7 @@ namespace Selnevel.elroVo.CustomAction.Wrap
         /// 関数の開始行を出力する。
         /// </summary>
         protected void writeFunctionStart()
-        { this.writeFunctionStart( this.logMethodName, "" ); }
+        { this.logger.LogFunctionStart( this.logMethodName, "", new object[0] ); }
 
         /// <summary>
         /// 関数の開始行を出力する。
@@ -103,7 +103,7 @@ namespace Selnevel.elroVo.CustomAction.Wrap
         /// </summary>
         protected void writeFunctionEnd()
         {
-            this.writeFunctionEnd( this.logMethodName, "" );
+            this.logger.LogFunctionEnd( this.logMethodName, "", new object[0] );
         }
 
         /// <summary>
