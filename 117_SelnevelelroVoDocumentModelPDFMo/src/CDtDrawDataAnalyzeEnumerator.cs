@@ -61,7 +61,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon {
                     AnalyzeOneAnnotationHandler moveNextAnnotation = new AnalyzeOneAnnotationHandler(this.nextPieceInfoAnnotationsData);
                     System.Windows.Application.Current.Dispatcher.Invoke(moveNextAnnotation);
                 }
-            } while (!this.m_isAnnotationExist && !this.m_NomoreAnnotation);
+            } while (null == this.CurrentPieceInfoData && !this.m_NomoreAnnotation);
 
             if(null == this.CurrentPieceInfoData) {
                 return false;
@@ -204,7 +204,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon {
             Grid[] annoObj = searchAnnotationObject(editAnnotation.Children);
 
             // 座標計算
-            IList<Rect> annoRect = getAnnotationPosition(annoObj, this.m_mediaBox, this.m_cropBox, annoRotate);
+            IList<Rect> annoRect = (null == annoObj) ? null : getAnnotationPosition(annoObj, this.m_mediaBox, this.m_cropBox, annoRotate);
 
             // 注釈のオブジェクトを保持していない場合は、処理しない
             if(null == annoObj) {
@@ -612,7 +612,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon {
         /// <returns>検索オブジェクト</returns>
         private static Grid[] searchAnnotationObject(System.Windows.Controls.UIElementCollection i_elementCollection) {
             //戻り値領域確保
-            Grid[] retElements = new Grid[i_elementCollection.Count];
+            Grid[] retElements = null;
             foreach (UIElement child in i_elementCollection) {
                 if (child.GetType() == typeof(Grid)) {
                     //本体オブジェクトは、Gridなので、タグがGridであることを確認
@@ -622,17 +622,16 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon {
                         //かっこつき注釈の場合は、本体と横棒の２つを保持して返す
                         Grid calloutBoard = board.Parent as Grid;
                         if ((AnnotationTypes)CDtXamlExtend.ReadAttribute(calloutBoard, ExtendAttributes.Type) == AnnotationTypes.TextMemo) {
-                            retElements[0] = calloutBoard.Children[0] as Grid;
-                            retElements[1] = calloutBoard.Children[1] as Grid;
+                            retElements = new Grid[] { calloutBoard.Children[0] as Grid, calloutBoard.Children[1] as Grid };
                             break;
                         } else {
-                            retElements[0] = board;
+                            retElements = new Grid[] { board };
                             break;
                         }
                     }
                 }
             }
-            //本体の見つからない場合は、要素がnullの配列が返される
+            //本体の見つからない場合は、nullが返される
             return retElements;
         }
 
