@@ -134,7 +134,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
 
                 if (charInfoList == null)
                 {
-                    break;
+                    continue;
                 }
 
                 for (int index = 0; index < charInfoList.Length; index++)
@@ -155,10 +155,10 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
                         else if (changeAngle == RotationAngle.Left)
                         {
                             // Example: the same page turned from 0 to 270 becomes 600 high, so
-                            // (100, 50) maps to (50, 600 - 100) = (50, 500). The corners are
-                            // relabelled: the new LeftTop comes from the old RightBottom.
-                            changeQuad.SetQuad(quad.RightBottom.Y, PageHeight - quad.RightBottom.X, quad.LeftBottom.Y, PageHeight - quad.LeftBottom.X,
-                                                    quad.LeftTop.Y, PageHeight - quad.LeftTop.X, quad.RightTop.Y, PageHeight - quad.RightTop.X);
+                            // (100, 50) maps to (50, 600 - 100) = (50, 500). Each corner keeps
+                            // its label, as in the other turns.
+                            changeQuad.SetQuad(quad.LeftTop.Y, PageHeight - quad.LeftTop.X, quad.RightTop.Y, PageHeight - quad.RightTop.X,
+                                                    quad.RightBottom.Y, PageHeight - quad.RightBottom.X, quad.LeftBottom.Y, PageHeight - quad.LeftBottom.X);
                         }
                         else if (changeAngle == RotationAngle.Reversal)
                         {
