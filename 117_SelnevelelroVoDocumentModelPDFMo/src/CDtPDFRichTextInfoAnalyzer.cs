@@ -111,6 +111,11 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
                 {
                     // Nested groups are walked depth-first, so runs are added in drawing order.
                     analyzeDrawingGroup(innerGroup, i_lineCount, i_startDrawingPoint, i_rotateAngle, i_transparency, io_textInfo, io_lineInfo);
+
+                    if (io_textInfo.Count > 0)
+                    {
+                        charStartIndex = io_textInfo.Last().EndIndex + 1;
+                    }
                 }
 
                 GlyphRunDrawing glyphRunDrawing = drawing as GlyphRunDrawing;
@@ -118,10 +123,13 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
                 {
                     CDtPDFTextInfo textInfo = convertPDFTextInfo(glyphRunDrawing, i_lineCount, charStartIndex, i_startDrawingPoint, i_rotateAngle, i_transparency);
 
-                    io_textInfo.Add(textInfo);
+                    if (null != textInfo)
+                    {
+                        io_textInfo.Add(textInfo);
 
-                    // The next run starts right after this run's last text element.
-                    charStartIndex = textInfo.EndIndex + 1;
+                        // The next run starts right after this run's last text element.
+                        charStartIndex = textInfo.EndIndex + 1;
+                    }
                 }
 
                 GeometryDrawing geometryDrawing = drawing as GeometryDrawing;
@@ -216,11 +224,11 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
                 // example, size 12 with thickness 0.05 gives a width of 0.6.
                 pdfTextInfo.UnderlineWidth = pdfTextInfo.FontSize * outGlyphRun.GlyphTypeface.UnderlineThickness;
                 pdfTextInfo.UnderlineStart = new Point(pdfTextInfo.BaselineStart.X, pdfTextInfo.BaselineEnd.Y - (pdfTextInfo.FontSize * outGlyphRun.GlyphTypeface.UnderlinePosition));
-                pdfTextInfo.UnderlineEnd = new Point(pdfTextInfo.BaselineStart.X, pdfTextInfo.BaselineEnd.Y - (pdfTextInfo.FontSize * outGlyphRun.GlyphTypeface.UnderlinePosition));
+                pdfTextInfo.UnderlineEnd = new Point(pdfTextInfo.BaselineEnd.X, pdfTextInfo.BaselineEnd.Y - (pdfTextInfo.FontSize * outGlyphRun.GlyphTypeface.UnderlinePosition));
 
                 pdfTextInfo.StrikethroughWidth = pdfTextInfo.FontSize * outGlyphRun.GlyphTypeface.StrikethroughThickness;
-                pdfTextInfo.StrikethroughStart = new Point(pdfTextInfo.BaselineStart.X, pdfTextInfo.BaselineEnd.Y - (pdfTextInfo.FontSize * outGlyphRun.GlyphTypeface.StrikethroughThickness));
-                pdfTextInfo.StrikethroughEnd = new Point(pdfTextInfo.BaselineStart.X, pdfTextInfo.BaselineEnd.Y - (pdfTextInfo.FontSize * outGlyphRun.GlyphTypeface.StrikethroughThickness));
+                pdfTextInfo.StrikethroughStart = new Point(pdfTextInfo.BaselineStart.X, pdfTextInfo.BaselineEnd.Y - (pdfTextInfo.FontSize * outGlyphRun.GlyphTypeface.StrikethroughPosition));
+                pdfTextInfo.StrikethroughEnd = new Point(pdfTextInfo.BaselineEnd.X, pdfTextInfo.BaselineEnd.Y - (pdfTextInfo.FontSize * outGlyphRun.GlyphTypeface.StrikethroughPosition));
 
                 StringInfo info = new StringInfo(text);
                 // The count is in text elements, not UTF-16 chars. A surrogate pair or a base
@@ -294,7 +302,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
             {
                 // Caret distances are measured from the run's own start, not from the annotation.
                 double currentDistance = i_glyhrun.GetDistanceFromCaretCharacterHit(currentCharacterHit);
-                Point currentPoint = new Point(currentDistance, i_glyhrun.BaselineOrigin.Y + i_glyhrun.FontRenderingEmSize);
+                Point currentPoint = new Point(currentDistance, i_glyhrun.BaselineOrigin.Y + i_startDrawingPointY - i_glyhrun.FontRenderingEmSize);
 
                 double nextDistance = i_glyhrun.GetDistanceFromCaretCharacterHit(nextCharacterHit);
                 Point nextPoint = new Point(nextDistance, i_glyhrun.BaselineOrigin.Y + i_startDrawingPointY);
