@@ -1606,14 +1606,15 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
                 CultureInfo infoCpdfl = CDtFontManager.GetFontNameCulture(DtFontNameCultureTypes.MatchingCulture);
                 // 指定カルチャ情報がない場合nullを返す仕様のため、結果を他で判定する。
 
-                string orgFontName = grf.Win32FamilyNames[infoCpdfl];
+                string orgFontName;
+                grf.Win32FamilyNames.TryGetValue(infoCpdfl, out orgFontName);
                 // 取得したフォント名がフォントリストにある場合は返却値としてセット
                 if (!isMatchingFontName(orgFontName, i_selectFontList))
                 {
                     // カルチャが存在しない場合は、en-USで実施
                     CultureInfo infoEnUS = CDtFontManager.GetFontNameCulture(DtFontNameCultureTypes.InvariantCulture);
 
-                    orgFontName = grf.Win32FamilyNames[infoEnUS];
+                    grf.Win32FamilyNames.TryGetValue(infoEnUS, out orgFontName);
                     // 取得したフォント名がフォントリストにある場合は返却値としてセット
                     if (!isMatchingFontName(orgFontName, i_selectFontList))
                     {
