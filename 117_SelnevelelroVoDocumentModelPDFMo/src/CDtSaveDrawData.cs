@@ -344,7 +344,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
             }
             // Removal is deferred because GetElementsByTagName returns a live list, and removing
             // while iterating would skip nodes.
-            foreach (var removedParent in removedParents)
+            foreach (var removedParent in System.Linq.Enumerable.Distinct(removedParents))
             {
                 root.RemoveChild(removedParent);
             }
@@ -466,7 +466,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
                     }
                 }
             }
-            foreach (var removedParent in removedParents)
+            foreach (var removedParent in System.Linq.Enumerable.Distinct(removedParents))
             {
                 root.RemoveChild(removedParent);
             }
