@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Security.Cryptography.X509Certificates;
 using System.IO;
-using System.Security.Cryptography.Pkcs;
 
 namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
 {
@@ -430,9 +429,10 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
                     // Convert.ToInt32 throws OverflowException for files longer than
                     // Int32.MaxValue bytes.
                     fs.Read(data, 0, Convert.ToInt32(fs.Length));
-                    EnvelopedCms envelopedCms = new EnvelopedCms(new ContentInfo(data));
-                    // Copies the certificates into a new collection held by this object.
-                    _x509CertificateCollection = new X509Certificate2Collection(envelopedCms.Certificates);
+                    // Reads the file's certificates, whether it holds a PKCS7 message or a single
+                    // certificate, into a new collection held by this object.
+                    _x509CertificateCollection = new X509Certificate2Collection();
+                    _x509CertificateCollection.Import(data);
                 }
             }
         }
