@@ -615,6 +615,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon{
 
             if( i_typeface != null && fontMatchingData != null ){
                 _matchingFontName = fontMatchingData.CurrentCultureFontName;
+                _invariantFontName = fontMatchingData.InvariantCultureFontName;
 
                 CultureInfo fontNameCulture = m_currentCulture;
                 if( CultureInfo.InvariantCulture.Equals( fontNameCulture )){
