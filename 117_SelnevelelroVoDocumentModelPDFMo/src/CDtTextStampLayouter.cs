@@ -153,8 +153,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
                 newEndPoint = new Point();
                 // Only Y is converted here; both ends start at X 0, and the horizontal ends are
                 // set by a later step such as calculateSeparatorPoint.
-                newStartPoint.Y = (TextStampInfo.StampSize.Height / 2) + separatorInfo.Start.Y;
-                newEndPoint.Y = (TextStampInfo.StampSize.Height / 2) + separatorInfo.End.Y;
+                newStartPoint.Y = (TextStampInfo.StampSize.Height / 2) - separatorInfo.Start.Y;
+                newEndPoint.Y = (TextStampInfo.StampSize.Height / 2) - separatorInfo.End.Y;
                 separatorInfo.Start = newStartPoint;
                 separatorInfo.End = newEndPoint;
             }
@@ -248,9 +248,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
                     }
                 }
 
-                List<CDtBlockIndexTextPair> centerTextList = getTextSizeList(centerValidIndex);
-                int centerTextCount = centerTextList.Count();
-                startUpperTextIndex = TextSizeList.IndexOf(centerTextList.ElementAt(centerTextCount - 1));
+                startUpperTextIndex = TextSizeList.Count(p => p.BlockIndex <= centerValidIndex) - 1;
                 // With no line after the upper start, the lower walk is skipped.
                 startLowerTextIndex = TextSizeList.Count - 1 > startUpperTextIndex ? startUpperTextIndex + 1 : int.MinValue;
             }
@@ -303,7 +301,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
                 // empty string gives one empty element, so a block without text still yields one
                 // line. Callers index this result by the line's position in its block, so it must
                 // match what calculateTextSize measured.
-                result = i_text.Split(new string[] { Environment.NewLine }, StringSplitOptions.None);
+                result = (i_text ?? string.Empty).Split(new string[] { Environment.NewLine }, StringSplitOptions.None);
             }
             finally
             {
