@@ -1003,11 +1003,11 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
             //フォント未入力の場合もあるので最大、最小の文字サイズがあったIndexをサーチ
             int maxFontIndex = -1;
             int minFontIndex = -1;
-            // The sentinels start just outside the given range so the first valid block replaces
+            // The sentinels start at the extremes of double so the first valid block replaces
             // them. Only valid blocks are counted, and both indexes point into the full block
             // list.
-            double maxFontSize = i_textStampInfoArgs.MinFontSize - 1;//ブロック文字の最小サイズ
-            double minFontSize = i_textStampInfoArgs.MaxFontSize + 1;//ブロック文字の最大サイズ
+            double maxFontSize = double.MinValue;//ブロック文字の最小サイズ
+            double minFontSize = double.MaxValue;//ブロック文字の最大サイズ
             for (int index = 0; index < i_textStampInfoArgs.BlockInfoList.Count; ++index)
             {
                 var blockInfo = i_textStampInfoArgs.BlockInfoList[index];
@@ -1025,6 +1025,12 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
                         minFontIndex = index;
                     }
                 }
+            }
+
+            // With no valid block there is nothing to size.
+            if (maxFontIndex < 0 || minFontIndex < 0)
+            {
+                return;
             }
 
             // Block sizes are stored as ratios to the largest and smallest block font, so every
