@@ -131,6 +131,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
 
 			var centerPointX = m_maximumWidth / 2;
 			var centerPointY = m_maximumHeight / 2;
+			var separatorThickness = (TextStampBlockInfo.Any(p => p.IsSeparator) && 0 < TextStampInfo.LineThicknessPx) ? TextStampInfo.LineThicknessPx : 0;
 
 			var textBlockCount = 0;
 
@@ -153,7 +154,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
 				}
 				else
 				{
-					textCenterPoint = new Point(TextStampInfo.LineThicknessPx + centerPointX, TextStampInfo.LineThicknessPx + (m_maximumHeight * textBlockCount) + centerPointY);
+					textCenterPoint = new Point(TextStampInfo.LineThicknessPx + centerPointX, TextStampInfo.LineThicknessPx + ((m_maximumHeight + separatorThickness) * textBlockCount) + centerPointY);
 				}
 
 				TextStampInfo.BlockInfoList[1].TextBoxInfo[0].TextRect = getCenteringRect(m_middleTextSize, textCenterPoint);
@@ -170,7 +171,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
 				}
 				else
 				{
-					textCenterPoint = new Point(TextStampInfo.LineThicknessPx + centerPointX, TextStampInfo.LineThicknessPx + (m_maximumHeight * textBlockCount) + centerPointY);
+					textCenterPoint = new Point(TextStampInfo.LineThicknessPx + centerPointX, TextStampInfo.LineThicknessPx + ((m_maximumHeight + separatorThickness) * textBlockCount) + centerPointY);
 				}
 				TextStampInfo.BlockInfoList[2].TextBoxInfo[0].TextRect = getCenteringRect(m_lowerTextSize, textCenterPoint);
 			}
