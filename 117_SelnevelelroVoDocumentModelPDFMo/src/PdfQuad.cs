@@ -178,6 +178,14 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
             // has the larger Y. TopLeft (0,0), TopRight (10,0) and BottomLeft (0,10) give 90 + 0 -
             // 90 = 0. With BottomLeft at (0,-10) the result is -180.
             skewness = PERPENDICULAR_ANGLE + angle - ComputeAngle(topLeft,bottomLeft);
+            if (skewness > HALF_REVOLUTION)
+            {
+                skewness -= FULL_REVOLUTION;
+            }
+            else if (skewness < -HALF_REVOLUTION)
+            {
+                skewness += FULL_REVOLUTION;
+            }
         }
         
         /// <summary>
