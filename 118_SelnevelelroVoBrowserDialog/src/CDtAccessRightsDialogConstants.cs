@@ -371,7 +371,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 						// pass the separator is already there, so it is added only once.
 						checkPath = checkPath + Path.DirectorySeparatorChar;
 					}
-					if (checkPath.StartsWith(l_ShareFolderPath + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase)) {
+					if (checkPath.StartsWith(CDtBrowserPathUtility.ConcatSeparator(l_ShareFolderPath, Path.DirectorySeparatorChar.ToString()), StringComparison.OrdinalIgnoreCase)) {
 						// A share whose name ends in "$" does not count, and the loop moves on to
 						// the next share.
 						if (!l_ShareFolderName.Substring(l_ShareFolderName.Length - 1, 1).Equals("$")) {
