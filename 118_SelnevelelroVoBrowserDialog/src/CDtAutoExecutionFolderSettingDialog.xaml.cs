@@ -148,8 +148,11 @@ namespace Selnevel.elroVo.Browser.Dialog
                                     CDtBrowserErrorCodeManager.Instance.GetProperty("901")
                                 )
                             );
-                            this.DialogResult = false;
-                            this.Close();
+                            this.Loaded += (s, e) =>
+                            {
+                                this.DialogResult = false;
+                                this.Close();
+                            };
                         }
                     }
                 }
@@ -274,19 +277,19 @@ namespace Selnevel.elroVo.Browser.Dialog
             if (this.AutoExecutionType.Equals(DtAutoExecutionType.ConvertPdf))
             {
                 CDtPdfSettingsData settings = null;
+                // The working copy is made once, from the loaded or default settings, and
+                // reused on later clicks.
+                if (this.m_newConvertPdfSettings == null)
+                {
+                    this.m_newConvertPdfSettings = new CDtAutoExecutionConvertPdfSettings();
+                    this.m_convertPdfSettings.CopyTo(this.m_newConvertPdfSettings);
+                }
                 try
                 {
                     // Starts from partial-data defaults and overlays the working copy. If reading
                     // fails, the catch falls back to required-item defaults without that overlay.
                     settings = CDtPdfSettingXmlUtility.ConvertToPdfSettingsData(null, DtTiffSettingType.PartialData) as CDtPdfSettingsData;
 
-                    // The working copy is made once, from the loaded or default settings, and
-                    // reused on later clicks.
-                    if (this.m_newConvertPdfSettings == null)
-                    {
-                        this.m_newConvertPdfSettings = new CDtAutoExecutionConvertPdfSettings();
-                        this.m_convertPdfSettings.CopyTo(this.m_newConvertPdfSettings);
-                    }
                     settings.ConvertPdfAVersion = this.m_newConvertPdfSettings.PdfAVersion;
                     settings.SelectedCompressionSettings = this.m_newConvertPdfSettings.PdfCompressionSetting;
                     settings.IsLinearized = this.m_newConvertPdfSettings.IsLinearized;
