@@ -124,14 +124,15 @@ namespace Selnevel.elroVo.Browser.Dialog
 				CDtCategoryPropertyInputDialog l_naviModelPropertyInputDialog = CDtDialogHelper.CreateDialogBaseInstance(typeof(CDtCategoryPropertyInputDialog), l_dialogData) as CDtCategoryPropertyInputDialog;
 				//ダイアログ表示
 				DtBrowserDialogResult l_dialogResult = l_naviModelPropertyInputDialog.ShowDialog();
-				// The view model in this list is disposed by the finally block before the caller
-				// receives it.
-				return new List<object>() { l_dialogResult, l_dialogModel };
+				// The view model in this list is handed to the caller and is not disposed here.
+				CDtCategoryPropertyInputDialogViewModel l_returnModel = l_dialogModel;
+				l_dialogModel = null;
+				return new List<object>() { l_dialogResult, l_returnModel };
 			}
 			finally
 			{
-                // This runs on every path, including when the dialog throws, and is skipped only
-                // if the model was never created.
+                // This disposes the model only when it was created but not handed to the caller,
+                // such as when the dialog throws.
                 if ( null != l_dialogModel ) {
 					l_dialogModel.Dispose();
 				}
