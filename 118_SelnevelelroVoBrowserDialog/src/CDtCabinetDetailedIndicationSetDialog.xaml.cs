@@ -280,7 +280,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 {
                     this.m_downButton.IsEnabled = false;
 
-                    if ((firstItemIndex == lastItemIndex) || (firstItemIndex != 0))
+                    if (firstItemIndex != 0)
                     {
                         this.m_upButton.IsEnabled = true;
                     }
