@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -33,7 +34,7 @@ namespace Selnevel.elroVo.Browser.Dialog
         {
             get
             {
-                return m_versionListView.Items.SourceCollection as IList<CDtHistoryInfoWrapper>;
+                return m_versionListView.Items.OfType<CDtHistoryInfoWrapper>().ToList();
             }
         }
 
