@@ -805,7 +805,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                     CDtDefines.Logger.LogLocalFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 
                     // 取得に成功した場合は、画面表示を行う。取得エラーが発生した場合はエラーダイアログを表示する
-                    CDtResultData v_data = e.Result as CDtResultData;
+                    CDtResultData v_data = e.Error == null ? e.Result as CDtResultData : null;
 
                     // A Success result with no IDtViewItemInfo means the preset cabinet no longer
                     // exists. The missing-cabinet warning is shown, the id is cleared, and the
