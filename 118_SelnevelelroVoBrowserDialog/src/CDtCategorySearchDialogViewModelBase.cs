@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.CommonUI.MVVMToolKit;
 using System.Windows.Controls;
@@ -218,9 +219,9 @@ namespace Selnevel.elroVo.Browser.Dialog
                                         // Every item's command is replaced by the button's own, so
                                         // all items go through one command and the parameter tells
                                         // which one was chosen. The header must be a StackPanel
-                                        // whose first child is a TextBlock.
+                                        // with a TextBlock among its children.
                                         miItem.Command = getToolBarButtonInfoCommand(buttonInfo.Id);
-                                        miItem.CommandParameter = ((miItem.Header as StackPanel).Children[0] as TextBlock).Text;
+                                        miItem.CommandParameter = (miItem.Header as StackPanel).Children.OfType<TextBlock>().First().Text;
                                     }
                                 }
                             }
