@@ -348,25 +348,33 @@ namespace Selnevel.elroVo.Browser.Dialog
             // The same composition as in the constructor, redone on every keystroke.
             if (!string.IsNullOrEmpty(m_baseFileName) && !string.IsNullOrEmpty(m_fileNameFormat))
             {
-                string fileName = null;
-                if (m_isUseBaseFileName)
+                try
                 {
-                    //ファイル名フォーマット追加
-                    fileName = string.Format(CultureInfo.CurrentCulture, m_fileNameFormat, Path.GetFileNameWithoutExtension(m_baseFileName), inputString);
-                }
-                else
-                {
-                    fileName = string.Format(CultureInfo.CurrentCulture, m_fileNameFormat, inputString);
-                }
+                    string fileName = null;
+                    if (m_isUseBaseFileName)
+                    {
+                        //ファイル名フォーマット追加
+                        fileName = string.Format(CultureInfo.CurrentCulture, m_fileNameFormat, Path.GetFileNameWithoutExtension(m_baseFileName), inputString);
+                    }
+                    else
+                    {
+                        fileName = string.Format(CultureInfo.CurrentCulture, m_fileNameFormat, inputString);
+                    }
 
-                // 拡張子を含める場合は拡張子を追加する
-                if (m_isShowExtension)
-                {
-                    //ファイル名に拡張子を加える
-                    fileName += Path.GetExtension(m_baseFileName);
-                }
+                    // 拡張子を含める場合は拡張子を追加する
+                    if (m_isShowExtension)
+                    {
+                        //ファイル名に拡張子を加える
+                        fileName += Path.GetExtension(m_baseFileName);
+                    }
 
-                m_fileNameTextBox.Text = fileName;
+                    m_fileNameTextBox.Text = fileName;
+                }
+                catch (FormatException exception)
+                {
+                    CDtDefines.Logger.LogErrorException(exception);
+                    m_fileNameTextBox.Text = string.Empty;
+                }
             }
         }
 
