@@ -366,21 +366,12 @@ namespace Selnevel.elroVo.Browser.Dialog
 		public void Show()
 		{
 			this.m_status.IsEditMemo = true;
-			// A saved position with both coordinates below -500 is used as stored. Any other
-			// position is passed through GetWindowViewPoint together with the window width.
-			if (this.m_memoDialogXmlDocument != null && this.m_memoDialogXmlDocument.DialogTop < -500 && this.m_memoDialogXmlDocument.DialogLeft < -500)
-			{
-				base.WindowStartupLocation = System.Windows.WindowStartupLocation.Manual;
-				base.Top = this.m_memoDialogXmlDocument.DialogTop;
-				base.Left = this.m_memoDialogXmlDocument.DialogLeft;
-			}
-			else
-			{
-				System.Windows.Point windowViewPoint = CDtUIViewModelUtility.GetWindowViewPoint(base.Width, 107, this.m_memoDialogXmlDocument.DialogTop, this.m_memoDialogXmlDocument.DialogLeft, true);
-				base.WindowStartupLocation = System.Windows.WindowStartupLocation.Manual;
-				base.Top = windowViewPoint.Y;
-				base.Left = windowViewPoint.X;
-			}
+			// Every saved position is passed through GetWindowViewPoint together with the window
+			// width, which keeps an on-screen position and centres an off-screen one.
+			System.Windows.Point windowViewPoint = CDtUIViewModelUtility.GetWindowViewPoint(base.Width, 107, this.m_memoDialogXmlDocument.DialogTop, this.m_memoDialogXmlDocument.DialogLeft, true);
+			base.WindowStartupLocation = System.Windows.WindowStartupLocation.Manual;
+			base.Top = windowViewPoint.Y;
+			base.Left = windowViewPoint.X;
 			base.Show();
 		}
 
