@@ -83,8 +83,11 @@ namespace Selnevel.elroVo.Browser.Dialog
                 // Stored as given, including null and surrounding spaces. TextTrimValue writes the
                 // same field.
                 this.m_inputText = value;
-                // Announced under the name "Text", the same name TextTrimValue uses.
+                // Announced under the name "Text", as TextTrimValue does, and under both property
+                // names that read this field.
                 this.OnPropertyChanged("Text");
+                this.OnPropertyChanged("TextValue");
+                this.OnPropertyChanged("TextTrimValue");
             }
         }
 
@@ -110,6 +113,8 @@ namespace Selnevel.elroVo.Browser.Dialog
                 // "abc".
                 this.m_inputText = value.Trim();
                 this.OnPropertyChanged("Text");
+                this.OnPropertyChanged("TextValue");
+                this.OnPropertyChanged("TextTrimValue");
             }
         }
 
