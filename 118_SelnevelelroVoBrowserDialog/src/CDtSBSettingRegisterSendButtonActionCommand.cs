@@ -116,6 +116,9 @@ namespace Selnevel.elroVo.Browser.Dialog
 
                 // コミュニケーションダイアログを閉じる
                 communicationDialogClose();
+
+                // The dialog stays open until the worker completes; the completion handler closes it.
+                e.Cancel = Worker.IsBusy;
             }
             finally
             {
