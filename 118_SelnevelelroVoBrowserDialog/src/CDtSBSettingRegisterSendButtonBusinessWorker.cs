@@ -259,7 +259,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 			catch (SoapException soapEx)
 			{
 				CDtDefines.Logger.LogErrorException(soapEx);
-				if (soapEx.SubCode.Code.Name.Equals("InvalidContext"))
+				if (soapEx.SubCode != null && soapEx.SubCode.Code != null && "InvalidContext".Equals(soapEx.SubCode.Code.Name))
 				{
 					registerInformation.LogonStatus = false;
 					dtResult.ErrorType = DtResultErrorType.Error;
