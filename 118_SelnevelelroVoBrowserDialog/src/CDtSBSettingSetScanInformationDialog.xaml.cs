@@ -1212,6 +1212,10 @@ namespace Selnevel.elroVo.Browser.Dialog
             // For Word output, OK stays disabled until a real language is chosen, because index 0
             // is "(Not selected)". The enabled test relies on setDisablePartFileFormat having run
             // first.
+            if (!m_fileFormatComboBox.IsEnabled)
+            {
+                m_ocrLanguageComboBox.IsEnabled = false;
+            }
             if (m_ocrLanguageComboBox.IsEnabled && m_ocrLanguageComboBox.SelectedIndex == 0)
             {
                 m_okButton.IsEnabled = false;
@@ -1405,9 +1409,10 @@ namespace Selnevel.elroVo.Browser.Dialog
             //テキスト検索可能なPDF
             if (!m_ocrCheckBox.IsEnabled)
             {
-                // A locked OCR box is forced on when selectedItem carries the Word tag and forced
-                // off for any other tag.
-                if ((string)selectedItem.Tag == "MOOXML_WORD")
+                // A locked OCR box is forced on when the selected file format is Word and forced
+                // off otherwise.
+                selectedItem = (ComboBoxItem)m_fileFormatComboBox.SelectedItem;
+                if (selectedItem != null && (string)selectedItem.Tag == "MOOXML_WORD")
                 {
                     m_ocrCheckBox.IsChecked = true;
                 }
