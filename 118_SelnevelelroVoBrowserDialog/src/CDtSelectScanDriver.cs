@@ -132,16 +132,15 @@ namespace Selnevel.elroVo.Browser.Dialog
         {
             try
             {
-                // ReadLine returns null when the other end closes the pipe. An exception returns
-                // an empty string instead, which the receive loop treats as an unknown message and
-                // reads again.
+                // ReadLine returns null when the other end closes the pipe. An exception also
+                // returns null, which the receive loop treats as a disconnect.
                 return i_communicator.GetPipeStreamReader().ReadLine();
             }
             catch (Exception e)
             {
                 CDtDefines.Logger.LogErrorException(e);
 
-                return "";
+                return null;
             }
         }
         #endregion
