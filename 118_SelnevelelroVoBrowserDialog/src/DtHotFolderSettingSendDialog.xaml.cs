@@ -332,9 +332,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 }
                 else
                 {
-                    // Only a design server browser type continues past this point. Any other type
-                    // returns here with nothing saved and the dialog left open.
-                    return;
+                    // Other browser types have no destination check and go on to save.
                 }
                 
                 // ホットフォルダの退避(可能であるなら)
@@ -559,6 +557,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 resultData.Result = DtResultType.Error;
                 resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_HFM_0005", CDtBrowserErrorCodeManager.Instance.GetProperty("021"));
+                return resultData;
             }
             catch (FormatException exp)
             {
@@ -566,6 +565,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 resultData.Result = DtResultType.Error;
                 resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_HFM_0005", CDtBrowserErrorCodeManager.Instance.GetProperty("022"));
+                return resultData;
             }
             catch (OverflowException exp)
             {
@@ -573,6 +573,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 resultData.Result = DtResultType.Error;
                 resultData.ErrorType = DtResultErrorType.Error;
                 resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_HFM_0005", CDtBrowserErrorCodeManager.Instance.GetProperty("023"));
+                return resultData;
             }
 
             // The checks run in this order: length, then access rights, then folder restrictions.
