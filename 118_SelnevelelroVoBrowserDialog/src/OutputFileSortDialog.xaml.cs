@@ -364,7 +364,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 
                 // Summaries are fetched only for a Therefore library. OK is disabled until the
                 // fetch ends, so the order cannot be confirmed on a half-filled list.
-                if (cabinet.IsThereforeLibrary == true)
+                if (cabinet != null && cabinet.IsThereforeLibrary == true)
                 {
                     //所属アイテムのサマリー取得に時間がかかる可能性があるので、待機カーソルを表示して取得する。
                     try
