@@ -589,7 +589,7 @@ namespace Selnevel.elroVo.Browser.Dialog
             if (l_dt != null)
             {
                 SendButtonData.DeviceName = l_dt.ListDeviceName;
-                SendButtonData.DeviceIPAddress = l_dt.ListDisplayDeviceAddress;
+                SendButtonData.DeviceIPAddress = l_dt.ListDeviceAddress;
             }
         }
 
