@@ -649,7 +649,6 @@ namespace Selnevel.elroVo.Browser.Main
                     }
                 });
                 s_window.Dispatcher.BeginInvoke(DispatcherPriority.Input, action);
-                s_window.Dispatcher.BeginInvoke(DispatcherPriority.Input, action);
             }
         }
 
