@@ -18,6 +18,7 @@ namespace Selnevel.elroVo.Browser.Main
         private Window m_window = null;
         private string m_libraryPath = null;
         private CDtMessageData m_messageData = null;
+        private bool m_keyAdded = false;
 
         internal CDtShowMessageBackgroundWorker(IList<string> i_messageShowingList, object i_lockObject)
         {
@@ -107,6 +108,7 @@ namespace Selnevel.elroVo.Browser.Main
             finally
             {
                 e.Result = result;
+                m_keyAdded = result;
                 CDtDefines.Logger.LogLocalFunctionEnd(GetType().Name + "." + CIwLogger.GetMethodName(), "MessageId:{0} result:{1}", m_messageData?.MessageId, result);
             }
         }
@@ -123,6 +125,16 @@ namespace Selnevel.elroVo.Browser.Main
                 if (m_window == null)
                 {
                     CDtDefines.Logger.LogError("window is null at {0}.", GetType().Name + "." + CIwLogger.GetMethodName());
+                    return;
+                }
+                if (e != null && e.Error != null)
+                {
+                    CDtDefines.Logger.LogError("DoWork error at {0}.", GetType().Name + "." + CIwLogger.GetMethodName());
+                    result = m_keyAdded;
+                    if (result)
+                    {
+                        m_window.Cursor = null;
+                    }
                     return;
                 }
                 if (e == null || !(e.Result is bool))
