@@ -914,9 +914,11 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib
 
                 // エクスポートファイルの設定情報を読み込みIMPORTポリシーをチェック
                 string fileName = Path.GetFileNameWithoutExtension(i_exportedFilePath);
-                // The copy sits beside the original, named with .iwb in place of .iwdtst, and the
+                // The copy is placed in the Import temp folder, named with .iwb, and the
                 // finally block deletes it.
-                tmpFilePath = i_exportedFilePath.Replace(fileName + ".iwdtst", fileName + ".iwb");
+                string tmpFolderPath = CIwAppEnvironment.GetLocalTempPath("Import");
+                Directory.CreateDirectory(tmpFolderPath);
+                tmpFilePath = Path.Combine(tmpFolderPath, fileName + ".iwb");
                 File.Copy(i_exportedFilePath, tmpFilePath, true);
                 extractExportSettingFile(tmpFilePath);
                 // The stored integer is cast to the enum. A value outside the known members
