@@ -414,7 +414,7 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib.Common
                         // always written back.
                         el.SetAttribute("destPath", destFolderPath);
                         string sourcePath = el.GetAttribute("sourcePath");
-                        string replacedSourcePath = replaceSpecialFolderForExport(sourcePath);
+                        string replacedSourcePath = replaceSpecialFolderForImport(sourcePath);
                         if (sourcePath != replacedSourcePath)
                         {
                             el.SetAttribute("sourcePath", replacedSourcePath);
