@@ -1442,7 +1442,7 @@ namespace Selnevel.elroVo.CommonUI.Controls.Common
             // The start is the unconfirmed text in the box when it differs from Text, not Value.
             // This lets arrows and the wheel continue from what the user typed.
             double currentValue = this.getChangeStartValue();
-            double newValue = SnapToMultipleValue(Math.Max(this.Minimum, Math.Min(this.Maximum, currentValue + i_direction)));
+            double newValue = Math.Max(this.Minimum, Math.Min(this.Maximum, SnapToMultipleValue(currentValue + i_direction)));
             bool isIncrement = i_direction > 0;
 
             // When a step lands back on the start value without reaching the bound in its
@@ -1598,7 +1598,7 @@ namespace Selnevel.elroVo.CommonUI.Controls.Common
                     }
 
                     // 確定が必要でもテキストに変化が無い場合は何もしない
-                    if (i_fixValue && string.Equals(i_newText, this.Text))
+                    if (i_fixValue && (i_textBoxUpdated || m_isSettingPropertyFromInternal) && string.Equals(i_newText, this.Text))
                     {
                         return isParseSuccess;
                     }
