@@ -776,6 +776,7 @@ namespace Selnevel.elroVo.CommonUI.Controls.Common
         if (kb.Command.CanExecute(kb.CommandParameter))
         {
           kb.Command.Execute(kb.CommandParameter);
+          e.Handled = true;
         }
         base.OnPreviewKeyDown(e);
         return;
@@ -1294,6 +1295,7 @@ namespace Selnevel.elroVo.CommonUI.Controls.Common
     private bool TextUpdated(string i_newText, bool i_textBoxUpdated, bool i_fixValue)
     {
       bool effectOnTextParseError = false;
+      bool ownsUpdatingText = false;
       try
       {
         // Log : Local Function Start
@@ -1306,6 +1308,7 @@ namespace Selnevel.elroVo.CommonUI.Controls.Common
         if (!m_updatingText)
         {
           m_updatingText = true;
+          ownsUpdatingText = true;
           if (m_updateTextBoxOperation != null)
           {
             // Drops any queued text box refresh, so an older queued text cannot overwrite the
@@ -1443,7 +1446,10 @@ namespace Selnevel.elroVo.CommonUI.Controls.Common
         // この制御があると、TextBox.Text.Length == 0 のとき、
         // 値や、小数点の何らかの入力を操作しても、Text の値が更新されない
         // ここのupdatingText制御に制御を戻した
-        m_updatingText = false;
+        if (ownsUpdatingText)
+        {
+          m_updatingText = false;
+        }
 
         // Log : Local Function End
         CDtDefines.Logger.LogLocalFunctionEnd(
@@ -1548,9 +1554,9 @@ namespace Selnevel.elroVo.CommonUI.Controls.Common
         {
           // 次桁の1の位
           int maxPosition = decimalPosition + i_numberDecimalDigits + 1;
-          // AllowDecimalPoint accepts no sign, white space or group separator. The other branches
-          // use Double.Parse's default styles.
-          result = Double.Parse(text.Remove(maxPosition), NumberStyles.AllowDecimalPoint, CultureInfo.CurrentCulture);
+          // AllowLeadingSign and AllowDecimalPoint accept no white space or group separator. The
+          // other branches use Double.Parse's default styles.
+          result = Double.Parse(text.Remove(maxPosition), NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint, CultureInfo.CurrentCulture);
         }
         else // 小数部の大きさが最大値が1桁以下の場合
         {
