@@ -789,11 +789,11 @@ namespace Selnevel.elroVo.CommonUI.Controls.Ribbon
 						element.RenderTransform = tt;
 					}
 
-					// The offset is negated because content slides opposite to the scroll. Compose
+					// The offset is negated because content slides opposite to the scroll. SnapshotAndReplace
 					// lets a new slide start from the value a running one has reached, so fast
 					// wheel steps within the 200 ms chain smoothly instead of jumping.
-					tt.BeginAnimation(TranslateTransform.XProperty, new DoubleAnimation(-i_offsetx, animationLength), HandoffBehavior.Compose);
-					tt.BeginAnimation(TranslateTransform.YProperty, new DoubleAnimation(-i_offsety, animationLength), HandoffBehavior.Compose);
+					tt.BeginAnimation(TranslateTransform.XProperty, new DoubleAnimation(-i_offsetx, animationLength), HandoffBehavior.SnapshotAndReplace);
+					tt.BeginAnimation(TranslateTransform.YProperty, new DoubleAnimation(-i_offsety, animationLength), HandoffBehavior.SnapshotAndReplace);
 				}
 			}
         }
