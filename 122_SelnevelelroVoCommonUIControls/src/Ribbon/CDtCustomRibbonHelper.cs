@@ -448,6 +448,14 @@ namespace Selnevel.elroVo.CommonUI.Controls.Ribbon
                         transferProperties(originalElement.TemplatedParent as FrameworkElement, clonedElement, true/*cloneForTemplatePart*/);
                     }
 
+                    // A top-level gallery is returned inside the menu button built for it during the
+                    // property transfer.
+                    RibbonMenuButton galleryButton = LogicalTreeHelper.GetParent(clonedElement) as RibbonMenuButton;
+                    if (i_allowTransformations && (clonedElement is RibbonGallery) && (galleryButton != null))
+                    {
+                        return galleryButton;
+                    }
+
                     return clonedElement;
                 }
                 else
