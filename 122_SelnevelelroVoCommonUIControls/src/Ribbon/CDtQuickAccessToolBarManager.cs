@@ -374,8 +374,12 @@ namespace Selnevel.elroVo.CommonUI.Controls.Ribbon
                 // the dialog results set later stay on it for every later call.
                 CDtToolBarXmlDocument userToolBarXmlDocument = readToolBarList();
                 // An in-memory default takes precedence over the default file path. If neither is
-                // given, the default list stays as it was read.
-                if (m_defaultQatSettings != null) {
+                // given, the default list stays as it was read. When nothing could be read, a new
+                // empty document is used.
+                if (userToolBarXmlDocument == null) {
+                    userToolBarXmlDocument = new CDtToolBarXmlDocument();
+                }
+                else if (m_defaultQatSettings != null) {
                     userToolBarXmlDocument.SetInitialDefaultNodeData(m_defaultQatSettings);
                 }
                 else if (!string.IsNullOrEmpty(m_defaultSettingsPath)) {
@@ -659,6 +663,9 @@ namespace Selnevel.elroVo.CommonUI.Controls.Ribbon
             try {
                 //XMLファイルからリボンコントロールのリストを取得する。
                 CDtToolBarXmlDocument userToolBarXmlDocument = readToolBarList();
+                if (userToolBarXmlDocument == null) {
+                    userToolBarXmlDocument = new CDtToolBarXmlDocument();
+                }
 
                 //クイックアクセスツールバーに表示するリボンコントロールを決定する。
                 Collection<string> newQatList = new Collection<string>();
@@ -670,7 +677,7 @@ namespace Selnevel.elroVo.CommonUI.Controls.Ribbon
                         newQatList.Add(id);
                     }
                 }
-                // This relies on readToolBarList having returned a document.
+                // A new document is used when readToolBarList returned none.
                 userToolBarXmlDocument.SetUserCustomizeToolBarList(newQatList);
                 userToolBarXmlDocument.SetToolBarTextVisibility(m_ribbonViewModelBase.IsQuickAccessToolBarItemLabel ?
                     Visibility.Visible : Visibility.Collapsed);
@@ -1084,7 +1091,7 @@ namespace Selnevel.elroVo.CommonUI.Controls.Ribbon
                 }
                 if (cloned != null) {
                     // NewValue must be a boxed int, or the unboxing cast throws.
-                    m_ribbonQuickAccessToolBar.Items.Insert((int)io_args.NewValue, cloned);
+                    m_ribbonQuickAccessToolBar.Items.Insert(toToolBarIndex((int)io_args.NewValue), cloned);
                 }
 
                 updateKeyTips();
@@ -1100,6 +1107,25 @@ namespace Selnevel.elroVo.CommonUI.Controls.Ribbon
             }
         }
 
+        /// <summary>
+        /// Converts an index in the dialog's current list into the matching index in Items.
+        /// Items whose ID is on an escape list are not in the dialog's list and are skipped.
+        /// </summary>
+        private int toToolBarIndex(int i_dialogIndex) {
+            int dialogIndex = 0;
+            for (int i = 0; i < m_ribbonQuickAccessToolBar.Items.Count; i++) {
+                DependencyObject item = m_ribbonQuickAccessToolBar.Items[i] as DependencyObject;
+                string id = item == null ? null : RibbonControlService.GetQuickAccessToolBarId(item) as string;
+                if (canCustomizeToolBar(id)) {
+                    if (dialogIndex == i_dialogIndex) {
+                        return i;
+                    }
+                    dialogIndex++;
+                }
+            }
+            return m_ribbonQuickAccessToolBar.Items.Count;
+        }
+
         private void toolBarCustomizeDialogDeletedHandler(object sender, CDtDialogEventArgs io_args) {
             try {
                 CDtDefines.Logger.LogLocalFunctionStart(
@@ -1107,9 +1133,8 @@ namespace Selnevel.elroVo.CommonUI.Controls.Ribbon
                     CDtReflectionUtility.GetNonGenericMethod(MethodInfo.GetCurrentMethod())),
                     "Argument1 = {0} : Argument2 = {1}", sender, io_args);
 
-                // Removal is by the dialog's index, so the dialog list and Items must stay aligned
-                // one to one.
-                m_ribbonQuickAccessToolBar.Items.RemoveAt((int)io_args.OldValue);
+                // Removal is by the dialog's index, mapped to the matching position in Items.
+                m_ribbonQuickAccessToolBar.Items.RemoveAt(toToolBarIndex((int)io_args.OldValue));
 
                 updateKeyTips();
             }
@@ -1150,8 +1175,8 @@ namespace Selnevel.elroVo.CommonUI.Controls.Ribbon
                     // The item is removed first, so newIndex applies to the shortened list. For
                     // example, moving index 0 to 2 in [A, B, C] gives [B, C, A']. If no clone can
                     // be made, nothing moves.
-                    m_ribbonQuickAccessToolBar.Items.RemoveAt(oldIndex);
-                    m_ribbonQuickAccessToolBar.Items.Insert(newIndex, cloned);
+                    m_ribbonQuickAccessToolBar.Items.RemoveAt(toToolBarIndex(oldIndex));
+                    m_ribbonQuickAccessToolBar.Items.Insert(toToolBarIndex(newIndex), cloned);
                 }
 
                 updateKeyTips();
