@@ -228,7 +228,7 @@ namespace Selnevel.elroVo.CommonUI.Controls.Ribbon
         /// </summary>
         private static object CoerceQuickAccessToolBarImageSource(DependencyObject d, object baseValue)
         {
-            return baseValue ?? ((RibbonMenuItem)d).ImageSource;
+            return baseValue ?? ((CDtRibbonGallery)d).SmallImageSource;
         }
 
         private static void OnQuickAccessToolBarImageSourceChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
