@@ -993,10 +993,10 @@ namespace Selnevel.elroVo.CommonUI.Controls.Ribbon
               {
                 foreach (var controlInfo in i_galleryControlInfo.SubControls)
                 {
-                  if (!string.IsNullOrEmpty(controlInfo.KeyTip))
+                  if (!string.IsNullOrEmpty(controlInfo.KeyTip) && controlIDDictionary.ContainsKey(controlInfo.ID))
                   {
-                    // Every sub control with a saved key tip needs a generated container with the
-                    // same QAT id. Otherwise the indexer throws KeyNotFoundException.
+                    // Only sub controls with a generated container of the same QAT id get their
+                    // saved key tip. Others are skipped.
                     KeyTipService.SetKeyTip(controlIDDictionary[controlInfo.ID], controlInfo.KeyTip);
                   }
                 }
