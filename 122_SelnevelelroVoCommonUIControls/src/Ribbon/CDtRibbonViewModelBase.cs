@@ -227,7 +227,7 @@ namespace Selnevel.elroVo.CommonUI.Controls.Ribbon
                 // be visited.
                 string id = RibbonControlService.GetQuickAccessToolBarId(ribbonGroupList[i]) as string;
 
-                if (qatIDDictionary.ContainsKey(id))
+                if (id != null && qatIDDictionary.ContainsKey(id))
                 {
                     ribbonGroupList.Remove(qatIDDictionary[id]);
                 }
