@@ -390,12 +390,15 @@ namespace Selnevel.elroVo.CommonUI.Controls.Ribbon
         DependencyObject retObject = null;
 
         // If LINQ to XML used, it has to search in 3 steps.
-        i_ribbonTabLst.SelectMany(tab => tab.Items.Cast<RibbonGroup>(), (tab, eachRibbonGroup) => new { tab, eachRibbonGroup }).Where(a => qatID.Equals(RibbonControlService.GetQuickAccessToolBarId(a.eachRibbonGroup) as string)).Select(a => a.eachRibbonGroup).ToList().ForEach(eachRibbonGroup =>
+        i_ribbonTabLst.SelectMany(tab => tab.Items.Cast<RibbonGroup>(), (tab, eachRibbonGroup) => new { tab, eachRibbonGroup }).Select(a => a.eachRibbonGroup).ToList().ForEach(eachRibbonGroup =>
         {
-          retObject = GetRibbonControlFromQatID(i_ribbonTabLst, qatID, eachRibbonGroup);
+          if (retObject == null)
+          {
+            retObject = GetRibbonControlFromQatID(i_ribbonTabLst, qatID, eachRibbonGroup);
+          }
         });
 
-        return null;
+        return retObject as FrameworkElement;
       }
       finally
       {
