@@ -544,14 +544,14 @@ namespace Selnevel.elroVo.CommonUI.Controls.Ribbon.Dialog
                 this.ModeListSelectedItemChangeCommand.Execute(null);
                 // This must follow the command above, because that command builds
                 // AllRibbonControlDataBindingList.
-                this.RibbonControlDataListSelectedItem = this.AllRibbonControlDataBindingList[0];
+                this.RibbonControlDataListSelectedItem = this.AllRibbonControlDataBindingList.FirstOrDefault();
 
                 CDtRibbonCustomizeTabInfo ribbonCustomizeTabInfo = this.RibbonCustomizeRibbonInfo.Tabs.Where(
                     ribbonTabCustomizeTabInfo => ribbonTabCustomizeTabInfo.ID.Equals(this.m_currentSelectedRibbonTabID)).FirstOrDefault();
 
                 // Modal and contextual tabs are skipped by the move and export lists, so the first
                 // tab of the ribbon is selected instead.
-                if ((true == ribbonCustomizeTabInfo.IsModal) || (true == ribbonCustomizeTabInfo.IsContextual))
+                if ((null == ribbonCustomizeTabInfo) || (true == ribbonCustomizeTabInfo.IsModal) || (true == ribbonCustomizeTabInfo.IsContextual))
                 {
                     ribbonCustomizeTabInfo = RibbonCustomizeRibbonInfo.Tabs[0];
                 }
