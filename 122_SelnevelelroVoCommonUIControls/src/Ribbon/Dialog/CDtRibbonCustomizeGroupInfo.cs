@@ -217,8 +217,11 @@ namespace Selnevel.elroVo.CommonUI.Controls.Ribbon.Dialog
                     imageSource = this.ImageSource as ImageSource;
                 }
 
-                ImageSourceConverter converter = new ImageSourceConverter();
-                imageSource = converter.ConvertFrom(this.ImageSource) as ImageSource;
+                if (imageSource == null)
+                {
+                    ImageSourceConverter converter = new ImageSourceConverter();
+                    imageSource = converter.ConvertFrom(this.ImageSource) as ImageSource;
+                }
             }
             return imageSource;
         }
