@@ -2267,12 +2267,12 @@ namespace Selnevel.elroVo.DMS.Therefore
             try
             {
                 IList<CDtItemProperty> exDefPropList = m_LibrarySettings.CabinetItemPropertyDefinition.ExtensionProperties;
-                // Null or empty input returns the definition objects themselves in a new list, not
-                // clones, so a later change to their Value reaches the cabinet definitions.
+                // Null or empty input returns clones of the definition objects in a new list, so a
+                // later change to their Value does not reach the cabinet definitions.
                 if(i_userIndexList == null || i_userIndexList.Count < 1)
                 {
                     // all definitions
-                    return new List<CDtItemProperty>(exDefPropList);
+                    return exDefPropList.Select(x => x.Clone()).ToList();
                 }
 
                 // Union
