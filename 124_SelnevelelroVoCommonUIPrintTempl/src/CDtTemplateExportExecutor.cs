@@ -68,14 +68,14 @@ namespace Selnevel.elroVo.CommonUI.PrintTemplateDialog
                             exportFilePath);
 
                         // iwdtsaファイル作成=>印刷設定書式設定エクスポート
-                        if (Path.GetExtension(exportFilePath) == ".iwdtsa")
+                        if (string.Equals(Path.GetExtension(exportFilePath), ".iwdtsa", StringComparison.OrdinalIgnoreCase))
                         {
                             exportSettingsImportExportFile(i_ownerWindow, exportPrintTemplateList, exportFilePath);
                         }
                         // iwbtファイル作成=>印刷設定書式設定エクスポート
                         else
                         {
-                            // Every path whose extension is not exactly ".iwdtsa" ends up here. It
+                            // Every path whose extension is not ".iwdtsa" (in any case) ends up here. It
                             // writes only the first selected template, which with a single
                             // selection is the whole list.
                             CDtPrintTemplateManager.Export(exportPrintTemplateList[0], exportFilePath);
