@@ -312,7 +312,7 @@ namespace Selnevel.elroVo.Common.OfficeInterop
                 // Switched back only when this call turned background printing off.
                 if (m_PrintBackground)
                 {
-                    l_PrintOptions.PrintInBackground = MsoTriState.msoCTrue;
+                    l_PrintOptions.PrintInBackground = MsoTriState.msoTrue;
                 }
                 #endregion
 
