@@ -291,6 +291,16 @@ namespace Selnevel.elroVo.Common.OfficeInterop
                 // Throws when Open was not called or CloseFile already ran.
                 if (m_Document == null) { throw new CDtDocumentNullException("Document is Null"); } // Exception:Documentが取得できない
 
+                // 出力先プリンター設定（空文字は既定のプリンター）
+                // ActivePrinter belongs to the whole Word instance, so the printer it had before is
+                // put back after printing, as the Excel and PowerPoint managers do.
+                string l_beforePrinterName = null;
+                if (i_printerName.Length > 0 && m_WordApp.ActivePrinter != i_printerName)
+                {
+                    l_beforePrinterName = m_WordApp.ActivePrinter;
+                    m_WordApp.ActivePrinter = i_printerName;
+                }
+
                 // 引数作成
                 object n_Missing = false;
                 // In the PrintOut call below, false goes to Background, Append and PrintToFile
@@ -307,6 +317,11 @@ namespace Selnevel.elroVo.Common.OfficeInterop
                     ref n_Optional, ref n_Missing, ref n_Optional, ref n_Optional, ref n_Optional,
                     ref n_Optional, ref n_Optional, ref n_Optional, ref n_Optional);
                 #endregion
+
+                if (!string.IsNullOrEmpty(l_beforePrinterName))
+                {
+                    m_WordApp.ActivePrinter = l_beforePrinterName;
+                }
             }
             catch (CDtArgumentException ex)
             {

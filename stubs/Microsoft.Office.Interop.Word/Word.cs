@@ -23,6 +23,9 @@ namespace Microsoft.Office.Interop.Word
         /// <summary>The program's options.</summary>
         Options Options { get; }
 
+        /// <summary>The name of the printer that the program prints on.</summary>
+        string ActivePrinter { get; set; }
+
         /// <summary>Ends the program; SaveChanges false saves nothing.</summary>
         void Quit(ref object SaveChanges, ref object OriginalFormat, ref object RouteDocument);
 
