@@ -917,6 +917,7 @@ namespace Selnevel.elroVo.Binder.Output
                 // Lets ChangeStartDevmode run again, for example for another pass. The recorded
                 // per-page lists are kept, not cleared.
                 m_printingPage = -1; // for method ChangeCallbakDevmode.
+                m_stapleSetting = DtStaple.UseOriginalPositionSetting;
 
             }
             finally
