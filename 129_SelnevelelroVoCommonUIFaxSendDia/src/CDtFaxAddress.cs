@@ -478,7 +478,11 @@ namespace Selnevel.elroVo.CommonUI.FaxSendDialog
                 CommunicationMode = this.CommunicationMode,
                 DialNumberType = this.DialNumberType,
                 ISDNSubAddress = this.ISDNSubAddress,
-                NameRead = this.NameRead
+                NameRead = this.NameRead,
+                ShortName = this.ShortName,
+                AccessCode = this.AccessCode,
+                SourcePath = this.SourcePath,
+                IsUri = this.IsUri
             };
 
             return newFaxAddress;
