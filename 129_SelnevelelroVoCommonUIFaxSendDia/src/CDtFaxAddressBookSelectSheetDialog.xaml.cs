@@ -44,7 +44,8 @@ namespace Selnevel.elroVo.CommonUI.FaxSendDialog
             {
                 CDtDefines.Logger.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 
-                dialogResult = base.ShowDialog();
+                base.ShowDialog();
+                dialogResult = this.DialogResult;
             }
             finally
             {
