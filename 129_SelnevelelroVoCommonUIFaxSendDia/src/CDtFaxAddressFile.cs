@@ -284,12 +284,12 @@ namespace Selnevel.elroVo.CommonUI.FaxSendDialog
                 byte[] targetBytes = Encoding.UTF8.GetBytes(i_targetString);
                 byte[] destinationBytes = encryptor.CreateEncryptor().TransformFinalBlock(targetBytes, 0, targetBytes.Length);
 
-                // 文字列をハッシュ化
+                // 暗号化データをハッシュ化
                 byte[] hashBytes = null;
                 using (System.Security.Cryptography.SHA1CryptoServiceProvider sha1 =
                     new System.Security.Cryptography.SHA1CryptoServiceProvider())
                 {
-                    hashBytes = sha1.ComputeHash(System.Text.Encoding.ASCII.GetBytes(i_targetString));
+                    hashBytes = sha1.ComputeHash(destinationBytes);
                 }
 
                 // 暗号化データとハッシュ化データをくっつける
