@@ -73,7 +73,7 @@ namespace Selnevel.elroVo.CommonUI.FaxSendDialog
                             + MethodBase.GetCurrentMethod().Name, "ListCount={0} SearchWordLength={1}", null != faxAddress ? faxAddress.Count : 0, this.m_searchWord.Length);
                 if (faxAddress != null)
                 {
-                    string[] searchStringList = this.m_searchWord.Split(' ');
+                    string[] searchStringList = this.m_searchWord.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                     int loopMaxCount = searchStringList.Length - 1;
                     foreach (CDtFaxAddress value in faxAddress)
                     {
