@@ -122,7 +122,8 @@ namespace Selnevel.elroVo.CommonUI.FaxSendDialog
 
                 // base.ShowDialog returns from Window.DialogResult, which this class never sets.
                 // The outcome is carried by the DialogResult property of this class.
-                dialogResult = base.ShowDialog();
+                base.ShowDialog();
+                dialogResult = this.DialogResult;
             }
             finally
             {
