@@ -71,9 +71,9 @@ namespace Selnevel.elroVo.CommonUI.FaxSendDialog
                 CDtDefines.Logger.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, null, null);
 
                 // base.ShowDialog works on Window.DialogResult, which this class never assigns.
-                // Callers learn whether OK was pressed from the DialogResult property after this
-                // returns.
-                dialogResult = base.ShowDialog();
+                // The value returned here is taken from the DialogResult property declared below.
+                base.ShowDialog();
+                dialogResult = this.DialogResult;
             }
             finally
             {
