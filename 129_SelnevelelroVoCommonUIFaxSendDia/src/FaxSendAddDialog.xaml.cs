@@ -166,7 +166,9 @@ public sealed partial class CDtFaxSendAddDialog : Window
 					// that the device mask does not allow leaves that default in place.
 					if (m_targetAddress.CommunicationMode != (Int16)DtCommunicationMode.Undefined)
 					{
-						if (m_targetAddress.CommunicationMode == (m_communicationMode & m_targetAddress.CommunicationMode))
+						if ((m_targetAddress.CommunicationMode >= 0)
+							&& (m_targetAddress.CommunicationMode < m_communicationModeComboBox.Items.Count)
+							&& (((ComboBoxItem)m_communicationModeComboBox.Items.GetItemAt(m_targetAddress.CommunicationMode)).Visibility == Visibility.Visible))
 						{
 							m_communicationModeComboBox.SelectedIndex = m_targetAddress.CommunicationMode;
 						}
