@@ -75,12 +75,12 @@ namespace Selnevel.elroVo.CommonUI.FaxSendDialog
             {
                 CDtDefines.Logger.LogFunctionStart(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, null);
 
-                dialogResult = base.ShowDialog();
+                base.ShowDialog();
+                dialogResult = this.DialogResult;
             }
             finally
             {
-                // Both values are logged because this property and the value returned by
-                // base.ShowDialog are held separately.
+                // Both this property and the value returned from this method are logged.
                 CDtDefines.Logger.LogCommand(false, this.ToString(), "DialogResult[{0}]", this.DialogResult);
                 CDtDefines.Logger.LogFunctionEnd(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, "dialogResult[{0}]", dialogResult);
             }
