@@ -95,7 +95,8 @@ namespace Selnevel.elroVo.CommonUI.FaxSendDialog
             {
                 CDtDefines.Logger.LogFunctionStart(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, null);
 
-                dialogResult = base.ShowDialog();
+                base.ShowDialog();
+                dialogResult = this.DialogResult;
             }
             finally
             {
