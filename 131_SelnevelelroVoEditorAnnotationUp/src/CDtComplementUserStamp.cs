@@ -557,7 +557,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
 
             //Box
             shapeChildNode = CloneElement(i_document, io_stampNode, STAMPANNOTATION_BOX_TAG);
-            shapeDataNode.AppendChild(shapeChildNode);
+            if (shapeChildNode != null) shapeDataNode.AppendChild(shapeChildNode);
 
             //Background
             //    <!--背景色-->
@@ -579,7 +579,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
                 bgXmlElement.Attributes[xmlUid].Value = attrValue;
             }
 
-            shapeDataNode.AppendChild(shapeChildNode);
+            if (shapeChildNode != null) shapeDataNode.AppendChild(shapeChildNode);
             return shapeDataNode;
         }
 
