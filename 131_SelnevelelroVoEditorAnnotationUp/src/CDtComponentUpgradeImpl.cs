@@ -755,7 +755,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
             if (hasNeutralEFile)
             {
                 esealDataDocument = this.loadXmlFile(bootFolderESealDataPath, attribute);
-                esealDataRoot = esealDataDocument.DocumentElement;
+                esealDataRoot = (esealDataDocument != null) ? esealDataDocument.DocumentElement : null;
             }
             // 読み込みファイルがhasNeutralEFile以外の場合は以下の条件を満たす場合は読み込みを実施して反映する
             else
@@ -768,7 +768,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
                     // The zh-SG copy becomes the base. zh-TW and then current-culture data
                     // override it by ESealID.
                     esealDataDocument = this.loadXmlFile(neutralZhsgFilePath, attribute);
-                    esealDataRoot = esealDataDocument.DocumentElement;
+                    esealDataRoot = (esealDataDocument != null) ? esealDataDocument.DocumentElement : null;
                 }
 
                 // 一つ前のバージョンの中立繁体フォルダからマージデータを作成
@@ -841,7 +841,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
             }
             attribute = UpgradeFileAttributes.EsealDataFile | UpgradeFileAttributes.NewVersionCurrentFolder;
             // 作成したデータを保存する
-            this.saveXmlDocument(esealDataDocument, this.m_newVersionNeutralFolderPath, s_esealDataFileName, attribute);
+            if (esealDataDocument != null)
+            {
+                this.saveXmlDocument(esealDataDocument, this.m_newVersionNeutralFolderPath, s_esealDataFileName, attribute);
+            }
 
             this.m_logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().Name);
         }
@@ -905,7 +908,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
             if (hasNeutralSFile)
             {
                 stampDataDocument = this.loadXmlFile(bootFolderStampDataPath, attribute);
-                stampDataRoot = stampDataDocument.DocumentElement;
+                stampDataRoot = (stampDataDocument != null) ? stampDataDocument.DocumentElement : null;
             }
             // 読み込みファイルがhasNeutralEFile以外の場合は以下の条件を満たす場合は読み込みを実施して反映する
             else
@@ -917,7 +920,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
                 if (hasNeutralZhsgSFile && !isSamePathZHSG)
                 {
                     stampDataDocument = this.loadXmlFile(neutralZhsgFilePath, attribute);
-                    stampDataRoot = stampDataDocument.DocumentElement;
+                    stampDataRoot = (stampDataDocument != null) ? stampDataDocument.DocumentElement : null;
                 }
 
                 // 一つ前のバージョンの中立繁体フォルダからマージデータを作成
@@ -987,10 +990,13 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
                 return;
             }
             // 印鑑登録内容の不足分を補完
-            this.complementStampAnnotationData(stampDataDocument, UpgradeFileAttributes.StampDataFile);
+            if (stampDataDocument != null)
+            {
+                this.complementStampAnnotationData(stampDataDocument, UpgradeFileAttributes.StampDataFile);
 
-            // 作成したデータを保存する
-            this.saveXmlDocument(stampDataDocument, this.m_newVersionNeutralFolderPath, s_stampDataFileName, attribute);
+                // 作成したデータを保存する
+                this.saveXmlDocument(stampDataDocument, this.m_newVersionNeutralFolderPath, s_stampDataFileName, attribute);
+            }
             this.m_logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().Name);
         }
 
@@ -1581,6 +1587,11 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
             try
             {
                 XmlDocument xmlDocument = this.loadXmlFile(i_previousNeutralDataPath, UpgradeFileAttributes.FavoriteAnnotationFile | UpgradeFileAttributes.PreviousVersionNeutralFolder);
+                if (xmlDocument == null)
+                {
+                    isSuccessful = false;
+                    return isSuccessful;
+                }
                 
                 XmlNamespaceManager xmlNameSpaceManager = new XmlNamespaceManager(xmlDocument.NameTable);
                 // The favorites file uses the XAML namespace, so every step of these paths needs
@@ -2093,8 +2104,13 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
                 return;
             }
 
-            foreach (XmlElement mergeSettingDataNode in mergeSettingDataRoot.ChildNodes)
+            foreach (XmlNode mergeChildNode in mergeSettingDataRoot.ChildNodes)
             {
+                XmlElement mergeSettingDataNode = mergeChildNode as XmlElement;
+                if (mergeSettingDataNode == null)
+                {
+                    continue;
+                }
                 // The child name is used as a relative XPath, so the first same-named child of the
                 // base root is matched. Base duplicates after the first are never updated.
                 XmlNode node = settingDataRoot.SelectSingleNode(mergeSettingDataNode.Name);
@@ -2223,8 +2239,13 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
 
             // This receives the base's AnnotationPalettes element as its root and compares palette
             // entries by child name.
-            foreach (XmlElement mergeNode in mergeSettingDataRoot.ChildNodes)
+            foreach (XmlNode mergeChildNode in mergeSettingDataRoot.ChildNodes)
             {
+                XmlElement mergeNode = mergeChildNode as XmlElement;
+                if (mergeNode == null)
+                {
+                    continue;
+                }
                 XmlNode node = settingDataRoot.SelectSingleNode(mergeNode.Name);
                 // A missing palette entry is added as the last child of the base palette.
                 if (node == null)
