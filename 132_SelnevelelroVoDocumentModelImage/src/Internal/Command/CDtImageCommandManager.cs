@@ -190,6 +190,14 @@ namespace Selnevel.elroVo.DocumentModel.ImageModel.Internal.Command
                 {
                     int startIdx = this.m_lastCommandIndex + 1;
                     int count = this.m_commandList.Count - startIdx;
+                    for (int i = startIdx; i < this.m_commandList.Count; i++)
+                    {
+                        CDtImageCommand discardCommand = this.m_commandList[i] as CDtImageCommand;
+                        if (discardCommand != null)
+                        {
+                            discardCommand.Remove();
+                        }
+                    }
                     this.m_commandList.RemoveRange(startIdx, count);
 
                 }

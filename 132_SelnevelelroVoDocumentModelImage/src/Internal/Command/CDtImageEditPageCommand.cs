@@ -20,6 +20,11 @@ namespace Selnevel.elroVo.DocumentModel.ImageModel.Internal.Command
         /// UNDO, REDO用の画像IDは、画像編集ごとに管理するため、実体を作成しておく
         /// </summary>
         private IDictionary<int, CDtUndoRedoImageID> m_cachedImageIdList = null;
+
+        /// <summary>
+        /// アンドゥ済み(ページにアンドゥ用の画像が表示中)かどうか
+        /// </summary>
+        private bool m_isUndone = false;
         #region 内部クラス
         /// <summary>
         /// UNDO, REDO用の画像IDをページ単位で管理する内部クラス。
@@ -190,6 +195,7 @@ namespace Selnevel.elroVo.DocumentModel.ImageModel.Internal.Command
                         changedIndexList.Add(cache.Key);
                     }
                 }
+                this.m_isUndone = true;
 
                 retVal = CreateChangeEventArgs(changedIndexList);
             }
@@ -223,6 +229,7 @@ namespace Selnevel.elroVo.DocumentModel.ImageModel.Internal.Command
                         changedIndexList.Add(cache.Key);
                     }
                 }
+                this.m_isUndone = false;
 
                 retVal = CreateChangeEventArgs(changedIndexList);
             }
@@ -244,8 +251,15 @@ namespace Selnevel.elroVo.DocumentModel.ImageModel.Internal.Command
 
                 foreach (KeyValuePair<int, CDtUndoRedoImageID> cache in this.m_cachedImageIdList)
                 {
+                    // After an undo the page shows the undo image, so only the redo image is
+                    // released.
+                    if (this.m_isUndone && cache.Value.RedoImageID != CDtUndoRedoImageID.NO_IMAGE_ID)
+                    {
+                        this.m_imagePageManager.DeleteImage(cache.Value.RedoImageID);
+                        cache.Value.RedoImageID = CDtUndoRedoImageID.NO_IMAGE_ID;
+                    }
                     // Resetting to NO_IMAGE_ID makes a second Remove delete nothing more.
-                    if (cache.Value.UndoImageID != CDtUndoRedoImageID.NO_IMAGE_ID)
+                    else if (!this.m_isUndone && cache.Value.UndoImageID != CDtUndoRedoImageID.NO_IMAGE_ID)
                     {
                         this.m_imagePageManager.DeleteImage(cache.Value.UndoImageID);
                         cache.Value.UndoImageID = CDtUndoRedoImageID.NO_IMAGE_ID;
