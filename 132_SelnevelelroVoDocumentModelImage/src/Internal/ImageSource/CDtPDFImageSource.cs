@@ -652,15 +652,9 @@ namespace Selnevel.elroVo.DocumentModel.ImageModel.Internal.ImageSource
                     throw new ArgumentException("PDFImageDataでサポートしていない形式のデータです", "i_imageSource");
             }
 
-            DtImageFormat conertImageFormat = DtImageFormat.Null;
-            if (imageFormat != i_currentPDFImageFormat)
-            {
-                // 形式が異なる場合は形式を変換する
-                conertImageFormat = i_currentPDFImageFormat;
-            }
             // The rotation angle is always passed to the converter, even when the format is
             // unchanged.
-            return convertImageFormat(i_imageSource, i_rotateAngle, conertImageFormat);
+            return convertImageFormat(i_imageSource, i_rotateAngle, i_currentPDFImageFormat);
         }
 
         /// <summary>
