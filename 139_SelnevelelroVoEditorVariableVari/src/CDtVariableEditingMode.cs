@@ -496,6 +496,10 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor
         /// </summary>
         private void endEditVariableLibrary()
         {
+            if (m_variableLib == null)
+            {
+                return;
+            }
             Action action =
                 () => 
                 {
@@ -799,10 +803,9 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor
             {
                 // The flag is set while the recovery runs, and the finally block clears it even if
                 // the clearing steps throw.
-                this.m_variableStatusViewModel.IsOnUnhandledException = true;
-
                 if (this.m_variableStatusViewModel != null)
                 {
+                    this.m_variableStatusViewModel.IsOnUnhandledException = true;
                     //バリアブル編集IFマネージャの持っているコンテキストをクリア
                     this.m_variableStatusViewModel.VariableEditIFManager.CancelUndoRedoBuffer();
                     //ライブラリ上に持っているコンテキストをクリア
@@ -818,7 +821,10 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor
             }
             finally
             {
-                this.m_variableStatusViewModel.IsOnUnhandledException = false;
+                if (this.m_variableStatusViewModel != null)
+                {
+                    this.m_variableStatusViewModel.IsOnUnhandledException = false;
+                }
             }
         }
 
