@@ -736,7 +736,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.Command
         private bool canShowDataCheckDialogCommandExecute()
         {
             // チェックダイアログ表示中は押せない
-            return !m_variableStatusViewModel.IsShowingFieldCheckDialog;
+            return m_variableStatusViewModel != null && !m_variableStatusViewModel.IsShowingFieldCheckDialog;
         }
 
         #endregion
