@@ -2836,6 +2836,11 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.Common
                             lastTmp = tmpInline.NextInline;
 
                             sourceParagraph.Inlines.Remove(tmpInline);
+                            if (tmpInline.Equals(endInline))
+                            {
+                                break;
+                            }
+
                             // endInline is removed here and the loop stops, so inlines after the
                             // selection stay in the paragraph.
                             if (lastTmp != null && lastTmp.Equals(endInline))
