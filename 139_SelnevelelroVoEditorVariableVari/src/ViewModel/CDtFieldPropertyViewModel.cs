@@ -389,11 +389,9 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
                     return;
                 }
 
-                // The field is assigned directly rather than through FieldName, so no FieldName
-                // change notification is raised here. NotifyAllPropertyChanged does not raise one
-                // either, so a bound name box keeps its old text until something else refreshes
-                // it.
-                this.m_fieldName = i_uiFieldVM.FieldName;
+                // The name is assigned through FieldName, so a changed name raises the FieldName
+                // change notification here and a bound name box shows the new text.
+                this.FieldName = i_uiFieldVM.FieldName;
 
                 this.m_fieldPropertyDecorationViewModel.SetFieldPropertyDecorationVMProperty(i_uiFieldVM.FieldPropertyDecorationViewModel);
 
