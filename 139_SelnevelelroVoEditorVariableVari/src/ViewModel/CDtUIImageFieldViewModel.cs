@@ -545,7 +545,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
                 //基本は任意タイミングで表示可能
                 if (i_isMsgBox == true && !String.IsNullOrEmpty(mgid) && mgid != "MG_VRE_0026" && !String.IsNullOrEmpty(message))
                 {
-                    CDtVariableEditorDefines.Logger.LogError("ErrorMGID={1}", mgid);
+                    CDtVariableEditorDefines.Logger.LogError("ErrorMGID={0}", mgid);
                     CDtShowMessageBox.ShowMessageBox(mgid, message);
                 }
 
