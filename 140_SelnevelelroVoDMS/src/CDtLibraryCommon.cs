@@ -596,9 +596,9 @@ namespace Selnevel.elroVo.DMS {
                         LogComment("Drilldown Search hit."+"["+item.FileLeafName+"]"+"["+item.Location+"]");
                         return false;
                     }
-                    // ドリルダウン検索なら、フォルダを含むすべての項目を取得
-                    // If it is drill-down search, acquire all items including a folder
-                    else if(i_drilldown){
+                    // ドリルダウン検索なら、配下のフォルダを取得
+                    // If it is drill-down search, acquire the folders beneath
+                    else if(i_drilldown && item is CDtFolderItem){
                         // Only drill-down mode queues children for descent. Otherwise just the
                         // direct children of the first folder are checked.
                         listFolder.Add((CDtFolderItem)item);
