@@ -253,8 +253,7 @@ namespace Selnevel.elroVo.Binder.Preview
             int hashCode = 0;
             try
             {
-                hashCode = base.GetHashCode()
-                         ^ AdornerItems.GetHashCode()
+                hashCode = AdornerItems.Count
                          ^ OriginalDrawingArea.GetHashCode()
                          ^ DrawingArea.GetHashCode()
                          ^ OriginalClippingArea.GetHashCode()
