@@ -173,8 +173,7 @@ namespace Selnevel.elroVo.Binder.Preview
             int hashCode = 0;
             try
             {
-                hashCode = base.GetHashCode()
-                         ^ Kind.GetHashCode()
+                hashCode = Kind.GetHashCode()
                          ^ OriginalItemArea.GetHashCode()
                          ^ ItemArea.GetHashCode()
                          ^ Opacity.GetHashCode();
