@@ -288,11 +288,10 @@ namespace Selnevel.elroVo.Binder.Preview
       try
       {
         hashCode = base.GetHashCode() ^
-          this.Points.GetHashCode() ^
-          this.OriginalPoints.GetHashCode() ^
-          (this.LinePattern == null ? 0 : this.LinePattern.GetHashCode()) ^
+          this.Points.Aggregate(0, (h, p) => (h * 31) ^ p.GetHashCode()) ^
+          this.OriginalPoints.Aggregate(17, (h, p) => (h * 31) ^ p.GetHashCode()) ^
+          (this.LinePattern == null ? 0 : this.LinePattern.Aggregate(0, (h, d) => (h * 31) ^ d.GetHashCode())) ^
           this.LineThickness.GetHashCode() ^
-          this.OriginalLineThickness.GetHashCode() ^
           this.LineColor.GetHashCode();
       }
       catch (Exception e)
