@@ -131,12 +131,11 @@ namespace Selnevel.elroVo.Binder.Preview
                     CDtPrepress prepress = i_prepressList[prepressIndex];
                     switch (prepress.PrintStyle)
                     {
-                        // The first booklet image is the front cover and uses one page; every
-                        // later step here moves two pages.
+                        // A cover image uses one page; a spread moves two pages.
                         case DtPrintStyle.Booklet:
-                            if (checkedCount == 1)
+                            if (!DtImageType.BookletOpen.Equals(getImageType(checkedCount - 1, targetCount, i_prepressList, prepressIndex, i_printSettings, true, i_prepressAnalyzer)))
                             {
-                                // 初回は表紙のため、+1
+                                // 表紙のため、+1
                                 layoutedPageId++;
                             }
                             else
