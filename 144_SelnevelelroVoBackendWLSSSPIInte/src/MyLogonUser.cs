@@ -93,7 +93,11 @@ namespace Selnevel.elroVo.Backend.WLS.SSPIInterface
             if (_hToken != IntPtr.Zero)
             {
                 // Reverts the thread to its own identity before the token handles are closed.
-                _impersonationContext.Undo();
+                if (_impersonationContext != null)
+                {
+                    _impersonationContext.Undo();
+                    _impersonationContext = null;
+                }
 
                 CloseHandle(_hToken);
 
