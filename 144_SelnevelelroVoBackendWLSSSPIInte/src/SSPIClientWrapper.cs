@@ -42,8 +42,8 @@ namespace Selnevel.elroVo.Backend.WLS.SSPIInterface
         private const uint SEC_E_WRONG_PRINCIPAL = 0x8009032A;
 
         /// <summary>
-        /// Statuses treated as handshake failure. Any other status, including the continue-needed
-        /// codes, is taken as progress by createClientProcNTLM. A new list is built on every read.
+        /// Statuses treated as handshake failure. createClientProcNTLM takes only non-negative
+        /// statuses, including the continue-needed codes, as progress. A new list is built on every read.
         /// </summary>
         private List<uint> SEC_E_TABLE
         {
@@ -497,9 +497,9 @@ namespace Selnevel.elroVo.Backend.WLS.SSPIInterface
         public byte[] Authenticate(byte[] i_inBuff)
         {
             byte[] outBuff = null;
-            // Scratch buffer of 2048 bytes that receives the output token before it is copied into
-            // a managed array.
-            IntPtr intBuff = HeapAlloc(GetProcessHeap(), HEAP_ZERO_MEMORY, 2048);
+            // Scratch buffer of at least 2048 bytes and at least the package maximum token size
+            // that receives the output token before it is copied into a managed array.
+            IntPtr intBuff = HeapAlloc(GetProcessHeap(), HEAP_ZERO_MEMORY, Math.Max(2048, SPI.cbMaxToken));
 
             try
             {
@@ -521,7 +521,7 @@ namespace Selnevel.elroVo.Backend.WLS.SSPIInterface
 
                 traceNtlmData(nameof(Authenticate) + "()");
 
-                // outBuffSize stays 0 when the step returned a listed error or produced an empty
+                // outBuffSize stays 0 when the step returned an error or produced an empty
                 // token.
                 if (outBuffSize > 0)
                 {
@@ -538,7 +538,7 @@ namespace Selnevel.elroVo.Backend.WLS.SSPIInterface
             }
             finally
             {
-                HeapFree(GetProcessHeap(), HEAP_NO_SERIALIZE, intBuff);
+                HeapFree(GetProcessHeap(), 0, intBuff);
                 intBuff = IntPtr.Zero;
             }
 
@@ -547,7 +547,7 @@ namespace Selnevel.elroVo.Backend.WLS.SSPIInterface
 
         /// <summary>
         /// Builds the buffer descriptors in process-heap memory and calls
-        /// InitializeSecurityContext. On any status not listed in SEC_E_TABLE, it copies the output
+        /// InitializeSecurityContext. On any non-negative status, it copies the output
         /// token into outBuff and sets outBuffSize. Returns the raw SSPI status.
         /// </summary>
         private int createClientProcNTLM(
@@ -665,7 +665,7 @@ namespace Selnevel.elroVo.Backend.WLS.SSPIInterface
                 // The token is read back through the descriptor, because SSPI updated cbBuffer in
                 // unmanaged memory and not in outSecBuffer. Marking the context as existing
                 // switches later calls to the continuation path.
-                if (SEC_E_TABLE.Contains((uint)retVal) == false)
+                if (retVal >= 0 && SEC_E_TABLE.Contains((uint)retVal) == false)
                 {
                     ntlmData.m_haveContext = true;
                     SecBuffer outBuffer = (SecBuffer)Marshal.PtrToStructure(
@@ -685,25 +685,25 @@ namespace Selnevel.elroVo.Backend.WLS.SSPIInterface
                 // and are skipped.
                 if (outSecBuffer.pvBuffer != IntPtr.Zero)
                 {
-                    HeapFree(GetProcessHeap(), HEAP_NO_SERIALIZE, outSecBuffer.pvBuffer);
+                    HeapFree(GetProcessHeap(), 0, outSecBuffer.pvBuffer);
                     outSecBuffer.pvBuffer = IntPtr.Zero;
                 }
 
                 if (outSecBufferDesc.pBuffers != IntPtr.Zero)
                 {
-                    HeapFree(GetProcessHeap(), HEAP_NO_SERIALIZE, outSecBufferDesc.pBuffers);
+                    HeapFree(GetProcessHeap(), 0, outSecBufferDesc.pBuffers);
                     outSecBufferDesc.pBuffers = IntPtr.Zero;
                 }
 
                 if (inSecBuffer.pvBuffer != IntPtr.Zero)
                 {
-                    HeapFree(GetProcessHeap(), HEAP_NO_SERIALIZE, inSecBuffer.pvBuffer);
+                    HeapFree(GetProcessHeap(), 0, inSecBuffer.pvBuffer);
                     inSecBuffer.pvBuffer = IntPtr.Zero;
                 }
 
                 if (inSecBufferDesc.pBuffers != IntPtr.Zero)
                 {
-                    HeapFree(GetProcessHeap(), HEAP_NO_SERIALIZE, inSecBufferDesc.pBuffers);
+                    HeapFree(GetProcessHeap(), 0, inSecBufferDesc.pBuffers);
                     inSecBufferDesc.pBuffers = IntPtr.Zero;
                 }
             }
