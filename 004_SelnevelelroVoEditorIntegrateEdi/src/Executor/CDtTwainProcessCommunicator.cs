@@ -339,6 +339,10 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                 // The pipe server must exist before the helper starts, so the helper can connect
                 // as soon as it runs. WaitForConnection then blocks this thread until it does,
                 // with no timeout.
+                if( this.m_pipeServer != null )
+                {
+                    this.m_pipeServer.Dispose();
+                }
                 this.m_pipeServer         = new NamedPipeServerStream(pipeName);
                 this.m_process            = Process.Start(proSInfo);
                 this.m_pipeServer.WaitForConnection();
