@@ -77,9 +77,7 @@ namespace Selnevel.elroVo.CustomAction.Wrap
         /// </summary>
         protected void writeFunctionStart()
         {
-            // The caller's method name is passed as the format text, so it appears in the message
-            // body.
-            this.writeFunctionStart(logMethodName, "");
+            logger.LogFunctionStart(logMethodName, "", new object[0]);
         }
 
         /// <summary>
@@ -97,7 +95,7 @@ namespace Selnevel.elroVo.CustomAction.Wrap
         /// </summary>
         protected void writeFunctionEnd()
         {
-            this.writeFunctionEnd(logMethodName, "");
+            logger.LogFunctionEnd(logMethodName, "", new object[0]);
         }
 
         /// <summary>
