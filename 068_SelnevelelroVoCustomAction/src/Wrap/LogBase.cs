@@ -41,7 +41,7 @@ namespace Selnevel.elroVo.CustomAction.Wrap
 
 		protected void writeFunctionStart()
 		{
-			writeFunctionStart(logMethodName, "");
+			logger.LogFunctionStart(logMethodName, "", new object[0]);
 		}
 
         protected void writeFunctionStart(string i_format, params Object[] i_args)
@@ -51,7 +51,7 @@ namespace Selnevel.elroVo.CustomAction.Wrap
 
 		protected void writeFunctionEnd()
 		{
-			writeFunctionEnd(logMethodName, "");
+			logger.LogFunctionEnd(logMethodName, "", new object[0]);
 		}
 
         protected void writeFunctionEnd(string i_format, params Object[] i_args)
