@@ -588,7 +588,8 @@ namespace Selnevel.elroVo.DMS
                 // Shares lacking Path, Name or Type are skipped.
                 if (share.Properties["Path"].Value != null && share.Properties["Name"].Value != null && share.Properties["Type"].Value != null)
                 {
-                    string sharepath = share.Properties["Path"].Value.ToString();
+                    // A shared drive root such as "D:\" is trimmed to "D:", so one separator is added below.
+                    string sharepath = share.Properties["Path"].Value.ToString().TrimEnd(Path.DirectorySeparatorChar);
                     string shareName = share.Properties["Name"].Value.ToString();
                     string shareType = share.Properties["Type"].Value.ToString();
                     // Shares whose Type is CINTYPE_1 are never used for translation.
