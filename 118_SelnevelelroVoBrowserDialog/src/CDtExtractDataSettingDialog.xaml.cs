@@ -576,9 +576,9 @@ namespace Selnevel.elroVo.Browser.Dialog
                 {
                     // 関数開始ログ出力
                     CDtDefines.Logger.LogLocalFunctionStart(this.GetType().Name + "." + Selnevel.iW.Common.Library.Log.CIwLogger.GetMethodName(), null);
-                    // RunWorkerCompletedEventArgs.Result rethrows if the worker failed or was
-                    // cancelled. The finally block still restores the cursor and the button.
-                    Common.CDtResultData resultData = i_e.Result as Common.CDtResultData;
+                    // A worker that failed gives no result, as Result would rethrow its error; the
+                    // dialog then resets as for a null result.
+                    Common.CDtResultData resultData = i_e.Error == null ? i_e.Result as Common.CDtResultData : null;
 
                     // 処理が正常に終了した場合、選択されたキャビネットのプロパティを取得し最新化する
                     if (resultData != null && resultData.Result == Common.DtResultType.Success)
