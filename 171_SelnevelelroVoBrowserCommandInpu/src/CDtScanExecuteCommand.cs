@@ -798,9 +798,9 @@ namespace Selnevel.elroVo.Browser.Command.Input
         {
             try
             {
-              // At end of stream ReadLine returns null. The read errors below become an empty
-              // string instead, which the receive loop passes over rather than treating as a
-              // closed pipe.
+              // At end of stream ReadLine returns null, and an I/O error returns null too, so the
+              // receive loop treats both as a closed pipe. An out-of-memory error becomes an empty
+              // string, which the loop passes over.
               return i_communicator.GetPipeStreamReader().ReadLine();
               
             }
@@ -809,7 +809,7 @@ namespace Selnevel.elroVo.Browser.Command.Input
                 CDtDefines.Logger.LogErrorException(ex);
 
                 //MainProcessでNUL受信時は終了
-                return "";
+                return null;
             }
             catch (OutOfMemoryException ex)
             {
