@@ -156,12 +156,14 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
             string receiveMessage = string.Empty;
             try
             {
-                // Any exception yields an empty string. Only end of stream gives null.
+                // End of stream and any exception give null, which the receive loop treats as a
+                // disconnect.
                 receiveMessage = i_communicator.GetPipeStreamReader().ReadLine();
             }
             catch (Exception ex)
             {
                 CDtDefines.Logger.LogErrorException(ex);
+                receiveMessage = null;
             }
             
             return receiveMessage;
