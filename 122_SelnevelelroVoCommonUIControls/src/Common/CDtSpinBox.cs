@@ -981,6 +981,7 @@ namespace Selnevel.elroVo.CommonUI.Controls.Common
                 if (keyBinding.Command.CanExecute(keyBinding.CommandParameter))
                 {
                     keyBinding.Command.Execute(keyBinding.CommandParameter);
+                    e.Handled = true;
                 }
                 base.OnPreviewKeyDown(e);
                 return;
@@ -1579,16 +1580,18 @@ namespace Selnevel.elroVo.CommonUI.Controls.Common
         private bool TextUpdated(string i_newText, bool i_textBoxUpdated, bool i_fixValue)
         {
             bool isParseSuccess = false;
+            bool ownsUpdatingText = false;
             try
             {
                 CDtDefines.Logger.LogLocalFunctionStart(GetType().Name + "." + MethodBase.GetCurrentMethod().Name, "i_newText: {0}, i_textBoxUpdated: {1}, i_fixValue: {2}", i_newText, i_textBoxUpdated, i_fixValue);
 
                 // This is a reentrancy guard. Setting Text or Value below re-enters this method
                 // through the change callbacks, and those nested calls do nothing while the flag
-                // is set. The finally block always clears it.
+                // is set. The finally block clears it only in the call that set it.
                 if (!this.m_updatingText)
                 {
                     this.m_updatingText = true;
+                    ownsUpdatingText = true;
 
                     // Abort any previously pending TextBox updates.
                     if (this.m_updateTextBoxOperation != null)
@@ -1728,7 +1731,10 @@ namespace Selnevel.elroVo.CommonUI.Controls.Common
             }
             finally
             {
-                m_updatingText = false;
+                if (ownsUpdatingText)
+                {
+                    m_updatingText = false;
+                }
                 CDtDefines.Logger.LogLocalFunctionEnd(GetType().Name + "." + MethodBase.GetCurrentMethod().Name);
             }
         }
