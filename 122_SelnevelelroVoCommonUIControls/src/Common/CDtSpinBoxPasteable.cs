@@ -1169,7 +1169,7 @@ namespace Selnevel.elroVo.CommonUI.Controls.Common
     }
 
     /// <summary>
-    /// Steps from the value currently shown, clamped to Minimum..Maximum and snapped when enabled.
+    /// Steps from the value currently shown, snapped when enabled and clamped to Minimum..Maximum.
     /// A zero direction does nothing.
     /// </summary>
     private void ChangeToNextValue(double i_direction)
@@ -1178,7 +1178,7 @@ namespace Selnevel.elroVo.CommonUI.Controls.Common
       {
         double originalValue = Value;
         double startValue = getChangeStartValue();
-        double num4 = SnapToMultipleValue(Math.Max(Minimum, Math.Min(Maximum, startValue + i_direction)));
+        double num4 = Math.Max(Minimum, Math.Min(Maximum, SnapToMultipleValue(startValue + i_direction)));
         bool increasing = i_direction > 0.0;
         // Clamping and snapping may leave the value where it started while there is still room in
         // that direction. In that case, step to the neighbouring SmallChange grid point counted
@@ -1318,7 +1318,7 @@ namespace Selnevel.elroVo.CommonUI.Controls.Common
           }
 
           // 変更がない場合は処理を抜ける
-          if (i_fixValue && string.Equals(i_newText, Text))
+          if (i_fixValue && (i_textBoxUpdated || m_isSettingPropertyFromInternal) && string.Equals(i_newText, Text))
           {
             return false;
           }
