@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
 using Selnevel.elroVo.Common.Data;
@@ -35,6 +36,14 @@ namespace Selnevel.elroVo.Tests
             pairs.Clear();
             Assert.False(CDtCopyMoveCheckCommon.CheckSameExtensionProperties(DtPropertyOwner.FILE, source, dest, pairs, new List<CDtItemProperty>(), false));
             Assert.Empty(pairs);
+        }
+
+        [Fact]
+        public void AFolderInsideAnEarlierSelectedFolderIsCopiedOnlyWithIt()
+        {
+            // "/a/c" lies inside "/a"; the unrelated "/b" stored after "/a" must not bring it back.
+            var items = new List<CDtCopyItemData> { new CDtCopyItemData("/a", DtFileType.Folder), new CDtCopyItemData("/b", DtFileType.Folder), new CDtCopyItemData("/a/c", DtFileType.Folder) };
+            Assert.Equal(new[] { "/a", "/b" }, CDtCopyMoveCommon.MergeCopyMoveData(items).Select(i => i.FilePath));
         }
 
         [Fact]

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Selnevel.elroVo.CommonUI.FaxSendDialog;
 using Xunit;
 
@@ -62,6 +64,34 @@ namespace Selnevel.elroVo.Tests
         public void AnIconWithoutSavedRecipientsReadsAnEmptyList()
         {
             Assert.Empty(CDtFaxAddressFile.ReadFile(Path.Combine(m_folder, "missing.xml")));
+        }
+
+        [Fact]
+        public void ASearchWordEndingInASpaceStillFindsTheAddress()
+        {
+            CDtFaxAddress office = new CDtFaxAddress { FaxSendToName = "Head office", FaxNumber = "03-1234-5678" };
+            Type workerType = typeof(CDtFaxAddress).Assembly.GetType("Selnevel.elroVo.CommonUI.FaxSendDialog.CDtFaxAddressSearchWorker");
+            BackgroundWorker worker = (BackgroundWorker)Activator.CreateInstance(workerType, new object[] { false });
+            workerType.GetProperty("SearchWord", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(worker, "head ");
+            DoWorkEventArgs args = new DoWorkEventArgs(new List<CDtFaxAddress> { office });
+
+            typeof(BackgroundWorker).GetMethod("OnDoWork", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(worker, new object[] { args });
+
+            object hits = args.Result.GetType().GetProperty("DetailData", BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(args.Result);
+            Assert.Same(office, Assert.Single((IList<CDtFaxAddress>)hits));
+        }
+
+        [Fact]
+        public void ACopiedRecipientKeepsItsShortNameAccessCodeSourceAndUriFlag()
+        {
+            CDtFaxAddress address = new CDtFaxAddress { FaxSendToName = "Head office", ShortName = "HQ", AccessCode = "1234", SourcePath = "book.abk", IsUri = true };
+
+            CDtFaxAddress copy = (CDtFaxAddress)address.Clone();
+
+            Assert.Equal("HQ(Head office)", copy.DisplaySendToName);
+            Assert.Equal("1234", copy.AccessCode);
+            Assert.Equal("book.abk", copy.SourcePath);
+            Assert.True(copy.IsUri);
         }
     }
 }

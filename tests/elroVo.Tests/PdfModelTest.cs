@@ -68,5 +68,69 @@ namespace Selnevel.elroVo.Tests
                 File.Delete(path);
             }
         }
+
+        /// <summary>
+        /// A signature's certificate file, as the engine writes it for a PKCS7 signature (the signer's DER
+        /// certificate), fills the signature data's certificate collection.
+        /// </summary>
+        [Fact]
+        public void PKCS7CertificateFileFillsTheSignatureCertificates()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "PdfModelTest_" + Guid.NewGuid().ToString("N") + ".cer");
+            File.WriteAllBytes(path, Convert.FromBase64String(SIGNER_CERTIFICATE));
+            try
+            {
+                CDtSignatureData signature = new CDtSignatureData();
+                signature.SetPKCS7Data(path);
+
+                Assert.Equal(1, signature.X509Certificate2Collection.Count);
+                Assert.Equal("CN=Test Signer", signature.X509Certificate2Collection[0].Subject);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        /// <summary>
+        /// Turning a page's text cache right and back left moves every text object's characters, also those after
+        /// an object without characters, and brings each corner back to where it was.
+        /// </summary>
+        [Fact]
+        public void TextCacheTurnedRightAndBackKeepsEveryCharacterInStep()
+        {
+            CDtManuscriptTextCache cache = new CDtManuscriptTextCache();
+            cache.PageWidth = 600;
+            cache.PageHeight = 800;
+            cache.PageAngle = 0;
+            cache.AddManuscriptCharList(new CDtManuscriptCharInfoList());
+            CDtManuscriptCharInfoList chars = new CDtManuscriptCharInfoList();
+            chars.Alloc(1);
+            CDtCharInfo character = new CDtCharInfo();
+            character.Quad = new CDtQuad();
+            character.Quad.SetQuad(100, 50, 140, 50, 140, 70, 100, 70);
+            chars.SetCharAreaInfo(0, character);
+            cache.AddManuscriptCharList(chars);
+
+            cache.SetPageRotate(90);
+            Assert.Equal(new System.Windows.Point(750, 100), character.Quad.LeftTop);
+
+            cache.SetPageRotate(0);
+            Assert.Equal(new System.Windows.Point(100, 50), character.Quad.LeftTop);
+            Assert.Equal(new System.Windows.Point(140, 50), character.Quad.RightTop);
+            Assert.Equal(new System.Windows.Point(140, 70), character.Quad.RightBottom);
+            Assert.Equal(new System.Windows.Point(100, 70), character.Quad.LeftBottom);
+        }
+
+        /// <summary>A self-signed certificate (CN=Test Signer), DER encoded.</summary>
+        private const string SIGNER_CERTIFICATE =
+            "MIICCjCCAXOgAwIBAgIUP4ZAubUoFV3VJl1FCYVKrn11ZHcwDQYJKoZIhvcNAQELBQAwFjEUMBIGA1UEAwwLVGVzdCBTaWduZXIw"
+            + "IBcNMjYxMjE0MjA0MDQyWhgPMjEyNjExMjAyMDQwNDJaMBYxFDASBgNVBAMMC1Rlc3QgU2lnbmVyMIGfMA0GCSqGSIb3DQEBAQUA"
+            + "A4GNADCBiQKBgQDk28lx0IQ+Oc1BpHLs6FL1Dbd2a7yGSNjSg2Bk/gDB9+4/97ltA41FKQ04y6SiSVYTNLqbxc9/Ed6rttBegTas"
+            + "LUI691KtYGG7z2+wYnxPhdM4M26JLu10kS/CtBMa2K4MOfVqUNVI9WNnch7/3W4oeFRih3wbgXk+EJUcaiOc9QIDAQABo1MwUTAd"
+            + "BgNVHQ4EFgQURu2vLJQaqFHJ0ayzQG8ruRWs7QkwHwYDVR0jBBgwFoAURu2vLJQaqFHJ0ayzQG8ruRWs7QkwDwYDVR0TAQH/BAUw"
+            + "AwEB/zANBgkqhkiG9w0BAQsFAAOBgQDTz4sl4W8lejtKBD5WlqJBQgDRCu1NUcciNoXgrk19hZVaWYODW89Ubts5zIbERqzsfGMG"
+            + "rPHwmaATnGNBct28HC3osJDyU3FnoVGF45NaljRKk6r0zHRCy+LOszCDNbNbAEhEzld2K36ZnM6ljWifvYS2CD1UmQkF1BukC4qm"
+            + "WQ==";
     }
 }

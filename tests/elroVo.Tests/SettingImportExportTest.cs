@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Xml;
+using Selnevel.elroVo.Common.Configuration.Import;
 using Selnevel.elroVo.Common.SettingImportExportLib.Common;
 using Xunit;
 
@@ -71,6 +73,24 @@ namespace Selnevel.elroVo.Tests
 
             Assert.Equal("3.0", version);
             Assert.Equal("Print,EditProperty", functionNames(outputBar));
+        }
+
+        [Fact]
+        public void ImportTurnsTheSpecialFolderTokenOfAWorkingFolderBackIntoItsPath()
+        {
+            string listPath = Path.Combine(m_folder, "WorkingFolderHFList.xml");
+            File.WriteAllText(listPath, "<WorkingFolderHFList><UniFlowHF sourcePath=\"&lt;" + Path.DirectorySeparatorChar + "Personal&gt;" + Path.DirectorySeparatorChar + "Scan\" destPath=\"\" /></WorkingFolderHFList>");
+            Type managerType = typeof(CDtCompatibleUtility).Assembly.GetType("Selnevel.elroVo.Common.SettingImportExportLib.Common.CDtReplaceSettingManager");
+            object info = Activator.CreateInstance(typeof(CDtCompatibleUtility).Assembly.GetType("Selnevel.elroVo.Common.SettingImportExportLib.Common.CDtReplaceSettingInfo"),
+                "WorkingFolderHFList.xml", "UniFlowHF", DtReplaceKind.Others);
+            object manager = managerType.GetProperty("Instance").GetValue(null);
+
+            managerType.GetMethod("ReWriteSettingFile").Invoke(manager, new object[] { listPath, m_folder, info, true, DtImportMode.None });
+
+            XmlDocument imported = new XmlDocument();
+            imported.Load(listPath);
+            Assert.Equal(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Scan"),
+                ((XmlElement)imported.DocumentElement.FirstChild).GetAttribute("sourcePath"));
         }
     }
 }
