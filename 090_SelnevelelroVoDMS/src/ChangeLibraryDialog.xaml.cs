@@ -263,8 +263,7 @@ namespace Selnevel.elroVo.DMS
                         }
 
                         //Delete Library
-                        CDtLibraryAccessInfo deleteLibraryAccessInfo = addLibraryAccessInfo;
-                        this.AccessInfo.Delete(deleteLibraryAccessInfo);
+                        this.AccessInfo.Delete(addLibraryAccessInfo);
                     }
                 }
 
