@@ -338,14 +338,13 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl.AnnotationSettings
                 case AnnotationPropertyType.Bold:
                 case AnnotationPropertyType.Underline:
                 case AnnotationPropertyType.Italic:
-                    CDtTextPropertySettings textProperty = this.BlockSettingList.Count > 0 ? this.BlockSettingList[0].TextProperty : null;
-
                     // With one block, its settings are used whether or not it is marked for use.
                     // With several, the last block whose IsUse is true and that has text settings
                     // wins. For IsUse true, false, true the third block answers, and if none
                     // qualifies the result is null.
                     if (BlockSettingList.Count == 1)
                     {
+                        CDtTextPropertySettings textProperty = this.BlockSettingList[0].TextProperty;
                         result = textProperty != null ? textProperty.GetPropertyValue(i_property) : null;
                     }
                     else
