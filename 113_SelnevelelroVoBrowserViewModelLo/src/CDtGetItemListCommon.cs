@@ -710,7 +710,6 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 				isLastItemName = convertToSiteAndLibraryItem(
 						itemList,
 						siteAndLibraryItemCollection,
-						i_navigationTreeItem,
 						i_site,
 						i_thumbnailsRequest,
 						totalMaxCount,
@@ -2074,19 +2073,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 		private static bool convertToSiteAndLibraryItem(
 			IList<CDtItem> i_itemList,
 			Collection<IDtViewItemInfo> io_siteAndLibraryItemCollection,
-			CDtTreeItemViewModel i_parentTreeItem,
 			CDtSite i_site,
 			CDtThumbnailsRequest i_thumbnailsRequest,
 			int i_totalMaxCount,
 			CDtCabinetBusinessWorkerBase i_worker)
 		{
 			bool isLastItemName = true;
-
-			IList<IDtViewItemInfo> subSiteLibraryInfos = new Collection<IDtViewItemInfo>();
-			foreach (IDtViewItemInfo itemInfo in i_parentTreeItem.CacheItems.SubSiteLibraryInfos)
-			{
-				subSiteLibraryInfos.Add(itemInfo);
-			}
 
 			foreach (CDtItem item in i_itemList)
 			{
