@@ -26,7 +26,6 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon {
         double m_zoomRate      = System.Double.MinValue;
         Point  m_drawOffset    = new System.Windows.Point(0, 0);
         Int32  m_pageID        = System.Int32.MinValue;
-        bool   m_isAnnotationExist = false;
         private bool m_NomoreAnnotation = false;
 
         public CDtAbstractAnnotationInfo CurrentPieceInfoData {get; private set;}
@@ -169,16 +168,13 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon {
             if(this.m_annotationEnumerator.MoveNext()) {
                 //次の注釈を取得
                 Grid annotation = this.m_annotationEnumerator.Current as Grid;
-                this.m_isAnnotationExist = annotation.Name.Contains(AnnotationGridNames.Rotate_Grid.ToString());
-                if(this.m_isAnnotationExist) {
+                if(annotation.Name.Contains(AnnotationGridNames.Rotate_Grid.ToString())) {
                     // 電子印は処理しない
                     if(AnnotationTypes.ESeal == (AnnotationTypes)(CDtXamlExtend.ReadAttribute(annotation, ExtendAttributes.Type))) {
-                        this.m_isAnnotationExist = false;
                         return;
                     }
 
                     if(Visibility.Collapsed == annotation.Visibility) {
-                        this.m_isAnnotationExist = false;
                         return;
                     }
                     
