@@ -23,35 +23,11 @@ namespace Selnevel.elroVo.Backend.WLS.SSPIInterface
         /// </summary>
         private static readonly int HEAP_ZERO_MEMORY = 0x00000008;
         private static readonly int SECBUFFER_TOKEN = 2;
-        private static readonly int HEAP_NO_SERIALIZE = 0x00000001;
 
         /// <summary>
         /// SSPI reports success as 0.
         /// </summary>
         private static readonly int RESULT_OK = 0;
-
-        private const uint SEC_E_INSUFFICIENT_MEMORY = 0x80090300;
-        private const uint SEC_E_INVALID_HANDLE = 0x80090301;
-        private const uint SEC_E_UNSUPPORTED_FUNCTION = 0x80090302;
-        private const uint SEC_E_TARGET_UNKNOWN = 0x80090303;
-        private const uint SEC_E_INTERNAL_ERROR = 0x80090304;
-        private const uint SEC_E_INVALID_TOKEN = 0x80090308;
-        private const uint SEC_E_LOGON_DENIED = 0x8009030C;
-        private const uint SEC_E_NO_CREDENTIALS = 0x8009030E;
-        private const uint SEC_E_NO_AUTHENTICATING_AUTHORITY = 0x80090311;
-        private const uint SEC_E_WRONG_PRINCIPAL = 0x8009032A;
-
-        /// <summary>
-        /// Statuses treated as handshake failure. createClientProcNTLM takes only non-negative
-        /// statuses, including the continue-needed codes, as progress. A new list is built on every read.
-        /// </summary>
-        private List<uint> SEC_E_TABLE
-        {
-            get {
-                return new List<uint>{SEC_E_INSUFFICIENT_MEMORY, SEC_E_INVALID_HANDLE, SEC_E_UNSUPPORTED_FUNCTION, SEC_E_TARGET_UNKNOWN, SEC_E_INTERNAL_ERROR,
-                    SEC_E_INVALID_TOKEN, SEC_E_LOGON_DENIED, SEC_E_NO_CREDENTIALS, SEC_E_NO_AUTHENTICATING_AUTHORITY, SEC_E_WRONG_PRINCIPAL};
-            }
-            }
 
         
 
@@ -665,7 +641,7 @@ namespace Selnevel.elroVo.Backend.WLS.SSPIInterface
                 // The token is read back through the descriptor, because SSPI updated cbBuffer in
                 // unmanaged memory and not in outSecBuffer. Marking the context as existing
                 // switches later calls to the continuation path.
-                if (retVal >= 0 && SEC_E_TABLE.Contains((uint)retVal) == false)
+                if (retVal >= 0)
                 {
                     ntlmData.m_haveContext = true;
                     SecBuffer outBuffer = (SecBuffer)Marshal.PtrToStructure(
