@@ -390,13 +390,14 @@ namespace Selnevel.elroVo.CommonUI.Controls.Ribbon
         DependencyObject retObject = null;
 
         // If LINQ to XML used, it has to search in 3 steps.
-        i_ribbonTabLst.SelectMany(tab => tab.Items.Cast<RibbonGroup>(), (tab, eachRibbonGroup) => new { tab, eachRibbonGroup }).Select(a => a.eachRibbonGroup).ToList().ForEach(eachRibbonGroup =>
+        foreach (RibbonGroup eachRibbonGroup in i_ribbonTabLst.SelectMany(tab => tab.Items.Cast<RibbonGroup>()))
         {
-          if (retObject == null)
+          retObject = GetRibbonControlFromQatID(i_ribbonTabLst, qatID, eachRibbonGroup);
+          if (retObject != null)
           {
-            retObject = GetRibbonControlFromQatID(i_ribbonTabLst, qatID, eachRibbonGroup);
+            break;
           }
-        });
+        }
 
         return retObject as FrameworkElement;
       }
