@@ -8,12 +8,10 @@ namespace Selnevel.elroVo.Backend.WLS.SSPIInterface
     /// <summary>
     /// Receives the security handle that ServerGetSecurityHandle fills in.
     /// </summary>
-    [StructLayout(LayoutKind.Explicit, Size = 8)]
+    [StructLayout(LayoutKind.Sequential)]
     public class SEC_HANDLE
     {
-        [FieldOffset(0)]
         public IntPtr dwLower;
-        [FieldOffset(4)]
         public IntPtr dwUpper;
     }
 
