@@ -76,7 +76,7 @@ namespace Selnevel.elroVo.Binder.Contents
 
                 // Pairs by position: element i of i_drawContents is drawn on page
                 // i_contentsPageIndexList[i], so both lists must keep the same order.
-                for (int i = 0; i < i_contentsPageIndexList.Count; i++)
+                for (int i = 0; i < i_drawContents.Count; i++)
                 {
                     int contentsPageIndex = i_contentsPageIndexList[i];
                     CDtDrawContents drawContents = i_drawContents[i];
