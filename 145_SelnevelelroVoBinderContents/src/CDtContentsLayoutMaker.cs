@@ -257,6 +257,8 @@ namespace Selnevel.elroVo.Binder.Contents
 
                 // メンバ変数を設定(使いまわせるように)
                 m_contentsPageNumber = 1;                   // 描画目次ページ番号
+                m_drawContentsList.Clear();                 // 描画用目次データリスト
+                m_currentDrawContents = null;               // 現在描画目次データ
                 // Must be set before any layoutText call, which converts the drawing area to
                 // bottom-up y with it.
                 m_documentSize = i_documentSize;            // ドキュメントサイズ
