@@ -29,7 +29,7 @@ namespace Selnevel.elroVo.Browser.Output.ActionFolder
                 {
                     TargetScrollInfo.SetVerticalOffset( TargetScrollInfo.VerticalOffset - 1d );
                 }
-                else if( CurrentIndex >= TargetView.ViewportHeight - 1d )
+                else if( CurrentIndex - TargetScrollInfo.VerticalOffset >= TargetView.ViewportHeight - 1d )
                 {
                     if (BeforeCurrentIndex < CurrentIndex)
                     {
