@@ -1066,13 +1066,16 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         /// --------------------------------------------------------------------------------------------------------------------
         private void cabinetAddressExpandWorkerCompletedEventHandlerOnSearchWindow(object sender, RunWorkerCompletedEventArgs e)
         {
-            // Nothing is done unless a search window agent exists and this command runs in the
-            // main browser.
+            // Unless a search window agent exists and this command runs in the main browser, only
+            // the state that the finally below resets is reset here, and nothing else is done.
             CDtUIAgent searchAgent = this.LogicViewModel.GetTargetAgent(DtBrowserType.Search);
             if (searchAgent == null
                 || !(DtBrowserType.MainBrowser.Equals(this.LogicViewModel.Agent.Browser.Type)))
             {
-                // 検索窓表示がなければ何もしません
+                // 検索窓表示がなければ状態を戻して終了します
+                this.LogicViewModel.LogicStatus.IsAddressUpdate = null;
+                CDtLogicViewModelUtility.SetAddressExpandingMode(LogicViewModel, false, true);
+                m_resetEvent.Set();
                 return;
             }
 
@@ -1158,7 +1161,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         UpdateNavigationFileListView(treeItem, true, true);
                     }
 
-                    if (this.LogicViewModel != null && fileItemWRapper != null)
+                    if (this.LogicViewModel != null && (fileItemWRapper != null || workingFolderItemWrapper != null))
                     {
                         this.LogicViewModel.LogicStatus.HasRaisedSelectedEventByAddressExpand = false;
                     }
