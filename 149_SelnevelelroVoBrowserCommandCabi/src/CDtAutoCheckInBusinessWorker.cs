@@ -37,8 +37,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         [System.CLSCompliant(false)]
         public Collection<IDtRootItemInfo> RootItemList
         {
-            // Null until SetRootItemList is called. The command never calls it when the Recent tab
-            // has no node collection.
+            // Null until SetRootItemList is called. The command always calls it, with an empty
+            // list when the library tab has no node collection.
             get { return this.m_rootItemList; }
         }
 

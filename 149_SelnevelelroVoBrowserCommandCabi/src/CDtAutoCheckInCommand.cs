@@ -109,19 +109,13 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // InvalidCastException here.
                     CDtNavigationObservableCollection navigationNodes = i_logicViewModel.Agent.NavigationHelper.GetNavigationNodes(DtTabId.CabinetTab);
 
-                    if (navigationNodes == null)
-                    {
-                        // Returning here skips all of the wiring below. The root list stays null,
-                        // and the worker gets no owner window, view model, command parameter, root
-                        // list or completion handlers. Anything added further down is skipped as
-                        // well.
-                        return;
-                    }
-
                     // A new list is built for each command, so a run checks in the roots as they
                     // were when the command was built.
                     this.m_rootItemList = new Collection<IDtRootItemInfo>();
 
+                    // With no library tab nodes the root list is left empty, and the wiring below
+                    // still runs.
+                    if (navigationNodes != null)
                     foreach (CDtTreeItemViewModel node in navigationNodes)
                     {
                         // ナビゲーションパネル最上位の Cabinet を取得
