@@ -78,6 +78,16 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             try
             {
                 CDtDefines.Logger.LogLocalFunctionStart(this.GetType().Name + "." + CIwLogger.GetMethodName("cabinetConnectWorkerCompletedEventHandler"));
+                if (e.Error != null)
+                {
+                    CDtBrowserMessageBoxHelper.ShowMessageBox(OwnerWindowInfo.OwnerWindow, CDtMessageDataCommon.CreateBrowserMessageData(e.Error, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("001")));
+                    if (this.NavigationTreeItem != null && this.NavigationTreeItem.ViewItem is CDtUnconfirmedRootItemInfo)
+                    {
+                        CDtLogicViewModelUtility.UpdateByBlankWindow(this.LogicViewModel, this.NavigationTreeItem, false);
+                        CDtSearchManagerCommon.UpdateSearchLocationInvalid(this.LogicViewModel);
+                    }
+                    return;
+                }
                 CDtResultData result = e.Result as CDtResultData;
 
                 // On cancel, only an unconfirmed root item is blanked and its search location
