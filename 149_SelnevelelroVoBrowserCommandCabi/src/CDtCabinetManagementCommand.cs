@@ -671,7 +671,18 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogLocalFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 
+                if (e.Error != null)
+                {
+                    CDtMessageData errorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(e.Error, "MG_FLV_0019", CDtBrowserErrorCodeManager.Instance.GetProperty("002"));
+                    CDtBrowserMessageBoxHelper.ShowMessageBox(this.OwnerWindowInfo.OwnerWindow, errorMessageData);
+                    return;
+                }
+
                 CDtResultData resultData = e.Result as CDtResultData;
+                if (resultData == null)
+                {
+                    return;
+                }
                 // Cancel ends silently and Success needs nothing more here. Only Failure shows the
                 // error message carried in the result.
                 if (DtResultType.Cancel.Equals(resultData.Result))
