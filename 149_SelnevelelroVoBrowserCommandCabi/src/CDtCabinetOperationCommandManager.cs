@@ -167,7 +167,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         /// <returns>コマンドが実行できるか否か</returns>
         private bool executeCabinetDisconnectCommand(CDtCommandParameter i_commandParameter)
         {
-            if (this.canExecuteCabinetConnectDisconnectCommand(i_commandParameter, true))
+            if (this.canExecuteCabinetConnectDisconnectCommand(i_commandParameter, false))
             {
                 CDtTreeItemViewModel treeItem = this.LogicViewModel.Agent.Browser.Status.SelectedNavigationNode;
                 if (treeItem == null)
