@@ -65,6 +65,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 // DoWork runs on a background thread. RunWorkerAsync throws
                 // InvalidOperationException while the worker is still busy.
+                this.Worker.DoWork -= new DoWorkEventHandler(this.doSearchConditionSaveWorkEventHandler);
                 this.Worker.DoWork += new DoWorkEventHandler(this.doSearchConditionSaveWorkEventHandler);
                 this.Worker.RunWorkerAsync();
             }
