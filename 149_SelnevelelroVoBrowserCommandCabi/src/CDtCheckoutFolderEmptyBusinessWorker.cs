@@ -165,7 +165,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                                         , file.FullName
                                                         , MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
                                 // break leaves this folder's file loop with the current file still
-                                // in place, so dirInfo.Delete below meets a non-empty folder.
+                                // in place, so the folder is left non-empty and is not deleted.
                                 break;
                             }
 
@@ -193,8 +193,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         }
 
                         // DirectoryInfo.Delete() is not recursive. If any file was skipped or a
-                        // nested folder exists, it throws IOException, and the whole run ends in
-                        // the IOException handler with MG_COF_0001.
+                        // nested folder exists, the folder is kept and the next folder is processed.
+                        if (dirInfo.GetFileSystemInfos().Length > 0)
+                        {
+                            continue;
+                        }
+
                         CDtDefines.Logger.LogComment(15u
                                                         , "DeleteDirectory:{0} at {1}"
                                                         , dirInfo.FullName
