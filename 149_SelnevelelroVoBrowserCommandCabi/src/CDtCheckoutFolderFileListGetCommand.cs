@@ -377,7 +377,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 						while (ii < i_bindList.Count)
 						{
 							fib = i_bindList[ii];
-							if (fib.Path.StartsWith(directory, StringComparison.OrdinalIgnoreCase))
+							if (fib.Path.StartsWith(directory + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
 							{
 								i_bindList.RemoveAt(ii);
 								needUpdateConfig = true;
