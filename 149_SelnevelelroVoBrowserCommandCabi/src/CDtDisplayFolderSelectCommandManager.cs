@@ -512,7 +512,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     CDtDisplayChangeCommandUtility.SetLogOnUserName(f_nowSelectNavigationCabinetNode, this.LogicViewModel);
                 }
                 // アドレスバーに入力されたアドレスに該当するライブラリが存在しない場合
-                else if (f_rootItem == null && !String.IsNullOrEmpty(f_addressBarAddress))
+                else if (f_rootItem == null && !String.IsNullOrEmpty(f_addressBarAddress)
+                    && !CDtBrowserCheckUtility.IsFaxLibraryName(f_expandAddress))
                 {
                     // Resolution gave no root for a non-empty address, so it is reported as an
                     // unknown library.
