@@ -51,10 +51,10 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         if (cabinet.CabinetCapability.CanFileSystemWatcher ||
                             cabinet.CabinetCapability.CanPolling)
                         {
-                            // The watcher is removed for the filter item under the cabinet
+                            // The watcher is removed for the filter item under the filter
                             // address. Any entries still in the watcher list afterwards are only
                             // logged as a warning.
-                            cabinet.RemoveItemsWatcher(cabinet.Address, filter.Item);
+                            cabinet.RemoveItemsWatcher(filter.Address, filter.Item);
                             ICollection<CDtItem> itemsWatcherList = cabinet.GetItemsWatcherList();
                             if (itemsWatcherList != null && itemsWatcherList.Count > 0)
                             {
