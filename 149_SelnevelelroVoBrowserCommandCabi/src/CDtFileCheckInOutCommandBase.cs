@@ -248,15 +248,18 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         protected virtual void UpdateCheckoutFolder()
         {
             // The list is re-fetched only when the navigation node is the check-out folder. The
-            // root folder tree item is then looked up again from RootNode's address, so RootNode
-            // must be set by then.
+            // root folder tree item is then looked up again from RootNode's address when RootNode
+            // is set.
             if (NavigationTreeItem.ViewItem is CDtCheckoutFolder)
             {
                 // チェックアウトフォルダの場合は再検索してリストを表示
                 CDtCheckoutFolderFileListGetCommand command = new CDtCheckoutFolderFileListGetCommand(this.LogicViewModel, this.CommandParameter, this.NavigationTreeItem, null);
                 LogicViewModel.ActionCommandInvoker.PushActionCommand(command);
-                string categoryPath = this.RootNode.Address.ToString();
-                CDtCabinetGetListCommon.GetRootFolderTreeItem(categoryPath, base.LogicViewModel, false);
+                if (this.RootNode != null)
+                {
+                    string categoryPath = this.RootNode.Address.ToString();
+                    CDtCabinetGetListCommon.GetRootFolderTreeItem(categoryPath, base.LogicViewModel, false);
+                }
             }
         }
 
