@@ -933,11 +933,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             }
             
             IDtRootItemInfo selectedRootItemInfo = selectedNode.ViewItem as IDtRootItemInfo;
-            // A disconnected cabinet root allows the command, and this is decided before the fax
+            // A disconnected cabinet root refuses the command, and this is decided before the fax
             // and pane checks.
             if ( (selectedRootItemInfo != null) && (!selectedRootItemInfo.IsConnected) )
             {
-                return true;
+                return false;
             }
 
             // ファクスライブラリならば
