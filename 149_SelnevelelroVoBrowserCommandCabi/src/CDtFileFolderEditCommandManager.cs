@@ -473,6 +473,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     CDtDocumentMonitorCommandManager.showMonitorXmlLoadErrorMessageDelegate delegateMethod = new CDtDocumentMonitorCommandManager.showMonitorXmlLoadErrorMessageDelegate(CDtDocumentMonitorCommandManager.showMonitorXmlLoadErrorMessage);
                     i_logicViewModel.Agent.Invoke(delegateMethod, i_logicViewModel.Agent.OwnerWindow, monitorXmlLoadException);
                 }
+
+                return false;
             }
             catch (CDtMonitorTargetSettingException monitorTargetSettingException)
             {
