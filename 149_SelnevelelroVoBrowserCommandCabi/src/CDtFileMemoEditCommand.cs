@@ -391,7 +391,10 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     memoDialog.UpdateMemoEventHandler += UpdateMemoEventHandler;
 
                     // OKボタンのenableチェックのために、memoがバリデーションをできるようにする。
-                    memoDialog.PropertyDataChecker = new CDtPropertyDataChecker(this.Cabinet.RestrictData);
+                    if (this.Cabinet != null)
+                    {
+                        memoDialog.PropertyDataChecker = new CDtPropertyDataChecker(this.Cabinet.RestrictData);
+                    }
 
                     if (this.m_fileItemWrapper.ExtendProperties != null)
                     {
@@ -440,7 +443,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         memoDialog.SetEnable(false);
                     }
 
-                    memoDialog.PropertyDataChecker = new CDtPropertyDataChecker(this.Cabinet.RestrictData);
+                    if (this.Cabinet != null)
+                    {
+                        memoDialog.PropertyDataChecker = new CDtPropertyDataChecker(this.Cabinet.RestrictData);
+                    }
+                    else
+                    {
+                        memoDialog.PropertyDataChecker = null;
+                    }
 
                     if (this.m_fileItemWrapper.ExtendProperties != null)
                     {
