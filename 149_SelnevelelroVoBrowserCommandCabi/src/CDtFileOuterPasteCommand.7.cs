@@ -51,14 +51,15 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogLocalFunctionStart(this.GetType().Name + "." + CIwLogger.GetMethodName(), "OuterPasteFileName = {0} ", i_copyItemData.FilePath);
                 // When either cabinet is a library, the progress text shows the source display
-                // name; otherwise it shows the destination file name.
+                // name; otherwise it shows the destination file name, or the source file name
+                // when there is no destination item.
                 if (m_pasteSourceCabinet.IsThereforeLibrary || this.Cabinet.IsThereforeLibrary)
                 {
                     this.Worker.ReportProgress(0, m_pasteSourceCabinet.GetDisplayItemName(i_copyItemData.FilePath));
                 }
                 else
                 {
-                    this.Worker.ReportProgress(0, Path.GetFileName(i_destItem.Location));
+                    this.Worker.ReportProgress(0, Path.GetFileName(i_destItem != null ? i_destItem.Location : i_copyItemData.FilePath));
                 }
 
                 CDtFileItem pasteFileItem = CDtCommonDataUtility.CreateFileItem(i_copyItemData.FilePath);
@@ -264,7 +265,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogLocalFunctionStart(this.GetType().Name + "." + CIwLogger.GetMethodName(), "RenameFileName = {0} ", i_copyItemData.FilePath);
 
-                this.Worker.ReportProgress(0, Path.GetFileName(i_destItem.Location));
+                this.Worker.ReportProgress(0, Path.GetFileName(i_destItem != null ? i_destItem.Location : i_copyItemData.FilePath));
 
                 CDtItem updateSourceFolderItem = CDtCommonDataUtility.CreateFileItem(i_copyItemData.FilePath);
                 CDtItem pasteFileItem = Cabinet.GetItem(Cabinet.ExtensionProperties, ThumbnailsRequest, updateSourceFolderItem);
