@@ -465,9 +465,10 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     }
                     catch (CDtDMSException dne)
                     {
-                        // Other DMS failures are only logged. result keeps whatever value it held
-                        // before the failing call.
+                        // Other DMS failures are logged and passed on to the caller, like the
+                        // exceptions of the retry above.
                         CDtDefines.Logger.LogErrorException(dne);
+                        throw;
                     }
                 }
             }
