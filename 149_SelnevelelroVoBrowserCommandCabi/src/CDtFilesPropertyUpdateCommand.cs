@@ -342,7 +342,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogFunctionEnd("CDtFilesPropertyUpdateCommand." + CIwLogger.GetMethodName("CreateItemPropertyList"),
                                                         "Return = {0} : Result1 = {1}",
-                                                        new object[] { resultData.Result, resultList.Count });
+                                                        new object[] { resultData.Result, resultList == null ? (int?)null : resultList.Count });
             }
 
         }
@@ -607,6 +607,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                         }
                                     }
                                 }
+                                this.ResultData.Result = DtResultType.Cancel;
                                 return this.ResultData;
                             }
                         }
