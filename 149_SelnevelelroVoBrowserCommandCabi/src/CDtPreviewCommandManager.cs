@@ -623,8 +623,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     if (this.LogicViewModel.PlugInManager != null)
                     {
                         // A new worker is created for every request and replaces the field. The
-                        // cancel command and the completion handler therefore reach only the
-                        // latest one.
+                        // cancel command therefore reaches only the latest one.
                         this.m_getThumbnailWorker = new CDtPreviewGetThumbnailBusinessWorker();
                         this.m_getThumbnailWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(getThumbnailRunWorkerCompletedHandler);
 
@@ -720,9 +719,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     CDtCommandParameter param = null;
                     // The parameter stored on the worker before RunWorkerAsync tells which file
                     // this image was fetched for.
-                    if (this.m_getThumbnailWorker is CDtCabinetBusinessWorkerBase)
+                    if (sender is CDtCabinetBusinessWorkerBase)
                     {
-                        param = (this.m_getThumbnailWorker as CDtCabinetBusinessWorkerBase).CommandParameter;
+                        param = (sender as CDtCabinetBusinessWorkerBase).CommandParameter;
                     }
 
                     CDtUIAgent agent = CDtCabinetGetListCommon.GetAgentFromCommandParm(this.LogicViewModel, param);
@@ -749,9 +748,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 try
                 {
-                    if (this.m_getThumbnailWorker != null)
+                    if (sender is BackgroundWorker)
                     {
-                        this.m_getThumbnailWorker.Dispose();
+                        (sender as BackgroundWorker).Dispose();
                     }
                 }
                 catch
@@ -759,9 +758,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
                 finally
                 {
-                    // The field is cleared even when Dispose throws, so the cancel paths find no
-                    // worker once this one has completed.
-                    this.m_getThumbnailWorker = null;
+                    // The field is cleared even when Dispose throws, if it still holds this worker,
+                    // so the cancel paths find no worker once this one has completed.
+                    if (object.ReferenceEquals(this.m_getThumbnailWorker, sender))
+                    {
+                        this.m_getThumbnailWorker = null;
+                    }
 
                     // This forces a full collection after every thumbnail run, completed or
                     // cancelled. It blocks the thread that raised RunWorkerCompleted while it
