@@ -96,6 +96,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 this.m_condition = i_searchConditionData;
 
                 CDtCabinet cabinet = this.m_condition.Cabinet as CDtCabinet;
+                if (cabinet == null)
+                {
+                    cabinet = CDtCabinetGetListCommon.GetCabinetFromPath(this.m_condition.LocationLibrary, RootNode,
+                        new CDtBrowserDialogOwnerWindowInfo(this.OwnerWindowInfo.OwnerWindow), this.LogicViewModel, new CDtResultData());
+                }
                 // CDtMaxSearchCount
                 this.m_searchResultViewItemInfoList = new CDtViewItemInfoList(cabinet.SearchCapability.MaxHitCount, this.CommandParameter.BrowserType);
                 // The result collection wraps the info list that was created with the cabinet hit
