@@ -489,7 +489,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 if (string.IsNullOrEmpty(i_condition.Location)) return result;
 
-                if (LogicViewModel.CabinetPlugInDataManager.CabinetGridViewManager == null) return result;
+                if (LogicViewModel.CabinetPlugInDataManager != null &&
+                    LogicViewModel.CabinetPlugInDataManager.CabinetGridViewManager == null) return result;
 
                 ViewModel.Common.CDtTreeItemViewModel locationDirectoryItem
                     = i_condition.LocationRootTreeViewItem as ViewModel.Common.CDtTreeItemViewModel;
