@@ -193,6 +193,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                     //// ワーキングフォルダエラー管理クラス(初期値にはnullを設定する)
                     CDtWorkingFolderErrorManager workingFolderErrorManager = null;
+                    bool isErrorFileCreated = false;
 
                     //// UniFlow有効かつエラーの場合、エラーファイルを出力する。
                     if (!ele.TransferType.Equals(DtTransferType.TransferToFileSystem) && CDtMainWindowUserSettings.IsEnableUniFlow() && m_isCreateErrorFile)
@@ -210,6 +211,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         // This assignment also replaces result, so the last successful write
                         // becomes the result returned after the loop.
                         result = CDtWorkingFolderErrorManager.CreateWorkingFolderErrorFile(workingFolderErrorData, workingFolderErrorFilePath);
+                        isErrorFileCreated = !result.Result.Equals(DtResultType.Failure);
                         if (result.Result.Equals(DtResultType.Failure))
                         {
                             //// 作成したエラーファイルを削除
@@ -243,7 +245,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     deletedFileListItems.Add(ele);
 
                     //// エラーファイルをUniFlowに送る。
-                    if (!string.IsNullOrEmpty(workingFolderErrorFilePath) && workingFolderErrorManager != null)
+                    if (!string.IsNullOrEmpty(workingFolderErrorFilePath) && (workingFolderErrorManager != null || isErrorFileCreated))
                     {
                         var res = CDtWorkingFolderErrorManager.SendWorkingFolderErrorFileToUniFlowHF(workingFolderErrorFilePath);
 
