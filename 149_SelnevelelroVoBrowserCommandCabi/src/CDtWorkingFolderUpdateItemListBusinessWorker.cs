@@ -266,7 +266,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             }
             catch (InvalidCastException ex)
             {
-                // Also reached from the typed foreach in getUpdateAddItemList. Only the Generic
+                // Reached when a cast fails. Only the Generic
                 // error type is set, with no message.
                 CDtDefines.Logger.LogErrorException(ex);
                 returnResult.Result = DtResultType.Failure;
@@ -526,12 +526,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     isExist = false;
 
-                    // The typed foreach casts each displayed entry to CDtWorkingFolderItem, so an
-                    // entry of any other type throws InvalidCastException, which UpdateItemList
-                    // reports as a Generic failure. Null entries pass the cast and are skipped by
-                    // the check below.
-                    foreach (CDtWorkingFolderItem i_old in subFolderFileInfos)
+                    // Each displayed entry is read as a CDtWorkingFolderItem; entries of any other
+                    // type and null entries are skipped by the check below.
+                    foreach (IDtViewItemInfo fileInfo in subFolderFileInfos)
                     {
+                        CDtWorkingFolderItem i_old = fileInfo as CDtWorkingFolderItem;
                         if (i_old != null && i_actual.EqualsLocation(i_old.Address, StringComparison.OrdinalIgnoreCase))
                         {
                             isExist = true;
