@@ -240,7 +240,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 						i_commonDialogSelectCabinetPath,
 						i_commonDialogSelectViewItemInfo,
 						i_monitorTargetSelectData.CabinetPath,
-						i_monitorTargetSelectData.CabinetPath,
+						i_monitorTargetSelectData.FolderPath,
 						CDtFolderItemWrapper.CreateInstance(CDtCommonDataUtility.CreateFolderItem(i_monitorTargetSelectData.FolderPath)),
 						DtFolderMonitorExecutorSettingType.Mod,
 						DtFolderMonitorExecutorTriggerType.Dialog,
