@@ -650,7 +650,8 @@ namespace Selnevel.elroVo.Common.Data
 			{
 				FileType = this.FileType,
 				CoverSheetIndex = this.CoverSheetIndex,
-				StatusDetail = this.StatusDetail
+				StatusDetail = this.StatusDetail,
+				RecipientNumberType = this.RecipientNumberType
 			};
 		}
 
