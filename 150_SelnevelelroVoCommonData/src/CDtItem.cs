@@ -544,6 +544,7 @@ namespace Selnevel.elroVo.Common.Data
 					// gives typeof(long).
 					CDtItemProperty temp = new CDtItemProperty(key, value.GetType(), value, null, null, true, false, DtItemProprtyType.BASIC_ITEM_PROPERTY, true, true, true);
 					this.m_index.Add(temp.Item, temp);
+					this.m_basicProperties.Add(temp);
 				}
 			}
 		}
