@@ -52,9 +52,15 @@ namespace Selnevel.elroVo.Common.Data
             if (reader != null)
             {
                 var serializer = new XmlSerializer(typeof(Element));
-                // This moves past the wrapper start tag onto the first Element. The loop ends at
-                // the wrapper's end tag.
+                // This moves past the wrapper start tag onto the first Element, or past a
+                // self-closing wrapper, which holds no entries. The loop ends at the wrapper's end
+                // tag, which is then read as well.
+                bool isEmpty = reader.IsEmptyElement;
                 reader.Read();
+                if (isEmpty)
+                {
+                    return;
+                }
                 while (reader.NodeType != XmlNodeType.EndElement)
                 {
                     var element = serializer.Deserialize(reader) as Element;
@@ -65,6 +71,7 @@ namespace Selnevel.elroVo.Common.Data
                         Add(element.Key, element.Value);
                     }
                 }
+                reader.ReadEndElement();
             }
         }
 
@@ -99,14 +106,14 @@ namespace Selnevel.elroVo.Common.Data
                 return false;
             }
             // Two dictionaries are equal when they have the same key count and every key maps to a
-            // value equal by that value's own Equals.
+            // value equal by that value's own Equals, or to null on both sides.
             if (this.Keys.Count != other.Keys.Count)
             {
                 return false;
             }
             foreach (string key in this.Keys)
             {
-                if (!other.ContainsKey(key) || !this[key].Equals(other[key]))
+                if (!other.ContainsKey(key) || !object.Equals(this[key], other[key]))
                 {
                     //キーに対応する値がなかったら
                     return false;
