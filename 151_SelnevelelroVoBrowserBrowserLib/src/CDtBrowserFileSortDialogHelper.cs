@@ -229,6 +229,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
                                     // The first reservation for an address wins. Picking the same
                                     // file again does not reset an entry that is pending or
                                     // already finished.
+                                    lock (m_downloadItemList)
                                     if (m_downloadItemList.ContainsKey(addressKey) == false)
                                     {
                                         CDtReservedDownloadItem preparedFile = null;
@@ -317,18 +318,16 @@ namespace Selnevel.elroVo.Browser.BrowserLib
                                 bw.RunWorkerAsync(true);
 
                                 // Reply numbers are only built when the cabinet has them enabled,
-                                // and only when a download worker was obtained. Add requires keys
-                                // new to the table. A key still there from an earlier pick that
-                                // GetReplyNumberTable() has not drained throws ArgumentException,
-                                // which the handler below turns into an empty result while the
-                                // download keeps running.
+                                // and only when a download worker was obtained. A key still there
+                                // from an earlier pick that GetReplyNumberTable() has not drained
+                                // takes the new value.
                                 if (CDtReplyNumberCommon.CheckReplyNumberEnabled(cabinetInfo.Address))
                                 {
                                     IList<IDtViewItemInfo> targetItemInfos = getTargetItemInfoList(cabinetInfo, targetItems);
                                     var replyNumberData = CDtReplyNumberCommon.CreateReplyNumberPropertyTable(null, cabinetInfo, null, targetItemInfos);
                                     foreach (var replyNumberDataapair in replyNumberData)
                                     {
-                                        this.m_replyNumberTable.Add(replyNumberDataapair);
+                                        this.m_replyNumberTable[replyNumberDataapair.Key] = replyNumberDataapair.Value;
                                     }
                                 }
                             }
@@ -442,6 +441,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
                             {
                                 items.Add(fileInfo.FileItem);
                                 string addressKey = fileInfo.Address.ToUpper(CultureInfo.CurrentCulture);
+                                lock (m_downloadItemList)
                                 if (m_downloadItemList.ContainsKey(addressKey) == false)
                                 {
                                     CDtReservedDownloadItem preparedFile = null;
@@ -500,7 +500,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
                             var replyNumberData = CDtReplyNumberCommon.CreateReplyNumberPropertyTable(null, cabinetInfo, null, targetItemInfos);
                             foreach (var replyNumberDataapair in replyNumberData)
                             {
-                                this.m_replyNumberTable.Add(replyNumberDataapair);
+                                this.m_replyNumberTable[replyNumberDataapair.Key] = replyNumberDataapair.Value;
                             }
                         }
                     }
@@ -593,6 +593,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
 
             CDtReservedDownloadItem downloadFile = null;
             // The key must be normalised exactly as the entries were added.
+            lock (m_downloadItemList)
             if (m_downloadItemList.TryGetValue(i_location.ToUpper(CultureInfo.CurrentCulture), out downloadFile))
             {
                 retValue.PrepareResult = downloadFile.Result;
@@ -687,8 +688,8 @@ namespace Selnevel.elroVo.Browser.BrowserLib
                 targetItem = CDtFileItemWrapper.CreateInstance(CDtCommonDataUtility.CreateFileItem(i_location), cabinet);
             }
 
-            // A null cabinet from getCabinet is not handled here.
-            if (cabinet.IsThereforeLibrary)
+            // A null cabinet from getCabinet falls back to the plain leaf name.
+            if (cabinet != null && cabinet.IsThereforeLibrary)
             {
                 return CDtCabinetPropertyCommon.CreateSummaryFileLeafName(cabinet, targetItem);
             }
@@ -828,7 +829,10 @@ namespace Selnevel.elroVo.Browser.BrowserLib
                 // waiting, so IsDuringDownload turns false at once even while a worker winds down.
                 this.CancelDownloadWorker();
                 m_backgroundWorkers.Clear();
-                m_downloadItemList.Clear();
+                lock (m_downloadItemList)
+                {
+                    m_downloadItemList.Clear();
+                }
                 m_selectedRootDirectoryPathForFile = string.Empty;
                 m_selectedRootDirectoryPathForFolder = string.Empty;
                 this.m_replyNumberTable.Clear();
@@ -977,6 +981,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
             try
             {
                 string keyValue = i_location.ToUpper(CultureInfo.CurrentCulture);
+                lock (m_downloadItemList)
                 if (m_downloadItemList.ContainsKey(keyValue) == false)
                 {
                     if (i_result)
@@ -1092,7 +1097,13 @@ namespace Selnevel.elroVo.Browser.BrowserLib
                 // root and file captured at selection time. An entry with no RootItem falls
                 // through and is resolved again below, so an earlier failure gets retried.
                 CDtReservedDownloadItem targetFile = null;
-                if (m_downloadItemList.TryGetValue(i_importData.Location.ToUpper(CultureInfo.CurrentCulture), out targetFile))
+                bool isListed = false;
+                lock (m_downloadItemList)
+                {
+                    isListed = m_downloadItemList.TryGetValue(i_importData.Location.ToUpper(CultureInfo.CurrentCulture), out targetFile);
+                }
+
+                if (isListed)
                 {
                     if (targetFile.Result == DtDataPrepareResult.Ready)
                     {
