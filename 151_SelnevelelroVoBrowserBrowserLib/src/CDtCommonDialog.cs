@@ -747,8 +747,8 @@ namespace Selnevel.elroVo.Browser.BrowserLib
         /// 
         ~CDtFolderBrowserDialog()
         {
-            // Dispose(bool) does the same work whatever the flag, so the finalizer runs the same
-            // cleanup as Dispose().
+            // The finalizer passes false, so Dispose(bool) skips the cleanup that touches the
+            // window and its view model.
             Dispose(false);
         }
         #endregion
@@ -980,7 +980,10 @@ namespace Selnevel.elroVo.Browser.BrowserLib
             // This can run twice, once from the Closed handler and again from Dispose. The second
             // time DataContext and the pane's DataContext are already null, so both branches are
             // skipped.
-            clearDataContext();
+            if (i_disposing)
+            {
+                clearDataContext();
+            }
         }
 
         
