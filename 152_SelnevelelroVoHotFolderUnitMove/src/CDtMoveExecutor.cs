@@ -127,6 +127,9 @@ namespace Selnevel.elroVo.HotFolder.Unit.Move
             // 取得したパスをメタデータのドキュメントファイルパスに設定
             i_executeMetaData.DestinationFilePath = copyFileResult1.ResultPath;
 
+            // 更新前の文書相対パス
+            string originalRelativePath = i_executeMetaData.DocumentRelativePath;
+
             // メタデータファイルを更新する
             if (isPathChanged(copyFileResult1.ResultPath, docDestinationPath))
             {
@@ -169,6 +172,15 @@ namespace Selnevel.elroVo.HotFolder.Unit.Move
             {
                 // ドキュメントファイルのコピーのロールバック
                 CDtResult delResult = CDtHotFolderUnitUtility.ExecuteDeleteFile(copyFileResult1.ResultPath);
+
+                // 複製元メタデータファイルの文書パスを元に戻す
+                if (isPathChanged(copyFileResult1.ResultPath, docDestinationPath))
+                {
+                    i_executeMetaData.DocumentRelativePath = originalRelativePath;
+                    i_executeMetaData.DestinationFilePath = Path.Combine(Path.GetDirectoryName(copyFileResult1.ResultPath), Path.GetFileName(originalRelativePath));
+                    updateMetaDataFile(i_executeMetaData);
+                    i_executeMetaData.DestinationFilePath = copyFileResult1.ResultPath;
+                }
 
                 // メタデータのディレクトリの削除
                 deleteRelativeDirectory(metaDestinationPath, copyFileResult1.ResultPath);
