@@ -51,18 +51,21 @@ namespace Selnevel.elroVo.DMS.DBManager
         {
             // One command is created per message type and cached. MsgToCmd works on a clone, so
             // the cached instance is never handed out for a message.
-            if (m_daoCommands.ContainsKey(type))
+            lock (m_daoCommands)
             {
-                return m_daoCommands[type];
+                if (m_daoCommands.ContainsKey(type))
+                {
+                    return m_daoCommands[type];
+                }
+
+                // DaoCommandCreater must be set before the first message; the factory sets it right
+                // after construction. A null result is cached too, so the creater is asked only once
+                // per type.
+                CDtDaoCommand command = m_cmdCreater.CreateDaoCommand(type);
+                m_daoCommands.Add(type, command);
+
+                return command;
             }
-
-            // DaoCommandCreater must be set before the first message; the factory sets it right
-            // after construction. A null result is cached too, so the creater is asked only once
-            // per type.
-            CDtDaoCommand command = m_cmdCreater.CreateDaoCommand(type);
-            m_daoCommands.Add(type, command);
-
-            return command;
         }
 
         #endregion 動作に必須なメソッド
@@ -229,7 +232,10 @@ namespace Selnevel.elroVo.DMS.DBManager
                 {
                     foreach (CDtDaoCommand cmd in m_daoCommands.Values)
                     {
-                        cmd.Dispose();
+                        if (cmd != null)
+                        {
+                            cmd.Dispose();
+                        }
                     }
 
                     m_daoCommands.Clear();
