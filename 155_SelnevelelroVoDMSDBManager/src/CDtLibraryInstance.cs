@@ -194,6 +194,9 @@ namespace Selnevel.elroVo.DMS.DBManager
             // handler, updater and notifiers are then rebuilt for the new mode.
             m_protocolHandler.DisposeTables();
             m_protocolHandler.ChangeLibrary(libraryMode);
+            m_notificationProviders.Dispose();
+            m_protocolHandler.Dispose();
+            m_updater.Dispose();
 
             CDtLibraryTypeFactory factory = CDtLibraryTypeFactoryLoader.Load(m_type);
             // The factory is shared per type and may hold another library's settings by now, so
