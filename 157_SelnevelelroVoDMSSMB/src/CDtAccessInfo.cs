@@ -571,7 +571,7 @@ namespace Selnevel.elroVo.DMS.SMB
         private void initializeInformation()
         {
             // The transmission information returned to the framework in the initial state
-            this.AccessInformationList = this.AccessInformationList ?? new List<CDtLibraryAccessInfo>();
+            this.AccessInformationList = new List<CDtLibraryAccessInfo>();
             
             // Leave the information registration dialogue to be stored in the framework
             if (null == this.DefaultAccessInformation)
