@@ -53,19 +53,19 @@ namespace Selnevel.elroVo.DMS.SMB
             }
             XPathNavigator navigator = i_navigable.CreateNavigator();
             CDtItemProperty pro = new CDtItemProperty();
-            // Each attribute is read in the element's own namespace. A missing attribute comes
+            // Each attribute is read as an unprefixed attribute, which has no namespace. A missing attribute comes
             // back as an empty string, so the flags read from it become false.
-            pro.Item = navigator.GetAttribute(AttributeNameItemName, navigator.NamespaceURI);
+            pro.Item = navigator.GetAttribute(AttributeNameItemName, string.Empty);
             // A missing or empty Type attribute throws here, so every definition must name a type.
-            pro.Format = GetTypeFromTypeName(navigator.GetAttribute(AttributeNameTypeName, navigator.NamespaceURI));
-            pro.CanonicalName = navigator.GetAttribute(AttributeNameCanonicalName, navigator.NamespaceURI);
-            pro.DisplayName = navigator.GetAttribute(AttributeNameDisplayName, navigator.NamespaceURI);
-            pro.IsRequired = TRUE.Equals(navigator.GetAttribute(AttributeNameIsRequired, navigator.NamespaceURI), StringComparison.OrdinalIgnoreCase);
-            pro.IsVisible = TRUE.Equals(navigator.GetAttribute(AttributeNameIsVisible, navigator.NamespaceURI), StringComparison.OrdinalIgnoreCase);
-            pro.IsSearchable = TRUE.Equals(navigator.GetAttribute(AttributeNameSearchable, navigator.NamespaceURI), StringComparison.OrdinalIgnoreCase);
+            pro.Format = GetTypeFromTypeName(navigator.GetAttribute(AttributeNameTypeName, string.Empty));
+            pro.CanonicalName = navigator.GetAttribute(AttributeNameCanonicalName, string.Empty);
+            pro.DisplayName = navigator.GetAttribute(AttributeNameDisplayName, string.Empty);
+            pro.IsRequired = TRUE.Equals(navigator.GetAttribute(AttributeNameIsRequired, string.Empty), StringComparison.OrdinalIgnoreCase);
+            pro.IsVisible = TRUE.Equals(navigator.GetAttribute(AttributeNameIsVisible, string.Empty), StringComparison.OrdinalIgnoreCase);
+            pro.IsSearchable = TRUE.Equals(navigator.GetAttribute(AttributeNameSearchable, string.Empty), StringComparison.OrdinalIgnoreCase);
             // Any value other than BASIC, including a missing attribute, makes the property
             // SYSTEM.
-            if("BASIC".Equals(navigator.GetAttribute(AttributeNameElrovoImplType, navigator.NamespaceURI),StringComparison.OrdinalIgnoreCase))
+            if("BASIC".Equals(navigator.GetAttribute(AttributeNameElrovoImplType, string.Empty),StringComparison.OrdinalIgnoreCase))
             {
                 pro.ItemProprtyTypeELROVO = DtItemProprtyType.BASIC_ITEM_PROPERTY;
             }
@@ -73,9 +73,9 @@ namespace Selnevel.elroVo.DMS.SMB
             {
                 pro.ItemProprtyTypeELROVO = DtItemProprtyType.EXTENSION_ITEM_PROPERTY;
             }
-            pro.IsUserEditable = TRUE.Equals(navigator.GetAttribute(AttributeNameUserEditable, navigator.NamespaceURI), StringComparison.OrdinalIgnoreCase);
-            pro.IsSystemEditable = TRUE.Equals(navigator.GetAttribute(AttributeNameSystemEditable, navigator.NamespaceURI), StringComparison.OrdinalIgnoreCase);
-            pro.DateOnly = TRUE.Equals(navigator.GetAttribute(AttributeNameDateOnly, navigator.NamespaceURI), StringComparison.OrdinalIgnoreCase);
+            pro.IsUserEditable = TRUE.Equals(navigator.GetAttribute(AttributeNameUserEditable, string.Empty), StringComparison.OrdinalIgnoreCase);
+            pro.IsSystemEditable = TRUE.Equals(navigator.GetAttribute(AttributeNameSystemEditable, string.Empty), StringComparison.OrdinalIgnoreCase);
+            pro.DateOnly = TRUE.Equals(navigator.GetAttribute(AttributeNameDateOnly, string.Empty), StringComparison.OrdinalIgnoreCase);
 
             // Only the definition is built; values are converted separately with
             // ConvertStringToItemPropertyValue.
@@ -110,9 +110,11 @@ namespace Selnevel.elroVo.DMS.SMB
             }
             else if (i_convertToType.Equals(typeof(System.Drawing.Color)))
             {
-                // A color is expected as "#RRGGBBAA": the first character is skipped and four hex
-                // pairs follow. For example, "#FF800040" gives R=255, G=128, B=0 and A=64. Strings
-                // shorter than nine characters throw from Substring before the parse check.
+                // A color is stored as "#AARRGGBB", as CDtAbstractIwz writes it: the first character
+                // is skipped and four hex pairs follow, read in order into R, G, B and A and passed
+                // to FromArgb as alpha, red, green and blue. For example, "#FF800040" gives alpha 255,
+                // red 128, green 0 and blue 64. Strings shorter than nine characters throw from
+                // Substring before the parse check.
                 int R;
                 // A new NumberFormatInfo parses the same way whatever the user's culture is.
                 bool check1 = int.TryParse(i_value.Substring(1, 2), NumberStyles.HexNumber, new NumberFormatInfo(), out R);
