@@ -162,9 +162,9 @@ namespace Selnevel.elroVo.DMS.SMB.IwzToolkit
             }
             catch (FileNotFoundException ex)
             {
-                // A missing file is reported as CDtAccessDeniedException, not as
-                // CDtItemNotFoundException.
-                throw CDtAccessDeniedException.NewInstance("File not founded. Path=" + i_filePath, ex);
+                // A missing file is reported as CDtItemNotFoundException, like a missing
+                // directory.
+                throw CDtItemNotFoundException.NewInstance("File not founded. Path=" + i_filePath, ex);
             }
             catch (IOException ex)
             {
