@@ -526,15 +526,22 @@ namespace Selnevel.elroVo.Common.FontManager
                 {
                     // This cache is used only while the matching list is unbuilt, and the build
                     // clears it.
-                    if (s_fontStyleSelectableCaches == null)
+                    bool isCached = false;
+                    CDtFontStyleSelectable cached = null;
+                    lock (s_lockOfFontStyleSelectableCaches)
                     {
-                        s_fontStyleSelectableCaches = new Dictionary<string, CDtFontStyleSelectable>();
-                    }
-                    else { }
+                        if (s_fontStyleSelectableCaches == null)
+                        {
+                            s_fontStyleSelectableCaches = new Dictionary<string, CDtFontStyleSelectable>();
+                        }
+                        else { }
 
-                    if (s_fontStyleSelectableCaches.ContainsKey(i_fontName))
+                        isCached = s_fontStyleSelectableCaches.TryGetValue(i_fontName, out cached);
+                    }
+
+                    if (isCached)
                     {
-                        ret = s_fontStyleSelectableCaches[i_fontName];
+                        ret = cached;
                     }
                     else
                     {
@@ -587,7 +594,7 @@ namespace Selnevel.elroVo.Common.FontManager
 
                         lock (s_lockOfFontStyleSelectableCaches)
                         {
-                            s_fontStyleSelectableCaches.Add(i_fontName, ret);
+                            s_fontStyleSelectableCaches[i_fontName] = ret;
                         }
                     }
                 }
@@ -1699,12 +1706,15 @@ namespace Selnevel.elroVo.Common.FontManager
                     // The build runs under the lock, so concurrent first callers wait for a single
                     // build. If it throws, the field stays null and the next access tries again.
                     s_fontMachingDictionarys = getFontMachingDictionarys();
-                    if (s_fontStyleSelectableCaches != null && s_fontStyleSelectableCaches.Count > 0)
+                    lock (s_lockOfFontStyleSelectableCaches)
                     {
-                        // Entries cached before the list existed were computed from installed
-                        // typefaces alone. Once the list exists, GetFontStyleSelectable answers
-                        // from the list and no longer reads this cache.
-                        s_fontStyleSelectableCaches.Clear();
+                        if (s_fontStyleSelectableCaches != null && s_fontStyleSelectableCaches.Count > 0)
+                        {
+                            // Entries cached before the list existed were computed from installed
+                            // typefaces alone. Once the list exists, GetFontStyleSelectable answers
+                            // from the list and no longer reads this cache.
+                            s_fontStyleSelectableCaches.Clear();
+                        }
                     }
                 }
             }
