@@ -871,11 +871,12 @@ namespace Selnevel.elroVo.Common.FontManager
         {
             try
             {
-                // The first call only creates the list. Later calls clear the existing list in
-                // place and reset the cache, so selectability is recomputed from the new faces.
+                // The first call creates the list. Later calls clear the existing list in place.
+                // Either way the cache is reset, so selectability is recomputed from the new faces.
                 if (this._typefaces == null)
                 {
                     this._typefaces = new List<Typeface>();
+                    this.clearCacheData();
                 }
                 else
                 {
@@ -937,8 +938,8 @@ namespace Selnevel.elroVo.Common.FontManager
         {
             try
             {
-                // The cache is built once per typeface list. SetTypefaces clears it when an
-                // existing list is replaced.
+                // The cache is built once per typeface list. SetTypefaces clears it each time
+                // faces are set.
                 if (!this.m_madeCacheData)
                 {
                     this.clearCacheData();// 念のためClearしておくが、無駄な処理に近い
