@@ -1094,7 +1094,7 @@ namespace Selnevel.elroVo.Configuration.SystemSettingsCommon
 							}
 
 							//書込み直前で最終書込み時刻が異なっていた場合
-							if (s_isThrowNecessary && !xmlNode_value.Name.Equals(str_value))
+							if (s_isThrowNecessary && !xmlNode_value.Value.Equals(str_value))
 							{
 								//[システム制御情報]
 								//書込み停止例外(変更差分あり)
@@ -1346,7 +1346,7 @@ namespace Selnevel.elroVo.Configuration.SystemSettingsCommon
 								}
 
 								//書込み直前で最終書込み時刻が異なっていた場合
-								if (s_isThrowNecessary && !xmlNode_value.Name.Equals(str_value))
+								if (s_isThrowNecessary && !xmlNode_value.Value.Equals(str_value))
 								{
 									//[システム制御情報]
 									//書込み停止例外(変更差分あり)
