@@ -57,7 +57,7 @@ namespace Selnevel.elroVo.DMS.SMB
         #region properties
 
         /// <summary>Gets the exception that is thrown right before finishing getting information, if there are wrong.</summary>
-        public System.Exception RaisedException { get; }
+        public System.Exception RaisedException { get; protected set; }
 
         #endregion
 
