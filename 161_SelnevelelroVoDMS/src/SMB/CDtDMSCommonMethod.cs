@@ -88,9 +88,13 @@ namespace Selnevel.elroVo.DMS.SMB
                 return true;
             }
 
-            // Otherwise the path is inside when it begins with the cabinet path, ignoring case.
+            // Otherwise the path is inside when it begins with the cabinet path followed by a
+            // separator, ignoring case.
             // Equal paths count too.
-            return i_fileSystemPath.StartsWith(t_path, StringComparison.OrdinalIgnoreCase);
+            return i_fileSystemPath.StartsWith(t_path, StringComparison.OrdinalIgnoreCase)
+                && (i_fileSystemPath.Length == t_path.Length
+                    || t_path.EndsWith("/") || t_path.EndsWith("\\")
+                    || i_fileSystemPath[t_path.Length] == '/' || i_fileSystemPath[t_path.Length] == '\\');
         }
         #endregion Inner cabinet check
 
