@@ -471,7 +471,8 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
             }
             catch (Exception e)
             {
-                throw e;
+                // The finalizer thread must not end with an exception, so it is logged and not rethrown.
+                s_logger.LogErrorException(e);
             }
             finally
             {
