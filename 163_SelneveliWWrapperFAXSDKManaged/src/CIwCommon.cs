@@ -180,9 +180,9 @@ namespace Selnevel.iW.Wrapper.FAXSDK.Managed
                 return value;
             }
 
-            // This method counts UTF-16 bytes, two per character, not ANSI bytes. With maxSize 6,
-            // "ABCDEF" (12 bytes) becomes "ABC".
-            UnicodeEncoding encode = new UnicodeEncoding();
+            // This method counts ANSI (system default code page) bytes. With maxSize 6,
+            // "ABCDEFGH" becomes "ABCDEF".
+            Encoding encode = Encoding.Default;
 
             //Get the byte count of the string.
             int bCount = encode.GetByteCount(value);
@@ -190,8 +190,12 @@ namespace Selnevel.iW.Wrapper.FAXSDK.Managed
             if (maxSize < bCount)
             {
                 // truncates the character string so as not to exceed the specified value
-                byte[] bArray = encode.GetBytes(value);
-                return encode.GetString(bArray, 0, maxSize);
+                int len = value.Length;
+                while (len > 0 && (encode.GetByteCount(value.Substring(0, len)) > maxSize || char.IsHighSurrogate(value[len - 1])))
+                {
+                    len--;
+                }
+                return value.Substring(0, len);
             }
             return value;
         }
