@@ -466,7 +466,7 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonProcessor
 				}
 				else
 				{
-					worker = CDtBrowserFileUtility.GetExportBackgroundWorker(i_owner, libraryFileData);
+					worker = CDtBrowserFileUtility.GetExportBackgroundWorker(i_owner, libraryFileData, i_exportPaths, i_exportBGWorkerMode);
 				}
 				showResult = runWorkerSync(worker);
 
@@ -746,9 +746,9 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonProcessor
 			{
 				CDtDefines.Logger.LogLocalFunctionStart(GetType().Name + "." + MethodBase.GetCurrentMethod().Name, "Argument1 = {0} : Argument2 = {1}", i_sender, i_eventArgs);
 
-				// The "as" cast yields null when the worker stored no result or a result of
-				// another type, and that null is what the run methods return.
-				m_workerResult = i_eventArgs.Result as CDtResultData;
+				// The result is null when the worker ended with an error, stored no result or a
+				// result of another type, and that null is what the run methods return.
+				m_workerResult = (i_eventArgs.Error == null) ? i_eventArgs.Result as CDtResultData : null;
 
 				// Releases the polling loop in runWorkerSync, which returns the result on its next
 				// wake-up.
