@@ -175,12 +175,13 @@ namespace Selnevel.elroVo.TaskTray.NewDocumentArrival.AutoExecutionTargetManager
                     throw new DirectoryNotFoundException(i_folderPath);
                 }
 
-                // For an existing file, a read/write open that shares only reads tests whether
-                // another handle blocks it, and the stream is closed at once. A directory path
-                // skips this and yields true.
-                if (File.Exists(localPath))
+                // For an existing info file, a read/write open that shares only reads tests whether
+                // another handle blocks it, and the stream is closed at once. A folder without the
+                // info file skips this and yields true.
+                string lockFilePath = Path.Combine(localPath, InfoFileName);
+                if (File.Exists(lockFilePath))
                 {
-                    using (FileStream fileStream = new FileStream(localPath, FileMode.Open, FileAccess.ReadWrite, FileShare.Read))
+                    using (FileStream fileStream = new FileStream(lockFilePath, FileMode.Open, FileAccess.ReadWrite, FileShare.Read))
                     {
                     }
                     canLock = true;
