@@ -199,9 +199,10 @@ namespace Selnevel.elroVo.Editor.Layout.UI.Command
             Collection<ObjectInfo> list = null;
             // Bates edit objects are returned as flat entries, without recursion into groups.
             Tuple<PdfElementType, Rect>[] infos = i_pdfModel.GetPdfObjectIF().GetBatesEditObjectInfos(i_pageIndex, i_batesObjectIndex);
-            if (null != infos)
+            list = new Collection<ObjectInfo>();
+            if (null == infos)
             {
-                list = new Collection<ObjectInfo>();
+                return list;
             }
             foreach (Tuple<PdfElementType, Rect> t in infos)
             {
