@@ -839,8 +839,9 @@ namespace Selnevel.elroVo.Editor.Layout.UI
 			{
 				LE_Defines.LogFunctionStart(DeclaringTypeString + System.Reflection.MethodBase.GetCurrentMethod().Name, null);
 
-				// CanUpdateView is set true here and again after the settings save.
-				EditorParameter.CommonStatusViewModel.CanUpdateView = true;
+				// CanUpdateView is set false here and back to true after the settings save, or in
+				// the finally below when a step fails.
+				EditorParameter.CommonStatusViewModel.CanUpdateView = false;
 
 				// set updated font size
 				if (EditorParameter.CommonStatusViewModel.UndoingRedoing == false)
@@ -894,6 +895,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI
 			}
 			finally
 			{
+				EditorParameter.CommonStatusViewModel.CanUpdateView = true;
 				LE_Defines.LogFunctionEnd(DeclaringTypeString + System.Reflection.MethodBase.GetCurrentMethod().Name, result);
 			}
 			return result.Value;
