@@ -426,9 +426,12 @@ namespace Selnevel.elroVo.Editor.Layout.UI
                 //編集OLE更新
                 CommonViewModel.WorkPaneManager.IsOleOpen = false;
                 //  原稿作業ウィンドウの作業ウィンドウをクリック後ビュー更新イベントのハンドラ解除
-                HfStatusViewModel.PropertyChanged -= HfWorkPaneViewModel.hfStatusViewModelPropertyChanged;
+                if ( _hfWorkPaneViewModel != null )
+                {
+                    HfStatusViewModel.PropertyChanged -= HfWorkPaneViewModel.hfStatusViewModelPropertyChanged;
 
-                HfWorkPaneViewModel.ClearInstances();
+                    HfWorkPaneViewModel.ClearInstances();
+                }
                 //HF状態VM解放処理
                 HfStatusViewModel.ClearInstances();
             }
