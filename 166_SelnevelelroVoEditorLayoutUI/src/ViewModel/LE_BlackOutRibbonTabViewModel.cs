@@ -181,7 +181,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                     // Unlike most getters in this class, this one does not fall back to a cached
                     // value; the failure is wrapped and thrown.
                     throw new LE_Exception(CLASS_ID, (int)Method_ID.get_CommonViewModel,
-                                           exception, CommonViewModel.WorkPaneManager.IsOleOpen);
+                                           exception, false);
                 }
             }
         }
@@ -544,7 +544,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
             catch (Exception e)
             {
                 LE_Exception layoutException = new LE_Exception(CLASS_ID, (int)Method_ID.LE_BlackOutRibbonTabViewModel,
-                                                                e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                                                                e, false);
                 LE_Defines.LogErrorException(layoutException);
                 // Any other exception is wrapped with the constructor's method ID before being
                 // thrown.
