@@ -322,7 +322,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
             catch (System.Exception ex)
             {
                 LE_Defines.LogErrorException(ex);
-                throw new LE_Exception(CLASS_ID, (int)Method_ID.LE_BlackOutStatusViewModel, ex, CommonViewModel.WorkPaneManager.IsOleOpen);
+                throw new LE_Exception(CLASS_ID, (int)Method_ID.LE_BlackOutStatusViewModel, ex, null != this.blackOutMode && CommonViewModel.WorkPaneManager.IsOleOpen);
             }
             finally
             {
