@@ -168,7 +168,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel {
                 LE_Defines.LogLocalFunctionStart(DeclaringTypeString + "." + MethodBase.GetCurrentMethod().Name, null);
                 objectIndexes = this.DetailPageInfoProperty.SelectedObjectIndex.ToArray();
                 //146414: Set the Clipboard with one of the selection element data (First).
-                int copyIndex = this.DetailPageInfoProperty.SelectedObjectIndex.Min();
+                int copyIndex = objectIndexes.Length == 0 ? 0 : objectIndexes.Min();
                 if (objectIndexes.Length == 0)
                 {
                     return;
