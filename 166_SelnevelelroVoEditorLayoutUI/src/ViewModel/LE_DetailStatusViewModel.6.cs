@@ -406,6 +406,10 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                         throw;
                     }
                 }
+                else
+                {
+                    throw;
+                }
             }
             catch (Exception exception)
             {
@@ -695,14 +699,19 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                     if (255.ToString(System.Globalization.CultureInfo.InvariantCulture) == ((CDtPdfModelException)exception.InnerException).CpdflErrorCode)
                     {
                         LE_MessageBox.ShowMessage("GL_DON_0100_0006", CLASS_ID, (int)LayoutEditorClassMethodId.UpdateTextFontStyle);
-                        // On model error "255" the toggle is reverted. Any other failure also
-                        // reverts it before being wrapped.
+                        // On model error "255" the toggle is reverted. Failures not from the model
+                        // also revert it before being rethrown or wrapped.
                         IsFontItalicChecked = !IsFontItalicChecked;
                     }
                     else
                     {
                         throw;
                     }
+                }
+                else
+                {
+                    IsFontItalicChecked = !IsFontItalicChecked;
+                    throw;
                 }
             }
             catch (Exception exception)
@@ -811,14 +820,19 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                     if (255.ToString(System.Globalization.CultureInfo.InvariantCulture) == ((CDtPdfModelException)exception.InnerException).CpdflErrorCode)
                     {
                         LE_MessageBox.ShowMessage("GL_DON_0100_0006", CLASS_ID, (int)LayoutEditorClassMethodId.UpdateTextFontWeight);
-                        // On model error "255" the bold toggle is reverted. Other failures revert
-                        // it in the next handler.
+                        // On model error "255" the bold toggle is reverted. Failures not from the
+                        // model revert it before being rethrown or wrapped.
                         IsFontBoldChecked = !IsFontBoldChecked;
                     }
                     else
                     {
                         throw;
                     }
+                }
+                else
+                {
+                    IsFontBoldChecked = !IsFontBoldChecked;
+                    throw;
                 }
             }
             catch (Exception exception)
