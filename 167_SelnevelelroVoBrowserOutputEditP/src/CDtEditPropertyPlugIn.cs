@@ -192,7 +192,7 @@ namespace Selnevel.elroVo.Browser.Output.EditProperty
                                 CDtEditPropertyIconViewModel viewModel =
                                     CDtOutputIconHelper.GetIcon<CDtEditPropertyIconViewModel>(this.m_iconList, info);
 
-                                if (!CDtOutputBarCheckCommon.IsWorkIcon(viewModel.Id))
+                                if (viewModel != null && !CDtOutputBarCheckCommon.IsWorkIcon(viewModel.Id))
                                 {
                                     // The refresh uses the dialog's edited info, not the info that
                                     // was passed in.
@@ -221,7 +221,7 @@ namespace Selnevel.elroVo.Browser.Output.EditProperty
                             CDtEditPropertyIconViewModel viewModel =
                                 CDtOutputIconHelper.GetIcon<CDtEditPropertyIconViewModel>(this.m_iconList, info);
 
-                            if (!CDtOutputBarCheckCommon.IsWorkIcon(viewModel.Id))
+                            if (viewModel != null && !CDtOutputBarCheckCommon.IsWorkIcon(viewModel.Id))
                             {
                                 viewModel.OuterIconData = this.convertOuterIconData(info);
                             }
