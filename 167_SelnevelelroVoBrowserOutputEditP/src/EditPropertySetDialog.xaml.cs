@@ -240,9 +240,10 @@ namespace Selnevel.elroVo.Browser.Output.EditProperty
                     {
                         // 一時ライブラリの場合はエラー
                         IDtRootItemInfo cabinet = viewItemInfo as IDtRootItemInfo;
-                        // A temporary library is rejected with a message. The current cabinet, its
-                        // properties and the button states are kept as they were.
-                        if (cabinet != null && !cabinet.IsThereforeLibrary)
+                        // A temporary library or an item that is not a root item is rejected with
+                        // a message. The current cabinet, its properties and the button states are
+                        // kept as they were.
+                        if (cabinet == null || !cabinet.IsThereforeLibrary)
                         {
                             string errorCode = CDtOutputBarException.GetErrorCode("001");
                             CDtMessageData messageData =
