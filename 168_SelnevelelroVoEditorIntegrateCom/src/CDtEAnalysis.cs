@@ -237,6 +237,11 @@ namespace Selnevel.elroVo.Editor.Integrate.Common
                     canNotAccess = AccessTempErrorModesCommon.WriteIO;
                 }
 
+                if ( canNotAccess != AccessTempErrorModesCommon.None )
+                {
+                    return canNotAccess;
+                }
+
                 // The caller's name plus a new GUID keeps the file name unique when checks run at
                 // the same time, e.g. "OpenDocument" + a GUID.
                 string tempFilePath = Path.Combine( tempPath , callerMethod.Name + Guid.NewGuid() );
