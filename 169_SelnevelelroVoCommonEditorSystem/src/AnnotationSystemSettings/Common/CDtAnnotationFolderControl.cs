@@ -146,7 +146,6 @@ namespace Selnevel.elroVo.Common.EditorSystemSettingsPlugin.AnnotationSystemSett
                 // 空の場合はnullを返す
                 if (string.IsNullOrEmpty(folderPath))
                 {
-                    CIwLib.Shutdown();
                     return null;
                 }
 
