@@ -206,6 +206,12 @@ namespace Selnevel.elroVo.Common.EditorSystemSettingsPlugin.AnnotationSystemSett
                 throw exception;
             }
 
+            // The same dictionary already holds these contents.
+            if (object.ReferenceEquals(this.m_settingsDictionary, i_settingsDictionary))
+            {
+                return;
+            }
+
             // The existing dictionary is cleared and refilled, not replaced, so the caller that
             // passed it to the constructor sees the new contents.
             if (this.m_settingsDictionary == null)
