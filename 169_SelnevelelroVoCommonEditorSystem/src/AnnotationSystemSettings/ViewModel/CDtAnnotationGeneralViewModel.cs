@@ -131,7 +131,10 @@ namespace Selnevel.elroVo.Common.EditorSystemSettingsPlugin.AnnotationSystemSett
                     // selectComboboxItem and then this setter again with the same item. Equals
                     // then matches, so the round trip stops there. The model setter also stays
                     // silent when the value is unchanged.
-                    this.m_annotationSystemSettingsModel.ResolutionOfSnippedImage = this.m_selectedItem.Resolution;
+                    if (this.m_selectedItem != null)
+                    {
+                        this.m_annotationSystemSettingsModel.ResolutionOfSnippedImage = this.m_selectedItem.Resolution;
+                    }
                 }
             }
         }
