@@ -519,6 +519,7 @@ namespace Selnevel.elroVo.Common.EditorSystemSettingsPlugin.OptionSystemSettings
             this.NotifyPropertyChanged(PREPERTY_NAME_IS_CLIP_BY_PRINTABLE_AREA);
             this.NotifyPropertyChanged(PROPERTY_NAME_IS_CONFIRM_PRINT_SETTINGS_RESET);
             this.NotifyPropertyChanged(PROPERTY_NAME_IS_SHOW_ECO_STAPLE_MAXIMUM_OVER_SIDE_MESSAGE);
+            this.NotifyPropertyChanged(PROPERTY_NAME_IS_NOTIFY_LAYOUTED_PRINT);
             this.NotifyPropertyChanged(PROPERTY_NAME_IS_CONFIRM_EXPORT_PDFA);
             this.NotifyPropertyChanged(PROPERTY_NAME_IS_VISIBLE_LIBRARY_DESTINATION);
             this.NotifyPropertyChanged(PROPERTY_NAME_IS_VISIBLE_WINDOWSFOLDER_DESTINATION);
