@@ -367,6 +367,10 @@ namespace Selnevel.elroVo.Common.EditorSystemSettingsPlugin.OptionSystemSettings
                     NotifyPropertyChanged(PROPERTY_NAME_IS_SHOW_ECO_STAPLE_MAXIMUM_OVER_SIDE_MESSAGE);
                     break;
 
+                case PROPERTY_NAME_IS_NOTIFY_LAYOUTED_PRINT:
+                    NotifyPropertyChanged(PROPERTY_NAME_IS_NOTIFY_LAYOUTED_PRINT);
+                    break;
+
                 case PROPERTY_NAME_IS_CONFIRM_EXPORT_PDFA:
                     NotifyPropertyChanged(PROPERTY_NAME_IS_CONFIRM_EXPORT_PDFA);
                     break;
