@@ -101,6 +101,10 @@ namespace Selnevel.elroVo.Browser.Command.Input
 			try
 			{
 				CDtDefines.Logger.LogLocalFunctionStart( this.GetType().Name + "." + Selnevel.iW.Common.Library.Log.CIwLogger.GetMethodName(), null );
+				if( e.Cancelled || e.Error != null )
+				{
+					return;
+				}
 				CDtResultData rslt = e.Result as CDtResultData;
 				
 				// An error shows a dialog only when all four message fields are filled; otherwise
