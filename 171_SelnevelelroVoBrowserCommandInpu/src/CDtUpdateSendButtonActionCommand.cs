@@ -101,11 +101,16 @@ namespace Selnevel.elroVo.Browser.Command.Input
                 CDtDefines.Logger.LogLocalFunctionStart(GetType().Name + CIwLogger.WORD_DOT
                                                         + CIwLogger.GetMethodName());
 
+                //中止時・例外発生時は結果を参照せずに終了する
+                if (e.Cancelled || e.Error != null)
+                {
+                    return;
+                }
+
                 // The worker sets Result in a finally block, so a CDtResultData is expected here.
                 CDtResultData ret = e.Result as CDtResultData;
 
-                // Error is checked before Cancelled, so an error message is shown even for a
-                // cancelled run.
+                // Cancelled runs have already returned above, so an error result here shows its message.
                 if (DtResultType.Error.Equals(ret.Result))
                 {
                     CDtBrowserMessageBoxHelper.ShowMessageBox(this.LogicViewModel.Agent.OwnerWindow, ret.ErrorMessageData);
