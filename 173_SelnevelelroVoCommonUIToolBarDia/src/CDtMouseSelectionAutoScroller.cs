@@ -52,10 +52,10 @@ namespace Selnevel.elroVo.CommonUI.ToolBarDialog
                 {
                     TargetScrollInfo.SetVerticalOffset( TargetScrollInfo.VerticalOffset - 1 );
                 }
-                else if ( (CurrentIndex - TargetScrollInfo.VerticalOffset) == TargetView.ViewportHeight )
+                else if ( (CurrentIndex - TargetScrollInfo.VerticalOffset) >= Math.Floor( TargetView.ViewportHeight ) )
                 {
-                    // Reached only when the index is exactly ViewportHeight past the offset, e.g.
-                    // offset 10, viewport 8, index 18.
+                    // Reached when the index is at least the whole-row part of ViewportHeight past
+                    // the offset, e.g. offset 10, viewport 8, index 18.
                     TargetScrollInfo.SetVerticalOffset( TargetScrollInfo.VerticalOffset + 1 );
                 }
             }
