@@ -571,6 +571,7 @@ namespace Selnevel.elroVo.CommonUI.ToolBarDialog
             //移動処理
             CDtListBoxData a_addBoxData = new CDtListBoxData();
             a_addBoxData.Name = a_moveData.Name;
+            a_addBoxData.ControlType = a_moveData.ControlType;
             a_addBoxData.Id = a_moveData.Id;
             a_addBoxData.IconImage = a_moveData.IconImage;
             a_addBoxData.DynamicControl = a_moveData.DynamicControl;
@@ -890,7 +891,7 @@ namespace Selnevel.elroVo.CommonUI.ToolBarDialog
                     // The mode and default file name follow the caption. The browser app name
                     // selects BrowserQAT; any other caption selects EditorQAT.
                     string defaultName = Application.Current.FindResource("GL_TLB_0004_0003") as string;
-                    if (this.MessageCaption.Equals(Application.Current.TryFindResource("GL_ELROVO_BROWSER_APPNAME") as string))
+                    if (string.Equals(this.MessageCaption, Application.Current.TryFindResource("GL_ELROVO_BROWSER_APPNAME") as string))
                     {
                         mode = "BrowserQAT";
                         defaultName = Application.Current.FindResource("GL_TLB_0004_0002") as string;
