@@ -154,6 +154,7 @@ namespace Selnevel.elroVo.DocumentModel.ImageEdit
 
                 notifyComplete();
                 terminate();
+                result = DtImageEditResult.Success;
             }
             catch(Exception ex)
             {
