@@ -167,10 +167,10 @@ namespace Selnevel.elroVo.DocumentModel.ImageEdit.ImageCorrect.Unmanaged {
 			result.bmiHeader.biPlanes = i_sourceBitmapInfo.bmiHeader.biPlanes;
 			result.bmiHeader.biBitCount = i_sourceBitmapInfo.bmiHeader.biBitCount;
 			result.bmiHeader.biCompression = i_sourceBitmapInfo.bmiHeader.biCompression;
-			// A nonzero biSizeImage is replaced with getBitmapFileSize for the new size, while
+			// A nonzero biSizeImage is replaced with getBitsSize for the new size, while
 			// zero is kept. This matches CloneBitmapHeaderArray.
 			if ( 0 != i_sourceBitmapInfo.bmiHeader.biSizeImage ) {
-				UInt32 sizeImage = (uint)getBitmapFileSize( i_width , i_height , i_sourceBitmapInfo.bmiHeader.biBitCount );
+				UInt32 sizeImage = (uint)getBitsSize( i_width , i_height , i_sourceBitmapInfo.bmiHeader.biBitCount );
 				result.bmiHeader.biSizeImage = sizeImage;
 			} else {
 				result.bmiHeader.biSizeImage = i_sourceBitmapInfo.bmiHeader.biSizeImage;
@@ -198,7 +198,7 @@ namespace Selnevel.elroVo.DocumentModel.ImageEdit.ImageCorrect.Unmanaged {
 			BitConverter.GetBytes( i_width ).CopyTo( result , 18 );
 			BitConverter.GetBytes( i_height ).CopyTo( result , 22 );
 			if ( 0 != BitConverter.ToUInt32( i_sourceBitmapHeaderArray , 34 ) ) {
-				BitConverter.GetBytes( fileSize ).CopyTo( result , 34 );
+				BitConverter.GetBytes( (uint)getBitsSize( i_width , i_height , i_bitsCount ) ).CopyTo( result , 34 );
 			}
 			return result;
 		}
