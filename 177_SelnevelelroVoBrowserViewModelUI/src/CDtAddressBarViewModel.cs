@@ -346,7 +346,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
 			// Reload shows when the typed address equals the node's address, or when the node is a
 			// received document box kind and the input is a fax library name. This mirrors the
 			// mapping above.
-			if(this.InputAddress.Equals(selectedNode.ViewItem.Address) ||
+			if((this.InputAddress != null && this.InputAddress.Equals(selectedNode.ViewItem.Address)) ||
 				((selectedNode.ViewItem.ViewItemInfoType == DtViewItemInfoType.ReceivedDocumentBox ||
 					selectedNode.ViewItem.ViewItemInfoType == DtViewItemInfoType.SharedReceivedDocumentBox ||
 					selectedNode.ViewItem.ViewItemInfoType == DtViewItemInfoType.ParticularReceivedDocumentBox) &&
