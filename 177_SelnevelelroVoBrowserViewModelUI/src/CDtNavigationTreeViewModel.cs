@@ -756,7 +756,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         {
             // Only element 0 is checked here. The mouse state is checked when the command
             // executes.
-            CDtTreeItemViewModel node = (param as object[])[0] as CDtTreeItemViewModel;
+            object[] args = param as object[];
+            if (args == null)
+            {
+                return false;
+            }
+            CDtTreeItemViewModel node = args[0] as CDtTreeItemViewModel;
             if (node == null)
             {
                 return false;
