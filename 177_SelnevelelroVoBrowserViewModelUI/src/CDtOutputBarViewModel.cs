@@ -302,11 +302,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
             else if (e.Action == NotifyCollectionChangedAction.Reset)
             {
                 // A Reset gives no OldItems, so the dictionary is the only record of what was
-                // hooked. Icons without a shortcut key are not in it, and work icons are skipped
-                // when unhooking.
-                foreach (CDtOutputIconViewModel viewModel in m_outputBarKeyBindingDictionary.Keys)
+                // hooked. Icons without a shortcut key are not in it, and icons still held by
+                // either collection are skipped when unhooking.
+                foreach (CDtOutputIconViewModel viewModel in m_outputBarKeyBindingDictionary.Keys.ToList())
                 {
-                    if (CDtOutputBarCheckCommon.IsWorkIcon(viewModel.Id)) continue;
+                    if (OwnerViewModel.Status.OutputIcons.Contains(viewModel) || OwnerViewModel.Status.WorkIcons.Contains(viewModel)) continue;
 
                     viewModel.PropertyChanged -= iconPropertyChanged;
                     if (m_outputBarKeyBindingDictionary.ContainsKey(viewModel))
@@ -314,11 +314,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                         KeyBinding outputIconKeyBinding = m_outputBarKeyBindingDictionary[viewModel];
                         //ショートカットキーを削除
                         OwnerViewModel.OwnerWindow.InputBindings.Remove(outputIconKeyBinding);
+                        m_outputBarKeyBindingDictionary.Remove(viewModel);
                     }
                 }
-                // The dictionary is cleared only after the loop, because removing entries while
-                // enumerating its Keys would throw InvalidOperationException.
-                m_outputBarKeyBindingDictionary.Clear();
+                // The loop enumerates a copy of the Keys, because removing entries while
+                // enumerating the Keys themselves would throw InvalidOperationException.
             }
         }
 
