@@ -598,7 +598,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                     ItemsNumVisibility = Visibility.Visible;
                     NotifyPropertyChanged("ItemsCount");
                 }
-                else if (Status.FileListData.ParentNode != null)
+                else if (Status.FileListData != null
+                    && Status.FileListData.ParentNode != null)
                 {
                     //ファクス控えライブラリでコンソールモードのアイテム数
                     if (CDtCommonViewModelUtility.CheckFaxLibraryActive(OwnerViewModel))
