@@ -238,10 +238,23 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         {
             // #47501対応。
             get { return m_status; }
-            // Assignment raises no change notice and does not move the statusPropertyChanged
-            // subscription to the new instance. Dispose detaches from and disposes whichever
-            // instance is current.
-            set { m_status = value; }
+            // Assignment raises no change notice. It moves the statusPropertyChanged subscription
+            // to the new instance and detaches from and disposes the replaced one. Dispose detaches
+            // from and disposes whichever instance is current.
+            set
+            {
+                if (ReferenceEquals(m_status, value)) return;
+                if (m_status != null)
+                {
+                    m_status.PropertyChanged -= this.statusPropertyChanged;
+                    m_status.Dispose();
+                }
+                m_status = value;
+                if (m_status != null)
+                {
+                    m_status.PropertyChanged += this.statusPropertyChanged;
+                }
+            }
         }
 
         /// <summary>ShutdownType Get & Set</summary>
