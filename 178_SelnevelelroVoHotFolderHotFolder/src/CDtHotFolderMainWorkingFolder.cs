@@ -577,7 +577,11 @@ namespace Selnevel.elroVo.HotFolder.HotFolderManager
                     return;
                 }
 
-                IList<CDtExecuteImportResult> executeImportResults = eventArgs.Result as IList<CDtExecuteImportResult>;
+                if (eventArgs.Error != null)
+                {
+                    s_logger.LogErrorException(eventArgs.Error);
+                }
+                IList<CDtExecuteImportResult> executeImportResults = (eventArgs.Error == null) ? eventArgs.Result as IList<CDtExecuteImportResult> : null;
 			
                 // シャットダウンが要求されていたら、シャットダウンファイルは生成しない
 				if(m_isShutdownRequesting)
@@ -690,9 +694,13 @@ namespace Selnevel.elroVo.HotFolder.HotFolderManager
 			{
 				s_logger.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 
-				// Repeated calls do nothing after the first; only the worker is disposed.
+				// Repeated calls do nothing after the first; the timer and the worker are disposed.
 				if(this.m_disposed == false)
 				{
+					if(disposing)
+					{
+						this.disposePolingTimer();
+					}
 					if(disposing && m_executeWorker != null)
 					{
 						m_executeWorker.Dispose();
