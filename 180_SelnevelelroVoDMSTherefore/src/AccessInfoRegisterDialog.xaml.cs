@@ -128,7 +128,7 @@ namespace Selnevel.elroVo.DMS.Therefore
                 if(!this.createLibraryAccessInfo(libraryPath, libraryId, libraryName))
                 {
                     //Failure.
-                    IDictionary<string, CDtIconData> icon_set = ((IDictionary<string, object>)this.AccessInformation.IconGroupEx) as IDictionary<string, CDtIconData>;
+                    IDictionary<string, CDtIconData> icon_set = this.AccessInformation == null ? null : ((IDictionary<string, object>)this.AccessInformation.IconGroupEx) as IDictionary<string, CDtIconData>;
                     // On failure, icon files already saved for this entry are deleted so they do
                     // not outlive it. Entries with IsUserIcon false point at the shared defaults
                     // and are left alone.
