@@ -194,9 +194,9 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtFileItemWrapper previewItemWrapper =
                     GetPreviewFileItemFromSelectedItem();
 
-                bool isNeedCheckout = CDtPreviewCommon.CanPreviewDownload(NavigationPaneDirectoryItem.LogicalRootNode.ViewItem as CDtCabinet);
+                bool isNeedCheckout = CDtPreviewCommon.CanPreviewDownload(NavigationPaneDirectoryItem?.LogicalRootNode?.ViewItem as CDtCabinet);
 
-                bool isNeedTemporaryPreviewCancel = CDtFileOpenCommandBase.IsNeedTemporaryPreviewCancel(NavigationPaneDirectoryItem.LogicalRootNode.ViewItem as CDtCabinet, previewItemWrapper);
+                bool isNeedTemporaryPreviewCancel = CDtFileOpenCommandBase.IsNeedTemporaryPreviewCancel(NavigationPaneDirectoryItem?.LogicalRootNode?.ViewItem as CDtCabinet, previewItemWrapper);
 
                 // When preview download is unavailable, the preview is always cancelled. When it
                 // is available, the preview is cancelled only if a temporary cancel is needed.
@@ -1405,7 +1405,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     // that leave through continue. The first item that pushes the joined string
                     // past ARGUMENTS_MAX_LENGTH clears m_arguments and stops the loop with warning
                     // "004".
-                    if (m_arguments.Length > ARGUMENTS_MAX_LENGTH)
+                    if ((m_arguments?.Length ?? 0) > ARGUMENTS_MAX_LENGTH)
                     {
                         m_arguments = null;
                         resultData.Result = DtResultType.Failure;
@@ -1533,7 +1533,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     isEqual = true;
                 }
             }
-            else
+            else if (i_itemViewModel != null)
             {
                 // For other cabinets, the file's folder path is built with the same
                 // trailing-separator style as the node address, so that EqualsLocation compares
