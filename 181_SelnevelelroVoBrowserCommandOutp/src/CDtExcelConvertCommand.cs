@@ -375,7 +375,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                                                                    CDtMessageDataCommon.CreateBrowserMessageData(
                                                                        null,
                                                                        "MG_FLV_0378",
-                                                                       CDtBrowserErrorCodeManager.Instance.GetProperty("001"))).MessageResult == DtMessageResult.Retry)
+                                                                       CDtBrowserErrorCodeManager.Instance.GetProperty("001"))).MessageResult != DtMessageResult.Retry)
                     {
                         i_args.IsCancel = true;
                     }
