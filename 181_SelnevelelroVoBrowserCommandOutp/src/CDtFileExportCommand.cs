@@ -1162,6 +1162,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                                     return DtResultLoopType.Skip;
                                 }
                                 l_retPath = l_pdfPath;
+                                l_convertedFilePath = l_pdfPath;
 
                                 if (Cabinet.IsThereforeLibrary)
                                 {
