@@ -890,7 +890,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
             // DetailData being set triggers removal of the update-document entries for the same
             // one-file list.
-            if (setEmphasisResult.DetailData != null)
+            if (setEmphasisResult != null && setEmphasisResult.DetailData != null)
             {
                 CDtMonitorTargetUpdate.DeleteUpdateDocument(this.LogicViewModel, this.ExecuteAgent.Browser.Type, selectedFileList);
             }
