@@ -279,7 +279,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // recorded, so MainFinally does not try to delete it.
                 if (!DtResultType.Success.Equals(result.Result))
                 {
-                    io_resultData = result;
+                    io_resultData.SetResultData(result);
                     return DtResultLoopType.Break;
                 }
 
