@@ -233,7 +233,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
                             // the normal file-open path. This command is built with the selected
                             // navigation node rather than ownerNode, and it leaves
                             // ActionCommandRunFrom unset.
-                            if (ownerNode != null && typeof(CDtCheckoutFolder).Equals(ownerNode.ViewItem.GetType()))
+                            if (ownerNode != null && ownerNode.ViewItem != null
+                                && typeof(CDtCheckoutFolder).Equals(ownerNode.ViewItem.GetType()))
                             {
                                 CDtCheckoutFolderItemOpenCommand checkoutFolderItemOpenCommnad = new CDtCheckoutFolderItemOpenCommand(
                                     this.LogicViewModel, 
