@@ -789,7 +789,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         IXPathNavigable backupOriginal = elem;
 
                         // JPEG用ファイルへの設定情報をXMLのバックアップ要素に変換成功した場合、環境設定ファイル保存を行う
-                        if (CDtJpegSettingXmlUtility.ConvertToXmlElement(jpegSettingsData, ref backupOriginal))
+                        if (CDtJpegSettingXmlUtility.ConvertToXmlElement(jpegSettingDialog.JpegSettingsData, ref backupOriginal))
                         {
                             // 環境設定ファイルの保存
                             CDtUserSettings.SaveJpegSettingFile(doc);
