@@ -3287,7 +3287,10 @@ namespace Selnevel.elroVo.Browser.Command.Output
             {
                 enc.Save(outStream);
                 outStream.Seek(0, SeekOrigin.Begin);
-                outBm = new Bitmap(outStream);
+                using (var streamBm = new Bitmap(outStream))
+                {
+                    outBm = new Bitmap(streamBm);
+                }
             }
             return outBm;
         }
