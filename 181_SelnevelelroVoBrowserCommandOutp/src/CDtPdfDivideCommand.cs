@@ -333,6 +333,11 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     }
                 }
 
+                if (resultData.Result == DtResultType.Cancel)
+                {
+                    return resultData;
+                }
+
                 // 一時フォルダ作成
                 resultData = this.CreateTempFolder();
 
