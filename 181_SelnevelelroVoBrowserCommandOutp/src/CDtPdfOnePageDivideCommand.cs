@@ -1591,7 +1591,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     // command's fields to be reset right after queuing. itemProperties is the same
                     // list for every page. UploadPdf builds a new list per page rather than
                     // changing this one.
-                    CDtUploadThread uploadThread = new CDtUploadThread(this, doneEvent, m_dividePath, result, filePropertyObj, uploadFileItem, itemProperties, m_hasAnnotation, m_annotationText, m_pdfThumbnailSet);
+                    CDtUploadThread uploadThread = new CDtUploadThread(this, doneEvent, m_dividePath, new CDtResultData(), filePropertyObj, uploadFileItem, itemProperties, m_hasAnnotation, m_annotationText, m_pdfThumbnailSet);
                     uploadThread.Cabinet = Cabinet;
                     uploadThread.LogicViewModel = LogicViewModel;
                     uploadThread.NavigationPaneTreeItem = NavigationTreeItem;
