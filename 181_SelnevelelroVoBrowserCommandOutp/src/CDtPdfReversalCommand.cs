@@ -925,7 +925,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                             else if ("Selnevel.elroVo.TotalPages".Equals(propertyItem.Item))
                             {
                                 CDtItemProperty totalPageItem = propertyItem.CloneExceptValue();
-                                totalPageItem.Value = (long)this.TargetFileTotalPageList[0];
+                                totalPageItem.Value = (long)this.TargetFileTotalPageList[i];
                                 uploadPropertyItemList.Add(totalPageItem);
                             }
                             else
@@ -1248,6 +1248,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             }
 
             this.m_hasAnnotation = this.SourceDocumentModelWrapper.ContainsAnnotation;
+            this.m_annotationText = string.Empty;
             if (this.m_hasAnnotation)
             {
                 StringCollection annotationList = this.SourceDocumentModelWrapper.GetAnnotationTextList();
