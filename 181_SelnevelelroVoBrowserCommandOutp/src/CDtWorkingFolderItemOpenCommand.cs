@@ -117,12 +117,11 @@ namespace Selnevel.elroVo.Browser.Command.Output
         protected override CDtResultData PrepareFileOpen()
         {
             CDtResultData resultData = new CDtResultData();
-            // The preview is cancelled first on both paths, before the target is checked or
-            // resolved.
-            CancelPreview();
+            // The preview is cancelled on both paths, once the target item is known.
             // A null or empty location means the selected item is opened as it is.
             if (String.IsNullOrEmpty(FileItemLocation))
             {
+                CancelPreview();
                 // The thumbnail request is queued only when the whole status chain and the working
                 // folder item exist. Otherwise it is skipped without error.
                 if (LogicViewModel != null && LogicViewModel.Agent != null && LogicViewModel.Agent.Browser != null && LogicViewModel.Agent.Browser.Status != null && LogicViewModel.Agent.Browser.Status.FileListData != null && m_workingFolderItem != null)
@@ -149,6 +148,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             CDtWorkingFolderItem targerWorkingFolderItem = CDtWorkingFolderIOHelper.GetItem(locationWorkingFolderItem, locationWorkingFolderItem.ThumbnailsRequest, false);
             ViewItemInfo = targerWorkingFolderItem;
             m_workingFolderItem = targerWorkingFolderItem;
+            CancelPreview();
 
             resultData = CheckFileOpen(ViewItemInfo.FileLeafName);
             // Address expansion starts only when opening is Allowed.
