@@ -146,6 +146,11 @@ namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.Common
                 // written to Office false.
                 this.IsEnabled = i_isEnabled;
 
+                if (this.m_status == null)
+                {
+                    return;
+                }
+
                 bool isToolbarEnabled = this.IsEnabled;
 
                 // Enabling is written as true only when the loader is correct. Disabling is
