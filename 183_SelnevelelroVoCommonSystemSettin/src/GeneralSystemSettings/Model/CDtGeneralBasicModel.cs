@@ -273,7 +273,7 @@ namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.Model
             {
                 // Notifies only when the colour name differs. Every notification also sets
                 // NeedSave.
-                if (!this.m_selectedBrowserWindowColor.Equals(value))
+                if (!string.Equals(this.m_selectedBrowserWindowColor, value))
                 {
                     this.m_selectedBrowserWindowColor = value;
                     this.NotifyPropertyChanged(PREPERTY_NAME_SELECTED_BROWSER_WINDOW_COLOR);
@@ -293,7 +293,7 @@ namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.Model
 
             set
             {
-                if (!this.m_selectedEditorWindowColor.Equals(value))
+                if (!string.Equals(this.m_selectedEditorWindowColor, value))
                 {
                     this.m_selectedEditorWindowColor = value;
                     this.NotifyPropertyChanged(PREPERTY_NAME_SELECTED_EDITOR_WINDOW_COLOR);
