@@ -287,11 +287,14 @@ namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.Model
             bool needSave = this._needSave;
             if (!needSave)
             {
-                // The check runs one way and ignores order. It fails only if a stored item has no
-                // equal item in the model. For example, stored [A,B] against model [B,A,C] is no
-                // change, stored [A,B] against model [A] is a change, and an empty stored list
-                // never is.
+                // The check ignores order. It fails if the item counts differ or a stored item has
+                // no equal item in the model. For example, stored [A,B] against model [B,A] is no
+                // change, while stored [A,B] against model [A] or [B,A,C] is a change.
                 IList<CDtMatchingPaper> currentPaperIdsList = CDtOutputPaperMatchingManager.GetPaperItems();
+                if (currentPaperIdsList.Count != this.OutputPaperItems.Count)
+                {
+                    needSave = true;
+                }
                 foreach(CDtMatchingPaper CurrentPaper in currentPaperIdsList)
                 {
                     bool hasChanged = true;
