@@ -321,7 +321,7 @@ namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.ViewModel
                 // model, the model's "ResolutionOfPrintingAsImage" change calls
                 // selectComboboxItem, which finds the same item again, and this check then ends
                 // the cycle without another write.
-                if (_selectedPrintingAsImageResolution == null || !_selectedPrintingAsImageResolution.Equals(value))
+                if (value != null && (_selectedPrintingAsImageResolution == null || !_selectedPrintingAsImageResolution.Equals(value)))
                 {
                     _selectedPrintingAsImageResolution = value;
 
