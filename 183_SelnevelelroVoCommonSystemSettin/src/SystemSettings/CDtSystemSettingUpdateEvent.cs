@@ -24,6 +24,7 @@ namespace Selnevel.elroVo.Common.SystemSettings.SystemSettings
         /// </summary>
         private static string s_PipeName = "";
         private string m_UniqueName;
+        private volatile bool m_Disposed;
 
         private static string SEPALATE = "SEPA";
         private static string RESULT_COMMAND = "UpDateResult";
@@ -119,6 +120,7 @@ namespace Selnevel.elroVo.Common.SystemSettings.SystemSettings
             {
                 //イベント解除
                 Changed = null;
+                m_Disposed = true;
                 // Broadcasts this instance's own name. Only the listener holding the same name
                 // exits; the others ignore the message because it lacks the result prefix.
                 sendMessage(m_UniqueName);
@@ -134,8 +136,8 @@ namespace Selnevel.elroVo.Common.SystemSettings.SystemSettings
         ///</summary>
         private void Monitor()
         {
-            // This is a foreground thread, so the process keeps running until this instance's name
-            // arrives on the pipe.
+            // This is a foreground thread, so the process keeps running until this instance is
+            // disposed.
             Thread thd = new Thread(AsyncMonitor);
             // The handler is passed as the start argument, so clearing Changed later does not
             // detach it from the thread.
@@ -155,6 +157,10 @@ namespace Selnevel.elroVo.Common.SystemSettings.SystemSettings
             {
                 while (true)
                 {
+                    if (m_Disposed)
+                    {
+                        return;
+                    }
                     // Up to 254 listeners can wait on this one pipe name at once.
                     using (var server = new NamedPipeServerStream(s_PipeName, PipeDirection.InOut, 254))
                     {
@@ -261,13 +267,19 @@ namespace Selnevel.elroVo.Common.SystemSettings.SystemSettings
             }
 
             // The first connection already served one listener. The remaining ones are reached one
-            // by one, and each Connect waits without a timeout.
+            // by one, and each Connect waits up to 100 ms.
             for (int i = 0; i < num - 1; i++)
             {
                 using (var client = new NamedPipeClientStream(s_PipeName))
                 {
-                    client.Connect();
-                    send(client, sendMsg);
+                    try
+                    {
+                        client.Connect(100);
+                        send(client, sendMsg);
+                    }
+                    catch (TimeoutException)
+                    {
+                    }
                 }
             }
         }
