@@ -276,8 +276,8 @@ namespace Selnevel.elroVo.Browser.Output.Printer
             }
             finally
             {
-                // This runs in finally so the property name reaches the completion handler as
-                // Result even when UpdateTemplateName throws.
+                // This runs in finally so Result is set even when UpdateTemplateName throws; the
+                // completion handler reads it only when the worker reports no error.
                 e.Result = e.Argument;
             }
         }
@@ -292,7 +292,7 @@ namespace Selnevel.elroVo.Browser.Output.Printer
             try
             {
                 // 処理対象のプロパティの変更を通知する
-                var asyncPropertyName = e.Result as string;
+                var asyncPropertyName = null == e.Error ? e.Result as string : null;
                 // A null or empty name raises no notification, but the flag below is still
                 // cleared.
                 if (!string.IsNullOrEmpty(asyncPropertyName))
@@ -976,7 +976,7 @@ namespace Selnevel.elroVo.Browser.Output.Printer
                 }
                 throw new CDtOutputBarException(message, exception, errorCode);
             }
-            else if (null != i_resultData.ErrorMessageData)
+            else if (null != i_resultData && null != i_resultData.ErrorMessageData)
             {
                 throw new CDtOutputBarException(i_resultData.ErrorMessageData);
             }
