@@ -290,9 +290,13 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
                         catch (Exception ex2)
                             when (ex2.GetType() != typeof(OutOfMemoryException))
                         {
-                            // continue in a do-while(true) re-enters the loop. A SetPrinterName
-                            // that throws is therefore treated like a failed set, and that name is
-                            // marked invalid on the next pass.
+                            // Unless the name is empty, continue in a do-while(true) re-enters the
+                            // loop. A SetPrinterName that throws is therefore treated like a failed
+                            // set, and that name is marked invalid on the next pass.
+                            if (string.IsNullOrEmpty(selectPrinterName))
+                            {
+                                break;
+                            }
                             continue;
                         }
 
