@@ -3462,7 +3462,10 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
 				o_changeResultSet = CDtEditCommand.ExecuteEditOnly(command, m_documentEditor, BasicNotifyController);
 				// Renaming goes through the editor only, without conflict resolution. The binder
 				// history is advanced separately instead.
-				m_binderAccessor.IncrementHistory();
+				if (m_binderAccessor != null)
+				{
+					m_binderAccessor.IncrementHistory();
+				}
 			}
 			finally
 			{
@@ -5000,7 +5003,8 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
 				}
 				else
 				{
-					// The IWB path needs an existing binder accessor.
+					// The IWB path converts a plain PDF to a binder first.
+					createBinderFileFromPdfModel(true, this.DocumentName);
 					m_binderAccessor.Save(i_destinationFileName, null, false);
 				}
 			}
