@@ -109,8 +109,8 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEd
                     // The pair is added only after DeleteChapter returns, so restore puts back
                     // only chapters that were really removed.
                     m_deleteChapterPairList.Add(chapterPair);
-                    // For [0, 2] the loop runs 2 then 0, and inserting at the front leaves the
-                    // settings ordered as old index 0, then 2.
+                    // For [0, 2] the loop runs 2 then 0, and appending leaves the
+                    // settings ordered as old index 2, then 0.
                     CDtChapterChangeSettings chapterSettings = new CDtChapterChangeSettings();
                     chapterSettings.Kind = CDtChapterChangeSettings.DtKind.Delete;
                     chapterSettings.NewChapterIndex = -1;
@@ -119,7 +119,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEd
                     // 変更イベント引数生成時にUIクラスで削除対象章一つずつ、章インデックスをチェックしています。
                     // 削除後の章のインデックスが他の章に変更されてしまうと、0章を削除した後に、2章を削除する設定でUIクラスがC項目を操作する場合があるため、
                     // 章の削除引数は後ろから順に格納し、UIクラス側での手戻しによる不具合を避けます。
-                    m_changeIwbEventArgs.ChapterSettingsList.Insert(0, chapterSettings);
+                    m_changeIwbEventArgs.ChapterSettingsList.Add(chapterSettings);
                 }
             }
             finally
