@@ -172,22 +172,30 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEd
                 {
                     //移動先位置を算出する
                     int destinationPageIndex = 0;
+                    int movedPageCountBeforeDestination = 0;
                     //移動先の章のページ数分を移動先位置の初期値に加算する
                     for ( int cnt = 0; cnt < this.m_toChapterIndex; ++cnt )
                     {
                         // The destination page index is the number of pages in the chapters before
-                        // m_toChapterIndex, counted before any chapter moves. With chapters of 3,
-                        // 4 and 2 pages and m_toChapterIndex 2, it is 7.
+                        // m_toChapterIndex, counted before any chapter moves, as MovePages takes it.
+                        // The pages of moved chapters among them are counted apart, because the
+                        // new page indexes leave them out. With chapters of 3, 4 and 2 pages,
+                        // m_toChapterIndex 2 and the first chapter moved, it is 7 and the new
+                        // indexes are 4 to 6.
                         int chapterPageCount = this.DocumentDataAccessObject.GetPageCountInChapter( cnt );
                         destinationPageIndex = destinationPageIndex + chapterPageCount;
+                        if ( this.m_sourceChapterIndexList.Contains( cnt ) )
+                        {
+                            movedPageCountBeforeDestination = movedPageCountBeforeDestination + chapterPageCount;
+                        }
                     }
 
                     //移動後ページ位置リストを作成
                     for ( int cnt = 0; cnt < this.m_sourcePageIndexList.Count; ++cnt )
                     {
                         // The moved pages get consecutive destination indexes; five pages moved to
-                        // 7 get 7 to 11.
-                        this.m_destinationPageIndexList.Add( destinationPageIndex + cnt );
+                        // 7 from after it get 7 to 11.
+                        this.m_destinationPageIndexList.Add( destinationPageIndex - movedPageCountBeforeDestination + cnt );
                     }
 
                     PdfEditIF.MovePages(this.m_sourcePageIndexList, destinationPageIndex);
