@@ -313,7 +313,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEd
                 {
                     //文書に登録された章は2重で破棄するのでm_beforeChapterCompositionListで保持している
                     //ライブラリオブジェクトは再生成し、章を追加
-                    DocumentDataAccessObject.InsertChapter(0, chapter);
+                    DocumentDataAccessObject.InsertChapter(0, chapter.Copy());
                 }
 
                 // The PDF is rolled back only when EditState carries EditedPdf, and only after the
