@@ -208,6 +208,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEd
 
 			bool hasCreateChapterMade = false;
 			int movePageCount = 0;
+			CDtCompositionPlace sourcePosition = null;
 
 			try
 			{
@@ -220,7 +221,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEd
 				hasCreateChapterMade = true;
 
 				// 分割後、元の章に残るページを、新規作成した章に移す
-				var sourcePosition = m_documentObject.GetPositionFromPageIndex(m_dividePageIndex);	
+				sourcePosition = m_documentObject.GetPositionFromPageIndex(m_dividePageIndex);	
 				var toPosition = new CDtCompositionPlace(m_createChapterIndex, 0);
 				// For example, if the chapter has 5 pages and the position is page 2, then 3 pages
 				// move.
@@ -264,7 +265,8 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEd
 					// やり直しに失敗していた場合はUndoで元の状態に戻す
 					if (0 < movePageCount)
 					{
-						var fromPageIndex = m_documentObject.GetPageCountInChapter(m_createChapterIndex);
+						// The moved pages go back to where they were taken from, before any page not yet moved.
+						var fromPageIndex = sourcePosition.PageIndex;
 						for (int i = 0; i < movePageCount; i++)
 						{
 							var fromPosition = new CDtCompositionPlace(m_divideChapterIndex, fromPageIndex);
