@@ -96,7 +96,8 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEd
             bool isSuccessedRestorePage = false;
 
             // Undo実行後に挿入したページ情報
-            IDictionary<CDtCompositionPlace, CDtPageComposition> deletedPageInfoDic = null;
+            IDictionary<CDtCompositionPlace, CDtPageComposition> deletedPageInfoDic =
+                new Dictionary<CDtCompositionPlace, CDtPageComposition>();
 
             // The PDF merge is undone first, then the stored pages are reinserted in ascending key
             // order so each key ends up at its own position: pages for 3 and 4 go in at 3, then at
@@ -210,7 +211,8 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEd
             bool isSuccessedRestorePage = false;
 
             // Redo実行後に削除したページ情報
-            IDictionary<CDtCompositionPlace, CDtPageComposition> deletedPageInfoDic = null;
+            IDictionary<CDtCompositionPlace, CDtPageComposition> deletedPageInfoDic =
+                new Dictionary<CDtCompositionPlace, CDtPageComposition>();
 
             // The PDF merge is redone, the pages now at each key are read, and then they are
             // removed from the back so earlier positions do not shift: removing 3 before 4 would
