@@ -128,6 +128,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEd
             string methodName = LOG_CLASS_NAME + "." + CIwLogger.GetMethodName("execute");
             CDtChangeEventArgs return_param = null;
             bool isEnablePdfPageUndoRedo = false;
+            bool isSnapshotTaken = false;
             try
             {
                 // ルーチン開始ログ出力
@@ -155,6 +156,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEd
                 {
                     m_beforeChapterCompositionList.Add(m_documentObject.GetChapter(i).Copy());
                 }
+                isSnapshotTaken = true;
 
                 // 反転対象チャプター構成情報キャッシュ
                 List<CDtChapterComposition> cachedChapterList = new List<CDtChapterComposition>();
@@ -239,18 +241,21 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEd
             {
                 try
                 {
-                    // 反転対象チャプター構成情報削除
-                    for (int chapterIndex = m_documentObject.GetChapterCount() - 1; 0 <= chapterIndex; chapterIndex--)
+                    if (isSnapshotTaken)
                     {
-                        // The rollback removes every chapter, from the last down, then rebuilds
-                        // the document from the snapshot.
-                        m_documentObject.DeleteChapter(chapterIndex);
-                    }
+                        // 反転対象チャプター構成情報削除
+                        for (int chapterIndex = m_documentObject.GetChapterCount() - 1; 0 <= chapterIndex; chapterIndex--)
+                        {
+                            // The rollback removes every chapter, from the last down, then rebuilds
+                            // the document from the snapshot.
+                            m_documentObject.DeleteChapter(chapterIndex);
+                        }
 
-                    // 反転前チャプター構成情報復元
-                    foreach (CDtChapterComposition chapter in m_beforeChapterCompositionList)
-                    {
-                        m_documentObject.InsertChapter(0, chapter);
+                        // 反転前チャプター構成情報復元
+                        foreach (CDtChapterComposition chapter in m_beforeChapterCompositionList)
+                        {
+                            m_documentObject.InsertChapter(0, chapter);
+                        }
                     }
                     // The PDF step is reversed only if it completed.
                     if (isEnablePdfPageUndoRedo)
