@@ -20,14 +20,14 @@ namespace Selnevel.elroVo.Backend.WLS.WCFAccess.MSCTX {
             if (buffer == null) {
                 throw new System.ArgumentNullException();
             }
-            // Only the start offset is checked. The loops below still need offset plus the larger
-            // of strValue.Length and uiLen bytes, otherwise indexing throws
+            // Only the start offset is checked. The loops below still need offset plus uiLen
+            // bytes, otherwise indexing throws
             // IndexOutOfRangeException.
             if (offset > buffer.Length) {
                 throw new System.ArgumentOutOfRangeException();
             }
 
-            for (int i = 0; i < strValue.Length; i++) {
+            for (int i = 0; i < strValue.Length && i < uiLen; i++) {
                 // Convert.ToByte(char) throws OverflowException for characters above U+00FF, so
                 // only Latin-1 text can be stored.
                 buffer[offset + i] = System.Convert.ToByte(strValue[i]);
@@ -35,7 +35,7 @@ namespace Selnevel.elroVo.Backend.WLS.WCFAccess.MSCTX {
             // 足りない分を０で補充
             for (int i = strValue.Length; i < uiLen; i++) {
                 // Pads with zeros up to uiLen. A string longer than uiLen gets no padding and is
-                // still written in full.
+                // cut at uiLen bytes.
                 buffer[offset + i] = 0;
             }
         }
