@@ -44,9 +44,9 @@ namespace Selnevel.elroVo.Backend.WLS.WCFAccess.MSCTX {
             // A null value formats as an empty string. User "u", password "p", domain "d" give
             // <wls:ID>u</wls:ID><wls:PASSWORD>p</wls:PASSWORD><wls:Domain>d</wls:Domain>, which is
             // then UTF-8 encoded and Base64-wrapped in AuthData.
-            strBuf.Append(string.Format(WLS_ID,         this.Credential.User));
-            strBuf.Append(string.Format(WLS_PASSWORD,   this.Credential.Password));
-            strBuf.Append(string.Format(WLS_DOMAIN,     this.Credential.Domain));
+            strBuf.Append(string.Format(WLS_ID,         System.Security.SecurityElement.Escape(this.Credential.User)));
+            strBuf.Append(string.Format(WLS_PASSWORD,   System.Security.SecurityElement.Escape(this.Credential.Password)));
+            strBuf.Append(string.Format(WLS_DOMAIN,     System.Security.SecurityElement.Escape(this.Credential.Domain)));
             retVal.AuthDataXml = this.createAuthDataElement(
                                         System.Text.Encoding.UTF8.GetBytes(strBuf.ToString())
                                 );
