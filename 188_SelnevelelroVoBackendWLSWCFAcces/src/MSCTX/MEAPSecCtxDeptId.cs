@@ -46,8 +46,8 @@ namespace Selnevel.elroVo.Backend.WLS.WCFAccess.MSCTX {
             // User "u" and password "p" give
             // <wls:CPCAUserID>u</wls:CPCAUserID><wls:CPCAPassword>p</wls:CPCAPassword>, which is
             // then UTF-8 encoded and Base64-wrapped in AuthData.
-            strBuf.Append(string.Format(WLS_CPCAUserID, this.Credential.User));
-            strBuf.Append(string.Format(WLS_CPCAPassword, this.Credential.Password));
+            strBuf.Append(string.Format(WLS_CPCAUserID, System.Security.SecurityElement.Escape(this.Credential.User)));
+            strBuf.Append(string.Format(WLS_CPCAPassword, System.Security.SecurityElement.Escape(this.Credential.Password)));
 
             retVal.AuthDataXml = this.createAuthDataElement(
                 System.Text.Encoding.UTF8.GetBytes(strBuf.ToString())
