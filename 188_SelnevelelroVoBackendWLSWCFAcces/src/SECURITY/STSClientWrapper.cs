@@ -86,6 +86,7 @@ namespace Selnevel.elroVo.Backend.WLS.WCFAccess.SECURITY
 
             MEAPSecCtxData receivedData = null;
             MEAPSecCtxData sendData = null;
+            RemoteCertificateValidationCallback certCallback = null;
 
             try
             {
@@ -163,7 +164,8 @@ namespace Selnevel.elroVo.Backend.WLS.WCFAccess.SECURITY
 
                         //ヘッダの「Expectプロパティ」はfalseにしてください。trueだと「Expect=100-continue」ヘッダが送信される。
                         ServicePointManager.Expect100Continue = false;
-                        ServicePointManager.ServerCertificateValidationCallback += new RemoteCertificateValidationCallback(RemoteCertValidate);
+                        certCallback = new RemoteCertificateValidationCallback(RemoteCertValidate);
+                        ServicePointManager.ServerCertificateValidationCallback += certCallback;
 
                         Message reply;
 
@@ -295,6 +297,10 @@ namespace Selnevel.elroVo.Backend.WLS.WCFAccess.SECURITY
             }
             finally
             {
+                if (certCallback != null)
+                {
+                    ServicePointManager.ServerCertificateValidationCallback -= certCallback;
+                }
                 //Close
                 i_mpSecCtx.Close();
             }
