@@ -74,6 +74,17 @@ namespace Selnevel.iW.Common.Library.Exception
     /// System.Runtime.Serialization.StreamingContext。</param>
     /// <exception cref="System.ArgumentNullException">info パラメーターが null の場合にスローされます。</exception>
     /// <exception cref="System.Runtime.Serialization.SerializationException">クラス名が null か、HResult がゼロ (0) の場合にスローされます。</exception>
+    protected CIwDiskfullException( SerializationInfo info, StreamingContext context )
+      : base( info, context )
+    {
+      // Empty
+    }
+
+    /// <summary>
+    /// 例外に関する情報を SerializationInfo に設定します。
+    /// </summary>
+    /// <param name="info">シリアル化済みオブジェクト データを格納する SerializationInfo。</param>
+    /// <param name="context">転送元または転送先に関するコンテキスト情報。</param>
     [SecurityPermission( SecurityAction.Demand, SerializationFormatter = true )]
     [System.Diagnostics.CodeAnalysis.SuppressMessage( "Microsoft.Security", "CA2123:OverrideLinkDemandsShouldBeIdenticalToBase",
       Justification = "same as base" )]
