@@ -129,8 +129,9 @@ namespace Selnevel.iW.Common.Library.Lock
           throw;
         }
 
-        // When a leftover lock file was removed, the drawing itself is not opened for checking on
+        // When a leftover lock file was removed, the drawing itself is still opened for checking on
         // this path.
+        checkCanOpened( m_filePath, DtLockType.OriginalFile, i_lockMode );
         return true;
       }
 
