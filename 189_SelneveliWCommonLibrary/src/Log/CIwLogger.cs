@@ -775,7 +775,10 @@ namespace Selnevel.iW.Common.Library.Log
             // is 0.
             if (m_isDebugFlg)
             {
-                returnInfo = getExceptionStackTrace();
+                returnInfo = new StackTraceInfo();
+                StackFrame stackFrame = new StackFrame(2, true);
+                returnInfo.m_line = (uint)stackFrame.GetFileLineNumber();
+                returnInfo.m_fileName = stackFrame.GetFileName();
             }
             else
             {
