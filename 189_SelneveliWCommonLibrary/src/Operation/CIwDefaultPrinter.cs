@@ -32,6 +32,11 @@ namespace Selnevel.iW.Common.Library.Operation
         /// </summary>
         private string m_defaultPrinter;
 
+        /// <summary>
+        /// The printer most recently set as default by this instance.
+        /// </summary>
+        private string m_currentPrinter;
+
         #region 既定のプリンタ管理
         /// <summary>
         /// 既定のプリンタを管理するクラスのインスタンスを初期化します。
@@ -88,6 +93,7 @@ namespace Selnevel.iW.Common.Library.Operation
 
                     // 現在の既定のプリンタを保持する
                     m_defaultPrinter = szLocalDefaultPrinter.ToString();
+                    m_currentPrinter = m_defaultPrinter;
                 }
                 else
                 {
@@ -111,8 +117,8 @@ namespace Selnevel.iW.Common.Library.Operation
         public void SetDefaultPrinter(string szDefaultPrinter)
         {
             logger.LogFunctionStart(GetType().Name + "." + MethodBase.GetCurrentMethod().Name, "szDefaultPrinter={0}", szDefaultPrinter);
-            // string.Equals is ordinal and case sensitive. A name equal to the printer saved at
-            // construction makes no system call.
+            // string.Equals is ordinal and case sensitive. A name equal to the printer this
+            // instance last set, or saved at construction, makes no system call.
             if (szDefaultPrinter == null)
             {
                 // 引数NULLエラー
@@ -120,9 +126,10 @@ namespace Selnevel.iW.Common.Library.Operation
                 throw new ArgumentNullException("szDefaultPrinter");
                 
             }
-            else if (!szDefaultPrinter.Equals(m_defaultPrinter))
+            else if (!szDefaultPrinter.Equals(m_currentPrinter))
             {
                 SetDefaultPrinterMain(szDefaultPrinter);
+                m_currentPrinter = szDefaultPrinter;
             }
             logger.LogFunctionEnd(GetType().Name + "." + MethodBase.GetCurrentMethod().Name);
         }
@@ -150,10 +157,16 @@ namespace Selnevel.iW.Common.Library.Operation
                     // The original default is restored before release, so the next holder in any
                     // process starts from it. ReleaseMutex must run on the thread that acquired
                     // the mutex in the constructor, or it throws.
-                    SetDefaultPrinterMain(m_defaultPrinter);
-                    s_mutexObject.ReleaseMutex();
-                    s_mutexObject.Close();
-                    s_mutexObject = null;
+                    try
+                    {
+                        SetDefaultPrinterMain(m_defaultPrinter);
+                    }
+                    finally
+                    {
+                        s_mutexObject.ReleaseMutex();
+                        s_mutexObject.Close();
+                        s_mutexObject = null;
+                    }
                 }
             }
         }
