@@ -109,9 +109,13 @@ namespace Selnevel.elroVo.Browser.View
             
             if ((bool)e.NewValue)
             {
-                // A host that is not loaded yet is not tracked. The filter is added only when the
+                // A host that is not loaded yet is tracked once it loads. The filter is added only when the
                 // set goes from empty to one, and removed only when it empties, so it is installed
                 // at most once.
+                if (!host.WindowsFormsHost.IsLoaded)
+                {
+                    trackWhenLoaded(host);
+                }
                 if (host.WindowsFormsHost.IsLoaded && s_trackedHosts.Add(host) && s_trackedHosts.Count == 1)
                 {
                     System.Windows.Forms.Application.AddMessageFilter(s_messageFilter);
@@ -124,6 +128,19 @@ namespace Selnevel.elroVo.Browser.View
                     System.Windows.Forms.Application.RemoveMessageFilter(s_messageFilter);
                 }
             }
+        }
+
+        static void trackWhenLoaded(Selnevel.elroVo.Browser.View.CDtEditorProcessHost host)
+        {
+            void onLoaded(object sender, RoutedEventArgs args)
+            {
+                host.WindowsFormsHost.Loaded -= onLoaded;
+                if (GetIsEnabled(host) && s_trackedHosts.Add(host) && s_trackedHosts.Count == 1)
+                {
+                    System.Windows.Forms.Application.AddMessageFilter(s_messageFilter);
+                }
+            }
+            host.WindowsFormsHost.Loaded += onLoaded;
         }
     }
 }
