@@ -81,6 +81,7 @@ namespace Selnevel.elroVo.Browser.View
 
             if ((ICommand)e.NewValue != null)
             {
+                textBox.TextChanged -= comboBox_TextChanged;
                 textBox.TextChanged += comboBox_TextChanged;
             }
             else
