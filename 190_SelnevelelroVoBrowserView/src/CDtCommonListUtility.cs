@@ -233,9 +233,9 @@ namespace Selnevel.elroVo.Browser.View {
                 return;
             }
 
-            // The flag stays false until the walk reaches its last step. Going down it is set at
-            // the anchor, which is the first step; going up it is set at the pointer's item, which
-            // is the last step. In both cases it is set just before that item is selected.
+            // The flag stays false until the walk reaches its last step. Going down or up it is set
+            // at the pointer's item, which is the last step. In both cases it is set just before
+            // that item is selected.
             i_listView.Data.IsSelectComplete = false;
             // Clears the existing selection so only the new range stays selected.
             i_listView.SelectedIndex = -1;
@@ -249,7 +249,7 @@ namespace Selnevel.elroVo.Browser.View {
                 // items are not added again.
                 if (i_listView.Data.AnchorIndex > mousePositionItemIndex) {
                     for (int i = i_listView.Data.AnchorIndex; i >= mousePositionItemIndex; --i) {
-                        if (i == i_listView.Data.AnchorIndex) {
+                        if (i == mousePositionItemIndex) {
                             i_listView.Data.IsSelectComplete = true;
                         }
                         if (i < i_listView.Items.Count && !i_listView.SelectedItems.Contains(i_listView.Items[i])) {
