@@ -693,10 +693,10 @@ namespace Selnevel.elroVo.Browser.View
         private void moveEndFocus()
         {
             // 前提：CDtVirtualizingTilePanel != null
-            bool isLeftCtrlkey = Keyboard.IsKeyDown(Key.LeftCtrl) | Keyboard.IsKeyToggled(Key.LeftCtrl);
-            // A Ctrl key counts as active when held down or toggled. With either Ctrl active, End
+            bool isLeftCtrlkey = Keyboard.IsKeyDown(Key.LeftCtrl);
+            // A Ctrl key counts as active only while held down. With either Ctrl active, End
             // moves focus without adding selection.
-            bool isRightCtrlkey = Keyboard.IsKeyDown(Key.RightCtrl) | Keyboard.IsKeyToggled(Key.RightCtrl);
+            bool isRightCtrlkey = Keyboard.IsKeyDown(Key.RightCtrl);
 
             // On an empty list targetIndex is -1. If the fallback below is then reached,
             // ListCollectionView.GetItemAt throws, and OnPreviewKeyDown catches it and lets base
