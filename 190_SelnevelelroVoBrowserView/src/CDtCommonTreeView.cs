@@ -378,6 +378,8 @@ namespace Selnevel.elroVo.Browser.View
                                 foundItemsControl.BringIntoView();
                             }
                         }
+                        foundItemsControl =
+                           itemsControl.ItemContainerGenerator.ContainerFromItem(treeItem) as ItemsControl;
                     }
                 }
 
