@@ -42,7 +42,7 @@ namespace Selnevel.elroVo.Browser.View
             }
 
             //already set so return
-            if ((i_e.NewValue is ICommand) == false)
+            if (i_e.OldValue is ICommand && i_e.NewValue is ICommand)
             {
                 return;
             }
@@ -116,7 +116,7 @@ namespace Selnevel.elroVo.Browser.View
             }
 
             //already set so return
-            if ((i_e.NewValue is ICommand) == false)
+            if (i_e.OldValue is ICommand && i_e.NewValue is ICommand)
             {
                 return;
             }
@@ -185,7 +185,7 @@ namespace Selnevel.elroVo.Browser.View
             }
 
             //already set so return
-            if ((i_e.NewValue is ICommand) == false)
+            if (i_e.OldValue is ICommand && i_e.NewValue is ICommand)
             {
                 return;
             }
@@ -253,7 +253,7 @@ namespace Selnevel.elroVo.Browser.View
             }
 
             //already set so return
-            if ((i_e.NewValue is ICommand) == false)
+            if (i_e.OldValue is ICommand && i_e.NewValue is ICommand)
             {
                 return;
             }
@@ -598,6 +598,11 @@ namespace Selnevel.elroVo.Browser.View
         private static void contextMenuCommandPropertyChanged(DependencyObject i_dep, DependencyPropertyChangedEventArgs i_e)
         {
             if ((i_dep is System.Windows.Controls.Control element) == false)
+            {
+                return;
+            }
+
+            if (i_e.OldValue is ICommand && i_e.NewValue is ICommand)
             {
                 return;
             }
