@@ -39,7 +39,7 @@ namespace Selnevel.elroVo.Browser.View
 			return (IDtDropTarget)target.GetValue(DropTargetProperty);
 		}
 		
-		public static void SetDropTarget(DependencyObject target, IDtDragSource value)
+		public static void SetDropTarget(DependencyObject target, IDtDropTarget value)
 		{
 			if (null == target)
 			{
