@@ -54,6 +54,7 @@ namespace Selnevel.elroVo.Browser.View
                 return;
             }
 
+            textBox.RenameStart -= editBox_RenameStart;
             textBox.RenameStart += editBox_RenameStart;
         }
 
@@ -111,6 +112,7 @@ namespace Selnevel.elroVo.Browser.View
                 return;
             }
 
+            textBox.Rename -= editBox_Rename;
             textBox.Rename += editBox_Rename;
         }
 
