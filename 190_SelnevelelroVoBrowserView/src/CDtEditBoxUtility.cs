@@ -173,7 +173,11 @@ namespace Selnevel.elroVo.Browser.View
                 {
                     // For a hidden edit box, the typed text is overwritten with Text and edit mode
                     // is left.
-                    editBox.TextBox.Text = editBox.Text;
+                    if (editBox.TextBox != null)
+                    {
+                        editBox.TextBox.Text = editBox.Text;
+                    }
+
                     editBox.IsInEditMode = false;
                 }
             }
