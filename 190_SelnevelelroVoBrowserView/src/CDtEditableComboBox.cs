@@ -107,7 +107,10 @@ namespace Selnevel.elroVo.Browser.View
                     this.m_editableTextBox.KeyUp += new KeyEventHandler(textBoxKeyUpEventHandler);
                     this.m_editableTextBox.SelectionChanged += new RoutedEventHandler(textBoxSelectionChangedEventHandler);
                     this.m_editableTextBox.TextChanged += new System.Windows.Controls.TextChangedEventHandler(textBoxTextChangedEventHandler);
-                    this.m_editableTextBox.SetBinding(TextBox.TextProperty, this.m_editableTextBoxBinding);
+                    if (null != this.m_editableTextBoxBinding)
+                    {
+                        this.m_editableTextBox.SetBinding(TextBox.TextProperty, this.m_editableTextBoxBinding);
+                    }
                 }
             }
         }
