@@ -169,7 +169,7 @@ namespace Selnevel.elroVo.Browser.View
 
                 m_previewPane.ToolBar.GroupComboBox.IsEnabled = true;
 
-                if (m_groupNameList != null && m_groupNameList.Count > m_selectIndex) {
+                if (m_groupNameList != null && m_selectIndex >= 0 && m_groupNameList.Count > m_selectIndex) {
                     CurrentText = m_groupNameList[m_selectIndex];
                 } else {
                     CDtDefines.Logger.LogError("GropingPreview: groupNameList is null.");
@@ -270,15 +270,15 @@ namespace Selnevel.elroVo.Browser.View
                 // グループIDのページがなければ何もしない
                 if (m_args.GroupPageCount > 0 && CurrentIndex != INITIALIZE_INDEX) {
                     // グループIDの場合
-                    if (i_pageNum == 1) {
-                        // Only page 1 is taken from the selected group; every later page comes
-                        // from the shared pages. Example: GroupPageIndexList[CurrentIndex] = 4
-                        // maps page 1 to 5, and with CommonPageIndex = 10 page 3 maps to 12, so
-                        // page 2 is the first shared page.
+                    if (i_pageNum <= m_args.GroupPageCount) {
+                        // Pages 1 to GroupPageCount are taken from the selected group; every later
+                        // page comes from the shared pages. Example: GroupPageIndexList[CurrentIndex] = 4
+                        // and GroupPageCount = 1 map page 1 to 5, and with CommonPageIndex = 10 page 3
+                        // maps to 12, so page 2 is the first shared page.
                         ret = m_args.GroupPageIndexList[CurrentIndex] + i_pageNum;
 
                     } else {  // 共通IDの場合
-                        ret = m_args.CommonPageIndex + i_pageNum - 1;
+                        ret = m_args.CommonPageIndex + i_pageNum - m_args.GroupPageCount;
                     }
                     return ret;
                 }
