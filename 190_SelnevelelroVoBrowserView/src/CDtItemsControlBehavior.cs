@@ -171,12 +171,14 @@ namespace Selnevel.elroVo.Browser.View
         /// <param name="e"></param>
         private static void onSelectionChangeCommandPropertyChanged(DependencyObject dep, DependencyPropertyChangedEventArgs e)
         {
-            // This only subscribes and never unsubscribes. The handler re-reads the command on
-            // every event and tolerates it being null.
+            // A null command leaves the handler attached, and a new command replaces the old
+            // subscription instead of adding one. The handler re-reads the command on every
+            // event and tolerates it being null.
             var lv = dep as Selector;
             var cmd = e.NewValue as ICommand;
             if (lv != null && cmd != null)
             {
+                lv.SelectionChanged -= new SelectionChangedEventHandler(SelectorSelectionChanged);
                 lv.SelectionChanged += new SelectionChangedEventHandler(SelectorSelectionChanged);
             }
         }
@@ -281,7 +283,8 @@ namespace Selnevel.elroVo.Browser.View
 
             // Keyboard focus is taken only when the window is active, so a background window does
             // not steal it; otherwise only the selection anchor moves.
-            var isWindowActive = Window.GetWindow(lv).IsActive;
+            var ownerWindow = Window.GetWindow(lv);
+            var isWindowActive = ownerWindow != null && ownerWindow.IsActive;
 
             var lv2 = lv as CDtCommonListView;
 
@@ -295,8 +298,8 @@ namespace Selnevel.elroVo.Browser.View
                     {
                         lv2.Focus();
                     }
-                    return;
                 }
+                return;
             }
             // The copy becomes the AddedItems of the synthetic event below.
             IList<IDtViewItemInfo> lsfocus = new List<IDtViewItemInfo>();
