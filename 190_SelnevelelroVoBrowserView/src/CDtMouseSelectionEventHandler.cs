@@ -146,16 +146,26 @@ namespace Selnevel.elroVo.Browser.View
                 if (senderScrollContentPresenter != null)
                 {
                     // マウスイベント
+                    senderEnhancedListView.PreviewMouseDown -= this.listViewPreviewMouseDownEventHandler;
                     senderEnhancedListView.PreviewMouseDown += this.listViewPreviewMouseDownEventHandler;
+                    senderEnhancedListView.PreviewMouseMove -= this.listViewPreviewMouseMoveEventHandler;
                     senderEnhancedListView.PreviewMouseMove += this.listViewPreviewMouseMoveEventHandler;
+                    senderEnhancedListView.PreviewMouseUp -= this.listViewPreviewMouseUpEventHandler;
                     senderEnhancedListView.PreviewMouseUp += this.listViewPreviewMouseUpEventHandler;
+                    senderEnhancedListView.MouseUp -= this.listViewMouseUpEventHandler;
                     senderEnhancedListView.MouseUp += this.listViewMouseUpEventHandler;
 
                     // キーボードイベント
+                    senderEnhancedListView.PreviewKeyDown -= this.listViewPreviewKeyDownEventHandler;
                     senderEnhancedListView.PreviewKeyDown += this.listViewPreviewKeyDownEventHandler;
+                    senderEnhancedListView.LostKeyboardFocus -= this.listViewLostKeyboardFocusEventHandler;
                     senderEnhancedListView.LostKeyboardFocus += this.listViewLostKeyboardFocusEventHandler;
 
                     // スクロールイベント
+                    if (this.m_scrollChangedEventHandler != null)
+                    {
+                        senderEnhancedListView.RemoveHandler(ScrollViewer.ScrollChangedEvent, this.m_scrollChangedEventHandler);
+                    }
                     this.m_scrollChangedEventHandler = new ScrollChangedEventHandler(this.scrollViewerScrollChangedEventHandler);
                     // ScrollChanged bubbles up from the inner ScrollViewer, so it is attached on
                     // the list through AddHandler. The delegate is kept so it can be removed
@@ -164,6 +174,7 @@ namespace Selnevel.elroVo.Browser.View
 
                     // 自動スクロールタイマーのイベント追加
                     this.m_autoScrollTimer.Interval = CDtMouseSelectionAutoScroller.SPAN_NORMAL;
+                    this.m_autoScrollTimer.Tick -= this.autoScrollTimerTickEventHandler;
                     this.m_autoScrollTimer.Tick += this.autoScrollTimerTickEventHandler;
                 }
             }
