@@ -163,11 +163,11 @@ namespace Selnevel.elroVo.Browser.View
                     // Maintain Selected state of selected item before drag.
                     if (i_defaultSelectedItems.Contains(i_targetItem.Content))
                     {
-                        // A pre-selected item that was only highlighted is dropped without Ctrl,
+                        // A pre-selected item that was only highlighted keeps its selection,
                         // and with Ctrl it ends up selected again.
                         if (CDtListBoxItemBehavior.GetIsMouseSelectionOver(i_targetItem))
                         {
-                            i_targetItem.IsSelected = false;
+                            i_targetItem.IsSelected = true;
                         }
 
                         if (!i_targetItem.IsSelected && CDtBrowserUtility.IsCtrlPress())
