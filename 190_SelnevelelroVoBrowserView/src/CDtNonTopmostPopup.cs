@@ -209,6 +209,7 @@ namespace Selnevel.elroVo.Browser.View
         {
             // The popup's HwndSource exists once it is open, so the z-order is applied here. Calls
             // made while it is closed return early in setTopmostState without recording a state.
+            this.m_appliedTopMost = null;
             setTopmostState(this.IsTopmost);
 
             base.OnOpened(e);
