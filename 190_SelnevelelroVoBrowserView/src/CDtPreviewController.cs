@@ -448,7 +448,7 @@ namespace Selnevel.elroVo.Browser.View
 			// A Fixed result means the offset is used as is and no other page is requested. An
 			// empty cache gives page 0 with a NaN offset.
 			IList<CDtInternalPreviewPageData> cacheData = getPreviewPageCache();
-			if (cacheData != null && cacheData.Count == 0)
+			if (cacheData == null || cacheData.Count == 0)
 			{
 				return new CDtScrollPosition(0, double.NaN, true);
 			}
