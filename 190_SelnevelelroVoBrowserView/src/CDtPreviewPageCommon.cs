@@ -61,8 +61,10 @@ namespace Selnevel.elroVo.Browser.View
             int selectedPageNumber = this.m_previewPane.PreviewInfo.SelectPage - 1;
             int totalPage = this.m_previewPane.PreviewInfo.TotalPage;
 
-            // With no page sizes nothing is laid out and no zoom change is reported.
-            if (cropBoxes == null || cropBoxes.Count < 1)
+            // With no page sizes, or a selected page outside them, nothing is laid out and no zoom
+            // change is reported.
+            if (cropBoxes == null || cropBoxes.Count < 1 ||
+                selectedPageNumber < 0 || cropBoxes.Count <= selectedPageNumber)
             {
                 return;
             }
