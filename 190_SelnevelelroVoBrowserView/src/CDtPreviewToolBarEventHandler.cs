@@ -160,7 +160,7 @@ namespace Selnevel.elroVo.Browser.View
                     {
                         // プレビューバーの表示エリアがサイズ変更になったらページプレビューエリアを再設定する。
                         m_previewPane.m_imageViewer.Width  = m_previewPane.ActualWidth;
-                        m_previewPane.m_imageViewer.Height = m_previewPane.ActualHeight - m_previewPane.m_controlToolBarArea.ActualHeight;
+                        m_previewPane.m_imageViewer.Height = Math.Max( 0.0, m_previewPane.ActualHeight - m_previewPane.m_controlToolBarArea.ActualHeight );
 
                         if ( 0 > m_previewPane.m_imageViewer.Height )
                         {
