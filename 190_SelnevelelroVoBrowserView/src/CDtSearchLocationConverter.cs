@@ -51,7 +51,8 @@ namespace Selnevel.elroVo.Browser.View
                 return lstPath[0];
             }
 
-            if (searchLocationType.HasValue && searchLocationType == DtSearchLocationType.Search && selectedIndex.HasValue)
+            if (searchLocationType.HasValue && searchLocationType == DtSearchLocationType.Search && selectedIndex.HasValue
+                && selectedIndex.Value >= 0 && selectedIndex.Value < lstPath.Count)
             {
                 return lstPath[selectedIndex.Value];
             }
