@@ -46,6 +46,7 @@ namespace Selnevel.elroVo.Browser.View
                 // Separator are skipped.
                 if (cTbinfo.Name.Equals("ToolBarItem"))
                 {
+                    tbButton = null;
                     // ButtonKind is a string code: "1" normal, "2" toggle, "3" split, "4" menu,
                     // "5" popup.
                     if (cTbinfo.ButtonKind == "1")
