@@ -68,6 +68,7 @@ namespace Selnevel.elroVo.Browser.View
             }
             else
             {
+                tree.SelectedItemChanged -= new RoutedPropertyChangedEventHandler<object>(tree_SelectedItemChanged);
                 tree.SelectedItemChanged += new RoutedPropertyChangedEventHandler<object>(tree_SelectedItemChanged);
             }
         }
