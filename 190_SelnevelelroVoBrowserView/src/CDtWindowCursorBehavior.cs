@@ -40,6 +40,10 @@ namespace Selnevel.elroVo.Browser.View
 			if (null == element)
 			{
 				element = Window.GetWindow(dep);
+				if (null == element)
+				{
+					return;
+				}
 			}
 			// Mouse.OverrideCursorを使ってもよいが、これはアプリケーション全体に影響するので、
 			// Window.Cursorを使うようにして、当面影響する箇所を最小限に抑える
