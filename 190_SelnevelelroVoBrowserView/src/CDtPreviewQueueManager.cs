@@ -190,6 +190,17 @@ namespace Selnevel.elroVo.Browser.View
             }
         }
 
+        /// <summary>
+        /// キューに要求が滞留しているかを判断する
+        /// </summary>
+        public bool CheckExistsQueue()
+        {
+            lock (this.m_requestQueLock)
+            {
+                return this.m_requestQue.Count > 0;
+            }
+        }
+
         #endregion 公開メソッド
 
         #region IDisposable メンバー

@@ -37,6 +37,16 @@ namespace Selnevel.elroVo.Browser.View
         /// </summary>
         private CDtPreviewControlManager m_previewControlManager;
 
+        /// <summary>
+        /// Guards thread start and the loop's decision to end.
+        /// </summary>
+        private readonly object m_threadLock = new object();
+
+        /// <summary>
+        /// True once the current loop has decided to end.
+        /// </summary>
+        private bool m_isLoopEnded;
+
         #endregion
 
         #region Property
@@ -102,12 +112,15 @@ namespace Selnevel.elroVo.Browser.View
         /// <param name="i_args">プレビュー要求</param>
         public void Enqueue(CDtPreviewArgs i_args)
         {
-            // スレッドの作成
-            this.startRequestThread();
+            lock (this.m_threadLock)
+            {
+                // スレッドの作成
+                this.startRequestThread();
 
-            // startRequestThread runs first, so a finished loop is replaced before the request is
-            // queued.
-            this.m_previewPane.QueueManager.Enqueue(i_args);
+                // startRequestThread runs first, so a finished loop is replaced before the request is
+                // queued.
+                this.m_previewPane.QueueManager.Enqueue(i_args);
+            }
 
         }
 
@@ -118,9 +131,10 @@ namespace Selnevel.elroVo.Browser.View
         {
             // A new thread is created when none exists or the previous loop has ended. This way
             // every queued request has a running consumer.
-            if (this.m_previewThread == null || this.m_previewThread.IsAlive == false)
+            if (this.m_previewThread == null || this.m_previewThread.IsAlive == false || this.m_isLoopEnded)
             {
                 this.m_previewThread = null;
+                this.m_isLoopEnded = false;
 
                 this.m_previewThread = new Thread(new ParameterizedThreadStart(requestLoop));
 
@@ -144,6 +158,7 @@ namespace Selnevel.elroVo.Browser.View
         /// <param name="i_parameter">実行するプレビュー種別</param>
         private void requestLoop(object i_parameter)
         {
+            bool isLastHandled = false;
             try
             {
                 CDtDefines.Logger.LogLocalFunctionStart(GetType().Name + "." + CIwLogger.GetMethodName("requestLoop"));
@@ -156,7 +171,8 @@ namespace Selnevel.elroVo.Browser.View
                 CDtPreviewArgs request;
 
                 // The loop ends only after it handles a request with IsLast set, or when an
-                // exception escapes. In both cases the next Enqueue starts a new thread.
+                // exception escapes. In both cases the next Enqueue starts a new thread; after
+                // IsLast, a request queued meanwhile gets one at once.
                 do
                 {
                     request = this.m_previewPane.QueueManager.Dequeue();
@@ -259,6 +275,7 @@ namespace Selnevel.elroVo.Browser.View
                     }
                 }
                 while (!request.IsLast);
+                isLastHandled = true;
             }
             catch (Exception ex)
             {
@@ -269,7 +286,25 @@ namespace Selnevel.elroVo.Browser.View
             {
 				// This runs on every exit from the loop, whether through IsLast or an exception.
 				this.m_previewPane.PreviewCommon.InitializePluginInformation();
+                this.endRequestLoop(isLastHandled);
                 CDtDefines.Logger.LogLocalFunctionEnd(GetType().Name + "." + CIwLogger.GetMethodName("requestLoop"));
+            }
+        }
+
+        /// <summary>
+        /// Marks the request loop as ended under the lock. After IsLast, a request queued while
+        /// the loop was ending gets a new thread here; a later Enqueue starts one itself.
+        /// </summary>
+        /// <param name="i_isLastHandled">whether the loop ended on a request with IsLast</param>
+        private void endRequestLoop(bool i_isLastHandled)
+        {
+            lock (this.m_threadLock)
+            {
+                this.m_isLoopEnded = true;
+                if (i_isLastHandled && this.m_previewPane.QueueManager.CheckExistsQueue())
+                {
+                    this.startRequestThread();
+                }
             }
         }
 
@@ -474,8 +509,20 @@ namespace Selnevel.elroVo.Browser.View
                 {
                     // IsCanceling is written under CancelRequestMutex. WaitOne throws
                     // AbandonedMutexException if a previous owner ended without releasing the
-                    // mutex, and the catch below handles that.
-                    this.m_previewPane.ControlData.CancelRequestMutex.WaitOne();
+                    // mutex; the mutex is then held by this thread, so the error is reported and
+                    // the cancel continues.
+                    try
+                    {
+                        this.m_previewPane.ControlData.CancelRequestMutex.WaitOne();
+                    }
+                    catch (System.Threading.AbandonedMutexException exception)
+                    {
+                        CDtDefines.Logger.LogErrorException(exception);
+                        var abandonedMsgData = CDtBrowserMessageBoxHelper.GetMessageData(
+                            "MG_FLV_0019",
+                            CDtBrowserErrorCodeManager.Instance.GetProperty("011"));
+                        this.m_previewPane.PreviewCommon.ErrorMessageDisplay(abandonedMsgData);
+                    }
 
                     // キャンセル中フラグを立てる
                     this.m_previewPane.PreviewInfo.IsCanceling = true;
