@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Forms.Integration;
@@ -139,8 +140,6 @@ namespace Selnevel.elroVo.Browser.View
                     {
                         return;
                     }
-                    // thread を止める
-                    Thread.Sleep(CDtUserSettings.PreviewCustomizeXmlDocument.SizeChangedDelayTimerInterval);
                     Action<int, int> displayPreview = new Action<int, int>((int i_width, int i_height) =>
                         {
                             if (previewArea == null)
@@ -155,7 +154,9 @@ namespace Selnevel.elroVo.Browser.View
                             // リサイズの移動を行う この中で mainwindow を Activate する
                             resizeWindow(previewArea.Width, previewArea.Height);
                         });
-                    this.Dispatcher.BeginInvoke(displayPreview, System.Windows.Threading.DispatcherPriority.Background, i_parentwidth, i_parentHeight);
+                    // 指定時間待機してから表示処理を UI スレッドに投入する
+                    Task.Delay(Math.Max(0, CDtUserSettings.PreviewCustomizeXmlDocument.SizeChangedDelayTimerInterval)).ContinueWith(t =>
+                        this.Dispatcher.BeginInvoke(displayPreview, System.Windows.Threading.DispatcherPriority.Background, i_parentwidth, i_parentHeight));
                 });
                 this.Dispatcher.BeginInvoke(checkPreviewAreaSize, System.Windows.Threading.DispatcherPriority.Background, previewArea.Width, previewArea.Height);
             }
