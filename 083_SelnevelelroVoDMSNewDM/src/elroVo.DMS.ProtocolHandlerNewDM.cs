@@ -756,7 +756,10 @@ namespace Selnevel.elroVo.DMS.NewDM
                 // The stream must be rewound after encoding; otherwise the Bitmap constructor
                 // reads from the end and finds no image.
                 tmpMs.Seek(0, SeekOrigin.Begin);
-                tmpBitmap = new Bitmap(tmpMs);
+                using (Bitmap streamBitmap = new Bitmap(tmpMs))
+                {
+                    tmpBitmap = new Bitmap(streamBitmap);
+                }
             }
             // The caller owns the returned Bitmap and must dispose it, as the callers above do
             // with using.
