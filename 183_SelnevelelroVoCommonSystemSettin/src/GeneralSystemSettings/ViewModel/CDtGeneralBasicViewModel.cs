@@ -290,10 +290,11 @@ namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.ViewModel
 
             set
             {
-                // The first assignment always passes because the field starts null. Later
-                // assignments pass only when Equals reports a different item.
-                if ((null == this.m_currentUserLocale) ||
-                    (!this.m_currentUserLocale.Equals(value)))
+                // A null selection is ignored. The first other assignment always passes because
+                // the field starts null. Later assignments pass only when Equals reports a
+                // different item.
+                if ((null != value) && ((null == this.m_currentUserLocale) ||
+                    (!this.m_currentUserLocale.Equals(value))))
                 {
                     this.m_currentUserLocale = value;
                     this.NotifyPropertyChanged(SYSTEM_SETTING_PROPERTY_SELECTED_ITEM);
@@ -319,9 +320,10 @@ namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.ViewModel
 
             set
             {
-                // The first assignment always passes because the field starts null.
-                if ((null == this.m_selectedBrowserWindowColor) ||
-                    (!this.m_selectedBrowserWindowColor.Equals(value)))
+                // A null selection is ignored. The first other assignment always passes because
+                // the field starts null.
+                if ((null != value) && ((null == this.m_selectedBrowserWindowColor) ||
+                    (!this.m_selectedBrowserWindowColor.Equals(value))))
                 {
                     // The field must be set before the model is written. The model's change event
                     // comes back through selectBrowserWindowColorComboboxItem and sets this
@@ -349,8 +351,8 @@ namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.ViewModel
 
             set
             {
-                if ((null == this.m_selectedEditorWindowColor) ||
-                    (!this.m_selectedEditorWindowColor.Equals(value)))
+                if ((null != value) && ((null == this.m_selectedEditorWindowColor) ||
+                    (!this.m_selectedEditorWindowColor.Equals(value))))
                 {
                     // As with the browser colour, the field must be updated before the model is
                     // written, so that the echoed selection is seen as no change.
