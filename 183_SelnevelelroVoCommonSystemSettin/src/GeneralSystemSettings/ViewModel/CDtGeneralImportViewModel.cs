@@ -171,7 +171,7 @@ namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.ViewModel
                 // Assigns only when the item differs. This stops the loop through the model:
                 // writing ImportPaperID fires the handler, which reselects this same item and
                 // returns here as a no-op.
-                if (null == _selectedItem  || !_selectedItem.Equals(value) )  
+                if (null != value && (null == _selectedItem  || !_selectedItem.Equals(value)) )  
                 {
                     _selectedItem = value;
                     // Listeners are notified before the model is updated.
