@@ -106,7 +106,7 @@ namespace Selnevel.elroVo.Browser.View
             return target != null ? (int)target.GetValue(SelectionChangeDelayIntervalProperty) : 0;
         }
 
-        public static void SetSelectionChangeDelayInterval(DependencyObject target, IDtDragSource value)
+        public static void SetSelectionChangeDelayInterval(DependencyObject target, int value)
         {
             if (target == null) return;
             target.SetValue(SelectionChangeDelayIntervalProperty, value);
