@@ -197,11 +197,12 @@ namespace Selnevel.elroVo.Browser.View
                     /// Preview白紙対策
                     /// 連続してリサイズされるとプレビューが白紙になる
                     /// 設定された時間だけ遅延させて実行する
+                    int delay = 0;
                     if (CDtUserSettings.PreviewCustomizeXmlDocument.SizeChangedDelayTimerInterval > 0)
                     {
-                        // The sleep runs on the dispatcher thread, so the UI is blocked for the
-                        // whole interval in milliseconds.
-                        System.Threading.Thread.Sleep(CDtUserSettings.PreviewCustomizeXmlDocument.SizeChangedDelayTimerInterval);
+                        // The wait (interval in milliseconds) runs off the dispatcher thread below,
+                        // so the UI is not blocked.
+                        delay = CDtUserSettings.PreviewCustomizeXmlDocument.SizeChangedDelayTimerInterval;
                     }
                     else
                     {
@@ -221,7 +222,7 @@ namespace Selnevel.elroVo.Browser.View
                         {
                             return;
                         }
-                        // Checked again because the size can change during the sleep and the
+                        // Checked again because the size can change during the delay and the
                         // Background-priority wait.
                         if (previewArea.Width != i_width
                             || previewArea.Height != i_height)
@@ -242,7 +243,8 @@ namespace Selnevel.elroVo.Browser.View
                     /// リサイズ処理を同期処理としているので
                     /// 非同期で実行して内部のスレッドをロックしないようにする
 
-                    Dispatcher.BeginInvoke(dispatcherAction_Resize, System.Windows.Threading.DispatcherPriority.Background, i_parentwidth, i_parentHeight);
+                    System.Threading.Tasks.Task.Delay(delay).ContinueWith(t =>
+                        Dispatcher.BeginInvoke(dispatcherAction_Resize, System.Windows.Threading.DispatcherPriority.Background, i_parentwidth, i_parentHeight));
                 });
                 /// PluginWindowのサイズ変更をControlに追従させる
                 /// 通常のEditor側のPreview処理はこの処理が動いた時点で終了しているはず
