@@ -364,16 +364,24 @@ namespace Selnevel.elroVo.Backend.WLS.WCFAccess.SECURITY
 
             //ヘッダの「Expectプロパティ」はfalseにしてください。trueだと「Expect=100-continue」ヘッダが送信される。
             ServicePointManager.Expect100Continue = false;
-            ServicePointManager.ServerCertificateValidationCallback += new RemoteCertificateValidationCallback(RemoteCertValidate);
+            RemoteCertificateValidationCallback certCallback = new RemoteCertificateValidationCallback(RemoteCertValidate);
+            ServicePointManager.ServerCertificateValidationCallback += certCallback;
 
-            using (new OperationContextScope(this.m_client.InnerChannel))
+            try
             {
-                Message reply = m_client.CancelSecurityToken(message);
-                XmlDictionaryReader reader = reply.GetReaderAtBodyContents();
-                // The cancel reply is parsed with no auth type and then dropped. Parse errors
-                // still reach the caller.
-                new RequestSecurityTokenResponse("http://schemas.xmlsoap.org/ws/2005/02/trust/RSTR/Cancel", reader, "");
-                Trace.WriteLine("CancelSecurityToken end.");
+                using (new OperationContextScope(this.m_client.InnerChannel))
+                {
+                    Message reply = m_client.CancelSecurityToken(message);
+                    XmlDictionaryReader reader = reply.GetReaderAtBodyContents();
+                    // The cancel reply is parsed with no auth type and then dropped. Parse errors
+                    // still reach the caller.
+                    new RequestSecurityTokenResponse("http://schemas.xmlsoap.org/ws/2005/02/trust/RSTR/Cancel", reader, "");
+                    Trace.WriteLine("CancelSecurityToken end.");
+                }
+            }
+            finally
+            {
+                ServicePointManager.ServerCertificateValidationCallback -= certCallback;
             }
         }
 
