@@ -75,6 +75,12 @@ namespace Selnevel.iW.Common.Library.Exception
     /// System.Runtime.Serialization.StreamingContext。</param>
     /// <exception cref="System.ArgumentNullException">info パラメーターが null の場合にスローされます。</exception>
     /// <exception cref="System.Runtime.Serialization.SerializationException">クラス名が null か、HResult がゼロ (0) の場合にスローされます。</exception>
+    protected CIwNotSupportedItemException( SerializationInfo info, StreamingContext context )
+      : base( info, context )
+    {
+      // Empty
+    }
+
     [SecurityPermission( SecurityAction.Demand, SerializationFormatter = true )]
     [System.Diagnostics.CodeAnalysis.SuppressMessage( "Microsoft.Security", "CA2123:OverrideLinkDemandsShouldBeIdenticalToBase",
       Justification = "same as base" )]
