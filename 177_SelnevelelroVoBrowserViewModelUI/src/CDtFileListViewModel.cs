@@ -1874,6 +1874,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         private bool canExecuteDoubleClickCommand(object param)
         {
             object[] args = param as object[];
+            if (args == null)
+            {
+                return false;
+            }
             IList items = args[0] as IList;
             IDtViewItemInfo viewItemInfo = null;
 
