@@ -1019,7 +1019,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     retVal = true;
                 }
             }
-            else
+            else if (i_itemViewModel != null)
             {
                 // RootNode以外では表示アドレスは最後のセパレータ追加
                 bool endsWithSeparator = CDtBrowserPathUtility.EndsWithSeparator(i_itemViewModel.ViewItem.Address);
