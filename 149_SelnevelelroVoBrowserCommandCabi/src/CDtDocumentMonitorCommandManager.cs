@@ -122,8 +122,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
 			Collection<string> commandIdList = new Collection<string>();
 			// FileNotFoundException derives from IOException, so its handler must stay above the
-			// IOException one. Every handled exception disables the command except a watch-list
-			// load failure, which instead shows a message box.
+			// IOException one. Every handled exception disables the command, and a watch-list
+			// load failure also shows a message box.
 			try
 			{
 				return canFolderMonitor(this.LogicViewModel, i_commandParameter, commandIdList);
@@ -162,8 +162,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			}
 
 			// Reached only when the watch list failed to load. After the error is logged and
-			// shown, the command is still reported as available.
-			return true;
+			// shown, the command is reported as unavailable.
+			return false;
 		}
 
 		internal delegate void showMonitorXmlLoadErrorMessageDelegate(
