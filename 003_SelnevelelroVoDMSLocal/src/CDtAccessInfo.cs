@@ -780,9 +780,9 @@ namespace Selnevel.elroVo.DMS.Local
         /// <summary>登録情報を初期化する。</summary>
         private void initializeInformation()
         {
-            // The list is created only once per instance. Entries from earlier successful
-            // registrations on the same instance are returned again by later Execute calls.
-            this.AccessInformationList = this.AccessInformationList ?? new List<CDtLibraryAccessInfo>();
+            // Each Execute starts from a new list, so entries from an earlier registration on the
+            // same instance are not returned again.
+            this.AccessInformationList = new List<CDtLibraryAccessInfo>();
             if (this.DefaultAccessInformation == null)
             {
                 // Both icon keys are added with null so initializeDialog finds them and falls back
