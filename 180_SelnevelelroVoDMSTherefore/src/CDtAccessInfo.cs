@@ -222,8 +222,8 @@ namespace Selnevel.elroVo.DMS.Therefore
             // Get the owner window object
             if (this.ShowDialog(intPtr))
             {
-                // The same list instance is returned on every call and grows by one entry per
-                // confirmed dialog; entries from earlier calls are kept.
+                // Each call starts a new list, so it holds only the entry of this confirmed
+                // dialog; entries from earlier calls are not returned again.
                 return this.AccessInformationList;
             }
             else
@@ -549,8 +549,8 @@ namespace Selnevel.elroVo.DMS.Therefore
         /// </summary>
         private void initializeInformation()
         {
-            // Assert the list.
-            this.AccessInformationList = this.AccessInformationList ?? new List<CDtLibraryAccessInfo>();
+            // Start from an empty list.
+            this.AccessInformationList = new List<CDtLibraryAccessInfo>();
 
             // Assert the default value of access information.
             if (this.DefaultAccessInformation == null)
