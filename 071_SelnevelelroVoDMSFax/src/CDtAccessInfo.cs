@@ -574,10 +574,9 @@ namespace Selnevel.elroVo.DMS.Fax
         /// </summary>
         private void initializeInformation()
         {
-            // An existing list is kept, so a second Execute on the same instance also returns
-            // entries added before.
-            this.AccessInformationList = this.AccessInformationList 
-                ?? new List<CDtLibraryAccessInfo>();
+            // Each Execute starts from a new list, so a second Execute on the same instance does
+            // not return entries added before.
+            this.AccessInformationList = new List<CDtLibraryAccessInfo>();
             if (null == this.DefaultAccessInformation)
             {
                 this.DefaultAccessInformation = new CDtLibraryAccessInfo();
