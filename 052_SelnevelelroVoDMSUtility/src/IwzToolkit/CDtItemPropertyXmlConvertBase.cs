@@ -74,10 +74,10 @@ namespace Selnevel.elroVo.DMS.Utility.IwzToolkit
 
             CDtItemProperty property = new CDtItemProperty();
             // GetAttribute returns an empty string, not null, for a missing attribute. Unprefixed
-            // attributes have no namespace, so they are found only when the element itself is in
-            // no namespace.
-            property.Item = nav.GetAttribute(AttributeNameItemName, nav.NamespaceURI);
-            property.Format = GetTypeFromTypeName(nav.GetAttribute(AttributeNameTypeName, nav.NamespaceURI));
+            // attributes have no namespace, so they are read with the empty namespace whatever the
+            // element's own namespace is.
+            property.Item = nav.GetAttribute(AttributeNameItemName, string.Empty);
+            property.Format = GetTypeFromTypeName(nav.GetAttribute(AttributeNameTypeName, string.Empty));
 
             // An empty Type attribute already threw inside GetTypeFromTypeName. This check catches
             // names that resolve to no type.
@@ -109,17 +109,17 @@ namespace Selnevel.elroVo.DMS.Utility.IwzToolkit
             {
                 property.TextType = DtTextType.List;
             }
-            property.CanonicalName = nav.GetAttribute(AttributeNameCanonicalName, nav.NamespaceURI);
+            property.CanonicalName = nav.GetAttribute(AttributeNameCanonicalName, string.Empty);
             // The DisplayName attribute is a glossary key. An unknown key is shown as given.
-            property.DisplayName = getGlossaryDicValue(nav.GetAttribute(AttributeNameDisplayName, nav.NamespaceURI));
+            property.DisplayName = getGlossaryDicValue(nav.GetAttribute(AttributeNameDisplayName, string.Empty));
             // A flag is set only by "TRUE" in any case. "1", "yes" or a missing attribute give
             // false.
-            property.IsRequired = TRUE.Equals(nav.GetAttribute(AttributeNameIsRequired, nav.NamespaceURI), StringComparison.OrdinalIgnoreCase);
-            property.IsVisible = TRUE.Equals(nav.GetAttribute(AttributeNameIsVisible, nav.NamespaceURI), StringComparison.OrdinalIgnoreCase);
-            property.IsSearchable = TRUE.Equals(nav.GetAttribute(AttributeNameSearchable, nav.NamespaceURI), StringComparison.OrdinalIgnoreCase);
+            property.IsRequired = TRUE.Equals(nav.GetAttribute(AttributeNameIsRequired, string.Empty), StringComparison.OrdinalIgnoreCase);
+            property.IsVisible = TRUE.Equals(nav.GetAttribute(AttributeNameIsVisible, string.Empty), StringComparison.OrdinalIgnoreCase);
+            property.IsSearchable = TRUE.Equals(nav.GetAttribute(AttributeNameSearchable, string.Empty), StringComparison.OrdinalIgnoreCase);
 
             // Any value other than "BASIC", including a missing one, means InitialValue.
-            if ("BASIC".Equals(nav.GetAttribute(AttributeNameElrovoImplType, nav.NamespaceURI), StringComparison.OrdinalIgnoreCase))
+            if ("BASIC".Equals(nav.GetAttribute(AttributeNameElrovoImplType, string.Empty), StringComparison.OrdinalIgnoreCase))
             {
                 property.ItemProprtyTypeELROVO = DtItemProprtyType.BASIC_ITEM_PROPERTY;
             }
@@ -127,14 +127,14 @@ namespace Selnevel.elroVo.DMS.Utility.IwzToolkit
             {
                 property.ItemProprtyTypeELROVO = DtItemProprtyType.EXTENSION_ITEM_PROPERTY;
             }
-            property.IsUserEditable = TRUE.Equals(nav.GetAttribute(AttributeNameUserEditable, nav.NamespaceURI), StringComparison.OrdinalIgnoreCase);
-            property.IsSystemEditable = TRUE.Equals(nav.GetAttribute(AttributeNameSystemEditable, nav.NamespaceURI), StringComparison.OrdinalIgnoreCase);
+            property.IsUserEditable = TRUE.Equals(nav.GetAttribute(AttributeNameUserEditable, string.Empty), StringComparison.OrdinalIgnoreCase);
+            property.IsSystemEditable = TRUE.Equals(nav.GetAttribute(AttributeNameSystemEditable, string.Empty), StringComparison.OrdinalIgnoreCase);
 
-            property.DateOnly = TRUE.Equals(nav.GetAttribute(AttributeNameDateOnly, nav.NamespaceURI), StringComparison.OrdinalIgnoreCase);
+            property.DateOnly = TRUE.Equals(nav.GetAttribute(AttributeNameDateOnly, string.Empty), StringComparison.OrdinalIgnoreCase);
 
             int ownerInt = 0;
             // A non-numeric or missing Owner falls back to Both.
-            if (int.TryParse(nav.GetAttribute(AttributeNameOwner, nav.NamespaceURI), out ownerInt))
+            if (int.TryParse(nav.GetAttribute(AttributeNameOwner, string.Empty), out ownerInt))
             {
                 property.Owner = (DtPropertyOwner)ownerInt;
             }
