@@ -873,7 +873,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception x)
                 {
                     LE_Defines.LogErrorException(x);
-                    throw new LE_Exception(CLASS_ID, (int)Method_ID.get_CommonViewModel, x, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.get_CommonViewModel, x, false);
                 } // try-catch
             } // get
         } // CommonViewModel
@@ -1380,7 +1380,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
             catch (Exception x)
             {
                 LE_Defines.LogErrorException(x);
-                LE_Exception e = new LE_Exception(CLASS_ID, (int)Method_ID.LE_BlackOutWorkPaneViewModel, x, CommonViewModel.WorkPaneManager.IsOleOpen);
+                LE_Exception e = new LE_Exception(CLASS_ID, (int)Method_ID.LE_BlackOutWorkPaneViewModel, x, null != this.blackOutMode && CommonViewModel.WorkPaneManager.IsOleOpen);
                 e.HandleException();
             } // try-catch
         } // LE_BlackOutWorkPaneViewModel
