@@ -93,7 +93,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (System.Exception ex)
                 {
                      LE_Defines.LogErrorException(ex);
-                     throw new LE_Exception(CLASS_ID, (int)Method_ID.get_CommonViewModel, ex, CommonViewModel.WorkPaneManager.IsOleOpen);
+                     throw new LE_Exception(CLASS_ID, (int)Method_ID.get_CommonViewModel, ex, false);
                 }
             }
         }
