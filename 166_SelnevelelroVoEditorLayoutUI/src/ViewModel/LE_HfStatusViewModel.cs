@@ -239,7 +239,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
 				{
 					LE_Defines.LogErrorException(e);
 					throw new LE_Exception(CLASS_ID, (int)Method_ID.get_CommonViewModel
-						, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+						, e, false);
 				}
 			}
 		}
