@@ -99,6 +99,10 @@ namespace Selnevel.elroVo.Browser.Command.Input
 			try
 			{
 				CDtDefines.Logger.LogLocalFunctionStart( this.GetType().Name + "." + Selnevel.iW.Common.Library.Log.CIwLogger.GetMethodName(), null );
+				if( e.Cancelled || e.Error != null )
+				{
+					return;
+				}
 				CDtResultData rslt = e.Result as CDtResultData;
 
 				// An error result shows its message and ends here, so nothing is added to the bar.
