@@ -65,6 +65,13 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Utility
             // KeyValue is built by XmlSerializer, so it needs its public parameterless constructor
             // and public read/write Key and Value.
             XmlSerializer serializer = new XmlSerializer(typeof(KeyValue));
+            // An empty dictionary is written as an empty wrapper element, which has no end element;
+            // the reader only moves past it.
+            if (reader.IsEmptyElement)
+            {
+                reader.Read();
+                return;
+            }
             reader.Read();
             
             // Elementが存在しない場合
