@@ -1,4 +1,5 @@
 using System.IO;
+using System.Xml;
 using System.Xml.Serialization;
 using Selnevel.elroVo.Common.Data;
 using Xunit;
@@ -24,6 +25,19 @@ namespace Selnevel.elroVo.Tests
             Assert.Equal(12, read["Pages"]);
             read["Pages"] = 13;
             Assert.NotEqual(saved, read);
+        }
+
+        [Fact]
+        public void AnEmptyDictionaryIsReadWithoutTakingWhatFollowsIt()
+        {
+            var reader = XmlReader.Create(new StringReader("<Settings><CDtXmlSerializableDictionary /><Next /></Settings>"));
+            reader.ReadStartElement("Settings");
+            var read = new CDtXmlSerializableDictionary();
+
+            read.ReadXml(reader);
+
+            Assert.Empty(read);
+            Assert.Equal("Next", reader.LocalName);
         }
     }
 }

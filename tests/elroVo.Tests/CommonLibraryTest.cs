@@ -108,6 +108,21 @@ namespace Selnevel.elroVo.Tests
         }
 
         [Fact]
+        public void ALeftoverLockFileDoesNotLetADrawingInUseBeLocked()
+        {
+            string drawing = Path.Combine(m_folder, "plan.iwd");
+            File.WriteAllText(drawing, "drawing");
+            File.WriteAllText(drawing + ".~lock", "");
+
+            using (new FileStream(drawing, FileMode.Open, FileAccess.ReadWrite, FileShare.Read))
+            using (var manager = new CIwLockManagerImpl(drawing))
+            {
+                var locked = Assert.Throws<CIwItemLockedException>(() => manager.Lock());
+                Assert.Equal(DtLockType.OriginalFile, locked.LockType);
+            }
+        }
+
+        [Fact]
         public void ErrorsAreWrittenToTheLogOnlyWhileTheLibraryIsInitialized()
         {
             string logFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".cniwlib2", "Log", "cniwlib2.log");

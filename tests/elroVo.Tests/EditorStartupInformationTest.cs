@@ -1,3 +1,5 @@
+using System.IO;
+using System.Reflection;
 using Selnevel.elroVo.Editor.Integrate.Common;
 using Xunit;
 
@@ -41,6 +43,29 @@ namespace Selnevel.elroVo.Tests
             Assert.Equal(DtCommandType.Unknown, info.CommandType);
             Assert.Equal(DtLaunchType.None, info.LaunchType);
             Assert.Null(info.PrinterName);
+        }
+
+        [Fact]
+        public void CanNotAccessTemporary_TempFolderCannotBeCreated_ReportsWriteIO()
+        {
+            // 168 CDtEAnalysis checks at the start that the editor's temporary folder can be used; a file where
+            // that folder is to be made keeps it from being created.
+            MethodBase caller = MethodBase.GetCurrentMethod();
+            string folder = CDtUtility.GetLocalTempPath(caller.Name);
+            Directory.CreateDirectory(Path.GetDirectoryName(folder));
+            File.WriteAllText(folder, string.Empty);
+            try
+            {
+                Assert.Equal(AccessTempErrorModesCommon.WriteIO, CDtEAnalysis.CanNotAccessTemporary(caller));
+            }
+            finally
+            {
+                // A reported error makes CanNotAccessTemporary delete the whole temporary root, this file with it.
+                if (File.Exists(folder))
+                {
+                    File.Delete(folder);
+                }
+            }
         }
     }
 }

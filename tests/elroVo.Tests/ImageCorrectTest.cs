@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using Selnevel.elroVo.DocumentModel.ImageEdit;
 using Selnevel.elroVo.Editor.Integrate.Editor.Configuration;
 using Selnevel.iW.Common.Library.Data;
@@ -62,6 +63,29 @@ namespace Selnevel.elroVo.Tests
                     File.WriteAllText(path, before);
                 }
             }
+        }
+
+        [Fact]
+        public void ATrimmedBitmapHeaderGivesThePixelDataSizeAsItsImageSize()
+        {
+            // The file and info headers of a 24-bit 100x50 bitmap whose image size field is set (15000).
+            byte[] header = new byte[54];
+            header[0] = 0x42;
+            header[1] = 0x4d;
+            BitConverter.GetBytes(40).CopyTo(header, 14);
+            BitConverter.GetBytes(100).CopyTo(header, 18);
+            BitConverter.GetBytes(50).CopyTo(header, 22);
+            BitConverter.GetBytes((ushort)24).CopyTo(header, 28);
+            BitConverter.GetBytes(15000u).CopyTo(header, 34);
+
+            // The trim and layout of 175's bitmap editor clone the header to the new size (an internal class).
+            Type utility = typeof(CDtCorrectProcessor).Assembly.GetType("Selnevel.elroVo.DocumentModel.ImageEdit.ImageCorrect.Unmanaged.CDtBitmapUtility");
+            byte[] clone = (byte[])utility.GetMethod("CloneBitmapHeaderArray", BindingFlags.NonPublic | BindingFlags.Static)
+                .Invoke(null, new object[] { header, 10, 3, (ushort)24 });
+
+            // Rows of 10 pixels take 32 bytes, so 3 rows hold 96 bytes; the file is 14 + 40 + 96 bytes long.
+            Assert.Equal(96u, BitConverter.ToUInt32(clone, 34));
+            Assert.Equal(150u, BitConverter.ToUInt32(clone, 2));
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.Model;
 using Selnevel.elroVo.Configuration.SystemSettingsCommon;
 using Xunit;
 
@@ -77,6 +78,17 @@ namespace Selnevel.elroVo.Tests
             var e = Assert.Throws<CDtSystemConfigurationException>(() => configuration.GetValue("PrintingAsImage", ref printingAsImage));
 
             Assert.Equal(CDtSystemConfigurationException.DtKeyErrorCode.ValueNotFound, e.ErrorCode);
+        }
+
+        [Fact]
+        public void AWindowColourClearedByTheBindingCanBeChosenAgain()
+        {
+            var model = new CDtGeneralBasicModel();
+            model.SelectedBrowserWindowColor = null;
+
+            model.SelectedBrowserWindowColor = "Blue";
+
+            Assert.Equal("Blue", model.SelectedBrowserWindowColor);
         }
     }
 }
