@@ -53,26 +53,27 @@ namespace Selnevel.elroVo.DMS.SampleLibrary
                 throw CDtArgumentException.NewInstance("Argument i_navigable is null.");
             }
 
-            // Attributes are read in the element's own namespace. A missing attribute yields an
+            // Unprefixed attributes have no namespace, so they are read with the empty namespace
+            // whatever the element's own namespace is. A missing attribute yields an
             // empty string, so every flag below reads as false when absent.
             XPathNavigator navigator = i_navigable.CreateNavigator();
 
             CDtItemProperty itemProperty = new CDtItemProperty();
-            itemProperty.Item = navigator.GetAttribute(AttributeNameItemName, navigator.NamespaceURI);
+            itemProperty.Item = navigator.GetAttribute(AttributeNameItemName, string.Empty);
             // A missing or empty Type attribute throws here, so the whole conversion fails. An
             // unknown type name gives a null Format instead.
-            itemProperty.Format = GetTypeFromTypeName(navigator.GetAttribute(AttributeNameTypeName, navigator.NamespaceURI));
-            itemProperty.CanonicalName = navigator.GetAttribute(AttributeNameCanonicalName, navigator.NamespaceURI);
-            itemProperty.DisplayName = navigator.GetAttribute(AttributeNameDisplayName, navigator.NamespaceURI);
+            itemProperty.Format = GetTypeFromTypeName(navigator.GetAttribute(AttributeNameTypeName, string.Empty));
+            itemProperty.CanonicalName = navigator.GetAttribute(AttributeNameCanonicalName, string.Empty);
+            itemProperty.DisplayName = navigator.GetAttribute(AttributeNameDisplayName, string.Empty);
             // Only "TRUE" in any letter case counts as true. Values such as "1" or "yes" give
             // false.
-            itemProperty.IsRequired = TRUE.Equals(navigator.GetAttribute(AttributeNameIsRequired, navigator.NamespaceURI), StringComparison.OrdinalIgnoreCase);
-            itemProperty.IsVisible = TRUE.Equals(navigator.GetAttribute(AttributeNameIsVisible, navigator.NamespaceURI), StringComparison.OrdinalIgnoreCase);
-            itemProperty.IsSearchable = TRUE.Equals(navigator.GetAttribute(AttributeNameSearchable, navigator.NamespaceURI), StringComparison.OrdinalIgnoreCase);
+            itemProperty.IsRequired = TRUE.Equals(navigator.GetAttribute(AttributeNameIsRequired, string.Empty), StringComparison.OrdinalIgnoreCase);
+            itemProperty.IsVisible = TRUE.Equals(navigator.GetAttribute(AttributeNameIsVisible, string.Empty), StringComparison.OrdinalIgnoreCase);
+            itemProperty.IsSearchable = TRUE.Equals(navigator.GetAttribute(AttributeNameSearchable, string.Empty), StringComparison.OrdinalIgnoreCase);
 
             // Any value other than "BASIC", including a missing attribute, makes the property
             // Extended.
-            if ("BASIC".Equals(navigator.GetAttribute(AttributeNameElrovoImplType, navigator.NamespaceURI), StringComparison.OrdinalIgnoreCase))
+            if ("BASIC".Equals(navigator.GetAttribute(AttributeNameElrovoImplType, string.Empty), StringComparison.OrdinalIgnoreCase))
             {
                 itemProperty.ItemProprtyTypeELROVO = DtItemProprtyType.BASIC_ITEM_PROPERTY;
             }
@@ -81,14 +82,14 @@ namespace Selnevel.elroVo.DMS.SampleLibrary
                 itemProperty.ItemProprtyTypeELROVO = DtItemProprtyType.EXTENSION_ITEM_PROPERTY;
             }
 
-            itemProperty.IsUserEditable = TRUE.Equals(navigator.GetAttribute(AttributeNameUserEditable, navigator.NamespaceURI), StringComparison.OrdinalIgnoreCase);
-            itemProperty.IsSystemEditable = TRUE.Equals(navigator.GetAttribute(AttributeNameSystemEditable, navigator.NamespaceURI), StringComparison.OrdinalIgnoreCase);
-            itemProperty.DateOnly = TRUE.Equals(navigator.GetAttribute(AttributeNameDateOnly, navigator.NamespaceURI), StringComparison.OrdinalIgnoreCase);
+            itemProperty.IsUserEditable = TRUE.Equals(navigator.GetAttribute(AttributeNameUserEditable, string.Empty), StringComparison.OrdinalIgnoreCase);
+            itemProperty.IsSystemEditable = TRUE.Equals(navigator.GetAttribute(AttributeNameSystemEditable, string.Empty), StringComparison.OrdinalIgnoreCase);
+            itemProperty.DateOnly = TRUE.Equals(navigator.GetAttribute(AttributeNameDateOnly, string.Empty), StringComparison.OrdinalIgnoreCase);
 
             int ownerInt = 0;
             // Any integer is cast without checking that it names a defined DtPropertyOwner member.
             // A missing or non-numeric value falls back to ElrovoDataModel.
-            if (Int32.TryParse(navigator.GetAttribute(AttributeNameOwner, navigator.NamespaceURI), out ownerInt))
+            if (Int32.TryParse(navigator.GetAttribute(AttributeNameOwner, string.Empty), out ownerInt))
             {
                 itemProperty.Owner = (DtPropertyOwner)ownerInt;
             }
