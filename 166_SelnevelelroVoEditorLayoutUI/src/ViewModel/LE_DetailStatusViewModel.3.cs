@@ -167,8 +167,6 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel {
             {
                 LE_Defines.LogLocalFunctionStart(DeclaringTypeString + "." + MethodBase.GetCurrentMethod().Name, null);
                 objectIndexes = this.DetailPageInfoProperty.SelectedObjectIndex.ToArray();
-                //146414: Set the Clipboard with one of the selection element data (First).
-                int copyIndex = objectIndexes.Length == 0 ? 0 : objectIndexes.Min();
                 if (objectIndexes.Length == 0)
                 {
                     return;
@@ -177,6 +175,8 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel {
                 {
                     return;
                 }
+                //146414: Set the Clipboard with one of the selection element data (First).
+                int copyIndex = objectIndexes.Min();
                 // The copy is placed at the same ObjPosition offset that a move uses.
                 double x = (double)WorkPaneManager.ObjPosition.X;
                 double y = (double)WorkPaneManager.ObjPosition.Y;
