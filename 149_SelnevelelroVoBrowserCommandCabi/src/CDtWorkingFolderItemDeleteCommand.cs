@@ -211,7 +211,6 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         // This assignment also replaces result, so the last successful write
                         // becomes the result returned after the loop.
                         result = CDtWorkingFolderErrorManager.CreateWorkingFolderErrorFile(workingFolderErrorData, workingFolderErrorFilePath);
-                        isErrorFileCreated = !result.Result.Equals(DtResultType.Failure);
                         if (result.Result.Equals(DtResultType.Failure))
                         {
                             //// 作成したエラーファイルを削除
@@ -222,6 +221,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             // this exception leaves the method.
                             throw new CDtCabinetBusinessWorkerException(result.ErrorMessage);
                         }
+                        isErrorFileCreated = true;
                     }
 
                     //// ワーキングフォルダ削除
