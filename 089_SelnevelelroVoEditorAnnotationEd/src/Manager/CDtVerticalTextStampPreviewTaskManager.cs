@@ -191,13 +191,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                 // or a newer run has stored its own task.
                 if (this.m_currentTask == task)
                 {
+                    // The task was awaited above, so it has completed and needs no wait here.
                     if (task != null)
                     {
-                        if (!task.IsCompleted)
-                        {
-                            task.Wait();
-                        }
-
                         task.Dispose();
                     }
                     this.m_currentTask = null;
