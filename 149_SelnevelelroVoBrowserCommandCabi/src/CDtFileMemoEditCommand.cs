@@ -437,18 +437,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     if (this.Cabinet != null)
                     {
                         memoDialog.SetEnable(this.Cabinet.CanDeleteMemo);
-                    }
-                    else
-                    {
-                        memoDialog.SetEnable(false);
-                    }
-
-                    if (this.Cabinet != null)
-                    {
                         memoDialog.PropertyDataChecker = new CDtPropertyDataChecker(this.Cabinet.RestrictData);
                     }
                     else
                     {
+                        memoDialog.SetEnable(false);
                         memoDialog.PropertyDataChecker = null;
                     }
 
