@@ -227,7 +227,7 @@ namespace Selnevel.elroVo.DMS
 
             // CabinetId is lowercased to meet the translate in the template, while AuthType is
             // compared as given.
-            string query = string.Format(CultureInfo.InvariantCulture, accountXPathTemplate, parseXPathString(i_cabinetId.ToLower(CultureInfo.CurrentCulture)), parseXPathString(authtype));
+            string query = string.Format(CultureInfo.InvariantCulture, accountXPathTemplate, parseXPathString(new string(i_cabinetId.Select(c => (c >= 'A' && c <= 'Z') ? (char)(c + ('a' - 'A')) : c).ToArray())), parseXPathString(authtype));
             return i_doc.SelectSingleNode(query);
         }
 
