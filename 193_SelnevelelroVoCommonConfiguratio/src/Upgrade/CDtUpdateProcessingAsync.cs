@@ -58,15 +58,15 @@ namespace Selnevel.elroVo.Common.Configuration.Upgrade {
 
                 UpgradeCompletedEventArgs arg = new UpgradeCompletedEventArgs();
                 arg.UpgradeStatusList = m_statusList;
-                // NG only when some component returned NG. Exceptions caught per component do not
-                // set the error flag.
-                if( m_isErrorEnd == false ) {
+                // NG when some component returned NG or threw from its upgrade, or when the
+                // worker itself failed.
+                if( m_isErrorEnd == false && e.Error == null ) {
                     arg.ResultKinds = UpgradeResultKinds.OK;
                 }
                 else {
                     arg.ResultKinds = UpgradeResultKinds.NG;
                 }
-                arg.ErrorMessage = m_errorMsg;
+                arg.ErrorMessage = ( e.Error != null ) ? e.Error.Message : m_errorMsg;
                 // Subscribe before Execute, because the event is invoked without a null check.
                 UpgradeCompletedEvent( this, arg );
             }
@@ -157,9 +157,8 @@ namespace Selnevel.elroVo.Common.Configuration.Upgrade {
                                 }
 
                                 status.Result = result.Result;
-                                // A status is added only when the type was found and the call
-                                // returned. Load or invocation failures leave no entry for that
-                                // module.
+                                // A status is added here only when the type was found and the call
+                                // returned. Load failures leave no entry for that module.
                                 m_statusList.Add( status );
                             }
                         }
@@ -172,6 +171,9 @@ namespace Selnevel.elroVo.Common.Configuration.Upgrade {
                     }
                     catch( System.Reflection.TargetInvocationException ex ) {
                         m_logger.LogErrorException( ex.InnerException );
+                        m_isErrorEnd = true;
+                        status.Result = UpgradeResultKinds.NG;
+                        m_statusList.Add( status );
                     }
                 }
                 if( m_isErrorEnd ) {
