@@ -764,7 +764,7 @@ namespace Selnevel.elroVo.Browser.Output.Fax
                     this.m_logicVM.PrintExecuteStarted = true;
                     CDtSortResult result = null;
                     i_importHelper.IsModalWindow = false; // ファクス送信設定ダイアログがモーダルウィンドウなのでモードレスウィンドウで表示する必要がある
-                    if (i_allFaxItemList != null && i_allFaxItemInfoList != null && i_allFaxItemInfoList.Count > 0)
+                    if (i_allFaxItemList != null && !i_isPage && i_allFaxItemInfoList != null && i_allFaxItemInfoList.Count > 0)
                     {
                         string selectAddress = string.Empty;
                         // Search results take the folder of the history list's parent node.
@@ -780,8 +780,8 @@ namespace Selnevel.elroVo.Browser.Output.Fax
                         }
                         i_importHelper.SelectedLibraryDirectoryForFile = selectAddress;
                         i_importHelper.SelectedLibraryDirectoryForFolder = selectAddress;
-                        // Item objects with the library path are preferred; otherwise the path
-                        // worker's list is used.
+                        // Outside page mode, item objects with the library path are preferred;
+                        // otherwise the path worker's list is used.
                         result = i_importHelper.SortImportData(i_allFaxItemList, this.m_logicVM.Agent.OwnerWindow, new CDtBinderImportChecker(), true, i_libraryPath);
                     }
                     else
@@ -1542,14 +1542,14 @@ namespace Selnevel.elroVo.Browser.Output.Fax
                 worker.RunWorkerAsync(new object[] { i_faxIconInfo.FaxName, i_filePath, i_pageInfoList });
 
                 // Pumps messages so the completion callback can run on this thread. Closing the
-                // icon requests cancellation and stops waiting.
+                // icon requests cancellation, and waiting continues until the worker ends, since it
+                // still uses the dialog and the devmode.
                 while (worker.IsBusy)
                 {
                     CDtOutputBarCommon.DoEvents();
-                    if (base.IsClosed)
+                    if (base.IsClosed && !worker.CancellationPending)
                     {
                         worker.CancelAsync();
-                        break;
                     }
                 }
             }
@@ -1557,7 +1557,8 @@ namespace Selnevel.elroVo.Browser.Output.Fax
             // When the worker is started from the UI thread, BackgroundWorker clears IsBusy and
             // raises RunWorkerCompleted in the same callback posted to that thread. So once the
             // DoEvents loop sees IsBusy false, resendWorker_RunWorkerCompleted has already stored
-            // any error in m_resendException. After a break on IsClosed this does not hold.
+            // any error in m_resendException. This also holds after the icon is closed, since the
+            // loop still waits for the worker.
             if (this.m_resendException != null)
             {
                 // ファクス送信エラー
