@@ -39,18 +39,28 @@ namespace Selnevel.elroVo.Writer.Import.InternalClasses
                 // browser mutex
                 using (activateBrowserMutex = CDtBrowserUtility.CreateMainBrowserMutex())
                 {
-                    // A zero timeout makes this a non-blocking probe. Acquiring the mutex means no
-                    // other process holds it, so the browser is not starting.
-                    if (activateBrowserMutex.WaitOne(0, false))
+                    try
                     {
-                        // browser activate check end
-                        activateBrowserMutex.ReleaseMutex();
-                        isActivated = false;
+                        // A zero timeout makes this a non-blocking probe. Acquiring the mutex means no
+                        // other process holds it, so the browser is not starting.
+                        if (activateBrowserMutex.WaitOne(0, false))
+                        {
+                            // browser activate check end
+                            activateBrowserMutex.ReleaseMutex();
+                            isActivated = false;
+                        }
+                        else
+                        {
+                            // The mutex is held elsewhere, which is read as the browser being in
+                            // startup.
+                            isActivated = true;
+                        }
                     }
-                    else
+                    catch (AbandonedMutexException)
                     {
-                        // The mutex is held elsewhere, which is read as the browser being in
-                        // startup.
+                        // The abandoned mutex is now owned by this thread; release it before disposal.
+                        activateBrowserMutex.ReleaseMutex();
+                        // An abandoned mutex is also reported as the browser starting up.
                         isActivated = true;
                     }
                 }
@@ -59,16 +69,6 @@ namespace Selnevel.elroVo.Writer.Import.InternalClasses
             {
                 // No access to the mutex is treated as not activated.
                 isActivated = false;
-            }
-            catch (AbandonedMutexException)
-            {
-                // Mutex Release is needed.
-                if (activateBrowserMutex != null)
-                {
-                    activateBrowserMutex.ReleaseMutex();
-                }
-                // An abandoned mutex is also reported as the browser starting up.
-                isActivated = true;
             }
             finally
             {
