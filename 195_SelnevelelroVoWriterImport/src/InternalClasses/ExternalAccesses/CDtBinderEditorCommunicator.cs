@@ -173,7 +173,7 @@ namespace Selnevel.elroVo.Writer.Import.InternalClasses.ExternalAccesses
                 if (!string.IsNullOrEmpty(i_filePath) && !string.IsNullOrEmpty(i_documentname))
                 {
                     // The editor executable is expected in the same directory as this assembly.
-                    string startupPath = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
+                    string startupPath = Path.GetDirectoryName(new Uri(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
                     if (!string.IsNullOrEmpty(startupPath))
                     {
                         string path = Path.Combine(startupPath, EDITOR_PROCESS_NAME + EXTENT_EXE);
