@@ -84,6 +84,7 @@ namespace Selnevel.elroVo.Writer.Import.InternalClasses.ExternalAccesses
                             }
                             finally
                             {
+                                showWindow = false;
                                 dialog.Close();
                             }
                         }
