@@ -576,8 +576,9 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Behavior
                         }
                         else if (behavior.BindingTarget.IsChecked.HasValue == true)
                         {
-                            // This reads the behavior's own IsChecked property, not the
-                            // BindingTarget.IsChecked value tested above.
+                            // The behavior's own IsChecked takes the BindingTarget.IsChecked value
+                            // tested above before the control is updated from it.
+                            behavior.SetCurrentValue(IsCheckedProperty, behavior.BindingTarget.IsChecked);
                             behavior.updateFromIsChecked();
                         }
                         else
