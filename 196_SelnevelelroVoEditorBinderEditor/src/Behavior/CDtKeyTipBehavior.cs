@@ -235,7 +235,12 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Behavior
         private static void propertyChangedCallback(DependencyObject i_dependencyObject, DependencyPropertyChangedEventArgs i_args)
         {
             // A value that is not a string reaches SetKeyTip as null.
-            KeyTipService.SetKeyTip(i_dependencyObject, i_args.NewValue as string);
+            CDtKeyTipBehavior<T> behavior = i_dependencyObject as CDtKeyTipBehavior<T>;
+            DependencyObject target = (behavior != null) ? behavior.AssociatedObject : i_dependencyObject;
+            if (target != null)
+            {
+                KeyTipService.SetKeyTip(target, i_args.NewValue as string);
+            }
         }
 
         /// <summary>
