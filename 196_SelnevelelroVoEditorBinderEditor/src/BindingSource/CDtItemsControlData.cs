@@ -143,7 +143,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.BindingSource
         /// <returns>ハッシュコード</returns>
         public override int GetHashCode()
         {
-            return base.GetHashCode() ^ this.Visibility.GetHashCode() ^ this.IsEnabled.GetHashCode() ^ this.ItemKey.GetHashCode();
+            return this.Visibility.GetHashCode() ^ this.IsEnabled.GetHashCode();
         }
 
         /// <summary>
