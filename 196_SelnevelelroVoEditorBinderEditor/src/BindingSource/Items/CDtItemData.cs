@@ -114,7 +114,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.BindingSource.Items
         {
             // IconSource is left out of the hash even though Equals compares it. Removing fields
             // from a hash is allowed, but every field added here must also be compared in Equals.
-            return base.GetHashCode() ^
+            return this.GetType().GetHashCode() ^
                 this.ItemKey.GetHashCode() ^
                 this.Name.GetHashCode() ^
                 this.Selected.GetHashCode() ^
