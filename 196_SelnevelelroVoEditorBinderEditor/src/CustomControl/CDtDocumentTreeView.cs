@@ -257,8 +257,8 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.CustomControl
                     , new GeometryHitTestParameters(rectangleGeometry)
                     );
 
-                //取得したという事は、ラインと接触するツリー要素数が2つ以上のためソートする
-                if (1 < m_hitTestTreeViewItemResult.Count)
+                //取得したという事は、ラインと接触するツリー要素が1つ以上あるためソートする
+                if (0 < m_hitTestTreeViewItemResult.Count)
                 {
                     //接触するツリー要素をコンパレータを使用して上から順にソートする
                     //※y座標で比較する
@@ -337,7 +337,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.CustomControl
                                    , "Return = {0}"
                                    , ret);
             }
-            // Null when fewer than two items were collected, when no item has the requested type,
+            // Null when no item was collected, when no item has the requested type,
             // or when no matching reference point lies above the pointer.
             return ret;
         }
