@@ -180,7 +180,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.CustomControl
                 {
                     this.EditBox.Measure(constraint);
                     // This width is the result only when no Scrollviewer is set.
-                    double width = this.EditBox.ActualWidth;
+                    double width = this.EditBox.DesiredSize.Width;
                     if (this.Scrollviewer != null)
                     {
                         // This is the adorner's top-left corner in scroll viewer coordinates.
