@@ -258,7 +258,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.CustomControl
                     if (item != null)
                     {
                         //項目が確定された場合は項目値設定
-                        if (!this.Value.Name.Equals(item.Name))
+                        if ((this.Value == null) || !this.Value.Name.Equals(item.Name))
                             this.Value = item;
                         this.Text = item.Name;
                     }
