@@ -548,6 +548,11 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.Stamp
                                     // 権限不足
                                     isRead = true;
                                 }
+                                catch (IOException)
+                                {
+                                    // 読み込み不可（ロック中など）
+                                    isRead = true;
+                                }
 
                                 // イメージファイルの拡張子取得
                                 FileInfo sPath = new FileInfo(this.SettingsData.FileName.Text);
@@ -573,7 +578,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.Stamp
                                     invalidStampImageFileSupprt(true);
                                     isSubmit = false;
                                 }
-                                // 読み込み権限不足の場合
+                                // 読み込み権限不足、またはロック中などで読み込めない場合
                                 else if (isRead)
                                 {
                                     // 指定されたデータファイルの指定エラー
