@@ -535,6 +535,10 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Processor.Import
             }
             catch (Exception)
             {
+                this.CommonStatusViewModel.ImportProcessor.IsImporting = false;
+
+                this.CommonStatusViewModel.CanUpdateView = true;
+
                 if (this.IsDocumentModelAccessDisabled)
                 {
                     this.CommonStatusViewModel.DocumentViewModel.DocumentModelAccessDisabled.End();
