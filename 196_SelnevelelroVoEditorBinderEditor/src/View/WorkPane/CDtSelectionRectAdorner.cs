@@ -95,10 +95,10 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.View.WorkPane
           Rect renderRect = calculateRenderRect();
 
           // 点線矩形の描画
-          drawingContext.DrawLine( RenderPen, renderRect.TopLeft, SelectionRect.BottomLeft );
-          drawingContext.DrawLine( RenderPen, renderRect.TopLeft, SelectionRect.TopRight );
-          drawingContext.DrawLine( RenderPen, renderRect.TopRight, SelectionRect.BottomRight );
-          drawingContext.DrawLine( RenderPen, renderRect.BottomLeft, SelectionRect.BottomRight );
+          drawingContext.DrawLine( RenderPen, renderRect.TopLeft, renderRect.BottomLeft );
+          drawingContext.DrawLine( RenderPen, renderRect.TopLeft, renderRect.TopRight );
+          drawingContext.DrawLine( RenderPen, renderRect.TopRight, renderRect.BottomRight );
+          drawingContext.DrawLine( RenderPen, renderRect.BottomLeft, renderRect.BottomRight );
         }
       }
     }
