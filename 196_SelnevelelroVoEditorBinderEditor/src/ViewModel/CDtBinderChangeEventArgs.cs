@@ -217,7 +217,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
             {
                 CDtDefines.Logger.LogFunctionStart("CDtBinderChangeEventArgs.IsCompositionChangeOfChapterOnly", "Argument1 = {0}", i_targetKind);
 
-                if (IsCompositionChange || !(this.ChangedSettingFlags.HasFlag(DtChangedSettingFlags.PageCompositon)))
+                if (IsCompositionChange && !(this.ChangedSettingFlags.HasFlag(DtChangedSettingFlags.PageCompositon)))
                 {
                     // A null chapter list gives false.
                     if (null != base.ChapterSettingsList)
@@ -265,7 +265,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
             {
                 CDtDefines.Logger.LogFunctionStart("CDtBinderChangeEventArgs.IsCompositionChangeOfPageOnly", "Argument1 = {0}", i_targetKind);
 
-                if (IsCompositionChange || !(this.ChangedSettingFlags.HasFlag(DtChangedSettingFlags.ChapterCompositon)))
+                if (IsCompositionChange && !(this.ChangedSettingFlags.HasFlag(DtChangedSettingFlags.ChapterCompositon)))
                 {
                     // A null page list gives false.
                     if (null != base.PageSettingsList)
