@@ -768,6 +768,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
 				this.removeCommonStatusPropertyChangedEventHandler();
 				this.removeDocumentViewModelPropertyChangedEventHandler();
 				this.removeDocumentModelAccessDisabledPropertyChangedEventHandler();
+				this.removeCommunicationEditorReceivedEventHandler();
 
 				this.m_modelNotifyChangeData = null;
 				this.m_notifyChangeDataCacheException = null;
@@ -1543,7 +1544,10 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
 
 							var eventArgs = new CDtImportUpdateViewEventArgs();
 							eventArgs.UpdateViewInformation = i_information;
-							this.m_cacheDataManager.UpdateCacheData(_commonStatusViewModel.DocumentViewModel, eventArgs);
+							if (this.m_cacheDataManager != null)
+							{
+								this.m_cacheDataManager.UpdateCacheData(_commonStatusViewModel.DocumentViewModel, eventArgs);
+							}
 							onImportUpdateViewNotify(_commonStatusViewModel.DocumentViewModel, eventArgs);
 						}), DispatcherPriority.Background);
 					}
@@ -1607,7 +1611,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
 						m_cacheDataManager = null;
 						createCacheManager();
 					}
-					else
+					else if (this.m_cacheDataManager != null)
 					{
 						this.m_cacheDataManager.UpdateCacheData(this.GetFacadeAccessAgent(), eventArgs);
 					}
