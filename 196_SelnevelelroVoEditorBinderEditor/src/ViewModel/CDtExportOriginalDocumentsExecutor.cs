@@ -872,9 +872,16 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel
                 {
                     if (exportArgs != null)
                     {
-                        if (Directory.Exists(exportArgs.ExportPath))
+                        try
                         {
-                            CDtTemporaryFolderCreater.DeleteFolder(exportArgs.ExportPath);
+                            if (Directory.Exists(exportArgs.ExportPath))
+                            {
+                                CDtTemporaryFolderCreater.DeleteFolder(exportArgs.ExportPath);
+                            }
+                        }
+                        catch (Exception)
+                        {
+                            // ゴミの一時ファイルでも根本の問題ではない為、再スローは行わない
                         }
                         exportArgs.ExportingDialog.Dispatcher.Invoke(new Action(() =>
                         {
