@@ -2106,11 +2106,15 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
                 CDtDefines.Logger.LogErrorException(e);
                 throw;
             }
+            catch (CDtRestoreImpossibleException e)
+            {
+                CDtDefines.Logger.LogErrorException(e);
+                throw;
+            }
             catch (CDtStatusInconsistentException e)
             {
-                // This handler lets CDtStatusInconsistentException propagate, while
-                // CDtRestoreImpossibleException falls to the message box below. The other edit
-                // handlers do the reverse.
+                // This handler also lets CDtStatusInconsistentException propagate, while the
+                // other edit handlers show it in the message box below.
                 CDtDefines.Logger.LogErrorException(e);
                 throw;
             }
