@@ -484,6 +484,9 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
 
                     // 画像の追加
                     m_currentImageTable.Add(i_imageKey, imageSource);
+
+                    // プロパティの変更を通知
+                    NotifyPropertyChanged(i_imageKey.ToString() + "Image");
                 }
             }
             finally
