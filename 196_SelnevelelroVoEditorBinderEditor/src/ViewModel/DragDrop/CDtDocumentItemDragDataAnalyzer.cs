@@ -325,9 +325,9 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.DragDrop
                 //読込、編集中
                 bool isImporting = i_binderStatusViewModel.CommonStatusViewModel.ImportProcessor.IsImporting;
                 bool isEditing = i_binderStatusViewModel.CommonStatusViewModel.IsEditing;
-                // The drop is refused only when an import is running and editing is on at the same
-                // time. Either one alone does not block it.
-                if (isImporting && isEditing)
+                // The drop is refused when an import is running or editing is on. Either one alone
+                // blocks it.
+                if (isImporting || isEditing)
                 {
                     result = false;
                     // Returning from inside try still runs the finally block, so this false result
