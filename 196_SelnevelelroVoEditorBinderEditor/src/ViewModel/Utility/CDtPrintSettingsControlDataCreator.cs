@@ -250,6 +250,13 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Utility
                     $"{LOG_CLASS_NAME}.{nameof(RunAsync)}",
                     $"Argument1 = {i_initializeResolveConflictCompletedDelegate} : Argument2 = {i_completedDelegate}");
 
+                // 実行中の非同期処理がある場合は終了させる
+                if (this.m_runAsyncWorker != null &&
+                    this.m_runAsyncWorker.IsBusy == true)
+                {
+                    this.Cancel();
+                }
+
                 // リソースの存在チェック
                 if (this.m_runAsyncWorker != null)
                 {
@@ -604,6 +611,14 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Utility
                 CDtDefines.Logger.LogLocalFunctionStart(
                     $"{LOG_CLASS_NAME}.{nameof(this.completed)}",
                     $"Argument1 = {i_sender} : Argument2 = {i_completed}");
+
+                // 以前の実行の完了通知は現在の実行に影響させない
+                if (this.m_runAsyncWorker != null &&
+                    !ReferenceEquals(i_sender, this.m_runAsyncWorker))
+                {
+                    l_isCanceled = true;
+                    return;
+                }
 
                 if (i_completed.Cancelled == false)
                 {
