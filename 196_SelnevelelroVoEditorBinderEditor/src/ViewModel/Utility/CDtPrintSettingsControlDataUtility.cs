@@ -363,16 +363,16 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Utility
         }
 
         /// <summary>
-        /// Returns null when the attribute has no control data or the control is not a basic items
-        /// control. Otherwise it copies the currently selected item. An icon that is not a
-        /// BitmapImage is copied as null.
+        /// Returns null when the attribute has no control data, the control is not a basic items
+        /// control or no item is selected. Otherwise it copies the currently selected item. An
+        /// icon that is not a BitmapImage is copied as null.
         /// </summary>
         public IDtAlternativeItem GetAlternativeItem(DtAttribute i_attribute)
         {
             IDtAlternativeItem alternativeItem = null;
 
             CDtPrintSettingsBasicItemsControlData itemsControlData = this.TryConvertControlDataFromAttributeID(i_attribute) as CDtPrintSettingsBasicItemsControlData;
-            if (itemsControlData != null)
+            if ((itemsControlData != null) && (itemsControlData.SelectedItem != null))
             {
                 CDtPrintSettingsBasicItemData selectedItem = itemsControlData.SelectedItem;
 
