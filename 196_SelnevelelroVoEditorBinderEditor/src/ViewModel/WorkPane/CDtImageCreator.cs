@@ -457,6 +457,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                 CDtDefines.Logger.LogLocalFunctionStart(LOG_CLASS_NAME + "." + MethodBase.GetCurrentMethod().Name,
                     "Argument1 = {0}", i_taskParameter);
 
+            retryCreation:
                 if (taskParameter != null)
                 {
                     // Creates the preview image.
@@ -523,10 +524,9 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                                     Thread.Sleep(INSERT_PAGES_WAIT_TIME);
 
                                     // Retries within the same task without clearing the key, so no
-                                    // other request starts meanwhile. Each retry nests one call
-                                    // deeper until pages appear, the token is cancelled or
-                                    // creation is stopped.
-                                    this.threadProcedure(i_taskParameter);
+                                    // other request starts meanwhile. It retries until pages
+                                    // appear, the token is cancelled or creation is stopped.
+                                    goto retryCreation;
                                 }
                                 break;
                             case DtNextMoveType.ExplicitStop:
