@@ -247,6 +247,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                 {
                     updatePrintPageLayoutOffset(areaMaxWidth, i_layoutDirection, i_rowInformations, io_printPages);
                     cacheData(kind, null, areaMaxWidth, i_layoutDirection, i_rowInformations, io_printPages);
+                    m_cacheDictionary.Remove(DtCacheKind.UpdatePrintPageVisibleState);
                 }
 
                 // 引数が前と同じ場合のキャッシュを使う.
