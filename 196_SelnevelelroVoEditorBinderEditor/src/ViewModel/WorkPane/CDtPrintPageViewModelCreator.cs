@@ -152,7 +152,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                 var clearCacheImageIndexes = new List<int>();
                 var changedIndexes = new List<int>();
                 // Works on a copy so that m_printPages still holds the pages as they were before
-                // this call. Both the lookup of old pages and the cutoff check depend on that.
+                // this call. Old pages are looked up in this copy as it changes.
                 var createdCollection = new ObservableCollection<CDtPrintPageViewModel>(this.m_printPages);
 
                 #region 強制作り直し対象レイアウト画像NOのリスト作成
@@ -245,13 +245,11 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                         if (needsClearCache)
                         {
                             bool isForceUpdatableImage = i_information.Effect.Equals(DtImageUpdateEffect.FadeIn);
-                            // The old page is read from m_printPages rather than
-                            // createdCollection, because createdCollection[imageNoIndex] is
-                            // overwritten just below. While no earlier entry in this loop has
-                            // appended a page, both collections hold the same page objects up to
-                            // createdCollection.Count, since createdCollection began as a copy of
-                            // m_printPages and the cutoff step only shrank it.
-                            var currentPrintPage = this.m_printPages[imageNoIndex];
+                            // The old page is read from createdCollection before
+                            // createdCollection[imageNoIndex] is overwritten just below, so pages
+                            // removed by the cutoff step or appended earlier in this loop are
+                            // taken into account.
+                            var currentPrintPage = createdCollection[imageNoIndex];
 
                             // 既存の印刷ページに次回イメージ作成要求の情報をマージします。
                             CDtPrintPageViewModelCreator.mergePrintPageViewModel(currentPrintPage, isForceUpdatableImage, newPrintPage);
