@@ -1256,6 +1256,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                 if (isLegal != false)
                 {
                     Point? nullableMousePosition = CDtWorkPaneAssistant.GetMousePositionFromMouseEventArgs(triggerActionArgs.EventArgs, workPaneItemsControl);
+                    nullableMousePosition = workPaneItemsControl.ConvertToInnerPanelPoint(nullableMousePosition.Value);
 
                     // Distance is measured per axis from the press position. Example: with a
                     // system minimum of 4 on both axes, moving 5 right and 1 down starts the drag,
