@@ -543,7 +543,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
             + string.Format(CultureInfo.CurrentCulture, "PrintPages: {0}", this.PrintPages)
             + string.Format(CultureInfo.CurrentCulture, "LayoutDirection: {0}", this.LayoutDirection)
             + string.Format(CultureInfo.CurrentCulture, "GeneratingIndex: {0}", this.GeneratingIndex)
-            + string.Format(CultureInfo.CurrentCulture, "Rows: {0}", (object[])this.Rows)
+            + string.Format(CultureInfo.CurrentCulture, "Rows: {0}", (object)this.Rows)
             + string.Format(CultureInfo.CurrentCulture, "LayoutMode: {0}", this.LayoutMode)
             + string.Format(CultureInfo.CurrentCulture, "IsInsertMarkVisible: {0}", this.IsInsertMarkVisible)
             + string.Format(CultureInfo.CurrentCulture, "IsSelectionDragging: {0}", this.IsSelectionDragging)
@@ -2313,9 +2313,9 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
             }
             else if (0 <= i_selectedTopPageIndex)
             {
-                if (!this.IsPrintPageVisible(i_selectedTopPageIndex))
+                Rect printPageRect = this.getPrintPageRectIncludingManuscriptPage(i_selectedTopPageIndex);
+                if (!printPageRect.IsEmpty && !this.isVisibleInViewport(printPageRect, true))
                 {
-                    Rect printPageRect = this.getPrintPageRectIncludingManuscriptPage(i_selectedTopPageIndex);
                     scrollPoint = new Point(printPageRect.X, printPageRect.Y);
                 }
             }
