@@ -193,13 +193,13 @@ namespace Selnevel.elroVo.Binder.Prepress {
                 }
             #endregion
                 CDtPdfRectangle baseOuterArea = null;
-                GetTextItemAreas(io_decorationItems, false, out baseOuterArea, out wholeArea);
+                GetTextItemAreas(io_decorationItems, i_symmetricSideOffset, out baseOuterArea, out wholeArea);
                 // Both areas are null when the list has no text items; then nothing moves and null
                 // is returned.
                 if (baseOuterArea != null && wholeArea != null) {
                     // offset is the whole-area left minus the plain left, usually zero or
-                    // negative. Example: 90 - 100 = -10, so every X moves right by 10 and the left
-                    // runover begins at the old plain left edge.
+                    // negative. Example: 90 - 100 = -10, so every X moves right by 10 and the whole
+                    // area's left edge comes to the old plain left edge.
                     int offset = checked(wholeArea.Left - baseOuterArea.Left);
                     // Every item in the list moves, not only text items, so items keep their
                     // positions relative to each other. Y stays the same.
