@@ -200,6 +200,10 @@ namespace Selnevel.elroVo.Binder.Prepress
 
                 // 最初に出力するページを検索
                 Tuple<CDtPrepressPosition, CDtPrepressPosition> firstPages = findFirstPages(i_prepressList, i_prepressCreatorSettings);
+                if(firstPages == null)
+                {
+                    return lastPages;
+                }
 
                 // 先頭ページの終端位置を取得する(2枚目がある場合は2枚目)
                 CDtPrepressPosition endLayoutedPagePosition = firstPages.Item1;
