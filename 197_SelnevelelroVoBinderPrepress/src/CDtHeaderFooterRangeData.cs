@@ -104,7 +104,7 @@ namespace Selnevel.elroVo.Binder.Prepress
             int rtn = default(int);
             try
             {
-                rtn = base.GetHashCode();
+                rtn = ( (object)this.Range != null ) ? this.Range.GetHashCode() : 0;
             }  
 
             finally
