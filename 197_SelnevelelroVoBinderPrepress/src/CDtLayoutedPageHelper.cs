@@ -257,10 +257,13 @@ namespace Selnevel.elroVo.Binder.Prepress
                     //レイアウトページヘッダ・フッタを削除する。
                     for (int j = LayoutedPage.DecorationList.Count - 1; j >= 0; j--)
                     {
-                        // Every decoration on the page is removed here, whatever its kind, not
-                        // only headers and footers. Walking from the end keeps the remaining
+                        // Only header and footer decorations are removed here, since only those
+                        // are re-added below. Walking from the end keeps the remaining
                         // indices valid while items are deleted.
-                        LayoutedPage.DeleteDecoration(LayoutedPage.DecorationList[j]);
+                        if (LayoutedPage.DecorationList[j].Kind.HasFlag(DtDecorationKind.Type_HeaderFooter))
+                        {
+                            LayoutedPage.DeleteDecoration(LayoutedPage.DecorationList[j]);
+                        }
                     }
 
                     //表面のレイアウトページヘッダ・フッタを追加する。
@@ -536,9 +539,8 @@ namespace Selnevel.elroVo.Binder.Prepress
         {
             // The steps run in this order for a reason. imposePage returns the page index that
             // addHeaderFooterDecoration matches against each layout's PageNumber. The front-cover
-            // rebuild deletes every decoration on the first prepress's pages, so it runs before
-            // this sheet's stamp, header, footer and border are added; if it ran after them, it
-            // could remove them when this sheet belongs to the first prepress.
+            // rebuild deletes and re-adds only the headers and footers on the first prepress's
+            // pages, and leaves their stamps and borders in place.
             CDtPrepressCreatorSettings prepressCreatorSettings = io_param.PrepressCreatorSettingsManager.CurrentPrepressCreatorSettings;
 
             //面付けを行う。
