@@ -1417,7 +1417,7 @@ namespace Selnevel.elroVo.Binder.Prepress
 						}
 
 						// @note チャプターの表印刷設定
-						i_director.NoticePhaseDone( CDtCreationDirector.DtCreationPhase.EnterChapterLoop );
+						i_director.NoticePhaseDone( CDtCreationDirector.DtCreationPhase.ChapterFront );
 					}
 
 					// @note ページループ
