@@ -782,6 +782,16 @@ namespace  Selnevel.elroVo.Binder.Prepress
                     prepressCreatorSettings.PrintAreaType = i_mergePrepressCreatorSettings.PrintAreaType.Value;
                 }
 
+                if (i_mergePrepressCreatorSettings.PrintArea.HasValue)
+                {
+                    prepressCreatorSettings.PrintArea = i_mergePrepressCreatorSettings.PrintArea;
+                }
+
+                if (i_mergePrepressCreatorSettings.MarginArea != null)
+                {
+                    prepressCreatorSettings.MarginArea = i_mergePrepressCreatorSettings.MarginArea;
+                }
+
                 if (i_mergePrepressCreatorSettings.ManuscriptScaleRate.HasValue)
                 {
                     prepressCreatorSettings.ManuscriptScaleRate = i_mergePrepressCreatorSettings.ManuscriptScaleRate.Value;
