@@ -93,8 +93,8 @@ namespace Selnevel.elroVo.Binder.Prepress
                 // When PaperSize is 0 and the style is not Booklet, callers get a copy sized to
                 // the last page size recorded by UpdataMatchPageSize, while the stored settings
                 // keep PaperSize 0. A null PaperSize compares unequal to 0, so no copy is made
-                // then. Changes made to such a copy, like the LayoutedPageNumber increment in the
-                // Get...LayoutedPage methods, do not reach m_currentPrepressCreatorSettings.
+                // then. Changes made to such a copy do not reach m_currentPrepressCreatorSettings,
+                // so the Get...LayoutedPage methods write the LayoutedPageNumber increment back.
                 if (0 == m_currentPrepressCreatorSettings.PaperSize
                     && DtPrintStyle.Booklet != m_currentPrepressCreatorSettings.PrintStyle)
                 {
@@ -742,6 +742,10 @@ namespace Selnevel.elroVo.Binder.Prepress
                 // the next one even.
                 layoutedPageProperties.IsOddPosition = isOddPosition(settings.LayoutedPageNumber.Value);
                 settings.LayoutedPageNumber = settings.LayoutedPageNumber + 1;
+                if (true == i_current)
+                {
+                    m_currentPrepressCreatorSettings.LayoutedPageNumber = settings.LayoutedPageNumber;
+                }
 
                 layoutedPage = new CDtLayoutedPage(layoutedPageProperties);
             }
@@ -803,6 +807,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                 // Covers take a page position too, so the pages after them shift parity.
                 layoutedPageProperties.IsOddPosition = isOddPosition(settings.LayoutedPageNumber.Value);
                 settings.LayoutedPageNumber = settings.LayoutedPageNumber + 1;
+                m_currentPrepressCreatorSettings.LayoutedPageNumber = settings.LayoutedPageNumber;
                 bool isInserter = CDtDevice.IsInserter(settings.FrontCoverSource.Value);
                 layoutedPageProperties.IsInserter = isInserter;
                 // A cover fed from an inserter gets no PDF made.
@@ -871,6 +876,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                 layoutedPageProperties.DocumentColorMode = m_documentPrepressCreatorSettings.ColorMode.Value;
                 layoutedPageProperties.IsOddPosition = isOddPosition(settings.LayoutedPageNumber.Value);
                 settings.LayoutedPageNumber = settings.LayoutedPageNumber + 1;
+                m_currentPrepressCreatorSettings.LayoutedPageNumber = settings.LayoutedPageNumber;
                 // As for the front cover, an inserter source means no PDF is made.
                 bool isInserter = CDtDevice.IsInserter(settings.BackCoverSource.Value);
                 layoutedPageProperties.IsInserter = isInserter;
@@ -950,6 +956,7 @@ namespace Selnevel.elroVo.Binder.Prepress
 
                 layoutedPageProperties.IsOddPosition = isOddPosition(settings.LayoutedPageNumber.Value);
                 settings.LayoutedPageNumber = settings.LayoutedPageNumber + 1;
+                m_currentPrepressCreatorSettings.LayoutedPageNumber = settings.LayoutedPageNumber;
                 // A tab source that is not set counts as not an inserter.
                 if (settings.TabPaperSource.HasValue)
                 {
@@ -1041,6 +1048,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                 }
                 layoutedPageProperties.IsMakablePdf = !layoutedPageProperties.IsInserter;
                 settings.LayoutedPageNumber = settings.LayoutedPageNumber + 1;
+                m_currentPrepressCreatorSettings.LayoutedPageNumber = settings.LayoutedPageNumber;
                 layoutedPage = new CDtLayoutedPage(layoutedPageProperties);
             }
             catch (Exception e)
