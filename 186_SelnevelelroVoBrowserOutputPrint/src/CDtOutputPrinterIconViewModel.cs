@@ -744,7 +744,7 @@ namespace Selnevel.elroVo.Browser.Output.Printer
                     CDtSortResult result = null;
                     helper.IsModalWindow = false;
                     // 受け取ったファイルパスリストを基にソートダイアログを呼び出す
-                    if (null != items)
+                    if (null != items && !i_isPage)
                     {
                         string currentLibraryDirectoryPath = string.Empty;
                         // 検索結果が表示されている時は、検索結果画面のパスを表示する
