@@ -248,7 +248,7 @@ namespace Selnevel.elroVo.Browser.Output.BinderEditor {
 
 						// GTI呼び出し中の伝票印刷の許可
 						t_helper.IsModalWindow = false;
-						if (t_selectedDocItems != null) {
+						if (( t_selectedDocItems != null ) && !i_isPage) {
 							string t_lastChooseFolderPath = String.Empty;
 							// 検索結果から選択された場合
 							if (i_binderItems[0].IsSearchResult) {
