@@ -907,7 +907,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageStampDialog {
         public string ImageFilePath {
             get { return m_imageFilePath; }
             set {
-                if (!m_imageFilePath.Equals(value)) {
+                if (!string.Equals(m_imageFilePath, value)) {
                     this.m_imageFilePath = value;
                     this.NotifyPropertyChanged("ImageFilePath");
                     // PreviewMode is not set here; the preview runs with whatever mode the last
