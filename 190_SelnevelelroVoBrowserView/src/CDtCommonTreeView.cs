@@ -362,8 +362,6 @@ namespace Selnevel.elroVo.Browser.View
                             CDtDefines.Logger.LogErrorException(ex);
                             // nop
                         }
-                        foundItemsControl =
-                           itemsControl.ItemContainerGenerator.ContainerFromItem(treeItem) as ItemsControl;
                     }
                     else
                     {
@@ -378,9 +376,9 @@ namespace Selnevel.elroVo.Browser.View
                                 foundItemsControl.BringIntoView();
                             }
                         }
-                        foundItemsControl =
-                           itemsControl.ItemContainerGenerator.ContainerFromItem(treeItem) as ItemsControl;
                     }
+                    foundItemsControl =
+                       itemsControl.ItemContainerGenerator.ContainerFromItem(treeItem) as ItemsControl;
                 }
 
                 if (foundItemsControl == null)
