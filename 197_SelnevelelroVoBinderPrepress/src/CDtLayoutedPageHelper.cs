@@ -255,16 +255,9 @@ namespace Selnevel.elroVo.Binder.Prepress
                     CDtPrepressPosition prepressPosition = new CDtPrepressPosition(0, i);
 
                     //レイアウトページヘッダ・フッタを削除する。
-                    for (int j = LayoutedPage.DecorationList.Count - 1; j >= 0; j--)
-                    {
-                        // Only header and footer decorations are removed here, since only those
-                        // are re-added below. Walking from the end keeps the remaining
-                        // indices valid while items are deleted.
-                        if (LayoutedPage.DecorationList[j].Kind.HasFlag(DtDecorationKind.Type_HeaderFooter))
-                        {
-                            LayoutedPage.DeleteDecoration(LayoutedPage.DecorationList[j]);
-                        }
-                    }
+                    // Only header and footer decorations are removed here, since only those are
+                    // re-added below.
+                    deleteDecoration(LayoutedPage, DtDecorationKind.Type_HeaderFooter);
 
                     //表面のレイアウトページヘッダ・フッタを追加する。
                     AddLayoutedPageHeaderFooterDecoration(i_prepressList, i_headerFooterDecorationManager, LayoutedPage, prepressPosition, i_prepressCreatorSettings.CanReverseHeaderFooterHorizontalPosition.Value, i_decorationScale);
