@@ -6,13 +6,10 @@ using System.Net;
 using Selnevel.iW.Common.Exception;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.DMS;
-using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Credential;
 using Selnevel.elroVo.DMS.Exception;
 using Selnevel.elroVo.DMS.Utility;
 using Selnevel.elroVo.Common.Data;
-using Selnevel.elroVo.DMS;
-using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.Library.UI;
 
 namespace Selnevel.elroVo.DMS.Credential

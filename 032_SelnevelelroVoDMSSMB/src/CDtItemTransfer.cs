@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS.Utility;
-using Selnevel.elroVo.DMS.Utility;
 
-using Selnevel.elroVo.DMS.Utility;
 
 namespace Selnevel.elroVo.DMS.SMB
 {

@@ -1,7 +1,6 @@
 using System;
 using Selnevel.iW.Common.Exception;
 using Selnevel.elroVo.DMS.Exception;
-using Selnevel.elroVo.DMS.Exception;
 
 namespace Selnevel.elroVo.DMS.SMB
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS.Exception;
-using Selnevel.elroVo.DMS.Exception;
 using Selnevel.elroVo.DMS.Utility;
 using Selnevel.elroVo.DMS.Logging;
 using System.Collections.Concurrent;

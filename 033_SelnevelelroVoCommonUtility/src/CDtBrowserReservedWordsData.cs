@@ -4,7 +4,6 @@ using System.Xml;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Common.Utility;
 using Selnevel.iW.Common.Exception;
-using Selnevel.iW.Common.Library.Log;
 using System.Reflection;
 using System.Windows;
 

@@ -8,7 +8,6 @@ using Selnevel.elroVo.Configuration.SystemSettingsCommon;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Common.SettingImportExportLib;
 using Selnevel.elroVo.Common.SystemSettings.Plugin;
-using Selnevel.elroVo.Configuration.SystemSettingsCommon;
 using Selnevel.elroVo.Library.UI;
 
 namespace Selnevel.elroVo.Common.FaxCooperationSystemSettingsPlugin

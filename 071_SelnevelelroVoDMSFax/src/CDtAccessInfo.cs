@@ -16,10 +16,6 @@ using Selnevel.elroVo.DMS.Exception;
 using Selnevel.elroVo.DMS.Utility;
 using Selnevel.elroVo.DMS.Utility.IwzToolkit.Fax;
 using Selnevel.elroVo.Library.UI;
-using Selnevel.elroVo.DMS.Exception;
-using Selnevel.elroVo.Library.UI;
-using Selnevel.elroVo.Library.UI;
-using Selnevel.elroVo.Library.UI;
 
 namespace Selnevel.elroVo.DMS.Fax
 {

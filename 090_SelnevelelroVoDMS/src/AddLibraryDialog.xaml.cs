@@ -15,7 +15,6 @@ using System.IO;
 using Selnevel.elroVo.Common.SettingImportExportLib;
 using System.Collections;
 using Selnevel.elroVo.Common.Configuration;
-using Selnevel.elroVo.Common.Utility;
 
 namespace Selnevel.elroVo.DMS
 {

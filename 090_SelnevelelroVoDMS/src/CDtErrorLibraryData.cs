@@ -3,7 +3,6 @@ namespace Selnevel.elroVo.DMS
     using System.Xml.XPath;
     using System;
     using Selnevel.elroVo.DMS;
-    using Selnevel.elroVo.DMS;
 
     /// <summary>
     /// Search error information.

@@ -17,7 +17,6 @@ namespace Selnevel.elroVo.Binder
 	using Selnevel.iW.Common.Library.Log;
 	using Selnevel.iW.Wrapper.CPDFL.Common;
 	using Selnevel.elroVo.Binder.Common;
-	using Selnevel.elroVo.Binder.Common;
 	using Selnevel.elroVo.Binder.Device;
 	using Selnevel.elroVo.Common;
 	using Selnevel.elroVo.Common.BinderTK;

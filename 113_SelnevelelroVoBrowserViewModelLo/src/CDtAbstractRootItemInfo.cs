@@ -16,8 +16,6 @@ using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.elroVo.Common.Data;
-using Selnevel.elroVo.Common.Data;
-using Selnevel.elroVo.Configuration.SystemSettingsCommon;
 using Selnevel.elroVo.Configuration.SystemSettingsCommon;
 using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Exception;

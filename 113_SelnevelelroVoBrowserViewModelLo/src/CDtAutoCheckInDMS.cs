@@ -16,7 +16,6 @@ using Selnevel.elroVo.Common.Data;
 
 using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Exception;
-using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.Library.UI;
 
 namespace Selnevel.elroVo.Browser.ViewModel.Logic

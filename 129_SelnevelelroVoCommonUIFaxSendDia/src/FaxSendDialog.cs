@@ -1,23 +1,13 @@
 using System.Windows;
 using Selnevel.elroVo.CommonUI.FaxSendDialog;
 using Selnevel.elroVo.Configuration.SystemSettingsCommon;
-using Selnevel.elroVo.CommonUI.FaxSendDialog;
 using Selnevel.elroVo.Editor.Variable.Common;
 using Selnevel.elroVo.Library;
 using Selnevel.elroVo.Library.UI;
-using Selnevel.elroVo.CommonUI.FaxSendDialog;
-using Selnevel.elroVo.CommonUI.FaxSendDialog;
-using Selnevel.elroVo.CommonUI.FaxSendDialog;
-using Selnevel.elroVo.CommonUI.FaxSendDialog;
-using Selnevel.elroVo.CommonUI.FaxSendDialog;
-using Selnevel.elroVo.CommonUI.FaxSendDialog;
-using Selnevel.elroVo.CommonUI.FaxSendDialog;
 using Selnevel.elroVo.TaskTray.Utility;
 using Selnevel.iW.Common.Library;
 using Selnevel.iW.Common.Exception;
 using iw = Selnevel.elroVo.CommonUI.FaxSendDialog;
-using Selnevel.elroVo.CommonUI.FaxSendDialog;
-using Selnevel.elroVo.CommonUI.FaxSendDialog;
 
 namespace Selnevel.elroVo.CommonUI.FaxSendDialog
 {

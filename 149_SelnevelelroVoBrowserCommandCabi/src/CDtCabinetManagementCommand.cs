@@ -15,7 +15,6 @@ using Selnevel.elroVo.Browser.Resource;
 using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;
 using Selnevel.elroVo.DMS;
-using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.LibraryManager;
 using Selnevel.elroVo.DMS.Utility;
 using Selnevel.elroVo.JobManager.Import;

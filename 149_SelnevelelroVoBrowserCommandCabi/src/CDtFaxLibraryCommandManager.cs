@@ -4,7 +4,6 @@ using System.Reflection;
 using Selnevel.elroVo.Common.Utility;
 using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Exception;
-using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.Browser.Common;
 using Selnevel.elroVo.Browser.ViewModel.Common;
 using Selnevel.elroVo.Browser.ViewModel.Logic;

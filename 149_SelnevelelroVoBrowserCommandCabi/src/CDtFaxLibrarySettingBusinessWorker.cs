@@ -10,7 +10,6 @@ using Selnevel.elroVo.Browser.ViewModel.Logic;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Exception;
-using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.Library.UI;
 
 namespace Selnevel.elroVo.Browser.Command.Cabinet

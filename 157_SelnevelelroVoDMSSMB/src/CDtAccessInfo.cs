@@ -17,10 +17,8 @@ using Selnevel.elroVo.DMS.DBManager;
 using Selnevel.elroVo.DMS.DBManager.Utility;
 using Selnevel.elroVo.DMS.Exception;
 using Selnevel.elroVo.DMS;
-using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Utility;
 using Selnevel.elroVo.Library.UI;
-using Selnevel.elroVo.DMS.Exception;
 
 namespace Selnevel.elroVo.DMS.SMB
 {

@@ -4,19 +4,6 @@ using Selnevel.iW.Wrapper.CPDFL.Common;
 using Selnevel.iW.Common.Library;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.iW.Wrapper.CPDFL.Managed;
-using Selnevel.iW.Wrapper.CPDFL.Managed;
-using Selnevel.iW.Wrapper.CPDFL.Managed;
-using Selnevel.iW.Wrapper.CPDFL.Managed;
-using Selnevel.iW.Wrapper.CPDFL.Managed;
-using Selnevel.iW.Wrapper.CPDFL.Managed;
-using Selnevel.iW.Wrapper.CPDFL.Managed;
-using Selnevel.iW.Wrapper.CPDFL.Managed;
-using Selnevel.iW.Wrapper.CPDFL.Managed;
-using Selnevel.iW.Wrapper.CPDFL.Managed;
-using Selnevel.iW.Wrapper.CPDFL.Managed;
-using Selnevel.iW.Wrapper.CPDFL.Managed;
-using Selnevel.iW.Wrapper.CPDFL.Managed;
-using Selnevel.iW.Wrapper.CPDFL.Managed;
 
 
 namespace Selnevel.iW.Wrapper.CPDFL.Managed

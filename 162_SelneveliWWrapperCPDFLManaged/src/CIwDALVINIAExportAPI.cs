@@ -7,9 +7,6 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
     using Selnevel.iW.Common.Library;
     using Selnevel.iW.Wrapper.CPDFL.Managed;
     using Selnevel.iW.Wrapper.CPDFL.Common;
-    using Selnevel.iW.Wrapper.CPDFL.Managed;
-    using Selnevel.iW.Wrapper.CPDFL.Managed;
-    using Selnevel.iW.Wrapper.CPDFL.Managed;
 
     /// <summary>
     /// Provides a method to start/stop using iW CPDFL and convert number expression methods between Fixed point format and floating point format.

@@ -1,11 +1,9 @@
 using Selnevel.iW.Common.Library.Log;
-using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Common.FontManager;
 using Selnevel.elroVo.Common.Utility;
 using Selnevel.elroVo.DocumentModel.Common;
 using Selnevel.elroVo.DocumentModel.DesktopDocumentModel;
 using Selnevel.elroVo.Editor.Integrate.Editor;
-using Selnevel.iW.Common.Library.Log;
 
 namespace Selnevel.elroVo.Editor.Binder.Editor
 {

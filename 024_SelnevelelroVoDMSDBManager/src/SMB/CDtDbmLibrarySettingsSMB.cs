@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.Globalization;
 using Selnevel.elroVo.DMS.DBManager.Utility;
-using Selnevel.elroVo.DMS.DBManager.Utility;
 using Selnevel.elroVo.DMS.DBManager.DAO.SMB.ProtocolHandler;
 
 namespace Selnevel.elroVo.DMS.DBManager.SMB

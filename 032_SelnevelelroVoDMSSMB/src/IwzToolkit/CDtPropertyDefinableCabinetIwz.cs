@@ -10,7 +10,6 @@ using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS.Exception;
 using Selnevel.elroVo.DMS.Utility;
-using Selnevel.iW.Common.Library.Log;
 
 namespace Selnevel.elroVo.DMS.SMB.IwzToolkit
 {

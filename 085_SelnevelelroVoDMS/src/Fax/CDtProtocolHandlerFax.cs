@@ -8,10 +8,8 @@ using Selnevel.elroVo.Common.Data;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.elroVo.DMS.Utility.DBManager.Fax;
 using Selnevel.elroVo.DMS.Exception;
-using Selnevel.elroVo.DMS.Utility.DBManager.Fax;
 using Selnevel.elroVo.DMS.Utility;
 using Selnevel.elroVo.DMS.Utility.DBManager;
-using Selnevel.elroVo.DMS.Utility.DBManager.Fax;
 using Selnevel.elroVo.DMS.Utility.IwzToolkit.Fax;
 
 namespace Selnevel.elroVo.DMS.Fax

@@ -9,7 +9,6 @@ using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Utility;
 using System.IO;
 using Selnevel.elroVo.DocumentModel.Common.Thumbnail;
-using Selnevel.elroVo.DMS;
 
 namespace Selnevel.elroVo.DMS.DBManager.Utility
 {

@@ -9,7 +9,6 @@ using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.DMConvert;
 using Selnevel.elroVo.Common.Utility;
 using Selnevel.elroVo.Common.Data;
-using Selnevel.elroVo.DMS;
 using Selnevel.elroVo.DMS.Exception;
 
 namespace Selnevel.elroVo.DMS.DMConvert

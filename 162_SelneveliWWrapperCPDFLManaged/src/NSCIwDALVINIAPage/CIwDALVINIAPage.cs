@@ -5,18 +5,7 @@ using Selnevel.iW.Wrapper.CPDFL.Common;
 using Selnevel.iW.Common.Library;
 using Selnevel.iW.Common.Library.Log;
 using Selnevel.iW.Wrapper.CPDFL.Managed;
-using Selnevel.iW.Wrapper.CPDFL.Managed;
-using Selnevel.iW.Wrapper.CPDFL.Managed;
-using Selnevel.iW.Wrapper.CPDFL.Managed;
-using Selnevel.iW.Wrapper.CPDFL.Managed;
-using Selnevel.iW.Wrapper.CPDFL.Managed;
-using Selnevel.iW.Wrapper.CPDFL.Managed;
-using Selnevel.iW.Wrapper.CPDFL.Managed;
-using Selnevel.iW.Wrapper.CPDFL.Managed;
 using Selnevel.iW.Wrapper.CPDFL.Managed.NSCIwDALVINIAPage;
-using Selnevel.iW.Wrapper.CPDFL.Managed;
-using Selnevel.iW.Wrapper.CPDFL.Managed;
-using Selnevel.iW.Wrapper.CPDFL.Managed;
 using System.Runtime.InteropServices;
 
 

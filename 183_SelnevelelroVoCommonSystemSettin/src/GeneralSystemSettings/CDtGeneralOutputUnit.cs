@@ -11,7 +11,6 @@ using Selnevel.elroVo.Common.PaperUtility;
 using Selnevel.iW.Common.Library.Log;
 using System.Windows.Controls;
 using System.Globalization;
-using Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.Common;
 using System.IO;
 using Selnevel.iW.Common.Library.Exception;
 using System.Windows.Controls.Primitives;

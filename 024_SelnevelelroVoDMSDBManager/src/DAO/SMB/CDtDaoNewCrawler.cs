@@ -3,7 +3,6 @@
 using Selnevel.iW.Common.Library.IO;
 using Selnevel.elroVo.DMS.DBManager.SMB;
 using Selnevel.elroVo.DMS.DBManager.Utility;
-using Selnevel.elroVo.DMS.DBManager.Utility;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -2,10 +2,8 @@
 
 using Selnevel.iW.Common.Library.IO;
 using Selnevel.elroVo.DMS.DBManager.DAO;
-using Selnevel.elroVo.DMS.DBManager.DAO;
 using Selnevel.elroVo.DMS.DBManager.Utility;
 using Selnevel.elroVo.DMS.DBManager.Utility.DAO.SQL;
-using Selnevel.elroVo.DMS.DBManager.Utility;
 using System;
 using System.Data;
 using System.Data.Common;

@@ -1,6 +1,5 @@
 using System;
 using Selnevel.elroVo.DMS.DBManager.Utility.DAO.SQL;
-using Selnevel.elroVo.DMS.DBManager.Utility.DAO.SQL;
 using System.Collections.ObjectModel;
 using System.Data.Common;
 using Selnevel.elroVo.DMS.DBManager.Utility;

@@ -1,6 +1,5 @@
 using System;
 using Selnevel.elroVo.DMS.DBManager.Utility.DAO.SQL;
-using Selnevel.elroVo.DMS.DBManager.Utility.DAO.SQL;
 using System.Data;
 using Selnevel.elroVo.DMS.DBManager.Utility;
 using System.Data.Common;

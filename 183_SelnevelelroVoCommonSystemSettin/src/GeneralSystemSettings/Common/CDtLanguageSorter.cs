@@ -3,7 +3,6 @@ using System.Collections;
 using Selnevel.iW.Common.Library;
 using Selnevel.iW.Common.Library.Data;
 using Selnevel.iW.Common.Library.IO;
-using Selnevel.iW.Common.Library.Data;
 using Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.Common;
 using Selnevel.elroVo.Common.SystemSettings.Common;
 using Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.ViewModel;
