@@ -1,47 +1,90 @@
-using System.Windows;
-using Selnevel.elroVo.Common.SettingImportExportLib.GUI;
-using Selnevel.elroVo.Common.Utility;
+using Selnevel.iW.Common.Library.IO;
 
 namespace Selnevel.elroVo.Common.SettingImportExportLib.Common
 {
     /// <summary>
-    /// ユーザ設定ファイルインポート置換設定情報
+    /// DtReplaceKind 種別
     /// </summary>
- internal class CDtReplaceSettingInfo
+    public enum DtReplaceKind
     {
-        // ファイル名
-        public string FileName { get; set; }
-        // 設定値
-        public string SettingName { get; set; }
-        // 属性値
-        public string AttributeName { get; set; }
-        // 置換情報種別
-        public DtReplaceKind ReplaceKind { get; set; }
-
         /// <summary>
-        /// コンストラクタ
+        /// 参照リソースを置換
         /// </summary>
-        /// <param name="i_fileName">ファイル名</param>
-        /// <param name="i_settingName">設定値</param>
-        /// <param name="i_replaceKind">置換情報種別</param>
-        public CDtReplaceSettingInfo(string i_fileName, string i_settingName, DtReplaceKind i_replaceKind)
+        ReferResource,
+        /// <summary>
+        /// ローカルパスを削除
+        /// </summary>
+        DeleteLocalPath,
+        /// <summary>
+        /// ローカルパスを置換
+        /// </summary>
+        ReplaceLocalPath,
+        /// <summary>
+        /// その他
+        /// </summary>
+        Others
+    }
+
+    /// <summary>
+    /// 交換対象設定ファイルの情報。
+    /// </summary>
+    internal class CDtReplaceSettingInfo
+    {
+        /// <summary>
+        /// 該当設定ファイルの名称
+        /// </summary>
+        public string FileName
         {
-            // Strings are stored exactly as given, null included.
-            this.FileName = i_fileName;
-            this.SettingName = i_settingName;
-            // Set to empty, never null, when no attribute is given, so the value can be read
-            // without a null check.
-            this.AttributeName = string.Empty;
-            this.ReplaceKind = i_replaceKind;
+            get;
+            // Set only in a constructor, so an entry does not change once it is in the table.
+            private set;
         }
 
         /// <summary>
-        /// コンストラクタ
+        /// 該当設定ファイルに置換対象の設定
         /// </summary>
-        /// <param name="i_fileName">ファイル名</param>
-        /// <param name="i_settingName">設定値</param>
-        /// <param name="i_attributeName">属性値</param>
-        /// <param name="i_replaceKind">置換情報種別</param>
+        public string SettingName
+        {
+            get;
+            private set;
+        }
+
+        /// <summary>
+        /// 該当置換対象属性の名称
+        /// </summary>
+        public string AttributeName
+        {
+            // Null when built with the three-argument constructor; the path is then read from the
+            // element's inner text instead of an attribute.
+            get;
+            private set;
+        }
+
+        /// <summary>
+        /// ReplaceKind 種別
+        /// </summary>
+        public DtReplaceKind ReplaceKind
+        {
+            // Picks the branch in the rewrite methods; Others entries also need a branch keyed on
+            // their file and setting name.
+            get;
+            private set;
+        }
+
+        /// <summary>
+        /// コードのみでReplaceKind.DeleteLocalPath は利用しない
+        /// </summary>
+        public CDtReplaceSettingInfo(string i_fileName, string i_settingName, DtReplaceKind i_replaceKind)
+        {
+            this.FileName = i_fileName;
+            this.SettingName = i_settingName;
+            this.ReplaceKind = i_replaceKind;
+        }
+
+
+        /// <summary>
+        /// コードのみでReplaceKind.DeleteLocalPath は利用しない
+        /// </summary>
         public CDtReplaceSettingInfo(string i_fileName, string i_settingName, string i_attributeName, DtReplaceKind i_replaceKind)
         {
             this.FileName = i_fileName;
