@@ -1,64 +1,46 @@
 using System;
-using System.Text;
+using System.Linq;
 
 namespace Selnevel.elroVo.TaskTray.NewDocumentArrival.MonitorTargetManager
 {
     /// <summary>
-    /// MonitorTargetManager用のコンフィグ情報を管理するクラスです。
+    /// This class used to represent monitoring settings, including 
+    /// the maximum allowed number of target folders and the maximum 
+    /// allowed number of seiton folders.
     /// </summary>
-    [Serializable]
     public class CDtMonitorConfig
     {
         /// <summary>
-        /// 最大監視対象数
-        /// </summary>
-        private int m_maxTargets;
-
-        /// <summary>
-        /// 最大Seiton-Fax監視対象数
-        /// </summary>
-        private int m_maxSeitonFaxTargets;
-
-        /// <summary>
-        /// コンストラクタです。
-        /// </summary>
-        public CDtMonitorConfig()
-        {
-
-        }
-
-        /// <summary>
-        /// 最大監視対象数
-        /// </summary>
-        public int MaxTargets
-        {
-            get { return m_maxTargets; }
-            // Any value is accepted, including zero or negative. An unset config holds 0 for both
-            // limits.
-            set { m_maxTargets = value; }
-        }
-
-        /// <summary>
-        /// 最大Seiton-Fax監視対象数
+        /// Set/Get the MaxSeitonFaxTargets value
         /// </summary>
         public int MaxSeitonFaxTargets
         {
-            get { return m_maxSeitonFaxTargets; }
-            set { m_maxSeitonFaxTargets = value; }
+            // Taken from the MaxSeitonFaxTargets element, or 10 when that element is absent; no
+            // range check is applied on read.
+            get;
+            set;
         }
 
         /// <summary>
-        /// ToString
+        /// Set/Get the MaxTargets value
         /// </summary>
-        /// <returns>ToString</returns>
+        public int MaxTargets
+        {
+            // Taken from the MaxTargets element, or the count manager's default when that element
+            // is absent.
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Return a string representation of the monitor config object.
+        /// </summary>
+        /// <returns>String representation of the class</returns>
         public override string ToString()
         {
-            // The fields are joined without a delimiter, so 5 and 2 give
-            // "MaxTargets:5MaxSeitonFaxTargets:2".
-            return new StringBuilder()
-                .Append("MaxTargets:").Append(MaxTargets)
-                .Append("MaxSeitonFaxTargets:").Append(MaxSeitonFaxTargets)
-                .ToString();
+            // Produces text such as "MaxTargets= 5 MaxSeitonFaxTargets= 10", which ReadConfigFile
+            // writes to the log when it finishes.
+            return string.Concat("MaxTargets= ", this.MaxTargets, " MaxSeitonFaxTargets= ", this.MaxSeitonFaxTargets);
         }
     }
 }
