@@ -73,11 +73,11 @@ namespace Selnevel.elroVo.Common.EditorSystemSettingsPlugin.AnnotationSystemSett
                 // the cast throw InvalidCastException.
                 int resolutionOfSnippedImage = 96;
 
-                object obj = null;
+                object storedValue = null;
 
-                if (this.m_settingsDictionary.TryGetValue(DtAnnotationSettingsKind.ResolutionOfSnippedPageImage, out obj))
+                if (this.m_settingsDictionary.TryGetValue(DtAnnotationSettingsKind.ResolutionOfSnippedPageImage, out storedValue))
                 {
-                    resolutionOfSnippedImage = (int)obj;
+                    resolutionOfSnippedImage = (int)storedValue;
                 }
 
                 return resolutionOfSnippedImage;
@@ -105,11 +105,11 @@ namespace Selnevel.elroVo.Common.EditorSystemSettingsPlugin.AnnotationSystemSett
                 // LogonName is used when no mode is stored.
                 DtAuthorMode authorMode = DtAuthorMode.LogonName;
 
-                object obj = null;
+                object storedValue = null;
 
-                if (this.m_settingsDictionary.TryGetValue(DtAnnotationSettingsKind.AuthorMode, out obj))
+                if (this.m_settingsDictionary.TryGetValue(DtAnnotationSettingsKind.AuthorMode, out storedValue))
                 {
-                    authorMode = (DtAuthorMode)obj;
+                    authorMode = (DtAuthorMode)storedValue;
                 }
 
                 return authorMode;
@@ -136,11 +136,11 @@ namespace Selnevel.elroVo.Common.EditorSystemSettingsPlugin.AnnotationSystemSett
                 // null.
                 string authorName = string.Empty;
 
-                object obj = null;
+                object storedValue = null;
 
-                if (this.m_settingsDictionary.TryGetValue(DtAnnotationSettingsKind.AuthorName, out obj))
+                if (this.m_settingsDictionary.TryGetValue(DtAnnotationSettingsKind.AuthorName, out storedValue))
                 {
-                    authorName = (string)obj;
+                    authorName = (string)storedValue;
                 }
 
                 return authorName;
@@ -168,11 +168,11 @@ namespace Selnevel.elroVo.Common.EditorSystemSettingsPlugin.AnnotationSystemSett
                 // False, meaning the seal size is not fixed, is used when the key is absent.
                 bool fixedSealSize = false;
 
-                object obj = null;
+                object storedValue = null;
 
-                if (this.m_settingsDictionary.TryGetValue(DtAnnotationSettingsKind.FixedSealSize, out obj))
+                if (this.m_settingsDictionary.TryGetValue(DtAnnotationSettingsKind.FixedSealSize, out storedValue))
                 {
-                    fixedSealSize = (bool)obj;
+                    fixedSealSize = (bool)storedValue;
                 }
 
                 return fixedSealSize;
