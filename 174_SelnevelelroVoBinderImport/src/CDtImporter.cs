@@ -604,8 +604,8 @@ namespace Selnevel.elroVo.Binder.Import
                                 // number is reduced by the count already deleted. Example:
                                 // excluding pages 1, 3 and 4 deletes index 1, then 3 - 1 = 2, then
                                 // 4 - 2 = 2.
-                                int index2 = excludePages[index] - index;
-                                pdfFileAccessor.DeletePage(index2);
+                                int pageIndexToDelete = excludePages[index] - index;
+                                pdfFileAccessor.DeletePage(pageIndexToDelete);
                             }
                             pdfFileAccessor.Save(filePath, CPDFL.IwSaveFlags.SaveFull);
                         }
