@@ -291,17 +291,17 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
         /// <returns>true:実行成功</returns>
         public bool ExecutePropertyUpdate(IList<IDtViewItemInfo> i_oldSeletedItems, IList<IDtViewItemInfo> i_newSeletedItems)
         {
-            bool flag = true;
+            bool isSucceeded = true;
             if (i_oldSeletedItems == null || i_newSeletedItems == null)
             {
-                return flag;
+                return isSucceeded;
             }
             // Clearing a non-empty selection ends the edit. A change between two non-empty
             // selections continues it only when every new item is a file. An empty old selection
             // leaves the property pane alone.
             if (i_oldSeletedItems.Count > 0 && i_newSeletedItems.Count == 0)
             {
-                flag = this.ExecutePropertyUpdate(false);
+                isSucceeded = this.ExecutePropertyUpdate(false);
             }
             else if (i_oldSeletedItems.Count > 0 && i_newSeletedItems.Count > 0)
             {
@@ -316,9 +316,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                         isContinueFlag = false;
                     }
                 }
-                flag = this.ExecutePropertyUpdate(isContinueFlag);
+                isSucceeded = this.ExecutePropertyUpdate(isContinueFlag);
             }
-            return flag;
+            return isSucceeded;
         }
 
         /// <summary>
