@@ -272,20 +272,20 @@ namespace Selnevel.elroVo.Browser.Output.Mail
                     // message, is thrown as it is. A cancel ends quietly. Any other case,
                     // including no result at all, becomes code 004.
                     bool isRaiseException = false;
-                    CDtResultData data2 = _LogicVM.OutputBarManager.IconHelper.SelectedFilePathsGetResult;
-                    if (data2 != null)
+                    CDtResultData selectedFilePathsResult = _LogicVM.OutputBarManager.IconHelper.SelectedFilePathsGetResult;
+                    if (selectedFilePathsResult != null)
                     {
-                        if (data2.Result == DtResultType.Error && data2.DetailData is CIwException)
+                        if (selectedFilePathsResult.Result == DtResultType.Error && selectedFilePathsResult.DetailData is CIwException)
                         {
-                            var e = data2.DetailData as CIwException;
+                            var e = selectedFilePathsResult.DetailData as CIwException;
                             var errorCode = CDtOutputBarException.GetErrorCode(e);
-                            var message = string.IsNullOrEmpty(data2.ErrorMessage) ? CDtOutputBarException.GetErrorMessage("MG_OTB_0030", errorCode) : data2.ErrorMessageData;
+                            var message = string.IsNullOrEmpty(selectedFilePathsResult.ErrorMessage) ? CDtOutputBarException.GetErrorMessage("MG_OTB_0030", errorCode) : selectedFilePathsResult.ErrorMessageData;
                             throw new CDtOutputBarException(message, e, errorCode);
                         }
 
-                        if (data2.ErrorMessageData != null && !string.IsNullOrEmpty(data2.ErrorMessageData.Message))
+                        if (selectedFilePathsResult.ErrorMessageData != null && !string.IsNullOrEmpty(selectedFilePathsResult.ErrorMessageData.Message))
                         {
-                            throw new CDtOutputBarException(data2.ErrorMessageData);
+                            throw new CDtOutputBarException(selectedFilePathsResult.ErrorMessageData);
                         }
 
                         if (_LogicVM.OutputBarManager.IconHelper.SelectedFilePathsGetResult.Result == DtResultType.Cancel)
