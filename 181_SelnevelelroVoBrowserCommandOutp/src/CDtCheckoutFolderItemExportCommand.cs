@@ -305,7 +305,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
         private IList<object> checkoutFolderOverwriteConfirmDialog( FileInfo i_updateFileInfo, FileInfo i_presentFileInfo, string i_destPath, CDtCheckoutFolderItem i_checkoutFolderItem, bool i_isCheckedNoOverwriteCheckBox )
         {
             // The dialog reads the slots by position, so their order must not change.
-            object[] obj =
+            object[] individualData =
             {
                 Path.GetFileName( i_destPath ),          //元ファイル、上書き先ファイルファイル名
                 null,
@@ -324,11 +324,11 @@ namespace Selnevel.elroVo.Browser.Command.Output
             // For a single file, slots 1 and 3 become false while 2 and 4 stay null.
             if( !this.IsOverwriteFilePlural )
             {
-                obj[1] = false;
-                obj[3] = false;
+                individualData[1] = false;
+                individualData[3] = false;
             }
 
-            CDtDialogData dialogData = new CDtDialogData( this.OwnerWindowInfo.OwnerWindow, null, null, obj );
+            CDtDialogData dialogData = new CDtDialogData( this.OwnerWindowInfo.OwnerWindow, null, null, individualData );
             CDtCabinetFileOverwriteConfirmDialog dialog = CDtDialogHelper.CreateDialogBaseInstance( typeof( CDtCabinetFileOverwriteConfirmDialog ), dialogData ) as CDtCabinetFileOverwriteConfirmDialog;
             // The dialog is modal; this returns once the user answers or closes it.
             DtBrowserDialogResult showDialogResult = dialog.ShowDialog();

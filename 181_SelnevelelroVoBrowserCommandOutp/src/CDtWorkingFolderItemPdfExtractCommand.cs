@@ -63,10 +63,10 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 // The dialog data is positional: the cancel handler and the worker are in the
                 // third and fourth slots, which lets the dialog's cancel button reach the
                 // background work.
-                object[] obj = new object[] { null, null, (RoutedEventHandler)CopyDialogCancelButtonClickEventHandler, Worker, 
+                object[] individualData = new object[] { null, null, (RoutedEventHandler)CopyDialogCancelButtonClickEventHandler, Worker, 
 				CDtBrowserLocalizeData.Instance.GetProperty("GL_FLV_0019_0021") };
                 CDtDialogData dialogData = new CDtDialogData(this.OwnerWindowInfo.OwnerWindow, 
-				CDtBrowserLocalizeData.Instance.GetProperty("GL_FLV_0019_0018"), null, obj);
+				CDtBrowserLocalizeData.Instance.GetProperty("GL_FLV_0019_0018"), null, individualData);
 
                 this.ProgressDialog = CDtDialogHelper.CreateDialogBaseInstance(typeof(CDtCopyDialog), dialogData);
                 // All handlers are attached before RunWorkerAsync, so progress, completion and the

@@ -63,8 +63,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 {
                     // The dialog data is positional: the cancel handler and the worker are in the
                     // third and fourth slots.
-                    object[] obj = new object[] { null, null, (RoutedEventHandler)CopyDialogCancelButtonClickEventHandler, Worker, CDtBrowserLocalizeData.Instance.GetProperty("GL_FLV_0019_0032") };
-                    CDtDialogData dialogData = new CDtDialogData(this.OwnerWindowInfo.OwnerWindow, CDtBrowserLocalizeData.Instance.GetProperty("GL_FLV_0019_0031"), null, obj);
+                    object[] individualData = new object[] { null, null, (RoutedEventHandler)CopyDialogCancelButtonClickEventHandler, Worker, CDtBrowserLocalizeData.Instance.GetProperty("GL_FLV_0019_0032") };
+                    CDtDialogData dialogData = new CDtDialogData(this.OwnerWindowInfo.OwnerWindow, CDtBrowserLocalizeData.Instance.GetProperty("GL_FLV_0019_0031"), null, individualData);
 
                     this.ProgressDialog = CDtDialogHelper.CreateDialogBaseInstance(typeof(CDtCopyDialog), dialogData);
                     this.Worker.ProgressChanged += new ProgressChangedEventHandler(this.ProgressChangedEventHandler);
