@@ -250,15 +250,15 @@ namespace Selnevel.elroVo.Common.SystemSettings.SystemSettings
         ///<param name="sendMsg">送信する文字列</param>
         private static void sendMessage(string sendMsg)
         {
-            int num = 0;
+            int serverInstanceCount = 0;
             using (var client = new NamedPipeClientStream(@".", s_PipeName, PipeDirection.InOut))
             {
                 try
                 {
-                    // If no listener answers within 100 ms, the timeout is swallowed, num stays 0
+                    // If no listener answers within 100 ms, the timeout is swallowed, serverInstanceCount stays 0
                     // and nothing is sent.
                     client.Connect(100);
-                    num = client.NumberOfServerInstances;
+                    serverInstanceCount = client.NumberOfServerInstances;
                     send(client, sendMsg);
                 }
                 catch (TimeoutException)
@@ -268,7 +268,7 @@ namespace Selnevel.elroVo.Common.SystemSettings.SystemSettings
 
             // The first connection already served one listener. The remaining ones are reached one
             // by one, and each Connect waits up to 100 ms.
-            for (int i = 0; i < num - 1; i++)
+            for (int i = 0; i < serverInstanceCount - 1; i++)
             {
                 using (var client = new NamedPipeClientStream(s_PipeName))
                 {
