@@ -94,15 +94,15 @@ namespace Selnevel.elroVo.Browser.Output.Printer
 
             // IndividualData is expected to be an object array of icon info, printer name list and
             // add flag, in that order. When it is not, neither initializer runs.
-            var obj = i_dialogData == null
+            var individualData = i_dialogData == null
                 ? null
                 : i_dialogData.IndividualData as object[];
 
-            if (obj != null)
+            if (individualData != null)
             {
-                this.m_iconInfo = obj[0] as CDtOutputPrinterIconInfo;
-                var printerNames = obj[1] as IList<string>;
-                bool? addFlag = obj[2] as bool?;
+                this.m_iconInfo = individualData[0] as CDtOutputPrinterIconInfo;
+                var printerNames = individualData[1] as IList<string>;
+                bool? addFlag = individualData[2] as bool?;
                 bool flag = true;
 
                 // Comparing a bool? with a bool is true only for a boxed true. A false or non-bool
