@@ -52,9 +52,9 @@ namespace Selnevel.elroVo.Browser.View
 				{
 					return;
 				}
-				foreach (object item2 in (IEnumerable)m_propertyItemsControl.Items)
+				foreach (object item in (IEnumerable)m_propertyItemsControl.Items)
 				{
-					CDtPropertyItemControl itemControl = (CDtPropertyItemControl)item2;
+					CDtPropertyItemControl itemControl = (CDtPropertyItemControl)item;
 					if (i_args.PropertyId.Equals(itemControl.PropertyId))
 					{
 						itemControl.UpdateEditValueFromControlValue(i_args.PropertyPaneData);

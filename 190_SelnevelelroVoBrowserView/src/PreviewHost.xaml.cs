@@ -479,16 +479,16 @@ namespace Selnevel.elroVo.Browser.View
 
 			IPreviewHandler preview3 = null;
 			//2012拡張 3.1.0.0より追加 (.msg用のハンドラを共通化するため、ここで拡張子からの取得にせず、パスにすることで一本化した)
-			object obj3 = Activator.CreateInstance( Type.GetTypeFromCLSID( CDtPreviewItemManager.GetClsidFromExt( Path.GetExtension( filePath ) ) ) );
+			object handlerObject = Activator.CreateInstance( Type.GetTypeFromCLSID( CDtPreviewItemManager.GetClsidFromExt( Path.GetExtension( filePath ) ) ) );
 
 			// Throws InvalidCastException if the object is not a preview handler. The outer catch
 			// in PreviewFileOnThread reports that as CANT_OPEN.
-			preview3 = (Selnevel.elroVo.Browser.View.IPreviewHandler)obj3;
+			preview3 = (Selnevel.elroVo.Browser.View.IPreviewHandler)handlerObject;
 
 			// 【要件】オフラインファイルでのプレビュー対応。
-			IInitializeWithFile iw3 = obj3 as IInitializeWithFile;
-			IInitializeWithStream iw3s = obj3 as IInitializeWithStream;
-			IInitializeWithItem iw3i = obj3 as IInitializeWithItem;
+			IInitializeWithFile iw3 = handlerObject as IInitializeWithFile;
+			IInitializeWithStream iw3s = handlerObject as IInitializeWithStream;
+			IInitializeWithItem iw3i = handlerObject as IInitializeWithItem;
 
 			//プレビュー対象ファイルに合わせたプレビューハンドラクラスの初期化 Initialize()
 			try
