@@ -103,7 +103,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.CustomControl
         public override ValidationResult Validate(object value, CultureInfo cultureInfo)
         {
             ValidationResult result = null;
-            bool flag = false;
+            bool isValid = false;
             string text = string.Empty;
             try
             {
@@ -114,15 +114,15 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.CustomControl
                 if (item != null && item.Name != null)
                 {
                     text = item.Name;
-                    string obj = this.Coerce(text);
+                    string coercedText = this.Coerce(text);
                     // Text is valid only if it is already in the canonical form Coerce produces;
                     // for example "12.30" becomes "12.3" and so fails.
-                    if (text.Equals(obj))
+                    if (text.Equals(coercedText))
                     {
-                        flag = true;
+                        isValid = true;
                     }
                 }
-                result = new ValidationResult(flag, text);
+                result = new ValidationResult(isValid, text);
             }
             finally
             {

@@ -1261,12 +1261,12 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                     // Distance is measured per axis from the press position. Example: with a
                     // system minimum of 4 on both axes, moving 5 right and 1 down starts the drag,
                     // while 4 and 4 does not, because the comparison is strict.
-                    double num = Math.Abs(nullableMousePosition.Value.X - m_mouseLeftButtonDownData.MousePosition.Value.X);
+                    double horizontalDistance = Math.Abs(nullableMousePosition.Value.X - m_mouseLeftButtonDownData.MousePosition.Value.X);
 
-                    double num2 = Math.Abs(nullableMousePosition.Value.Y - m_mouseLeftButtonDownData.MousePosition.Value.Y);
+                    double verticalDistance = Math.Abs(nullableMousePosition.Value.Y - m_mouseLeftButtonDownData.MousePosition.Value.Y);
 
                     // ドラッグ開始距離を超えた場合にドラッグを開始する
-                    if (SystemParameters.MinimumHorizontalDragDistance < num || SystemParameters.MinimumVerticalDragDistance < num2)
+                    if (SystemParameters.MinimumHorizontalDragDistance < horizontalDistance || SystemParameters.MinimumVerticalDragDistance < verticalDistance)
                     {
                         // Cleared before the drag begins. Further moves of the same press then
                         // fail startDragCommandCanExecute, and no second drag is started.
@@ -1890,9 +1890,9 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                 }
 
                 // 表示倍率の再計算が必要かどうか
-                bool flag = false;
+                bool isZoomUpdateNeeded = false;
                 // 先頭表示位置へのスクロールが必要かどうか
-                bool flag2 = false;
+                bool isScrollBackNeeded = false;
 
                 System.Windows.Controls.ScrollChangedEventArgs scrollChangedEventArgs = (i_parameter as CDtTriggerActionCommandArgs).EventArgs as System.Windows.Controls.ScrollChangedEventArgs;
 
@@ -1907,19 +1907,19 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                         case DtZoomModes.StandardsWidth:
                             if (scrollChangedEventArgs.ViewportWidthChange != 0.0)
                             {
-                                flag = true;
+                                isZoomUpdateNeeded = true;
                             }
                             break;
 
                         case DtZoomModes.PageAll:
                             if (scrollChangedEventArgs.ViewportWidthChange != 0.0 || scrollChangedEventArgs.ViewportHeightChange != 0.0)
                             {
-                                flag = true;
-                                flag2 = true;
+                                isZoomUpdateNeeded = true;
+                                isScrollBackNeeded = true;
                             }
                             else if (scrollChangedEventArgs.ExtentWidthChange != 0.0 || scrollChangedEventArgs.ExtentHeightChange != 0.0)
                             {
-                                flag2 = true;
+                                isScrollBackNeeded = true;
                             }
                             break;
                     }
@@ -1936,19 +1936,19 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                     {
                         m_deferredScrollData.DispatcherOperation.Wait();
                     }
-                    flag2 = false;
+                    isScrollBackNeeded = false;
                 }
-                if(flag == true)
+                if(isZoomUpdateNeeded == true)
                 {
                     UpdateZoom(CalculateZoom(BinderStatusViewModel.ZoomMode), true);
                 }
-                if(flag2 == true)
+                if(isScrollBackNeeded == true)
                 {
                     // A reserved deferred scroll that is not queued yet will be queued by the next
                     // arrange pass and set the position then, so no scroll is issued here.
                     if (m_deferredScrollData != null)
                     {
-                        flag2 = false;
+                        isScrollBackNeeded = false;
                     }
                     else
                     {
@@ -1958,7 +1958,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                         if (0.0 <= visibleFirstRowOffsetInRow)
                         {
                             ScrollToPrintPage(m_workPaneHelper.GetVisibleFirstPrintPageIndex(), visibleFirstRowOffsetInRow);
-                            flag2 = false;
+                            isScrollBackNeeded = false;
                         }
                     }
                 }
@@ -1971,7 +1971,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                 // Fallback when neither the deferred scroll nor the in-row offset placed the view:
                 // scroll to the top-left corner of the row holding the first visible print page.
                 // Nothing is scrolled when no row holds it.
-                if (flag2 == true)
+                if (isScrollBackNeeded == true)
                 {
                     CDtRowInformation rowInformation = CDtWorkPaneAssistant.GetRowInformation(m_workPaneHelper.GetVisibleFirstPrintPageIndex(), PrivateRows);
                     if (rowInformation != null)
@@ -2471,7 +2471,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                 {
                     if (0 < printPageViewModel.Pages.Count)
                     {
-                        bool flag = false;
+                        bool isPointInsidePage = false;
 
                         bool? changedReverseSequenceWhenCollectPage = null;
                         
@@ -2486,7 +2486,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                         // page's division area.
                         if (documentPageViewModel != null)
                         {
-                            flag = true;
+                            isPointInsidePage = true;
                         }
                         else
                         {
@@ -2531,13 +2531,13 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                                 documentPageViewModel = GetFirstManuscriptPage(printPageIndex, indexInPrintPage, true, true);
                                 changedReverseSequenceWhenCollectPage = false;
                             }
-                            flag = false;
+                            isPointInsidePage = false;
                         }
                         if (documentPageViewModel != null)
                         {
                             data = new CDtDropTargetData();
                             data.TargetPage = documentPageViewModel;
-                            if (flag == true)
+                            if (isPointInsidePage == true)
                             {
                                 Point manuscriptPageDivisionAreaPoint = ConvertToManuscriptPageDivisionAreaPoint(i_targetPoint, documentPageViewModel);
                                 data.Direction = documentPageViewModel.GetDireciton(manuscriptPageDivisionAreaPoint);
@@ -2547,13 +2547,13 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                             }
                             else
                             {
-                                bool flag3 = false;
+                                bool isBefore = false;
                                 if (changedReverseSequenceWhenCollectPage.HasValue)
                                 {
-                                    flag3 = changedReverseSequenceWhenCollectPage.Value;
+                                    isBefore = changedReverseSequenceWhenCollectPage.Value;
                                 }
-                                data.Direction = documentPageViewModel.GetDirection(flag3, this.m_documentPrintSettings.PrintStyle, this.m_documentPrintSettings.BookOpening);
-                                data.IsBefore = flag3;
+                                data.Direction = documentPageViewModel.GetDirection(isBefore, this.m_documentPrintSettings.PrintStyle, this.m_documentPrintSettings.BookOpening);
+                                data.IsBefore = isBefore;
                             }
                             data.InsertMarkArea = this.createManuscriptPageInsertMarkArea(data.TargetPage);
                         }
@@ -2737,67 +2737,67 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
         private Rect createPrintPageInsertMarkArea(CDtPrintPageViewModel i_dropTargetPrintPage, bool i_isBefore)
         {
             // Builds a vertical insert mark between print pages as a zero-width rectangle at X =
-            // num, spanning the tops and bottoms of the images. It stays Rect.Empty when the print
+            // markX, spanning the tops and bottoms of the images. It stays Rect.Empty when the print
             // page is null or has no preview image.
-            Rect empty = Rect.Empty;
+            Rect insertMarkArea = Rect.Empty;
             try
             {
                 CDtDefines.Logger.LogLocalFunctionStart(LOG_CLASS_NAME + ".createPrintPageInsertMarkArea", "Argument1 = {0} : Argument2 = {1}", new object[] { i_dropTargetPrintPage, i_isBefore });
 
                 if (i_dropTargetPrintPage != null)
                 {
-                    double num = 0.0;
-                    double val = 0.0;
-                    double val2 = 0.0;
+                    double markX = 0.0;
+                    double markTop = 0.0;
+                    double markBottom = 0.0;
                     Rect previewImageRect = i_dropTargetPrintPage.GetPreviewImageRect();
 
                     if (!previewImageRect.IsEmpty)
                     {
-                        val = previewImageRect.Top;
-                        val2 = previewImageRect.Bottom;
+                        markTop = previewImageRect.Top;
+                        markBottom = previewImageRect.Bottom;
                         int imageNoMinus = i_dropTargetPrintPage.ImageNo - 1;
-                        int num2 = -1;
+                        int neighbourImageIndex = -1;
                         // The neighbour is the previous print page for a drop before and the next
                         // one for a drop after.
                         if (i_isBefore)
                         {
-                            num2 = imageNoMinus - 1;
+                            neighbourImageIndex = imageNoMinus - 1;
                         }
                         else
                         {
-                            num2 = imageNoMinus + 1;
+                            neighbourImageIndex = imageNoMinus + 1;
                         }
                         // 隣接プリントページが同じ行にある場合は両者の中間にマークを置く
-                        if (base.IsSameRow(imageNoMinus, num2))
+                        if (base.IsSameRow(imageNoMinus, neighbourImageIndex))
                         {
-                            // If the neighbour is missing or has no image, num stays 0 and the
+                            // If the neighbour is missing or has no image, markX stays 0 and the
                             // clamp below moves it to 3.
-                            Rect rect2 = Rect.Empty;
-                            CDtPrintPageViewModel print = this.PrintPages.ElementAtOrDefault(num2);
+                            Rect neighbourRect = Rect.Empty;
+                            CDtPrintPageViewModel print = this.PrintPages.ElementAtOrDefault(neighbourImageIndex);
                             if (print != null)
                             {
-                                rect2 = print.GetPreviewImageRect();
+                                neighbourRect = print.GetPreviewImageRect();
                             }
-                            if (!rect2.IsEmpty)
+                            if (!neighbourRect.IsEmpty)
                             {
-                                val = Math.Min(rect2.Top, val);
-                                val2 = Math.Max(rect2.Bottom, val2);
-                                double num3;
+                                markTop = Math.Min(neighbourRect.Top, markTop);
+                                markBottom = Math.Max(neighbourRect.Bottom, markBottom);
+                                double midX;
                                 // The mark sits halfway across the gap between the two images.
                                 // Example: this image's right edge at 100 and the neighbour's left
                                 // edge at 120 give 110. This image's left edge at 200 and the
                                 // neighbour's right edge at 180 give 190.
-                                if (previewImageRect.Left < rect2.Left)
+                                if (previewImageRect.Left < neighbourRect.Left)
                                 {
-                                    num3 = previewImageRect.Right;
-                                    num3 += (rect2.Left - previewImageRect.Right) / 2.0;
+                                    midX = previewImageRect.Right;
+                                    midX += (neighbourRect.Left - previewImageRect.Right) / 2.0;
                                 }
                                 else
                                 {
-                                    num3 = previewImageRect.Left;
-                                    num3 -= (previewImageRect.Left - rect2.Right) / 2.0;
+                                    midX = previewImageRect.Left;
+                                    midX -= (previewImageRect.Left - neighbourRect.Right) / 2.0;
                                 }
-                                num = num3;
+                                markX = midX;
                             }
                         }
                         else
@@ -2805,42 +2805,42 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                             // On a different row the mark is placed 10 outside the image. Before
                             // means the left side in left-to-right layout and the right side in
                             // right-to-left layout.
-                            bool flag2 = i_isBefore;
+                            bool isMarkOnLeft = i_isBefore;
                             if (this.LayoutDirection.Equals(DtLayoutDirection.RightToLeft))
                             {
-                                flag2 = !i_isBefore;
+                                isMarkOnLeft = !i_isBefore;
                             }
-                            if (flag2)
+                            if (isMarkOnLeft)
                             {
-                                num = previewImageRect.Left - 10.0;
+                                markX = previewImageRect.Left - 10.0;
                             }
                             else
                             {
-                                num = previewImageRect.Right + 10.0;
+                                markX = previewImageRect.Right + 10.0;
                             }
                         }
                         // The mark is kept at least 3 inside the wider of viewport and extent.
-                        // Example: num -5 becomes 3. With a viewport width of 800 and an extent
-                        // width of 600, num 799 becomes 797.
-                        if (num < 3.0)
+                        // Example: markX -5 becomes 3. With a viewport width of 800 and an extent
+                        // width of 600, markX 799 becomes 797.
+                        if (markX < 3.0)
                         {
-                            num = 3.0;
+                            markX = 3.0;
                         }
-                        double val3 = Math.Max(this.ViewportWidth, this.ExtentWidth);
-                        if (val3 <= num + 3.0)
+                        double maxWidth = Math.Max(this.ViewportWidth, this.ExtentWidth);
+                        if (maxWidth <= markX + 3.0)
                         {
-                            num = val3 - 3.0;
+                            markX = maxWidth - 3.0;
                         }
                         // Both points share the same X, so the rectangle has zero width.
-                        empty = new Rect(new Point(num, val), new Point(num, val2));
+                        insertMarkArea = new Rect(new Point(markX, markTop), new Point(markX, markBottom));
                     }
                 }
             }
             finally
             {
-                CDtDefines.Logger.LogLocalFunctionEnd(LOG_CLASS_NAME + ".createPrintPageInsertMarkArea", "Return = {0}", new object[] { empty });
+                CDtDefines.Logger.LogLocalFunctionEnd(LOG_CLASS_NAME + ".createPrintPageInsertMarkArea", "Return = {0}", new object[] { insertMarkArea });
             }
-            return empty;
+            return insertMarkArea;
         }
 
         // <summary>
@@ -2899,11 +2899,11 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                         ExecuteScrollCommand(scrollTargetManuscriptPageRect.X, scrollTargetManuscriptPageRect.Y);
                     }
                     int imageNoMinus = pageViewModel.ImageNo - 1;
-                    int num2 = this.ConvertToPageIndexInPrintPage(pageViewModel);
+                    int pageIndexInPrintPage = this.ConvertToPageIndexInPrintPage(pageViewModel);
                     // Focus is set only for a non-negative index in the print page.
-                    if (0 <= num2)
+                    if (0 <= pageIndexInPrintPage)
                     {
-                        i_itemsControl.SetFocusToManuscriptPage(imageNoMinus, num2);
+                        i_itemsControl.SetFocusToManuscriptPage(imageNoMinus, pageIndexInPrintPage);
                     }
                 }
                 CDtPageViewModel pageViewModel2 = CDtWorkPaneAssistant.PredictFocus(i_direction, PrivateRows);
@@ -2943,9 +2943,9 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                         ExecuteScrollCommand(scrollTargetManuscriptPageRect.X, scrollTargetManuscriptPageRect.Y);
                     }
                     int imageNoMinus = i_pageViewModel.ImageNo - 1;
-                    int num2 = this.ConvertToPageIndexInPrintPage(i_pageViewModel);
+                    int pageIndexInPrintPage = this.ConvertToPageIndexInPrintPage(i_pageViewModel);
 
-                    i_itemsControl.SetFocusToManuscriptPage(imageNoMinus, num2);
+                    i_itemsControl.SetFocusToManuscriptPage(imageNoMinus, pageIndexInPrintPage);
                 }
             }
             finally
