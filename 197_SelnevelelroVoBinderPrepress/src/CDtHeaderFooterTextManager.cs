@@ -1319,10 +1319,10 @@ namespace Selnevel.elroVo.Binder.Prepress
                 }
 
                 // A missing value means off, which makes every range DocumentOff with no area.
-                object flag = m_document.GetDocumentValue(attribute);
-                if (flag != null)
+                object useValue = m_document.GetDocumentValue(attribute);
+                if (useValue != null)
                 {
-                    isUse = Convert.ToBoolean(flag, CultureInfo.InvariantCulture);
+                    isUse = Convert.ToBoolean(useValue, CultureInfo.InvariantCulture);
                 }
                 else
                 {
@@ -1382,10 +1382,10 @@ namespace Selnevel.elroVo.Binder.Prepress
 
                     // A missing chapter value means on, unlike the document level, where it means
                     // off.
-                    object flag = m_document.GetChapterValue(i_chapterIndex, attribute);
-                    if (flag != null)
+                    object useValue = m_document.GetChapterValue(i_chapterIndex, attribute);
+                    if (useValue != null)
                     {
-                        isUse = Convert.ToBoolean(flag, CultureInfo.InvariantCulture);
+                        isUse = Convert.ToBoolean(useValue, CultureInfo.InvariantCulture);
                     }
                     else
                     {
@@ -1494,18 +1494,18 @@ namespace Selnevel.elroVo.Binder.Prepress
                     }
                 }
 
-                object flag = null;
+                object useValue = null;
                 // The page-level value is read only for a page index inside the chapter. When it
                 // is outside or the value is missing, the chapter setting decides. Prepress
                 // settings read the same prepress-chapter attribute at page level.
                 if (0 <= i_pageIndex && i_pageIndex < m_document.GetPageCountInChapter(i_chapterIndex))
                 {
-                    flag = m_document.GetPageValue(new CDtTreePosition(i_chapterIndex, i_pageIndex), attribute);
+                    useValue = m_document.GetPageValue(new CDtTreePosition(i_chapterIndex, i_pageIndex), attribute);
                 }
 
-                if (flag != null)
+                if (useValue != null)
                 {
-                    isUse = Convert.ToBoolean(flag, CultureInfo.InvariantCulture);
+                    isUse = Convert.ToBoolean(useValue, CultureInfo.InvariantCulture);
                 }
                 else
                 {
@@ -1565,12 +1565,12 @@ namespace Selnevel.elroVo.Binder.Prepress
                         }
                     }
 
-                    object flag = m_document.GetChapterValue(i_chapterIndex, attribute);
-                    if (flag != null)
+                    object useValue = m_document.GetChapterValue(i_chapterIndex, attribute);
+                    if (useValue != null)
                     {
                         // A direct unboxing cast, so the stored value must be a boxed bool; the
                         // page-use flags go through Convert.ToBoolean instead.
-                        isUse = (bool)flag;
+                        isUse = (bool)useValue;
                     }
                     else
                     {
@@ -1686,17 +1686,17 @@ namespace Selnevel.elroVo.Binder.Prepress
                     }
                 }
 
-                object flag = null;
+                object useValue = null;
                 if (0 <= i_pageIndex && i_pageIndex < m_document.GetPageCountInChapter(i_chapterIndex))
                 {
-                    flag = m_document.GetPageValue(new CDtTreePosition(i_chapterIndex, i_pageIndex), attribute);
+                    useValue = m_document.GetPageValue(new CDtTreePosition(i_chapterIndex, i_pageIndex), attribute);
                 }
 
-                if (flag != null)
+                if (useValue != null)
                 {
                     // Direct unboxing cast, as at chapter level; a missing page value falls back
                     // to the chapter.
-                    isUse = (bool)flag;
+                    isUse = (bool)useValue;
                 }
                 else
                 {
@@ -1795,15 +1795,15 @@ namespace Selnevel.elroVo.Binder.Prepress
                     }
                 }
 
-                object flag = null;
+                object useValue = null;
                 if (0 <= i_pageIndex && i_pageIndex < m_document.GetPageCountInChapter(i_chapterIndex))
                 {
-                    flag = m_document.GetPageValue(new CDtTreePosition(i_chapterIndex, i_pageIndex), attribute);
+                    useValue = m_document.GetPageValue(new CDtTreePosition(i_chapterIndex, i_pageIndex), attribute);
                 }
 
-                if (flag != null)
+                if (useValue != null)
                 {
-                    isUse = (bool)flag;
+                    isUse = (bool)useValue;
                 }
                 else
                 {
@@ -1812,10 +1812,10 @@ namespace Selnevel.elroVo.Binder.Prepress
                     int count = m_document.GetChapterCount();
                     if (count > i_chapterIndex)
                     {
-                        flag = m_document.GetChapterValue(i_chapterIndex, attribute);
-                        if (flag != null)
+                        useValue = m_document.GetChapterValue(i_chapterIndex, attribute);
+                        if (useValue != null)
                         {
-                            isUse = (bool)flag;
+                            isUse = (bool)useValue;
                         }
                     }
                 }
@@ -2345,7 +2345,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                                     }
                                 }
 
-                                DtApplyTextFlag flag = DtApplyTextFlag.None;
+                                DtApplyTextFlag applyTextFlag = DtApplyTextFlag.None;
                                 // With FirstPage set, the first page of a document-wide range
                                 // receives the suppress flag. Pages in chapter ranges never get
                                 // this flag here.
@@ -2353,7 +2353,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                                 {
                                     if (rangeData.FirstDocumentPagePosition.Equals(treePosition))
                                     {
-                                        flag |= DtApplyTextFlag.NonApplayFirstPage;
+                                        applyTextFlag |= DtApplyTextFlag.NonApplayFirstPage;
                                     }
                                 }
 
@@ -2363,7 +2363,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                                 {
                                     if (treePosition.PageIndex == 0)
                                     {
-                                        flag |= DtApplyTextFlag.NonApplayFirstPageInChapter;
+                                        applyTextFlag |= DtApplyTextFlag.NonApplayFirstPageInChapter;
                                     }
                                 }
 
@@ -2372,7 +2372,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                                 // it.
                                 if (this.isUseHeaderFooter(i_pageType, type, treePosition.ChapterIndex, treePosition.PageIndex) == false)
                                 {
-                                    flag |= DtApplyTextFlag.NonApplayPage;
+                                    applyTextFlag |= DtApplyTextFlag.NonApplayPage;
                                 }
 
                                 // pageNumber advances only on counted pages. TotalPage tracks the
@@ -2407,7 +2407,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                                 headerFooterPageData.PageNumber = pageNumber;
                                 headerFooterPageData.PhysicalPageNumber = physicalPageNumber;
                                 headerFooterPageData.PageNumberInChapter = pageNumberInChapter;
-                                headerFooterPageData.ApplyTextFlag = flag;
+                                headerFooterPageData.ApplyTextFlag = applyTextFlag;
                                 headerFooterPageData.CountNumberFlag = countFlag;
                                 headerFooterPageData.DocumentPagePosition = treePosition;
                                 // For document pages the layouted position stays a
@@ -2765,12 +2765,12 @@ namespace Selnevel.elroVo.Binder.Prepress
                                 }
                             }
 
-                            DtApplyTextFlag flag = DtApplyTextFlag.None;
+                            DtApplyTextFlag applyTextFlag = DtApplyTextFlag.None;
                             if (rangeData.Conditions == DtPositionDataConditions.DocumentOn && rangeData.HeaderFooterArea.DrawOption.HasFlag(DtHeaderFooterDrawOption.FirstPage) == true)
                             {
                                 if (rangeData.FirstLayoutedPagePosition.Equals(prepressPosition))
                                 {
-                                    flag |= DtApplyTextFlag.NonApplayFirstPage;
+                                    applyTextFlag |= DtApplyTextFlag.NonApplayFirstPage;
                                 }
                             }
 
@@ -2791,7 +2791,7 @@ namespace Selnevel.elroVo.Binder.Prepress
 
                                     if (lastPosition.Equals(prepressPosition))
                                     {
-                                        flag |= DtApplyTextFlag.NonApplayLastPage;
+                                        applyTextFlag |= DtApplyTextFlag.NonApplayLastPage;
                                     }
                                 }
                             }
@@ -2800,13 +2800,13 @@ namespace Selnevel.elroVo.Binder.Prepress
                             {
                                 if (lastTreePosition.PageIndex == 0)
                                 {
-                                    flag |= DtApplyTextFlag.NonApplayFirstPageInChapter;
+                                    applyTextFlag |= DtApplyTextFlag.NonApplayFirstPageInChapter;
                                 }
                             }
 
                             if (this.isUseHeaderFooter(i_pageType, type, layoutedPage, chapter, lastTreePosition.PageIndex) == false)
                             {
-                                flag |= DtApplyTextFlag.NonApplayPage;
+                                applyTextFlag |= DtApplyTextFlag.NonApplayPage;
                             }
 
                             // Unlike the document walk, this increment does not check the
@@ -2836,7 +2836,7 @@ namespace Selnevel.elroVo.Binder.Prepress
                             headerFooterPageData.PageNumber = pageNumber;
                             headerFooterPageData.PhysicalPageNumber = physicalPageNumber;
                             headerFooterPageData.PageNumberInChapter = pageNumberInChapter;
-                            headerFooterPageData.ApplyTextFlag = flag;
+                            headerFooterPageData.ApplyTextFlag = applyTextFlag;
                             headerFooterPageData.CountNumberFlag = countFlag;
                             headerFooterPageData.DocumentPagePosition = new CDtTreePosition(lastTreePosition);
                             headerFooterPageData.LayoutedPagePosition = prepressPosition;
@@ -3091,16 +3091,16 @@ namespace Selnevel.elroVo.Binder.Prepress
                     position = i_area.Right;
                 }
 
-                string position1 = position.Text;
+                string positionText = position.Text;
 
-                // isApply is true when any suppress flag is set, and the slot then renders empty.
-                bool isApply = false;
-                isApply |= i_headerFooterPageData.ApplyTextFlag.HasFlag(DtApplyTextFlag.NonApplayFirstPage);
-                isApply |= i_headerFooterPageData.ApplyTextFlag.HasFlag(DtApplyTextFlag.NonApplayFirstPageInChapter);
-                isApply |= i_headerFooterPageData.ApplyTextFlag.HasFlag(DtApplyTextFlag.NonApplayLastPage);
-                isApply |= i_headerFooterPageData.ApplyTextFlag.HasFlag(DtApplyTextFlag.NonApplayPage);
+                // isSuppressed is true when any suppress flag is set, and the slot then renders empty.
+                bool isSuppressed = false;
+                isSuppressed |= i_headerFooterPageData.ApplyTextFlag.HasFlag(DtApplyTextFlag.NonApplayFirstPage);
+                isSuppressed |= i_headerFooterPageData.ApplyTextFlag.HasFlag(DtApplyTextFlag.NonApplayFirstPageInChapter);
+                isSuppressed |= i_headerFooterPageData.ApplyTextFlag.HasFlag(DtApplyTextFlag.NonApplayLastPage);
+                isSuppressed |= i_headerFooterPageData.ApplyTextFlag.HasFlag(DtApplyTextFlag.NonApplayPage);
 
-                if (position1.Length > 0 && isApply == false)
+                if (positionText.Length > 0 && isSuppressed == false)
                 {
                     // Each macro value is tested on its own by passing a one-element list.
                     Array array = Enum.GetValues(typeof(DtHeaderFooterMacroFormat));
@@ -3110,16 +3110,16 @@ namespace Selnevel.elroVo.Binder.Prepress
                     {
                         macros.Add(macro);
 
-                        if (position1.Length > 0 && CDtHeaderFooterUtility.IsHeaderFooterMacro(position1, macros) == true)
+                        if (positionText.Length > 0 && CDtHeaderFooterUtility.IsHeaderFooterMacro(positionText, macros) == true)
                         {
-                            string text1 = CDtHeaderFooterUtility.ToText(macro);
+                            string macroText = CDtHeaderFooterUtility.ToText(macro);
 
                             string format = getTextApplyFormat(i_headerFooterPageData, position, macro);
                             // Replacements run in enum declaration order on the text as already
                             // replaced. Text inserted for one macro, such as a document or chapter
                             // name, is therefore itself searched for later macro tokens. Every
                             // occurrence of a token is replaced.
-                            position1 = position1.Replace(text1, format);
+                            positionText = positionText.Replace(macroText, format);
                         }
 
                         macros.Clear();
@@ -3127,10 +3127,10 @@ namespace Selnevel.elroVo.Binder.Prepress
                 }
                 else
                 {
-                    position1 = string.Empty;
+                    positionText = string.Empty;
                 }
 
-                text = position1;
+                text = positionText;
             }
             finally
             {
@@ -3338,15 +3338,15 @@ namespace Selnevel.elroVo.Binder.Prepress
         {
             bool apply = false;
 
-            bool flag = false;
+            bool isSuppressed = false;
             // True only when none of the four suppress flags is set; the count flags play no part
             // here.
-            flag |= i_headerFooterPageData.ApplyTextFlag.HasFlag(DtApplyTextFlag.NonApplayFirstPage);
-            flag |= i_headerFooterPageData.ApplyTextFlag.HasFlag(DtApplyTextFlag.NonApplayFirstPageInChapter);
-            flag |= i_headerFooterPageData.ApplyTextFlag.HasFlag(DtApplyTextFlag.NonApplayLastPage);
-            flag |= i_headerFooterPageData.ApplyTextFlag.HasFlag(DtApplyTextFlag.NonApplayPage);
+            isSuppressed |= i_headerFooterPageData.ApplyTextFlag.HasFlag(DtApplyTextFlag.NonApplayFirstPage);
+            isSuppressed |= i_headerFooterPageData.ApplyTextFlag.HasFlag(DtApplyTextFlag.NonApplayFirstPageInChapter);
+            isSuppressed |= i_headerFooterPageData.ApplyTextFlag.HasFlag(DtApplyTextFlag.NonApplayLastPage);
+            isSuppressed |= i_headerFooterPageData.ApplyTextFlag.HasFlag(DtApplyTextFlag.NonApplayPage);
 
-            apply = !flag;
+            apply = !isSuppressed;
 
             return apply;
         }
