@@ -316,19 +316,19 @@ namespace Selnevel.elroVo.TaskTray.NewDocumentArrival.MonitorFilesManager
         /// <returns>true false information</returns>
         private static bool checkBoolXML(string str)
         {
-            bool c = true;
+            bool result = true;
             // Save writes bool.ToString(), which gives "True" or "False", hence the
             // case-insensitive match. Any other text, including empty, reads as false.
             if (string.Compare(str, "true", StringComparison.OrdinalIgnoreCase) == 0)
             {
-                c = true;
+                result = true;
             }
             else
             {
-                c = false;
+                result = false;
             }
 
-            return c;
+            return result;
         }
 
         /// <summary>
