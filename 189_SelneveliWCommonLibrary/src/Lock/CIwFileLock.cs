@@ -249,8 +249,8 @@ namespace Selnevel.iW.Common.Library.Lock
         throw new CIwItemNotFoundException( message, MODULE_ID, 6 );
       }
 
-      Object obj;
-      obj = null;
+      Object lockInfo;
+      lockInfo = null;
       // The holder keeps the lock file open with write access, so this read must share ReadWrite
       // or the open is refused. The holder's FileShare.Read in turn allows this read.
       try
@@ -261,7 +261,7 @@ namespace Selnevel.iW.Common.Library.Lock
           s_logger.LogComment( 2, $"Deserialize new FileStream Object" );
           // Only CIwLockInfoData passes the binder. Any other type in the file raises
           // SerializationException, which the manager does not retry.
-          obj = s_formatter.Deserialize( tmpFs );
+          lockInfo = s_formatter.Deserialize( tmpFs );
         }
       }
       catch ( IOException iex )
@@ -284,7 +284,7 @@ namespace Selnevel.iW.Common.Library.Lock
         throw;
       }
 
-      return obj;
+      return lockInfo;
     }
 
     /// <summary>
