@@ -353,7 +353,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 CDtDefines.Logger.LogLocalFunctionStart("CDtHeaderFooterDetailDialog.initializeHeaderFooterAttribute");
 
                 // ヘッダフッター属性からヘッダフッターダイアログ用属性情報リストを抽出
-                DtAttribute n = new Dictionary<DtHeaderFooterSettingPosition, DtAttribute>
+                DtAttribute settingsAttribute = new Dictionary<DtHeaderFooterSettingPosition, DtAttribute>
                 {
                     {DtHeaderFooterSettingPosition.DocumentPageHeader, DtAttribute.HeaderFooterDocumentPageSettings},
                     {DtHeaderFooterSettingPosition.DocumentPageFooter, DtAttribute.HeaderFooterDocumentPageSettings},
@@ -365,7 +365,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 // getHeaderFooterAttribute. The "as" cast gives null both when the value is
                 // missing and when it is another type, and either case makes this method return
                 // false.
-                this.m_headerFooterAttribute = this.m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(n) as CDtHeaderFooter;
+                this.m_headerFooterAttribute = this.m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(settingsAttribute) as CDtHeaderFooter;
                 if (m_headerFooterAttribute == null)
                 {
                     result = false;
