@@ -1880,15 +1880,15 @@ namespace Selnevel.elroVo.Binder.Prepress
 
                             // SortedDictionary enumerates in key order, so when several configured
                             // ranges contain the chapter, the first in that order wins.
-                            var q = from p in setting
+                            var matchingRanges = from p in setting
                                     where p.Key.Start <= i_chapterIndex && i_chapterIndex <= p.Key.End
                                     select p;
 
-                            if (q.Count() > 0)
+                            if (matchingRanges.Count() > 0)
                             {
-                                var p1 = q.First();
-                                rangeData.Range = p1.Key;
-                                rangeData.HeaderFooterArea = p1.Value;
+                                var firstMatchingRange = matchingRanges.First();
+                                rangeData.Range = firstMatchingRange.Key;
+                                rangeData.HeaderFooterArea = firstMatchingRange.Value;
                                 rangeData.Conditions = DtPositionDataConditions.InChapterRange;
                             }
                             else
