@@ -858,7 +858,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                 IDtMemoWindow memoWindow = LogicViewModel.Agents[Type].GetMemoDialog();
                 if (memoWindow == null)
                     return false;
-                return ((IDtMemoWindow)memoWindow).IsPinSetting;
+                return memoWindow.IsPinSetting;
             }
         }
 
