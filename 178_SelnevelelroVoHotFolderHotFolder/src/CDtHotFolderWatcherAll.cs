@@ -296,7 +296,7 @@ namespace Selnevel.elroVo.HotFolder.HotFolderManager
 
                         // On a 30000 ms timeout the loop only rechecks m_bShutdown, so a shutdown
                         // is noticed within about 30 seconds even if the event is never set.
-                        if (!termEvent.WaitOne((int)30000))
+                        if (!termEvent.WaitOne(30000))
                         {
                             continue;
                         }
