@@ -386,7 +386,7 @@ namespace Selnevel.iW.Common.Library.IO
 						{
 							// 正常に変換できた
 							// 変換後の文字列を設定
-							dist = Marshal.PtrToStringUni(lpDist, (int)distLength);
+							dist = Marshal.PtrToStringUni(lpDist, distLength);
 						}
 					}
 					finally
@@ -414,7 +414,7 @@ namespace Selnevel.iW.Common.Library.IO
 						{
 							// 正常に変換できた
 							// 変換後の文字列を設定
-							dist = Marshal.PtrToStringUni(lpDist, (int)distLength);
+							dist = Marshal.PtrToStringUni(lpDist, distLength);
 						}
 					}
 					finally
