@@ -66,7 +66,7 @@ namespace Selnevel.elroVo.Writer.Import.InternalClasses.ExternalAccesses
         {
             // Orders editors by document name. Null names sort first and two nulls are equal; e.g.
             // null < "Report", and "report" equals "REPORT".
-            int returnValue = (int)0;
+            int returnValue = 0;
             try
             {
                 CDtLoggerUtilies.s_Logger.LogLocalFunctionStart(CLASS_NAME + "." + MethodBase.GetCurrentMethod().Name, "Argument1 = {0} : Argument2 = {1}", x, y);
