@@ -219,8 +219,7 @@ namespace Selnevel.elroVo.DocumentModel.ImageEdit.ImageCorrect.Unmanaged {
 			byte[] imageByteSig = new byte[2];
 			// Buffer.BlockCopy throws on a null array or one shorter than 2 bytes.
 			Buffer.BlockCopy( i_targetImage , 0 , imageByteSig , 0 , 2 );
-			bool result = signature.SequenceEqual( imageByteSig );
-			return result;
+			return signature.SequenceEqual( imageByteSig );
 		}
 
 #region "ビットマップメモリ操作系"
@@ -239,8 +238,7 @@ namespace Selnevel.elroVo.DocumentModel.ImageEdit.ImageCorrect.Unmanaged {
 
 		private static int getBitmapFileSize(int i_width, int i_height, ushort i_bitCount )
 		{ 
-			int dataSize = getBFHeaderSize() + getBitmapInfoSize( i_bitCount ) + getBitsSize( i_width , i_height , i_bitCount );
-			return dataSize;
+			return getBFHeaderSize() + getBitmapInfoSize( i_bitCount ) + getBitsSize( i_width , i_height , i_bitCount );
 		}
 
 		/// <summary>
