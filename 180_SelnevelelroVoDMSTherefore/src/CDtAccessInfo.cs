@@ -437,8 +437,7 @@ namespace Selnevel.elroVo.DMS.Therefore
         {
             // Only http and https addresses are accepted; the plug-in version is passed along with
             // the request.
-            CDtHostData hostdata = CDtCommonFunctions.GetHostDataForUri(i_path, i_timeout, new [] { Uri.UriSchemeHttp, Uri.UriSchemeHttps },  GetPluginVersion());
-            return hostdata;
+            return CDtCommonFunctions.GetHostDataForUri(i_path, i_timeout, new [] { Uri.UriSchemeHttp, Uri.UriSchemeHttps },  GetPluginVersion());
         }
 
         /// <summary>
