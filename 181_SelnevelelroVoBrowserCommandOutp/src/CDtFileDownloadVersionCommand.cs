@@ -481,8 +481,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 				isNoOverwrite = dialog.NoOverwriteCheckBox.IsChecked.Value;
 			}
 
-			var result = new List<object> () { resultForDialog, isNoOverwrite };
-			return result;
+			return new List<object> () { resultForDialog, isNoOverwrite };
 		}
 
 		#endregion イベント ハンドラ

@@ -699,8 +699,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
 
             // Element 0 is the dialog result and element 1 the checkbox state; both callers read
             // them by index.
-            List<object> retList = new List<object>() { dialogResult, i_isCheckedNoOverwriteCheckBox };
-            return retList;
+            return new List<object>() { dialogResult, i_isCheckedNoOverwriteCheckBox };
         }
 
         #endregion 上書き確認ダイアログ委譲型参照代入

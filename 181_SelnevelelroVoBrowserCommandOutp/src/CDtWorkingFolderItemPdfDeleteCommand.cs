@@ -162,7 +162,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         newItem = CDtWorkingFolderIOHelper.GetItem(newItem, newItem.ThumbnailsRequest, true) as CDtWorkingFolderItem;
                         newItem.ThumbnailsRequest = CDtCabinetActionCommandUtility.SetThumbnailRequestValue(LogicViewModel.Agent);
                         ViewItemInfoList.UpdateFileInfo(newItem);
-                        setThumbnail((CDtWorkingFolderItem)newItem);
+                        setThumbnail(newItem);
                         //Ver.1.3-E
                     }
                 }
