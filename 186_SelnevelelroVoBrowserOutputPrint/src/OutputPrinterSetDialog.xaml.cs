@@ -103,11 +103,10 @@ namespace Selnevel.elroVo.Browser.Output.Printer
                 this.m_iconInfo = individualData[0] as CDtOutputPrinterIconInfo;
                 var printerNames = individualData[1] as IList<string>;
                 bool? addFlag = individualData[2] as bool?;
-                bool flag = true;
 
                 // Comparing a bool? with a bool is true only for a boxed true. A false or non-bool
                 // third element selects edit mode.
-                if (addFlag == flag)
+                if (addFlag == true)
                 {
                     this.initializeAtAdd(printerNames);
                 }
