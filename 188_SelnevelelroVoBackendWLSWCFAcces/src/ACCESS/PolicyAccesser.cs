@@ -48,8 +48,7 @@ namespace Selnevel.elroVo.Backend.WLS.WCFAccess.ACCESS {
 					this.m_porlicySrv.Timeout = this.Timeout;
 				}
 				this.m_porlicySrv.Url = this.Url;
-				WLSPolicyInfo policyInfo = new WLSPolicyInfo(this.m_porlicySrv.GetPolicy(i_endPoint));
-				return policyInfo;
+				return new WLSPolicyInfo(this.m_porlicySrv.GetPolicy(i_endPoint));
 			}
 			catch (System.Net.WebException exc)
 			{
