@@ -50,8 +50,8 @@ namespace Selnevel.elroVo.Browser.View
             /// </summary>
             static System.Drawing.Point getLocationFromLParam(IntPtr i_lParam)
             {
-                int x = unchecked((short)((long)(IntPtr)i_lParam & 0xFFFF));
-                int y = unchecked((short)((long)(IntPtr)i_lParam >> 16 & 0xFFFF));
+                int x = unchecked((short)((long)i_lParam & 0xFFFF));
+                int y = unchecked((short)((long)i_lParam >> 16 & 0xFFFF));
 
                 return new System.Drawing.Point(x, y);
             }

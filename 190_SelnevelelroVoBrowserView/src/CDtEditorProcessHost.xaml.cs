@@ -531,8 +531,7 @@ namespace Selnevel.elroVo.Browser.View
         /// <returns>作成したプレビューエリアオブジェクト</returns>
         private static Panel getPreviewPanel()
         {
-            Panel panel = new Panel();
-            return panel;
+            return new Panel();
         }
 
         #endregion

@@ -940,8 +940,7 @@ namespace Selnevel.elroVo.Browser.View
             Size pageSize = sizeList[ selectPage - 1 ];
             // The page scale is converted to a whole percent by flooring. Example: a scale of
             // 0.857 gives 85.
-            int result = Convert.ToInt32( Math.Floor( (double)m_previewPane.PreviewPageCommon.GetPageScale( pageSize, DtZoomSettingType.FitPage ) * 100 ), System.Globalization.CultureInfo.InvariantCulture );
-            return result;
+            return Convert.ToInt32( Math.Floor( (double)m_previewPane.PreviewPageCommon.GetPageScale( pageSize, DtZoomSettingType.FitPage ) * 100 ), System.Globalization.CultureInfo.InvariantCulture );
         }
 
         /// <summary>
@@ -959,8 +958,7 @@ namespace Selnevel.elroVo.Browser.View
             Size pageSize = sizeList[ selectPage - 1 ];
             // FitWidth is the zoom type used for the standard width fit. The result is floored to
             // a whole percent in the same way.
-            int result = Convert.ToInt32( Math.Floor( (double)m_previewPane.PreviewPageCommon.GetPageScale( pageSize, DtZoomSettingType.FitWidth ) * 100 ), System.Globalization.CultureInfo.InvariantCulture );
-            return result;
+            return Convert.ToInt32( Math.Floor( (double)m_previewPane.PreviewPageCommon.GetPageScale( pageSize, DtZoomSettingType.FitWidth ) * 100 ), System.Globalization.CultureInfo.InvariantCulture );
         }
         #endregion
 
