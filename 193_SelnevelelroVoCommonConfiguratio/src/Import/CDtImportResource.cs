@@ -56,8 +56,7 @@ namespace Selnevel.elroVo.Common.Configuration.Import
             {
                 // Recomputed on each get, with the same format as the constructor.
                 CIwProductInfo appVersion = CIwAppEnvironment.GetProductInfo();
-                string appName = string.Format(CultureInfo.CurrentCulture, this.Resources["GL_SIE_0001_0001"].ToString(), appVersion.MajorVersion, appVersion.MinorVersion, appVersion.Revision);
-                return appName;
+                return string.Format(CultureInfo.CurrentCulture, this.Resources["GL_SIE_0001_0001"].ToString(), appVersion.MajorVersion, appVersion.MinorVersion, appVersion.Revision);
             }
         }
 
