@@ -2066,7 +2066,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                     if (textBox != null)
                     {
                         // Limits the size box to three undo steps.
-                        textBox.UndoLimit = 3;
+                        textBox.UndoLimit = LE_Defines.FONTSIZE_TEXTBOX_UNDO_LIMIT;
                     }
                 }
             }
