@@ -241,7 +241,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.CustomControl
                 // The box is four units narrower than the arranged slot, clamped at zero because
                 // Width and MaxWidth reject negative values. Example: finalSize.Width 200 gives
                 // 196, and 3 gives 0.
-                double width = finalSize.Width - 4;
+                double width = finalSize.Width - EDITBOX_HORIZONTAL_OFFSET;
                 if (width < 0.0)
                 {
                     width = 0.0;
