@@ -759,7 +759,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.Stamp
                 if (this.SettingsData.AngleType.SelectedItem == DtStampAngleType.RightUp)
                 {
                     // 左に９０度にした場合
-                    this.SettingsData.AngleValue = (int)0;
+                    this.SettingsData.AngleValue = 0;
 
                     // グリッド上の回転角コントロールを使用不可
                     this.DegreenumericUpDownCtrl.IsEnabled = false;
@@ -768,7 +768,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.Stamp
                 else if (this.SettingsData.AngleType.SelectedItem == DtStampAngleType.RightDown)
                 {
                     // 右に９０度にした場合
-                    this.SettingsData.AngleValue = (int)0;
+                    this.SettingsData.AngleValue = 0;
 
                     // グリッド上の回転角コントロールを使用不可
                     this.DegreenumericUpDownCtrl.IsEnabled = false;
@@ -2180,8 +2180,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.Stamp
             // The error code's numeric value becomes the number in the warning code text.
             var errCode = Convert.ToInt32(i_errorCode, CultureInfo.InvariantCulture);
             // The warning code text comes from the message box helper, using the "BND" prefix.
-            var warningMessage = CDtMessageBox.FormatWarningCode("BND", errCode);
-            return warningMessage;
+            return CDtMessageBox.FormatWarningCode("BND", errCode);
         }
         #endregion
 

@@ -2849,7 +2849,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
                 // load or at the last apply. YES continues and NO stops the apply; any other
                 // answer leaves the result true. When IsFunctionable is false after the box
                 // closes, the apply stops whatever the answer.
-                if ((DtColorMode)m_documentColorMode == DtColorMode.Color)
+                if (m_documentColorMode == DtColorMode.Color)
                 {
                     var messageResult = CDtMessageBox.ShowMessageBox(getTopWindowHandle(), "MG_BND_0130", string.Empty);
                     if (IsFunctionable)

@@ -431,8 +431,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Utility
         public override string ToString()
         {
             // 処理なし
-            string result = base.ToString();
-            return result;
+            return base.ToString();
         }
 
         #endregion

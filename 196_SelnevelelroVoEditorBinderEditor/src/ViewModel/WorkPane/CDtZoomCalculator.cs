@@ -498,7 +498,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
 
             // The cap is applied before rounding, so in the round-down mode the result stays at or
             // below it.
-            return round(Math.Min(maxZoom, (double)i_zoom), i_isLessThanOrEqual);
+            return round(Math.Min(maxZoom, i_zoom), i_isLessThanOrEqual);
         }
 
         /// <summary>
