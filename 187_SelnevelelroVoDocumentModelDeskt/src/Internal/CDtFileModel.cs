@@ -4679,7 +4679,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
 
 				if (IsBinderFileCreated)
 				{
-					quality = (int)m_binderAccessor.GetPrintQuality();
+					quality = m_binderAccessor.GetPrintQuality();
 				}
 			}
 			finally
