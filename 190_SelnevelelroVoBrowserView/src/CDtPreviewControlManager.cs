@@ -180,7 +180,7 @@ namespace Selnevel.elroVo.Browser.View
                 // JIRA.13574 Archive display delay
                 m_previewPane.PreviewInfo.BindPriority = DispatcherPriority.Background;
 
-                m_previewPane.ControlData.RequestZoomType = (DtZoomSettingType)i_args.ZoomType;
+                m_previewPane.ControlData.RequestZoomType = i_args.ZoomType;
                 m_previewPane.ControlData.RequestZoom = i_args.Zoom;
                 // #5128 Retain zoom settings
                 if (m_previewPane.WindowKind == DtPreviewWindow.MainWindow)
@@ -646,7 +646,7 @@ namespace Selnevel.elroVo.Browser.View
                 if (m_previewPane.PreviewInfo.Exists == true)
                 {
                     // #5128 Retain Zoom setting
-                    m_previewPane.PreviewInfo.ZoomType = (DtZoomSettingType)i_args.ZoomType;
+                    m_previewPane.PreviewInfo.ZoomType = i_args.ZoomType;
                     m_previewPane.PreviewInfo.Zoom = i_args.Zoom;
                     m_previewPane.ControlData.RequestZoom = 0;
                 }

@@ -940,7 +940,7 @@ namespace Selnevel.elroVo.Browser.View
             Size pageSize = sizeList[ selectPage - 1 ];
             // The page scale is converted to a whole percent by flooring. Example: a scale of
             // 0.857 gives 85.
-            return Convert.ToInt32( Math.Floor( (double)m_previewPane.PreviewPageCommon.GetPageScale( pageSize, DtZoomSettingType.FitPage ) * 100 ), System.Globalization.CultureInfo.InvariantCulture );
+            return Convert.ToInt32( Math.Floor( m_previewPane.PreviewPageCommon.GetPageScale( pageSize, DtZoomSettingType.FitPage ) * 100 ), System.Globalization.CultureInfo.InvariantCulture );
         }
 
         /// <summary>
@@ -958,7 +958,7 @@ namespace Selnevel.elroVo.Browser.View
             Size pageSize = sizeList[ selectPage - 1 ];
             // FitWidth is the zoom type used for the standard width fit. The result is floored to
             // a whole percent in the same way.
-            return Convert.ToInt32( Math.Floor( (double)m_previewPane.PreviewPageCommon.GetPageScale( pageSize, DtZoomSettingType.FitWidth ) * 100 ), System.Globalization.CultureInfo.InvariantCulture );
+            return Convert.ToInt32( Math.Floor( m_previewPane.PreviewPageCommon.GetPageScale( pageSize, DtZoomSettingType.FitWidth ) * 100 ), System.Globalization.CultureInfo.InvariantCulture );
         }
         #endregion
 
