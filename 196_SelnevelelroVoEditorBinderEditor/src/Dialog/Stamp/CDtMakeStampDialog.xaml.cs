@@ -1552,12 +1552,12 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.Stamp
                 // setTextStamp/setImageStamp runs last decides what they hold.
                 this.SettingsData.StampName.Text = i_stamp.Name;                    //スタンプ名
                 this.SettingsData.StampText.Text = i_stamp.Text;                    //文字列
-                this.SettingsData.PositionXValue = (double)i_stamp.PositionX;       //挿入位置X方向
-                this.SettingsData.PositionYValue = (double)i_stamp.PositionY;       //挿入位置Y方向
-                this.SettingsData.PositionXTextValue = (double)i_stamp.PositionX;   //挿入位置X方向
-                this.SettingsData.PositionYTextValue = (double)i_stamp.PositionY;   //挿入位置Y方向
+                this.SettingsData.PositionXValue = i_stamp.PositionX;       //挿入位置X方向
+                this.SettingsData.PositionYValue = i_stamp.PositionY;       //挿入位置Y方向
+                this.SettingsData.PositionXTextValue = i_stamp.PositionX;   //挿入位置X方向
+                this.SettingsData.PositionYTextValue = i_stamp.PositionY;   //挿入位置Y方向
                 // Stored as an integer percentage.
-                this.SettingsData.TransparencyTextValue = (int)i_stamp.Transparent;     //表示透過度
+                this.SettingsData.TransparencyTextValue = i_stamp.Transparent;     //表示透過度
                 // Derives opacity so that the preview fades match the stored transparency.
                 this.SettingsData.OpacityValue = toOpacity(i_stamp.Transparent);        //表示透過度
 
@@ -1614,11 +1614,11 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.Stamp
                 // also stored separately for later type switches.
                 this.SettingsData.StampName.Text = i_stamp.Name;                   //スタンプ名
                 this.SettingsData.FileName.Text = i_stamp.ImageFile;               //ファイル名
-                this.SettingsData.PositionXValue = (double)i_stamp.PositionX;             //挿入位置X方向
-                this.SettingsData.PositionYValue = (double)i_stamp.PositionY;             //挿入位置Y方向
-                this.SettingsData.PositionXImageValue = (double)i_stamp.PositionX;           //挿入位置X方向
-                this.SettingsData.PositionYImageValue = (double)i_stamp.PositionY;             //挿入位置Y方向
-                this.SettingsData.TransparencyImageValue = (int)i_stamp.Transparent;           //表示透過度
+                this.SettingsData.PositionXValue = i_stamp.PositionX;             //挿入位置X方向
+                this.SettingsData.PositionYValue = i_stamp.PositionY;             //挿入位置Y方向
+                this.SettingsData.PositionXImageValue = i_stamp.PositionX;           //挿入位置X方向
+                this.SettingsData.PositionYImageValue = i_stamp.PositionY;             //挿入位置Y方向
+                this.SettingsData.TransparencyImageValue = i_stamp.Transparent;           //表示透過度
                 // Derives opacity from the image stamp's transparency.
                 this.SettingsData.OpacityValue = toOpacity(i_stamp.Transparent);               //表示透過度
                 // The scaling choice decides whether the zoom box is editable in the constructor.
