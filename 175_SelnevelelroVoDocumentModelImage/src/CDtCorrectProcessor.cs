@@ -520,14 +520,14 @@ namespace Selnevel.elroVo.DocumentModel.ImageEdit
             ticketData.ManualRotation = io_detectionData.Slant.Angle;
             CDtJobTicketCreator.CreateJobTicket(ticketData, ticketXmlFilePath);
 
-            CDtCorrectImageData output1 = executeSwatImageRemoveFrame(ticketXmlFilePath, i_inputImage, io_detectionData, i_inputBitmapInformation);
+            CDtCorrectImageData frameRemovedImage = executeSwatImageRemoveFrame(ticketXmlFilePath, i_inputImage, io_detectionData, i_inputBitmapInformation);
             if(i_executeData.TargetCorrect.HasFlag(DtCorrectMethod.Skew) ||
                 i_executeData.TargetCorrect.HasFlag(DtCorrectMethod.Orientation))
             {
 
                 // Skew and orientation are detected again on the frame-cut output, not on the
                 // original page.
-                var detectionData = rotateDetection(i_executeData, output1);
+                var detectionData = rotateDetection(i_executeData, frameRemovedImage);
 
                 detectionData.IsExecutedDespeckle = io_detectionData.IsExecutedDespeckle;
                 detectionData.Slant = io_detectionData.Slant;
@@ -537,11 +537,11 @@ namespace Selnevel.elroVo.DocumentModel.ImageEdit
                 // 358, and a skew of -1.5 with orientation 270 gives 268.5. This path does not use
                 // CalculateRotation.
                 detectionData.CalculatedRotate = (detectionData.Skew + detectionData.Orientation + 360) % 360;
-                result = manualCorrect(i_executeData, output1, detectionData);
+                result = manualCorrect(i_executeData, frameRemovedImage, detectionData);
             }
             else
             {
-                result = notifyCorrectResult(i_executeData, output1, io_detectionData);
+                result = notifyCorrectResult(i_executeData, frameRemovedImage, io_detectionData);
             }
 
             return result;
@@ -594,10 +594,10 @@ namespace Selnevel.elroVo.DocumentModel.ImageEdit
             ticketData.ManualRotation = io_detectionData.CalculatedRotate;
             CDtJobTicketCreator.CreateJobTicket(ticketData, ticketXmlFilePath);
 
-            CDtCorrectImageData output1 = executeSwatImageCorrect(i_executeData, ticketXmlFilePath, i_inputImage);
+            CDtCorrectImageData correctedImage = executeSwatImageCorrect(i_executeData, ticketXmlFilePath, i_inputImage);
             CancelToken.ThrowIfCancellationRequested();
 
-            return notifyCorrectResult(i_executeData, output1, io_detectionData);
+            return notifyCorrectResult(i_executeData, correctedImage, io_detectionData);
         }
 
         private CDtCorrectResultData autoCorrect(CDtCorrectInformationData i_executeData, CDtCorrectImageData i_inputImage)
