@@ -408,9 +408,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.UI
                     {
                         // Probes whether the new file's memo can be opened. If it cannot,
                         // confirmation is skipped and the memo is not reopened below.
-                        var params1 = new CDtMemoArgs(i_newSeletedItems[0], DtMemoUpdateType.DrawData, isIgnoreComfirm);
-                        params1.IsNecessaryCompetitionCheck = false;
-                        isIgnoreComfirm = !CanExecute(DtCommandId.MemoOpenForCheck, params1);
+                        var memoArgs = new CDtMemoArgs(i_newSeletedItems[0], DtMemoUpdateType.DrawData, isIgnoreComfirm);
+                        memoArgs.IsNecessaryCompetitionCheck = false;
+                        isIgnoreComfirm = !CanExecute(DtCommandId.MemoOpenForCheck, memoArgs);
                     }
                   }
                   else
