@@ -687,21 +687,21 @@ namespace Selnevel.elroVo.Browser.Output.Printer
             CDtResultData resultData = m_logicVM.OutputBarManager.IconHelper.RunGetSelectedItemWorkerSync(i_printItems);
             if (null != resultData && resultData.Result == DtResultType.Success)
             {
-                var items1 = resultData.DetailData as object[];
-                if (null != items1)
+                var detailData = resultData.DetailData as object[];
+                if (null != detailData)
                 {
                     // DetailData comes in one of two shapes: three elements (folder path, import
                     // items, view items) or one element (view items only). Any other shape leaves
                     // all three values at their defaults.
-                    if (items1.Length == 3)
+                    if (detailData.Length == 3)
                     {
-                        selectedFolderPath = items1[0] as string;
-                        items = items1[1] as IList<CDtItem>;
-                        targetItems = items1[2] as IList<IDtViewItemInfo>;
+                        selectedFolderPath = detailData[0] as string;
+                        items = detailData[1] as IList<CDtItem>;
+                        targetItems = detailData[2] as IList<IDtViewItemInfo>;
                     }
-                    else if (items1.Length == 1)
+                    else if (detailData.Length == 1)
                     {
-                        targetItems = items1[0] as IList<IDtViewItemInfo>;
+                        targetItems = detailData[0] as IList<IDtViewItemInfo>;
                     }
                 }
             }
