@@ -1541,14 +1541,14 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal
 								DrawingContext drawingContext = backDrawingVisual.RenderOpen();
 
 								//可変文章の枠がはみ出ないようにクリップをかける
-								Rect rect2 = new Rect(0, 0, imageWidth, imageHeight);
-								RectangleGeometry rect3 = new RectangleGeometry(rect2);
-								drawingContext.PushClip(rect3);
+								Rect imageRect = new Rect(0, 0, imageWidth, imageHeight);
+								RectangleGeometry clipGeometry = new RectangleGeometry(imageRect);
+								drawingContext.PushClip(clipGeometry);
 
 								// Drawing order matters: the page goes first and the variable text
 								// on top.
-								drawingContext.DrawImage(retPageImage, rect2);
-								drawingContext.DrawImage(variableImage, rect2);
+								drawingContext.DrawImage(retPageImage, imageRect);
+								drawingContext.DrawImage(variableImage, imageRect);
 
 								drawingContext.Pop();
 
