@@ -286,17 +286,17 @@ namespace Selnevel.elroVo.Browser.View
             var ownerWindow = Window.GetWindow(lv);
             var isWindowActive = ownerWindow != null && ownerWindow.IsActive;
 
-            var lv2 = lv as CDtCommonListView;
+            var commonListView = lv as CDtCommonListView;
 
             var new_list = e.NewValue as Collection<IDtViewItemInfo>;
             if (new_list == null || new_list.Count == 0)
             {
-                if (lv2 != null)
+                if (commonListView != null)
                 {
-                    lv2.UnselectAll();
+                    commonListView.UnselectAll();
                     if (isWindowActive)
                     {
-                        lv2.Focus();
+                        commonListView.Focus();
                     }
                 }
                 return;
@@ -308,7 +308,7 @@ namespace Selnevel.elroVo.Browser.View
                 lsfocus.Add(item);
             }
 
-            if (lv2 != null && new_list != null)
+            if (commonListView != null && new_list != null)
             {
                 try
                 {
@@ -316,28 +316,28 @@ namespace Selnevel.elroVo.Browser.View
                     // each fire the command. Because the finally block always adds the handler
                     // back, the list reports selection changes from then on, even if it was never
                     // subscribed.
-                    lv2.SelectionChanged -= new SelectionChangedEventHandler(SelectorSelectionChanged);
+                    commonListView.SelectionChanged -= new SelectionChangedEventHandler(SelectorSelectionChanged);
 
                     // Captured before UnselectAll; it becomes RemovedItems.
-                    var oldItems = new System.Collections.ArrayList(lv2.SelectedItems);
-                    lv2.UnselectAll();
+                    var oldItems = new System.Collections.ArrayList(commonListView.SelectedItems);
+                    commonListView.UnselectAll();
                     if (new_list.Count > 0)
                     {
                         // The anchor starts at the first item, so a later Shift-click extends the
                         // range from it.
-                        CDtCommonListUtility.SetAnchorIndex(lv2, new_list[0]);
+                        CDtCommonListUtility.SetAnchorIndex(commonListView, new_list[0]);
                     }
-                    setFocusListViewItem(lv2, lsfocus, isWindowActive);
+                    setFocusListViewItem(commonListView, lsfocus, isWindowActive);
 
                     // Setting Source on fresh args also sets OriginalSource, which
                     // SelectorSelectionChanged requires to be the ListView.
                     var arg = new SelectionChangedEventArgs(Selector.SelectionChangedEvent, oldItems, lsfocus as System.Collections.IList);
-                    arg.Source = lv2;
-                    SelectorSelectionChanged(lv2, arg);
+                    arg.Source = commonListView;
+                    SelectorSelectionChanged(commonListView, arg);
                 }
                 finally
                 {
-                    lv2.SelectionChanged += new SelectionChangedEventHandler(SelectorSelectionChanged);
+                    commonListView.SelectionChanged += new SelectionChangedEventHandler(SelectorSelectionChanged);
                 }
             }
         }
