@@ -2573,25 +2573,25 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                 }
                 else
                 {
-                    CDtPrintPageViewModel printPageViewModel2 = base.GetPrintPageContainingHitArea(i_targetPoint);
-                    if (printPageViewModel2 != null)
+                    CDtPrintPageViewModel hitAreaPrintPageViewModel = base.GetPrintPageContainingHitArea(i_targetPoint);
+                    if (hitAreaPrintPageViewModel != null)
                     {
-                        bool isReverseSequence2 = false;
+                        bool isReverseSequence = false;
                         // Outside the image but within a print page area, the reverse search is
                         // used when the point is not in the before part of the area. For an empty
                         // print page it is used when IsNormalSideTypeWithin is true.
-                        if (0 < printPageViewModel2.Pages.Count)
+                        if (0 < hitAreaPrintPageViewModel.Pages.Count)
                         {
-                            if (!base.IsPositionBeforeWithinPrintPageArea(printPageViewModel2, i_targetPoint))
+                            if (!base.IsPositionBeforeWithinPrintPageArea(hitAreaPrintPageViewModel, i_targetPoint))
                             {
-                                isReverseSequence2 = true;
+                                isReverseSequence = true;
                             }
                         }
-                        else if (printPageViewModel2.IsNormalSideTypeWithin())
+                        else if (hitAreaPrintPageViewModel.IsNormalSideTypeWithin())
                         {
-                            isReverseSequence2 = true;
+                            isReverseSequence = true;
                         }
-                        data = this.createDropTargetData(printPageViewModel2.ImageNo - 1, isReverseSequence2, false);
+                        data = this.createDropTargetData(hitAreaPrintPageViewModel.ImageNo - 1, isReverseSequence, false);
                     }
                 }
             }
@@ -2639,15 +2639,15 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                         // ImageNo 5 found in reverse retries from index 5; found forward, it
                         // retries from index 4.
                         int imageNoMinus1 = documentPageViewModel.ImageNo - 1;
-                        int num = imageNoMinus1;
+                        int retryStartIndex = imageNoMinus1;
                         if (changedReverseSequenceWhenCollectPage)
                         {
-                            num = imageNoMinus1 + 1;
+                            retryStartIndex = imageNoMinus1 + 1;
                         }
                         // The retry searches forward with the last argument true. If that finds
                         // nothing, it searches in reverse from the contents page's own print page.
                         changedReverseSequenceWhenCollectPage = false;
-                        documentPageViewModel = base.GetFirstManuscriptPage(num, changedReverseSequenceWhenCollectPage, true);
+                        documentPageViewModel = base.GetFirstManuscriptPage(retryStartIndex, changedReverseSequenceWhenCollectPage, true);
                         if (documentPageViewModel == null)
                         {
                             changedReverseSequenceWhenCollectPage = !changedReverseSequenceWhenCollectPage;
@@ -2906,10 +2906,10 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                         i_itemsControl.SetFocusToManuscriptPage(imageNoMinus, pageIndexInPrintPage);
                     }
                 }
-                CDtPageViewModel pageViewModel2 = CDtWorkPaneAssistant.PredictFocus(i_direction, PrivateRows);
-                if (pageViewModel2 != null)
+                CDtPageViewModel predictedPageViewModel = CDtWorkPaneAssistant.PredictFocus(i_direction, PrivateRows);
+                if (predictedPageViewModel != null)
                 {
-                    moveFocus(i_itemsControl, pageViewModel2);
+                    moveFocus(i_itemsControl, predictedPageViewModel);
                 }
             }
             finally
