@@ -3250,8 +3250,8 @@ namespace Selnevel.elroVo.Binder.Prepress
 
                         if (isNon == false)
                         {
-                            CDtChapter chapterName1 = m_document.GetChapter(i_headerFooterPageData.DocumentPagePosition.ChapterIndex) as CDtChapter;
-                            chapterName = chapterName1.Name;
+                            CDtChapter pageChapter = m_document.GetChapter(i_headerFooterPageData.DocumentPagePosition.ChapterIndex) as CDtChapter;
+                            chapterName = pageChapter.Name;
                             chapterPage = toNumberFormat(i_headerFooterPageData.PageNumberInChapter, i_position.NumberSettings.ChapterPageNumberFormat);
                             page = string.Format(CultureInfo.CurrentCulture, "{0} - {1}", chapterName, chapterPage);
                         }

@@ -3521,30 +3521,30 @@ namespace Selnevel.elroVo.Binder.Prepress
 							// Pages whose priority is the enum's zero value are skipped.
 							if( 0 != layoutedPage.ColorSetteingsPriority )
 							{
-								CDtLayoutedPage layoutedPage2 = analyzer.SearchBookletPairLayoutedPage( index );
-								if ( (int)layoutedPage.ColorSetteingsPriority > (int)layoutedPage2.ColorSetteingsPriority )
+								CDtLayoutedPage pairLayoutedPage = analyzer.SearchBookletPairLayoutedPage( index );
+								if ( (int)layoutedPage.ColorSetteingsPriority > (int)pairLayoutedPage.ColorSetteingsPriority )
 								{
 									DtColorMode? colorMode = new DtColorMode?( layoutedPage.ColorMode );
-									layoutedPage2.SetLayoutColorMode( colorMode, layoutedPage.ColorSetteingsPriority );
+									pairLayoutedPage.SetLayoutColorMode( colorMode, layoutedPage.ColorSetteingsPriority );
 								}
-								else if( (int)layoutedPage2.ColorSetteingsPriority > (int)layoutedPage.ColorSetteingsPriority )
+								else if( (int)pairLayoutedPage.ColorSetteingsPriority > (int)layoutedPage.ColorSetteingsPriority )
 								{
-									DtColorMode? colorMode = new DtColorMode?( layoutedPage2.ColorMode );
+									DtColorMode? colorMode = new DtColorMode?( pairLayoutedPage.ColorMode );
 									layoutedPage.SetLayoutColorMode( colorMode, layoutedPage.ColorSetteingsPriority );
 								}
 								else
 								{
-									if( layoutedPage.ColorMode != layoutedPage2.ColorMode )
+									if( layoutedPage.ColorMode != pairLayoutedPage.ColorMode )
 									{
 										if( layoutedPage.ColorMode == DtColorMode.Monochrome )
 										{
 											DtColorMode? colorMode = new DtColorMode?( layoutedPage.ColorMode );
-											layoutedPage2.SetLayoutColorMode( colorMode, layoutedPage.ColorSetteingsPriority );
+											pairLayoutedPage.SetLayoutColorMode( colorMode, layoutedPage.ColorSetteingsPriority );
 										}
 										else
 										{
-											DtColorMode? colorMode = new DtColorMode?( layoutedPage2.ColorMode );
-											layoutedPage.SetLayoutColorMode( colorMode, layoutedPage2.ColorSetteingsPriority );
+											DtColorMode? colorMode = new DtColorMode?( pairLayoutedPage.ColorMode );
+											layoutedPage.SetLayoutColorMode( colorMode, pairLayoutedPage.ColorSetteingsPriority );
 										}
 									}
 								}
