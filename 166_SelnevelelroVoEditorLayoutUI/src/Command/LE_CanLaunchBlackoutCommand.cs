@@ -47,8 +47,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.Command
             }
             catch (Exception exc)
             {
-                var wExc = new LE_Exception(CLASS_ID, (int)Method_ID.CanLaunchBlackOut, exc, C.DlgMessageBoxButtonExceptionOccurrence);
-                throw wExc;
+                throw new LE_Exception(CLASS_ID, (int)Method_ID.CanLaunchBlackOut, exc, C.DlgMessageBoxButtonExceptionOccurrence);
             }
         }
 

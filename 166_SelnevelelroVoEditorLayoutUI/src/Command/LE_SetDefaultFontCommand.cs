@@ -46,8 +46,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.Command
             }
             catch (Exception exc)
             {
-                LE_Exception exLE = new LE_Exception(CLASS_ID, (int)Method_ID.LE_SetDefaultFontCommand, exc, Editor.Integrate.Common.CDtCommonDefines.DlgMessageBoxButtonExceptionOccurrence);
-                throw exLE;
+                throw new LE_Exception(CLASS_ID, (int)Method_ID.LE_SetDefaultFontCommand, exc, Editor.Integrate.Common.CDtCommonDefines.DlgMessageBoxButtonExceptionOccurrence);
             }
         }
         #endregion
