@@ -199,8 +199,7 @@ namespace Selnevel.elroVo.Common.EditorSystemSettingsPlugin.Properties
                 if (properties == null)
                 {
                     const string paraName = "properties";
-                    ArgumentNullException exc = new ArgumentNullException(paraName);
-                    throw exc;
+                    throw new ArgumentNullException(paraName);
                 }
 
                 // 初期値をセット

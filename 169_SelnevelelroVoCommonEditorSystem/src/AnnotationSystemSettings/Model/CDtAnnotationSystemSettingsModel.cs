@@ -202,8 +202,7 @@ namespace Selnevel.elroVo.Common.EditorSystemSettingsPlugin.AnnotationSystemSett
             if (i_settingsDictionary == null)
             {
                 string paramName = "i_settingsDictionary";
-                ArgumentNullException exception = new ArgumentNullException(paramName);
-                throw exception;
+                throw new ArgumentNullException(paramName);
             }
 
             // The same dictionary already holds these contents.
