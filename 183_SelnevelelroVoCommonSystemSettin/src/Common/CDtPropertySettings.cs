@@ -78,8 +78,7 @@ namespace Selnevel.elroVo.Common.SystemSettings.Common
                 }
                 if (i_versionInfo == null)
                 {
-                    ArgumentNullException ex = new ArgumentNullException("i_versionInfo");
-                    throw ex;
+                    throw new ArgumentNullException("i_versionInfo");
                 }
 
                 // The mutex is named, so it is shared across processes. Writers here and in
@@ -231,8 +230,7 @@ namespace Selnevel.elroVo.Common.SystemSettings.Common
                 }
                 if (i_versionInfo == null)
                 {
-                    ArgumentNullException ex = new ArgumentNullException("i_versionInfo");
-                    throw ex;
+                    throw new ArgumentNullException("i_versionInfo");
                 }
 
                 using (Mutex mutex = new Mutex(false, SET_PROPERTY_VALUES_MUTEX_NAME))
@@ -673,8 +671,7 @@ namespace Selnevel.elroVo.Common.SystemSettings.Common
 
                 if (String.IsNullOrEmpty(i_xmlPath))
                 {
-                    ArgumentException ex = new ArgumentException("Param is Null or Empty", "i_xmlPath");
-                    throw ex;
+                    throw new ArgumentException("Param is Null or Empty", "i_xmlPath");
                 }
 
                 XmlDocument xmlDocument = new XmlDocument();
@@ -786,8 +783,7 @@ namespace Selnevel.elroVo.Common.SystemSettings.Common
 
 				if (io_xmlTextReader == null)
 				{
-					ArgumentNullException ex = new ArgumentNullException("io_xmlTextReader");
-					throw ex;
+					throw new ArgumentNullException("io_xmlTextReader");
 				}
 
 				// Read runs before the flag is tested, so after a match the reader stops on the
