@@ -363,7 +363,7 @@ namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.Common
         /// </summary>
         public static int ResolutionOfPrintingAsImage {
             get {
-                int value = 400;
+                int value = CDtGeneralDef.DEFAULT_RESOLUTION_OF_PRINTING_AS_IMAGE;
                 // The seed is passed as text because the setting is stored as a string. It stays
                 // "400" when nothing is stored.
                 string defaultResolution = value.ToString(CultureInfo.InvariantCulture);
@@ -777,7 +777,7 @@ namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.Common
                 result = false;
             }
             else if("ResolutionOfPrintingAsImage" == i_tagInquiry) {
-                result = 400;
+                result = CDtGeneralDef.DEFAULT_RESOLUTION_OF_PRINTING_AS_IMAGE;
             }
             return result;
         }
