@@ -486,8 +486,8 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.Dialog
             // The limits are set on the shared LengthUnitUtility before MinValue, MaxValue,
             // Increment and DecimalPlace are read below. Both offset fields therefore get the same
             // range in the current display unit.
-            LengthUnitUtility.SetMinValue(-300.0f, -12.0f);
-            LengthUnitUtility.SetMaxValue(300.0f, 12.0f);
+            LengthUnitUtility.SetMinValue(CDtDefines.ARRANGE_OFFSET_MM_MIN_VALUE, CDtDefines.ARRANGE_OFFSET_INCH_MIN_VALUE);
+            LengthUnitUtility.SetMaxValue(CDtDefines.ARRANGE_OFFSET_MM_MAX_VALUE, CDtDefines.ARRANGE_OFFSET_INCH_MAX_VALUE);
 
             // A zero offset in points is converted to the current display unit for the starting
             // value.

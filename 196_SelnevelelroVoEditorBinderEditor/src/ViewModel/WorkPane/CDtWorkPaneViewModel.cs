@@ -1671,11 +1671,11 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                     // zoom by one step of 0.1 through AddZoom.
                     if (0 < mousewheelargs.Delta)
                     {
-                        BinderStatusViewModel.Zoom = CDtWorkPaneHelper.AddZoom(BinderStatusViewModel.Zoom, 0.1);
+                        BinderStatusViewModel.Zoom = CDtWorkPaneHelper.AddZoom(BinderStatusViewModel.Zoom, CDtWorkPaneDefines.MOUSE_WHEEL_CHANGE_ZOOM);
                     }
                     else
                     {
-                        BinderStatusViewModel.Zoom = CDtWorkPaneHelper.AddZoom(BinderStatusViewModel.Zoom, -0.1);
+                        BinderStatusViewModel.Zoom = CDtWorkPaneHelper.AddZoom(BinderStatusViewModel.Zoom, -CDtWorkPaneDefines.MOUSE_WHEEL_CHANGE_ZOOM);
                     }
                     itemsControl.SetKeyboardFocus();
                     // Marking the preview event handled keeps the bubbling MouseWheel from its
@@ -2812,11 +2812,11 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                             }
                             if (isMarkOnLeft)
                             {
-                                markX = previewImageRect.Left - 10.0;
+                                markX = previewImageRect.Left - CDtWorkPaneDefines.INSERT_LINE_OFFSET_OUTSIDE_PREVIEW_IMAGE;
                             }
                             else
                             {
-                                markX = previewImageRect.Right + 10.0;
+                                markX = previewImageRect.Right + CDtWorkPaneDefines.INSERT_LINE_OFFSET_OUTSIDE_PREVIEW_IMAGE;
                             }
                         }
                         // The mark is kept at least 3 inside the wider of viewport and extent.

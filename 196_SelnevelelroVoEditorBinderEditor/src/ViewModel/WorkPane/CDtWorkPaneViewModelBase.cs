@@ -2822,7 +2822,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                     // Thresholds from 0 up to but not including 2048 are used as set. Anything
                     // else, such as 3000 or -1, falls back to the default threshold. The current
                     // memory use is recorded once, when the cache manager is created.
-                    if (0 <= this.BinderStatusViewModel.SettingsManager.PreviewCacheThreshold && this.BinderStatusViewModel.SettingsManager.PreviewCacheThreshold < 2048d)
+                    if (0 <= this.BinderStatusViewModel.SettingsManager.PreviewCacheThreshold && this.BinderStatusViewModel.SettingsManager.PreviewCacheThreshold < CDtWorkPaneDefines.MaxPreviewCacheThreshold)
                     {
                         this.m_workPaneHelper.SetCacheThreshold(this.BinderStatusViewModel.SettingsManager.PreviewCacheThreshold);
                     }
