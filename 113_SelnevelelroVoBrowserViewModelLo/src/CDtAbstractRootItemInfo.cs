@@ -944,13 +944,13 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 			IList<CDtHistoryInfo> list = m_protocolHandlerHelper.GetVersions(this, i_item);
 			if (list != null)
 			{
-				IList<CDtHistoryInfo> list2 = new List<CDtHistoryInfo>();
-				list2.Add(list[0]);
-				for (int num = list.Count - 1; num > 0; num--)
+				IList<CDtHistoryInfo> reorderedList = new List<CDtHistoryInfo>();
+				reorderedList.Add(list[0]);
+				for (int index = list.Count - 1; index > 0; index--)
 				{
-					list2.Add(list[num]);
+					reorderedList.Add(list[index]);
 				}
-				return list2;
+				return reorderedList;
 			}
 			return list;
 		}
@@ -1622,13 +1622,13 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 				try
 				{
 					CDtDefines.Logger.LogFunctionStart(GetType().Name + "." + CIwLogger.GetMethodName("connectExecute"));
-					bool flag = false;
+					bool isHostIDToBeSet = false;
 					// The host ID is stored only after a successful connect, and only when the
 					// library has no host ID yet, a logic view model was passed, and the name is
 					// not a fax library name.
 					if (m_libraryData != null && string.IsNullOrEmpty(m_libraryData.HostID) && i_logicViewModel != null && !CDtBrowserCheckUtility.IsFaxLibraryName(FileLeafName))
 					{
-						flag = true;
+						isHostIDToBeSet = true;
 					}
 					Window ownerWindow;
 					if (i_ownerWindowInfo != null)
@@ -1641,14 +1641,14 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 					}
 					try
 					{
-						bool flag2;
+						bool isConnected;
 						if (i_isConnectOtherUser)
 						{
 							CDtDefines.Logger.LogComment(CDtLogLevel.Error, "IDtConnectionManager:ConnectAs at {0}", new object[1]
 							{
 								GetType().Name + "." + CIwLogger.GetMethodName("connectExecute")
 							});
-							flag2 = ConnectionManager.ConnectAs(ownerWindow);
+							isConnected = ConnectionManager.ConnectAs(ownerWindow);
 						}
 						else
 						{
@@ -1658,9 +1658,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 							});
 							// The field is used directly when it is set, so the getter's creation
 							// path and its error swallowing are not involved.
-							flag2 = ((m_connectionManager != null) ? m_connectionManager.Connect(ownerWindow) : ConnectionManager.Connect(ownerWindow));
+							isConnected = ((m_connectionManager != null) ? m_connectionManager.Connect(ownerWindow) : ConnectionManager.Connect(ownerWindow));
 						}
-						if (!flag2)
+						if (!isConnected)
 						{
 							cDtResultData.Result = DtResultType.Cancel;
 						}
@@ -1672,7 +1672,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 							m_isPluginNotFoundAtConnectionManagerCreate = false;
 							m_isPluginNotFoundAtProtocolHandlerCreate = false;
 							m_plugInNotFountExceptionRetrunCode = 0;
-							if (flag)
+							if (isHostIDToBeSet)
 							{
 								CDtLibraryManager.GetInstance().SetLibraryHostID(m_libraryData);
 							}

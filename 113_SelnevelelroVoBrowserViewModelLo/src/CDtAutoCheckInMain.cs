@@ -80,9 +80,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                     IDtRootItemInfo rootItem = null;
                     CDtCabinet cabinet = null;
-                    // flag true means skip this entry. It is cleared only when a root matches, and
+                    // isSkipped true means skip this entry. It is cleared only when a root matches, and
                     // set again if the file is monitored or listed in NoAutoCheckInPdfList.
-                    bool flag = true;
+                    bool isSkipped = true;
                     var result = new CDtResultData();
                     foreach (IDtRootItemInfo root in i_rootItemList)
                     {
@@ -95,7 +95,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             // and later entries are not processed. A null cabinet without error
                             // keeps searching the other roots. rootItem stays set to this root, so
                             // the library fallback below is not tried, and unless another root
-                            // matches, flag stays true and the entry is skipped. A root that is
+                            // matches, isSkipped stays true and the entry is skipped. A root that is
                             // not connected is accepted with cabinet null, and autoCheckInCommon
                             // fetches the cabinet later.
                             if (cabinet == null && rootItem.IsConnected && i_logicViewModel != null)
@@ -112,7 +112,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                     continue;
                                 }
                             }
-                            flag = false;
+                            isSkipped = false;
                             break;
                         }
                     }
@@ -160,13 +160,13 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                             continue;
                                         }
                                     }
-                                    flag = false;
+                                    isSkipped = false;
                                     break;
                                 }
                             }
                         }
                     }
-                    if (flag == false)
+                    if (isSkipped == false)
                     {
                         if (rootItem != null)
                         {
@@ -178,19 +178,19 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                                 {
                                     if (fileItemBind.EqualsLocation(monitor.FileItem.Location))
                                     {
-                                        flag = true;
+                                        isSkipped = true;
                                         break;
                                     }
                                 }
                             }
 
-                            if (flag == false && i_logicViewModel != null && i_logicViewModel.NoAutoCheckInPdfList != null)
+                            if (isSkipped == false && i_logicViewModel != null && i_logicViewModel.NoAutoCheckInPdfList != null)
                             {
                                 foreach (string pdfFilePath in i_logicViewModel.NoAutoCheckInPdfList)
                                 {
                                     if (fileItemBind.EqualsLocation(pdfFilePath))
                                     {
-                                        flag = true;
+                                        isSkipped = true;
                                         break;
                                     }
                                 }
@@ -201,7 +201,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             }
                         }
 
-                        if (flag == false)
+                        if (isSkipped == false)
                         {
                             // Each processed entry overwrites resultData, so the caller gets the
                             // result of the last entry that reached this call. Errors from earlier

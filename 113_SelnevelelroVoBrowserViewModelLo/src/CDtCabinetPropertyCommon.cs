@@ -570,15 +570,15 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 {
                     foreach (IDtViewItemInfo itemInfo in i_logicViewModel.Agent.Browser.Status.PropertyPaneData.PropertyDisplayViewItemInfoList)
                     {
-                        IDtLocationData item2 = (IDtLocationData)itemInfo;
-                        if (item2.EqualsLocation(i_data.TargetItemInfo.Address, StringComparison.OrdinalIgnoreCase))
+                        IDtLocationData locationData = (IDtLocationData)itemInfo;
+                        if (locationData.EqualsLocation(i_data.TargetItemInfo.Address, StringComparison.OrdinalIgnoreCase))
                         {
                             isSelectedItem = true;
                         }
 
                         // Only file wrappers can hold back this refresh. Other displayed items
                         // count as finished here.
-                        CDtFileItemWrapper wrapper2 = item2 as CDtFileItemWrapper;
+                        CDtFileItemWrapper wrapper2 = locationData as CDtFileItemWrapper;
                         if ((wrapper2 != null) && !wrapper2.IsSummaryCompletedAcquisition)
                         {
                             isSelectedItem = false;

@@ -44,15 +44,15 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 				return false;
 			}
 			// Both lookups assume i_propertyId is present in both dictionaries.
-			object obj = io_propertyPaneData.ItemPropertyEditValueDictionary[i_propertyId];
+			object editValue = io_propertyPaneData.ItemPropertyEditValueDictionary[i_propertyId];
 			object oldValue = io_propertyPaneData.PropertyOldDataDictionary[i_propertyId];
-			string text = obj as string;
+			string text = editValue as string;
 			// This branch covers values typed as text: strings without choices, numbers, and
 			// extension properties of the value type.
 			if ((typeof(string).Equals(itemProperty.Format) && (itemProperty.ChoiceItems == null || itemProperty.ChoiceItems.Count == 0)) || typeof(double).Equals(itemProperty.Format) || typeof(int).Equals(itemProperty.Format) || typeof(decimal).Equals(itemProperty.Format) || (typeof(CDtItemExtensionProperty).Equals(itemProperty.Format) && itemProperty.Value is CDtItemExtensionProperty && (itemProperty.Value as CDtItemExtensionProperty).PropertyType == DtExtensionPropertyType.CCabDecimal))
 			{
-				string text2 = "";
-				bool flag = false;
+				string extension = "";
+				bool isLeafNameUnchanged = false;
 				// This handles a rename of the file leaf name.
 				if ("Selnevel.elroVo.FileLeafName".Equals(itemProperty.Item) && DtItemProprtyType.BASIC_ITEM_PROPERTY.Equals(itemProperty.ItemProprtyTypeELROVO))
 				{
@@ -75,7 +75,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 						}
 					}
 					// isExtension defaults to true. When the setting is false, the extension is
-					// kept in text2 and appended to both the new and old values before checking.
+					// kept in extension and appended to both the new and old values before checking.
 					// For example, "report" edited from "memo" on "memo.pdf" is checked as
 					// "report.pdf" against "memo.pdf".
 					bool isExtension = true;
@@ -84,11 +84,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 						CDtUserSettings.SystemConfigurationXmlDocument.GetValue<string, bool>("isExtension", ref isExtension);
 						if (!isExtension && propertyDisplayViewItemInfoList != null && propertyDisplayViewItemInfoList.Count == 1)
 						{
-							string text3 = CDtBrowserConvertUtility.ParseToString(propertyDisplayViewItemInfoList[0].FileLeafName);
-							if (!string.IsNullOrEmpty(text3))
+							string fileLeafName = CDtBrowserConvertUtility.ParseToString(propertyDisplayViewItemInfoList[0].FileLeafName);
+							if (!string.IsNullOrEmpty(fileLeafName))
 							{
-								text2 = Path.GetExtension(text3);
-								// An unchanged name only sets flag, so NoChangeCancel writes the
+								extension = Path.GetExtension(fileLeafName);
+								// An unchanged name only sets isLeafNameUnchanged, so NoChangeCancel writes the
 								// old value back as is. A changed name is trimmed and pushed to
 								// the pane before the check.
 								if (!oldValue.Equals(text))
@@ -98,7 +98,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 								}
 								else
 								{
-									flag = true;
+									isLeafNameUnchanged = true;
 								}
 							}
 						}
@@ -117,7 +117,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 					// A blank or whitespace-only string becomes null.
 					text = ((!CDtBrowserCheckUtility.IsEmptyTrimWhiteSpaceAndNewLine(text)) ? (CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, itemProperty.Format, text) as string) : null);
 				}
-				cDtResultData = CDtPropertyCommandUtility.PropertyCheck(text + text2, oldValue + text2, itemProperty, i_propertyDataChecker, i_ownerWindow, i_isCancelSameValue, io_propertyPaneData);
+				cDtResultData = CDtPropertyCommandUtility.PropertyCheck(text + extension, oldValue + extension, itemProperty, i_propertyDataChecker, i_ownerWindow, i_isCancelSameValue, io_propertyPaneData);
 				// Formatting errors in the log call are swallowed so that logging never stops the
 				// edit.
 				try
@@ -146,7 +146,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 				// oldValue gives a null type and falls through to the generic conversion.
 				if (DtResultType.Cancel.Equals(cDtResultData.Result))
 				{
-					if (flag)
+					if (isLeafNameUnchanged)
 					{
 						text = (oldValue as string);
 						i_updateItemPropertyAction(i_propertyId, text);
@@ -182,35 +182,35 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 				{
 					// The number is round-tripped through ParseToString, so the stored value has
 					// the same precision as the shown text.
-					double? num = (double?)CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, typeof(double), text);
-					if (num.HasValue)
+					double? doubleValue = (double?)CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, typeof(double), text);
+					if (doubleValue.HasValue)
 					{
-						string text4 = CDtBrowserConvertUtility.ParseToString(num.Value);
-						num = (double?)CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, typeof(double), text4);
+						string valueText = CDtBrowserConvertUtility.ParseToString(doubleValue.Value);
+						doubleValue = (double?)CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, typeof(double), valueText);
 					}
-					i_updateItemPropertyAction(i_propertyId, num);
+					i_updateItemPropertyAction(i_propertyId, doubleValue);
 					return true;
 				}
 				if (itemProperty.Format.Equals(typeof(int)))
 				{
-					int? num2 = (int?)CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, typeof(int), text);
-					if (num2.HasValue)
+					int? intValue = (int?)CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, typeof(int), text);
+					if (intValue.HasValue)
 					{
-						string text5 = CDtBrowserConvertUtility.ParseToString(num2.Value);
-						num2 = (int?)CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, typeof(int), text5);
+						string valueText = CDtBrowserConvertUtility.ParseToString(intValue.Value);
+						intValue = (int?)CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, typeof(int), valueText);
 					}
-					i_updateItemPropertyAction(i_propertyId, num2);
+					i_updateItemPropertyAction(i_propertyId, intValue);
 					return true;
 				}
 				if (itemProperty.Format.Equals(typeof(decimal)))
 				{
-					decimal? num3 = (decimal?)CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, typeof(decimal), text);
-					if (num3.HasValue)
+					decimal? decimalValue = (decimal?)CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, typeof(decimal), text);
+					if (decimalValue.HasValue)
 					{
-						string text6 = CDtBrowserConvertUtility.ParseToString(num3.Value);
-						num3 = (decimal?)CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, typeof(decimal), text6);
+						string valueText = CDtBrowserConvertUtility.ParseToString(decimalValue.Value);
+						decimalValue = (decimal?)CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, typeof(decimal), valueText);
 					}
-					i_updateItemPropertyAction(i_propertyId, num3);
+					i_updateItemPropertyAction(i_propertyId, decimalValue);
 					return true;
 				}
 				// An extension property always ends with the property object itself being written,
@@ -274,7 +274,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 				// DateTime is reverted and refused.
 				if (typeof(bool).Equals(itemProperty.Format))
 				{
-					i_updateItemPropertyAction(i_propertyId, obj);
+					i_updateItemPropertyAction(i_propertyId, editValue);
 					return true;
 				}
 				if (!typeof(DateTime).Equals(itemProperty.Format))
@@ -282,7 +282,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 					CDtPropertyCommandUtility.EditCancel(i_propertyId, i_resetItemPropertyAction);
 					return false;
 				}
-				cDtResultData = CDtPropertyCommandUtility.PropertyCheck(obj, oldValue, itemProperty, i_propertyDataChecker, i_ownerWindow, i_isCancelSameValue, io_propertyPaneData);
+				cDtResultData = CDtPropertyCommandUtility.PropertyCheck(editValue, oldValue, itemProperty, i_propertyDataChecker, i_ownerWindow, i_isCancelSameValue, io_propertyPaneData);
 				try
 				{
 					CDtDefines.Logger.LogComment(1u, "propertyCheck ID:{0}, Format:{1}, oldValue:{2}, dateTimePicker.Value:{3}, Result={4} at {5}", new object[]
@@ -290,7 +290,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 						i_propertyId,
 						(itemProperty != null && itemProperty.Format != null) ? itemProperty.Format.ToString() : string.Empty,
 						(oldValue != null) ? oldValue.ToString() : "null",
-						(obj != null) ? obj.ToString() : "null",
+						(editValue != null) ? editValue.ToString() : "null",
 						(cDtResultData != null) ? cDtResultData.Result : DtResultType.None,
 						"CDtPropertyCommandUtility." + CIwLogger.GetMethodName("CheckAndRefrectPropertyValue")
 					});
@@ -311,8 +311,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 					i_updateItemPropertyAction(i_propertyId, dateTime);
 					return true;
 				}
-				DateTime? dateTime2 = (DateTime?)CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, typeof(DateTime), obj);
-				i_updateItemPropertyAction(i_propertyId, dateTime2);
+				DateTime? editDateTime = (DateTime?)CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, typeof(DateTime), editValue);
+				i_updateItemPropertyAction(i_propertyId, editDateTime);
 				return true;
 			}
 		}

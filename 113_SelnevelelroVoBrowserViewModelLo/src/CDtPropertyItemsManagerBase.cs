@@ -172,7 +172,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             }
                         }
 
-                        bool flag = false;
+                        bool isInputLimitedToCandidates = false;
                         if (DtDisplayItemType.DRAWER.Equals(tmpItemType))
                         {
                             // 試用IDが無い場合は表示しない
@@ -189,7 +189,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         {
                             // For a category recycle bin, input is limited to the text candidates,
                             // and none are supplied here.
-                            flag = true;
+                            isInputLimitedToCandidates = true;
                         }
 
                         // プロパティ情報を作成する。
@@ -208,7 +208,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             /* システム編集可能フラグ */     m_propertyPaneDisplayData.PropertyDetailParameterDictionary[langId].IsSystemEditable),
                             tmpItemType);
                         propertyPaneData.UpdateItemPropertySubParameter(langId, /* テキスト候補 */ null,
-                            /* テキスト候補にセットされた値のみ入力可 */ flag, /* テキストのタイプ */ DtTextType.String, /* プロパティの所有者 */ DtPropertyOwner.FILE | DtPropertyOwner.FOLDER, /* 文字最大長 */ 0, /* プロパティ変更時のハンドラメソッド */ null, /* プロパティ変更時のハンドラメソッドの引数 */ null, /* プロパティの優先順 */ 0, /* 承認用の属性かどうか */ false, /* 承認者情報 */ null);
+                            /* テキスト候補にセットされた値のみ入力可 */ isInputLimitedToCandidates, /* テキストのタイプ */ DtTextType.String, /* プロパティの所有者 */ DtPropertyOwner.FILE | DtPropertyOwner.FOLDER, /* 文字最大長 */ 0, /* プロパティ変更時のハンドラメソッド */ null, /* プロパティ変更時のハンドラメソッドの引数 */ null, /* プロパティの優先順 */ 0, /* 承認用の属性かどうか */ false, /* 承認者情報 */ null);
 
                         // This records what the first item produced, and later items are validated
                         // against this list.

@@ -969,7 +969,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         /// <returns>trueで更新。falseで更新しない。</returns>
         public bool IsNeedUpdateFilterCondtion()
         {
-            bool flag = false;
+            bool isNeedUpdate = false;
             // This returns false until conditions have been built. After that it returns true only
             // when a Today, Yesterday, LastWeek or Last30Day filter exists and the local calendar
             // day differs from the day of DateOfSetCondition. The comparison uses local time, so
@@ -1000,12 +1000,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         continue;
                     }
 
-                    flag = true;
+                    isNeedUpdate = true;
                     break;
                 }
             }
 
-            return flag;
+            return isNeedUpdate;
         }
 
         /// <summary>

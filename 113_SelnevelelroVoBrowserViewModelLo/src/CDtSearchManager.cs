@@ -264,9 +264,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     {
                         CDtMessageData data = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_SEA_0008", CDtBrowserErrorCodeManager.Instance.GetProperty("021"));
 
-                        CDtMessageBoxResultData result2 = CDtBrowserMessageBoxHelper.ShowMessageBox(i_searchAgent.OwnerWindow , data);
+                        CDtMessageBoxResultData messageBoxResult = CDtBrowserMessageBoxHelper.ShowMessageBox(i_searchAgent.OwnerWindow , data);
 
-                        if (DtMessageResult.OK.Equals(result2.MessageResult))
+                        if (DtMessageResult.OK.Equals(messageBoxResult.MessageResult))
                         {
                             returnValue = DtResultType.None;
                         }
