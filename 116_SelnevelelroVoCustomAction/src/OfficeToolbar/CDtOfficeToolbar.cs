@@ -229,9 +229,9 @@ namespace Selnevel.elroVo.CustomAction.OfficeToolbar
             writeLogComment("GetStatus 'CDtOfficeToolbarInstall.IsOfficeToolbarRegistered' (Start)");
             // The result is the registration state read after installing, not a value returned by
             // Install() itself.
-            bool result2 = Install.IsOfficeToolbarRegistered();
+            bool isRegistered = Install.IsOfficeToolbarRegistered();
             writeLogComment("GetStatus 'CDtOfficeToolbarInstall.IsOfficeToolbarRegistered' (End)");
-            return result2;
+            return isRegistered;
         }
 
         /// <summary>
@@ -268,18 +268,18 @@ namespace Selnevel.elroVo.CustomAction.OfficeToolbar
 
             // ● OfficeToolbarプラグイン存在チェック
             writeLogComment("GetStatus 'CDtOfficeToolbarInstall.IsOfficeToolbarRegistered' (Start)");
-            bool result2 = UnInstall.IsOfficeToolbarRegistered();
+            bool isRegistered = UnInstall.IsOfficeToolbarRegistered();
             // Both branches return the same value and only the log line differs. True is passed up
             // and becomes a failed removal.
-            if (result2)
+            if (isRegistered)
             {
                 writeLogComment("GetStatus 'CDtOfficeToolbarInstall.IsOfficeToolbarRegistered' (End)(Exists or not officeInstalled)");
-                return result2;
+                return isRegistered;
             }
             else
             {
                 writeLogComment("GetStatus 'CDtOfficeToolbarInstall.IsOfficeToolbarRegistered' (End)(NotExists)");
-                return result2;
+                return isRegistered;
             }
         }
     }
