@@ -72,12 +72,12 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon {
 				Rect textOffsetStampSize = getTextOffsetAdjustmentRect();
 
 				//各文字の左上の座標を算出
-				for (int list = 0; list < this.TextStampBlockInfo.Count; list++) {
+				for (int i = 0; i < this.TextStampBlockInfo.Count; i++) {
 					//同一行に表示される文字列ごとに算出（改行した場合は次の行とする）
-					CDtTextStampBlockInfoArgs inforArgs = this.TextStampBlockInfo[list];
+					CDtTextStampBlockInfoArgs inforArgs = this.TextStampBlockInfo[i];
 					// BlockInfoList is read with the same index as TextStampBlockInfo, so it needs
 					// at least as many entries.
-					foreach (CDtTextStampTextBoxInfo textboxInfo in TextStampInfo.BlockInfoList[list].TextBoxInfo) {
+					foreach (CDtTextStampTextBoxInfo textboxInfo in TextStampInfo.BlockInfoList[i].TextBoxInfo) {
 						//テキスト描画(Y座標)
 						Point point = new Point();
 						// Y keeps the value already in TextRect; only X is laid out here.
