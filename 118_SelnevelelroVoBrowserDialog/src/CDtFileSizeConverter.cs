@@ -22,22 +22,22 @@ namespace Selnevel.elroVo.Browser.Dialog
 		/// </summary>
 		public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
 		{
-			long num;
-			long num1;
+			long byteCount;
+			long kilobyteCount;
 			// A null or unset source leaves the target unchanged instead of showing a size.
 			if (value == null || value == DependencyProperty.UnsetValue)
 			{
 				return Binding.DoNothing;
 			}
-			num = System.Convert.ToInt64(value, Thread.CurrentThread.CurrentCulture);
-			num1 = num / (long)1024;
+			byteCount = System.Convert.ToInt64(value, Thread.CurrentThread.CurrentCulture);
+			kilobyteCount = byteCount / (long)1024;
 			// For negative sizes the remainder is negative, so they truncate toward zero instead
 			// of rounding up.
-			if (num % (long)1024 > (long)0)
+			if (byteCount % (long)1024 > (long)0)
 			{
-				num1 = checked(num1 + (long)1);
+				kilobyteCount = checked(kilobyteCount + (long)1);
 			}
-			return string.Format(Thread.CurrentThread.CurrentCulture, CDtBrowserLocalizeData.Instance.GetProperty("GL_FLV_0012_0009", new object[] { num1.ToString("N", CDtBrowserUtility.GetNumberFormatInfo()) }), new object[0]);
+			return string.Format(Thread.CurrentThread.CurrentCulture, CDtBrowserLocalizeData.Instance.GetProperty("GL_FLV_0012_0009", new object[] { kilobyteCount.ToString("N", CDtBrowserUtility.GetNumberFormatInfo()) }), new object[0]);
 		}
 
 		public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

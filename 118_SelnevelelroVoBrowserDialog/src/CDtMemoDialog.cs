@@ -72,12 +72,12 @@ namespace Selnevel.elroVo.Browser.Dialog
 		{
 			get
 			{
-				string str = string.Empty;
+				string memoText = string.Empty;
 				if (this.m_dialogMemoTextBox != null)
 				{
-					str = this.m_dialogMemoTextBox.Text;
+					memoText = this.m_dialogMemoTextBox.Text;
 				}
-				return str;
+				return memoText;
 			}
 			set
 			{
@@ -315,7 +315,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 		/// </summary>
 		private bool checkRestrict()
 		{
-			bool flag = true;
+			bool isValid = true;
 			try
 			{
 				if (!this.m_isRestrictMessage)
@@ -323,8 +323,8 @@ namespace Selnevel.elroVo.Browser.Dialog
 					this.m_isRestrictMessage = true;
 					if (this.MemoItemProperty != null && this.PropertyDataChecker != null && !this.m_isCanceled)
 					{
-						bool flag1 = false;
-						CDtResultData cDtResultDatum = this.PropertyDataChecker.CheckProperty(this.MemoText, string.Empty, this.MemoItemProperty, base.Owner, this.DataContext as IDtViewItemInfo, ref flag1);
+						bool isLostFocus = false;
+						CDtResultData cDtResultDatum = this.PropertyDataChecker.CheckProperty(this.MemoText, string.Empty, this.MemoItemProperty, base.Owner, this.DataContext as IDtViewItemInfo, ref isLostFocus);
 						if (DtResultType.Error.Equals(cDtResultDatum.Result))
 						{
 							base.IsEnabled = true;
@@ -332,15 +332,15 @@ namespace Selnevel.elroVo.Browser.Dialog
 							// method returns. This window and the error data become the arguments
 							// of showMessageBox.
 							base.Dispatcher.BeginInvoke(new ShowMessageBoxDelegate(this.showMessageBox), System.Windows.Threading.DispatcherPriority.ApplicationIdle, this, cDtResultDatum.ErrorMessageData);
-							cDtResultDatum = this.PropertyDataChecker.CheckProperty(this.MemoItemProperty.Value as string, string.Empty, this.MemoItemProperty, base.Owner, this.DataContext as IDtViewItemInfo, ref flag1);
+							cDtResultDatum = this.PropertyDataChecker.CheckProperty(this.MemoItemProperty.Value as string, string.Empty, this.MemoItemProperty, base.Owner, this.DataContext as IDtViewItemInfo, ref isLostFocus);
 							if (DtResultType.Error.Equals(cDtResultDatum.Result))
 							{
-								flag = false;
-								return flag;
+								isValid = false;
+								return isValid;
 							}
 							this.m_dialogMemoTextBox.Text = this.MemoItemProperty.Value as string;
 							this.m_dialogMemoTextBox.Focus();
-							flag = false;
+							isValid = false;
 						}
 					}
 				}
@@ -350,7 +350,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 				// Cleared even on early return or exception, so later checks are not blocked.
 				this.m_isRestrictMessage = false;
 			}
-			return flag;
+			return isValid;
 		}
 
 		public void SetEnable(bool i_isEnable)
@@ -473,7 +473,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 			try
 			{
 				CDtDefines.Logger.LogFunctionStart(string.Concat(base.GetType().Name, ".", CIwLogger.GetMethodName("saveMemoDialogXmlDocument")), null, null);
-				string str = string.Concat(CDtBrowserApplicationPathManager.LocalUserNeutralAppDataPath, CDtBrowserDataFileConstants.USER_SETTINGS_MEMO_DIALOG_XML_FILE_PATH);
+				string filePath = string.Concat(CDtBrowserApplicationPathManager.LocalUserNeutralAppDataPath, CDtBrowserDataFileConstants.USER_SETTINGS_MEMO_DIALOG_XML_FILE_PATH);
 				if (this.m_memoDialogXmlDocument == null)
 				{
 					this.m_memoDialogXmlDocument = new CDtMemoDialogXmlDocument();
@@ -481,7 +481,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 				this.m_memoDialogXmlDocument.DialogLeft = base.Left;
 				this.m_memoDialogXmlDocument.DialogTop = base.Top;
 				this.m_memoDialogXmlDocument.DialogIsPin = this.IsPinSetting;
-				this.m_memoDialogXmlDocument.SaveMemoDialogXmlDocument(str);
+				this.m_memoDialogXmlDocument.SaveMemoDialogXmlDocument(filePath);
 			}
 			finally
 			{

@@ -674,18 +674,18 @@ namespace Selnevel.elroVo.Browser.Dialog
 					{
 						Path.DirectorySeparatorChar
 					});
-					string str = "";
+					string sharePath = "";
 					string[] array = paths;
 					for (int i = 0; i < array.Length; i++)
 					{
-						string text = array[i];
-						if (!string.IsNullOrEmpty(text))
+						string serverName = array[i];
+						if (!string.IsNullOrEmpty(serverName))
 						{
-							str = sendButtonData.ServerFolderPath.Replace(pattern + text + Path.DirectorySeparatorChar, "");
+							sharePath = sendButtonData.ServerFolderPath.Replace(pattern + serverName + Path.DirectorySeparatorChar, "");
 							break;
 						}
 					}
-					io_itPath = CDtSBSettingRegisterSendButtonBusinessWorker.itPathSet(str, sendButtonData.InputButtonUuid);
+					io_itPath = CDtSBSettingRegisterSendButtonBusinessWorker.itPathSet(sharePath, sendButtonData.InputButtonUuid);
 				}
 				else
 				{
@@ -699,35 +699,35 @@ namespace Selnevel.elroVo.Browser.Dialog
 						// the path is rejected.
 						int length = 512;
 						StringBuilder builder = new StringBuilder(length);
-						int num = CDtSBSettingRegisterSendButtonBusinessWorker.NativeMethods.WNetGetConnection(path, builder, ref length);
-						if (num != 0)
+						int errorCode = CDtSBSettingRegisterSendButtonBusinessWorker.NativeMethods.WNetGetConnection(path, builder, ref length);
+						if (errorCode != 0)
 						{
 							CDtDefines.Logger.LogError("WNetGetConnection NG! errNo = {0}", new object[]
 							{
-								num
+								errorCode
 							});
 							return false;
 						}
 						// Rebuilds a UNC path from the drive's remote name. "Z:\scan" on a drive
 						// mapped to "\\srv\docs" gives "\\srv\docs\scan". The server part is then
 						// stripped as in the UNC branch, leaving "docs\scan".
-						string text2 = builder.ToString() + sendButtonData.ServerFolderPath.Replace(path, "");
-						string[] paths2 = text2.Split(new char[]
+						string uncPath = builder.ToString() + sendButtonData.ServerFolderPath.Replace(path, "");
+						string[] paths2 = uncPath.Split(new char[]
 						{
 							Path.DirectorySeparatorChar
 						});
-						string str2 = "";
+						string sharePath = "";
 						string[] array2 = paths2;
 						for (int i = 0; i < array2.Length; i++)
 						{
-							string text3 = array2[i];
-							if (!string.IsNullOrEmpty(text3))
+							string serverName = array2[i];
+							if (!string.IsNullOrEmpty(serverName))
 							{
-								str2 = text2.Replace(pattern + text3 + Path.DirectorySeparatorChar, "");
+								sharePath = uncPath.Replace(pattern + serverName + Path.DirectorySeparatorChar, "");
 								break;
 							}
 						}
-						io_itPath = CDtSBSettingRegisterSendButtonBusinessWorker.itPathSet(str2, sendButtonData.InputButtonUuid);
+						io_itPath = CDtSBSettingRegisterSendButtonBusinessWorker.itPathSet(sharePath, sendButtonData.InputButtonUuid);
 					}
 					else
 					{

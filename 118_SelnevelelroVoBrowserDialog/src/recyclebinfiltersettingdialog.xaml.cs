@@ -130,18 +130,18 @@ namespace Selnevel.elroVo.Browser.Dialog
         /// <param name="e">データ</param>
         private void datePickerTextChangedEventHandler(object sender, TextChangedEventArgs e)
         {
-            bool flag = true;
+            bool isOkEnabled = true;
 
             // OK is enabled only while both text boxes hold some text.
             if (string.IsNullOrEmpty(m_startDatePicker.DateTimeTextBox.Text) || 
                 string.IsNullOrEmpty(m_endDatePicker.DateTimeTextBox.Text))
             {
-                flag = false;
+                isOkEnabled = false;
             }
 
-            if (!m_okButton.IsEnabled.Equals(flag))
+            if (!m_okButton.IsEnabled.Equals(isOkEnabled))
             {
-                m_okButton.IsEnabled = flag;
+                m_okButton.IsEnabled = isOkEnabled;
             }
         }
 
@@ -182,13 +182,13 @@ namespace Selnevel.elroVo.Browser.Dialog
         /// <returns>エラーあるかどうか true = あり、false=なし</returns>
         private bool showErrorMessage()
         {
-            bool flag = false;
+            bool hasError = false;
 
             // Only one message is shown per click: a failed CheckParameter wins, and the end-date
             // bound is checked only when that passes.
             if (!CDtCategoryRecycleBinFilterCondition.CheckParameter(this.StartDateTime, this.EndDateTime))
             {
-                flag = true;
+                hasError = true;
                 CDtBrowserMessageBoxHelper.ShowMessageBox(
                     this,
                     CDtBrowserMessageBoxHelper.GetMessageData(
@@ -201,7 +201,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 // created; the same value caps both calendars.
                 if (this.EndDateTime.Value.CompareTo(this.m_displayDateEnd) > 0)//　If EndDatePickerValue > DateTime.Now Then
                 {
-                    flag = true;
+                    hasError = true;
 
                     CDtBrowserMessageBoxHelper.ShowMessageBox(
                         this,
@@ -211,7 +211,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 }
             }            
 
-            return flag;
+            return hasError;
 
         }
 
@@ -222,7 +222,7 @@ namespace Selnevel.elroVo.Browser.Dialog
         /// <returns>同じである true≠変更; false＝変更</returns>
         private bool isSame(CDtCategoryRecycleBinFilterCondition i_filterCondition)
         {
-            bool flag = false;
+            bool isSameCondition = false;
 
             if (this.m_initFilterCondition != null && i_filterCondition != null)
             {
@@ -232,12 +232,12 @@ namespace Selnevel.elroVo.Browser.Dialog
                 {
                     if (this.m_initFilterCondition.EndDateTime.Equals(i_filterCondition.EndDateTime))
                     {
-                        flag = true;
+                        isSameCondition = true;
                     }
                 }
             }
 
-            return flag;
+            return isSameCondition;
         }
 
         /// <summary>
