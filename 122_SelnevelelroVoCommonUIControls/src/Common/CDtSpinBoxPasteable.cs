@@ -217,8 +217,8 @@ namespace Selnevel.elroVo.CommonUI.Controls.Common
 
     private static bool IsValidDoubleValue(object value)
     {
-      double num = (double) value;
-      return !double.IsNaN(num) && !double.IsInfinity(num);
+      double doubleValue = (double) value;
+      return !double.IsNaN(doubleValue) && !double.IsInfinity(doubleValue);
     }
 
     #region Value
@@ -303,9 +303,9 @@ namespace Selnevel.elroVo.CommonUI.Controls.Common
     private static object OnCoerceLargeChange(DependencyObject d, object value)
     {
       var spinBox = (CDtSpinBoxPasteable) d;
-      var num1 = (double) value;
+      var largeChange = (double) value;
       double smallChange = spinBox.SmallChange;
-      if (num1 != smallChange)
+      if (largeChange != smallChange)
       {
         return smallChange;
       }
@@ -333,9 +333,9 @@ namespace Selnevel.elroVo.CommonUI.Controls.Common
     private static object OnCoerceSmallChange(DependencyObject d, object value)
     {
       var spinBox = (CDtSpinBoxPasteable) d;
-      double num = (double) value;
+      double smallChange = (double) value;
       // With 0 decimal digits, a SmallChange below 1 becomes 1; for example, 0.1 becomes 1.
-      if (spinBox.NumberDecimalDigits == 0 && num < 1.0)
+      if (spinBox.NumberDecimalDigits == 0 && smallChange < 1.0)
       {
         return 1.0;
       }
@@ -345,8 +345,8 @@ namespace Selnevel.elroVo.CommonUI.Controls.Common
 
     private static bool IsValidChange(object value)
     {
-      double num1 = (double) value;
-      return IsValidDoubleValue(value) && num1 >= 0.0;
+      double change = (double) value;
+      return IsValidDoubleValue(value) && change >= 0.0;
     }
 
     #region NumberDecimalDigits
@@ -1178,30 +1178,30 @@ namespace Selnevel.elroVo.CommonUI.Controls.Common
       {
         double originalValue = Value;
         double startValue = getChangeStartValue();
-        double num4 = Math.Max(Minimum, Math.Min(Maximum, SnapToMultipleValue(startValue + i_direction)));
+        double nextValue = Math.Max(Minimum, Math.Min(Maximum, SnapToMultipleValue(startValue + i_direction)));
         bool increasing = i_direction > 0.0;
         // Clamping and snapping may leave the value where it started while there is still room in
         // that direction. In that case, step to the neighbouring SmallChange grid point counted
         // from Minimum. Example: Minimum 0, SmallChange 0.5, start 1.2 going up gives round(2.4) +
         // 1 = 3, so 1.5.
-        if (num4 == startValue && (!increasing || startValue != Maximum) && (increasing || startValue != Minimum))
+        if (nextValue == startValue && (!increasing || startValue != Maximum) && (increasing || startValue != Minimum))
         {
-          double num7 = SmallChange;
-          double num8 = Math.Round((startValue - Minimum) / num7);
+          double smallChange = SmallChange;
+          double stepCount = Math.Round((startValue - Minimum) / smallChange);
           if (increasing)
-            num8 += 1.0;
+            stepCount += 1.0;
           else
-            --num8;
-          num4 = Minimum + num8 * num7;
+            --stepCount;
+          nextValue = Minimum + stepCount * smallChange;
         }
         // Setting an unchanged Value raises no property change, so the box is rewritten directly.
         // This discards typed text that was never confirmed.
-        if (num4 != originalValue)
+        if (nextValue != originalValue)
         {
-          SetCurrentValueInternal(ValueProperty, num4);
+          SetCurrentValueInternal(ValueProperty, nextValue);
           return;
         }
-        string newText = convertToFormattedText(num4);
+        string newText = convertToFormattedText(nextValue);
         updateTextBox(newText);
       }
     }
