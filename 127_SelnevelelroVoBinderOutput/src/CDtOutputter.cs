@@ -385,10 +385,10 @@ namespace Selnevel.elroVo.Binder.Output
             }
             catch (CIwException ex)
             {
-                CDtOutputResult result2 = ConvertExportResult(ex);
-                e.ModuleId = result2.ModuleId;
-                e.ReturnCode = result2.ReturnCode;
-                e.Result = result2.Result;
+                CDtOutputResult exportResult = ConvertExportResult(ex);
+                e.ModuleId = exportResult.ModuleId;
+                e.ReturnCode = exportResult.ReturnCode;
+                e.Result = exportResult.Result;
                 CDtDefines.LOGGER.LogErrorException(ex);
             }
             catch (System.Exception ex)
