@@ -91,13 +91,13 @@ namespace Selnevel.elroVo.CommonUI.FaxSendDialog
 
                             if (!string.IsNullOrEmpty(searchStringList[loopCount]))
                             {
-                                string value2 = searchStringList[loopCount].ToUpperInvariant();
-                                if (!value.DisplaySendToName.ToUpperInvariant().Contains(value2)
-                                   && !value.DisplayFaxNumber.ToUpperInvariant().Contains(value2)
-                                   && !value.DisplayCompanyName.ToUpperInvariant().Contains(value2)
-                                   && !value.DisplayDepartmentName.ToUpperInvariant().Contains(value2)
-                                   && !value.DisplayCommunicationMode.ToUpperInvariant().Contains(value2)
-                                   && !value.DisplayNameRead.ToUpperInvariant().Contains(value2))
+                                string searchWord = searchStringList[loopCount].ToUpperInvariant();
+                                if (!value.DisplaySendToName.ToUpperInvariant().Contains(searchWord)
+                                   && !value.DisplayFaxNumber.ToUpperInvariant().Contains(searchWord)
+                                   && !value.DisplayCompanyName.ToUpperInvariant().Contains(searchWord)
+                                   && !value.DisplayDepartmentName.ToUpperInvariant().Contains(searchWord)
+                                   && !value.DisplayCommunicationMode.ToUpperInvariant().Contains(searchWord)
+                                   && !value.DisplayNameRead.ToUpperInvariant().Contains(searchWord))
                                 {
                                     break;
                                 }

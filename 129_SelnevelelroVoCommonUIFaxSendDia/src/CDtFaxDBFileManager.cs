@@ -792,9 +792,9 @@ namespace Selnevel.elroVo.CommonUI.FaxSendDialog
                 // computed, and either one rejects the record.
                 if (i_address.CommunicationMode == 0)           // ISDN
                 {
-                    bool tmp1 = CDtFaxSendDialogCommon.IsByteCountOver(i_address.FaxNumber, 45);
-                    bool tmp2 = CDtFaxSendDialogCommon.IsByteCountOver(CDtFaxSendDialogCommon.ReplaceFaxNumber(i_address.FaxNumber), 38);
-                    if (tmp1 | tmp2)
+                    bool isNumberOver = CDtFaxSendDialogCommon.IsByteCountOver(i_address.FaxNumber, 45);
+                    bool isReplacedNumberOver = CDtFaxSendDialogCommon.IsByteCountOver(CDtFaxSendDialogCommon.ReplaceFaxNumber(i_address.FaxNumber), 38);
+                    if (isNumberOver | isReplacedNumberOver)
                     {
                         return false;
                     }
