@@ -1832,10 +1832,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
                         var refineNode = esealDataNode.SelectSingleNode(xpath2);
                         if (refineNode != null && !string.IsNullOrEmpty(refineNode.InnerText))
                         {
-                            bool result2 = false;
+                            bool isImpressionWithWarrant = false;
                             // bool.TryParse ignores case and surrounding whitespace. Any other
                             // text counts as false, just like "False".
-                            if (!bool.TryParse(refineNode.InnerText, out result2) || !result2)
+                            if (!bool.TryParse(refineNode.InnerText, out isImpressionWithWarrant) || !isImpressionWithWarrant)
                             {
                                 needRemove = true;
                             }
