@@ -2730,9 +2730,9 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                     // counts as not set.
                     foreach (DtAttribute attribute in checkAttribute)
                     {
-                        object flag = m_outputHandler.BinderFile.EditDocument.GetDocumentValue(attribute);
+                        object documentValue = m_outputHandler.BinderFile.EditDocument.GetDocumentValue(attribute);
 
-                        if ((flag != null) && ((bool)flag == true))
+                        if ((documentValue != null) && ((bool)documentValue == true))
                         {
                             IsNecessary = true;
                             break;
