@@ -65,12 +65,12 @@ namespace Selnevel.elroVo.DMS.DBManager.Utility.Ipc
                 if (RemotingConfiguration.IsWellKnownClientType(typeof(CDtExtendedInfoShared)) == null)
                 {
                     // sink
-                    string terminalExclusiveName2 = CDtTerminalManager.CreateTerminalExclusiveName(CDtTerminalManager.DtExclusiveType.IPC, "DBManager");
-                    s_log.LogComment(15u, "CreateTerminalExclusiveName. at {0}: [terminalExclusiveName] {1}", MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, terminalExclusiveName2);
+                    string serverExclusiveName = CDtTerminalManager.CreateTerminalExclusiveName(CDtTerminalManager.DtExclusiveType.IPC, "DBManager");
+                    s_log.LogComment(15u, "CreateTerminalExclusiveName. at {0}: [terminalExclusiveName] {1}", MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, serverExclusiveName);
                     // The client channel name and the server port name are both built per
                     // terminal, the server one from "DBManager", so client and service must build
                     // them the same way.
-                    string url = string.Format(CultureInfo.InvariantCulture, "ipc://{0}/{1}", terminalExclusiveName2, "ExtendedInfoShared");
+                    string url = string.Format(CultureInfo.InvariantCulture, "ipc://{0}/{1}", serverExclusiveName, "ExtendedInfoShared");
                     RemotingConfiguration.RegisterWellKnownClientType(typeof(CDtExtendedInfoShared), url);
                 }
             }
