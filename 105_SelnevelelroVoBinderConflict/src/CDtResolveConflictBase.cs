@@ -286,9 +286,9 @@ namespace Selnevel.elroVo.Binder.Conflict
                     this.RoundAttributeValueDeviceCapablity(attributeKey);
                     object afterValue = printSettings.GetValue(attributeKey);
 
-                    bool flag = CDtPrintSettingsUtility.AttributeValueEquals(beforeValue, afterValue);
+                    bool isSameValue = CDtPrintSettingsUtility.AttributeValueEquals(beforeValue, afterValue);
 
-                    if (flag == false)
+                    if (isSameValue == false)
                     {
                         CDtConflictResultSet.CDtAttributeConflictResult result = null;
                         result = new CDtConflictResultSet.CDtAttributeConflictResult();
