@@ -290,16 +290,16 @@ namespace Selnevel.elroVo.DocumentModel.Common.UndoRedo
                 //編集途中の配列削除処理
                 int deleteIndex = m_undoRedoIndex + 1;
                 // This equals Count - deleteIndex. Example: 5 commands with index 2 gives
-                // deleteIndex 3 and num 2. When nothing has been undone, num is 0 and the call
+                // deleteIndex 3 and deleteCount 2. When nothing has been undone, deleteCount is 0 and the call
                 // throws rather than doing nothing. The index is left as it is, because only
                 // entries after it are removed.
-                int num = _undoRedoItemList.Count - 1 - deleteIndex + 1;
-                if (num <= 0)
+                int deleteCount = _undoRedoItemList.Count - 1 - deleteIndex + 1;
+                if (deleteCount <= 0)
                 {
                     // 無効操作で例外発生:結果1
                     throw new InvalidOperationException("削除対象のbufferが存在しません");
                 }
-                _undoRedoItemList.RemoveRange(deleteIndex, num);
+                _undoRedoItemList.RemoveRange(deleteIndex, deleteCount);
             }
             finally
             {
