@@ -1192,7 +1192,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
 		public virtual string GetNewCacheFile(CDtFileItemWrapper i_fileItemWrapper, bool i_isForce)
 		{
-			string text = null;
+			string cacheFilePath = null;
 			if (i_fileItemWrapper != null)
 			{
 				// The item is fetched again so the cache is built from current server data. If
@@ -1201,14 +1201,14 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 				CDtFileItem cDtFileItem = GetItem(null, null, i_fileItemWrapper.Item) as CDtFileItem;
 				if (cDtFileItem != null)
 				{
-					text = GetFileCache(CDtFileItemWrapper.CreateInstance(cDtFileItem, this), i_isForce);
+					cacheFilePath = GetFileCache(CDtFileItemWrapper.CreateInstance(cDtFileItem, this), i_isForce);
 				}
-				if (text == null)
+				if (cacheFilePath == null)
 				{
-					text = GetFileCache(i_fileItemWrapper, i_isForce);
+					cacheFilePath = GetFileCache(i_fileItemWrapper, i_isForce);
 				}
 			}
-			return text;
+			return cacheFilePath;
 		}
 
 		[CLSCompliant(false)]
@@ -1375,19 +1375,19 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 				// Example: with Location "C:\Lib\", the argument "C:\Lib" becomes "C:\Lib\" and
 				// matches. With an empty Location the argument is compared as given. A null
 				// argument never matches.
-				string text = i_location;
+				string comparedLocation = i_location;
 				if (!string.IsNullOrEmpty(Location))
 				{
 					if (CDtBrowserPathUtility.EndsWithSeparator(Location))
 					{
-						text = CDtBrowserPathUtility.ConcatSeparator(i_location);
+						comparedLocation = CDtBrowserPathUtility.ConcatSeparator(i_location);
 					}
 					else
 					{
-						text = CDtBrowserPathUtility.RemoveLastSeparator(i_location);
+						comparedLocation = CDtBrowserPathUtility.RemoveLastSeparator(i_location);
 					}
 				}
-				if (text.Equals(Location, i_stringComparison))
+				if (comparedLocation.Equals(Location, i_stringComparison))
 				{
 					return true;
 				}

@@ -1798,10 +1798,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         private static bool canStartProcess(string exePath)
         {
             string filename = Path.GetFileName(exePath);
-            for (int num = 0; num < s_controlProcessNameList.Length; num++)
+            for (int patternIndex = 0; patternIndex < s_controlProcessNameList.Length; patternIndex++)
             {
                 // Only patterns that match the executable about to start trigger the process scan.
-                if (Regex.IsMatch(filename, s_controlProcessNameList[num]))
+                if (Regex.IsMatch(filename, s_controlProcessNameList[patternIndex]))
                 {
                     // Retrieve all processes running
                     Process[] allProcesses = Process.GetProcesses();
@@ -1813,7 +1813,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         try
                         {
                             // Check for the presence of significant display applications
-                            if (Regex.IsMatch(Path.GetFileName(allProcesses[i].MainModule.FileName), s_controlProcessNameList[num]))
+                            if (Regex.IsMatch(Path.GetFileName(allProcesses[i].MainModule.FileName), s_controlProcessNameList[patternIndex]))
                             {
                                 // Abort processing when a necessary display application is detected
                                 try
@@ -1860,9 +1860,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         private static bool canMonitorProcess(string exePath)
         {
             string filename = Path.GetFileName(exePath);
-            for (int num = 0; num < s_monitorProcessNameList.Length; num++)
+            for (int patternIndex = 0; patternIndex < s_monitorProcessNameList.Length; patternIndex++)
             {
-                if (Regex.IsMatch(filename, s_monitorProcessNameList[num]))
+                if (Regex.IsMatch(filename, s_monitorProcessNameList[patternIndex]))
                 {
                     // The first matching MonitorValid pattern decides, and an empty list gives
                     // false.

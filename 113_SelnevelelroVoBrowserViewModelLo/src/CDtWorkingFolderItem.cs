@@ -730,12 +730,12 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     if (this.HasMemoProperties)
                     {
                         // 拡張プロパティ取得
-                        var property = this.singleExtendProperties("Selnevel.elroVo.Memo");
-                        var property2 = this.singleExtendProperties("Selnevel.elroVo.MemoColor");
-                        var property3 = this.singleExtendProperties("Selnevel.elroVo.HasMemo");
+                        var memoProperty = this.singleExtendProperties("Selnevel.elroVo.Memo");
+                        var memoColorProperty = this.singleExtendProperties("Selnevel.elroVo.MemoColor");
+                        var hasMemoProperty = this.singleExtendProperties("Selnevel.elroVo.HasMemo");
 
                         // 付箋編集可能かどうかチェック
-                        if (CDtAbstractItemWrapperHelper.canMemoUserEditable(property, property2, property3))
+                        if (CDtAbstractItemWrapperHelper.canMemoUserEditable(memoProperty, memoColorProperty, hasMemoProperty))
                         {
                             this.m_canEditMemo = true;
                         }
@@ -765,17 +765,17 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     if (this.HasMemoProperties)
                     {
                         // 拡張プロパティ取得
-                        var property = this.singleExtendProperties("Selnevel.elroVo.Memo");
-                        var property2 = this.singleExtendProperties("Selnevel.elroVo.MemoColor");
-                        var property3 = this.singleExtendProperties("Selnevel.elroVo.HasMemo");
+                        var memoProperty = this.singleExtendProperties("Selnevel.elroVo.Memo");
+                        var memoColorProperty = this.singleExtendProperties("Selnevel.elroVo.MemoColor");
+                        var hasMemoProperty = this.singleExtendProperties("Selnevel.elroVo.HasMemo");
 
                         // 付箋編集可能かどうかチェック
-                        if (CDtAbstractItemWrapperHelper.canMemoUserEditable(property, property2, property3))
+                        if (CDtAbstractItemWrapperHelper.canMemoUserEditable(memoProperty, memoColorProperty, hasMemoProperty))
                         {
                             this.m_canEditMemoMenu = true;
                         }
                         // 付箋あり属性の確認
-                        else if (property3.Value != null && (bool)property3.Value == true)
+                        else if (hasMemoProperty.Value != null && (bool)hasMemoProperty.Value == true)
                         {
                             // Reached only when the helper rejects editing. The cast expects the
                             // HasMemo property to hold a bool.
