@@ -375,9 +375,9 @@ namespace Selnevel.elroVo.DMS.SampleLibrary
             capability.DefaultIconPath_ON = iconPath;
 
             // 切断時のアイコンパスの規定値
-            string iconPath2 = new System.Text.StringBuilder(CIwAppEnvironment.GetCommonAppDataPath("Plugin\\Sample", LocalType.Current))
+            string offIconPath = new System.Text.StringBuilder(CIwAppEnvironment.GetCommonAppDataPath("Plugin\\Sample", LocalType.Current))
                 .Append(Path.DirectorySeparatorChar).Append(ICON_LIBRARY_OFF_PNG).ToString();
-            capability.DefaultIconPath_OFF = iconPath2;
+            capability.DefaultIconPath_OFF = offIconPath;
 
             // DocuWorksキャビネットのライブラリフォルダ名
             capability.DefaultLibraryFolderName = getGlossaryDicValue("GL_NAV_0016_0007");
