@@ -53,10 +53,10 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
             StringCollection lineStrings = new StringCollection();
             // LineCount counts visual lines, so wrapped parts come out as separate lines. TrimEnd
             // strips every trailing CR and LF, leaving breaks out of the line text.
-            for (int order1 = 0; order1 < i_textBox.LineCount; order1++)
+            for (int lineIndex = 0; lineIndex < i_textBox.LineCount; lineIndex++)
             {
                 // テキストを取得
-                string line = i_textBox.GetLineText(order1).TrimEnd(Environment.NewLine.ToCharArray());
+                string line = i_textBox.GetLineText(lineIndex).TrimEnd(Environment.NewLine.ToCharArray());
                 lineStrings.Add(line);
             }
             return lineStrings;
@@ -103,18 +103,18 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
                     }
 
                     // 行中の文字すべてを取得
-                    for (int index5 = lineStartIndex; index5 < (lineStartIndex + line.Length); index5++)
+                    for (int charIndex = lineStartIndex; charIndex < (lineStartIndex + line.Length); charIndex++)
                     {
                         // The top-left of the leading edge and the bottom-right of the trailing
                         // edge span the whole cell of the character.
-                        Rect targetRect = i_textBox.GetRectFromCharacterIndex(index5);
+                        Rect targetRect = i_textBox.GetRectFromCharacterIndex(charIndex);
                         Point start = targetRect.TopLeft;
-                        targetRect = i_textBox.GetRectFromCharacterIndex(index5, true);
+                        targetRect = i_textBox.GetRectFromCharacterIndex(charIndex, true);
                         Point end = targetRect.BottomRight;
                         Rect rectChar = new Rect(start, end);
 
                         // サロゲートの場合、同じ座標が一度出現したら追加しない
-                        if (!(char.IsSurrogate(baseString, index5) && textWriteOffset.Contains(rectChar)))
+                        if (!(char.IsSurrogate(baseString, charIndex) && textWriteOffset.Contains(rectChar)))
                         {
                             // Both halves of a surrogate pair give the same rect, and only the
                             // first is kept. This leaves one rect per text element.
@@ -162,11 +162,11 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
             if (null != i_lineText && 0 < i_lineText.Count)
             {
                 int baseSubElmInx = 0;
-                for (int index6 = 0; index6 < i_lineText.Count; ++index6)
+                for (int lineIndex = 0; lineIndex < i_lineText.Count; ++lineIndex)
                 {
                     StringBuilder localText = new StringBuilder();
 
-                    List<char> localLineText = i_lineText[index6].ToList();
+                    List<char> localLineText = i_lineText[lineIndex].ToList();
                     int elmIndex = 0;
                     for (int charIndex = 0, localSize = localLineText.Count; charIndex < localSize; ++charIndex)
                     {
