@@ -521,7 +521,7 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib
                         parameters[1] = this.m_workFolderPath;
                         // A null name with CreateInstance and no arguments calls the parameterless
                         // constructor.
-                        object obj = i_type.InvokeMember(
+                        object pluginInstance = i_type.InvokeMember(
                             null,
                             BindingFlags.CreateInstance,
                             Type.DefaultBinder,
@@ -532,7 +532,7 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib
                             "ShowMessageImportConfirm",
                             BindingFlags.InvokeMethod,
                             Type.DefaultBinder,
-                            obj, parameters, CultureInfo.InstalledUICulture) as CDtMessageBoxResultData;
+                            pluginInstance, parameters, CultureInfo.InstalledUICulture) as CDtMessageBoxResultData;
                         CDtSettingLibDefines.Logger.LogComment(2, "messageResult=[{0}]", (messageResult == null) ? "null" : messageResult.ToString());
                     }
                     else
@@ -567,7 +567,7 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib
                 parameters[0] = this.m_currentComponent.SettingID;
                 parameters[1] = this.m_workFolderPath;
                 parameters[2] = this.m_ownerWindow;
-                object obj = i_type.InvokeMember(
+                object pluginInstance = i_type.InvokeMember(
                                     null,
                                     BindingFlags.CreateInstance,
                                     Type.DefaultBinder,
@@ -579,7 +579,7 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib
                     i_type.InvokeMember("ImportUserData",
                             BindingFlags.InvokeMethod,
                             Type.DefaultBinder,
-                            obj, parameters, CultureInfo.InstalledUICulture) as CDtImportResult;
+                            pluginInstance, parameters, CultureInfo.InstalledUICulture) as CDtImportResult;
                 CDtSettingLibDefines.Logger.LogComment(2, "result=[{0}]", (result == null) ? "null" : result.ToString());
                 // Messages for a failure are shown by the caller, so the plugin is told not to
                 // show its own.

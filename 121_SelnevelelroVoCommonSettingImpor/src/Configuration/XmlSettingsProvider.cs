@@ -179,7 +179,7 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib.Configuration
 
             // The file is written only if at least one value changed. IsDirty is cleared on each
             // value as it is copied into the document.
-            bool flag = false;
+            bool isAnyDirty = false;
             foreach (SettingsPropertyValue value in collection)
             {
                 // 設定ノードの取得
@@ -188,7 +188,7 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib.Configuration
                 // 永続性のあるプロパティ設定値が一つでもあれば書き込みを行う
                 if (value.IsDirty == true)
                 {
-                    flag = true;
+                    isAnyDirty = true;
                     value.IsDirty = false;
                 }
             }
@@ -198,7 +198,7 @@ namespace Selnevel.elroVo.Common.SettingImportExportLib.Configuration
             {
                 // If an IOException occurs, every value is marked dirty again so that a later save
                 // retries the write. Other exceptions propagate to the caller.
-                if (flag == true)
+                if (isAnyDirty == true)
                 {
                     // The folder may not exist on first use, and saving into a missing directory
                     // would fail.
