@@ -1887,37 +1887,37 @@ namespace Selnevel.elroVo.Editor.Annotation.Upgrade
                 this.m_logger.LogLocalFunctionStart(MethodBase.GetCurrentMethod().Name, "Argument1 = {0} : Argument2 = {1}", i_sourceDirectoryPath, i_destDirectoryPath);
 
                 //不正な値の場合はログの出力とリターンの返却を行う
-                bool flag = true;
+                bool isValidArgument = true;
                 // Each failing check adds its own NotDone entry. A null source path adds three,
                 // because it is also empty and Directory.Exists(null) is false. The copy runs only
                 // when every check passes.
                 if (i_sourceDirectoryPath == null)
                 {
                     m_returnResult.AddResult(UpgradeResultKinds.None, fileAttributes, UpgradeResultAttributes.None);
-                    flag = false;
+                    isValidArgument = false;
                 }
                 if (String.IsNullOrEmpty(i_sourceDirectoryPath))
                 {
                     m_returnResult.AddResult(UpgradeResultKinds.None, fileAttributes, UpgradeResultAttributes.None);
-                    flag = false;
+                    isValidArgument = false;
                 }
                 if (!Directory.Exists(i_sourceDirectoryPath))
                 {
                     m_returnResult.AddResult(UpgradeResultKinds.None, fileAttributes, UpgradeResultAttributes.None);
-                    flag = false;
+                    isValidArgument = false;
                 }
                 if (i_destDirectoryPath == null)
                 {
                     m_returnResult.AddResult(UpgradeResultKinds.None, fileAttributes, UpgradeResultAttributes.None);
-                    flag = false;
+                    isValidArgument = false;
                 }
                 if (String.IsNullOrEmpty(i_destDirectoryPath))
                 {
                     m_returnResult.AddResult(UpgradeResultKinds.None, fileAttributes, UpgradeResultAttributes.None);
-                    flag = false;
+                    isValidArgument = false;
                 }
 
-                if (flag)
+                if (isValidArgument)
                 {
                     if (!Directory.Exists(i_destDirectoryPath))
                     {
