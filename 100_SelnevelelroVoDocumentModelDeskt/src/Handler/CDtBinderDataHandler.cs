@@ -789,8 +789,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
         /// <returns>ドライバータイプ</returns>
         public DtDeviceDriverType GetDriverType()
         {
-            DtDeviceDriverType driverType = _binderFile.GetDriverType();
-            return driverType;
+            return _binderFile.GetDriverType();
         }
 
         #endregion

@@ -75,9 +75,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
 
             // カスタムタブデータ作成
-            CDtTabCustomData customTabData = new CDtTabCustomData(String.Empty, Guid.Empty, tabShape, tabPrintSettings);
-
-            return customTabData;
+            return new CDtTabCustomData(String.Empty, Guid.Empty, tabShape, tabPrintSettings);
         }
 
         /// <summary>

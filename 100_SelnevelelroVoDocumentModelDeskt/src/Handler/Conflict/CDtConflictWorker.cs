@@ -2024,9 +2024,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
             // The structure pairs the settings as they were before the latest recorded changes
             // with the current settings and the first page size. The resolver can then tell user
             // edits from existing values.
-            CDtStructure result = new CDtStructure(getBeforePrintSettings(printSettings, PrintSettingsHistory.GetDocumentLatestChangedValues()), printSettings, size);
-
-            return result;
+            return new CDtStructure(getBeforePrintSettings(printSettings, PrintSettingsHistory.GetDocumentLatestChangedValues()), printSettings, size);
         }
 
         /// <summary>
@@ -2061,9 +2059,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
             Size? size = getFirstPageSizeInChapter(i_chapterIndex);
             CDtPrintSettings printSettings = m_printSettingsHandler.GetChapterPrintSettings(i_chapterIndex);
-            CDtStructure result = new CDtStructure(getBeforePrintSettings(printSettings, PrintSettingsHistory.GetChapterLatestChangedValues(i_chapterIndex)), printSettings, size);
-
-            return result;
+            return new CDtStructure(getBeforePrintSettings(printSettings, PrintSettingsHistory.GetChapterLatestChangedValues(i_chapterIndex)), printSettings, size);
         }
 
         /// <summary>
@@ -2103,9 +2099,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
             CDtCompositionPlace place = m_binderFile.EditDocument.GetPositionFromPageIndex(i_pageIndex);
             CDtPageComposition page = m_binderFile.EditDocument.GetPage(place);
 
-            CDtStructure result = new CDtStructure(beforeSettings, printSettings, page.Size);
-
-            return result;
+            return new CDtStructure(beforeSettings, printSettings, page.Size);
         }
 
         /// <summary>
@@ -2438,8 +2432,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
         private Size? getFirstPageSizeInDocument()
         {
             throwExceptionIfCancelTokenOn();
-            Size? result = m_binderFile.EditDocument.GetFirstPageSize();
-            return result;
+            return m_binderFile.EditDocument.GetFirstPageSize();
         }
 
         /// <summary>
