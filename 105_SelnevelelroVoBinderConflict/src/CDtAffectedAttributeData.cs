@@ -103,9 +103,7 @@ namespace Selnevel.elroVo.Binder.Conflict {
             sb.AppendFormat(CultureInfo.CurrentCulture, ", IsUpdateAlternative: {0}", this.IsUpdateAlternative);
             sb.AppendFormat(CultureInfo.CurrentCulture, ", AttributeState: {0}", this.AttributeState);
 
-            String sbString = sb.ToString();
-
-            return sbString;
+            return sb.ToString();
         }
 
         #endregion

@@ -130,9 +130,7 @@ namespace Selnevel.elroVo.Binder.Conflict
             sb.AppendFormat(CultureInfo.CurrentCulture, ", Base: {0}", base.ToString());
             sb.AppendFormat(CultureInfo.CurrentCulture, ", AttributeID: {0}", this.AttributeID);
             sb.AppendFormat(CultureInfo.CurrentCulture, ", Value: {0}", this.Value);
-            string returnValue = sb.ToString();
-
-            return returnValue;
+            return sb.ToString();
         }
         #endregion
     }

@@ -187,9 +187,7 @@ namespace Selnevel.elroVo.Binder.Conflict
             sb.AppendFormat(CultureInfo.CurrentCulture, ", AttributeID: {0}", this.AttributeID);
             sb.AppendFormat(CultureInfo.CurrentCulture, ", BeforeValue: {0}", this.BeforeValue);
             sb.AppendFormat(CultureInfo.CurrentCulture, ", AfterValue: {0}", this.AfterValue);
-            string returnValue = sb.ToString();
-
-            return returnValue;
+            return sb.ToString();
         }
     }
 }

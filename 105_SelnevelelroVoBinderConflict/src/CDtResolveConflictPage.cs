@@ -244,8 +244,7 @@ namespace Selnevel.elroVo.Binder.Conflict
 			ThrowExceptionIfCancelTokenOn();
             // The page result and the document settings are merged, so rules see values from both
             // levels.
-            IDtPrintSettings ls_printSetting = CDtConflictUtility.MergePrintSettings( m_conflictResutPrintSettings, m_documentPrintSettings );
-            return ls_printSetting;
+            return CDtConflictUtility.MergePrintSettings( m_conflictResutPrintSettings, m_documentPrintSettings );
 		}
 
 		/// <summary>

@@ -106,8 +106,7 @@ namespace Selnevel.elroVo.Binder.Conflict
 			ls_stringbuilder.AppendFormat( CultureInfo.CurrentCulture, ", ChangedAfterPrintSettings: {0}", ChangedAfterPrintSettings );
 			ls_stringbuilder.AppendFormat( CultureInfo.CurrentCulture, ", PaperSize: {0}", PaperSize );
 
-			String ls_data = ls_stringbuilder.ToString();
-			return ls_data;
+			return ls_stringbuilder.ToString();
 		}
 	}
 }

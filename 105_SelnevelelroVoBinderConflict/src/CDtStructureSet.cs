@@ -296,8 +296,7 @@ namespace Selnevel.elroVo.Binder.Conflict
 			ls_stringbuilder.AppendFormat( CultureInfo.CurrentCulture, ", m_chapterStructures: {0}", m_chapterStructures );
 			ls_stringbuilder.AppendFormat( CultureInfo.CurrentCulture, ", m_pageStructures: {0}", m_pageStructures );
 
-			String ls_result = ls_stringbuilder.ToString();
-			return ls_result;
+			return ls_stringbuilder.ToString();
 		}
 
 		/// <summary>
