@@ -38,9 +38,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
       string targetLocation = i_itemWrapper.Address;
       int lastIndex = targetLocation.LastIndexOf(@"/", StringComparison.OrdinalIgnoreCase);
-      string folderPath = targetLocation.Remove( lastIndex);
-
-      return folderPath;
+      return targetLocation.Remove( lastIndex);
     }
 
     /// <summary>
@@ -55,8 +53,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
       // Same trimming as for wrappers, applied to Location; a location without "/" makes Remove
       // throw.
       int lastIndex = uri.LastIndexOf(@"/", StringComparison.OrdinalIgnoreCase);
-      string folderPath = uri.Remove( lastIndex);
-      return folderPath;
+      return uri.Remove( lastIndex);
     }
 
     /// <summary>
@@ -99,8 +96,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
       // becomes "C:\lib\top"; a relative path is resolved against the current directory.
       if (result.Contains(@"/"))
       {
-        string temp = Path.GetFullPath(result);
-        return temp;
+        return Path.GetFullPath(result);
       }
 
       return result;

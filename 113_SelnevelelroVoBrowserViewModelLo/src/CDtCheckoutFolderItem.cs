@@ -112,8 +112,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 if (String.IsNullOrEmpty(this.FileItem.FileExtension)){
                     return RM.Instance.GetProperty("GL_FLV_0012_0014", new object[] { });
                 }
-                String ret = CDtFileTypeManager.Instance.GetFileTypeName(this.FileItem.FileExtension);
-                return ret;
+                return CDtFileTypeManager.Instance.GetFileTypeName(this.FileItem.FileExtension);
             }
         }
 

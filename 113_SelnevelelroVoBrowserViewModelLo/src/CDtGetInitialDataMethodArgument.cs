@@ -76,9 +76,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         /// <returns>CDtGetInitialDataMethodArgument</returns>
         private static CDtGetInitialDataMethodArgument getInitialDataMethodArgument(CDtLibraryData i_libraryData)
         {
-            CDtGetInitialDataMethodArgument returnValue = new CDtGetInitialDataMethodArgument(i_libraryData);
-
-            return returnValue;
+            return new CDtGetInitialDataMethodArgument(i_libraryData);
         }
     }
 }

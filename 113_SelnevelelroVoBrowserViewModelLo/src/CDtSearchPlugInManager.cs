@@ -71,8 +71,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 CDtCategorySearchCondition csCond = searchCondition as CDtCategorySearchCondition;
                 if ((null == csCond) || (true == string.IsNullOrEmpty(csCond.SearchWord)))
                 {
-                    CDtSearchResultItem searchResult = new CDtSearchResultItem(null, string.Empty);
-                    return searchResult;
+                    return new CDtSearchResultItem(null, string.Empty);
                 }
             }
 

@@ -378,9 +378,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     return null;
                 }
 
-                string path = xmlAtts.GetNamedItem(SHORTCUT_ATTRIBUTE_FOLDERPATH_VALUE).InnerText;
-
-                return path;
+                return xmlAtts.GetNamedItem(SHORTCUT_ATTRIBUTE_FOLDERPATH_VALUE).InnerText;
             }
             catch (ArgumentException ex)
             {
