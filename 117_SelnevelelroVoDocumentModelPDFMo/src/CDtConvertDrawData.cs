@@ -541,8 +541,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
       System.Windows.Controls.Grid annotationGrid = XamlReader.Load(xmlReader) as System.Windows.Controls.Grid;
       this.checkAnnotationPosition(annotationGrid, mediaBoxArea, cropBoxArea);
 
-      string newXaml = restoreImageData(XamlWriter.Save(annotationGrid));
-      return newXaml;
+      return restoreImageData(XamlWriter.Save(annotationGrid));
     }
 
     /// <summary>

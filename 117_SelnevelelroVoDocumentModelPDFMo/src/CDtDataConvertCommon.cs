@@ -183,8 +183,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon {
 			// The colour is kept even at Transparency 1.0, and transparency is expressed through
 			// brush Opacity. So Transparency 1.0 gives an invisible brush that still carries the
 			// colour.
-			SolidColorBrush res = new SolidColorBrush(ConvertToColor(i_rgbColor)) { Opacity = ConvertToOpacity(i_transparency) };
-			return res;
+			return new SolidColorBrush(ConvertToColor(i_rgbColor)) { Opacity = ConvertToOpacity(i_transparency) };
 		}
 
 		/// <summary>
@@ -849,8 +848,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon {
 			setting.FontName = i_cpdflFontName;
 			setting.IsBold = i_isBold;
 			setting.IsItalic = i_isItalic;
-			Typeface typeface = new Typeface(setting.FontFamily, setting.FontStyle, setting.FontWeight, setting.FontStretch);
-			return typeface;
+			return new Typeface(setting.FontFamily, setting.FontStyle, setting.FontWeight, setting.FontStretch);
 
 		}
 		#endregion

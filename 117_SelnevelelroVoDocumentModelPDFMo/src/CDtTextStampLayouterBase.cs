@@ -588,8 +588,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
         /// <returns>横や縦と対角線直線の長さ</returns>
         protected static double getObliqueLineLength(double i_width, double i_height)
         {
-            double ret = Math.Sqrt(Math.Pow(i_width, 2) + Math.Pow(i_height, 2));
-            return ret;
+            return Math.Sqrt(Math.Pow(i_width, 2) + Math.Pow(i_height, 2));
         }
 
         /// <summary>
