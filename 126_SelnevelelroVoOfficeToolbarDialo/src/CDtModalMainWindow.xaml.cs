@@ -1025,8 +1025,7 @@ namespace Selnevel.elroVo.OfficeToolbar.Dialog
 
     private static string InjWrap(string i_data)
     {
-      string data = i_data.Replace("\n", "<WRAP>");
-      return data;
+      return i_data.Replace("\n", "<WRAP>");
     }
 
     private void Send(string i_message)
