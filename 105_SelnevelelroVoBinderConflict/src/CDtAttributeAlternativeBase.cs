@@ -225,7 +225,7 @@ namespace Selnevel.elroVo.Binder.Conflict {
                                         // size, whatever the target attribute is. When a size is
                                         // set, availability is judged for that size; otherwise it
                                         // is judged without a size.
-                                        int targetAttributeValueInt = (int)i_printSettings.GetValue((DtAttribute)DtAttribute.PaperSize);
+                                        int targetAttributeValueInt = (int)i_printSettings.GetValue(DtAttribute.PaperSize);
 
                                         if (targetAttributeValueInt != (int)DtPaperSize.MatchOriginalSize) {
                                             isMatchedDeviceCapability = i_device.IsAvailableDeviceCapability(targetAttributeDeviceCapability, targetAttributeValueInt, i_useCcdSdk);

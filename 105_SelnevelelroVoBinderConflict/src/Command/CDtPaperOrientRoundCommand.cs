@@ -752,7 +752,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                             else
                             {
                                 // 用紙が未使用の場合
-                                if ((int)currentPaperID 
+                                if (currentPaperID 
                                                 == NO_PAPER_ID)
                                 {
                                     // A document paper of NO_PAPER_ID makes a Zoom chapter without

@@ -67,7 +67,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     // rounding method throws in the same case.
                     if (0 == staplePositionList.Count)
                     {
-                        io_documentPrintSettings.SetValue(DtAttribute.StaplePosition, (DtStaplePosition)DtStaplePosition.None);
+                        io_documentPrintSettings.SetValue(DtAttribute.StaplePosition, DtStaplePosition.None);
                     }
                     else
                     {
