@@ -586,7 +586,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 			}
 		}
 
-		public virtual int DisplayNameMaxLength => 255;
+		public virtual int DisplayNameMaxLength => DISPLAY_NAME_MAX_LENGTH;
 
 		public virtual string DisplayFileLeafName
 		{

@@ -192,7 +192,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 if (s_delayTimerInterval == -1)
                 {
                     // Definition of default
-                    s_delayTimerInterval = 300;
+                    s_delayTimerInterval = CDtCabinetPlugInProperties.PROPERTYUPDATE_DELAYTIMERINTERVAL_DEFAULT_NUMERICVALUE;
 
                     // The 300 set above stays in place when parsing fails, because the catches
                     // below only log.
