@@ -206,7 +206,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 // combining accent counts as 1 although its string length is 2.
                 if (AuthTypes.None != m_authType)
                 {
-                    if (new System.Globalization.StringInfo(m_idTextBox.Text).LengthInTextElements > 100)
+                    if (new System.Globalization.StringInfo(m_idTextBox.Text).LengthInTextElements > CDtSBSettingCredentialConstants.ID_PASSWARD_MAX_LENGTH)
                     {
                         resultData = CDtBrowserMessageBoxHelper.ShowMessageBox(this, CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0012",
                         CDtBrowserErrorCodeManager.Instance.GetProperty("001")));
@@ -216,7 +216,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                     // checked only if the ID message did not return Yes.
                     if (resultData.MessageResult != DtMessageResult.Yes)
                     {
-                        if (new System.Globalization.StringInfo(m_passwdTextBox.Password).LengthInTextElements > 100)
+                        if (new System.Globalization.StringInfo(m_passwdTextBox.Password).LengthInTextElements > CDtSBSettingCredentialConstants.ID_PASSWARD_MAX_LENGTH)
                         {
                             resultData = CDtBrowserMessageBoxHelper.ShowMessageBox(this, CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0013",
                             CDtBrowserErrorCodeManager.Instance.GetProperty("002")));

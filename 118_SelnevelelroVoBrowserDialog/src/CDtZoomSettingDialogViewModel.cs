@@ -104,7 +104,7 @@ namespace Selnevel.elroVo.Browser.Dialog
         #region プロパティ
 
         /// <summary>拡大率</summary>
-        private int m_settingZoom = 100;
+        private int m_settingZoom = SETTING_ZOOM_VALUE_100;
 
         #endregion プロパティ定義
 
