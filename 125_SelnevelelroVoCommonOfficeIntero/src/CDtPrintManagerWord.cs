@@ -158,7 +158,7 @@ namespace Selnevel.elroVo.Common.OfficeInterop
 
                 //ファイルオープン
                 int i = 0;
-                int l_OpenTryCount = 10;
+                int l_OpenTryCount = CDtDefines.RETRY_LOOP_MAX;
                 try
                 {
                     m_Documents = m_WordApp.Documents;
@@ -232,7 +232,7 @@ namespace Selnevel.elroVo.Common.OfficeInterop
                     catch (COMException ex)
                     {
                         CDtDefines.Logger.LogErrorException(ex);
-                        System.Threading.Thread.Sleep(1000);
+                        System.Threading.Thread.Sleep(CDtDefines.RETRY_SLEEP_TIME);
                     }
                 }
                 // i reaches l_OpenTryCount only when every attempt failed. The document then stays
