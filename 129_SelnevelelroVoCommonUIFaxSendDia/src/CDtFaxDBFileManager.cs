@@ -750,7 +750,7 @@ namespace Selnevel.elroVo.CommonUI.FaxSendDialog
             int maxI = i_dataTable.Columns.Count;
             for (int i = 0; i < maxI; i++)
             {
-                if (i == 3 || i == 4 || i == 7)
+                if (i == TABLE_COLUMN_INDEX_FAXNUMBER1 || i == TABLE_COLUMN_INDEX_FAXNUMBER2 || i == TABLE_COLUMN_INDEX_IPFAXNUMBER)
                 {
                     if (i_dataTable.Columns[i].DataType != typeof(string))
                     {

@@ -378,7 +378,7 @@ namespace Selnevel.elroVo.CommonUI.FaxSendDialog
                         bool isCancel = false;
 
                         // Limit the number of retries to three
-                        if (m_retryCount < 3)
+                        if (m_retryCount < CDtFaxSendDialogConstants.MAX_RETRY_COUNT)
                         {
                             string retryPassword = m_progressDialog.Dispatcher.Invoke(showDialogDelegate) as string;
 
