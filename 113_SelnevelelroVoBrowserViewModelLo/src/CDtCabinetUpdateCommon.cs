@@ -277,9 +277,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
         private static void updateLibraryData(Collection<object> i_treeViewItemList, CDtNavigationObservableCollection io_collection, List<CDtLibraryData> i_checkDeleteSearchList, List<string> i_searchDeleteList)
         {
-            for (int listCount = 0; listCount < i_treeViewItemList.Count; listCount++)
+            for (int listIndex = 0; listIndex < i_treeViewItemList.Count; listIndex++)
             {
-                CDtTreeItemViewModel itemViewModel = i_treeViewItemList[listCount] as CDtTreeItemViewModel;
+                CDtTreeItemViewModel itemViewModel = i_treeViewItemList[listIndex] as CDtTreeItemViewModel;
                 if (itemViewModel == null)
                 {
                     continue;
@@ -316,9 +316,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 
                 if (isRootItemInsert)
                 {
-                    if (io_collection.Count > listCount)
+                    if (io_collection.Count > listIndex)
                     {
-                        io_collection.Insert(listCount, itemViewModel);
+                        io_collection.Insert(listIndex, itemViewModel);
                     }
                     else
                     {
@@ -342,9 +342,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     // A cabinet that already exists is moved to the index it has in the fresh list
                     // rather than replaced, so its existing tree item stays in place.
                     int treeViewItemIndex = io_collection.IndexOf(updateRootItem);
-                    if (treeViewItemIndex != -1 && treeViewItemIndex != listCount)
+                    if (treeViewItemIndex != -1 && treeViewItemIndex != listIndex)
                     {
-                        io_collection.Move(treeViewItemIndex, listCount);
+                        io_collection.Move(treeViewItemIndex, listIndex);
                     }
 
                     updateRootItem.NotifyPropertyChanged(string.Empty);
@@ -390,9 +390,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     // The count is read once and never refreshed, so this loop must stop right
                     // after RemoveAt below. Each deleted library removes at most one cabinet, the
                     // first one whose root path and access assembly file both match.
-                    for (int cabinetIndex = i_collection.Count, listCount = 0; listCount < cabinetIndex; listCount++)
+                    for (int cabinetCount = i_collection.Count, listIndex = 0; listIndex < cabinetCount; listIndex++)
                     {
-                        CDtTreeItemViewModel itemViewModel = i_collection[listCount];
+                        CDtTreeItemViewModel itemViewModel = i_collection[listIndex];
                         if (itemViewModel == null)
                         {
                             continue;
@@ -429,9 +429,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             }
 
                             // The break that follows is required: once an entry is removed,
-                            // cabinetIndex is one too high and listCount points past the removed
+                            // cabinetCount is one too high and listIndex points past the removed
                             // entry.
-                            i_collection.RemoveAt(listCount);
+                            i_collection.RemoveAt(listIndex);
 
                             o_isCabinetDelete = true;
                             o_checkDeleteSearchList.Add(libraryData);
