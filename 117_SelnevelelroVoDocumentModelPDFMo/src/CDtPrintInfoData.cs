@@ -243,19 +243,19 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
             CDtPrintTargetPageInfo pageInfo = null;
             int lastPageNumber = int.MinValue;
 
-            for (int checkListCount = 0; checkListCount < checkList.Count; checkListCount++)
+            for (int checkListIndex = 0; checkListIndex < checkList.Count; checkListIndex++)
             {
                 bool isContinuousPage = false;
 
                 // 連続したページ番号の終了ページとして設定
-                if (lastPageNumber + 1 == checkList[checkListCount])
+                if (lastPageNumber + 1 == checkList[checkListIndex])
                 {
                     isContinuousPage = true;
                 }
 
                 if (isContinuousPage == true)
                 {
-                    lastPageNumber = checkList[checkListCount];
+                    lastPageNumber = checkList[checkListIndex];
                     pageInfo.PrintEndPage = lastPageNumber;
                 }
                 else
@@ -267,14 +267,14 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
                         pageInfo = null;
                     }
 
-                    lastPageNumber = checkList[checkListCount];
+                    lastPageNumber = checkList[checkListIndex];
                     pageInfo = new CDtPrintTargetPageInfo();
                     pageInfo.PrintStartPage = lastPageNumber;
                     pageInfo.PrintEndPage = lastPageNumber;
                 }
 
                 // 最終ページの場合はリストに設定待避
-                if (checkList.Max() == checkList[checkListCount])
+                if (checkList.Max() == checkList[checkListIndex])
                 {
                     finalList.Add(pageInfo);
                     pageInfo = null;

@@ -104,10 +104,10 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
         /// <returns>文字フレーム</returns>
         private static CIwDQuad getTextQuad(CIwDALVINIAEditText i_editText, int i_textStartIndex, int i_textEndIndex, bool i_isVerticalText)
         {
-            // quadCount is the last index. An empty array makes the index -1 and the access
+            // lastQuadIndex is the last index. An empty array makes the index -1 and the access
             // throws.
             CIwDQuad[] quadArray = i_editText.GetCharQuad(i_textStartIndex, i_textEndIndex);
-            int quadCount = quadArray.Length - 1;
+            int lastQuadIndex = quadArray.Length - 1;
             CIwDQuad retQuad = new CIwDQuad();
             // Vertical text joins the first character's top edge to the last's bottom edge.
             // Horizontal text joins the first's left edge to the last's right edge.
@@ -117,21 +117,21 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon
                 retQuad.TopLeftY = quadArray[0].TopLeftY;
                 retQuad.TopRightX = quadArray[0].TopRightX;
                 retQuad.TopRightY = quadArray[0].TopRightY;
-                retQuad.BottomLeftX = quadArray[quadCount].BottomLeftX;
-                retQuad.BottomLeftY = quadArray[quadCount].BottomLeftY;
-                retQuad.BottomRightX = quadArray[quadCount].BottomRightX;
-                retQuad.BottomRightY = quadArray[quadCount].BottomRightY;
+                retQuad.BottomLeftX = quadArray[lastQuadIndex].BottomLeftX;
+                retQuad.BottomLeftY = quadArray[lastQuadIndex].BottomLeftY;
+                retQuad.BottomRightX = quadArray[lastQuadIndex].BottomRightX;
+                retQuad.BottomRightY = quadArray[lastQuadIndex].BottomRightY;
             }
             else
             {
                 retQuad.TopLeftX = quadArray[0].TopLeftX;
                 retQuad.TopLeftY = quadArray[0].TopLeftY;
-                retQuad.TopRightX = quadArray[quadCount].TopRightX;
-                retQuad.TopRightY = quadArray[quadCount].TopRightY;
+                retQuad.TopRightX = quadArray[lastQuadIndex].TopRightX;
+                retQuad.TopRightY = quadArray[lastQuadIndex].TopRightY;
                 retQuad.BottomLeftX = quadArray[0].BottomLeftX;
                 retQuad.BottomLeftY = quadArray[0].BottomLeftY;
-                retQuad.BottomRightX = quadArray[quadCount].BottomRightX;
-                retQuad.BottomRightY = quadArray[quadCount].BottomRightY;
+                retQuad.BottomRightX = quadArray[lastQuadIndex].BottomRightX;
+                retQuad.BottomRightY = quadArray[lastQuadIndex].BottomRightY;
             }
             return retQuad;
         }
