@@ -46,7 +46,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 			// Both lookups assume i_propertyId is present in both dictionaries.
 			object editValue = io_propertyPaneData.ItemPropertyEditValueDictionary[i_propertyId];
 			object oldValue = io_propertyPaneData.PropertyOldDataDictionary[i_propertyId];
-			string text = editValue as string;
+			string editText = editValue as string;
 			// This branch covers values typed as text: strings without choices, numbers, and
 			// extension properties of the value type.
 			if ((typeof(string).Equals(itemProperty.Format) && (itemProperty.ChoiceItems == null || itemProperty.ChoiceItems.Count == 0)) || typeof(double).Equals(itemProperty.Format) || typeof(int).Equals(itemProperty.Format) || typeof(decimal).Equals(itemProperty.Format) || (typeof(CDtItemExtensionProperty).Equals(itemProperty.Format) && itemProperty.Value is CDtItemExtensionProperty && (itemProperty.Value as CDtItemExtensionProperty).PropertyType == DtExtensionPropertyType.CCabDecimal))
@@ -59,7 +59,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 					IList<IDtViewItemInfo> propertyDisplayViewItemInfoList = io_propertyPaneData.PropertyDisplayViewItemInfoList;
 					// oldValue is dereferenced here and must not be null. Renaming a single file
 					// checked out by the current user is refused while its checkout folder exists.
-					if (propertyDisplayViewItemInfoList != null && propertyDisplayViewItemInfoList.Count == 1 && !oldValue.Equals(text))
+					if (propertyDisplayViewItemInfoList != null && propertyDisplayViewItemInfoList.Count == 1 && !oldValue.Equals(editText))
 					{
 						CDtFileItemWrapper cDtFileItemWrapper = propertyDisplayViewItemInfoList[0] as CDtFileItemWrapper;
 						if (cDtFileItemWrapper != null && cDtFileItemWrapper.FileItem.IsMyCheckoutFile && CDtAutoCheckInUtility.IsExistCheckoutFolder(cDtFileItemWrapper.Address))
@@ -91,10 +91,10 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 								// An unchanged name only sets isLeafNameUnchanged, so NoChangeCancel writes the
 								// old value back as is. A changed name is trimmed and pushed to
 								// the pane before the check.
-								if (!oldValue.Equals(text))
+								if (!oldValue.Equals(editText))
 								{
-									text = CDtBrowserConvertUtility.TrimWhiteSpace(text);
-									i_updateItemPropertyAction(i_propertyId, text);
+									editText = CDtBrowserConvertUtility.TrimWhiteSpace(editText);
+									i_updateItemPropertyAction(i_propertyId, editText);
 								}
 								else
 								{
@@ -115,9 +115,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 				else if (typeof(string).Equals(itemProperty.Format))
 				{
 					// A blank or whitespace-only string becomes null.
-					text = ((!CDtBrowserCheckUtility.IsEmptyTrimWhiteSpaceAndNewLine(text)) ? (CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, itemProperty.Format, text) as string) : null);
+					editText = ((!CDtBrowserCheckUtility.IsEmptyTrimWhiteSpaceAndNewLine(editText)) ? (CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, itemProperty.Format, editText) as string) : null);
 				}
-				cDtResultData = CDtPropertyCommandUtility.PropertyCheck(text + extension, oldValue + extension, itemProperty, i_propertyDataChecker, i_ownerWindow, i_isCancelSameValue, io_propertyPaneData);
+				cDtResultData = CDtPropertyCommandUtility.PropertyCheck(editText + extension, oldValue + extension, itemProperty, i_propertyDataChecker, i_ownerWindow, i_isCancelSameValue, io_propertyPaneData);
 				// Formatting errors in the log call are swallowed so that logging never stops the
 				// edit.
 				try
@@ -127,7 +127,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 						i_propertyId,
 						(itemProperty != null && itemProperty.Format != null) ? itemProperty.Format.ToString() : string.Empty,
 						(oldValue != null) ? oldValue.ToString() : "null",
-						text,
+						editText,
 						(cDtResultData != null) ? cDtResultData.Result : DtResultType.None,
 						"CDtPropertyCommandUtility." + CIwLogger.GetMethodName("CheckAndRefrectPropertyValue")
 					});
@@ -148,8 +148,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 				{
 					if (isLeafNameUnchanged)
 					{
-						text = (oldValue as string);
-						i_updateItemPropertyAction(i_propertyId, text);
+						editText = (oldValue as string);
+						i_updateItemPropertyAction(i_propertyId, editText);
 					}
 					else
 					{
@@ -160,21 +160,21 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 						}
 						if (typeof(double).Equals(type))
 						{
-							text = CDtPropertyCommandUtility.convertDoubleValueToString(i_propertyId, type, oldValue);
+							editText = CDtPropertyCommandUtility.convertDoubleValueToString(i_propertyId, type, oldValue);
 						}
 						else if (typeof(int).Equals(type))
 						{
-							text = CDtPropertyCommandUtility.convertInt32ValueToString(i_propertyId, type, oldValue);
+							editText = CDtPropertyCommandUtility.convertInt32ValueToString(i_propertyId, type, oldValue);
 						}
 						else if (typeof(decimal).Equals(type))
 						{
-							text = CDtPropertyCommandUtility.convertDecimalValueToString(i_propertyId, type, oldValue);
+							editText = CDtPropertyCommandUtility.convertDecimalValueToString(i_propertyId, type, oldValue);
 						}
 						else
 						{
-							text = (CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, type, oldValue) as string);
+							editText = (CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, type, oldValue) as string);
 						}
-						i_updateItemPropertyAction(i_propertyId, text);
+						i_updateItemPropertyAction(i_propertyId, editText);
 					}
 					return true;
 				}
@@ -182,7 +182,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 				{
 					// The number is round-tripped through ParseToString, so the stored value has
 					// the same precision as the shown text.
-					double? doubleValue = (double?)CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, typeof(double), text);
+					double? doubleValue = (double?)CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, typeof(double), editText);
 					if (doubleValue.HasValue)
 					{
 						string valueText = CDtBrowserConvertUtility.ParseToString(doubleValue.Value);
@@ -193,7 +193,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 				}
 				if (itemProperty.Format.Equals(typeof(int)))
 				{
-					int? intValue = (int?)CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, typeof(int), text);
+					int? intValue = (int?)CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, typeof(int), editText);
 					if (intValue.HasValue)
 					{
 						string valueText = CDtBrowserConvertUtility.ParseToString(intValue.Value);
@@ -204,7 +204,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 				}
 				if (itemProperty.Format.Equals(typeof(decimal)))
 				{
-					decimal? decimalValue = (decimal?)CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, typeof(decimal), text);
+					decimal? decimalValue = (decimal?)CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, typeof(decimal), editText);
 					if (decimalValue.HasValue)
 					{
 						string valueText = CDtBrowserConvertUtility.ParseToString(decimalValue.Value);
@@ -220,23 +220,23 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 					CDtItemExtensionProperty cDtItemExtensionProperty = itemProperty.Value as CDtItemExtensionProperty;
 					if (cDtItemExtensionProperty != null && cDtItemExtensionProperty.PropertyType == DtExtensionPropertyType.CCabDecimal)
 					{
-						text = (CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, typeof(CDtItemExtensionProperty), text) as string);
-						i_updateItemPropertyAction(i_propertyId, text);
+						editText = (CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, typeof(CDtItemExtensionProperty), editText) as string);
+						i_updateItemPropertyAction(i_propertyId, editText);
 					}
 					else if (cDtItemExtensionProperty != null && cDtItemExtensionProperty.PropertyType == DtExtensionPropertyType.CCabChoice)
 					{
-						text = (CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, typeof(CDtItemExtensionProperty), text) as string);
-						i_updateItemPropertyAction(i_propertyId, text);
+						editText = (CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, typeof(CDtItemExtensionProperty), editText) as string);
+						i_updateItemPropertyAction(i_propertyId, editText);
 					}
 					i_updateItemPropertyAction(i_propertyId, cDtItemExtensionProperty);
 					return true;
 				}
-				i_updateItemPropertyAction(i_propertyId, text);
+				i_updateItemPropertyAction(i_propertyId, editText);
 				return true;
 			}
 			else if (itemProperty.Format.Equals(typeof(string)) && itemProperty.ChoiceItems != null && itemProperty.ChoiceItems.Count > 0 || (typeof(CDtItemExtensionProperty).Equals(itemProperty.Format) && itemProperty.Value is CDtItemExtensionProperty && (itemProperty.Value as CDtItemExtensionProperty).PropertyType == DtExtensionPropertyType.CCabChoice))
 			{
-				cDtResultData = CDtPropertyCommandUtility.PropertyCheck(text, oldValue, itemProperty, i_propertyDataChecker, i_ownerWindow, i_isCancelSameValue, io_propertyPaneData);
+				cDtResultData = CDtPropertyCommandUtility.PropertyCheck(editText, oldValue, itemProperty, i_propertyDataChecker, i_ownerWindow, i_isCancelSameValue, io_propertyPaneData);
 				try
 				{
 					CDtDefines.Logger.LogComment(1u, "propertyCheck ID:{0}, Format:{1}, oldValue:{2}, comboBox.Text:{3}, Result={4} at {5}", new object[]
@@ -244,7 +244,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 						i_propertyId,
 						(itemProperty != null && itemProperty.Format != null) ? itemProperty.Format.ToString() : string.Empty,
 						(oldValue != null) ? oldValue.ToString() : "null",
-						text,
+						editText,
 						(cDtResultData != null) ? cDtResultData.Result : DtResultType.None,
 						"CDtPropertyCommandUtility." + CIwLogger.GetMethodName("CheckAndRefrectPropertyValue")
 					});
@@ -261,11 +261,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
 				}
 				if (DtResultType.Cancel.Equals(cDtResultData.Result))
 				{
-					text = (CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, typeof(string), oldValue) as string);
-					i_updateItemPropertyAction(i_propertyId, text);
+					editText = (CDtBrowserConvertUtility.ConvertPropertyValueToObject(i_propertyId, typeof(string), oldValue) as string);
+					i_updateItemPropertyAction(i_propertyId, editText);
 					return true;
 				}
-				i_updateItemPropertyAction(i_propertyId, text);
+				i_updateItemPropertyAction(i_propertyId, editText);
 				return true;
 			}
 			else
