@@ -82,7 +82,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 {
                     CDtDefines.Logger.LogComment(15, "ThumbnailAcquire Event Execute.");
                     int retry = 0;
-                    bool b = true;
+                    bool isNothingDequeued = true;
                     while (!m_disposed)
                     {
                         lock (this)
@@ -90,7 +90,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                             if (m_reqQ.Count > 0)
                             {
                                 fi = m_reqQ.Dequeue();
-                                b = false;
+                                isNothingDequeued = false;
                                 break;
                             }
                         }
@@ -103,7 +103,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     }
                     // Still true when nothing was dequeued. The worker then resets the event,
                     // clears m_WorkerThread and ends, and the next PushQ starts a fresh thread.
-                    if (b)
+                    if (isNothingDequeued)
                     {
                         lock (this)
                         {
