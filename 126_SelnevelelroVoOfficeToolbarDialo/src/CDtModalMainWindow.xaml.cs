@@ -173,7 +173,7 @@ namespace Selnevel.elroVo.OfficeToolbar.Dialog
       m_logger.LogFunctionStart(MethodBase.GetCurrentMethod().Name);
       if (!m_isNowDbg)
       {
-        Window f = (Window)this;
+        Window f = this;
         f.Hide();
       }
       try
