@@ -1631,7 +1631,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentImport {
 						break;
 					}
 				}
-				Action task2 = () => {
+				Action applyTemplateTask = () => {
 					// Without a template name, neither apply nor cancel is called.
 					if (!string.IsNullOrEmpty(i_templateName)) {
 						if (isApplyConflictPrintTemplate) {
@@ -1642,7 +1642,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentImport {
 						}
 					}
 				};
-				Selnevel.elroVo.DocumentModel.Common.Tasks.CDtModelTaskFactory.RunNew(this._desktopDocumentModel.TaskScheduler, task2);
+				Selnevel.elroVo.DocumentModel.Common.Tasks.CDtModelTaskFactory.RunNew(this._desktopDocumentModel.TaskScheduler, applyTemplateTask);
 				// Raised after every template step, also when no template name was given.
 				if (this.AppliedTemplate != null) {
 					this.AppliedTemplate(this, EventArgs.Empty);
@@ -1663,7 +1663,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentImport {
 					};
 				}
 
-				Action task3 = () => {
+				Action importTask = () => {
 					Boolean isTransactionSuccess = false;
 					try {
 						System.Drawing.Size defaultImportImageSize_ = this.GetImportImageMaxSize(i_defaultImportImageSize);
@@ -1687,7 +1687,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentImport {
 					}
 				};
 				try {
-					Selnevel.elroVo.DocumentModel.Common.Tasks.CDtModelTaskFactory.RunNew(this._desktopDocumentModel.TaskScheduler, task3);
+					Selnevel.elroVo.DocumentModel.Common.Tasks.CDtModelTaskFactory.RunNew(this._desktopDocumentModel.TaskScheduler, importTask);
 				}
 				finally {
 					// The error dialog is considered only outside silent mode, and also after
