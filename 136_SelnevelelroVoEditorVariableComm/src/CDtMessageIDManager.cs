@@ -23,7 +23,7 @@ namespace Selnevel.elroVo.Editor.Variable.Common
 
         public static CDtMessageIDCreator GetMessageIDCreator(string i_appName)
         {
-            CDtMessageIDCreator o = null;
+            CDtMessageIDCreator creator = null;
             try
             {
                 CDtDefines.Logger.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Argument1 = {0}", i_appName);
@@ -32,52 +32,52 @@ namespace Selnevel.elroVo.Editor.Variable.Common
                 int index = APPS.IndexOfKey(i_appName);
                 if (index != -1)
                 {
-                    o = APPS.Values[index];
+                    creator = APPS.Values[index];
                 }
                 else
                 {
-                    FileStream stream2 = null;
+                    FileStream stream = null;
                     try
                     {
                         // The path does not depend on i_appName. Every name reads the same file
                         // but gets its own deserialized instance.
                         var commonAppDataPath = CIwAppEnvironment.GetCommonAppDataPath(CDtDefines.COMPONENT_ID, LocaleType.Neutral);
-                        stream2 = new FileStream(commonAppDataPath + Path.DirectorySeparatorChar + EXT, FileMode.Open, FileAccess.Read);
-                        using (XmlDictionaryReader reader = XmlDictionaryReader.CreateTextReader(stream2, new XmlDictionaryReaderQuotas()))
+                        stream = new FileStream(commonAppDataPath + Path.DirectorySeparatorChar + EXT, FileMode.Open, FileAccess.Read);
+                        using (XmlDictionaryReader reader = XmlDictionaryReader.CreateTextReader(stream, new XmlDictionaryReaderQuotas()))
                         {
                             // Once the reader wraps the stream, the local is cleared and closing
                             // is left to the reader. The finally block then disposes the stream
                             // only if opening the reader failed.
-                            stream2 = null;
+                            stream = null;
                             // With verifyObjectName set to true, the root element must match the
                             // data contract name of CDtMessageIDCreator.
-                            o = (CDtMessageIDCreator)new DataContractSerializer(typeof(CDtMessageIDCreator)).ReadObject(reader, true);
+                            creator = (CDtMessageIDCreator)new DataContractSerializer(typeof(CDtMessageIDCreator)).ReadObject(reader, true);
                         }
 
                     }
                     finally
                     {
-                        if (stream2 != null)
+                        if (stream != null)
                         {
-                            stream2.Dispose();
+                            stream.Dispose();
                         }
                     }
 
                     // Only a successful load is cached. After any failure an empty creator is
                     // returned and the next call reads the file again.
-                    APPS.Add(i_appName, o);
+                    APPS.Add(i_appName, creator);
                 }
             }
             catch (System.Exception e)
             {
                 CDtDefines.Logger.LogErrorException(e);
-                o = new CDtMessageIDCreator();
+                creator = new CDtMessageIDCreator();
             }
             finally
             {
-                CDtDefines.Logger.LogFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Return = {0} : Result1 = {1}", o.KeyWord);
+                CDtDefines.Logger.LogFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Return = {0} : Result1 = {1}", creator.KeyWord);
             }
-            return o;
+            return creator;
         }
     }
 }
