@@ -2966,7 +2966,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.Common
                 // Rotating by -angle undoes the field's rotation. Each point is shifted so the
                 // midpoint of ResizingPoint and OppositePoint is the origin, rotated, and shifted
                 // back. The rotation is about that midpoint because the midpoint stays in place
-                // under the field's rotation, so point1 and point2 come out as opposite corners of
+                // under the field's rotation, so normalizedResizingPoint and normalizedOppositePoint come out as opposite corners of
                 // an axis-aligned box. Comparing the drag with the minimum size or with the aspect
                 // ratio only makes sense in that unrotated frame.
                 Matrix matrix = Matrix.Identity;
@@ -2974,19 +2974,19 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.Common
 
                 //  Calculate normalized resized point by virtual unrotate
                 System.Windows.Point normalizedresizingindex = new System.Windows.Point((tmpViewModel.ResizingPoint.X + tmpViewModel.OppositePoint.X) / 2, (tmpViewModel.ResizingPoint.Y + tmpViewModel.OppositePoint.Y) / 2);
-                // Example for a field at 0 degrees: the matrix is the identity, so point1 equals
-                // ResizingPoint and point2 equals OppositePoint. At other angles both points move
+                // Example for a field at 0 degrees: the matrix is the identity, so normalizedResizingPoint equals
+                // ResizingPoint and normalizedOppositePoint equals OppositePoint. At other angles both points move
                 // around the same midpoint, so the distance between them stays the same.
-                System.Windows.Point point1 = new System.Windows.Point(tmpViewModel.ResizingPoint.X - normalizedresizingindex.X, tmpViewModel.ResizingPoint.Y - normalizedresizingindex.Y);
-                point1 = matrix.Transform(point1);
-                point1.X += normalizedresizingindex.X;
-                point1.Y += normalizedresizingindex.Y;
+                System.Windows.Point normalizedResizingPoint = new System.Windows.Point(tmpViewModel.ResizingPoint.X - normalizedresizingindex.X, tmpViewModel.ResizingPoint.Y - normalizedresizingindex.Y);
+                normalizedResizingPoint = matrix.Transform(normalizedResizingPoint);
+                normalizedResizingPoint.X += normalizedresizingindex.X;
+                normalizedResizingPoint.Y += normalizedresizingindex.Y;
 
                 //  Calculate normalized opposite point by virtual unrotate
-                System.Windows.Point point2 = new System.Windows.Point(tmpViewModel.OppositePoint.X - normalizedresizingindex.X, tmpViewModel.OppositePoint.Y - normalizedresizingindex.Y);
-                point2 = matrix.Transform(point2);
-                point2.X += normalizedresizingindex.X;
-                point2.Y += normalizedresizingindex.Y;
+                System.Windows.Point normalizedOppositePoint = new System.Windows.Point(tmpViewModel.OppositePoint.X - normalizedresizingindex.X, tmpViewModel.OppositePoint.Y - normalizedresizingindex.Y);
+                normalizedOppositePoint = matrix.Transform(normalizedOppositePoint);
+                normalizedOppositePoint.X += normalizedresizingindex.X;
+                normalizedOppositePoint.Y += normalizedresizingindex.Y;
 
                 //  Calculate normalized HorizontalChange and Vertical by virtual unrotate
                 double modifiedHorizontalChange = args.HorizontalChange;
@@ -3012,7 +3012,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.Common
                 }
 
                 //  Calculate minimum size.
-                ReviseMinSize(thumb, angle, ref point1, ref point2, ref modifiedHorizontalChange, ref modifiedVerticalChange);
+                ReviseMinSize(thumb, angle, ref normalizedResizingPoint, ref normalizedOppositePoint, ref modifiedHorizontalChange, ref modifiedVerticalChange);
                 // cos(90+a) = -sin a and sin(90+a) = cos a, so this rotates (h, v) by +angle from
                 // the field's axes to canvas axes: x = h cos a - v sin a, y = h sin a + v cos a.
                 // At 0 degrees a drag of (10, 0) stays (10, 0). At 90 degrees it becomes (0, 10).
@@ -3040,19 +3040,19 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.Common
                             // ResizingPoint already includes this drag. The unrotated box is
                             // rebuilt here so the aspect ratio measured below is the one the drag
                             // has produced, not the one before it.
-                            point1 = new System.Windows.Point(tmpViewModel.ResizingPoint.X - normalizedresizingindex.X, tmpViewModel.ResizingPoint.Y - normalizedresizingindex.Y);
-                            point1 = matrix.Transform(point1);
-                            point1.X += normalizedresizingindex.X;
-                            point1.Y += normalizedresizingindex.Y;
+                            normalizedResizingPoint = new System.Windows.Point(tmpViewModel.ResizingPoint.X - normalizedresizingindex.X, tmpViewModel.ResizingPoint.Y - normalizedresizingindex.Y);
+                            normalizedResizingPoint = matrix.Transform(normalizedResizingPoint);
+                            normalizedResizingPoint.X += normalizedresizingindex.X;
+                            normalizedResizingPoint.Y += normalizedresizingindex.Y;
 
                             //  Recalculate normalized opposite point by virtual unrotate
-                            point2 = new System.Windows.Point(tmpViewModel.OppositePoint.X - normalizedresizingindex.X, tmpViewModel.OppositePoint.Y - normalizedresizingindex.Y);
-                            point2 = matrix.Transform(point2);
-                            point2.X += normalizedresizingindex.X;
-                            point2.Y += normalizedresizingindex.Y;
+                            normalizedOppositePoint = new System.Windows.Point(tmpViewModel.OppositePoint.X - normalizedresizingindex.X, tmpViewModel.OppositePoint.Y - normalizedresizingindex.Y);
+                            normalizedOppositePoint = matrix.Transform(normalizedOppositePoint);
+                            normalizedOppositePoint.X += normalizedresizingindex.X;
+                            normalizedOppositePoint.Y += normalizedresizingindex.Y;
 
                             // calculate aspect ratio
-                            double tmpAspect = Math.Abs(point1.X - point2.X) / Math.Abs(point1.Y - point2.Y);
+                            double tmpAspect = Math.Abs(normalizedResizingPoint.X - normalizedOppositePoint.X) / Math.Abs(normalizedResizingPoint.Y - normalizedOppositePoint.Y);
 
                             // Aspect is width / height of the unrotated box, compared with the
                             // ratio stored when the drag started. If the box is now too wide, the
@@ -3066,16 +3066,16 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.Common
                                 {
                                     // For a top thumb the resizing corner lies above the opposite
                                     // corner, so the target Y is opposite.Y minus width / ratio.
-                                    // tmpVertical is how far point1.Y must move to reach it.
+                                    // tmpVertical is how far normalizedResizingPoint.Y must move to reach it.
                                     // Example with a bottom thumb: ratio 2, width 100, current
                                     // height 40 gives aspect 2.5, which is greater than 2. The
-                                    // target height is 50, so with point1.Y = point2.Y + 40 the
+                                    // target height is 50, so with normalizedResizingPoint.Y = normalizedOppositePoint.Y + 40 the
                                     // result is tmpVertical = 50 - 40 = 10.
-                                    tmpVertical = point2.Y - Math.Abs(point1.X - point2.X) / tmpViewModel.DragStartedAspectRatio - point1.Y;
+                                    tmpVertical = normalizedOppositePoint.Y - Math.Abs(normalizedResizingPoint.X - normalizedOppositePoint.X) / tmpViewModel.DragStartedAspectRatio - normalizedResizingPoint.Y;
                                 }
                                 else
                                 {
-                                    tmpVertical = point2.Y + Math.Abs(point1.X - point2.X) / tmpViewModel.DragStartedAspectRatio - point1.Y;
+                                    tmpVertical = normalizedOppositePoint.Y + Math.Abs(normalizedResizingPoint.X - normalizedOppositePoint.X) / tmpViewModel.DragStartedAspectRatio - normalizedResizingPoint.Y;
                                 }
 
                                 // The vertical correction is a move along the field's own vertical
@@ -3094,11 +3094,11 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.Common
                                     // 1.6, which is less than 2. The target width is 100, so a
                                     // right-side resizing corner at opposite.X + 80 gets
                                     // tmpHorizontal = 20.
-                                    tmpHorizontal = point2.X - Math.Abs(point1.Y - point2.Y) * tmpViewModel.DragStartedAspectRatio - point1.X;
+                                    tmpHorizontal = normalizedOppositePoint.X - Math.Abs(normalizedResizingPoint.Y - normalizedOppositePoint.Y) * tmpViewModel.DragStartedAspectRatio - normalizedResizingPoint.X;
                                 }
                                 else
                                 {
-                                    tmpHorizontal = point2.X + Math.Abs(point1.Y - point2.Y) * tmpViewModel.DragStartedAspectRatio - point1.X;
+                                    tmpHorizontal = normalizedOppositePoint.X + Math.Abs(normalizedResizingPoint.Y - normalizedOppositePoint.Y) * tmpViewModel.DragStartedAspectRatio - normalizedResizingPoint.X;
                                 }
 
                                 // The horizontal correction is a move along the field's own
@@ -3117,41 +3117,41 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.Common
                 normalizedresizingindex = new System.Windows.Point((tmpViewModel.ResizingPoint.X + tmpViewModel.OppositePoint.X) / 2, (tmpViewModel.ResizingPoint.Y + tmpViewModel.OppositePoint.Y) / 2);
                 // From here on the final box is rebuilt from the stored points. That includes any
                 // Shift correction, so the size set below always matches the view model.
-                point1 = new System.Windows.Point(tmpViewModel.ResizingPoint.X - normalizedresizingindex.X, tmpViewModel.ResizingPoint.Y - normalizedresizingindex.Y);
-                point1 = matrix.Transform(point1);
-                point1.X += normalizedresizingindex.X;
-                point1.Y += normalizedresizingindex.Y;
+                normalizedResizingPoint = new System.Windows.Point(tmpViewModel.ResizingPoint.X - normalizedresizingindex.X, tmpViewModel.ResizingPoint.Y - normalizedresizingindex.Y);
+                normalizedResizingPoint = matrix.Transform(normalizedResizingPoint);
+                normalizedResizingPoint.X += normalizedresizingindex.X;
+                normalizedResizingPoint.Y += normalizedresizingindex.Y;
 
-                point2 = new System.Windows.Point(tmpViewModel.OppositePoint.X - normalizedresizingindex.X, tmpViewModel.OppositePoint.Y - normalizedresizingindex.Y);
-                point2 = matrix.Transform(point2);
-                point2.X += normalizedresizingindex.X;
-                point2.Y += normalizedresizingindex.Y;
+                normalizedOppositePoint = new System.Windows.Point(tmpViewModel.OppositePoint.X - normalizedresizingindex.X, tmpViewModel.OppositePoint.Y - normalizedresizingindex.Y);
+                normalizedOppositePoint = matrix.Transform(normalizedOppositePoint);
+                normalizedOppositePoint.X += normalizedresizingindex.X;
+                normalizedOppositePoint.Y += normalizedresizingindex.Y;
 
                 //  In case of textfield, as width of top and bottom is measured, revise two points to arbitraly point is measured.
                 if (thumb.Name == "Top" || thumb.Name == "Bottom")
                 {
                     // For an edge thumb both points sit on the centre line of the field, so their
                     // X values can be equal and the box would have no width. Each side is pushed
-                    // out by half the current width. Example: point1.X = point2.X = 100 and
+                    // out by half the current width. Example: normalizedResizingPoint.X = normalizedOppositePoint.X = 100 and
                     // ActualWidth 60 give left 70 and width 60.
-                    point1.X = point1.X - (tmpCdtUIField.ActualWidth / 2);
-                    point2.X = point2.X + (tmpCdtUIField.ActualWidth / 2);
+                    normalizedResizingPoint.X = normalizedResizingPoint.X - (tmpCdtUIField.ActualWidth / 2);
+                    normalizedOppositePoint.X = normalizedOppositePoint.X + (tmpCdtUIField.ActualWidth / 2);
                 }
                 else if (thumb.Name == "Left" || thumb.Name == "Right")
                 {
                     // The same applies to left and right thumbs in Y. The points lie on the
                     // horizontal centre line, so the current height is restored around it.
-                    point1.Y = point1.Y - (tmpCdtUIField.ActualHeight / 2);
-                    point2.Y = point2.Y + (tmpCdtUIField.ActualHeight / 2);
+                    normalizedResizingPoint.Y = normalizedResizingPoint.Y - (tmpCdtUIField.ActualHeight / 2);
+                    normalizedOppositePoint.Y = normalizedOppositePoint.Y + (tmpCdtUIField.ActualHeight / 2);
                 }
 
                 //  Calculate left, top, width, height.
-                double left = Math.Min(point1.X, point2.X);
-                double top = Math.Min(point1.Y, point2.Y);
+                double left = Math.Min(normalizedResizingPoint.X, normalizedOppositePoint.X);
+                double top = Math.Min(normalizedResizingPoint.Y, normalizedOppositePoint.Y);
                 // Width and height are absolute distances, and left and top come from Math.Min, so
                 // it does not matter which of the two points is the upper-left one.
-                double width = Math.Abs(point1.X - point2.X);
-                double height = Math.Abs(point1.Y - point2.Y);
+                double width = Math.Abs(normalizedResizingPoint.X - normalizedOppositePoint.X);
+                double height = Math.Abs(normalizedResizingPoint.Y - normalizedOppositePoint.Y);
 
                 //  Set position and size.
                 tmpCdtUIField.SetPosition(left, top, width, height);

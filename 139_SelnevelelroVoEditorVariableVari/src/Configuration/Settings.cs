@@ -583,7 +583,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.Configuration
     private static object GetSetting(System.Xml.XmlNode node, System.Configuration.SettingsProperty setProp)
     {
       CDtVariableEditorDefines.Logger.LogFunctionStart(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, "Argument1 = {0} : Argument2 = {1}", node, setProp);
-      object obj1 = null;
+      object settingValue = null;
       try
       {
         if (setProp.SerializeAs.ToString() == "String")
@@ -617,7 +617,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.Configuration
         {
           if (setProp.SerializeAs.ToString() == "String")
           {
-            obj1 = setProp.DefaultValue.ToString();
+            settingValue = setProp.DefaultValue.ToString();
           }
           else
           {
@@ -642,15 +642,15 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.Configuration
         }
         else
         {
-          obj1 = "";
+          settingValue = "";
         }
       }
       finally
       {
-        CDtVariableEditorDefines.Logger.LogFunctionEnd(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, "Return = {0} : Result1 = {1}", obj1);
+        CDtVariableEditorDefines.Logger.LogFunctionEnd(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, "Return = {0} : Result1 = {1}", settingValue);
       }
 
-      return obj1;
+      return settingValue;
     }
 
 

@@ -72,36 +72,36 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
                 // existing selection carries over.
                 fpVM.SetDefaultFieldProperty(DtFieldKind.Text);
 
-                System.Windows.Controls.TextBlock textInline1 = new System.Windows.Controls.TextBlock();
+                System.Windows.Controls.TextBlock fieldTagTextBlock = new System.Windows.Controls.TextBlock();
                 // The column name is shown inside angle brackets. For example, column "Name"
                 // displays as "<Name>".
-                textInline1.Text = "<" + i_dbFieldText + ">";
-                textInline1.TextWrapping = TextWrapping.Wrap;
+                fieldTagTextBlock.Text = "<" + i_dbFieldText + ">";
+                fieldTagTextBlock.TextWrapping = TextWrapping.Wrap;
                 // フィールド属性情報の設定
                 CDtFieldPropertyTextViewModel fpTxtVM = fpVM.FieldPropertyTextViewModel;
 
                 // デフォルトの文字フォントを設定
                 if (!string.IsNullOrEmpty(fpTxtVM.FontName))
                 {
-                    textInline1.FontFamily = new System.Windows.Media.FontFamily(fpTxtVM.FontName);
+                    fieldTagTextBlock.FontFamily = new System.Windows.Media.FontFamily(fpTxtVM.FontName);
                 }
                 // The culture only changes the result when the size is held as text. In that case
                 // the current culture's decimal separator applies.
-                textInline1.FontSize = Convert.ToDouble(fpTxtVM.FontSize, System.Globalization.CultureInfo.CurrentCulture);
-                textInline1.Foreground = fpTxtVM.Foreground;
+                fieldTagTextBlock.FontSize = Convert.ToDouble(fpTxtVM.FontSize, System.Globalization.CultureInfo.CurrentCulture);
+                fieldTagTextBlock.Foreground = fpTxtVM.Foreground;
 
                 if (fpTxtVM.IsBold != false)
                 {
-                    textInline1.FontWeight = CDtFontUtility.GetBoldWeight(textInline1.FontFamily, fpTxtVM.FontName);
+                    fieldTagTextBlock.FontWeight = CDtFontUtility.GetBoldWeight(fieldTagTextBlock.FontFamily, fpTxtVM.FontName);
                 }
                 if (fpTxtVM.IsItalic != false)
                 {
-                    textInline1.FontStyle = CDtFontUtility.GetItalicStyle(textInline1.FontFamily, fpTxtVM.FontName);
+                    fieldTagTextBlock.FontStyle = CDtFontUtility.GetItalicStyle(fieldTagTextBlock.FontFamily, fpTxtVM.FontName);
                 }
                 // The stretch is worked out from the weight and style that were just set. It must
                 // stay after the bold and italic steps, or it receives their defaults.
-                textInline1.FontStretch = CDtFontUtility.GetFontStrech(
-                    textInline1.FontFamily, fpTxtVM.FontName, textInline1.FontWeight, textInline1.FontStyle);
+                fieldTagTextBlock.FontStretch = CDtFontUtility.GetFontStrech(
+                    fieldTagTextBlock.FontFamily, fpTxtVM.FontName, fieldTagTextBlock.FontWeight, fieldTagTextBlock.FontStyle);
                 // A new collection is always assigned, so the text has no decoration when neither
                 // flag is set.
                 TextDecorationCollection td = new TextDecorationCollection();
@@ -113,16 +113,16 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
                 {
                     td.Add(TextDecorations.Strikethrough);
                 }
-                textInline1.TextDecorations = td;
+                fieldTagTextBlock.TextDecorations = td;
 
                 //RichTextBoxでFontNameをタグを使用する必要がある
-                CDtTextUtility.WriteTag(fpTxtVM, textInline1, "FontName");
+                CDtTextUtility.WriteTag(fpTxtVM, fieldTagTextBlock, "FontName");
                 // Bold and italic are written as tags in the same way as the font name.
-                CDtTextUtility.WriteTag(fpTxtVM, textInline1, "IsBold");
-                CDtTextUtility.WriteTag(fpTxtVM, textInline1, "IsItalic");
+                CDtTextUtility.WriteTag(fpTxtVM, fieldTagTextBlock, "IsBold");
+                CDtTextUtility.WriteTag(fpTxtVM, fieldTagTextBlock, "IsItalic");
 
                 // The TextBlock is wrapped so it can sit inside the paragraph as a single inline.
-                InlineUIContainer ic = new InlineUIContainer(textInline1);
+                InlineUIContainer ic = new InlineUIContainer(fieldTagTextBlock);
 
                 // fpVM is placed on EditStatusViewModel before the text field is built from that
                 // same EditStatusViewModel.
@@ -131,20 +131,20 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
 
                 // LastBlock is null for an empty document. In that case, as with any non-paragraph
                 // last block, a new Paragraph is added first.
-                Paragraph p1 = dtUiTextField.ContentUI.Document.Blocks.LastBlock as Paragraph;
-                if (p1 == null)
+                Paragraph lastParagraph = dtUiTextField.ContentUI.Document.Blocks.LastBlock as Paragraph;
+                if (lastParagraph == null)
                 {
                     // 最終ブロックがParagraphではない場合は追加
                     dtUiTextField.ContentUI.Document.Blocks.Add(new Paragraph());
-                    p1 = dtUiTextField.ContentUI.Document.Blocks.LastBlock as Paragraph;
+                    lastParagraph = dtUiTextField.ContentUI.Document.Blocks.LastBlock as Paragraph;
                 }
 
-                p1.Inlines.Add(ic);
+                lastParagraph.Inlines.Add(ic);
                 CDtFieldPropertyArrangementViewModel fpArgVM = fpVM.FieldPropertyArrangementViewModel;
                 // Alignment and line height come from the default arrangement. They are set on the
                 // paragraph, not on the TextBlock.
-                p1.TextAlignment = fpArgVM.TextHorizontalAlignment;
-                p1.LineHeight = fpArgVM.LineHeight;
+                lastParagraph.TextAlignment = fpArgVM.TextHorizontalAlignment;
+                lastParagraph.LineHeight = fpArgVM.LineHeight;
 
                 // Registration runs between the undo start and end calls, so the new field belongs
                 // to that undo step.
