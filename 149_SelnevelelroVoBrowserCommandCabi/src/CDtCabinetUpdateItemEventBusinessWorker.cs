@@ -635,8 +635,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 bool find2 = false;
                                 foreach (IDtViewItemInfo info in updateItemWrapperList)
                                 {
-                                    CDtFileItemWrapper info2 = info as CDtFileItemWrapper;
-                                    if (info2 != null && info2.EqualsItem(targetItemWrapper) == true)
+                                    CDtFileItemWrapper fileWrapper = info as CDtFileItemWrapper;
+                                    if (fileWrapper != null && fileWrapper.EqualsItem(targetItemWrapper) == true)
                                     {
                                         find2 = true;
                                         break;
@@ -645,8 +645,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 }
                                 foreach (IDtViewItemInfo info in updateFolderItemWrapperList)
                                 {
-                                    CDtFolderItemWrapper info2 = info as CDtFolderItemWrapper;
-                                    if (info2 != null && info2.EqualsItem(targetItemWrapper) == true)
+                                    CDtFolderItemWrapper folderWrapper = info as CDtFolderItemWrapper;
+                                    if (folderWrapper != null && folderWrapper.EqualsItem(targetItemWrapper) == true)
                                     {
                                         find2 = true;
                                         break;

@@ -266,14 +266,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         if (searchPath != null &&
                             item.ViewItem.EqualsLocation(searchPath, StringComparison.OrdinalIgnoreCase))
                         {
-                            CDtViewItemInfoList items2 = item.CacheItems;
-                            if (items2 != null && items2.FileInfosCount > 0)
+                            CDtViewItemInfoList cachedItems = item.CacheItems;
+                            if (cachedItems != null && cachedItems.FileInfosCount > 0)
                             {
-                                foreach (IDtViewItemInfo item2 in items2.FileInfos)
+                                foreach (IDtViewItemInfo cachedItem in cachedItems.FileInfos)
                                 {
                                     // Only the first cached entry at the same address, ignoring
                                     // case, is updated.
-                                    if (item2.EqualsLocation(ViewItemInfo.Address, StringComparison.OrdinalIgnoreCase))
+                                    if (cachedItem.EqualsLocation(ViewItemInfo.Address, StringComparison.OrdinalIgnoreCase))
                                     {
                                         CDtFileItemWrapper tViewItemInfo = ViewItemInfo as CDtFileItemWrapper;
                                         if (tViewItemInfo != null)
@@ -378,9 +378,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // 可能な限り取得できた値をキャッシュしておきたい
                 //渡された物と同じ物が帰ってくることが保障がされていない仕様のため、FileItemを書き換えてはいけない
                 CDtItem item = Cabinet.GetItem(Cabinet.ExtensionProperties, base.ThumbnailsRequest, FileItem);
-                // item2 is null when the server returns something other than a file item. It is
+                // checkedInItem is null when the server returns something other than a file item. It is
                 // still passed on to CreateInstance and deleteCheckOutFolderItem.
-                CDtFileItem item2 = item as CDtFileItem;
+                CDtFileItem checkedInItem = item as CDtFileItem;
 
                 //同じのが無い場合、File差し替えのUIで作成したものをスルー Folder差し替えはすでにあるのでスルー
                 CDtFileItemWrapper viewWrapper = ViewItemInfo as CDtFileItemWrapper;
@@ -389,7 +389,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     CDtFileItemWrapper temp
                         = CDtFileItemWrapper.CreateInstance(
-                            item2,
+                            checkedInItem,
                             ThumbnailsRequest,
                             Cabinet,
                             viewWrapper.GetEmphasis());
@@ -431,7 +431,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     Cabinet.CopyUpdateCacheMngFile(bindItem.Path, item);
                     // The result of removing the bind replaces retData. A successful DMS check-in
                     // can still come back as an error when the bind file cannot be removed.
-                    retData = deleteCheckOutFolderItem(item2, viewCheckoutFolder);
+                    retData = deleteCheckOutFolderItem(checkedInItem, viewCheckoutFolder);
                 }
 
                 CDtDefines.Logger.LogComment(15u,

@@ -1242,7 +1242,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             try
             {
                 string messageId = null;
-                string param1 = null;
+                string fileLeafName = null;
 
                 // Any item that is neither a file nor a folder goes to the ArgumentException
                 // branch, which shows a generic message and counts as a cancel.
@@ -1259,14 +1259,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     throw new ArgumentException("i_deleteItem is not file or folder.");
                 }
 
-                param1 = i_deleteItem.FileLeafName;
+                fileLeafName = i_deleteItem.FileLeafName;
 
                 // Only OK confirms; every other answer declines.
                 if (CDtBrowserMessageBoxHelper.ShowMessageBox(OwnerWindowInfo.OwnerWindow,
                     CDtMessageDataCommon.CreateBrowserMessageData(
                         null,
                         messageId,
-                        param1)).MessageResult == DtMessageResult.OK)
+                        fileLeafName)).MessageResult == DtMessageResult.OK)
                 {
                     return true;
                 }

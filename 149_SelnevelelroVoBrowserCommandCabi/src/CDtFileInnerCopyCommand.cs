@@ -523,10 +523,10 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         io_resultData.SetResultData(result);
                         return DtResultLoopType.Break;
                     }
-                    CDtResultData result2 = CDtBrowserCheckUtility.CheckItemNameEqualsSeitonFaxConfigFile(dropTargetItem.Location, dropTargetItem.FileType);
-                    if (DtResultType.Failure.Equals(result2.Result))
+                    CDtResultData configFileCheckResult = CDtBrowserCheckUtility.CheckItemNameEqualsSeitonFaxConfigFile(dropTargetItem.Location, dropTargetItem.FileType);
+                    if (DtResultType.Failure.Equals(configFileCheckResult.Result))
                     {
-                        io_resultData.SetResultData(result2);
+                        io_resultData.SetResultData(configFileCheckResult);
                         return DtResultLoopType.Break;
                     }
                 }

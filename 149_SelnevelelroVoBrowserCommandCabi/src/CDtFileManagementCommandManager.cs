@@ -296,28 +296,28 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     }
 
                     // The cast gives null when the target is not a CDtFileItemWrapper. Check out
-                    // has no folder-item branch, so item2 goes to the command factory even when it
+                    // has no folder-item branch, so fileItem goes to the command factory even when it
                     // is null.
-                    CDtFileItemWrapper item2 = targetItem as CDtFileItemWrapper;
-                    if ((item2 != null) && (item2.IsSearchResult == true))
+                    CDtFileItemWrapper fileItem = targetItem as CDtFileItemWrapper;
+                    if ((fileItem != null) && (fileItem.IsSearchResult == true))
                     {
                         // Only search results get their emphasis recalculated, measured against
                         // the root node's address. SetEmphasis is called only when the computed
                         // value differs from the current one.
-                        string filePath = CDtMonitorTargetCommon.GetFileAddressForIsEmphasisFile(item2, LogicViewModel);
+                        string filePath = CDtMonitorTargetCommon.GetFileAddressForIsEmphasisFile(fileItem, LogicViewModel);
                         //判定
                         bool ret = CDtMonitorTargetCommon.IsEmphasisFile(
                             parentList.RootNode.ViewItem.Address,
                             filePath,
-                            item2.FileLeafName,
-                            item2.IsThereforeItem);
-                        if (!ret.Equals(item2.GetEmphasis()))
+                            fileItem.FileLeafName,
+                            fileItem.IsThereforeItem);
+                        if (!ret.Equals(fileItem.GetEmphasis()))
                         {
-                            item2.SetEmphasis(ret);
+                            fileItem.SetEmphasis(ret);
                         }
                     }
 
-                    CDtFileCheckOutCommand cmd = CDtCabinetCommandManager.getFileCheckOutCommand(this.LogicViewModel, i_commandParameter, parentList, item2);
+                    CDtFileCheckOutCommand cmd = CDtCabinetCommandManager.getFileCheckOutCommand(this.LogicViewModel, i_commandParameter, parentList, fileItem);
                     // The run source is set on the command before it is pushed. A workflow list
                     // agent marks it RCPLus; everything else leaves it at UI.
                     cmd.ActionCommandRunFrom = runFromType;
@@ -412,19 +412,19 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         parentList = agent.Browser.Status.FileListData.ParentNode;
                     }
 
-                    CDtFileItemWrapper item2 = targetItem as CDtFileItemWrapper;
-                    if ((item2 != null) && (item2.IsSearchResult == true))
+                    CDtFileItemWrapper fileItem = targetItem as CDtFileItemWrapper;
+                    if ((fileItem != null) && (fileItem.IsSearchResult == true))
                     {
-                        string filePath = CDtMonitorTargetCommon.GetFileAddressForIsEmphasisFile(item2, LogicViewModel);
+                        string filePath = CDtMonitorTargetCommon.GetFileAddressForIsEmphasisFile(fileItem, LogicViewModel);
                         //判定
                         bool ret = CDtMonitorTargetCommon.IsEmphasisFile(
                             parentList.RootNode.ViewItem.Address,
                             filePath,
-                            item2.FileLeafName,
-                            item2.IsThereforeItem);
-                        if (!ret.Equals(item2.GetEmphasis()))
+                            fileItem.FileLeafName,
+                            fileItem.IsThereforeItem);
+                        if (!ret.Equals(fileItem.GetEmphasis()))
                         {
-                            item2.SetEmphasis(ret);
+                            fileItem.SetEmphasis(ret);
                         }
                     }
 
@@ -432,11 +432,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // tested first. When neither cast matches, nothing is pushed and false is
                     // returned.
                     CDtCheckoutFolderItem parentFolder = targetItem as CDtCheckoutFolderItem;
-                    if (item2 != null)
+                    if (fileItem != null)
                     {
                         // The flags are passed as given; their meaning is defined by the factory
                         // in CDtCabinetCommandManager.
-                        CDtFileCheckOutCancelCommand cmd = CDtCabinetCommandManager.getFileCheckOutCancelCommand(this.LogicViewModel, i_commandParameter, parentList, item2, true, true);
+                        CDtFileCheckOutCancelCommand cmd = CDtCabinetCommandManager.getFileCheckOutCancelCommand(this.LogicViewModel, i_commandParameter, parentList, fileItem, true, true);
                         cmd.ActionCommandRunFrom = runFromType;
                         result = LogicViewModel.ActionCommandInvoker.PushActionCommand(cmd);
                     }
@@ -535,19 +535,19 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         parentList = agent.Browser.Status.FileListData.ParentNode;
                     }
 
-                    CDtFileItemWrapper item2 = targetItem as CDtFileItemWrapper;
-                    if ((item2 != null) && (item2.IsSearchResult == true))
+                    CDtFileItemWrapper fileItem = targetItem as CDtFileItemWrapper;
+                    if ((fileItem != null) && (fileItem.IsSearchResult == true))
                     {
-                        string filePath = CDtMonitorTargetCommon.GetFileAddressForIsEmphasisFile(item2, LogicViewModel);
+                        string filePath = CDtMonitorTargetCommon.GetFileAddressForIsEmphasisFile(fileItem, LogicViewModel);
                         //判定
                         bool ret = CDtMonitorTargetCommon.IsEmphasisFile(
                             parentList.RootNode.ViewItem.Address,
                             filePath,
-                            item2.FileLeafName,
-                            item2.IsThereforeItem);
-                        if (!ret.Equals(item2.GetEmphasis()))
+                            fileItem.FileLeafName,
+                            fileItem.IsThereforeItem);
+                        if (!ret.Equals(fileItem.GetEmphasis()))
                         {
-                            item2.SetEmphasis(ret);
+                            fileItem.SetEmphasis(ret);
                         }
                     }
 
@@ -555,9 +555,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // check-out folder item goes to the folder-item command. Neither matching
                     // means false.
                     CDtCheckoutFolderItem parentFolder = targetItem as CDtCheckoutFolderItem;
-                    if (item2 != null)
+                    if (fileItem != null)
                     {
-                        CDtFileCheckInCommand cmd = CDtCabinetCommandManager.getFileCheckInCommand(this.LogicViewModel, i_commandParameter, parentList, item2, true);
+                        CDtFileCheckInCommand cmd = CDtCabinetCommandManager.getFileCheckInCommand(this.LogicViewModel, i_commandParameter, parentList, fileItem, true);
                         cmd.ActionCommandRunFrom = runFromType;
                         result = LogicViewModel.ActionCommandInvoker.PushActionCommand(cmd);
                     }
@@ -656,28 +656,28 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         parentList = agent.Browser.Status.FileListData.ParentNode;
                     }
 
-                    CDtFileItemWrapper item2 = targetItem as CDtFileItemWrapper;
-                    if ((item2 != null) && (item2.IsSearchResult == true))
+                    CDtFileItemWrapper fileItem = targetItem as CDtFileItemWrapper;
+                    if ((fileItem != null) && (fileItem.IsSearchResult == true))
                     {
-                        string filePath = CDtMonitorTargetCommon.GetFileAddressForIsEmphasisFile(item2, LogicViewModel);
+                        string filePath = CDtMonitorTargetCommon.GetFileAddressForIsEmphasisFile(fileItem, LogicViewModel);
                         //判定
                         bool ret = CDtMonitorTargetCommon.IsEmphasisFile(
                             parentList.RootNode.ViewItem.Address,
                             filePath,
-                            item2.FileLeafName,
-                            item2.IsThereforeItem);
-                        if (!ret.Equals(item2.GetEmphasis()))
+                            fileItem.FileLeafName,
+                            fileItem.IsThereforeItem);
+                        if (!ret.Equals(fileItem.GetEmphasis()))
                         {
-                            item2.SetEmphasis(ret);
+                            fileItem.SetEmphasis(ret);
                         }
                     }
 
                     // Same file or folder-item split as check in and cancel. Only the file branch
                     // gets the run source.
                     CDtCheckoutFolderItem parentFolder = targetItem as CDtCheckoutFolderItem;
-                    if (item2 != null)
+                    if (fileItem != null)
                     {
-                        CDtFileUploadCommand cmd = CDtCabinetCommandManager.getFileUploadCommand(this.LogicViewModel, i_commandParameter, parentList, item2);
+                        CDtFileUploadCommand cmd = CDtCabinetCommandManager.getFileUploadCommand(this.LogicViewModel, i_commandParameter, parentList, fileItem);
                         cmd.ActionCommandRunFrom = runFromType;
                         result = LogicViewModel.ActionCommandInvoker.PushActionCommand(cmd);
                     }
@@ -892,25 +892,25 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             selectedFolderNode = agent.Browser.Status.SelectedNavigationNode;
                         }
 
-                        CDtFileItemWrapper item2 = targetItem as CDtFileItemWrapper;
-                        if ((item2 != null) && (item2.IsSearchResult == true))
+                        CDtFileItemWrapper fileItem = targetItem as CDtFileItemWrapper;
+                        if ((fileItem != null) && (fileItem.IsSearchResult == true))
                         {
-                            string filePath = CDtMonitorTargetCommon.GetFileAddressForIsEmphasisFile(item2, LogicViewModel);
+                            string filePath = CDtMonitorTargetCommon.GetFileAddressForIsEmphasisFile(fileItem, LogicViewModel);
                             //判定
                             bool ret = CDtMonitorTargetCommon.IsEmphasisFile(
                                 selectedFolderNode.RootNode.ViewItem.Address,
                                 filePath,
-                                item2.FileLeafName,
-                                item2.IsThereforeItem);
-                            if (!ret.Equals(item2.GetEmphasis()))
+                                fileItem.FileLeafName,
+                                fileItem.IsThereforeItem);
+                            if (!ret.Equals(fileItem.GetEmphasis()))
                             {
-                                item2.SetEmphasis(ret);
+                                fileItem.SetEmphasis(ret);
                             }
                         }
 
-                        // item2 is null when the focused item is not a CDtFileItemWrapper; it is
+                        // fileItem is null when the focused item is not a CDtFileItemWrapper; it is
                         // passed on as it is.
-                        CDtFileVersionListGetCommand cmd = new CDtFileVersionListGetCommand(this.LogicViewModel, i_commandParameter, selectedFolderNode, item2);
+                        CDtFileVersionListGetCommand cmd = new CDtFileVersionListGetCommand(this.LogicViewModel, i_commandParameter, selectedFolderNode, fileItem);
                         cmd.ActionCommandRunFrom = runFromType;
                         result = LogicViewModel.ActionCommandInvoker.PushActionCommand(cmd);
                     }

@@ -395,12 +395,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         // SearchLocation.Cabinet. The comparison after a successful check needs
                         // the value from before the call.
                         CDtCabinet previousLibraryCabinet = ((CDtSearchManagerBase)CDtLogicViewModel.Listener).SearchLocation.Cabinet;
-                        DtResultType result2 = CDtSearchManagerCommon.CheckLibraryConnected(
+                        DtResultType connectResult = CDtSearchManagerCommon.CheckLibraryConnected(
                                                     LogicViewModel,
                                                     i_condition.Location,
                                                     i_condition.Root,
                                                     findLibrary);
-                        if (DtResultType.Success.Equals(result2))
+                        if (DtResultType.Success.Equals(connectResult))
                         {
                             isSearchLibraryConnected = true;
                             if (previousLibraryCabinet != null &&
@@ -681,7 +681,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     invalidWindow = true;
                 }
 
-                DtResultType result2 = CDtSearchManagerCommon.CheckLibraryConnected(
+                DtResultType connectResult = CDtSearchManagerCommon.CheckLibraryConnected(
                                                             LogicViewModel,
                                                             condition.Location,
                                                             condition.Root,
@@ -696,7 +696,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 bool searchValid = false;
                 // The AND/OR execute type is chosen only when the library check succeeded and the
                 // keyword text is not empty.
-                if (DtResultType.Success.Equals(result2) && !string.IsNullOrEmpty(sCondition))
+                if (DtResultType.Success.Equals(connectResult) && !string.IsNullOrEmpty(sCondition))
                 {
                     searchValid = true;
                 }
