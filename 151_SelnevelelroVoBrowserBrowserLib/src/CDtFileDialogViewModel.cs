@@ -990,8 +990,8 @@ namespace Selnevel.elroVo.Browser.BrowserLib
                     // handle.
                     i_toolBarViewModel.Buttons.Add( button );
                 } else if ( element.Name.Equals( "Separator" ) ) {
-                    var element2 = CDtUIViewModelUtility.CreateToolBarSeparatorInfo( element );
-                    i_toolBarViewModel.Buttons.Add( element2 );
+                    var separatorInfo = CDtUIViewModelUtility.CreateToolBarSeparatorInfo( element );
+                    i_toolBarViewModel.Buttons.Add( separatorInfo );
                 }
             }
         }
