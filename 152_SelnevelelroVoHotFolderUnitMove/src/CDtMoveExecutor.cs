@@ -322,12 +322,12 @@ namespace Selnevel.elroVo.HotFolder.Unit.Move
                 // This summary error is added only when both deletes fail, after the per-file
                 // errors, so the result holds stage '4' errors, stage '5' errors and then
                 // 0x00000060.
-                string str2 = string.Format(Thread.CurrentThread.CurrentCulture, "Failed deleteing both the rest meta file and document file.  Meta Data file path:{0}  Document file path:{1}", i_metaSourcePath, i_docSourcePath);
-                i_executeResult.AddToErrorInfoCollection(new CDtErrorInfo("0x00000060", str2, ""));
+                string errorMessage = string.Format(Thread.CurrentThread.CurrentCulture, "Failed deleteing both the rest meta file and document file.  Meta Data file path:{0}  Document file path:{1}", i_metaSourcePath, i_docSourcePath);
+                i_executeResult.AddToErrorInfoCollection(new CDtErrorInfo("0x00000060", errorMessage, ""));
 
                 // 実行パラメータを実行結果に設定
                 i_executeResult.ExecutingMetaData = i_executeMetaData;
-                s_logger.LogComment(CIwLogLevel.LL_RELEASE, "Error Message=[{0}]", str2);
+                s_logger.LogComment(CIwLogLevel.LL_RELEASE, "Error Message=[{0}]", errorMessage);
                 return i_executeResult;
             }
             else if (i_deleteIwcResult.Result == ResultKinds.NG)
