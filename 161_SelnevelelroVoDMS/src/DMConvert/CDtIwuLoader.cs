@@ -103,13 +103,13 @@ namespace Selnevel.elroVo.DMS.DMConvert
                         return;
                     }
                 }
-                string path2 = Path.GetDirectoryName(FilePath);
+                string parentDirectory = Path.GetDirectoryName(FilePath);
                 // On a network drive, a missing parent directory is reported as a missing library
                 // root; otherwise the iwu file itself is reported missing.
-                if (CDtWNetFunctions.IsNetworkDrive(FilePath) && !Directory.Exists(path2))
+                if (CDtWNetFunctions.IsNetworkDrive(FilePath) && !Directory.Exists(parentDirectory))
                 {
                     // ネットワーク接続でルートじゃないっぽい
-                    throw CDtDMSNotFoundException.NewInstance("library root not found. path=" + path2);
+                    throw CDtDMSNotFoundException.NewInstance("library root not found. path=" + parentDirectory);
                 }
                 else
                 {
