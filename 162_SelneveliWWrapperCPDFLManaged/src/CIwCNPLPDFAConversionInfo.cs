@@ -95,14 +95,12 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
                 // ArgumentNullException even on an attached wrapper.
                 if (_poPDFAConversionInfo == null)
                 {
-                    var ex = new ArgumentNullException("_poPDFAConversionInfo");
-                    throw ex;
+                    throw new ArgumentNullException("_poPDFAConversionInfo");
                 }
                 // Refuses to overwrite an attached pointer. Detach must come first.
                 if (m_poCNPLPDFAConversionInfo != null)
                 {
-                    var ex2 = new InvalidOperationException();
-                    throw ex2;
+                    throw new InvalidOperationException();
                 }
                 m_poCNPLPDFAConversionInfo = _poPDFAConversionInfo;
             }
@@ -124,7 +122,6 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
 
             methodName = "CIwCNPLPDFAConversionInfo.Detach";
             object[] array;
-            DALVINIA.ICNPLPDFAConversionInfo* result2;
             try
             {
                 s_logger.LogFunctionStart(methodName, null, null);
@@ -136,12 +133,10 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
             finally
             {
                 array = new object[1];
-                var value = (IntPtr)result;
-                array[0] = value;
+                array[0] = (IntPtr)result;
                 s_logger.LogFunctionEnd(methodName, "Return = {0}", array);
             }
-            result2 = result;
-            return result2;
+            return result;
         }
 
         #endregion
@@ -159,8 +154,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
                 // Any use of an empty wrapper ends here with InvalidOperationException.
                 if (m_poCNPLPDFAConversionInfo == null)
                 {
-                    var ex = new InvalidOperationException();
-                    throw ex;
+                    throw new InvalidOperationException();
                 }
             }
             finally

@@ -41,8 +41,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
                 object[] args = new object[1];
                 // The pointer is wrapped in an IntPtr only so the logger can format its address.
                 // Logging neither checks nor keeps it.
-                IntPtr argptr1 = new IntPtr(i_dalviniaAcroField);
-                args[0] = argptr1;
+                args[0] = new IntPtr(i_dalviniaAcroField);
                 s_logger.LogFunctionStart(mname, "Argument1 = {0}", args);
 
                 // Attach unmanaged object.
@@ -104,8 +103,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
             try
             {
                 object[] args = new object[1];
-                IntPtr argptr1 = new IntPtr(i_attachAcroField);
-                args[0] = argptr1;
+                args[0] = new IntPtr(i_attachAcroField);
                 s_logger.LogFunctionStart(mname, "Argument1 = {0}", args);
 
                 // Null is checked first, so a null argument raises ArgumentNullException even when
@@ -157,8 +155,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
             finally
             {
                 object[] args = new object[1];
-                IntPtr argptr2 = new IntPtr(local);
-                args[0] = argptr2;
+                args[0] = new IntPtr(local);
                 s_logger.LogFunctionEnd(mname, "Return = {0}", args);
             }
             return local;

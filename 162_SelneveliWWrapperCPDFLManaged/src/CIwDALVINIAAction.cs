@@ -39,8 +39,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
             {
                 object[] args = new object[1];
                 // IntPtr only carries the address into the log arguments.
-                IntPtr argptr1 = new IntPtr(_poDALVINIAAction);
-                args[0] = argptr1;
+                args[0] = new IntPtr(_poDALVINIAAction);
                 s_logger.LogFunctionStart(mname, "Argument1 = {0}", args);
 
                 Attach(_poDALVINIAAction);
@@ -89,8 +88,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
             try
             {
                 object[] args = new object[1];
-                IntPtr argptr1 = new IntPtr(_poDALVINIAAction);
-                args[0] = argptr1;
+                args[0] = new IntPtr(_poDALVINIAAction);
                 s_logger.LogFunctionStart(mname, "Argument1 = {0}", args);
                 // Checked before the attached test, so null always gives ArgumentNullException.
                 if (_poDALVINIAAction == null)
@@ -140,8 +138,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
             finally
             {
                 object[] args = new object[1];
-                IntPtr argptr2 = new IntPtr(local);
-                args[0] = argptr2;
+                args[0] = new IntPtr(local);
                 s_logger.LogFunctionEnd(mname, "Return = {0}", args);
             }
             return local;

@@ -39,8 +39,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
             {
                 object[] args = new object[1];
                 // IntPtr only carries the address into the log arguments.
-                IntPtr argptr1 = new IntPtr(_poDALVINIAAnnotation);
-                args[0] = argptr1;
+                args[0] = new IntPtr(_poDALVINIAAnnotation);
                 s_logger.LogFunctionStart(mname, "Argument1 = {0}", args);
 
                 Attach(_poDALVINIAAnnotation);
@@ -88,8 +87,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
             try
             {
                 object[] args = new object[1];
-                IntPtr argptr1 = new IntPtr(_poDALVINIAAnnotation);
-                args[0] = argptr1;
+                args[0] = new IntPtr(_poDALVINIAAnnotation);
                 s_logger.LogFunctionStart(mname, "Argument1 = {0}", args);
 
                 // Null is checked first, so it gives ArgumentNullException even when a pointer is
@@ -140,8 +138,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
             finally
             {
                 object[] args = new object[1];
-                IntPtr argptr2 = new IntPtr(local);
-                args[0] = argptr2;
+                args[0] = new IntPtr(local);
                 s_logger.LogFunctionEnd(mname, "Return = {0}", args);
             }
             return local;

@@ -130,14 +130,12 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
                     else
                     {
                         // already attatched
-                        InvalidOperationException exception = new InvalidOperationException();                      
-                        throw exception;
+                        throw new InvalidOperationException();
                     }
                 }
                 else
                 {
-                    ArgumentNullException exception = new ArgumentNullException( "_poDALVINIABookmark" );
-                    throw exception;
+                    throw new ArgumentNullException( "_poDALVINIABookmark" );
                 }
             }
             catch (System.Exception exception)
@@ -181,8 +179,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
                 else
                 {
                     // not attatched
-                    InvalidOperationException exception = new InvalidOperationException();                      
-                    throw exception;
+                    throw new InvalidOperationException();
                 }
             }
             catch (System.Exception exception)
@@ -228,8 +225,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
                 // that Detach has run since.
                 if ( m_poDALVINIABookmark == null )
                 {
-                    InvalidOperationException exception = new InvalidOperationException();
-                    throw exception;
+                    throw new InvalidOperationException();
                 }
             }
             catch ( System.Exception exception )

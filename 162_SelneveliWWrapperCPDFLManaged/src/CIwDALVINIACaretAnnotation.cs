@@ -121,14 +121,12 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
                     else
                     {
                         // already attatched
-                        InvalidOperationException exception = new InvalidOperationException();                      
-                        throw exception;
+                        throw new InvalidOperationException();
                     }
                 }
                 else
                 {
-                    ArgumentNullException exception = new ArgumentNullException( "_poDALVINIACaretAnnotation" );
-                    throw exception;
+                    throw new ArgumentNullException( "_poDALVINIACaretAnnotation" );
                 }
             }
             catch (System.Exception exception)
@@ -172,8 +170,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
                 else
                 {
                     // not attatched
-                    InvalidOperationException exception = new InvalidOperationException();                      
-                    throw exception;
+                    throw new InvalidOperationException();
                 }
             }
             catch (System.Exception exception)

@@ -106,14 +106,12 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
                     else
                     {
                         // already attatched
-                        InvalidOperationException exception = new InvalidOperationException();
-                        throw exception;
+                        throw new InvalidOperationException();
                     }
                 }
                 else
                 {
-                    ArgumentNullException exception = new ArgumentNullException( "_poDALVINIACircleAnnotation" );
-                    throw exception;
+                    throw new ArgumentNullException( "_poDALVINIACircleAnnotation" );
                 }
             }
             catch (System.Exception exception)
@@ -156,8 +154,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
                 else
                 {
                     // not attatched
-                    InvalidOperationException exception = new InvalidOperationException();
-                    throw exception;
+                    throw new InvalidOperationException();
                 }
             }
             catch (System.Exception exception)

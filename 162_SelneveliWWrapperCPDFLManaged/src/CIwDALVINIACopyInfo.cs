@@ -109,14 +109,12 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
 					else
 					{
 						// To replace the pointer, call Detach first.
-						InvalidOperationException wrapperEx = new InvalidOperationException();
-						throw wrapperEx;
+						throw new InvalidOperationException();
 					}
 				}
 				else
 				{
-					ArgumentNullException wrapperEx = new ArgumentNullException( "i_attachCopyInfo" );
-					throw wrapperEx;
+					throw new ArgumentNullException( "i_attachCopyInfo" );
 				}
 			}
 			catch( Exception ex )
@@ -157,8 +155,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
 				}
 				else
 				{
-					InvalidOperationException wrapperEx = new InvalidOperationException();
-					throw wrapperEx;
+					throw new InvalidOperationException();
 				}
 			}
 			catch( Exception ex )

@@ -464,8 +464,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
                 {
                     if (IntPtr.Zero != m_dalviniaDocument)
                     {
-                        InvalidOperationException invalidOperationException = new InvalidOperationException();
-                        throw invalidOperationException;
+                        throw new InvalidOperationException();
                     }
                 }
             }

@@ -62,8 +62,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
 				// Checks the base class field, since this class keeps no typed pointer.
 				if (m_dalviniaEditObject == null)
 				{
-					InvalidOperationException exception = new InvalidOperationException();
-					throw exception;
+					throw new InvalidOperationException();
 				}
 			}
 			catch (Exception e)
@@ -90,8 +89,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
             {
                 // Any ushort converts to the enum, defined or not. The method always throws.
                 IwErrorCode tmp = (IwErrorCode)i_errorCode;
-                CIwAPIException e = new CIwAPIException(tmp, i_detailedErrorCode);
-                throw e;
+                throw new CIwAPIException(tmp, i_detailedErrorCode);
             }
             catch (Exception e)
             {

@@ -118,16 +118,14 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
 				// ArgumentNullException even on an attached instance.
 				if (i_attachEditEllipse == null)
 				{
-					ArgumentNullException aEx = new ArgumentNullException("i_attachEditEllipse");
-					throw aEx;
+					throw new ArgumentNullException("i_attachEditEllipse");
 				}
 
 				// Attach never overwrites a held pointer; call Detach first or this throws
 				// InvalidOperationException.
 				if (this.m_dalviniaEditEllipse != null)
 				{
-					InvalidOperationException exception = new InvalidOperationException();
-					throw exception;
+					throw new InvalidOperationException();
 				}
 
 				// Only the typed field changes; the base class is not given the pointer here.
@@ -185,8 +183,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
 			{
 				if (m_dalviniaEditEllipse == null)
 				{
-					InvalidOperationException exception = new InvalidOperationException();
-					throw exception;
+					throw new InvalidOperationException();
 				}
 			}
 			finally
@@ -210,8 +207,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
                 // Any ushort converts to the enum, defined or not. The method always ends by
                 // throwing.
                 IwErrorCode tmp = (IwErrorCode)i_errorCode;
-                CIwAPIException e = new CIwAPIException(tmp, i_detailedErrorCode);
-                throw e;
+                throw new CIwAPIException(tmp, i_detailedErrorCode);
             }
             finally
             {

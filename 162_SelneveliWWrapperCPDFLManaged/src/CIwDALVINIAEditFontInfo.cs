@@ -113,8 +113,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
 					else
 					{
 						// To replace the pointer, call Detach first.
-						InvalidOperationException wrapperEx = new InvalidOperationException();
-						throw wrapperEx;
+						throw new InvalidOperationException();
 					}
 				}
 				else
@@ -164,8 +163,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
 				}
 				else
 				{
-					InvalidOperationException wrapperEx = new InvalidOperationException();
-					throw wrapperEx;
+					throw new InvalidOperationException();
 				}
 			}
 			catch( Exception ex )

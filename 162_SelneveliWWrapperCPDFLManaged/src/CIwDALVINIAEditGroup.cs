@@ -78,8 +78,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
 				// Checks the base class field, because this class has no typed field of its own.
 				if (m_dalviniaEditObject == null)
 				{
-					InvalidOperationException exception = new InvalidOperationException();
-					throw exception;
+					throw new InvalidOperationException();
 				}
 			}
 			catch (Exception e)
@@ -107,8 +106,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
                 // Any ushort converts to the enum, defined or not. The method always ends by
                 // throwing.
                 IwErrorCode tmp = (IwErrorCode)i_errorCode;
-                CIwAPIException e = new CIwAPIException(tmp, i_detailedErrorCode);
-                throw e;
+                throw new CIwAPIException(tmp, i_detailedErrorCode);
             }
             catch (Exception e)
             {

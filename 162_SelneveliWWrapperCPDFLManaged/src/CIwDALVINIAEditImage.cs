@@ -114,16 +114,14 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
 				// whatever the attached state.
 				if (i_attachEditImage == null)
 				{
-					ArgumentNullException aEx = new ArgumentNullException("i_attachEditImage");
-					throw aEx;
+					throw new ArgumentNullException("i_attachEditImage");
 				}
 
 				// A held pointer is never replaced; Detach must run first or this throws
 				// InvalidOperationException.
 				if (this.m_dalviniaEditImage != null)
 				{
-					InvalidOperationException exception = new InvalidOperationException();
-					throw exception;
+					throw new InvalidOperationException();
 				}
 
 				// Only the typed field is set; the base class is not given the pointer here.
@@ -181,8 +179,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
 			{
 				if (m_dalviniaEditImage == null)
 				{
-					InvalidOperationException exception = new InvalidOperationException();
-					throw exception;
+					throw new InvalidOperationException();
 				}
 			}
 			finally
@@ -205,8 +202,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
             {
                 // Any ushort converts to the enum, defined or not. The method always throws.
                 IwErrorCode tmp = (IwErrorCode)i_errorCode;
-                CIwAPIException e = new CIwAPIException(tmp, i_detailedErrorCode);
-                throw e;
+                throw new CIwAPIException(tmp, i_detailedErrorCode);
             }
             finally
             {

@@ -126,14 +126,12 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
                     }
 					else
 					{
-						InvalidOperationException exception = new InvalidOperationException();
-						throw exception;
+						throw new InvalidOperationException();
 					}
 				}
 				else
 				{
-					ArgumentNullException aEx = new ArgumentNullException("i_attachEditPolyShape");
-					throw aEx;
+					throw new ArgumentNullException("i_attachEditPolyShape");
 				}
 			}
 			catch (Exception e)
@@ -192,8 +190,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
 			{
 				if (m_dalviniaEditPolyShape == null)
 				{
-					InvalidOperationException exception = new InvalidOperationException();
-					throw exception;
+					throw new InvalidOperationException();
 				}
 			}
 			finally
@@ -217,8 +214,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
                 // Any ushort converts to the enum, defined or not. This method never returns
                 // normally.
                 IwErrorCode tmp = (IwErrorCode)i_errorCode;
-                CIwAPIException e = new CIwAPIException(tmp, i_detailedErrorCode);
-                throw e;
+                throw new CIwAPIException(tmp, i_detailedErrorCode);
             }
             finally
             {

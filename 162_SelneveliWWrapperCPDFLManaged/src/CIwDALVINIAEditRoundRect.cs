@@ -117,16 +117,14 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
 				// ArgumentNullException.
 				if (i_attachEditRoundRect == null)
 				{
-					ArgumentNullException aEx = new ArgumentNullException("i_attachEditRoundRect");
-					throw aEx;
+					throw new ArgumentNullException("i_attachEditRoundRect");
 				}
 
 				// An attached pointer is never replaced. Detach must run first, otherwise this
 				// throws InvalidOperationException.
 				if (this.m_dalviniaEditRoundRect != null)
 				{
-					InvalidOperationException exception = new InvalidOperationException();
-					throw exception;
+					throw new InvalidOperationException();
 				}
 
 				// Only this class's typed field is set here; the pointer is not passed on to the
@@ -190,8 +188,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
 			{
 				if (m_dalviniaEditRoundRect == null)
 				{
-					InvalidOperationException exception = new InvalidOperationException();
-					throw exception;
+					throw new InvalidOperationException();
 				}
 			}
 			finally
@@ -215,8 +212,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
                 // Any ushort converts to the enum, whether or not it is a defined member. This
                 // method never returns normally.
                 IwErrorCode tmp = (IwErrorCode)i_errorCode;
-                CIwAPIException e = new CIwAPIException(tmp, i_detailedErrorCode);
-                throw e;
+                throw new CIwAPIException(tmp, i_detailedErrorCode);
             }
             finally
             {

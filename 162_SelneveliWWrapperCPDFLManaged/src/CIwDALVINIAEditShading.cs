@@ -127,14 +127,12 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
                     }
 					else
 					{
-						InvalidOperationException exception = new InvalidOperationException();
-						throw exception;
+						throw new InvalidOperationException();
 					}
 				}
 				else
 				{
-					ArgumentNullException aEx = new ArgumentNullException("i_attachEditShading");
-					throw aEx;
+					throw new ArgumentNullException("i_attachEditShading");
 				}
 			}
 			catch (Exception e)
@@ -197,8 +195,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
 			{
 				if (m_dalviniaEditShading == null)
 				{
-					InvalidOperationException exception = new InvalidOperationException();
-					throw exception;
+					throw new InvalidOperationException();
 				}
 			}
 			finally
@@ -222,8 +219,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
                 // Any ushort converts to the enum, defined or not. This method never returns
                 // normally.
                 IwErrorCode tmp = (IwErrorCode)i_errorCode;
-                CIwAPIException e = new CIwAPIException(tmp, i_detailedErrorCode);
-                throw e;
+                throw new CIwAPIException(tmp, i_detailedErrorCode);
             }
             finally
             {

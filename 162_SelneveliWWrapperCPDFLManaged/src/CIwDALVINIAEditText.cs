@@ -142,14 +142,12 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
                     }
 					else
 					{
-						InvalidOperationException exception = new InvalidOperationException();
-						throw exception;
+						throw new InvalidOperationException();
 					}
 				}
 				else
 				{
-					ArgumentNullException aEx = new ArgumentNullException("i_attachEditText");
-					throw aEx;
+					throw new ArgumentNullException("i_attachEditText");
 				}
 			}
 			catch (Exception e)
@@ -818,8 +816,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
 			{
 				if (m_dalviniaEditText == null)
 				{
-					InvalidOperationException exception = new InvalidOperationException();
-					throw exception;
+					throw new InvalidOperationException();
 				}
 			}
 			finally
@@ -843,8 +840,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
                 // Any ushort converts to the enum, defined or not. This method never returns
                 // normally.
                 IwErrorCode tmp = (IwErrorCode)i_errorCode;
-                CIwAPIException e = new CIwAPIException(tmp, i_detailedErrorCode);
-                throw e;
+                throw new CIwAPIException(tmp, i_detailedErrorCode);
             }
             finally
             {

@@ -118,14 +118,12 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
 					else
 					{
 						// To replace the pointer, call Detach first.
-						InvalidOperationException wrapperEx = new InvalidOperationException();
-						throw wrapperEx;
+						throw new InvalidOperationException();
 					}
 				}
 				else
 				{
-					ArgumentNullException wrapperEx = new ArgumentNullException( "i_attachEncryption" );
-					throw wrapperEx;
+					throw new ArgumentNullException( "i_attachEncryption" );
 				}
 			}
 			catch( Exception ex )
@@ -166,8 +164,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
 				}
 				else
 				{
-					InvalidOperationException wrapperEx = new InvalidOperationException();
-					throw wrapperEx;
+					throw new InvalidOperationException();
 				}
 			}
 			catch( Exception ex )

@@ -70,8 +70,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
                 ex = new InvalidOperationException();
                 throw ex;
             }
-            DALVINIA.ICNPLFileAttachmentAnnotation* result2 = result;
-            return result2;
+            return result;
         }
 
         #endregion

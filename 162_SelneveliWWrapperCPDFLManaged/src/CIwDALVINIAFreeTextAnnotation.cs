@@ -117,14 +117,12 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
 					}
 					else
 					{
-						InvalidOperationException wrapperEx = new InvalidOperationException();
-						throw wrapperEx;
+						throw new InvalidOperationException();
 					}
 				}
 				else
 				{
-					ArgumentNullException wrapperEx = new ArgumentNullException( "_poDALVINIAFreeTextAnnotation");
-					throw wrapperEx;
+					throw new ArgumentNullException( "_poDALVINIAFreeTextAnnotation");
 				}
 			}
 			catch( Exception ex )
@@ -166,8 +164,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
 				}
 				else
 				{
-					InvalidOperationException wrapperEx = new InvalidOperationException();
-					throw wrapperEx;
+					throw new InvalidOperationException();
 				}
 			}
 			catch( Exception ex )

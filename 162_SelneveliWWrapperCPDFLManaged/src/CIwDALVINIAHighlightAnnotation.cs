@@ -88,14 +88,12 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
                     }
                     else
                     {
-                        var ex2 = new InvalidOperationException();
-                        throw ex2;
+                        throw new InvalidOperationException();
                     }
                 }
                 else
                 {
-                    var ex = new ArgumentNullException("_poDALVINIAHighlightAnnotation");
-                    throw ex;
+                    throw new ArgumentNullException("_poDALVINIAHighlightAnnotation");
                 }
             }
             catch (Exception)
@@ -128,8 +126,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
                 }
                 else
                 {
-                    var ex = new InvalidOperationException();
-                    throw ex;
+                    throw new InvalidOperationException();
                 }
             }
             catch (Exception)
@@ -140,8 +137,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
             {
                 s_logger.LogFunctionEnd(methodName, null, null);
             }
-            DALVINIA.ICNPLHighlightAnnotation* result2 = result;
-            return result2;
+            return result;
         }
 
         #endregion

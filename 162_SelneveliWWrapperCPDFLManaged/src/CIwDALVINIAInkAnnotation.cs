@@ -85,14 +85,12 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
                     }
                     else
                     {
-                        var ex2 = new InvalidOperationException();
-                        throw ex2;
+                        throw new InvalidOperationException();
                     }
                 }
                 else
                 {
-                    var ex = new ArgumentNullException("_poDALVINIAInkAnnotation");
-                    throw ex;
+                    throw new ArgumentNullException("_poDALVINIAInkAnnotation");
                 }
             }
             catch (Exception)
@@ -125,8 +123,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
                 }
                 else
                 {
-                    var ex = new InvalidOperationException();
-                    throw ex;
+                    throw new InvalidOperationException();
                 }
             }
             catch (Exception)
@@ -137,8 +134,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
             {
                 s_logger.LogFunctionEnd(methodName, null, null);
             }
-            DALVINIA.ICNPLInkAnnotation* result2 = result;
-            return result2;
+            return result;
         }
 
         #endregion

@@ -86,14 +86,12 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
                     }
                     else
                     {
-                        var ex2 = new InvalidOperationException();
-                        throw ex2;
+                        throw new InvalidOperationException();
                     }
                 }
                 else
                 {
-                    var ex = new ArgumentNullException("_poDALVINIALineAnnotation");
-                    throw ex;
+                    throw new ArgumentNullException("_poDALVINIALineAnnotation");
                 }
             }
             catch (Exception)
@@ -125,8 +123,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
                 }
                 else
                 {
-                    var ex = new InvalidOperationException();
-                    throw ex;
+                    throw new InvalidOperationException();
                 }
             }
             catch (Exception)
@@ -137,8 +134,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
             {
                 s_logger.LogFunctionEnd(methodName, null, null);
             }
-            DALVINIA.ICNPLLineAnnotation* result2 = result;
-            return result2;
+            return result;
         }
 
         #endregion

@@ -75,8 +75,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
                 ex = new InvalidOperationException();
                 throw ex;
             }
-            DALVINIA.ICNPLLinkAnnotation* result2 = result;
-            return result2;
+            return result;
         }
 
         #endregion

@@ -80,15 +80,13 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
                 // ArgumentNullException.
                 if (i_dalviniaOptionalContent == null)
                 {
-                    var ex = new ArgumentNullException("i_dalviniaOptionalContent");
-                    throw ex;
+                    throw new ArgumentNullException("i_dalviniaOptionalContent");
                 }
                 // A second Attach without Detach throws, which keeps the wrapper from silently
                 // dropping the current pointer.
                 if (m_dalviniaOptionalContent != null)
                 {
-                    var ex2 = new InvalidOperationException();
-                    throw ex2;
+                    throw new InvalidOperationException();
                 }
                 m_dalviniaOptionalContent = i_dalviniaOptionalContent;
             }
@@ -110,7 +108,6 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
 
             methodName = "CIwDALVINIAOptionalContent.Detach";
             object[] array;
-            DALVINIA.ICNPLOptionalContent* result2;
             try
             {
                 s_logger.LogFunctionStart(methodName, null, null);
@@ -122,12 +119,10 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
             finally
             {
                 array = new object[1];
-                var value = (IntPtr)result;
-                array[0] = value;
+                array[0] = (IntPtr)result;
                 s_logger.LogFunctionEnd(methodName, "Return = {0}", array);
             }
-            result2 = result;
-            return result2;
+            return result;
         }
 
         #endregion
@@ -194,8 +189,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
                 // before reading the pointer.
                 if (m_dalviniaOptionalContent == null)
                 {
-                    var ex2 = new InvalidOperationException();
-                    throw ex2;
+                    throw new InvalidOperationException();
                 }
             }
             catch (Exception ex3)

@@ -108,14 +108,12 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
                     else
                     {
                         // Refuses to replace an attached pointer. Detach has to be called first.
-                        var ex = new InvalidOperationException();
-                        throw ex;
+                        throw new InvalidOperationException();
                     }
                 }
                 else
                 {
-                    var ex2 = new ArgumentNullException("i_attachPieceInfo");
-                    throw ex2;
+                    throw new ArgumentNullException("i_attachPieceInfo");
                 }
             }
             catch (Exception)
@@ -135,7 +133,6 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
 
             methodName = "CIwDALVINIAPieceInfo.Detach";
             object[] array;
-            DALVINIA.ICNPLPieceInfo* result2;
             try
             {
                 s_logger.LogFunctionStart(methodName, null, null);
@@ -148,8 +145,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
                 }
                 else
                 {
-                    var ex = new InvalidOperationException();
-                    throw ex;
+                    throw new InvalidOperationException();
                 }
             }
             catch (Exception)
@@ -161,12 +157,10 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
                 // When the check throws, result is still zero, so the exit log records a zero
                 // return.
                 array = new object[1];
-                var value = (IntPtr)result;
-                array[0] = value;
+                array[0] = (IntPtr)result;
                 s_logger.LogFunctionEnd(methodName, "Return = {0}", array);
             }
-            result2 = result;
-            return result2;
+            return result;
         }
 
         #endregion
@@ -183,8 +177,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
             {
                 if (m_dalviniaPieceInfo == null)
                 {
-                    var ex2 = new InvalidOperationException();
-                    throw ex2;
+                    throw new InvalidOperationException();
                 }
             }
             catch (Exception ex3)

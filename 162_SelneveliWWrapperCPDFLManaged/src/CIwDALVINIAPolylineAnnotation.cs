@@ -91,14 +91,12 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
                     {
                         // A second Attach fails until Detach is called, so an attached pointer is
                         // never silently replaced.
-                        InvalidOperationException l_exception = new InvalidOperationException();
-                        throw l_exception;
+                        throw new InvalidOperationException();
                     }
                 }
                 else
                 {
-                    ArgumentNullException l_exception = new ArgumentNullException("_poDALVINIAPolylineAnnotation");
-                    throw l_exception;
+                    throw new ArgumentNullException("_poDALVINIAPolylineAnnotation");
                 }
             }
             catch (Exception e)
@@ -133,8 +131,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
                 }
                 else
                 {
-                    InvalidOperationException l_exception = new InvalidOperationException();
-                    throw l_exception;
+                    throw new InvalidOperationException();
                 }
             }
             catch (Exception e)

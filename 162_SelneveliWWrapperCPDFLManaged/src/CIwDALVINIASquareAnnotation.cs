@@ -118,14 +118,12 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
 					}
 					else
 					{
-						InvalidOperationException wrapperEx = new InvalidOperationException();
-						throw wrapperEx;
+						throw new InvalidOperationException();
 					}
 				}
 				else
 				{
-					ArgumentNullException wrapperEx = new ArgumentNullException( "_poDALVINIASquareAnnotaion");
-					throw wrapperEx;
+					throw new ArgumentNullException( "_poDALVINIASquareAnnotaion");
 				}
 			}
 			catch( Exception ex )
@@ -167,8 +165,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
 				}
 				else
 				{
-					InvalidOperationException wrapperEx = new InvalidOperationException();
-					throw wrapperEx;
+					throw new InvalidOperationException();
 				}
 			}
 			catch( Exception ex )

@@ -33,8 +33,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
             try
             {
                 object[] args = new object[1];
-                IntPtr argptr1 = new IntPtr(_poDALVINIAStampAnnotation);
-                args[0] = argptr1;
+                args[0] = new IntPtr(_poDALVINIAStampAnnotation);
                 s_logger.LogFunctionStart(mname, "Argument1 = {0}", args);
 
                 // Binds to the stamp overload of Attach, which stores into the base annotation
@@ -94,8 +93,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
             try
             {
                 object[] args = new object[1];
-                IntPtr argptr1 = new IntPtr(_poDALVINIAStampAnnotation);
-                args[0] = argptr1;
+                args[0] = new IntPtr(_poDALVINIAStampAnnotation);
                 s_logger.LogFunctionStart(mname, "Argument1 = {0}", args);
                 // Null is tested before the held pointer, so it always gives
                 // ArgumentNullException.
@@ -152,8 +150,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
             {
 
                 object[] args = new object[1];
-                IntPtr argptr2 = new IntPtr(local);
-                args[0] = argptr2;
+                args[0] = new IntPtr(local);
                 s_logger.LogFunctionEnd(mname, "Return = {0}", args);
             }
             return local;

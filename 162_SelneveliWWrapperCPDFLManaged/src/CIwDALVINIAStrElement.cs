@@ -59,15 +59,13 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
 
                 if (_poDALVINIAStrElement == null)
                 {
-                    ArgumentNullException l_ex = new ArgumentNullException("_poDALVINIAStrElement");
-                    throw l_ex;
+                    throw new ArgumentNullException("_poDALVINIAStrElement");
                 }
                 else
                 {
                     if (null != m_poDALVINIAStrReferenceBase)
                     {
-                        InvalidOperationException l_ex = new InvalidOperationException();
-                        throw l_ex;
+                        throw new InvalidOperationException();
                     }
                     else
                     {

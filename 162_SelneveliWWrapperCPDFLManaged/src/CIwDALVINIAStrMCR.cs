@@ -64,15 +64,13 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
 
                 if (_poDALVINIAStrMCR == null)
                 {
-                    ArgumentNullException l_ex = new ArgumentNullException("_poDALVINIAStrMCR");
-                    throw l_ex;
+                    throw new ArgumentNullException("_poDALVINIAStrMCR");
                 }
                 else
                 {
                     if (null != m_poDALVINIAStrReferenceBase)
                     {
-                        InvalidOperationException l_ex = new InvalidOperationException();
-                        throw l_ex;
+                        throw new InvalidOperationException();
                     }
                     else
                     {

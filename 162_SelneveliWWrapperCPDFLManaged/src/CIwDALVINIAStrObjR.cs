@@ -63,15 +63,13 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
 
                 if (_poDALVINIAStrObjR == null)
                 {
-                    ArgumentNullException l_ex = new ArgumentNullException("_poDALVINIAStrObjR");
-                    throw l_ex;
+                    throw new ArgumentNullException("_poDALVINIAStrObjR");
                 }
                 else
                 {
                     if (null != m_poDALVINIAStrReferenceBase)
                     {
-                        InvalidOperationException l_ex = new InvalidOperationException();
-                        throw l_ex;
+                        throw new InvalidOperationException();
                     }
                     else
                     {

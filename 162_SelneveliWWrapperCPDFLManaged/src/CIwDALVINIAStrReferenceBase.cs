@@ -68,16 +68,14 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
                 // A null argument is rejected before the attached state is checked.
                 if (_poDALVINIAStrReferenceBase == null)
                 {
-                    ArgumentNullException l_ex = new ArgumentNullException("_poDALVINIAStrReferenceBase");
-                    throw l_ex;
+                    throw new ArgumentNullException("_poDALVINIAStrReferenceBase");
                 }
                 else
                 {
                     // An attached pointer is never replaced. Detach must be called first.
                     if (null != m_poDALVINIAStrReferenceBase)
                     {
-                        InvalidOperationException l_ex = new InvalidOperationException();
-                        throw l_ex;
+                        throw new InvalidOperationException();
                     }
                     else
                     {

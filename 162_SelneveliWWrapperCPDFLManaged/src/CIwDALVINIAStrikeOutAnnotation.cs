@@ -108,14 +108,12 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
                     else
                     {
                         // already attatched
-                        InvalidOperationException exception = new InvalidOperationException();
-                        throw exception;
+                        throw new InvalidOperationException();
                     }
                 }
                 else
                 {
-                    ArgumentNullException exception = new ArgumentNullException( "_poDALVINIAStrikeOutAnnotation" );
-                    throw exception;
+                    throw new ArgumentNullException( "_poDALVINIAStrikeOutAnnotation" );
                 }
             }
             catch (System.Exception exception)
@@ -159,8 +157,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
                 else
                 {
                     // not attatched
-                    InvalidOperationException exception = new InvalidOperationException();
-                    throw exception;
+                    throw new InvalidOperationException();
                 }
             }
             catch (System.Exception exception)

@@ -96,15 +96,13 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
                 s_logger.LogFunctionStart(methodName, "Argument1 = {0}", array);
                 if (_poDALVINIAStructTreeRoot == null)
                 {
-                    var ex = new ArgumentNullException("_poDALVINIAStructTreeRoot");
-                    throw ex;
+                    throw new ArgumentNullException("_poDALVINIAStructTreeRoot");
                 }
                 // The null check comes first, so a null argument reports ArgumentNullException
                 // even when the wrapper is already attached.
                 if (m_poDALVINIAStructTreeRoot != null)
                 {
-                    var ex2 = new InvalidOperationException();
-                    throw ex2;
+                    throw new InvalidOperationException();
                 }
                 m_poDALVINIAStructTreeRoot = _poDALVINIAStructTreeRoot;
             }
@@ -125,7 +123,6 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
 
             methodName = "CIwDALVINIAStructTreeRoot.Detach";
             object[] array;
-            DALVINIA.ICNPLStructTreeRoot* result2;
             try
             {
                 s_logger.LogFunctionStart(methodName, null, null);
@@ -138,12 +135,10 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
                 // When the state check throws, result is still zero, so the exit log shows a zero
                 // return on that path.
                 array = new object[1];
-                var value = (IntPtr)result;
-                array[0] = value;
+                array[0] = (IntPtr)result;
                 s_logger.LogFunctionEnd(methodName, "Return = {0}", array);
             }
-            result2 = result;
-            return result2;
+            return result;
         }
 
         /// <summary>
@@ -191,8 +186,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
                 // InvalidOperationException.
                 if (m_poDALVINIAStructTreeRoot == null)
                 {
-                    var ex = new InvalidOperationException();
-                    throw ex;
+                    throw new InvalidOperationException();
                 }
             }
             finally

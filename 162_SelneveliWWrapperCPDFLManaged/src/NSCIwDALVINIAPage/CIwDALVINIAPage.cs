@@ -143,14 +143,12 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed.NSCIwDALVINIAPage
                     else
                     {
                         // already attatched
-                        InvalidOperationException exception = new InvalidOperationException();
-                        throw exception;
+                        throw new InvalidOperationException();
                     }
                 }
                 else
                 {
-                    ArgumentNullException exception = new ArgumentNullException( "_poDALVINIAPage" );
-                    throw exception;
+                    throw new ArgumentNullException( "_poDALVINIAPage" );
                 }
             }
             catch (System.Exception exception)
@@ -198,8 +196,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed.NSCIwDALVINIAPage
                 else
                 {
                     // not attatched
-                    InvalidOperationException exception = new InvalidOperationException();
-                    throw exception;
+                    throw new InvalidOperationException();
                 }
             }
             catch (System.Exception exception)
@@ -599,8 +596,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed.NSCIwDALVINIAPage
                 // that Detach has run since.
                 if ( m_poDALVINIAPage == null )
                 {
-                    InvalidOperationException exception = new InvalidOperationException();
-                    throw exception;
+                    throw new InvalidOperationException();
                 }
             }
             catch ( System.Exception exception )
