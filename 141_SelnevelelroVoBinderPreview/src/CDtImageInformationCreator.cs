@@ -2019,11 +2019,11 @@ namespace Selnevel.elroVo.Binder.Preview
             information.OriginalRectangle = rect;
 
             // LayoutedPage内のクリッピング領域
-            int stirName = (int)(i_height - i_layout.ClipAreaY - i_layout.ClipAreaHeight);
+            int clipAreaTop = (int)(i_height - i_layout.ClipAreaY - i_layout.ClipAreaHeight);
             // The clip area is flipped from bottom-up to top-down in the same way as the layout
             // rectangle.
             Rect visibleArea = new Rect(CIwUnitConverter.PtToDevPixel(i_layout.ClipAreaX) * i_sideScale + i_offset.X,
-                CIwUnitConverter.PtToDevPixel(stirName) * i_sideScale + i_offset.Y,
+                CIwUnitConverter.PtToDevPixel(clipAreaTop) * i_sideScale + i_offset.Y,
                 CIwUnitConverter.PtToDevPixel(i_layout.ClipAreaWidth) * i_sideScale,
                 CIwUnitConverter.PtToDevPixel(i_layout.ClipAreaHeight) * i_sideScale);
             information.OriginalVisibleArea = visibleArea;
