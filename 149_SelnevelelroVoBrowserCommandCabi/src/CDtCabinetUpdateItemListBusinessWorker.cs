@@ -577,7 +577,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // reported as Remove.
                     var fileWrapper = viewItemInfo as CDtFileItemWrapper;
                     var folderWrapper = viewItemInfo as CDtFolderItemWrapper;
-                    var browStatus = viewItemInfo as CDtCategorySearchItemWrapper;
+                    var categorySearchWrapper = viewItemInfo as CDtCategorySearchItemWrapper;
 
                     if (fileWrapper != null)
                     {
@@ -587,9 +587,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     {
                         viewItemList.Add(folderWrapper.FolderItem);
                     }
-                    else if (browStatus != null)
+                    else if (categorySearchWrapper != null)
                     {
-                        viewItemList.Add(browStatus.Item);
+                        viewItemList.Add(categorySearchWrapper.Item);
                     }
                 }
 
@@ -1263,15 +1263,15 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 CDtItem selectItem = null;
                 var itemWrapper = i_directoryItemViewModel.ViewItem as CDtFolderItemWrapper;
-                var browStatus = i_directoryItemViewModel.ViewItem as CDtCategorySearchItemWrapper;
+                var categorySearchWrapper = i_directoryItemViewModel.ViewItem as CDtCategorySearchItemWrapper;
                 var rootNode = i_directoryItemViewModel.ViewItem as CDtCabinet;
                 if (itemWrapper != null)
                 {
                     selectItem = itemWrapper.FolderItem;
                 }
-                else if (browStatus != null)
+                else if (categorySearchWrapper != null)
                 {
-                    selectItem = browStatus.Item;
+                    selectItem = categorySearchWrapper.Item;
                 }
                 else if (rootNode != null)
                 {
@@ -1697,11 +1697,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // サーチショートカットをアイテムリストに追加
                 foreach (var item in folderWrapperList)
                 {
-                    var browStatus = item as CDtCategorySearchItemWrapper;
-                    if (browStatus != null)
+                    var categorySearchWrapper = item as CDtCategorySearchItemWrapper;
+                    if (categorySearchWrapper != null)
                     {
-                        var getItem = browStatus.Item;
-                        type = browStatus.ViewItemInfoType;
+                        var getItem = categorySearchWrapper.Item;
+                        type = categorySearchWrapper.ViewItemInfoType;
                         if (type.Equals(DtViewItemInfoType.CategoryGlobalSearchItem))
                         {
                             try

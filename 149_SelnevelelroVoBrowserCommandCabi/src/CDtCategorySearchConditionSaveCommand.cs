@@ -98,8 +98,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtCommandParameter<object[]> commandParameterData = this.CommandParameter as CDtCommandParameter<object[]>;
 
                 // Gets displayed search condition data
-                CDtCategorySearchItem studySearchItem = commandParameterData.Args[0] as CDtCategorySearchItem;
-                if (studySearchItem == null)
+                CDtCategorySearchItem categorySearchItem = commandParameterData.Args[0] as CDtCategorySearchItem;
+                if (categorySearchItem == null)
                 {
                     return;
                 }
@@ -145,16 +145,16 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 // The ID is set on the same item that is stored and then wrapped, so the store and
                 // the tree entry carry the same ID.
-                studySearchItem.ID = categorySearchConditionContainer.CreateLocalId();
+                categorySearchItem.ID = categorySearchConditionContainer.CreateLocalId();
 
-                categorySearchConditionContainer.SaveSearchCondition(selectedCategory.Address, studySearchItem);
+                categorySearchConditionContainer.SaveSearchCondition(selectedCategory.Address, categorySearchItem);
 
                 Collection<IDtViewItemInfo> categoryItems = new Collection<IDtViewItemInfo>();
 
                 // 検索条件アイテムのアイテム情報を作成
                 // Create item info for search condition items.
                 CDtCategorySearchItemWrapper categorySearchItemWrapper = CDtCabinetUtility.CreateCategorySearchItemWrapper(selectedCategory,
-                    selectedCategory.Address, this.ThumbnailsRequest, selectedCategory.LogOnUserName, DtViewItemInfoType.CategoryLocalSearchItem, studySearchItem);
+                    selectedCategory.Address, this.ThumbnailsRequest, selectedCategory.LogOnUserName, DtViewItemInfoType.CategoryLocalSearchItem, categorySearchItem);
 
                 categorySearchItemWrapper.UpdateData(categorySearchItemWrapper);
 

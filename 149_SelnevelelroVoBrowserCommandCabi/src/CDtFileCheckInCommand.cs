@@ -257,11 +257,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     if (item != null)
                     {
                         //ブラウザの検索先フォルダpath
-                        bool ldfr = CDtBrowserPathUtility.EndsWithSeparator(item.ViewItem.Address);
+                        bool endsWithSeparator = CDtBrowserPathUtility.EndsWithSeparator(item.ViewItem.Address);
                         // The trailing separator on the selected node's address decides the form
                         // of searchPath, so that both sides of the case-insensitive comparison
                         // below share the same form.
-                        string searchPath = CDtBrowserPathUtility.GetFolderPath(ViewItemInfo.Address, ldfr);
+                        string searchPath = CDtBrowserPathUtility.GetFolderPath(ViewItemInfo.Address, endsWithSeparator);
                         // 表示する項目が開いているフォルダのアイテムかどうか確認する
                         if (searchPath != null &&
                             item.ViewItem.EqualsLocation(searchPath, StringComparison.OrdinalIgnoreCase))
