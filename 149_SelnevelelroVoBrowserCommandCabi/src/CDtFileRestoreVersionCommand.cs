@@ -485,8 +485,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             var fromDelegate = new CheckInConfirmDialogDelegate(CDtCabinetCommandUtility.CheckInConfirmDialog);
             // Invoke runs the confirmation on the UI thread and blocks the worker until it is
             // answered.
-            var result = this.ExecuteAgent.Invoke(System.Windows.Threading.DispatcherPriority.Normal, fromDelegate, i_fileItem, false, this.m_copyDialog, false);
-            return result;
+            return this.ExecuteAgent.Invoke(System.Windows.Threading.DispatcherPriority.Normal, fromDelegate, i_fileItem, false, this.m_copyDialog, false);
         }
 
         private void doHistoryInfoListUpdate(CDtFileItem i_fileItem, CDtResultData io_resultData)
