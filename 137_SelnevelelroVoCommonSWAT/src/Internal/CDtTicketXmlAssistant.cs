@@ -368,8 +368,7 @@ namespace Selnevel.elroVo.Common.SWAT.Internal
         private XmlElement createCommonFrameworkElement(string i_localName)
         {
             // All cpf2 elements, including the root, come from here.
-            XmlElement ret = m_xmlDocument.CreateElement(PREFIX_CPF2, i_localName, URI_CPF2);
-            return ret;
+            return m_xmlDocument.CreateElement(PREFIX_CPF2, i_localName, URI_CPF2);
         }
 
         /// <summary>
@@ -380,8 +379,7 @@ namespace Selnevel.elroVo.Common.SWAT.Internal
         private static string createCommonKeyword(string i_value)
         {
             // Plain concatenation with no check of i_value, e.g. "JobType" gives "cpk2:JobType".
-            string ret = PREFIX_CPK2 + ":" + i_value;
-            return ret;
+            return PREFIX_CPK2 + ":" + i_value;
         }
 
         /// <summary>
@@ -391,8 +389,7 @@ namespace Selnevel.elroVo.Common.SWAT.Internal
         /// <returns>image frameworkで使用するXml要素指定</returns>
         private XmlElement createImageFrameworkElement(string i_localName)
         {
-            XmlElement ret = m_xmlDocument.CreateElement(PREFIX_CSIF2, i_localName, URI_CSIF2);
-            return ret;
+            return m_xmlDocument.CreateElement(PREFIX_CSIF2, i_localName, URI_CSIF2);
         }
 
         /// <summary>
@@ -403,8 +400,7 @@ namespace Selnevel.elroVo.Common.SWAT.Internal
         private static string createImageKeyword(string i_value)
         {
             // Plain concatenation with no check of i_value, e.g. "On" gives "csik2:On".
-            string ret = PREFIX_CSIK2 + ":" + i_value;
-            return ret;
+            return PREFIX_CSIK2 + ":" + i_value;
         }
     }
 }
