@@ -487,7 +487,7 @@ namespace Selnevel.elroVo.DMS {
                                 i_fromFolderItem,
                                 null,
                                 null,
-                                (int)10,
+                                10,
                                 ref iterator,
                                 ref searchFlag);
                     }else{
@@ -497,7 +497,7 @@ namespace Selnevel.elroVo.DMS {
                                i_fromFolderItem,
                                null,
                                null,
-                               (int)10,
+                               10,
                                ref iterator,
                                ref searchFlag);
                     }
