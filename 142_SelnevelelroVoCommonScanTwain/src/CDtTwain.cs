@@ -683,8 +683,7 @@ namespace Selnevel.elroVo.Common.Scan.Twain
         /// </summary>
         static private DT_TW_CAPABILITY capabilitySet(ushort i_capValue, ushort i_conType)
         {
-            DT_TW_CAPABILITY capability = new DT_TW_CAPABILITY() { Cap = i_capValue, ConType = i_conType, hContainer = IntPtr.Zero };
-            return capability;
+            return new DT_TW_CAPABILITY() { Cap = i_capValue, ConType = i_conType, hContainer = IntPtr.Zero };
         }
 
         /// <summary>
