@@ -151,8 +151,7 @@ namespace Selnevel.elroVo.TaskTray.NewDocumentArrival.AutoExecutionFilesManager
             var fileNameList = DelegateGetFileNameList?.Invoke(i_folderPath);
             if (fileNameList is null)
             {
-                var failed = new List<string>();
-                return failed;
+                return new List<string>();
             }
             return fileNameList;
         }
