@@ -948,8 +948,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
             // path fills both root arguments, and the extension list is always empty.
             selectedFilenameCollection.Add(this.SelectedPath);
             Collection<string> extensionCollection = new Collection<string>();
-            CDtLibraryFileData fileData = new CDtLibraryFileData(selectedFilenameCollection, this.SelectedRootDirectoryPath, this.SelectedRootDirectoryPath, extensionCollection);
-            return fileData;
+            return new CDtLibraryFileData(selectedFilenameCollection, this.SelectedRootDirectoryPath, this.SelectedRootDirectoryPath, extensionCollection);
         }
 
         #endregion

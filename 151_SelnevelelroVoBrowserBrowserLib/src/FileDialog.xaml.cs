@@ -964,8 +964,7 @@ namespace Selnevel.elroVo.Browser.BrowserLib
         /// <returns>CDtFileDialogViewModel</returns>
         private static CDtFileDialogViewModel getViewModel(CDtFileDialog i_fileDialog, DtBrowserType i_browserType)
         {
-            var viewModel = new CDtFileDialogViewModel(i_fileDialog, i_browserType);
-            return viewModel;
+            return new CDtFileDialogViewModel(i_fileDialog, i_browserType);
         }
         #region 各イベント発生時のメソッド
         /// <summary>
