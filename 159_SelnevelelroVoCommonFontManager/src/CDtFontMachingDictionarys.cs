@@ -42,8 +42,7 @@ namespace Selnevel.elroVo.Common.FontManager
             sb.AppendFormat(CultureInfo.CurrentCulture, "Base: {0}", base.ToString());
             sb.AppendFormat(CultureInfo.CurrentCulture, ", {0}: {1}", nameof(FontMatchingList), this.FontMatchingList);
             sb.AppendFormat(CultureInfo.CurrentCulture, ", {0}: {1}", nameof(FontMatchingIndexList), this.FontMatchingIndexList);
-            string ret = sb.ToString();
-            return ret;
+            return sb.ToString();
         }
     }
 }

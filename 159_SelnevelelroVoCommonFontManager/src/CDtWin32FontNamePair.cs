@@ -41,8 +41,7 @@ namespace Selnevel.elroVo.Common.FontManager
             sb.AppendFormat(CultureInfo.CurrentCulture, "Base: {0}", base.ToString());
             sb.AppendFormat(CultureInfo.CurrentCulture, ", {0}: {1}", nameof(Win32FontName), this.Win32FontName);
             sb.AppendFormat(CultureInfo.CurrentCulture, ", {0}: {1}", nameof(Win32USFontName), this.Win32USFontName);
-            string ret = sb.ToString();
-            return ret;
+            return sb.ToString();
         }
     }
 }
