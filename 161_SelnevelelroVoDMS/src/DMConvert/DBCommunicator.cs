@@ -404,9 +404,7 @@ namespace Selnevel.elroVo.DMS.DMConvert
                 {
                     CDtSearchData sd = (CDtSearchData)i_sourceSearchValueList[i];
 
-                    object tmp = null;
-                    tmp = (CDtSearchData)sd;
-                    o_destSearchValueList.Add(tmp);
+                    o_destSearchValueList.Add(sd);
                     continue;
                 }
 
