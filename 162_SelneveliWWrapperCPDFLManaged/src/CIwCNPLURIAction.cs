@@ -126,8 +126,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         {
             Type type;
             type = typeof(CIwCNPLURIAction);
-            string rc = type.FullName;
-            return rc;
+            return type.FullName;
         }
         /* private methods */
         private void verifyAccessUnmanagedInstance()

@@ -88,8 +88,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         {               
             // GetType gives the runtime type, so a subclass reports its own full name rather than
             // this one.
-            string moduleName = GetType().FullName;
-            return moduleName;
+            return GetType().FullName;
         }
 
         /// <summary>

@@ -135,8 +135,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         {
             Type type;
             type = typeof(CIwDALVINIAAttachedFileShelf);
-            string rc = type.FullName;
-            return rc;
+            return type.FullName;
         }
         /* private methods */
         private void verifyAccessUnmanagedInstance()

@@ -91,8 +91,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         public override string ToString()
         {
             Type type = typeof( CIwDALVINIABookmark );
-			string result = type.FullName;
-            return result;
+			return type.FullName;
         }
 
         /*---------*/

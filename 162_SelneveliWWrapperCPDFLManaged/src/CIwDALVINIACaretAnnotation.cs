@@ -82,8 +82,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         public override string ToString()
         {
             Type type = typeof(CIwDALVINIACaretAnnotation);
-			string result = type.FullName;
-            return result;
+			return type.FullName;
         }
 
         /*---------*/

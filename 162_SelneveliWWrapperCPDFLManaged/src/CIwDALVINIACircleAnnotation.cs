@@ -71,8 +71,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         public override string ToString()
         {
             Type type = typeof(CIwDALVINIACircleAnnotation);
-			string result = type.FullName;
-            return result;
+			return type.FullName;
         }
 
         /*---------*/

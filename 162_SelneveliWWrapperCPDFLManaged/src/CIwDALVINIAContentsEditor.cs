@@ -110,8 +110,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         /// </summary>
         public override String ToString()
         {
-            String findDetails = GetType().FullName;
-            return findDetails;
+            return GetType().FullName;
         }
 
         #region public method
@@ -212,8 +211,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
                 // The logged return value is zero when Detach threw.
                 s_logger.LogFunctionEnd(funcName, "Return = {0}", new object[] { dalviniaContentsEditor });
             }
-            IntPtr _retValue = dalviniaContentsEditor;
-            return _retValue;
+            return dalviniaContentsEditor;
         }
 
         /// <summary>

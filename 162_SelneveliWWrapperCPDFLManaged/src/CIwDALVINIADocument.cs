@@ -492,8 +492,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         /// </summary>
         public override String ToString()
         {
-            String findDetails = GetType().FullName;
-            return findDetails;
+            return GetType().FullName;
         }
 
 
@@ -778,8 +777,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
                 // The logged return value is zero when the disposed check threw.
                 s_logger.LogFunctionEnd(funcName, "Return = {0}", new object[] { dalviniaDocument });
             }
-            IntPtr _retValue = dalviniaDocument;
-            return _retValue;
+            return dalviniaDocument;
         }
 
         #endregion
@@ -799,8 +797,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
             // verifyAccessUnmanagedInstance first.
             get
             {
-                IntPtr _retValue = m_dalviniaDocument;
-                return _retValue;
+                return m_dalviniaDocument;
             }
         }
 

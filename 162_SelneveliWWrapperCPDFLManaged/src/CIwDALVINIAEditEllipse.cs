@@ -88,8 +88,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         public override string ToString()
         {
 	        // Reports the runtime type only, so it needs no attached pointer.
-	        string ret = this.GetType().FullName;
-	        return ret;
+	        return this.GetType().FullName;
         }
 
         #endregion

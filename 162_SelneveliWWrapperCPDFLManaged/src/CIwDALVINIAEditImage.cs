@@ -85,8 +85,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         public override string ToString()
         {
 	        // Uses only the runtime type, so it works with or without an attached pointer.
-	        string ret = this.GetType().FullName;
-	        return ret;
+	        return this.GetType().FullName;
         }
 
         #endregion

@@ -267,8 +267,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         /// </summary>
         public override String ToString()
         {
-            String findDetails = GetType().FullName;
-            return findDetails;
+            return GetType().FullName;
         }
 
         #region public method
@@ -353,8 +352,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
                 // The logged return value is zero when the check threw.
                 s_logger.LogFunctionEnd(funcName, "Return = {0}", new object[] { dalviniaEditLine });
             }
-            IntPtr _retValue = dalviniaEditLine;
-            return _retValue;
+            return dalviniaEditLine;
         }
 
         #region Line

@@ -229,8 +229,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
             {
                 s_logger.LogFunctionEnd(funcName, null, null);
             }
-            IntPtr _retValue = dalviniaEditObject;
-            return _retValue;
+            return dalviniaEditObject;
         }
 
 

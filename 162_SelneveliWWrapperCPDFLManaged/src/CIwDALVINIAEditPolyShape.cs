@@ -88,8 +88,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         public override string ToString()
         {
 	        // Uses only the runtime type, so it works whether or not a pointer is attached.
-	        string ret = this.GetType().FullName;
-	        return ret;
+	        return this.GetType().FullName;
         }
 
         #endregion

@@ -266,8 +266,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         /// </summary>
         public override String ToString()
         {
-            String findDetails = GetType().FullName;
-            return findDetails;
+            return GetType().FullName;
         }
 
         #region public method
@@ -370,8 +369,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
                 // The logged return value is zero when the check threw.
                 s_logger.LogFunctionEnd(funcName, "Return = {0}", new object[] { dalviniaEditRect });
             }
-            IntPtr _retValue = dalviniaEditRect;
-            return _retValue;
+            return dalviniaEditRect;
         }
 
         #endregion

@@ -90,8 +90,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         {
 	        // Reports the runtime type, so it makes no native call and works whether or not a
 	        // pointer is attached.
-	        string ret = this.GetType().FullName;
-	        return ret;
+	        return this.GetType().FullName;
         }
 
         #endregion

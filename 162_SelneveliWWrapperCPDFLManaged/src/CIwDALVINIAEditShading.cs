@@ -89,8 +89,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         {
 	        // Uses only the runtime type, so it needs no attached pointer and makes no native
 	        // call.
-	        string ret = this.GetType().FullName;
-	        return ret;
+	        return this.GetType().FullName;
         }
 
         #endregion

@@ -226,8 +226,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         {
             // Forwards to the five-argument overload with null as the final argument and returns
             // its result unchanged.
-            bool ret = this.ReplaceTxt(i_StartIndex, i_EndIndex, i_RepStr, o_ChrNumber, null);
-            return ret;
+            return this.ReplaceTxt(i_StartIndex, i_EndIndex, i_RepStr, o_ChrNumber, null);
         }
 
         #region Text

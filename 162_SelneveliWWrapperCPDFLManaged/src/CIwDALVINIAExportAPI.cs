@@ -50,8 +50,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         {
             // This passes null to the one-argument overload, and that overload decides what null
             // selects.
-            IntPtr result = LoadCPDFLibrary(null);
-            return result;
+            return LoadCPDFLibrary(null);
         }
 
         /// <summary>Unloads iW CPDFL from memory.</summary>
@@ -213,8 +212,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         {
             // This passes IntPtr.Zero as the handle; per the summary, that case creates a new
             // internal object.
-            CIwDALVINIADocument result = CreateDALVINIADocument(IntPtr.Zero);
-            return result;
+            return CreateDALVINIADocument(IntPtr.Zero);
         }
         #endregion API
         #endregion Methods

@@ -25,8 +25,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         {
             Type type = null;
             type = typeof(CIwDALVINIAFileAttachmentAnnotation);
-            var result = type.FullName;
-            return result;
+            return type.FullName;
         }
 
         public unsafe void Attach(DALVINIA.ICNPLFileAttachmentAnnotation* _poDALVINIAFileAttachmentAnnotation)

@@ -55,8 +55,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         {
             Type type;
             type = typeof(CIwDALVINIAGoToAction);
-            string rc = type.FullName;
-            return rc;
+            return type.FullName;
         }
         /* methods */
         public void Attach(DALVINIA.ICNPLGoToAction* _poDALVINIAGoToAction)

@@ -63,8 +63,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         {
             Type type = null;
             type = typeof(CIwDALVINIAHighlightAnnotation);
-            var result = type.FullName;
-            return result;
+            return type.FullName;
         }
 
         public unsafe void Attach(DALVINIA.ICNPLHighlightAnnotation* _poDALVINIAHighlightAnnotation)

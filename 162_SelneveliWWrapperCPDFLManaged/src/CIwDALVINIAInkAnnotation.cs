@@ -60,8 +60,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         {
             Type type = null;
             type = typeof(CIwDALVINIAInkAnnotation);
-            var result = type.FullName;
-            return result;
+            return type.FullName;
         }
 
         public unsafe void Attach(DALVINIA.ICNPLInkAnnotation* _poDALVINIAInkAnnotation)

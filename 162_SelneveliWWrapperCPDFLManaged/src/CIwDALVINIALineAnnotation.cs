@@ -61,8 +61,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         {
             Type type = null;
             type = typeof(CIwDALVINIALineAnnotation);
-            var result = type.FullName;
-            return result;
+            return type.FullName;
         }
 
         public unsafe void Attach(DALVINIA.ICNPLLineAnnotation* _poDALVINIALineAnnotation)

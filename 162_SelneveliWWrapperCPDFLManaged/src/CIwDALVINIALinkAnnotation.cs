@@ -31,8 +31,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         {
             Type type = null;
             type = typeof(CIwDALVINIALinkAnnotation);
-            var result = type.FullName;
-            return result;
+            return type.FullName;
         }
 
         public unsafe void Attach(DALVINIA.ICNPLLinkAnnotation* _poDALVINIALinkAnnotation)

@@ -127,8 +127,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         {
             Type type;
             type = typeof(CIwDALVINIANamedAction);
-            string rc = type.FullName;
-            return rc;
+            return type.FullName;
         }
         /* private methods */
         private void verifyAccessUnmanagedInstance()

@@ -140,8 +140,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
             // Unchecked access: yields null after Detach instead of throwing.
             get
             {
-                var result = m_dalviniaOptionalContent;
-                return result;
+                return m_dalviniaOptionalContent;
             }
         }
 

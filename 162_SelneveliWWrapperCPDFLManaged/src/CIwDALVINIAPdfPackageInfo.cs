@@ -160,8 +160,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
             Type t = null;
             // typeof names this class even when the object is a derived type.
             t = typeof(CIwDALVINIAPdfPackageInfo);
-                string moduleName = t.FullName;
-            return moduleName;
+                return t.FullName;
         }
 
         /// <summary>

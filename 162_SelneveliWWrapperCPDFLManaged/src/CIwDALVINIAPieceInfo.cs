@@ -82,8 +82,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         /// </summary>
         public override string ToString()
         {
-            var result = GetType().FullName;
-            return result;
+            return GetType().FullName;
         }
 
         public unsafe void Attach(DALVINIA.ICNPLPieceInfo* i_attachPieceInfo)

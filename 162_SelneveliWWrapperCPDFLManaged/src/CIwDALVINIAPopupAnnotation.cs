@@ -237,8 +237,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
             Type t = null;
             // typeof names this class even for a derived type.
             t = typeof(CIwDALVINIAPopupAnnotation);
-                string moduleName = t.FullName;
-            return moduleName;
+                return t.FullName;
         }
         #endregion Method
     }

@@ -87,8 +87,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         {
             // Uses the runtime type, so a derived class reports its own name. The pointer value is
             // not included.
-            string objectFullName = this.GetType().FullName;
-            return objectFullName;
+            return this.GetType().FullName;
         }
 
         /// <summary>

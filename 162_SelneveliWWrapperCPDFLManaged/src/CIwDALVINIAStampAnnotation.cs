@@ -78,8 +78,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
             Type t = null;
             // typeof names this class even when the object is a derived type, unlike GetType.
             t = typeof(CIwDALVINIAStampAnnotation);
-                string moduleName = t.FullName;
-            return moduleName;
+                return t.FullName;
         }
 
         /// <summary>

@@ -73,8 +73,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         public override string ToString()
         {
             Type type = typeof(CIwDALVINIAStrikeOutAnnotation);
-			string result = type.FullName;
-            return result;
+			return type.FullName;
         }
 
         /*---------*/

@@ -146,8 +146,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         /// </summary>
         public CIwDALVINIAStrElement CreateElement(string i_elementName, int i_Index)
         {
-            var result = CreateElement(i_elementName, i_Index, null);
-            return result;
+            return CreateElement(i_elementName, i_Index, null);
         }
 
         #endregion
@@ -164,8 +163,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
             // Returns the raw pointer without a state check, so it is null while detached.
             get
             {
-                var result = m_poDALVINIAStructTreeRoot;
-                return result;
+                return m_poDALVINIAStructTreeRoot;
             }
         }
 

@@ -19,8 +19,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         /// <param name="i_win32ErrorCode">Code read by GetLastError.</param>
         internal static bool IsOutOfMemoryError(UInt32 i_win32ErrorCode)
         {
-            bool result = (i_win32ErrorCode == ERROR_NOT_ENOUGH_MEMORY) || (i_win32ErrorCode == ERROR_OUTOFMEMORY);
-            return result;
+            return (i_win32ErrorCode == ERROR_NOT_ENOUGH_MEMORY) || (i_win32ErrorCode == ERROR_OUTOFMEMORY);
         }
     }
 }

@@ -101,8 +101,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed.NSCIwDALVINIAPage
         {
 			// GetType returns the runtime type, so an instance of a derived class reports its own
 			// full name rather than CIwDALVINIAPage.
-			string result = GetType().FullName;
-            return result;
+			return GetType().FullName;
         }
 
         /*---------*/
@@ -299,8 +298,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed.NSCIwDALVINIAPage
             // and that overload decides what a null path state means. The result is returned
             // unchanged: per the summary it has no appearance stream and is not placed in the
             // page's Annots array, so callers needing either must add them.
-            CIwDALVINIAHighlightAnnotation result = CreateHighlightAnnotation(i_QuadInfo , pathState);
-            return result;
+            return CreateHighlightAnnotation(i_QuadInfo , pathState);
         }
 
         /// <summary>
@@ -342,8 +340,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed.NSCIwDALVINIAPage
             // This follows the highlight shortcut: a null path state is passed to the two-argument
             // overload and its result comes back unchanged. The created underline annotation has
             // no appearance stream and is not in the Annots array.
-            CIwDALVINIAUnderlineAnnotation result = CreateUnderlineAnnotation(i_QuadInfo , pathState);
-            return result;
+            return CreateUnderlineAnnotation(i_QuadInfo , pathState);
         }
 
         /// <summary>
@@ -385,8 +382,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed.NSCIwDALVINIAPage
             // The strike-out object returned by the two-argument overload is passed through
             // unchanged. It is the same CIwDALVINIAStrikeOutAnnotation wrapper type shown elsewhere,
             // with its pointer already attached by that overload.
-            CIwDALVINIAStrikeOutAnnotation result = CreateStrikeOutAnnotation(i_QuadInfo , pathState);
-            return result;
+            return CreateStrikeOutAnnotation(i_QuadInfo , pathState);
         }
 
         /// <summary>
@@ -427,8 +423,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed.NSCIwDALVINIAPage
             CIwPathState pathState = (CIwPathState)null;
             // As with the other markup shortcuts, the path state is null and the squiggly
             // annotation is returned without an appearance stream and outside the Annots array.
-            CIwDALVINIASquigglyAnnotation result = CreateSquigglyAnnotation(i_QuadInfo , pathState);
-            return result;
+            return CreateSquigglyAnnotation(i_QuadInfo , pathState);
         }
 
         /// <summary>
@@ -470,8 +465,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed.NSCIwDALVINIAPage
             // is fixed. Per the i_PathState description, a null path state means DeviceGray and an
             // initialised CTM, and a non-graphic colour space with black colour makes the call
             // fail.
-            CIwDALVINIATextAnnotation result = CreateTextAnnotation(i_Rect , i_Name , i_PathState , is_notShareableByWeb);
-            return result;
+            return CreateTextAnnotation(i_Rect , i_Name , i_PathState , is_notShareableByWeb);
         }
 
         /// <summary>
@@ -512,8 +506,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed.NSCIwDALVINIAPage
             Boolean is_notShareableByWeb = true;
             // All three TextAnnotation shortcuts call the same four-argument overload with true.
             // If the default at NPL changes, the value must be changed in each of them.
-            CIwDALVINIATextAnnotation result = CreateTextAnnotation(i_Rect , i_Name, pathState , is_notShareableByWeb);
-            return result;
+            return CreateTextAnnotation(i_Rect , i_Name, pathState , is_notShareableByWeb);
         }
 
         /// <summary>
@@ -556,8 +549,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed.NSCIwDALVINIAPage
             // Both the name and the path state are null here. Per the i_Name description a null
             // name is ignored, so the annotation gets no icon name from this call, and the colour
             // space falls back to DeviceGray.
-            CIwDALVINIATextAnnotation result = CreateTextAnnotation(i_Rect , name, pathState , is_notShareableByWeb);
-            return result;
+            return CreateTextAnnotation(i_Rect , name, pathState , is_notShareableByWeb);
         }
 
         #region Managed helper function
