@@ -3174,7 +3174,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.Common
         internal static void ReviseMinSize(System.Windows.Controls.Primitives.Thumb thumb, double angle, ref System.Windows.Point normalizedResizingPoint, ref System.Windows.Point normalizedOppositePoint, ref double modifiedHorizontalChange, ref double modifiedVerticalChange)
         {
             // Horizontal Adjust
-            if (!(Math.Abs(normalizedResizingPoint.X + modifiedHorizontalChange - normalizedOppositePoint.X) >= 40)
+            if (!(Math.Abs(normalizedResizingPoint.X + modifiedHorizontalChange - normalizedOppositePoint.X) >= CDtVariableEditorDefines.FIELD_WIDTH_MIN)
                 || (!(thumb.Name.Contains("Left") && (normalizedResizingPoint.X + modifiedHorizontalChange < normalizedOppositePoint.X))
                     && !(thumb.Name.Contains("Right") && (normalizedResizingPoint.X + modifiedHorizontalChange > normalizedOppositePoint.X))))
             {
@@ -3200,11 +3200,11 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.Common
                         // distance of 20, which is below 40. The resizing point is right of the
                         // opposite point, so the revised X is 140. The same result follows for a
                         // right thumb dragged by -120 past the opposite side.
-                        revisedResizingPoint = new System.Windows.Point(normalizedOppositePoint.X - 40, normalizedResizingPoint.Y);
+                        revisedResizingPoint = new System.Windows.Point(normalizedOppositePoint.X - CDtVariableEditorDefines.FIELD_WIDTH_MIN, normalizedResizingPoint.Y);
                     }
                     else
                     {
-                        revisedResizingPoint = new System.Windows.Point(normalizedOppositePoint.X + 40, normalizedResizingPoint.Y);
+                        revisedResizingPoint = new System.Windows.Point(normalizedOppositePoint.X + CDtVariableEditorDefines.FIELD_WIDTH_MIN, normalizedResizingPoint.Y);
                     }
 
                     // Only the change leaves this method for the horizontal axis. For the example
@@ -3220,7 +3220,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.Common
             }
 
             // Vertical Adjust
-            if (!(Math.Abs(normalizedResizingPoint.Y + modifiedVerticalChange - normalizedOppositePoint.Y) >= 40)
+            if (!(Math.Abs(normalizedResizingPoint.Y + modifiedVerticalChange - normalizedOppositePoint.Y) >= CDtVariableEditorDefines.FIELD_HEIGHT_MIN)
                 || (!(thumb.Name.Contains("Top") && (normalizedResizingPoint.Y + modifiedVerticalChange < normalizedOppositePoint.Y))
                     && !(thumb.Name.Contains("Bottom") && (normalizedResizingPoint.Y + modifiedVerticalChange > normalizedOppositePoint.Y))))
             {
@@ -3240,11 +3240,11 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.Common
                     // and the change becomes -20.
                     if (normalizedResizingPoint.Y < normalizedOppositePoint.Y)
                     {
-                        revisedResizingPoint = new System.Windows.Point(normalizedResizingPoint.X, normalizedOppositePoint.Y - 40);
+                        revisedResizingPoint = new System.Windows.Point(normalizedResizingPoint.X, normalizedOppositePoint.Y - CDtVariableEditorDefines.FIELD_HEIGHT_MIN);
                     }
                     else
                     {
-                        revisedResizingPoint = new System.Windows.Point(normalizedResizingPoint.X, normalizedOppositePoint.Y + 40);
+                        revisedResizingPoint = new System.Windows.Point(normalizedResizingPoint.X, normalizedOppositePoint.Y + CDtVariableEditorDefines.FIELD_HEIGHT_MIN);
                     }
 
                     // The caller reads this change back through the ref parameter before rotating

@@ -73,11 +73,11 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.View
                 {
                     // Halves the handle's opacity but never drops it below 0.5: 1.0 gives 0.5, 0.8
                     // gives 0.5, and 0.4 is raised to 0.5.
-                    double opacity = addornerControl.Opacity * 0.5;
+                    double opacity = addornerControl.Opacity * CDtVariableEditorDefines.FIELD_MOVING_OPACITYRATE;
                     // Saved before the change so DragCompletedField can put back the value from
                     // before the drag.
                     m_addornerControlOpacity = addornerControl.Opacity;
-                    addornerControl.Opacity = Math.Max(0.5, opacity);
+                    addornerControl.Opacity = Math.Max(CDtVariableEditorDefines.FIELD_MOVING_OPACITY_MIN, opacity);
                 }
             }
             finally

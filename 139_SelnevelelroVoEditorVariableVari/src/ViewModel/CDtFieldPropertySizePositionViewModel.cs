@@ -243,7 +243,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
             {
                 if (_fieldAngle != value)
                 {
-                    double setAngle = Math.Max(-180.0, Math.Min(180.0, value));
+                    double setAngle = Math.Max(CDtVariableEditorDefines.FIELD_ANGLE_MIN, Math.Min(CDtVariableEditorDefines.FIELD_ANGLE_MAX, value));
                     // The angle is clamped to -180..180 and then cut to a whole number toward
                     // zero. For example, 45.7 stores 45, -200 stores -180 and -0.5 stores 0.
                     _fieldAngle = (int)setAngle;
@@ -694,11 +694,11 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
                     // in: inches when the resource is "1" and millimetres otherwise. The test uses
                     // the absolute value, so negative entries within that size pass here and are
                     // limited later by the per-field clamps.
-                    convertedMaximum = CIwUnitConverter.PtToInch(CIwUnitConverter.DevPixelToPt(10000));
+                    convertedMaximum = CIwUnitConverter.PtToInch(CIwUnitConverter.DevPixelToPt(CDtVariableEditorDefines.FIELD_SIZE_POSITIOM_MAX));
                 }
                 else
                 {
-                    convertedMaximum = CIwUnitConverter.PtToMm(CIwUnitConverter.DevPixelToPt(10000));
+                    convertedMaximum = CIwUnitConverter.PtToMm(CIwUnitConverter.DevPixelToPt(CDtVariableEditorDefines.FIELD_SIZE_POSITIOM_MAX));
                 }
 
                 if (Math.Abs(i_double) <= convertedMaximum)
@@ -838,12 +838,12 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
             {
                 // Height is held within 40..10000 pixels. An entry that converts to less than 40,
                 // such as 30, is stored as 40 and reported as an error.
-                _height = Math.Min(Math.Max(doubleValue, 40), 10000);
+                _height = Math.Min(Math.Max(doubleValue, CDtVariableEditorDefines.FIELD_HEIGHT_MIN), CDtVariableEditorDefines.FIELD_SIZE_POSITIOM_MAX);
                 if (_height != doubleValue)
                 {
                     NotifyPropertyChanged(NOTIFY_FIELD_HEIGHT);
                 }
-                if (doubleValue < 40)
+                if (doubleValue < CDtVariableEditorDefines.FIELD_HEIGHT_MIN)
                 {
                     isErrorInputed = true;
                 }
@@ -858,12 +858,12 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
             {
                 // Width has the same limits as height: 40..10000 pixels. Entries under 40 are
                 // stored as 40 and reported.
-                _width = Math.Min(Math.Max(doubleValue, 40), 10000);
+                _width = Math.Min(Math.Max(doubleValue, CDtVariableEditorDefines.FIELD_WIDTH_MIN), CDtVariableEditorDefines.FIELD_SIZE_POSITIOM_MAX);
                 if (_width != doubleValue)
                 {
                     NotifyPropertyChanged(NOTIFY_FIELD_WIDTH);
                 }
-                if (doubleValue < 40)
+                if (doubleValue < CDtVariableEditorDefines.FIELD_WIDTH_MIN)
                 {
                     isErrorInputed = true;
                 }
@@ -878,7 +878,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
             {
                 // Positions may be negative and are held within -10000..10000 pixels. Out-of-range
                 // positions are clamped but never reported, so these updaters return nothing.
-                _positionY = Math.Min(Math.Max(doubleValue, -10000), 10000);
+                _positionY = Math.Min(Math.Max(doubleValue, -CDtVariableEditorDefines.FIELD_SIZE_POSITIOM_MAX), CDtVariableEditorDefines.FIELD_SIZE_POSITIOM_MAX);
                 if (_positionY != doubleValue)
                 {
                     NotifyPropertyChanged(NOTIFY_FIELD_POSITION_Y);
@@ -890,7 +890,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
         {
             if (textBox.Text != (string)converter.Convert(PositionX, null, null, null) || isErrorInputed)
             {
-                _positionX = Math.Min(Math.Max(doubleValue, -10000), 10000);
+                _positionX = Math.Min(Math.Max(doubleValue, -CDtVariableEditorDefines.FIELD_SIZE_POSITIOM_MAX), CDtVariableEditorDefines.FIELD_SIZE_POSITIOM_MAX);
                 if (_positionX != doubleValue)
                 {
                     NotifyPropertyChanged(NOTIFY_FIELD_POSITION_X);

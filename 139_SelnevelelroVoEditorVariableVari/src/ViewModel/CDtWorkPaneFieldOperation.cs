@@ -327,8 +327,8 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
                     x = Canvas.GetLeft(SelectField);
                     y = Canvas.GetTop(SelectField);
                     // Each side is at least 40. Example: a 25 x 120 drag gives a 40 x 120 field.
-                    width = Math.Max(40, SelectField.Width);
-                    height = Math.Max(40, SelectField.Height);
+                    width = Math.Max(CDtVariableEditorDefines.FIELD_WIDTH_MIN, SelectField.Width);
+                    height = Math.Max(CDtVariableEditorDefines.FIELD_HEIGHT_MIN, SelectField.Height);
                 }
                 else
                 {
@@ -341,12 +341,12 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
                     switch (m_variableStatusViewModel.EditStatusViewModel.OperationMode)
                     {
                         case DtOperationModes.AddTextField:
-                            width = 200;
-                            height = 50;
+                            width = CDtVariableEditorDefines.TEXT_FIELD_WIDTH_DEFAULT;
+                            height = CDtVariableEditorDefines.TEXT_FIELD_HEIGHT_DEFAULT;
                             break;
                         case DtOperationModes.AddImageField:
-                            width = 200;
-                            height = 50;
+                            width = CDtVariableEditorDefines.IMAGE_FIELD_WIDTH_DEFAULT;
+                            height = CDtVariableEditorDefines.IMAGE_FIELD_HEIGHT_DEFAULT;
                             break;
                         default:
                             width = 0;
@@ -976,11 +976,11 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
                             double int_keyMovementPixel;
                             if (CDtUIUtility.IsCtrlKeyDown())
                             {
-                                int_keyMovementPixel = 1;
+                                int_keyMovementPixel = CDtVariableEditorDefines.FIELD_KEY_MINMOVEMENT;
                             }
                             else
                             {
-                                int_keyMovementPixel = 5;
+                                int_keyMovementPixel = CDtVariableEditorDefines.FIELD_KEY_MOVEMENT;
                             }
 
                             // 移動位置を取得する。

@@ -853,7 +853,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
                 // The new text field is 200x50 with its top-left corner at the drop point. For a
                 // drop at (120,80), the rect is (120,80)-(320,130). The field is given the column
                 // name.
-                Rect rect = new Rect(dropPoint.X, dropPoint.Y, 200, 50);
+                Rect rect = new Rect(dropPoint.X, dropPoint.Y, CDtVariableEditorDefines.TEXT_FIELD_WIDTH_DEFAULT, CDtVariableEditorDefines.TEXT_FIELD_HEIGHT_DEFAULT);
                 m_fieldOperation.AddTextFieldInsertDBField(rect, field.Name);
                 eventArgs.Handled = true;
             }
@@ -1004,7 +1004,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
                 // The new 200x50 field is centred on the page point under the viewport centre. For
                 // an 800x600 viewport whose centre maps to page point (400,300), the rect is
                 // (300,275,200,50).
-                Rect rect = new Rect(centerPoint.X - 100, centerPoint.Y - 25, 200, 50);
+                Rect rect = new Rect(centerPoint.X - 100, centerPoint.Y - 25, CDtVariableEditorDefines.TEXT_FIELD_WIDTH_DEFAULT, CDtVariableEditorDefines.TEXT_FIELD_HEIGHT_DEFAULT);
 
                 m_fieldOperation.AddTextFieldInsertDBField(rect, field.Name);
             }
