@@ -633,7 +633,7 @@ namespace Selnevel.elroVo.Binder.Contents
                     int.MaxValue,
                     DtHorizontalAlignment.Left,
                     DtVerticalAlignment.Baseline,
-                    1.0,
+                    NORMAL_LINE_SPACEING,
                     DtAngle.Angle0);
 
                 List<CDtLayoutData> titleLayoutDataList =
@@ -794,7 +794,7 @@ namespace Selnevel.elroVo.Binder.Contents
                     int.MaxValue,
                     DtHorizontalAlignment.Left,
                     DtVerticalAlignment.Baseline,
-                    1.0,
+                    NORMAL_LINE_SPACEING,
                     DtAngle.Angle0);
 
                 List<CDtLayoutData> layoutDataList =
@@ -1190,7 +1190,7 @@ namespace Selnevel.elroVo.Binder.Contents
                         int.MaxValue,
                         DtHorizontalAlignment.Left,
                         DtVerticalAlignment.Baseline,
-                        1.0,
+                        NORMAL_LINE_SPACEING,
                         DtAngle.Angle0);
 
                     List<CDtLayoutData> layoutDataList =
@@ -1433,7 +1433,7 @@ namespace Selnevel.elroVo.Binder.Contents
                     int.MaxValue,
                     i_layoutChapter.PageNo.HorizontalAlignment,
                     i_layoutChapter.PageNo.VerticalAlignment,
-                    1.0,
+                    NORMAL_LINE_SPACEING,
                     DtAngle.Angle0);
 
                 List<CDtLayoutData> layoutDataList =
@@ -1607,7 +1607,7 @@ namespace Selnevel.elroVo.Binder.Contents
                             int.MaxValue,
                             DtHorizontalAlignment.Left,
                             DtVerticalAlignment.Baseline,
-                            1.0,
+                            NORMAL_LINE_SPACEING,
                             DtAngle.Angle0);
 
                         List<CDtLayoutData> layoutDataList =
@@ -1702,7 +1702,7 @@ namespace Selnevel.elroVo.Binder.Contents
                     int.MaxValue,
                     DtHorizontalAlignment.Left,
                     DtVerticalAlignment.Baseline,
-                    1.0,
+                    NORMAL_LINE_SPACEING,
                     DtAngle.Angle0);
 
                 for (int i = 0; i < glyphDataList.Count; i++)
