@@ -342,7 +342,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // Eight entries describe a file from outside, given by a local path at index 2
                 // with no root location, so every later index shifts down by one. The counts equal
                 // LIBRARY_ARGUMENT_NUM and OUTER_ARGUMENT_NUM.
-                if (paramList.Count == 9)
+                if (paramList.Count == LIBRARY_ARGUMENT_NUM)
                 {
                     OwnerWindow = paramList[0] as Window;
                     OwnerWindowInfo = new CDtBrowserDialogOwnerWindowInfo(OwnerWindow);
@@ -358,7 +358,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     RootNode = sourceItem;
                     Cabinet = sourceItem as CDtCabinet;
                 }
-                else if (paramList.Count == 8)
+                else if (paramList.Count == OUTER_ARGUMENT_NUM)
                 {
                     OwnerWindow = paramList[0] as Window;
                     OwnerWindowInfo = new CDtBrowserDialogOwnerWindowInfo(OwnerWindow);
