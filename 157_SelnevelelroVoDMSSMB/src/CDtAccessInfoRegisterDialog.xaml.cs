@@ -326,8 +326,8 @@ namespace Selnevel.elroVo.DMS.SMB
 
 				// アイコンのサイズを作成します。
 				bitmapImage = CDtIconManager.CreateScaledImage(
-					16,
-					16,
+					RESOLUTION_X,
+					RESOLUTION_Y,
 					this.Resources.MergedDictionaries[0]["GL_LIB_0003_0001"].ToString(),
 					this.Resources.MergedDictionaries[0]["GL_LIB_0003_0003"].ToString(),
 					this.m_initialDirectory_originalImage);
@@ -396,16 +396,16 @@ namespace Selnevel.elroVo.DMS.SMB
 						{
 							if (this.CheckBoxUsedRecycleBin.IsChecked.Value)
 							{
-								this.ImageConnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_ACTIVE_LIB_RECYCLEBIN_ICON_PATH_ON, 16, 16);
+								this.ImageConnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_ACTIVE_LIB_RECYCLEBIN_ICON_PATH_ON, RESOLUTION_X, RESOLUTION_Y);
 							}
 							else
 							{
-								this.ImageConnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_ACTIVE_LIB_ICON_PATH_ON, 16, 16);
+								this.ImageConnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_ACTIVE_LIB_ICON_PATH_ON, RESOLUTION_X, RESOLUTION_Y);
 							}
 						}
 						else
 						{
-							this.ImageConnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_ACTIVE_LIB_ICON_PATH_ON, 16, 16);
+							this.ImageConnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_ACTIVE_LIB_ICON_PATH_ON, RESOLUTION_X, RESOLUTION_Y);
 						}
 					}
 					else
@@ -414,16 +414,16 @@ namespace Selnevel.elroVo.DMS.SMB
 						{
 							if (this.CheckBoxUsedRecycleBin.IsChecked.Value)
 							{
-								this.ImageConnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_RECYCLEBIN_ICON_PATH_ON, 16, 16);
+								this.ImageConnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_RECYCLEBIN_ICON_PATH_ON, RESOLUTION_X, RESOLUTION_Y);
 							}
 							else
 							{
-								this.ImageConnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_ICON_PATH_ON, 16, 16);
+								this.ImageConnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_ICON_PATH_ON, RESOLUTION_X, RESOLUTION_Y);
 							}
 						}
 						else
 						{
-							this.ImageConnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_ICON_PATH_ON, 16, 16);
+							this.ImageConnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_ICON_PATH_ON, RESOLUTION_X, RESOLUTION_Y);
 						}
 					}
 				}
@@ -433,16 +433,16 @@ namespace Selnevel.elroVo.DMS.SMB
 					{
 						if (this.CheckBoxUsedRecycleBin.IsChecked.Value)
 						{
-							this.ImageConnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_RECYCLEBIN_ICON_PATH_ON, 16, 16);
+							this.ImageConnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_RECYCLEBIN_ICON_PATH_ON, RESOLUTION_X, RESOLUTION_Y);
 						}
 						else
 						{
-							this.ImageConnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_ICON_PATH_ON, 16, 16);
+							this.ImageConnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_ICON_PATH_ON, RESOLUTION_X, RESOLUTION_Y);
 						}
 					}
 					else
 					{
-						this.ImageConnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_ICON_PATH_ON, 16, 16);
+						this.ImageConnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_ICON_PATH_ON, RESOLUTION_X, RESOLUTION_Y);
 					}
 				}
 				// Clearing the field returns the connected icon to default mode. Checkbox changes
@@ -470,8 +470,8 @@ namespace Selnevel.elroVo.DMS.SMB
 
 				// アイコンのサイズを作成します。
 				bitmapImage = CDtIconManager.CreateScaledImage(
-					16,
-					16,
+					RESOLUTION_X,
+					RESOLUTION_Y,
 					this.Resources.MergedDictionaries[0]["GL_LIB_0003_0002"].ToString(),
 					this.Resources.MergedDictionaries[0]["GL_LIB_0003_0003"].ToString(),
 					this.m_initialDirectory_originalImage);
@@ -537,16 +537,16 @@ namespace Selnevel.elroVo.DMS.SMB
 						{
 							if (this.CheckBoxUsedRecycleBin.IsChecked.Value)
 							{
-								this.ImageDisconnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_ACTIVE_LIB_RECYCLEBIN_ICON_PATH_OFF, 16, 16);
+								this.ImageDisconnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_ACTIVE_LIB_RECYCLEBIN_ICON_PATH_OFF, RESOLUTION_X, RESOLUTION_Y);
 							}
 							else
 							{
-								this.ImageDisconnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_ACTIVE_LIB_ICON_PATH_OFF, 16, 16);
+								this.ImageDisconnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_ACTIVE_LIB_ICON_PATH_OFF, RESOLUTION_X, RESOLUTION_Y);
 							}
 						}
 						else
 						{
-							this.ImageDisconnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_ACTIVE_LIB_ICON_PATH_OFF, 16, 16);
+							this.ImageDisconnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_ACTIVE_LIB_ICON_PATH_OFF, RESOLUTION_X, RESOLUTION_Y);
 						}
 					}
 					else
@@ -555,16 +555,16 @@ namespace Selnevel.elroVo.DMS.SMB
 						{
 							if (this.CheckBoxUsedRecycleBin.IsChecked.Value)
 							{
-								this.ImageDisconnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_RECYCLEBIN_ICON_PATH_OFF, 16, 16);
+								this.ImageDisconnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_RECYCLEBIN_ICON_PATH_OFF, RESOLUTION_X, RESOLUTION_Y);
 							}
 							else
 							{
-								this.ImageDisconnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_ICON_PATH_OFF, 16, 16);
+								this.ImageDisconnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_ICON_PATH_OFF, RESOLUTION_X, RESOLUTION_Y);
 							}
 						}
 						else
 						{
-							this.ImageDisconnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_ICON_PATH_OFF, 16, 16);
+							this.ImageDisconnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_ICON_PATH_OFF, RESOLUTION_X, RESOLUTION_Y);
 						}
 					}
 				}
@@ -574,16 +574,16 @@ namespace Selnevel.elroVo.DMS.SMB
 					{
 						if (this.CheckBoxUsedRecycleBin.IsChecked.Value)
 						{
-							this.ImageDisconnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_RECYCLEBIN_ICON_PATH_OFF, 16, 16);
+							this.ImageDisconnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_RECYCLEBIN_ICON_PATH_OFF, RESOLUTION_X, RESOLUTION_Y);
 						}
 						else
 						{
-							this.ImageDisconnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_ICON_PATH_OFF, 16, 16);
+							this.ImageDisconnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_ICON_PATH_OFF, RESOLUTION_X, RESOLUTION_Y);
 						}
 					}
 					else
 					{
-						this.ImageDisconnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_ICON_PATH_OFF, 16, 16);
+						this.ImageDisconnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_ICON_PATH_OFF, RESOLUTION_X, RESOLUTION_Y);
 					}
 				}
 				// Clearing the field returns the disconnected icon to default mode, as on the
@@ -725,22 +725,22 @@ namespace Selnevel.elroVo.DMS.SMB
 					{
 						if (isCheckBoxRecycleBin)
 						{
-							this.ImageConnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_ACTIVE_LIB_RECYCLEBIN_ICON_PATH_ON, 16, 16);
+							this.ImageConnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_ACTIVE_LIB_RECYCLEBIN_ICON_PATH_ON, RESOLUTION_X, RESOLUTION_Y);
 						}
 						else
 						{
-							this.ImageConnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_ACTIVE_LIB_ICON_PATH_ON, 16, 16);
+							this.ImageConnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_ACTIVE_LIB_ICON_PATH_ON, RESOLUTION_X, RESOLUTION_Y);
 						}
 					}
 					else
 					{
 						if (isCheckBoxRecycleBin)
 						{
-							this.ImageConnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_RECYCLEBIN_ICON_PATH_ON, 16, 16);
+							this.ImageConnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_RECYCLEBIN_ICON_PATH_ON, RESOLUTION_X, RESOLUTION_Y);
 						}
 						else
 						{
-							this.ImageConnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_ICON_PATH_ON, 16, 16);
+							this.ImageConnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_ICON_PATH_ON, RESOLUTION_X, RESOLUTION_Y);
 						}
 					}
 					this.m_iconImage_ON = null;
@@ -752,22 +752,22 @@ namespace Selnevel.elroVo.DMS.SMB
 					{
 						if (isCheckBoxRecycleBin)
 						{
-							this.ImageDisconnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_ACTIVE_LIB_RECYCLEBIN_ICON_PATH_OFF, 16, 16);
+							this.ImageDisconnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_ACTIVE_LIB_RECYCLEBIN_ICON_PATH_OFF, RESOLUTION_X, RESOLUTION_Y);
 						}
 						else
 						{
-							this.ImageDisconnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_ACTIVE_LIB_ICON_PATH_OFF, 16, 16);
+							this.ImageDisconnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_ACTIVE_LIB_ICON_PATH_OFF, RESOLUTION_X, RESOLUTION_Y);
 						}
 					}
 					else
 					{
 						if (isCheckBoxRecycleBin)
 						{
-							this.ImageDisconnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_RECYCLEBIN_ICON_PATH_OFF, 16, 16);
+							this.ImageDisconnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_RECYCLEBIN_ICON_PATH_OFF, RESOLUTION_X, RESOLUTION_Y);
 						}
 						else
 						{
-							this.ImageDisconnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_ICON_PATH_OFF, 16, 16);
+							this.ImageDisconnect.Source = CDtIconManager.LoadIcon(CDtAccessInfo.DEFAULT_ICON_PATH_OFF, RESOLUTION_X, RESOLUTION_Y);
 						}
 					}
 					this.m_iconImage_OFF = null;
