@@ -1052,12 +1052,12 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
 
                 // 現在のテーブル名を取得
                 string currentTableName = "";
-                Action action2 = () =>
+                Action readCurrentTableNameAction = () =>
                 {
                     currentTableName = m_VariableStatusViewModel.VariableLib.VariableDataBase.CurrentTableName;
                 };
                     
-                    CDtModelTaskFactory.RunNew(m_VariableStatusViewModel.CommonStatusViewModel.DocumentViewModel.DocumentModel.TaskScheduler, action2);
+                    CDtModelTaskFactory.RunNew(m_VariableStatusViewModel.CommonStatusViewModel.DocumentViewModel.DocumentModel.TaskScheduler, readCurrentTableNameAction);
                 
                 // 現在のテーブル名が無い場合、または別DBファイルの場合は、
                 // 先頭のテーブルを選択状態にしてフィルターを解除する
@@ -1073,11 +1073,11 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
                         // フィルター解除して、Variableのビューモデルに反映
                         // 続きから設定中の時はダイアログの表示しないので、フィルタ解除の影響がビューモデル(画面)に現れない為
                         // 必ず明示的にフィルタ解除しておく
-                        Action action1 = () =>
+                        Action clearFilteringAction = () =>
                             {
                                 m_VariableStatusViewModel.VariableLib.VariableDataBase.ClearFilteringSetting();
                             };
-                        CDtModelTaskFactory.RunNew(m_VariableStatusViewModel.CommonStatusViewModel.DocumentViewModel.DocumentModel.TaskScheduler, action1);
+                        CDtModelTaskFactory.RunNew(m_VariableStatusViewModel.CommonStatusViewModel.DocumentViewModel.DocumentModel.TaskScheduler, clearFilteringAction);
                         IsFilteringSetting = false;
                         ChangeTable();
                     }
@@ -1170,12 +1170,12 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
                 if (_dataTable != null)
                 {
                     CanFilteringSetting = true;
-                    Action action1 = () =>
+                    Action readFilteringSettingAction = () =>
                     {
                         _isFilteringSetting = m_VariableStatusViewModel.VariableLib.VariableDataBase.IsFilteringSetting;
                     };
                     
-                    CDtModelTaskFactory.RunNew(m_VariableStatusViewModel.CommonStatusViewModel.DocumentViewModel.DocumentModel.TaskScheduler, action1);
+                    CDtModelTaskFactory.RunNew(m_VariableStatusViewModel.CommonStatusViewModel.DocumentViewModel.DocumentModel.TaskScheduler, readFilteringSettingAction);
                     NotifyPropertyChanged("IsFilteringSetting");
                 }
                 else

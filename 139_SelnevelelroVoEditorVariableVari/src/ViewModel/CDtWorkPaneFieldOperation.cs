@@ -973,14 +973,14 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
                         CDtUIFieldViewModel uiFieldVM = uiField.DataContext as CDtUIFieldViewModel;
                         if (uiFieldVM != null && uiFieldVM.IsSelected)
                         {
-                            double int_keyMovementPixel;
+                            double keyMovementPixel;
                             if (CDtUIUtility.IsCtrlKeyDown())
                             {
-                                int_keyMovementPixel = CDtVariableEditorDefines.FIELD_KEY_MINMOVEMENT;
+                                keyMovementPixel = CDtVariableEditorDefines.FIELD_KEY_MINMOVEMENT;
                             }
                             else
                             {
-                                int_keyMovementPixel = CDtVariableEditorDefines.FIELD_KEY_MOVEMENT;
+                                keyMovementPixel = CDtVariableEditorDefines.FIELD_KEY_MOVEMENT;
                             }
 
                             // 移動位置を取得する。
@@ -995,26 +995,26 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
                             // gives max(-53, -50) = -50.
                             if (Keyboard.IsKeyDown(Key.Up) && y > -uiField.ActualHeight)
                             {
-                                // 「↑」キーの場合、移動位置を－（int_keyMovementPixel）移動させる。ただし、座標は常時-フィールド高さ未満にしない。
-                                dblY = Math.Max(y - int_keyMovementPixel, -uiField.ActualHeight);
+                                // 「↑」キーの場合、移動位置を－（keyMovementPixel）移動させる。ただし、座標は常時-フィールド高さ未満にしない。
+                                dblY = Math.Max(y - keyMovementPixel, -uiField.ActualHeight);
                             }
                             if (Keyboard.IsKeyDown(Key.Down) &&
                                 y < m_variableStatusViewModel.CommonStatusViewModel.ManuscriptWorkPaneViewModel.OriginalPageHeight)
                             {
-                                // 「↓」キーの場合、移動位置を＋（int_keyMovementPixel）移動させる。ただし、座標は常時ページの高さを超えないようにする。
-                                dblY = Math.Min(y + int_keyMovementPixel,
+                                // 「↓」キーの場合、移動位置を＋（keyMovementPixel）移動させる。ただし、座標は常時ページの高さを超えないようにする。
+                                dblY = Math.Min(y + keyMovementPixel,
                                     m_variableStatusViewModel.CommonStatusViewModel.ManuscriptWorkPaneViewModel.OriginalPageHeight);
                             }
                             if (Keyboard.IsKeyDown(Key.Left) && x > -uiField.ActualWidth)
                             {
-                                // 「←」キーの場合、移動位置を－（int_keyMovementPixel）移動させる。ただし、座標は常時-フィールド幅未満にしない。
-                                dblX = Math.Max(x - int_keyMovementPixel, -uiField.ActualWidth);
+                                // 「←」キーの場合、移動位置を－（keyMovementPixel）移動させる。ただし、座標は常時-フィールド幅未満にしない。
+                                dblX = Math.Max(x - keyMovementPixel, -uiField.ActualWidth);
                             }
                             if (Keyboard.IsKeyDown(Key.Right) &&
                                 x < m_variableStatusViewModel.CommonStatusViewModel.ManuscriptWorkPaneViewModel.OriginalPageWidth)
                             {
-                                // 「→」キーの場合、移動位置を＋（int_keyMovementPixel）移動させる。ただし、座標は常時ページの幅を超えないようにする。
-                                dblX = Math.Min(x + int_keyMovementPixel,
+                                // 「→」キーの場合、移動位置を＋（keyMovementPixel）移動させる。ただし、座標は常時ページの幅を超えないようにする。
+                                dblX = Math.Min(x + keyMovementPixel,
                                     m_variableStatusViewModel.CommonStatusViewModel.ManuscriptWorkPaneViewModel.OriginalPageWidth);
                             }
 
@@ -2726,7 +2726,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
 
                     //ページ変更後のフィールド取得
                     List<string> newFieldIdList = new List<string>();
-                    CDtUIField field1 = null;
+                    CDtUIField restoredField = null;
                     foreach (UIElement tempComponent in m_fieldCollection)
                     {
                         CDtUIField tempField = tempComponent as CDtUIField;
@@ -2737,8 +2737,8 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
                             if (uiFieldVm != null && fieldIdList.Contains(uiFieldVm.FieldID))
                             {
                                 newFieldIdList.Add(uiFieldVm.FieldID);
-                                field1 = tempField;
-                                field1.UpdateLayout();
+                                restoredField = tempField;
+                                restoredField.UpdateLayout();
                             }
                         }
                     }
@@ -2747,7 +2747,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
                     // there is no editing field.
                     if (newFieldIdList.Count == 1)
                     {
-                        m_variableStatusViewModel.EditStatusViewModel.EditingField = field1;
+                        m_variableStatusViewModel.EditStatusViewModel.EditingField = restoredField;
                     }
                 }
             }
