@@ -124,7 +124,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // the destination path in the store, the overwrite flag and the category property
                 // list in exactly this order.
                 string srcFilePath = list[3] as string;
-                string srcFilePath2 = list[4] as string;
+                string destFilePath = list[4] as string;
                 bool? canFileOverwrite = list[5] as bool?;
                 IList<CDtItemProperty> categoryUploadPropertyList = list[6] as IList<CDtItemProperty>;
 
@@ -150,9 +150,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
                 else
                 {
-                    // srcFilePath2 is the destination path in the store. It is used both to find
+                    // destFilePath is the destination path in the store. It is used both to find
                     // the cabinet and, later, to name the uploaded item.
-                    resultData = connectRootNode(rootItemInfo, srcFilePath2, dispatcher);
+                    resultData = connectRootNode(rootItemInfo, destFilePath, dispatcher);
 
                     // connectRootNode returns a freshly created result when nothing went wrong.
                     // Going on therefore depends on a new CDtImportResultData reporting Success.
@@ -166,16 +166,16 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         return;
                     }
 
-                    resultData = importFile(srcFilePath, srcFilePath2, canFileOverwrite, categoryUploadPropertyList, dispatcher);
+                    resultData = importFile(srcFilePath, destFilePath, canFileOverwrite, categoryUploadPropertyList, dispatcher);
                 }
             }
             catch (CIwException e1)
             {
                 CDtDefines.Logger.LogErrorException(e1);
 
-                CDtResultData resultData2 = new CDtResultData();
-                CDtMessageDataCommon.SetScenarioCommonErrorMessage(e1, resultData2, rootItemInfo);
-                resultData.ConvertResultData(resultData2);
+                CDtResultData errorResultData = new CDtResultData();
+                CDtMessageDataCommon.SetScenarioCommonErrorMessage(e1, errorResultData, rootItemInfo);
+                resultData.ConvertResultData(errorResultData);
 
                 resultData.Result = DtImportResultType.Failure;
             }
@@ -183,9 +183,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(webException);
 
-                CDtResultData resultData2 = new CDtResultData();
-                CDtExceptionUtility.SetErrorMessageCaseWebExcetion(webException, resultData2);
-                resultData.ConvertResultData(resultData2);
+                CDtResultData errorResultData = new CDtResultData();
+                CDtExceptionUtility.SetErrorMessageCaseWebExcetion(webException, errorResultData);
+                resultData.ConvertResultData(errorResultData);
 
                 resultData.Result = DtImportResultType.Failure;
             }
@@ -193,9 +193,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogErrorException(e4);
 
-                CDtResultData resultData3 = new CDtResultData();
-                CDtMessageDataCommon.SetOutOfMemoryMessage(resultData3, null, null, 1);
-                resultData.ConvertResultData(resultData3);
+                CDtResultData errorResultData = new CDtResultData();
+                CDtMessageDataCommon.SetOutOfMemoryMessage(errorResultData, null, null, 1);
+                resultData.ConvertResultData(errorResultData);
 
                 // Running out of memory is reported as WarningOrError, not Failure, both here and in
                 // importFile.

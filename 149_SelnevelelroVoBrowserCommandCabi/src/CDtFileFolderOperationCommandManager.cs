@@ -1063,14 +1063,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             }
 
             // 選択ツリーノード
-            CDtTreeItemViewModel viewItem2 = this.LogicViewModel.Agent.Browser.Status.SelectedNavigationNode;
-            if (viewItem2 == null)
+            CDtTreeItemViewModel selectedNode = this.LogicViewModel.Agent.Browser.Status.SelectedNavigationNode;
+            if (selectedNode == null)
             {
                 return false;
             }
 
-            IDtViewItemInfo avri = viewItem2.ViewItem;
-            if (avri != null && avri is CDtRecycleBin)
+            IDtViewItemInfo selectedViewItem = selectedNode.ViewItem;
+            if (selectedViewItem != null && selectedViewItem is CDtRecycleBin)
             {
                 return false;
             }
@@ -2092,8 +2092,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 if (CDtBrowserCheckUtility.IsIwr(shortcutPath))
                 {
                     // #### エラーメッセージ表示 ####
-                    string message1 = CDtBrowserErrorCodeManager.Instance.GetProperty("191");
-                    CDtMessageData messageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0332", message1);
+                    string errorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("191");
+                    CDtMessageData messageData = CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0332", errorCode);
 
                     ShowMessageBoxDelegate httpPathMessageBox = new ShowMessageBoxDelegate(CDtBrowserMessageBoxHelper.ShowMessageBox);
                     this.LogicViewModel.Agent.BeginInvoke(httpPathMessageBox, this.LogicViewModel.Agent.OwnerWindow, messageData);
@@ -2503,11 +2503,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 if (navigationpaneDirectoryItem != null)
                 {
-                    CDtFolderItemWrapper folderItemWrapper2 = navigationpaneDirectoryItem.ViewItem as CDtFolderItemWrapper;
+                    CDtFolderItemWrapper navigationFolderItemWrapper = navigationpaneDirectoryItem.ViewItem as CDtFolderItemWrapper;
 
-                    if (folderItemWrapper2 != null)
+                    if (navigationFolderItemWrapper != null)
                     {
-                        string path = i_cabinet.GetDirectReferencePath(folderItemWrapper2.FolderItem);
+                        string path = i_cabinet.GetDirectReferencePath(navigationFolderItemWrapper.FolderItem);
                         result.Add(path);
                     }
                 }

@@ -749,8 +749,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 						foreach (var sourceLibrary in this.m_outerPasteItems)
 						{
 							// 一回目のループだけ処理して終わる
-							var targetItem0 = CDtCommonDataUtility.CreateFileItem(sourceLibrary.FilePath);
-							var virtualDriveItem = this.m_pasteSourceCabinet.GetItem(null, null, targetItem0);
+							var sourceLibraryFileItem = CDtCommonDataUtility.CreateFileItem(sourceLibrary.FilePath);
+							var virtualDriveItem = this.m_pasteSourceCabinet.GetItem(null, null, sourceLibraryFileItem);
 							String temp = String.Empty;
 							try
 							{

@@ -262,12 +262,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     CDtDefines.Logger.LogErrorException(e);
                 }
 
-                string currentValueReplyNumberLibrary2 = (string)parameter[9];
+                string currentValueReplyNumberLibrary = (string)parameter[9];
                 string oldValueReplyNumberLibrary = CDtUserSettings.SystemSettingXmlDocument.ReplyNumberLibrary;
                 // A reply number library change affects the preview only when the selected
                 // navigation root is the old or the new library. Locations are compared
                 // case-insensitively.
-                if (currentValueReplyNumberLibrary2 != oldValueReplyNumberLibrary)
+                if (currentValueReplyNumberLibrary != oldValueReplyNumberLibrary)
                 {
                     IDtBrowserViewModel browserVM = this.LogicViewModel.Agent.Browser;
                     if (browserVM != null && browserVM.Status.SelectedFileListItems.Count == 1)
@@ -277,7 +277,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             CDtTreeItemViewModel selectItem = browserVM.Status.SelectedNavigationNode;
                             if (selectItem != null && selectItem.LogicalRootNode != null && selectItem.LogicalRootNode.ViewItem != null && selectItem.LogicalRootNode.ViewItem.Address != null)
                             {
-                                if (selectItem.LogicalRootNode.ViewItem.EqualsLocation(oldValueReplyNumberLibrary, StringComparison.OrdinalIgnoreCase) || selectItem.LogicalRootNode.ViewItem.EqualsLocation(currentValueReplyNumberLibrary2, StringComparison.OrdinalIgnoreCase))
+                                if (selectItem.LogicalRootNode.ViewItem.EqualsLocation(oldValueReplyNumberLibrary, StringComparison.OrdinalIgnoreCase) || selectItem.LogicalRootNode.ViewItem.EqualsLocation(currentValueReplyNumberLibrary, StringComparison.OrdinalIgnoreCase))
                                 {
                                     IDtViewItemInfo viewItemInfo = browserVM.Status.SelectedFileListItems[0];
                                     if (typeof(CDtFileItemWrapper).Equals(viewItemInfo.GetType()) || typeof(CDtWorkingFolderItem).Equals(viewItemInfo.GetType()) || typeof(CDtFaxItemWrapper).Equals(viewItemInfo.GetType()))
