@@ -474,10 +474,10 @@ namespace Selnevel.elroVo.HotFolder.Controller.WorkingFolder
                         if (!String.IsNullOrEmpty(execData.SourceFilePath))
                         {
                             moveErrDocFileName = execData.DocumentRelativePath;
-                            string moveErrFilePath2 = HFErrorFolderPath + moveErrDocFileName;
+                            string moveErrDocFilePath = HFErrorFolderPath + moveErrDocFileName;
 
                             // move data file
-                            moveErrFileDocFileResult = CDtHotFolderUnitUtility.ExecuteMoveFile(execData.SourceFilePath, moveErrFilePath2);
+                            moveErrFileDocFileResult = CDtHotFolderUnitUtility.ExecuteMoveFile(execData.SourceFilePath, moveErrDocFilePath);
                         }
                         if (moveErrFileDocFileResult != null
                             && moveErrFileDocFileResult.Result == ResultKinds.NG)
