@@ -290,23 +290,23 @@ namespace Selnevel.elroVo.DMS.DMConvert
                     if (t_restrictNode.HasChildNodes)
                     {
                         // If several matching "url" elements exist, the last one wins.
-                        foreach (XmlNode t_node2 in t_restrictNode.ChildNodes)
+                        foreach (XmlNode t_urlNode in t_restrictNode.ChildNodes)
                         {
-                            if ("url".Equals(t_node2.Name) &&
-                                t_node2.HasChildNodes &&
-                                t_node2.ChildNodes.Count == 1)
+                            if ("url".Equals(t_urlNode.Name) &&
+                                t_urlNode.HasChildNodes &&
+                                t_urlNode.ChildNodes.Count == 1)
                             {
                                 //lengthノードに
-                                XmlNode t_node3 = t_node2.FirstChild;
-                                if ("length.max".Equals(t_node3.Name) &&
-                                    t_node3.HasChildNodes &&
-                                    t_node3.ChildNodes.Count == 1)
+                                XmlNode t_lengthNode = t_urlNode.FirstChild;
+                                if ("length.max".Equals(t_lengthNode.Name) &&
+                                    t_lengthNode.HasChildNodes &&
+                                    t_lengthNode.ChildNodes.Count == 1)
                                 {
                                     // lengthの値取得
-                                    XmlNode t_node4 = t_node3.FirstChild;
+                                    XmlNode t_lengthValueNode = t_lengthNode.FirstChild;
                                     // A non-numeric or out-of-range value throws here. Nothing
                                     // catches it, so it escapes from the LocationMaxLength getter.
-                                    m_locationMaxLength = Convert.ToInt32(t_node4.Value, Thread.CurrentThread.CurrentCulture);
+                                    m_locationMaxLength = Convert.ToInt32(t_lengthValueNode.Value, Thread.CurrentThread.CurrentCulture);
                                     is_noterror = true;
                                 }
                             }
