@@ -50,7 +50,7 @@ namespace Selnevel.elroVo.DMS
 				{
 					IDtConnectionManager connectionManager = null;
 					string fileFullPath = null;
-					object obj = null;
+					object pluginObject = null;
 
 					#region Check ConnectionManager file path and load it
 
@@ -62,12 +62,12 @@ namespace Selnevel.elroVo.DMS
 							// Get ConnectionManager Dll file name form Cabinet Setting
 							fileFullPath = Path.Combine(s_pipelineRootDirectoryPath, i_assemblyFile);
 
-							obj = CDtCommonFunctions.LoadPluginObject(fileFullPath, i_type);
+							pluginObject = CDtCommonFunctions.LoadPluginObject(fileFullPath, i_type);
 							// A null object from the loader is not an error here. It falls through
 							// to the not-found exception below the try.
-							if (obj != null)
+							if (pluginObject != null)
 							{
-								connectionManager = new CDtConnectorAdapter(obj, i_protocolHandler, i_version);
+								connectionManager = new CDtConnectorAdapter(pluginObject, i_protocolHandler, i_version);
 							}
 
 							if (connectionManager != null)
