@@ -513,10 +513,10 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentImport {
 					// nullの場合は例外
 					throw new ArgumentNullException("i_importData");
 				}
-				Type t = i_importData.GetType();
+				Type importDataType = i_importData.GetType();
 				// Only an instance of exactly CDtDataImportHelperBase, not of a derived type, is
 				// taken as the helper. It then sorts its own data in the second branch below.
-				if (t == typeof(CDtDataImportHelperBase)) {
+				if (importDataType == typeof(CDtDataImportHelperBase)) {
 					this._importHelper = i_importData as IDtDataImportHelper;
 				}
 				// Creates a helper only when none is set yet.
@@ -544,7 +544,7 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentImport {
 					result = this._importHelper.SortImportData(fileList, ownerWindow, new CDtBinderImportChecker(),
 															   i_isShowSortDialog);
 				}
-				else if (t == typeof(CDtDataImportHelperBase)) {
+				else if (importDataType == typeof(CDtDataImportHelperBase)) {
 					result = this._importHelper.SortImportData(ownerWindow, new CDtBinderImportChecker(),
 					                                                i_isShowSortDialog);
 				}
