@@ -42,20 +42,20 @@ namespace Selnevel.elroVo.Editor.Variable.Common
         /// </summary>
         public static DoubleCollection GetLinePatternPt(DtLineTypes i_type)
         {
-            DoubleCollection o = null;
+            DoubleCollection pattern = null;
             try
             {
                 CDtDefines.Logger.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Argument1 = {0}", i_type);
                 if (s_drawPatternDictionary.ContainsKey(i_type))
                 {
-                    o = s_drawPatternDictionary[i_type].GetPointCollection();
+                    pattern = s_drawPatternDictionary[i_type].GetPointCollection();
                 }
             }
             finally
             {
-                CDtDefines.Logger.LogFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Return = {0}", o);
+                CDtDefines.Logger.LogFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Return = {0}", pattern);
             }
-            return o;
+            return pattern;
         }
 
         /// <summary>
@@ -63,20 +63,20 @@ namespace Selnevel.elroVo.Editor.Variable.Common
         /// </summary>
         public static DoubleCollection GetLinePatternPx(DtLineTypes i_type)
         {
-            DoubleCollection o = null;
+            DoubleCollection pattern = null;
             try
             {
                 CDtDefines.Logger.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Argument1 = {0}", i_type);
                 if (s_drawPatternDictionary.ContainsKey(i_type))
                 {
-                    o = s_drawPatternDictionary[i_type].GetPixelCollection();
+                    pattern = s_drawPatternDictionary[i_type].GetPixelCollection();
                 }
             }
             finally
             {
-                CDtDefines.Logger.LogFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Return = {0}", o);
+                CDtDefines.Logger.LogFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Return = {0}", pattern);
             }
-            return o;
+            return pattern;
         }
 
         /// <summary>
@@ -84,20 +84,20 @@ namespace Selnevel.elroVo.Editor.Variable.Common
         /// </summary>
         public static Double[] GetLinePatternArrayPx(DtLineTypes i_type)
         {
-            Double[] o = null;
+            Double[] patternArray = null;
             try
             {
                 CDtDefines.Logger.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Argument1 = {0}", i_type);
                 if (s_drawPatternDictionary.ContainsKey(i_type))
                 {
-                    o = s_drawPatternDictionary[i_type].GetPixelArray();
+                    patternArray = s_drawPatternDictionary[i_type].GetPixelArray();
                 }
             }
             finally
             {
-                CDtDefines.Logger.LogFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Return = {0}", o);
+                CDtDefines.Logger.LogFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Return = {0}", patternArray);
             }
-            return o;
+            return patternArray;
         }
 
         /// <summary>
@@ -107,13 +107,13 @@ namespace Selnevel.elroVo.Editor.Variable.Common
         /// </summary>
         public static DtLineTypes GetLineType(DoubleCollection i_collection)
         {
-            DtLineTypes o = DtLineTypes.None;
+            DtLineTypes lineType = DtLineTypes.None;
             try
             {
                 CDtDefines.Logger.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Argument1 = {0}", i_collection);
                 if (i_collection == null)
                 {
-                    return o;
+                    return lineType;
                 }
 
                 foreach (DtLineTypes type in Enum.GetValues(typeof(DtLineTypes)))
@@ -148,16 +148,16 @@ namespace Selnevel.elroVo.Editor.Variable.Common
 
                     if (isConformity)
                     {
-                        o = type;
+                        lineType = type;
                         break;
                     }
                 }
             }
             finally
             {
-                CDtDefines.Logger.LogFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Return = {0}", o);
+                CDtDefines.Logger.LogFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Return = {0}", lineType);
             }
-            return o;
+            return lineType;
         }
         /// <summary>
         /// Only static members are used, so instances are not allowed.
@@ -228,57 +228,57 @@ namespace Selnevel.elroVo.Editor.Variable.Common
 
             internal DoubleCollection GetPointCollection()
             {
-                DoubleCollection o = null;
+                DoubleCollection pointCollection = null;
                 try
                 {
                     CDtDefines.Logger.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
                     if (this.m_pointArray != null)
                     {
-                        o = new DoubleCollection(this.m_pointArray);
+                        pointCollection = new DoubleCollection(this.m_pointArray);
                     }
                 }
                 finally
                 {
-                    CDtDefines.Logger.LogFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Return = {0}", o);
+                    CDtDefines.Logger.LogFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Return = {0}", pointCollection);
                 }
-                return o;
+                return pointCollection;
             }
 
             internal DoubleCollection GetPixelCollection()
             {
-                DoubleCollection o = null;
+                DoubleCollection pixelCollection = null;
                 try
                 {
                     CDtDefines.Logger.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
                     if (this.m_pixelArray != null)
                     {
-                        o = new DoubleCollection(this.m_pixelArray);
+                        pixelCollection = new DoubleCollection(this.m_pixelArray);
                     }
                 }
                 finally
                 {
-                    CDtDefines.Logger.LogFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Return = {0}", o);
+                    CDtDefines.Logger.LogFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Return = {0}", pixelCollection);
                 }
-                return o;
+                return pixelCollection;
             }
 
             internal Double[] GetPixelArray()
             {
-                Double[] o = null;
+                Double[] pixelArray = null;
                 try
                 {
                     CDtDefines.Logger.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
                     if (this.m_pixelArray != null)
                     {
                         // A clone is returned so callers cannot alter the stored pattern.
-                        o = this.m_pixelArray.Clone() as Double[];
+                        pixelArray = this.m_pixelArray.Clone() as Double[];
                     }
                 }
                 finally
                 {
-                    CDtDefines.Logger.LogFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Return = {0}", o);
+                    CDtDefines.Logger.LogFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Return = {0}", pixelArray);
                 }
-                return o;
+                return pixelArray;
             }
         }
     }

@@ -40,7 +40,7 @@ namespace Selnevel.elroVo.Editor.Variable.Common
             // en-US Win32 name, then a Win32 name in any culture. Within each pass the first entry
             // in list order wins. Comparisons are ordinal and case-sensitive. Returns null for
             // null or empty input or when nothing matches.
-            CDtFontMatchingTable o = null;
+            CDtFontMatchingTable matchingTable = null;
             try
             {
                 #region フォントマッチングリスト取得
@@ -61,7 +61,7 @@ namespace Selnevel.elroVo.Editor.Variable.Common
                 // the build cost.
                 if (string.IsNullOrEmpty(i_win32FontName))
                 {
-                    return o;
+                    return matchingTable;
                 }
 
                 #endregion
@@ -75,7 +75,7 @@ namespace Selnevel.elroVo.Editor.Variable.Common
                         continue;
                     }
 
-                    o = wpfFont;
+                    matchingTable = wpfFont;
                     break;
                 }
 
@@ -83,7 +83,7 @@ namespace Selnevel.elroVo.Editor.Variable.Common
 
                 #region 日本語環境 win32名リストから探す
 
-                if (o == null)
+                if (matchingTable == null)
                 {
                     foreach (CDtFontMatchingTable wpfFont in s_fontMatchingTable)
                     {
@@ -99,7 +99,7 @@ namespace Selnevel.elroVo.Editor.Variable.Common
                             continue;
                         }
 
-                        o = wpfFont;
+                        matchingTable = wpfFont;
                         break;
                     }
                 }
@@ -108,7 +108,7 @@ namespace Selnevel.elroVo.Editor.Variable.Common
 
                 #region 英語リストから探す
 
-                if (o == null)
+                if (matchingTable == null)
                 {
                     var enUs = new CultureInfo("en-US");
                     foreach (CDtFontMatchingTable wpfFont in s_fontMatchingTable)
@@ -123,7 +123,7 @@ namespace Selnevel.elroVo.Editor.Variable.Common
                             continue;
                         }
 
-                        o = wpfFont;
+                        matchingTable = wpfFont;
                         break;
                     }
                 }
@@ -132,7 +132,7 @@ namespace Selnevel.elroVo.Editor.Variable.Common
 
                 #region それでも見つからないとき、日本語or英語名のどちらかが一致するものを探して返す
 
-                if (o == null)
+                if (matchingTable == null)
                 {
                     foreach (CDtFontMatchingTable wpfFont in s_fontMatchingTable)
                     {
@@ -142,7 +142,7 @@ namespace Selnevel.elroVo.Editor.Variable.Common
                             continue;
                         }
 
-                        o = wpfFont;
+                        matchingTable = wpfFont;
                         break;
                     }
                 }
@@ -151,9 +151,9 @@ namespace Selnevel.elroVo.Editor.Variable.Common
             }
             finally
             {
-                CDtDefines.Logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Return = {0}", o);
+                CDtDefines.Logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Return = {0}", matchingTable);
             }
-            return o;
+            return matchingTable;
         }
 
         /// <summary>
@@ -165,18 +165,18 @@ namespace Selnevel.elroVo.Editor.Variable.Common
         public static FontWeight GetNormalWeight(FontFamily i_fontFamily, string i_win32Name)
         {
             // Null arguments, or no typeface carrying this Win32 name, give FontWeights.Normal.
-            FontWeight o = FontWeights.Normal;
+            FontWeight weight = FontWeights.Normal;
 
             if (i_fontFamily == null || i_win32Name == null)
             {
-                return o;
+                return weight;
             }
 
             // Only typefaces whose Win32 family name equals i_win32Name are considered, not the
             // whole WPF family.
-            o = GetNormalWeight(GetWin32Typefaces(i_fontFamily, i_win32Name));
+            weight = GetNormalWeight(GetWin32Typefaces(i_fontFamily, i_win32Name));
 
-            return o;
+            return weight;
         }
 
         /// <summary>
@@ -188,16 +188,16 @@ namespace Selnevel.elroVo.Editor.Variable.Common
         public static FontWeight GetBoldWeight(FontFamily i_fontFamily, string i_win32Name)
         {
             // Null arguments, or no matching typefaces, give FontWeights.Bold.
-            FontWeight o = FontWeights.Bold;
+            FontWeight weight = FontWeights.Bold;
 
             if (i_fontFamily == null || i_win32Name == null)
             {
-                return o;
+                return weight;
             }
 
-            o = GetBolderWeight(GetWin32Typefaces(i_fontFamily, i_win32Name));
+            weight = GetBolderWeight(GetWin32Typefaces(i_fontFamily, i_win32Name));
 
-            return o;
+            return weight;
         }
 
         /// <summary>
@@ -209,16 +209,16 @@ namespace Selnevel.elroVo.Editor.Variable.Common
         public static FontStyle GetItalicStyle(FontFamily i_fontFamily, string i_win32Name)
         {
             // Null arguments, or no matching typefaces, give FontStyles.Italic.
-            FontStyle o = FontStyles.Italic;
+            FontStyle style = FontStyles.Italic;
 
             if (i_fontFamily == null || i_win32Name == null)
             {
-                return o;
+                return style;
             }
 
-            o = GetItalicStyle(GetWin32Typefaces(i_fontFamily, i_win32Name));
+            style = GetItalicStyle(GetWin32Typefaces(i_fontFamily, i_win32Name));
 
-            return o;
+            return style;
         }
 
         /// <summary>
@@ -229,16 +229,16 @@ namespace Selnevel.elroVo.Editor.Variable.Common
         /// <returns>OS に備わっている標準書体</returns>
         public static FontStyle GetNormalStyle(FontFamily i_fontFamily, string i_win32Name)
         {
-            FontStyle o = FontStyles.Normal;
+            FontStyle style = FontStyles.Normal;
 
             if (i_fontFamily == null || i_win32Name == null)
             {
-                return o;
+                return style;
             }
 
-            o = GetNormalStyle(GetWin32Typefaces(i_fontFamily, i_win32Name));
+            style = GetNormalStyle(GetWin32Typefaces(i_fontFamily, i_win32Name));
 
-            return o;
+            return style;
         }
 
         /// <summary>
@@ -252,16 +252,16 @@ namespace Selnevel.elroVo.Editor.Variable.Common
         public static FontStretch GetFontStrech(FontFamily i_fontFamily, String i_win32Name, FontWeight weight, FontStyle style)
         {
             // Null arguments, or no matching typefaces, give FontStretches.Normal.
-            FontStretch o = FontStretches.Normal;
+            FontStretch stretch = FontStretches.Normal;
 
             if (i_fontFamily == null || i_win32Name == null)
             {
-                return o;
+                return stretch;
             }
 
-            o = GetFontStrech(GetWin32Typefaces(i_fontFamily, i_win32Name), weight, style);
+            stretch = GetFontStrech(GetWin32Typefaces(i_fontFamily, i_win32Name), weight, style);
 
-            return o;
+            return stretch;
         }
         #endregion
 
@@ -272,21 +272,21 @@ namespace Selnevel.elroVo.Editor.Variable.Common
         /// <returns>Typefaceに書かれているWin32フォントファミリ名の辞書型</returns>
         private static IDictionary<CultureInfo, string> GetWin32FamilyNames(Typeface i_typeface)
         {
-            IDictionary<CultureInfo, string> o = null;
+            IDictionary<CultureInfo, string> familyNames = null;
             try
             {
                 // A failure in the font cache is logged and a crash report is written. An empty
                 // dictionary is returned, so the typeface simply fails to match and the scan is
                 // not aborted.
-                o = CDtFontCache.GetWin32FamilyNames(i_typeface);
+                familyNames = CDtFontCache.GetWin32FamilyNames(i_typeface);
             }
             catch (System.Exception e)
             {
                 CDtDefines.Logger.LogErrorException(e);
                 CDtEAnalysis.dumpUnhandledException(e);
-                o = new Dictionary<CultureInfo, string>();
+                familyNames = new Dictionary<CultureInfo, string>();
             }
-            return o;
+            return familyNames;
         }
 
         #region プライベートメソッド
@@ -301,17 +301,17 @@ namespace Selnevel.elroVo.Editor.Variable.Common
         {
             ICollection<Typeface> typefaces = i_fontFamily.GetTypefaces();
 
-            var o = new Collection<Typeface>();
+            var win32Typefaces = new Collection<Typeface>();
 
             foreach (Typeface typeface in typefaces)
             {
                 if (GetWin32FamilyNames(typeface).Values.Contains(i_win32Name))
                 {
-                    o.Add(typeface);
+                    win32Typefaces.Add(typeface);
                 }
             }
 
-            return o;
+            return win32Typefaces;
         }
 
         /// <summary>
@@ -325,19 +325,19 @@ namespace Selnevel.elroVo.Editor.Variable.Common
             // For example, typefaces at 300, 400 and 700 give 300.
             if (0 < typefaces.Count)
             {
-                FontWeight o = typefaces[0].Weight;
+                FontWeight normalWeight = typefaces[0].Weight;
 
                 foreach (Typeface typeface in typefaces)
                 {
-                    int currentWeight = o.ToOpenTypeWeight();
+                    int currentWeight = normalWeight.ToOpenTypeWeight();
 
                     if (typeface.Weight.ToOpenTypeWeight() < currentWeight)
                     {
-                        o = typeface.Weight;
+                        normalWeight = typeface.Weight;
                     }
                 }
 
-                return o;
+                return normalWeight;
             }
             return FontWeights.Normal;
         }
@@ -353,27 +353,27 @@ namespace Selnevel.elroVo.Editor.Variable.Common
             // For example, typefaces at 400, 700 and 900 give 900.
             if (0 < i_typefaces.Count)
             {
-                FontWeight o = i_typefaces[0].Weight;
+                FontWeight bolderWeight = i_typefaces[0].Weight;
 
                 foreach (Typeface typeface in i_typefaces)
                 {
-                    int currentWeight = o.ToOpenTypeWeight();
+                    int currentWeight = bolderWeight.ToOpenTypeWeight();
                     int now = typeface.Weight.ToOpenTypeWeight();
 
                     if (currentWeight < now)
                     {
-                        o = typeface.Weight;
+                        bolderWeight = typeface.Weight;
                     }
                 }
 
-                if (o != FontWeights.Bold &&
-                    o != FontWeights.Normal &&
-                    o != FontWeights.Black)
+                if (bolderWeight != FontWeights.Bold &&
+                    bolderWeight != FontWeights.Normal &&
+                    bolderWeight != FontWeights.Black)
                 {
                     System.Console.WriteLine("");
                 }
 
-                return o;
+                return bolderWeight;
             }
             return FontWeights.Bold;
         }
@@ -466,7 +466,7 @@ namespace Selnevel.elroVo.Editor.Variable.Common
         /// </summary>
         private static List<CDtFontMatchingTable> getWin32ToWpfFontMatchingList()
         {
-            List<CDtFontMatchingTable> o = null;
+            List<CDtFontMatchingTable> matchingList = null;
             try
             {
                 CDtDefines.Logger.LogLocalFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, string.Empty);
@@ -474,7 +474,7 @@ namespace Selnevel.elroVo.Editor.Variable.Common
                 // Used to read the English WPF family name for WpfFontName.
                 var xmlLanguageEnUs = new XmlLanguageConverter().ConvertFrom(null, ciEnus, ciEnus.Name) as XmlLanguage;
 
-                o = new List<CDtFontMatchingTable>();
+                matchingList = new List<CDtFontMatchingTable>();
                 foreach (Typeface systemTypeface in Fonts.SystemTypefaces)
                 {
                     // Called directly, outside the inner try. An exception here ends the whole
@@ -493,7 +493,7 @@ namespace Selnevel.elroVo.Editor.Variable.Common
                             var ci = culture;
                             string culturedName = win32FamilyNames[culture];
                             // Existing entries that carry the same name under the same culture.
-                            IEnumerable<CDtFontMatchingTable> list = o.Where(wpfFont => wpfFont.Win32FamilyNames.ContainsKey(culture) && wpfFont.Win32FamilyNames[culture].Equals(culturedName));
+                            IEnumerable<CDtFontMatchingTable> list = matchingList.Where(wpfFont => wpfFont.Win32FamilyNames.ContainsKey(culture) && wpfFont.Win32FamilyNames[culture].Equals(culturedName));
 
                             if (0 < list.Count())
                             {
@@ -548,7 +548,7 @@ namespace Selnevel.elroVo.Editor.Variable.Common
                                 matchingTable.Typefaces.Add(systemTypeface);
                                 // The loop goes on to the next culture key, which finds this new
                                 // entry through the shared name dictionary and stops there.
-                                o.Add(matchingTable);
+                                matchingList.Add(matchingTable);
                             }
                         }
                     }
@@ -571,9 +571,9 @@ namespace Selnevel.elroVo.Editor.Variable.Common
             }
             finally
             {
-                CDtDefines.Logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Return = {0}", o);
+                CDtDefines.Logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Return = {0}", matchingList);
             }
-            return o;
+            return matchingList;
         }
     }
 
