@@ -567,7 +567,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
                 // visibility and text are left as they are.
                 if (IsSelected == true)
                 {
-                    String s = "";
+                    String imageInfoText = "";
                     if (imageField != null)
                     {
                         CDtImageFieldProperty imageFieldProperty = imageField.GetProperty() as CDtImageFieldProperty;
@@ -599,37 +599,37 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
                                 //フィールド名の情報
                                 if ((CDtViewProperties.WindowResourceDictionary).Contains("GL_VRE_1003_0001") == true)
                                 {
-                                    s += CDtViewProperties.WindowResourceDictionary["GL_VRE_1003_0001"] as String;
-                                    s += Environment.NewLine;
+                                    imageInfoText += CDtViewProperties.WindowResourceDictionary["GL_VRE_1003_0001"] as String;
+                                    imageInfoText += Environment.NewLine;
                                 }
                             }
                             else
                             {
                                 //フィールド名の情報
-                                s += String.Format("<{0}>{1}", dbFieldName, Environment.NewLine);
+                                imageInfoText += String.Format("<{0}>{1}", dbFieldName, Environment.NewLine);
                             }
                             if ((imageField.NeedSetFolderPath(VariableDataBase) == true)
                                 &&
                                  (CDtViewProperties.WindowResourceDictionary).Contains("GL_VRE_1003_0002") == true)
                             {
-                                s += CDtViewProperties.WindowResourceDictionary["GL_VRE_1003_0002"] as String;
-                                s += Environment.NewLine;
+                                imageInfoText += CDtViewProperties.WindowResourceDictionary["GL_VRE_1003_0002"] as String;
+                                imageInfoText += Environment.NewLine;
                             }
 
                             // If the path is empty and nothing was thrown, no path line is added.
                             if (!string.IsNullOrEmpty(rawPath))
                             {
                                 //ファイルパスの情報
-                                s += "\"" + rawPath + "\"";
+                                imageInfoText += "\"" + rawPath + "\"";
                             }
                             else if (isException == true)
                             {
                                 //ファイルパスの情報
-                                s += CDtViewProperties.WindowResourceDictionary["GL_VRE_0104_0022"] as String;
+                                imageInfoText += CDtViewProperties.WindowResourceDictionary["GL_VRE_0104_0022"] as String;
                             }
                         }
                     }
-                    FieldPropertyImageViewModel.ImageInfoText = s;
+                    FieldPropertyImageViewModel.ImageInfoText = imageInfoText;
                     // The panel is shown even when the text is empty, for example when LibField is
                     // not an image field.
                     FieldPropertyImageViewModel.ImageInfoVisibility = Visibility.Visible;

@@ -2690,10 +2690,10 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
                     List<string> fieldIdList = new List<string>();
                     foreach (var obj in objectCollection)
                     {
-                        CDtField t = obj as CDtField;
-                        if (t != null)
+                        CDtField field = obj as CDtField;
+                        if (field != null)
                         {
-                            fieldIdList.Add(t.FieldID);
+                            fieldIdList.Add(field.FieldID);
                         }
                     }
 
