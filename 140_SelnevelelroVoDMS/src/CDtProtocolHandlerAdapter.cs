@@ -326,17 +326,17 @@ namespace Selnevel.elroVo.DMS
 			// "[0]=a,[1]=b". An empty list adds nothing and the line ends in "[]". A null element
 			// throws NullReferenceException, which WriteLog swallows, dropping the rest of that
 			// log call.
-			IList<CDtItemProperty> obj = value as IList<CDtItemProperty>;
-			if ( obj != null )
+			IList<CDtItemProperty> propertyList = value as IList<CDtItemProperty>;
+			if ( propertyList != null )
 			{
-				for ( int i = 0; i < obj.Count; )
+				for ( int i = 0; i < propertyList.Count; )
 				{
 					stb.Append( "[" ).Append( i ).Append( "]" );
 					stb.Append( "=" );
-					stb.Append( obj[ i ].ToString() );
+					stb.Append( propertyList[ i ].ToString() );
 					// The index is advanced here so a comma goes only between elements, never
 					// after the last.
-					if ( ++i < obj.Count )
+					if ( ++i < propertyList.Count )
 					{
 						stb.Append( "," );
 					}
