@@ -466,13 +466,13 @@ namespace Selnevel.elroVo.Binder.Contents
 				{
 					bool result = false;
 
-					var o = obj as CDtMacroData;
-					if (o != null)
+					var other = obj as CDtMacroData;
+					if (other != null)
 					{
-						result = base.Equals(o)
-							   && object.Equals(this.SpecifiedMacroFormat, o.SpecifiedMacroFormat)
-							   && string.Equals(this.SpecifiedMacroString, o.SpecifiedMacroString)
-							   && object.Equals(this.DrawingMacroFormat, o.DrawingMacroFormat)
+						result = base.Equals(other)
+							   && object.Equals(this.SpecifiedMacroFormat, other.SpecifiedMacroFormat)
+							   && string.Equals(this.SpecifiedMacroString, other.SpecifiedMacroString)
+							   && object.Equals(this.DrawingMacroFormat, other.DrawingMacroFormat)
 							   ;
 					}
 
