@@ -85,7 +85,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			if (needGetList)
 			{ 
 				// To fix selection lost, defer update processing, and push command of getlist 
-				Action a = new Action(()=>
+				Action pushListCommandAction = new Action(()=>
 				{
 					// Push Folder file list get command.
 					CDtCheckoutFolderFileListGetCommand cfflgCommand = new CDtCheckoutFolderFileListGetCommand(
@@ -113,7 +113,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				});
 				// The relist and refocus run through Agent.Invoke. The flags used inside are
 				// computed before this call.
-				base.LogicViewModel.Agent.Invoke(a);
+				base.LogicViewModel.Agent.Invoke(pushListCommandAction);
 			}
 		}
 		#endregion

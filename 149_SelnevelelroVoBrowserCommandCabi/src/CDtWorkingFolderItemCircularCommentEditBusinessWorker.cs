@@ -69,9 +69,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				// DoWork runs on a thread-pool thread, so the dialog is shown through
 				// LogicViewModel.Agent rather than called here. Any result other than Ok skips all
 				// writes.
-				object o = LogicViewModel.Agent.Invoke(d);
+				object dialogResult = LogicViewModel.Agent.Invoke(d);
 
-				if (DtBrowserDialogResult.OK.Equals(o))
+				if (DtBrowserDialogResult.OK.Equals(dialogResult))
 				{
 					Dictionary<string, string> oldFileLeafNames = new Dictionary<string, string>();
 
