@@ -502,17 +502,17 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.ViewModel
                 // this method.
                 if (i_fieldProperty is CDtTextFieldProperty)
                 {
-                    CDtTextFieldProperty temp = i_fieldProperty as CDtTextFieldProperty;
+                    CDtTextFieldProperty textFieldProperty = i_fieldProperty as CDtTextFieldProperty;
 
                     // 文字配置設定
-                    this.m_fieldPropertyArrangementViewModel.SetTextPositionSetting(temp.TextPositionSetting);
+                    this.m_fieldPropertyArrangementViewModel.SetTextPositionSetting(textFieldProperty.TextPositionSetting);
                 }
                 else if (i_fieldProperty is CDtImageFieldProperty)
                 {
-                    CDtImageFieldProperty temp = i_fieldProperty as CDtImageFieldProperty;
+                    CDtImageFieldProperty imageFieldProperty = i_fieldProperty as CDtImageFieldProperty;
 
                     // 画像設定
-                    this.m_fieldPropertyImageViewModel.SetImageSetting(temp.ImageSetting);
+                    this.m_fieldPropertyImageViewModel.SetImageSetting(imageFieldProperty.ImageSetting);
                 }
             }
             finally
