@@ -243,8 +243,7 @@ namespace Selnevel.elroVo.Binder.Preview
                         // An unknown fold kind throws here. The catch below logs the exception and
                         // rethrows it, so nothing is returned.
                         default:
-                            ArgumentException ex = new ArgumentException("折りの種類が不正です", "i_fold");
-                            throw ex;
+                            throw new ArgumentException("折りの種類が不正です", "i_fold");
                     }
 
                     // When the Z fold setter returns false, this method returns null rather than
@@ -457,8 +456,7 @@ namespace Selnevel.elroVo.Binder.Preview
                         }
                         break;
                     default:
-                        ArgumentException ex = new ArgumentException("折りのパターンが不正です", "i_foldPattern");
-                        throw ex;
+                        throw new ArgumentException("折りのパターンが不正です", "i_foldPattern");
                 }
 
                 if (i_paperSide == DtPaperSide.Back)
@@ -519,8 +517,7 @@ namespace Selnevel.elroVo.Binder.Preview
                         io_foldLineInformation.LeftTopDistance = 0.5;
                         break;
                     default:
-                        ArgumentException ex = new ArgumentException("折りのパターンが不正です", "i_foldPattern");
-                        throw ex;
+                        throw new ArgumentException("折りのパターンが不正です", "i_foldPattern");
                 }
             }
             finally
@@ -581,8 +578,7 @@ namespace Selnevel.elroVo.Binder.Preview
                         }
                         break;
                     default:
-                        ArgumentException ex = new ArgumentException("折りのパターンが不正です", "i_foldPattern");
-                        throw ex;
+                        throw new ArgumentException("折りのパターンが不正です", "i_foldPattern");
                 }
 
                 // Same back-side rule as the C fold: positions trade places here, and types are
@@ -697,8 +693,7 @@ namespace Selnevel.elroVo.Binder.Preview
                         }
                         break;
                     default:
-                        ArgumentException ex = new ArgumentException("折りのパターンが不正です", "i_foldPattern");
-                        throw ex;
+                        throw new ArgumentException("折りのパターンが不正です", "i_foldPattern");
                 }
 
                 if (i_paperSide == DtPaperSide.Back)
