@@ -136,12 +136,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // Only one item is requested, and its HitCount is what gets reported, so no
                     // documents are listed. items is filled by reference, but the returned list is
                     // what gets checked.
-                    IList<CDtItem> temp = Cabinet.GetSearchItemList(criteria, GET_ITEM_MAX_COUNT, ref items);
+                    IList<CDtItem> searchItemList = Cabinet.GetSearchItemList(criteria, GET_ITEM_MAX_COUNT, ref items);
 
                     // Documentを一件取得出てくるはず
-                    if (temp != null && temp.Count == GET_ITEM_MAX_COUNT && temp[0] is CDtSearchItem)
+                    if (searchItemList != null && searchItemList.Count == GET_ITEM_MAX_COUNT && searchItemList[0] is CDtSearchItem)
                     {
-                        result.DetailData = temp[0];
+                        result.DetailData = searchItemList[0];
 
                     }
                     else

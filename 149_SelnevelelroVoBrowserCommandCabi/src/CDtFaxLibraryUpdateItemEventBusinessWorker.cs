@@ -222,10 +222,10 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                                 if (faxItem.Location.Equals(faxItemWrapper.FaxItem.Location) &&
                                     faxItem.FileLeafName.Equals(faxItemWrapper.FaxItem.FileLeafName))
                                 {
-                                    IList<CDtItem> tmp = cabinet.GetRecipientList(faxItemWrapper.FaxItem);
-                                    if (tmp != null && tmp.Count > 0)
+                                    IList<CDtItem> recipientList = cabinet.GetRecipientList(faxItemWrapper.FaxItem);
+                                    if (recipientList != null && recipientList.Count > 0)
                                     {
-                                        foreach (CDtItem recipient in tmp)
+                                        foreach (CDtItem recipient in recipientList)
                                         {
                                             CDtFaxItemWrapper faxItemWrapper4Sync = CDtFaxItemWrapper.CreateInstance((CDtFaxItem)recipient);
                                             if (faxItemWrapper4Sync != null)

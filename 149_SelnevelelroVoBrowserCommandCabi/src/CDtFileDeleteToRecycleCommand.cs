@@ -1068,7 +1068,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // 指定された容量より大きい場合
                     if (chackFileSize())
                     {
-                        var temp = LogicViewModel.Agent
+                        var messageBoxResult = LogicViewModel.Agent
                             .Invoke(
                                 new ShowMessageBoxDelegate(CDtBrowserMessageBoxHelper.ShowMessageBox),
                                 OwnerWindowInfo.OwnerWindow,
@@ -1079,10 +1079,10 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         // Only No stops the deletion; Yes and any other answer continue. A failed
                         // save of the setting is ignored, so the suppression applies only while
                         // the in-memory value lasts.
-                        if (temp.MessageResult.Equals(DtMessageResult.Yes))
+                        if (messageBoxResult.MessageResult.Equals(DtMessageResult.Yes))
                         {
                             // チェックボックスがチェックされた場合
-                            if (temp.CheckBoxResult)
+                            if (messageBoxResult.CheckBoxResult)
                             {
                                 // xmlの設定変更
                                 CDtUserSettings.SystemSettingXmlDocument.IsRecyclerDeleteTimeMessage = true;
@@ -1098,7 +1098,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             }
                         }
                         // Noの場合
-                        else if (temp.MessageResult.Equals(DtMessageResult.No))
+                        else if (messageBoxResult.MessageResult.Equals(DtMessageResult.No))
                         {
                             // Returning false here stops the command before any item is touched,
                             // and the result keeps its initial value.
@@ -1110,17 +1110,17 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // iwbrws.xmlのダイアログ表示設定
                 if (CDtUserSettings.SystemSettingXmlDocument.IsRecyclerAccessRightClearMessage.Equals(false))
                 {
-                    var temp = LogicViewModel.Agent
+                    var messageBoxResult = LogicViewModel.Agent
                         .Invoke(
                             new ShowMessageBoxDelegate(CDtBrowserMessageBoxHelper.ShowMessageBox),
                             OwnerWindowInfo.OwnerWindow,
                             CDtMessageDataCommon.CreateBrowserMessageData(
                             null,
                             "MG_FLV_0353")) as CDtMessageBoxResultData;
-                    if (temp.MessageResult.Equals(DtMessageResult.Yes))
+                    if (messageBoxResult.MessageResult.Equals(DtMessageResult.Yes))
                     {
                         // チェックボックスがチェックされた場合
-                        if (temp.CheckBoxResult)
+                        if (messageBoxResult.CheckBoxResult)
                         {
                             // xmlの設定変更
                             CDtUserSettings.SystemSettingXmlDocument.IsRecyclerAccessRightClearMessage = true;
@@ -1136,7 +1136,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         }
                     }
                     // Noの場合
-                    else if (temp.MessageResult.Equals(DtMessageResult.No))
+                    else if (messageBoxResult.MessageResult.Equals(DtMessageResult.No))
                     {
                         return false;
                     }

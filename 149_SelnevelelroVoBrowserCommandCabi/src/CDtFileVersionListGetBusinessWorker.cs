@@ -164,17 +164,17 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
 
                 //-- Create history list.
-                ObservableCollection<CDtHistoryInfoWrapper> tmp = new ObservableCollection<CDtHistoryInfoWrapper>();
+                ObservableCollection<CDtHistoryInfoWrapper> versionList = new ObservableCollection<CDtHistoryInfoWrapper>();
                 // A null history list throws here. The outer catch turns that into MG_FLV_0019
                 // with code 001.
                 foreach (CDtHistoryInfo hi in histories)
                 {
                     CDtHistoryInfoWrapper det = new CDtHistoryInfoWrapper(hi);
-                    tmp.Add(det);
+                    versionList.Add(det);
                 }
                 // The list is published even when empty. An empty history is reported as an Error
                 // with code 011.
-                this.m_versionList = tmp;
+                this.m_versionList = versionList;
 
                 if ((this.VersionList == null) || (this.VersionList.Count == 0))
                 {
@@ -184,23 +184,23 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
 
                 {                
-                    CDtFileItem temp = this.Item as CDtFileItem;
+                    CDtFileItem fileItem = this.Item as CDtFileItem;
 
                     // A non-file item returns with success and CanClicked still false, and the
                     // count log below is skipped.
-                    if (temp == null)
+                    if (fileItem == null)
                     {
                         return;
                     }
                     // Versions may be opened when nobody holds the checkout or the current user
                     // holds it. A checkout by another user leaves CanClicked false.
-                    if (string.IsNullOrEmpty(temp.CheckoutUser))
+                    if (string.IsNullOrEmpty(fileItem.CheckoutUser))
                     {
                         this.CanClicked = true;
                     }
                     else
                     {
-                        if (temp.IsMyCheckoutFile)
+                        if (fileItem.IsMyCheckoutFile)
                         {
                             this.CanClicked = true;
                         }

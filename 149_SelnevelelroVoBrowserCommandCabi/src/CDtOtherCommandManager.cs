@@ -84,15 +84,15 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
             //サイズ変更タスクトレイ呼び出しからの遷移を考慮し
             //配列で受け取ったものを暗黙的キャストする
-            CDtCommandParameter<object[]> temp = (i_commandParameter as CDtCommandParameter<object[]>);
+            CDtCommandParameter<object[]> commandParameter = (i_commandParameter as CDtCommandParameter<object[]>);
 
-            // temp is null when the parameter is not a CDtCommandParameter<object[]>. The
+            // commandParameter is null when the parameter is not a CDtCommandParameter<object[]>. The
             // auto-update and save handlers then return false.
             bool? isExecutable = null;
 
             if (DtCommandId.AutoUpdateFileListView.Equals(i_commandParameter.Id))
             {
-                isExecutable = executeAutoUpdateCommand(temp);
+                isExecutable = executeAutoUpdateCommand(commandParameter);
             }
             else if (DtCommandId.ShowCategorySearchDialog.Equals(i_commandParameter.Id))
             {
@@ -101,11 +101,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             }
             else if (DtCommandId.StoreCategorySearchItem.Equals(i_commandParameter.Id))
             {
-                isExecutable = executeSearchConditionSaveCommand(temp);
+                isExecutable = executeSearchConditionSaveCommand(commandParameter);
             }
             else if (DtCommandId.SelectCategorySearchItemSort.Equals(i_commandParameter.Id))
             {
-                isExecutable = executeSearchConditionSortCommand(temp);
+                isExecutable = executeSearchConditionSortCommand(commandParameter);
             }
             else if (DtCommandId.CategorySearchBrowse.Equals(i_commandParameter.Id))
             {
