@@ -542,9 +542,9 @@ namespace Selnevel.elroVo.Common.Data
 				{
 					// The property type comes from the runtime type of the value, so a boxed long
 					// gives typeof(long).
-					CDtItemProperty temp = new CDtItemProperty(key, value.GetType(), value, null, null, true, false, DtItemProprtyType.BASIC_ITEM_PROPERTY, true, true, true);
-					this.m_index.Add(temp.Item, temp);
-					this.m_basicProperties.Add(temp);
+					CDtItemProperty basicProperty = new CDtItemProperty(key, value.GetType(), value, null, null, true, false, DtItemProprtyType.BASIC_ITEM_PROPERTY, true, true, true);
+					this.m_index.Add(basicProperty.Item, basicProperty);
+					this.m_basicProperties.Add(basicProperty);
 				}
 			}
 		}
