@@ -366,8 +366,7 @@ namespace Selnevel.elroVo.Common.FontManager
                 if (!isExist)
                 {
                     //マッチングリストに指定フォント名が存在しない場合は例外へ
-                    var ex = new CDtInvalidFontException("引数が不正なフォント名です");
-                    throw ex;
+                    throw new CDtInvalidFontException("引数が不正なフォント名です");
                 }
             }
             catch (CDtInvalidFontException)
@@ -432,8 +431,7 @@ namespace Selnevel.elroVo.Common.FontManager
                 if (!isExist)
                 {
                     //マッチングリストに指定フォント名が存在しない場合は例外へ
-                    var ex = new CDtInvalidFontException("引数が不正なフォント名です");
-                    throw ex;
+                    throw new CDtInvalidFontException("引数が不正なフォント名です");
                 }
             }
             catch (CDtInvalidFontException)
@@ -824,8 +822,7 @@ namespace Selnevel.elroVo.Common.FontManager
                     else if (count <= 0)
                     {
                         //見つからない場合は例外へ
-                        var ex = new CDtInvalidFontException("not found matched data");
-                        throw ex;
+                        throw new CDtInvalidFontException("not found matched data");
                     }
                     else { }
                 }
@@ -895,8 +892,7 @@ namespace Selnevel.elroVo.Common.FontManager
                 if (ret == null)
                 {
                     //マッチングリストに指定フォント名が存在しない場合は例外へ
-                    var ex = new CDtInvalidFontException("not found matched data");
-                    throw ex;
+                    throw new CDtInvalidFontException("not found matched data");
                 }
                 else { }
             }
@@ -987,8 +983,7 @@ namespace Selnevel.elroVo.Common.FontManager
                     if (ret == null)
                     {
                         //マッチングリストに一致する情報がない場合は例外へ
-                        var ex = new CDtInvalidFontException("not found matched data");
-                        throw ex;
+                        throw new CDtInvalidFontException("not found matched data");
                     }
                     else { }
                 }

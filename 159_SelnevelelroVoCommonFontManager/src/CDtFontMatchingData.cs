@@ -379,8 +379,7 @@ namespace Selnevel.elroVo.Common.FontManager
                 // and the catch below logs the error and rethrows it.
                 if (retTypeface == null)
                 {
-                    InvalidOperationException ex = new InvalidOperationException("FontMatchingData不正");
-                    throw ex;
+                    throw new InvalidOperationException("FontMatchingData不正");
                 }
 
             }
