@@ -124,9 +124,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         /// </summary>
         public override string ToString()
         {
-            Type type;
-            type = typeof(CIwCNPLURIAction);
-            return type.FullName;
+            return typeof(CIwCNPLURIAction).FullName;
         }
         /* private methods */
         private void verifyAccessUnmanagedInstance()

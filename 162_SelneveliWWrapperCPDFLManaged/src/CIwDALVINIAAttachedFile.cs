@@ -151,10 +151,8 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         /// <returns></returns>
         public override string ToString()
         {
-            Type t = null;
             // typeof names this class even when the object is a derived type, unlike GetType.
-            t = typeof(CIwDALVINIAAttachedFile);
-                return t.FullName;
+            return typeof(CIwDALVINIAAttachedFile).FullName;
         }
 
         /// <summary>

@@ -133,9 +133,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         /// </summary>
         public override string ToString()
         {
-            Type type;
-            type = typeof(CIwDALVINIAAttachedFileShelf);
-            return type.FullName;
+            return typeof(CIwDALVINIAAttachedFileShelf).FullName;
         }
         /* private methods */
         private void verifyAccessUnmanagedInstance()

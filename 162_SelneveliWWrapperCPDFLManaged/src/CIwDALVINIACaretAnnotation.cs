@@ -81,8 +81,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         /// <returns>string - Class name</returns>
         public override string ToString()
         {
-            Type type = typeof(CIwDALVINIACaretAnnotation);
-			return type.FullName;
+            return typeof(CIwDALVINIACaretAnnotation).FullName;
         }
 
         /*---------*/

@@ -70,8 +70,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         /// <returns>string - Class name</returns>
         public override string ToString()
         {
-            Type type = typeof(CIwDALVINIACircleAnnotation);
-			return type.FullName;
+            return typeof(CIwDALVINIACircleAnnotation).FullName;
         }
 
         /*---------*/

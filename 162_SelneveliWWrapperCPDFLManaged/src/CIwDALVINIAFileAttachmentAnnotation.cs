@@ -23,9 +23,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         /// </summary>
         public override string ToString()
         {
-            Type type = null;
-            type = typeof(CIwDALVINIAFileAttachmentAnnotation);
-            return type.FullName;
+            return typeof(CIwDALVINIAFileAttachmentAnnotation).FullName;
         }
 
         public unsafe void Attach(DALVINIA.ICNPLFileAttachmentAnnotation* _poDALVINIAFileAttachmentAnnotation)

@@ -53,9 +53,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         /// </summary>
         public override string ToString()
         {
-            Type type;
-            type = typeof(CIwDALVINIAGoToAction);
-            return type.FullName;
+            return typeof(CIwDALVINIAGoToAction).FullName;
         }
         /* methods */
         public void Attach(DALVINIA.ICNPLGoToAction* _poDALVINIAGoToAction)

@@ -125,9 +125,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         /// </summary>
         public override string ToString()
         {
-            Type type;
-            type = typeof(CIwDALVINIAGoToRAction);
-            return type.FullName;
+            return typeof(CIwDALVINIAGoToRAction).FullName;
         }
         /* private methods */
         private void verifyAccessUnmanagedInstance()

@@ -61,9 +61,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         /// </summary>
         public override string ToString()
         {
-            Type type = null;
-            type = typeof(CIwDALVINIAHighlightAnnotation);
-            return type.FullName;
+            return typeof(CIwDALVINIAHighlightAnnotation).FullName;
         }
 
         public unsafe void Attach(DALVINIA.ICNPLHighlightAnnotation* _poDALVINIAHighlightAnnotation)

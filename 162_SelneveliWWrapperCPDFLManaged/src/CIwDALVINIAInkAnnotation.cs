@@ -58,9 +58,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         /// </summary>
         public override string ToString()
         {
-            Type type = null;
-            type = typeof(CIwDALVINIAInkAnnotation);
-            return type.FullName;
+            return typeof(CIwDALVINIAInkAnnotation).FullName;
         }
 
         public unsafe void Attach(DALVINIA.ICNPLInkAnnotation* _poDALVINIAInkAnnotation)

@@ -59,9 +59,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         /// </summary>
         public override string ToString()
         {
-            Type type = null;
-            type = typeof(CIwDALVINIALineAnnotation);
-            return type.FullName;
+            return typeof(CIwDALVINIALineAnnotation).FullName;
         }
 
         public unsafe void Attach(DALVINIA.ICNPLLineAnnotation* _poDALVINIALineAnnotation)

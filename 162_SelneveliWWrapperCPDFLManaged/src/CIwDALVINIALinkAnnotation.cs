@@ -29,9 +29,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         /// </summary>
         public override string ToString()
         {
-            Type type = null;
-            type = typeof(CIwDALVINIALinkAnnotation);
-            return type.FullName;
+            return typeof(CIwDALVINIALinkAnnotation).FullName;
         }
 
         public unsafe void Attach(DALVINIA.ICNPLLinkAnnotation* _poDALVINIALinkAnnotation)

@@ -125,9 +125,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         /// </summary>
         public override string ToString()
         {
-            Type type;
-            type = typeof(CIwDALVINIANamedAction);
-            return type.FullName;
+            return typeof(CIwDALVINIANamedAction).FullName;
         }
         /* private methods */
         private void verifyAccessUnmanagedInstance()

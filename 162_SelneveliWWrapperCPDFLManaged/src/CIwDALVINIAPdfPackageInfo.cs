@@ -157,10 +157,8 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         /// <returns></returns>
         public override string ToString()
         {
-            Type t = null;
             // typeof names this class even when the object is a derived type.
-            t = typeof(CIwDALVINIAPdfPackageInfo);
-                return t.FullName;
+            return typeof(CIwDALVINIAPdfPackageInfo).FullName;
         }
 
         /// <summary>

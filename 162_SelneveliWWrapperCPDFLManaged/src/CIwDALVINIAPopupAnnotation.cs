@@ -234,10 +234,8 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
 
         public override string ToString()
         {
-            Type t = null;
             // typeof names this class even for a derived type.
-            t = typeof(CIwDALVINIAPopupAnnotation);
-                return t.FullName;
+            return typeof(CIwDALVINIAPopupAnnotation).FullName;
         }
         #endregion Method
     }

@@ -75,10 +75,8 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         /// <returns></returns>
         public override string ToString()
         {
-            Type t = null;
             // typeof names this class even when the object is a derived type, unlike GetType.
-            t = typeof(CIwDALVINIAStampAnnotation);
-                return t.FullName;
+            return typeof(CIwDALVINIAStampAnnotation).FullName;
         }
 
         /// <summary>

@@ -72,8 +72,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed
         /// <returns>string - Class name</returns>
         public override string ToString()
         {
-            Type type = typeof(CIwDALVINIAStrikeOutAnnotation);
-			return type.FullName;
+            return typeof(CIwDALVINIAStrikeOutAnnotation).FullName;
         }
 
         /*---------*/

@@ -293,7 +293,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed.NSCIwDALVINIAPage
         public CIwDALVINIAHighlightAnnotation CreateHighlightAnnotation(CIwQuadInfo[] i_QuadInfo)
         {
             // In i_tPathState, specify NULL.
-            CIwPathState pathState = (CIwPathState)null;
+            CIwPathState pathState = null;
             // The typed null local selects the overload whose second parameter is CIwPathState,
             // and that overload decides what a null path state means. The result is returned
             // unchanged: per the summary it has no appearance stream and is not placed in the
@@ -336,7 +336,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed.NSCIwDALVINIAPage
         public CIwDALVINIAUnderlineAnnotation CreateUnderlineAnnotation(CIwQuadInfo[] i_QuadInfo)
         {
             // In i_tPathState, specify NULL.
-            CIwPathState pathState = (CIwPathState)null;
+            CIwPathState pathState = null;
             // This follows the highlight shortcut: a null path state is passed to the two-argument
             // overload and its result comes back unchanged. The created underline annotation has
             // no appearance stream and is not in the Annots array.
@@ -378,7 +378,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed.NSCIwDALVINIAPage
         public CIwDALVINIAStrikeOutAnnotation CreateStrikeOutAnnotation(CIwQuadInfo[] i_QuadInfo)
         {
             // In i_tPathState, specify NULL.
-            CIwPathState pathState = (CIwPathState)null;
+            CIwPathState pathState = null;
             // The strike-out object returned by the two-argument overload is passed through
             // unchanged. It is the same CIwDALVINIAStrikeOutAnnotation wrapper type shown elsewhere,
             // with its pointer already attached by that overload.
@@ -420,7 +420,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed.NSCIwDALVINIAPage
         public CIwDALVINIASquigglyAnnotation CreateSquigglyAnnotation(CIwQuadInfo[] i_QuadInfo)
         {
             // In i_tPathState, specify NULL.
-            CIwPathState pathState = (CIwPathState)null;
+            CIwPathState pathState = null;
             // As with the other markup shortcuts, the path state is null and the squiggly
             // annotation is returned without an appearance stream and outside the Annots array.
             return CreateSquigglyAnnotation(i_QuadInfo , pathState);
@@ -502,7 +502,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed.NSCIwDALVINIAPage
         {
             // In i_tPathState, specify NULL.
             // In is_notShareableByWeb, set the value TRUE because it is the default setting at NPL.
-            CIwPathState pathState = (CIwPathState)null;
+            CIwPathState pathState = null;
             Boolean is_notShareableByWeb = true;
             // All three TextAnnotation shortcuts call the same four-argument overload with true.
             // If the default at NPL changes, the value must be changed in each of them.
@@ -543,8 +543,8 @@ namespace Selnevel.iW.Wrapper.CPDFL.Managed.NSCIwDALVINIAPage
             // In i_strName, specify NULL.
             // In i_tPathState, specify NULL.
             // In is_notShareableByWeb, set the value true because it is the default setting at NPL.
-            String name = (String)null;
-            CIwPathState pathState = (CIwPathState)null;
+            String name = null;
+            CIwPathState pathState = null;
             Boolean is_notShareableByWeb = true;
             // Both the name and the path state are null here. Per the i_Name description a null
             // name is ignored, so the annotation gets no icon name from this call, and the colour
