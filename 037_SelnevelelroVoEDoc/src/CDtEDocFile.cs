@@ -327,7 +327,6 @@ namespace Selnevel.elroVo.EDoc
 		{
 			List<int> result = null;
 			result = null;
-			List<int> result2;
 			try
 			{
 				CDtDefines.LOGGER.LogLocalFunctionStart(GetType().Name + "." + MethodInfo.GetCurrentMethod().Name, null, new object[0]);
@@ -337,15 +336,13 @@ namespace Selnevel.elroVo.EDoc
 			{
 				CDtDefines.LOGGER.LogLocalFunctionEnd(GetType().Name + "." + MethodInfo.GetCurrentMethod().Name, null, new object[0]);
 			}
-			result2 = result;
-			return result2;
+			return result;
 		}
 
 		private List<int> getPageDataList(int i_pageAttributeId)
 		{
 			byte[] array = null;
 			List<int> list = null;
-			List<int> result = null;
 			list = null;
 			try
 			{
@@ -417,15 +414,13 @@ namespace Selnevel.elroVo.EDoc
 			{
 				CDtDefines.LOGGER.LogLocalFunctionEnd(GetType().Name + "." + MethodInfo.GetCurrentMethod().Name, null, new object[0]);
 			}
-			result = list;
-			return result;
+			return list;
 		}
 
 		private byte[] getEditInfoFileData(int i_attrID)
 		{
 			byte[] result = null;
 			result = null;
-			byte[] result2;
 			try
 			{
 				CDtDefines.LOGGER.LogLocalFunctionStart(GetType().Name + "." + MethodInfo.GetCurrentMethod().Name, "Argument1 = {0}", new object[]
@@ -441,8 +436,7 @@ namespace Selnevel.elroVo.EDoc
 				result
 				});
 			}
-			result2 = result;
-			return result2;
+			return result;
 		}
 
 		private void verifyAccessBeforeDispose()
@@ -572,7 +566,6 @@ namespace Selnevel.elroVo.EDoc
 		{
 			List<int> result = null;
 			result = null;
-			List<int> result2;
 			try
 			{
 				CDtDefines.LOGGER.LogLocalFunctionStart(GetType().Name + "." + MethodInfo.GetCurrentMethod().Name, null, new object[0]);
@@ -582,8 +575,7 @@ namespace Selnevel.elroVo.EDoc
 			{
 				CDtDefines.LOGGER.LogLocalFunctionEnd(GetType().Name + "." + MethodInfo.GetCurrentMethod().Name, null, new object[0]);
 			}
-			result2 = result;
-			return result2;
+			return result;
 		}
 
 		private void updateDividedPages(CIwDALVINIADocument i_targetDocument)
@@ -704,7 +696,6 @@ namespace Selnevel.elroVo.EDoc
 		{
 			CDtPdfBoundaryBox boundaryBox = null;
 			boundaryBox = null;
-			CDtPdfBoundaryBox result;
 			try
 			{
 				CDtDefines.LOGGER.LogLocalFunctionStart(GetType().Name + "." + MethodInfo.GetCurrentMethod().Name, "Argument1 = {0} : Argument2 = {1}", new object[]
@@ -726,8 +717,7 @@ namespace Selnevel.elroVo.EDoc
 				boundaryBox
 				});
 			}
-			result = boundaryBox;
-			return result;
+			return boundaryBox;
 		}
 
 		private void setPageBoundaryBox(CIwDALVINIAPage i_targetPage, IwPdfBoxType i_pdfBoxType, CDtPdfBoundaryBox i_boundaryBox)
@@ -762,7 +752,6 @@ namespace Selnevel.elroVo.EDoc
 			int[] array2 = null;
 			result = null;
 			cDtIwdPageObjectManager = null;
-			CDtIwdAnnotationConvertResult result2;
 			try
 			{
 				CDtDefines.LOGGER.LogLocalFunctionStart(GetType().Name + "." + MethodInfo.GetCurrentMethod().Name, "Argument1 = {0} : Argument2 = {1}", new object[]
@@ -855,8 +844,7 @@ namespace Selnevel.elroVo.EDoc
 				result
 				});
 			}
-			result2 = result;
-			return result2;
+			return result;
 		}
 
 		private void getVariableFieldIDList()
