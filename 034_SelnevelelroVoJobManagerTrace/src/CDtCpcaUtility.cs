@@ -191,18 +191,18 @@ namespace Selnevel.elroVo.JobManager.Trace
                     }
                     else
                     {
-                        var str0 = string.Format(CultureInfo.InvariantCulture,
+                        var message = string.Format(CultureInfo.InvariantCulture,
                                 "operationWrap[{0}] failed. status code=[{1}]", i_operation.OperationId, response.StatusCode);
-                        CDtTracerConstants.Logger.LogComment(2, str0);
-                        throw new InvalidOperationException(str0);
+                        CDtTracerConstants.Logger.LogComment(2, message);
+                        throw new InvalidOperationException(message);
                     }
                 }
                 else
                 {
-                    var str0 = string.Format(CultureInfo.InvariantCulture,
+                    var message = string.Format(CultureInfo.InvariantCulture,
                         "operation[{0}] failed. operation result is null.", i_operation.OperationId);
-                    CDtTracerConstants.Logger.LogComment(2, str0);
-                    throw new InvalidOperationException(str0);
+                    CDtTracerConstants.Logger.LogComment(2, message);
+                    throw new InvalidOperationException(message);
                 }
             }
             catch (SocketException)
@@ -663,10 +663,10 @@ namespace Selnevel.elroVo.JobManager.Trace
 
                 if ((ushort)CpcaID.StatusCode.OK != cpcaReserveResponse.StatusCode)
                 {
-                    var str0 = string.Format(CultureInfo.InvariantCulture,
+                    var message = string.Format(CultureInfo.InvariantCulture,
                         "Failed to Reserve operation. StatusCode=[{0}]", cpcaReserveResponse.StatusCode.ToString(CultureInfo.InvariantCulture));
-                    CDtTracerConstants.Logger.LogError(str0);
-                    throw new InvalidOperationException(str0);
+                    CDtTracerConstants.Logger.LogError(message);
+                    throw new InvalidOperationException(message);
                 }
 
                 return cpcaReserveResponse;

@@ -594,7 +594,7 @@ namespace Selnevel.elroVo.JobManager.Trace
 
                             // The job is finalized as Completed only when at least one matching
                             // log entry was found.
-                            bool hornJob = (faxCommLogList.Count > 0) ? true : false;
+                            bool hasCommLog = (faxCommLogList.Count > 0) ? true : false;
                             // Fax dial / state
                             if (jobInfo.FaxCommStateList == null || jobInfo.FaxCommStateList.Count == 0)
                             {
@@ -753,7 +753,7 @@ namespace Selnevel.elroVo.JobManager.Trace
                                 }
                             }
                             // Job state update
-                            if (hornJob)
+                            if (hasCommLog)
                             {
                                 jobInfo.IsSent = true;
                                 jobInfo.JobState = DtJobState.Completed;
