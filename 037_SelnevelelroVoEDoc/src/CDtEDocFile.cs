@@ -749,7 +749,7 @@ namespace Selnevel.elroVo.EDoc
 			CDtIwdPageObjectManager cDtIwdPageObjectManager = null;
 			byte[] array = null;
 			List<int> list = null;
-			int[] array2 = null;
+			int[] pageAnnotationIds = null;
 			result = null;
 			cDtIwdPageObjectManager = null;
 			try
@@ -764,7 +764,7 @@ namespace Selnevel.elroVo.EDoc
 				if (!string.IsNullOrEmpty(annotationIndexFile) && !string.IsNullOrEmpty(annotationDataFile))
 				{
 					bool hasAnnotation = false;
-					IList<int[]> list2 = new List<int[]>();
+					IList<int[]> annotationIdsPerPage = new List<int[]>();
 					this.initEditInfoFileHandle();
 					array = this.getEditInfoFileData(31020);
 					int chapterCount = BitConverter.ToInt32(array, 0);
@@ -799,19 +799,19 @@ namespace Selnevel.elroVo.EDoc
 									list.Add(item);
 								}
 							}
-							array2 = null;
+							pageAnnotationIds = null;
 							if (list != null)
 							{
 								hasAnnotation = true;
-								array2 = new int[list.Count];
+								pageAnnotationIds = new int[list.Count];
 								for (int l = 0; l < list.Count; l++)
 								{
-									array2[l] = list[l];
+									pageAnnotationIds[l] = list[l];
 								}
 							}
-							// Pages without data get a null entry, so list2 stays aligned with the
+							// Pages without data get a null entry, so annotationIdsPerPage stays aligned with the
 							// flat page index.
-							list2.Add(array2);
+							annotationIdsPerPage.Add(pageAnnotationIds);
 						}
 					}
 					// The converter is created only when at least one page has data. Otherwise the
@@ -819,7 +819,7 @@ namespace Selnevel.elroVo.EDoc
 					if (hasAnnotation == expected)
 					{
 						cDtIwdPageObjectManager = new CDtIwdPageObjectManager();
-						result = cDtIwdPageObjectManager.ConvertIwdAnnotation(i_targetDocument, annotationIndexFile, annotationDataFile, list2, i_authorName);
+						result = cDtIwdPageObjectManager.ConvertIwdAnnotation(i_targetDocument, annotationIndexFile, annotationDataFile, annotationIdsPerPage, i_authorName);
 					}
 				}
 				else
@@ -851,8 +851,8 @@ namespace Selnevel.elroVo.EDoc
 		{
 			byte[] array = null;
 			List<List<int>> list = null;
-			List<int> list2 = null;
-			list2 = null;
+			List<int> pageVariableFieldIds = null;
+			pageVariableFieldIds = null;
 			Exception ex = null;
 			try
 			{
@@ -871,7 +871,7 @@ namespace Selnevel.elroVo.EDoc
 						// The result is discarded, but the call is part of the fixed per-page read
 						// order.
 						this.getEditInfoFileData(31401);
-						list2 = new List<int>();
+						pageVariableFieldIds = new List<int>();
 						array = this.getEditInfoFileData(31414, 31415);
 						if (array != null)
 						{
@@ -879,12 +879,12 @@ namespace Selnevel.elroVo.EDoc
 							for (int k = 0; k < attrCount; k++)
 							{
 								int item = BitConverter.ToInt32(array, k * 4);
-								list2.Add(item);
+								pageVariableFieldIds.Add(item);
 							}
 						}
 						// Pages without data get an empty list rather than null, so
 						// GetVariableFieldIDList never returns null for a valid index.
-						list.Add(list2);
+						list.Add(pageVariableFieldIds);
 					}
 					this.m_pmVariableDataList.Add(list);
 				}
