@@ -3804,12 +3804,12 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 			else
 			{
 				var precision = CDtEditorPreviewController.COMPARE_PRECISION;
-				var result1 = CDtEditorPreviewController.CompareAt(nowVerticalOffset, nextVerticalOffset, precision);
-				if (result1 == 0)
+				var offsetComparison = CDtEditorPreviewController.CompareAt(nowVerticalOffset, nextVerticalOffset, precision);
+				if (offsetComparison == 0)
 				{
 					toPageIndex = currentIndex;
 				}
-				else if (result1 < 0)
+				else if (offsetComparison < 0)
 				{
 					// Special scrolling is not allowed to move backwards when going forward, or
 					// forwards when going back.

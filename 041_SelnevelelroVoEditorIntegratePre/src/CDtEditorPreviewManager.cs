@@ -3009,17 +3009,17 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                         }
 
                         IList<int> targetPages = new List<int>();
-                        int index2 = 0;
+                        int sourcePageIndex = 0;
                         // Each item returns to its original 1-based page number minus one. The
                         // sources must be ascending so each insert lands before the later ones are
                         // placed. Example: pages 2 and 3 go back to indexes 1 and 2, restoring 1
                         // to 6.
                         foreach (CDtPreviewItemData previewItem in tempPreviewItemSizeInfoList.Keys)
                         {
-                            this.ThumbnailViewer.PreviewData.PreviewInfoList.Insert(i_sourcePages[index2] - 1, previewItem);
-                            this.ThumbnailViewer.SizeList.Insert(i_sourcePages[index2] - 1, tempPreviewItemSizeInfoList[previewItem]);
-                            targetPages.Add(i_sourcePages[index2]);
-                            index2++;
+                            this.ThumbnailViewer.PreviewData.PreviewInfoList.Insert(i_sourcePages[sourcePageIndex] - 1, previewItem);
+                            this.ThumbnailViewer.SizeList.Insert(i_sourcePages[sourcePageIndex] - 1, tempPreviewItemSizeInfoList[previewItem]);
+                            targetPages.Add(i_sourcePages[sourcePageIndex]);
+                            sourcePageIndex++;
                         }
 
                         List<CDtImageInformation> updateInfoList = new List<CDtImageInformation>();

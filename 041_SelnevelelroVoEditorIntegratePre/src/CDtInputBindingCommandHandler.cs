@@ -94,10 +94,10 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
                 }
                 // Unlike InitializeCommands, this also loads WorkIconList.xml from the same
                 // folder.
-                string filePath2 = CDtOutputBarCommon.GetUserOutputBarDataFolderPath() + "WorkIconList.xml";
-                if (File.Exists(filePath2))
+                string workIconListFilePath = CDtOutputBarCommon.GetUserOutputBarDataFolderPath() + "WorkIconList.xml";
+                if (File.Exists(workIconListFilePath))
                 {
-                    CDtEditorPreviewUtility.SetMovesInputBindings(filePath2, i_window, this.m_inputBindingCommand);
+                    CDtEditorPreviewUtility.SetMovesInputBindings(workIconListFilePath, i_window, this.m_inputBindingCommand);
                 }
 
             }

@@ -334,21 +334,21 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer
 						// example, 5,3,8 gives 3, and an empty selection gives 1. If every entry
 						// is null, int.MaxValue fails the range check in the other overload and
 						// nothing scrolls.
-						int num = 1;
+						int smallestImageNo = 1;
 						if (0 < window.PreviewData.SelectedItems.Count)
 						{
-							num = int.MaxValue;
+							smallestImageNo = int.MaxValue;
 							CDtSelectablePageData item = null;
 							for (int i = 0; i < window.PreviewData.SelectedItems.Count; i++)
 							{
 								item = window.PreviewData.SelectedItems[i];
-								if (item != null && item.ImageNo < num)
+								if (item != null && item.ImageNo < smallestImageNo)
 								{
-									num = item.ImageNo;
+									smallestImageNo = item.ImageNo;
 								}
 							}
 						}
-						this.UpdateVisibleItem(num, i_isForcedScrollToPageTop);
+						this.UpdateVisibleItem(smallestImageNo, i_isForcedScrollToPageTop);
 					}
 				}
 				else

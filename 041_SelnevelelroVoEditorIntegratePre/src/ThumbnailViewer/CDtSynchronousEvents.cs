@@ -111,20 +111,20 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer
                 }
 
                 int countRunEvent = 0;
-                bool sig1 = false;
-                bool sig2 = false;
+                bool isExitThreadNotSignaled = false;
+                bool isRunEventSignaled = false;
                 do
                 {
-                    sig1 = !this._exitThreadEvent.WaitOne(50);
-                    sig2 = this._runEvent.WaitOne(50);
-                    ret = sig1 & sig2;
+                    isExitThreadNotSignaled = !this._exitThreadEvent.WaitOne(50);
+                    isRunEventSignaled = this._runEvent.WaitOne(50);
+                    ret = isExitThreadNotSignaled & isRunEventSignaled;
                     countRunEvent++;
                 }
                 while (!ret && countRunEvent < 10);
 
-                if ((!ret) & sig1)
+                if ((!ret) & isExitThreadNotSignaled)
                 {
-                    CDtDefines.Logger.LogComment(15u, "WaitRun() reset. beRun={0}, isExitThreadSignal={1}, isRunEventSignal={2}", ret, sig1, sig2);
+                    CDtDefines.Logger.LogComment(15u, "WaitRun() reset. beRun={0}, isExitThreadSignal={1}, isRunEventSignal={2}", ret, isExitThreadNotSignaled, isRunEventSignaled);
                     ret = true;
                 }
             }

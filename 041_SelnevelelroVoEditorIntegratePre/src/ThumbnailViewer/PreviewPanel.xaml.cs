@@ -2563,17 +2563,17 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer
                         for (int extraPageNoIndex = 0; extraPageNoIndex < i_imageInformationList.Count; extraPageNoIndex++)
                         {
                             CDtImageInformation currentExtraInformation = i_imageInformationList[extraPageNoIndex];
-                            int extraPageNoIndex2 = currentExtraInformation.ImageNo - 1;
+                            int extraInsertIndex = currentExtraInformation.ImageNo - 1;
                             // An incoming page goes in at its ImageNo - 1 when that position is
                             // inside the list. Otherwise it is appended, so pages past the end
                             // keep their relative order.
-                            if (informationList.Count < extraPageNoIndex2)
+                            if (informationList.Count < extraInsertIndex)
                             {
                                 informationList.Add(currentExtraInformation);
                             }
                             else
                             {
-                                informationList.Insert(extraPageNoIndex2, currentExtraInformation);
+                                informationList.Insert(extraInsertIndex, currentExtraInformation);
                             }
                         }
                     }
