@@ -731,10 +731,10 @@ namespace Selnevel.elroVo.DMS.Utility.IwzToolkit
 			}
 			else if (i_Value is DateTime?)
 			{
-				DateTime? nullable1 = i_Value as DateTime?;
-				if (nullable1.HasValue && nullable1.HasValue)
+				DateTime? nullableTime = i_Value as DateTime?;
+				if (nullableTime.HasValue && nullableTime.HasValue)
 				{
-					strValue = convertItemPropertyValueToString(nullable1.Value);
+					strValue = convertItemPropertyValueToString(nullableTime.Value);
 				}
 				else
 				{
