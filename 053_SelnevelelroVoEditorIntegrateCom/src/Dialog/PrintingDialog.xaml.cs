@@ -60,33 +60,33 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog {
             try {
                 CDtDefines.Logger.LogFunctionStart("CDtPrintingDialog.ChangeMode",
                     "Argument1 = {0} : Argument2 = {1}", new object[] { i_displayMode , i_isFaxDevice });
-                string l_key = string.Empty;
+                string l_titleKey = string.Empty;
                 string l_animationStyle = string.Empty;
                 if ( !i_isFaxDevice ) {
                     l_animationStyle = "printingStyle";
-                    l_key = "GL_ITE_1002_0001";
+                    l_titleKey = "GL_ITE_1002_0001";
                 } else {
                     l_animationStyle = "sendingStyle";
-                    l_key = "GL_ITE_1002_0007";
+                    l_titleKey = "GL_ITE_1002_0007";
                 }
-                string l_key1 = string.Empty;
+                string l_guidanceKey = string.Empty;
                 switch (i_displayMode) {
                     case DtDisplayMode.Outputting:
                         // Outputting is the only mode that enables Cancel. ClosingHandler also
                         // treats a title-bar close as Cancel only while the button is enabled.
-                        l_key1 = ( !i_isFaxDevice ) ? "GL_ITE_1002_0002" : "GL_ITE_1002_0008";
+                        l_guidanceKey = ( !i_isFaxDevice ) ? "GL_ITE_1002_0002" : "GL_ITE_1002_0008";
                         this.CancelButton.IsEnabled = true;
                         break;
                     case DtDisplayMode.Opening:
-                        l_key1 = "GL_ITE_1002_0004";
+                        l_guidanceKey = "GL_ITE_1002_0004";
                         this.CancelButton.IsEnabled = false;
                         break;
                     case DtDisplayMode.Importing:
-                        l_key1 = "GL_ITE_1002_0005";
+                        l_guidanceKey = "GL_ITE_1002_0005";
                         this.CancelButton.IsEnabled = false;
                         break;
                     case DtDisplayMode.Canceling:
-                        l_key1 = ( !i_isFaxDevice ) ? "GL_ITE_1002_0006" : "GL_ITE_1002_0009";
+                        l_guidanceKey = ( !i_isFaxDevice ) ? "GL_ITE_1002_0006" : "GL_ITE_1002_0009";
                         this.CancelButton.IsEnabled = false;
                         // Canceling replaces the print or fax animation chosen above, for both
                         // devices.
@@ -109,11 +109,11 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog {
                 // format string, so any braces in it are read as format items.
                 if ( i_displayMode != DtDisplayMode.Hidden ) {
                     this.Title = string.Format(CultureInfo.CurrentCulture,
-                        (Application.Current.FindResource(l_key)).ToString());
+                        (Application.Current.FindResource(l_titleKey)).ToString());
                     // Animation display
                     this.AnimationControl.Style = this.FindResource(l_animationStyle) as Style;
                     // Message to be displayed during the display
-                    this.Guidance.Text = (Application.Current.FindResource(l_key1) as string);
+                    this.Guidance.Text = (Application.Current.FindResource(l_guidanceKey) as string);
                 }
                 // Kept so loadedEventHandler can tell whether the dialog is Hidden.
                 m_displayMode = i_displayMode;

@@ -251,9 +251,9 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog.SectionManagementPass
                 {
                     //パスワードは数値
                    
-                    System.Text.RegularExpressions.Match m2 = System.Text.RegularExpressions.Regex.Match(this.Data.InputPasswordBox,
+                    System.Text.RegularExpressions.Match passwordMatch = System.Text.RegularExpressions.Regex.Match(this.Data.InputPasswordBox,
                         "^[0-9]+$");
-                    if (!m2.Success)
+                    if (!passwordMatch.Success)
                     {
                         isResult = false;
                     }

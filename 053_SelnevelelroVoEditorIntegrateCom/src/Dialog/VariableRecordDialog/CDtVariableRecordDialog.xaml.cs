@@ -764,8 +764,8 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog.VariableRecordDialog
                     // Rows with equal values in the chosen column are ordered by record number in
                     // the same direction. Ascending on a column holding 5, 3, 5 in records 1, 2, 3
                     // gives records 2, 1, 3.
-                    SortDescription sortDescription2 = new SortDescription(RECORD_NO_BINDING_NAME, i_direction);
-                    dataView.SortDescriptions.Add(sortDescription2);
+                    SortDescription recordNoSortDescription = new SortDescription(RECORD_NO_BINDING_NAME, i_direction);
+                    dataView.SortDescriptions.Add(recordNoSortDescription);
                 }
                 dataView.Refresh();
             }
@@ -1475,22 +1475,22 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Dialog.VariableRecordDialog
                             // record-number column are added last in loadedEventHandler, so the
                             // flag sits at ItemArray.Length - 2. With 4 data columns a row has 6
                             // items and the flag is item 4.
-                            int itemCount = Convert.ToInt32(row.Row.ItemArray.Length - 2);
-                            bool flag = Convert.ToBoolean(row.Row[itemCount], CultureInfo.InvariantCulture);
-                            if (flag)
+                            int checkedColumnIndex = Convert.ToInt32(row.Row.ItemArray.Length - 2);
+                            bool isRowChecked = Convert.ToBoolean(row.Row[checkedColumnIndex], CultureInfo.InvariantCulture);
+                            if (isRowChecked)
                             {
-                                row.Row[itemCount] = false;
+                                row.Row[checkedColumnIndex] = false;
                                 wnd.CheckedCount--;
                             }
                             else
                             {
-                                row.Row[itemCount] = true;
+                                row.Row[checkedColumnIndex] = true;
                                 wnd.CheckedCount++;
                             }
                             for (int index = 0; index < spaceKeyInputListview.Items.Count; index++)
                             {
                                 DataRowView deled = spaceKeyInputListview.Items[index] as DataRowView;
-                                if (Convert.ToBoolean(deled.Row[itemCount], CultureInfo.InvariantCulture))
+                                if (Convert.ToBoolean(deled.Row[checkedColumnIndex], CultureInfo.InvariantCulture))
                                 {
                                     wnd.UpdateFlg = false;
                                     checkAllBox.IsChecked = true;
