@@ -438,9 +438,9 @@ namespace Selnevel.elroVo.Binder.Common
                 // Properties are looked up for this exact target, and the same attribute can carry
                 // different flags at different targets. For example, PrintStyle is Layouted at
                 // Document but NoSetting at Chapter.
-                bool flag = TryGetAttributeProperty(i_attributeTarget, i_attribute, out prop);
+                bool hasProperty = TryGetAttributeProperty(i_attributeTarget, i_attribute, out prop);
 
-                if (flag)
+                if (hasProperty)
                 {
                     if (i_printMode == DtPrintMode.ApplicationMode)
                     {
