@@ -52,9 +52,9 @@ namespace Selnevel.elroVo.Binder.Convert.IwdConvert
                                 Dictionary<Selnevel.elroVo.Binder.Common.DtAttribute, object> listClearAttributeInfomation = clearAttributeInformation.GetList();
 
                                 // Takes the value of the item the initialization information from the original value.
-                                foreach (KeyValuePair<Selnevel.elroVo.Binder.Common.DtAttribute, object> keyValuePairClearAttributeInfomation2 in listClearAttributeInfomation)
+                                foreach (KeyValuePair<Selnevel.elroVo.Binder.Common.DtAttribute, object> attributeValuePair in listClearAttributeInfomation)
                                 {
-                                    io_targetPrintSettings.SetValue(keyValuePairClearAttributeInfomation2.Key, keyValuePairClearAttributeInfomation2.Value);
+                                    io_targetPrintSettings.SetValue(attributeValuePair.Key, attributeValuePair.Value);
                                 }
                             }
                         }
