@@ -52,7 +52,7 @@ namespace Selnevel.elroVo.JobManager.Trace
 
                     var objHandle = listObjects2Response.ToObjectHandleList();
                     var get2Log = new CpcaGet2();
-                    get2Log.AddAttributeId((ushort)CpcaAtt11502_LogType.ID);
+                    get2Log.AddAttributeId(CpcaAtt11502_LogType.ID);
                     // All log object handles go into one Get2, so every log type comes back in a
                     // single response.
                     foreach (CpcaID.ObjectHandle item in objHandle)
@@ -75,11 +75,11 @@ namespace Selnevel.elroVo.JobManager.Trace
                     foreach (CpcaID.ObjectHandle obj in objHandle)
                     {
                         if (get2LogResponseDictionary != null && get2LogResponseDictionary.ContainsKey((uint)obj)
-                            && ((CpcaAtt11502_LogType)get2LogResponseDictionary[(uint)obj][(ushort)CpcaAtt11502_LogType.ID]).Value
+                            && ((CpcaAtt11502_LogType)get2LogResponseDictionary[(uint)obj][CpcaAtt11502_LogType.ID]).Value
                             == (byte)CpcaID.UnsignedByteVal.CPCA_LOG_LOB_ACQUIRE_RECORDS)
                         {
                             var get2Log1 = new CpcaGet2();
-                            get2Log1.AddAttributeId((ushort)CpcaAtt11517_LogRecordFieldSupportedByAcquireRecords2.ID);
+                            get2Log1.AddAttributeId(CpcaAtt11517_LogRecordFieldSupportedByAcquireRecords2.ID);
                             get2Log1.AddObjectHandle((uint)obj);
                             notSupport = false;
                             var get2Log1Response = operationWrap(i_ipAddress, get2Log1, ref notSupport) as CpcaGet2;
@@ -90,7 +90,7 @@ namespace Selnevel.elroVo.JobManager.Trace
                             }
 
                             var get2Log1ResponseDictionary = get2Log1Response.ToDictionary(CpcaIdTypeMap.AttributeMap);
-                            var cpcaAtt11517Data = get2Log1ResponseDictionary[(uint)obj][(ushort)CpcaAtt11517_LogRecordFieldSupportedByAcquireRecords2.ID]
+                            var cpcaAtt11517Data = get2Log1ResponseDictionary[(uint)obj][CpcaAtt11517_LogRecordFieldSupportedByAcquireRecords2.ID]
                                 as CpcaAtt11517_LogRecordFieldSupportedByAcquireRecords2;
                             for (int cnt = 0; cnt < cpcaAtt11517Data.Count; cnt++)
                             {
@@ -521,7 +521,7 @@ namespace Selnevel.elroVo.JobManager.Trace
                             i_isContinue.ToString(), i_ipAddress != null ? i_ipAddress.ToString() : "null");
 
                 var CpcaGetListElement = new CpcaGetListElement();
-                CpcaGetListElement.AttributeId = (ushort)CpcaAtt01003_SupervisorAttributesSupported.ID;
+                CpcaGetListElement.AttributeId = CpcaAtt01003_SupervisorAttributesSupported.ID;
                 CpcaGetListElement.AttributeMap = CpcaIdTypeMap.AttributeMap;
                 // Same object handle that GetOptionParameterSupportList reads from.
                 CpcaGetListElement.ObjectHandle = 0x0065;
@@ -539,7 +539,7 @@ namespace Selnevel.elroVo.JobManager.Trace
                     CpcaGetListElement.ContinuationMode = (byte)CpcaID.ContinuationMode.NEXT;
                 }
 
-                var response = (CpcaGetListElement as CpcaPacket).GetUdpResponse(CpcaIdTypeMap.OperationMap, i_ipAddress);
+                var response = CpcaGetListElement.GetUdpResponse(CpcaIdTypeMap.OperationMap, i_ipAddress);
                 if ((response.StatusCode == (byte)CpcaID.StatusCode.OK)
                     || (response.StatusCode == (byte)CpcaID.StatusCode.OK_WITH_CONTINUE))
                 {
@@ -606,7 +606,7 @@ namespace Selnevel.elroVo.JobManager.Trace
                 CDtTracerConstants.Logger.LogFunctionStart(MethodInfo.GetCurrentMethod().DeclaringType.Name + "." + MethodInfo.GetCurrentMethod().Name,
                             "i_ipAddress=[{0}]", i_ipAddress != null ? i_ipAddress.ToString() : "null");
 
-                var cpcaAtt01097 = OperationGet2(0x0065, (ushort)CpcaAtt01097_OptionParameterSupported.ID, false, i_ipAddress, false) as CpcaAtt01097_OptionParameterSupported;
+                var cpcaAtt01097 = OperationGet2(0x0065, CpcaAtt01097_OptionParameterSupported.ID, false, i_ipAddress, false) as CpcaAtt01097_OptionParameterSupported;
                 if (cpcaAtt01097 != null)
                 {
                     var list = cpcaAtt01097.Data as CpcaValiableLengthList;
@@ -649,12 +649,12 @@ namespace Selnevel.elroVo.JobManager.Trace
 
                 var cpcaReserve = new CpcaReserve()
                 {
-                    Service = (ushort)CpcaReserve.ID,
+                    Service = CpcaReserve.ID,
                     ObjectHandle = 0x07DC,
                     EndPointFamily = AddressFamily.InterNetwork == i_ipAddress.AddressFamily ? (ushort)CpcaID.EndpointFamily.UDPIP : (ushort)CpcaID.EndpointFamily.UDP_IPV6,
                 };
 
-                var cpcaReserveResponse = (cpcaReserve as CpcaPacket).GetUdpResponse(CpcaIdTypeMap.OperationMap, i_udpClient) as CpcaReserve;
+                var cpcaReserveResponse = cpcaReserve.GetUdpResponse(CpcaIdTypeMap.OperationMap, i_udpClient) as CpcaReserve;
 
                 if ((ushort)CpcaID.StatusCode.CPCA_STATUS_ALREADY_RESERVED == cpcaReserveResponse.StatusCode)
                 {
@@ -690,7 +690,7 @@ namespace Selnevel.elroVo.JobManager.Trace
                 EndPointFamily = AddressFamily.InterNetwork == i_ipAddress.AddressFamily ? (ushort)CpcaID.EndpointFamily.UDPIP : (ushort)CpcaID.EndpointFamily.UDP_IPV6,
             };
 
-            return (cpcaReserve as CpcaPacket).GetUdpResponse(CpcaIdTypeMap.OperationMap, i_udpClient) as CpcaReserve;
+            return cpcaReserve.GetUdpResponse(CpcaIdTypeMap.OperationMap, i_udpClient) as CpcaReserve;
         }
 
         /// <summary>
@@ -712,7 +712,7 @@ namespace Selnevel.elroVo.JobManager.Trace
                         EndPointFamily = reserveResponse.EndPointFamily,
                     };
 
-                    var response = (unreserve as CpcaPacket).GetUdpResponse(CpcaIdTypeMap.OperationMap, udpClient) as CpcaUnreserve;
+                    var response = unreserve.GetUdpResponse(CpcaIdTypeMap.OperationMap, udpClient) as CpcaUnreserve;
                     if ((ushort)CpcaID.StatusCode.OK != response.StatusCode)
                     {
                         CDtTracerConstants.Logger.LogError("get2Response.StatusCode=[{0}]", reserveResponse.StatusCode.ToString(CultureInfo.InvariantCulture));

@@ -361,8 +361,8 @@ namespace Selnevel.elroVo.JobManager.Trace
                 }
 
                 IList<ushort> alAttributeIdsLogInfo = new List<ushort>();
-                alAttributeIdsLogInfo.Add((ushort)CpcaAtt11502_LogType.ID);
-                alAttributeIdsLogInfo.Add((ushort)CpcaAtt11508_LogDeliveryObjectList.ID);
+                alAttributeIdsLogInfo.Add(CpcaAtt11502_LogType.ID);
+                alAttributeIdsLogInfo.Add(CpcaAtt11508_LogDeliveryObjectList.ID);
 
                 // LogType is assumed present for every handle; the dictionary indexer throws if
                 // the device left it out.
@@ -372,9 +372,9 @@ namespace Selnevel.elroVo.JobManager.Trace
                     foreach (uint objLogHandle in dic.Keys)
                     {
                         IDictionary<ushort, CpcaAttribute> dicCpcaAttribute = dic[objLogHandle];
-                        CpcaID.LogType logType = (CpcaID.LogType)((CpcaAtt11502_LogType)dicCpcaAttribute[(ushort)CpcaAtt11502_LogType.ID]).Value;
-                        CpcaAtt11508_LogDeliveryObjectList logDestination = (dicCpcaAttribute.ContainsKey((ushort)CpcaAtt11508_LogDeliveryObjectList.ID))
-                            ? (CpcaAtt11508_LogDeliveryObjectList)dicCpcaAttribute[(ushort)CpcaAtt11508_LogDeliveryObjectList.ID]
+                        CpcaID.LogType logType = (CpcaID.LogType)((CpcaAtt11502_LogType)dicCpcaAttribute[CpcaAtt11502_LogType.ID]).Value;
+                        CpcaAtt11508_LogDeliveryObjectList logDestination = (dicCpcaAttribute.ContainsKey(CpcaAtt11508_LogDeliveryObjectList.ID))
+                            ? (CpcaAtt11508_LogDeliveryObjectList)dicCpcaAttribute[CpcaAtt11508_LogDeliveryObjectList.ID]
                             : null;
 
                         CDtTracerConstants.Logger.LogComment(2u, "logtype=[{0}]", logType.ToString());
@@ -406,7 +406,7 @@ namespace Selnevel.elroVo.JobManager.Trace
 
                         // StatusCode:12 に備え、ログ取得以外のプロパティと同時にはGETしない(使うとしたらPrintLog用。)
                         IList<ushort> alAttributeIdsRecordInfo = new List<ushort>();
-                        alAttributeIdsRecordInfo.Add((ushort)CpcaAtt11512_LogRecordWritePointer.ID);
+                        alAttributeIdsRecordInfo.Add(CpcaAtt11512_LogRecordWritePointer.ID);
                         alAttributeIdsRecordInfo.Add((ushort)AttributeId40.LogRecordDataLength);
                         alAttributeIdsRecordInfo.Add((ushort)AttributeId40.LogRecordItemCount);
 
@@ -417,7 +417,7 @@ namespace Selnevel.elroVo.JobManager.Trace
                         {
                             // Add throws if the device already returned any of these IDs in the
                             // first query.
-                            dicCpcaAttribute.Add((ushort)CpcaAtt11512_LogRecordWritePointer.ID, dicRecordInfo[(ushort)CpcaAtt11512_LogRecordWritePointer.ID]);
+                            dicCpcaAttribute.Add(CpcaAtt11512_LogRecordWritePointer.ID, dicRecordInfo[CpcaAtt11512_LogRecordWritePointer.ID]);
                             dicCpcaAttribute.Add((ushort)AttributeId40.LogRecordDataLength, dicRecordInfo[(ushort)AttributeId40.LogRecordDataLength]);
                             dicCpcaAttribute.Add((ushort)AttributeId40.LogRecordItemCount, dicRecordInfo[(ushort)AttributeId40.LogRecordItemCount]);
                             dictionaryForLogResource.Add(objLogHandle, dicCpcaAttribute);
@@ -454,7 +454,7 @@ namespace Selnevel.elroVo.JobManager.Trace
                 }
 
                 // Asks the device for the current WritePointer of the held log object.
-                CpcaAtt11512_LogRecordWritePointer writePointer = (CpcaAtt11512_LogRecordWritePointer)CDtCpcaUtility.OperationGet2((uint)m_LogReasource.LogHandle, (ushort)CpcaAtt11512_LogRecordWritePointer.ID, false, m_ipAddress, false);
+                CpcaAtt11512_LogRecordWritePointer writePointer = (CpcaAtt11512_LogRecordWritePointer)CDtCpcaUtility.OperationGet2((uint)m_LogReasource.LogHandle, CpcaAtt11512_LogRecordWritePointer.ID, false, m_ipAddress, false);
                 if (writePointer == null)
                 {
                     throw new InvalidOperationException("Failed to get WritePointer.");

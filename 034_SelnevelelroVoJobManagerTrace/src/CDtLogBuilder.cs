@@ -171,7 +171,7 @@ namespace Selnevel.elroVo.JobManager.Trace
                     foreach (UInt16 attrId in m_supportedFields)
                     {
                         // add CDtLogCompleteState
-                        if (attrId == ((UInt16)CpcaAtt06004_JobCompleteState.ID))
+                        if (attrId == CpcaAtt06004_JobCompleteState.ID)
                         {
                             // The optional converters are added only for ids the device reports as
                             // supported, so SetProperties must test for their keys before reading
@@ -179,18 +179,18 @@ namespace Selnevel.elroVo.JobManager.Trace
                             m_printAttrList.Add(new CDtPropertyConverterPair("CDtLogCompleteState", new CDtLogCompleteState()));
                         }
                         // add CDtLogCompleteState2
-                        if (attrId == ((UInt16)CpcaAtt06022_JobCompleteState2.ID))
+                        if (attrId == CpcaAtt06022_JobCompleteState2.ID)
                         {
                             m_printAttrList.Add(new CDtPropertyConverterPair("CDtLogCompleteState2", new CDtLogCompleteState2()));
                         }
                         // add CDtLogJobDetailName
-                        if (attrId == ((UInt16)CpcaAtt00279_JobDetailName.ID))
+                        if (attrId == CpcaAtt00279_JobDetailName.ID)
                         {
                             m_printAttrList.Add(new CDtPropertyConverterPair("CDtLogJobDetailName", new CDtLogJobDetailName()));
 
                         }
                         // add CDtLogJobDetailName2
-                        if (attrId == ((UInt16)CpcaAtt00358_JobDetailName2.ID))
+                        if (attrId == CpcaAtt00358_JobDetailName2.ID)
                         {
                             m_printAttrList.Add(new CDtPropertyConverterPair("CDtLogJobDetailName2", new CDtLogJobDetailName2()));
                         }
@@ -331,12 +331,12 @@ namespace Selnevel.elroVo.JobManager.Trace
                     foreach (UInt16 attrId in m_supportedFields)
                     {
                         // add CDtLogCompletedPages
-                        if (attrId == (UInt16)CpcaAtt02024_PagesCompleted.ID)
+                        if (attrId == CpcaAtt02024_PagesCompleted.ID)
                         {
                             m_faxList.Add(new CDtPropertyConverterPair("CDtLogCompletedPages", new CDtLogCompletedPages()));
                         }
                         // add CDtLogCompletedPages2
-                        if (attrId == (UInt16)CpcaAtt00278_PagesCompleted2.ID)
+                        if (attrId == CpcaAtt00278_PagesCompleted2.ID)
                         {
                             m_faxList.Add(new CDtPropertyConverterPair("CDtLogCompletedPages2", new CDtLogCompletedPages2()));
                         }

@@ -237,7 +237,7 @@ namespace Selnevel.elroVo.JobManager.Trace
                     {
                         ushort supportedField = supportedFields[i];
                         SupportedFields.Add(supportedField);
-                        supportedFieldsLog += string.Format((IFormatProvider)CultureInfo.InvariantCulture, CDtTracerConstants.BRACKET_FORMAT, supportedField.ToString((IFormatProvider)CultureInfo.InvariantCulture));
+                        supportedFieldsLog += string.Format(CultureInfo.InvariantCulture, CDtTracerConstants.BRACKET_FORMAT, supportedField.ToString(CultureInfo.InvariantCulture));
                     }
                 }
 
@@ -265,8 +265,8 @@ namespace Selnevel.elroVo.JobManager.Trace
                     , this.LogHandle.ToString()
                     , this.DelivererHandle.ToString()
                     , this.LogClassID.ToString()
-                    , this.MaxNumber.ToString((IFormatProvider)CultureInfo.InvariantCulture)
-                    , this.WritePointer.ToString((IFormatProvider)CultureInfo.InvariantCulture)
+                    , this.MaxNumber.ToString(CultureInfo.InvariantCulture)
+                    , this.WritePointer.ToString(CultureInfo.InvariantCulture)
                     );
 
                 CDtTracerConstants.Logger.LogComment(2, "Supported Fields=[{0}]", supportedFieldsLog);
@@ -280,7 +280,7 @@ namespace Selnevel.elroVo.JobManager.Trace
             IList<CDtPrintLog> returnLogs = new List<CDtPrintLog>();
             foreach (CpcaAcquireRecords2 acquiredRecord in i_acquiredRecords)
             {
-                CDtTracerConstants.Logger.LogComment(2, "acquiredRecord.RecordCount=[{0}]", acquiredRecord.RecordCount.ToString((IFormatProvider)CultureInfo.InvariantCulture));
+                CDtTracerConstants.Logger.LogComment(2, "acquiredRecord.RecordCount=[{0}]", acquiredRecord.RecordCount.ToString(CultureInfo.InvariantCulture));
 
                 for (int i = 0; i < acquiredRecord.RecordCount; i++)
                 {
@@ -309,7 +309,7 @@ namespace Selnevel.elroVo.JobManager.Trace
             IList<CDtFaxLog> returnLogs = new List<CDtFaxLog>();
             foreach (CpcaAcquireRecords2 acquiredRecord in i_acquiredRecords)
             {
-                CDtTracerConstants.Logger.LogComment(2, "acquiredRecord.RecordCount=[{0}]", acquiredRecord.RecordCount.ToString((IFormatProvider)CultureInfo.InvariantCulture));
+                CDtTracerConstants.Logger.LogComment(2, "acquiredRecord.RecordCount=[{0}]", acquiredRecord.RecordCount.ToString(CultureInfo.InvariantCulture));
 
                 for (int i = 0; i < acquiredRecord.RecordCount; i++)
                 {

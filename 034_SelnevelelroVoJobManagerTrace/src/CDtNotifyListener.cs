@@ -135,7 +135,7 @@ namespace Selnevel.elroVo.JobManager.Trace
                 {
                     CDtTracerConstants.Logger.LogComment(2,
                         "Invalid Oparation. Not CpcaNotify=[{0}]",
-                        packet.OperationId.ToString((IFormatProvider)CultureInfo.InvariantCulture));
+                        packet.OperationId.ToString(CultureInfo.InvariantCulture));
                     return;
                 }
 
@@ -204,7 +204,7 @@ namespace Selnevel.elroVo.JobManager.Trace
         {
             string methodName = MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name;
             CDtTracerConstants.Logger.LogLocalFunctionStart(methodName,
-                "i_eventID=[{0}]", i_eventID.ToString((IFormatProvider)CultureInfo.InvariantCulture));
+                "i_eventID=[{0}]", i_eventID.ToString(CultureInfo.InvariantCulture));
             if (JobStatusChangedEvent != null)
             {
                 CpcaEvent00154_ReportJobStateChanged3 jobStateChanged =
@@ -279,7 +279,7 @@ namespace Selnevel.elroVo.JobManager.Trace
 
                     CDtTracerConstants.Logger.LogComment(2,
                         "jobState2.State=[{0}]", 
-                        jobStateChanged.State.ToString((IFormatProvider)CultureInfo.InvariantCulture));
+                        jobStateChanged.State.ToString(CultureInfo.InvariantCulture));
                     // Only state 9 counts as completed. Every other state is reported as
                     // executing.
                     if (jobStateChanged.State == JOB_STATE_COMPLETED)
@@ -331,7 +331,7 @@ namespace Selnevel.elroVo.JobManager.Trace
                             string windowsIdString = Encoding.ASCII.GetString(windowsIdBytes).TrimEnd(new char[1]);
                             // If parsing fails, the catch skips the client and machine names as
                             // well, because they are assigned after this line.
-                            jobInfo.WindowsJobID = int.Parse(windowsIdString, NumberStyles.HexNumber, (IFormatProvider)CultureInfo.InvariantCulture);
+                            jobInfo.WindowsJobID = int.Parse(windowsIdString, NumberStyles.HexNumber, CultureInfo.InvariantCulture);
 
                             jobInfo.PrintClient = Encoding.ASCII.GetString(clientNameBytes).TrimEnd(new char[1]);
                             jobInfo.MachineName = Encoding.ASCII.GetString(mechineNameBytes).TrimEnd(new char[1]);
@@ -365,7 +365,7 @@ namespace Selnevel.elroVo.JobManager.Trace
         private void notifyFaxResult(ushort i_eventID, IDictionary<ushort, CpcaAttribute> i_dictionary)
         {
             CDtTracerConstants.Logger.LogLocalFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
-               "i_eventID=[{0}]", i_eventID.ToString((IFormatProvider)CultureInfo.InvariantCulture));
+               "i_eventID=[{0}]", i_eventID.ToString(CultureInfo.InvariantCulture));
             if (FaxResultEvent != null)
             {
                 CDtFaxResultEventArgs args = new CDtFaxResultEventArgs();
@@ -385,7 +385,7 @@ namespace Selnevel.elroVo.JobManager.Trace
                     else
                     {
                         CDtTracerConstants.Logger.LogComment(2,
-                        "Not notification target. faxResult.Class=[{0}]", faxResult.Class.ToString((IFormatProvider)CultureInfo.InvariantCulture));
+                        "Not notification target. faxResult.Class=[{0}]", faxResult.Class.ToString(CultureInfo.InvariantCulture));
                         return;
                     }
 
@@ -405,7 +405,7 @@ namespace Selnevel.elroVo.JobManager.Trace
                         }
                         catch (Exception e)
                         {
-                            string log = string.Format((IFormatProvider)CultureInfo.InvariantCulture,
+                            string log = string.Format(CultureInfo.InvariantCulture,
                                 "Failed to get StartDate.DateTime.[{0}] at {1}",
                                 e.Message, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
                             if (e.GetType() == typeof(InvalidOperationException) || e.GetType() == typeof(ArgumentOutOfRangeException))
@@ -431,7 +431,7 @@ namespace Selnevel.elroVo.JobManager.Trace
                         }
                         catch (Exception e)
                         {
-                            string log = string.Format((IFormatProvider)CultureInfo.InvariantCulture,
+                            string log = string.Format(CultureInfo.InvariantCulture,
                                 "Failed to get ReceiveTime.DateTime.[{0}] at {1}",
                                 e.Message, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
                             if (e.GetType() == typeof(InvalidOperationException) || e.GetType() == typeof(ArgumentOutOfRangeException))
@@ -463,7 +463,7 @@ namespace Selnevel.elroVo.JobManager.Trace
                         commInfo.CommState = DtFaxCommState.NormalEnd;
                     }
                     // The raw code is kept as text so detail beyond the three states is not lost.
-                    commInfo.StatusDetail = faxResult.ErrCode.ToString((IFormatProvider)CultureInfo.InvariantCulture);
+                    commInfo.StatusDetail = faxResult.ErrCode.ToString(CultureInfo.InvariantCulture);
                     commInfo.CompletedPages = faxResult.TotalPage;
                     commInfo.FaxProtocol = faxResult.Protocol;
                     // Only the value 1 means redial. Any other value is false.

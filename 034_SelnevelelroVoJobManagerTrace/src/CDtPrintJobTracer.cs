@@ -327,11 +327,11 @@ namespace Selnevel.elroVo.JobManager.Trace
                             }
                             // Zero is treated as absent and never overwrites a stored handle. The
                             // same rule applies to the client job ID below.
-                            if (deviceActiveJob.JobHandle != (UInt32)0)
+                            if (deviceActiveJob.JobHandle != 0)
                             {
                                 trackingJob.JobHandle = deviceActiveJob.JobHandle;
                             }
-                            if (deviceActiveJob.JobIDNumberOnClient != (UInt32)0)
+                            if (deviceActiveJob.JobIDNumberOnClient != 0)
                             {
                                 trackingJob.JobIDNumberOnClient = deviceActiveJob.JobIDNumberOnClient;
                             }
