@@ -12,7 +12,7 @@ namespace Selnevel.elroVo.CPCA.Common
         /// It adds a structure element. 
         /// </summary>
         public void Add(CpcaStructFaxCommErrPage i_addData) {
-            ((CpcaValiableLengthList)m_data).Add(i_addData);
+            m_data.Add(i_addData);
         }
 
         /// <summary>
@@ -24,7 +24,7 @@ namespace Selnevel.elroVo.CPCA.Common
             CpcaStructFaxCommErrPage addData = new CpcaStructFaxCommErrPage();
             addData.ErrorPage = i_errorPage;
             addData.ErrorCode = i_errorCode;
-            ((CpcaValiableLengthList)m_data).Add(addData);
+            m_data.Add(addData);
         }
 
         /// <summary>

@@ -12,7 +12,7 @@ namespace Selnevel.elroVo.CPCA.Common
         /// It adds a structure element. 
         /// </summary>
         public void Add(CpcaStructNormalDialData i_addData) {
-            ((CpcaValiableLengthList)m_data).Add(i_addData);
+            m_data.Add(i_addData);
         }
 
         /// <summary>

@@ -22,8 +22,8 @@ namespace Selnevel.elroVo.CPCA.Common
 
         public string Value
         {
-            get	{ return ((CpcaStringBase) m_data).Value; }
-            set { ((CpcaStringBase) m_data).Value = value; }
+            get	{ return m_data.Value; }
+            set { m_data.Value = value; }
         }
     }
 
@@ -44,8 +44,8 @@ namespace Selnevel.elroVo.CPCA.Common
 
         public string Value
         {
-            get	{ return ((CpcaStringBase) m_data).Value; }
-            set { ((CpcaStringBase) m_data).Value = value; }
+            get	{ return m_data.Value; }
+            set { m_data.Value = value; }
         }
     }
 
@@ -70,14 +70,14 @@ namespace Selnevel.elroVo.CPCA.Common
 
         public string Value
         {
-            get	{ return ((CpcaStringBase) m_data).Value; }
-            set { ((CpcaStringBase) m_data).Value = value; }
+            get	{ return m_data.Value; }
+            set { m_data.Value = value; }
         }
 
         public Encoding Encoder
         {
-            get	{ return ((CpcaStringBase) m_data).Encoder; }
-            set { ((CpcaStringBase) m_data).Encoder = value; }
+            get	{ return m_data.Encoder; }
+            set { m_data.Encoder = value; }
         }
 
         public int Length

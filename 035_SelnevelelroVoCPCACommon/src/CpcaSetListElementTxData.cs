@@ -77,8 +77,8 @@ namespace Selnevel.elroVo.CPCA.Common
         /// </summary>
         public Byte[] OptionalParameter
         {
-            get { return ((CpcaField)(CpcaField8)this[OPTIONAL_PARAMETER]).Value; }
-            set { ((CpcaField)(CpcaField8)this[OPTIONAL_PARAMETER]).Value = value; }
+            get { return ((CpcaField8)this[OPTIONAL_PARAMETER]).Value; }
+            set { ((CpcaField8)this[OPTIONAL_PARAMETER]).Value = value; }
         }
 
         /// <summary>
