@@ -65,9 +65,9 @@ namespace Selnevel.elroVo.Browser.Output.Application
                     }
                     else
                     {
-                        this.CachedImageSource = (ImageSource)CDtOutputBarCommon.CreateBitmapImage(
+                        this.CachedImageSource = CDtOutputBarCommon.CreateBitmapImage(
                             CDtBrowserDataFileConstants.IMAGE_DATA_FOLDER_PATH + this.IconInfo.DefaultImageFile);
-                        this.ToolTipImageSource = (ImageSource)CDtOutputBarCommon.CreateBitmapImage(
+                        this.ToolTipImageSource = CDtOutputBarCommon.CreateBitmapImage(
                             CDtBrowserDataFileConstants.IMAGE_DATA_FOLDER_PATH + this.IconInfo.DefaultToolTipImageFile);
                     }
 
@@ -81,9 +81,9 @@ namespace Selnevel.elroVo.Browser.Output.Application
                 {
                     try
                     {
-                        this.CachedImageSource = (ImageSource)CDtOutputBarCommon.CreateBitmapImage(
+                        this.CachedImageSource = CDtOutputBarCommon.CreateBitmapImage(
                             this.IconInfo.UserImagePath, DtIconSize.Medium);
-                        this.ToolTipImageSource = (ImageSource)CDtOutputBarCommon.CreateBitmapImage(
+                        this.ToolTipImageSource = CDtOutputBarCommon.CreateBitmapImage(
                             this.IconInfo.UserImagePath, DtIconSize.Large);
                         return this.CachedImageSource;
                     }
@@ -103,9 +103,9 @@ namespace Selnevel.elroVo.Browser.Output.Application
                 }
                 else
                 {
-                    this.CachedImageSource = (ImageSource)CDtOutputBarCommon.CreateBitmapImage(
+                    this.CachedImageSource = CDtOutputBarCommon.CreateBitmapImage(
                     CDtBrowserDataFileConstants.IMAGE_DATA_FOLDER_PATH + this.IconInfo.DefaultImageFile);
-                    this.ToolTipImageSource = (ImageSource)CDtOutputBarCommon.CreateBitmapImage(
+                    this.ToolTipImageSource = CDtOutputBarCommon.CreateBitmapImage(
                         CDtBrowserDataFileConstants.IMAGE_DATA_FOLDER_PATH + this.IconInfo.DefaultToolTipImageFile);
                 }
                 return this.CachedImageSource;
@@ -148,7 +148,7 @@ namespace Selnevel.elroVo.Browser.Output.Application
                     }
                     else
                     {
-                        this.CachedSmallImageSource = (ImageSource)CDtOutputBarCommon.CreateBitmapImage(
+                        this.CachedSmallImageSource = CDtOutputBarCommon.CreateBitmapImage(
                             CDtBrowserDataFileConstants.IMAGE_DATA_FOLDER_PATH + this.IconInfo.DefaultSmallImageFile);
                     }
 
@@ -159,7 +159,7 @@ namespace Selnevel.elroVo.Browser.Output.Application
                 {
                     try
                     {
-                        this.CachedSmallImageSource = (ImageSource)CDtOutputBarCommon.CreateBitmapImage(
+                        this.CachedSmallImageSource = CDtOutputBarCommon.CreateBitmapImage(
                             this.IconInfo.UserImagePath, DtIconSize.Small);
                         return this.CachedSmallImageSource;
                     }
@@ -176,7 +176,7 @@ namespace Selnevel.elroVo.Browser.Output.Application
                 }
                 else
                 {
-                    this.CachedSmallImageSource = (ImageSource)CDtOutputBarCommon.CreateBitmapImage(
+                    this.CachedSmallImageSource = CDtOutputBarCommon.CreateBitmapImage(
                         CDtBrowserDataFileConstants.IMAGE_DATA_FOLDER_PATH + this.IconInfo.DefaultSmallImageFile);
                 }
                 return this.CachedSmallImageSource;

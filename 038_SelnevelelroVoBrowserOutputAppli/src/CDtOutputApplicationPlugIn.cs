@@ -82,7 +82,7 @@ namespace Selnevel.elroVo.Browser.Output.Application
                 {
                     // The icon is written to the user XML before the view model is listed. If
                     // AddIcon throws, the list stays unchanged.
-                    this.m_manager.AddIcon((CDtOutputIconInfo)dialog.IconInfo, io_userXmlNode, i_basicXmlNode);
+                    this.m_manager.AddIcon(dialog.IconInfo, io_userXmlNode, i_basicXmlNode);
                     var item = new CDtOutputApplicationIconViewModel(this.m_logicVM, dialog.IconInfo);
                     this.m_iconList.Add(item);
                     return item;
@@ -147,7 +147,7 @@ namespace Selnevel.elroVo.Browser.Output.Application
                             throw new CDtOutputBarException(CDtOutputBarException.GetErrorMessage("MG_OTB_0005", errorCode), errorCode);
                         }
                         var iconInfo = this.m_manager.CreateIconInfo(filePath, i_basicXmlNode);
-                        this.m_manager.AddIcon((CDtOutputIconInfo)iconInfo, io_userXmlNode, i_basicXmlNode);
+                        this.m_manager.AddIcon(iconInfo, io_userXmlNode, i_basicXmlNode);
                         var item = new CDtOutputApplicationIconViewModel(this.m_logicVM, iconInfo);
                         this.m_iconList.Add(item);
                         return item;
@@ -172,7 +172,7 @@ namespace Selnevel.elroVo.Browser.Output.Application
                 {
                     try
                     {
-                        this.m_manager.EditIcon((CDtOutputIconInfo)dialog.IconInfo, i_userXmlNode);
+                        this.m_manager.EditIcon(dialog.IconInfo, i_userXmlNode);
                     }
                     catch(CDtOutputBarException)
                     {
