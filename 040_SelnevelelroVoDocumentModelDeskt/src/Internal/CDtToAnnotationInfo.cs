@@ -629,7 +629,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
             }
 
             // 文字サイズの変換を行います.
-            CDtPDFTextBoxFontSettings fontSetting = (CDtPDFTextBoxFontSettings)pdfSetting.TextFontSettings;
+            CDtPDFTextBoxFontSettings fontSetting = pdfSetting.TextFontSettings;
 
             // 専用であることを示す修飾子"@"を除去.
             string tempString = toMakeFontName(fontName, out roundFlag);
