@@ -245,7 +245,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
         CDtViewUtility.SetToolTipText("GL_PRV_0001_0007", m_imageViewer.PrevPageButton);
         CDtViewUtility.SetToolTipText("GL_PRV_0001_0009", m_imageViewer.NextPageButton);
 
-        CDtPreviewInnerPanel innerPanel = m_innerPanel as CDtPreviewInnerPanel;
+        CDtPreviewInnerPanel innerPanel = m_innerPanel;
         innerPanel.OwnerControl = m_previewController;
 
         // Ctrl + MouseWheelによるズーム処理のイベントハンドラ追加
@@ -1311,7 +1311,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
           // 縦方向のオフセット値が有効範囲内の場合は、そのまま、処理を継続する
         }
 
-        CDtPreviewInnerPanel innerPanel = (CDtPreviewInnerPanel)m_innerPanel;
+        CDtPreviewInnerPanel innerPanel = m_innerPanel;
         innerPanel.IsHorizontalOffsetChanged = true;
         innerPanel.IsVerticalOffsetChanged = true;
 

@@ -1254,7 +1254,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer
 									{
 										allowedEffects = DragDropEffects.None;
 									}
-									CDtDesktopDocumentModelAdapter wrapper = info.Wrapper as CDtDesktopDocumentModelAdapter;
+									CDtDesktopDocumentModelAdapter wrapper = info.Wrapper;
 									if (info.Wrapper != null 
 										&& wrapper.OpenState != null 
 										&& wrapper.OpenState.AuthorityState.HasFlag(elroVo.DocumentModel.DesktopDocumentModel.DtAuthorityState.View) == false)

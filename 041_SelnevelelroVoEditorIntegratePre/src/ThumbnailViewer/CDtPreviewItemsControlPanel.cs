@@ -2456,7 +2456,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer
                             }
                         }
                         info.RowSize = rowSize;
-                        info.ItemCount = (Int32)infoCount;
+                        info.ItemCount = infoCount;
                         result.Add(info);
                     }
                     else
