@@ -490,9 +490,9 @@ namespace Selnevel.elroVo.Writer.FileConvert
             }
             finally
             {
-                if ((IntPtr)hPrinter != IntPtr.Zero)
+                if (hPrinter != IntPtr.Zero)
                 {
-                    if (0 == NativeMethods.ClosePrinter((IntPtr)hPrinter))
+                    if (0 == NativeMethods.ClosePrinter(hPrinter))
                     {
                         int local_nLastError = Marshal.GetLastWin32Error();
                         CDtDefines.LOGGER.LogError("ClosePrinter Error:Win32Error={0}", local_nLastError);
@@ -612,12 +612,12 @@ namespace Selnevel.elroVo.Writer.FileConvert
                             uint iValue = 0;
                             try
                             {
-                                cCCDAPI.SelnevelDeviceModeExGetItem((IwItemID)IwItemID.iwDeviceVer, pDevModeVoid, ref iValue);
+                                cCCDAPI.SelnevelDeviceModeExGetItem(IwItemID.iwDeviceVer, pDevModeVoid, ref iValue);
                                 if (DRIVER_VERSION_MIN <= iValue)
                                 {
                                     // iValue is reused here, so it now holds the driver type
                                     // instead of the version.
-                                    cCCDAPI.SelnevelDeviceModeExGetItem((IwItemID)IwItemID.iwPrinterType, pDevModeVoid, ref iValue);
+                                    cCCDAPI.SelnevelDeviceModeExGetItem(IwItemID.iwPrinterType, pDevModeVoid, ref iValue);
                                     switch (iValue)
                                     {
                                         case DRIVER_TYPE_DOCUMENT_WRITER:
@@ -683,7 +683,7 @@ namespace Selnevel.elroVo.Writer.FileConvert
                 // This closes only a handle opened in this method, never the caller's handle.
                 if (IntPtr.Zero == i_printerPointer && IntPtr.Zero != printerPointer)
                 {
-                    if (0 == NativeMethods.ClosePrinter((IntPtr)printerPointer))
+                    if (0 == NativeMethods.ClosePrinter(printerPointer))
                     {
                         int local_nLastError = Marshal.GetLastWin32Error();
                         CDtDefines.LOGGER.LogError("ClosePrinter Error:Win32Error={0}", local_nLastError);
@@ -786,7 +786,7 @@ namespace Selnevel.elroVo.Writer.FileConvert
             }
             finally
             {
-                if ((IntPtr)pBuff != IntPtr.Zero)
+                if (pBuff != IntPtr.Zero)
                 {
                     Marshal.FreeHGlobal(pBuff);
                     pBuff = IntPtr.Zero;
