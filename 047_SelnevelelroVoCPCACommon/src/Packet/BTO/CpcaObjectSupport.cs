@@ -8,8 +8,8 @@ namespace Selnevel.elroVo.CPCA.Common.Packet.BTO {
 		protected const byte NOT_READY = 2;
 
 		public bool Support {
-			get { return (byte)READY == this.CpcaSupport.Value; }
-			set { this.CpcaSupport.Value = value ? (byte)READY : (byte)NOT_READY; }
+			get { return READY == this.CpcaSupport.Value; }
+			set { this.CpcaSupport.Value = value ? READY : NOT_READY; }
 		}
 	}
 
@@ -28,7 +28,7 @@ namespace Selnevel.elroVo.CPCA.Common.Packet.BTO {
 
 		private CpcaObject[] m_objects = new CpcaObject[] {
 			new CpcaUnsignedLong(),
-			new CpcaUnsignedByte( (byte)READY ),
+			new CpcaUnsignedByte( READY ),
 		};
 
 		private static readonly string[] m_names = { OBJECT_ID, SUPPORT };
@@ -57,7 +57,7 @@ namespace Selnevel.elroVo.CPCA.Common.Packet.BTO {
 
 		private CpcaObject[] m_objects = new CpcaObject[] {
 			new CpcaUnsignedShort(),
-			new CpcaUnsignedByte( (byte)READY ),
+			new CpcaUnsignedByte( READY ),
 		};
 
 		private static readonly string[] m_names = { OBJECT_ID, SUPPORT };
@@ -86,7 +86,7 @@ namespace Selnevel.elroVo.CPCA.Common.Packet.BTO {
 
 		private CpcaObject[] m_objects = new CpcaObject[] {
 			new CpcaUnsignedByte(),
-			new CpcaUnsignedByte( (byte)READY ),
+			new CpcaUnsignedByte( READY ),
 		};
 
 		private static readonly string[] m_names = { OBJECT_ID, SUPPORT };
