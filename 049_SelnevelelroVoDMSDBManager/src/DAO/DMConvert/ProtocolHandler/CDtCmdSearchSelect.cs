@@ -193,7 +193,7 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.DMConvert.ProtocolHandler
 			};
 			// Freezing the image source lets it be read from threads other than the one that
 			// created it.
-			CDtThumbnailUtility.TryFreeze((Freezable)thumbnail.Thumbnail);
+			CDtThumbnailUtility.TryFreeze(thumbnail.Thumbnail);
 			return (thumbnail);
 		}
 
