@@ -1004,7 +1004,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess {
 				s_logger.LogLocalFunctionStart("CDtEditorProcessMain." + CIwLogger.GetMethodName("endBrowserWindowPreview"));
 
 				if (CDtEditorPreviewMain.DispatcherForBrowserWindowPreview == null) {
-					s_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "CDtEditorPreviewMain.DispatcherForBrowserWindowPreview is null. at {0}", "CDtEditorProcessMain." + CIwLogger.GetMethodName("endBrowserWindowPreview"));
+					s_logger.LogComment(CIwLogger.LogLevel.Debug, "CDtEditorPreviewMain.DispatcherForBrowserWindowPreview is null. at {0}", "CDtEditorProcessMain." + CIwLogger.GetMethodName("endBrowserWindowPreview"));
 
 					return;
 				}
@@ -1127,7 +1127,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess {
 				s_logger.LogLocalFunctionStart("CDtEditorProcessMain." + CIwLogger.GetMethodName("endSearchWindowPreview"));
 
 				if (CDtEditorPreviewMain.DispatcherForSearchWindowPreview == null) {
-					s_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "CDtEditorPreviewMain.DispatcherForSearchWindowPreview is null. at {0}", "CDtEditorProcessMain." + CIwLogger.GetMethodName("endSearchWindowPreview"));
+					s_logger.LogComment(CIwLogger.LogLevel.Debug, "CDtEditorPreviewMain.DispatcherForSearchWindowPreview is null. at {0}", "CDtEditorProcessMain." + CIwLogger.GetMethodName("endSearchWindowPreview"));
 
 					return;
 				}
@@ -1351,7 +1351,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess {
 
 						// 他の起動中のEditorプロセスなし/エディタなし/ブラウザーが起動していないならシャットダウン
 						if (editorProcessMain.CanShutdownEditorProcess(true, true)) {
-							CDtDefines.Logger.LogComment((uint)CIwLogger.LogLevel.Debug, "BrowserProcess is not Running.");
+							CDtDefines.Logger.LogComment(CIwLogger.LogLevel.Debug, "BrowserProcess is not Running.");
 
 							editorProcessMain.ShutdownEditorProcess(false, true);
 
@@ -1388,7 +1388,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess {
 
 				Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo(localeCode);
 
-				s_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "Culture = {0}", localeCode);
+				s_logger.LogComment(CIwLogger.LogLevel.Debug, "Culture = {0}", localeCode);
 			} finally {
 				s_logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 			}
@@ -1717,7 +1717,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess {
 			}
 
 			if (canceled) {
-				s_logger.LogComment((uint)CIwLogger.LogLevel.Debug, "The execution result of a closeExternalMainWindow method is cancellation. at {0}", "CDtEditorProcessMain." + CIwLogger.GetMethodName("terminateRequestedEventHandler"));
+				s_logger.LogComment(CIwLogger.LogLevel.Debug, "The execution result of a closeExternalMainWindow method is cancellation. at {0}", "CDtEditorProcessMain." + CIwLogger.GetMethodName("terminateRequestedEventHandler"));
 			}
 		}
 

@@ -444,7 +444,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
                     try
                     {
                         // IDispatchでイベントに登録したメソッドに対して、引数を渡すことが出来ないので、登録して、終了して、登録を解除する
-                        ((Window)this.m_editor.MainWindow).Closing += cancel;
+                        this.m_editor.MainWindow.Closing += cancel;
                         // クローズ時のコールバックの登録
                         this.m_editor.Closed += closeCallback;
 
@@ -452,7 +452,7 @@ namespace Selnevel.elroVo.Editor.Integrate.EditorProcess
                     }
                     finally
                     {
-                        ((Window)this.m_editor.MainWindow).Closing -= cancel;
+                        this.m_editor.MainWindow.Closing -= cancel;
                         // Both temporary handlers are removed even if Close() throws, so they are
                         // never counted in a later Close.
                         this.m_editor.Closed -= closeCallback;
