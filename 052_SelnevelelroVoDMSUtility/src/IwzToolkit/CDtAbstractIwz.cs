@@ -83,7 +83,7 @@ namespace Selnevel.elroVo.DMS.Utility.IwzToolkit
 		public void SaveToFile()
 		{
 			// xmlをストリームに書き込み
-			((XmlDocument)XmlDoc).Save(Stream);
+			XmlDoc.Save(Stream);
 			// Writes start at the stream's current position and the file is never shortened, so
 			// this suits only a freshly created or empty stream. Use SaveToFileEx to rewrite
 			// existing content.
@@ -99,7 +99,7 @@ namespace Selnevel.elroVo.DMS.Utility.IwzToolkit
 			using (System.IO.MemoryStream cache = new System.IO.MemoryStream())
 			{
 				// xmlをストリームに書き込み
-				((XmlDocument)XmlDoc).Save(cache);
+				XmlDoc.Save(cache);
 
 				// ファイルストリームおよびMemoryストリームのサイズ調整
 				this.Stream.Position = 0;

@@ -152,7 +152,7 @@ namespace Selnevel.elroVo.DMS.Utility.IwzToolkit.Fax
             // The parse error is logged and rethrown unchanged.
             try
             {
-                ((XmlDocument)this.XmlDoc).Load((System.IO.Stream)this.Stream);
+                this.XmlDoc.Load(this.Stream);
             }
             catch (XmlException xe)
             {
@@ -162,7 +162,7 @@ namespace Selnevel.elroVo.DMS.Utility.IwzToolkit.Fax
 
             // This takes the first CabinetProperties element anywhere in the document. XmlNodeList
             // returns null when there is none.
-            this.m_cabinetPropertiesNode = ((XmlDocument)this.XmlDoc).GetElementsByTagName(XMLNODENAME_CABINET_PROPERTIES)[0];
+            this.m_cabinetPropertiesNode = this.XmlDoc.GetElementsByTagName(XMLNODENAME_CABINET_PROPERTIES)[0];
         }
 
         /// <summary>
