@@ -33,7 +33,7 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Behavior
         {
             if (i_obj != null)
             {
-                return (object)i_obj.GetValue(ScrollIntoViewProperty);
+                return i_obj.GetValue(ScrollIntoViewProperty);
             }
             return null;
         }

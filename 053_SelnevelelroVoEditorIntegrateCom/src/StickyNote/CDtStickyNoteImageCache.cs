@@ -331,7 +331,7 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.StickyNote
                 // With no pages, -1 sends any added index down the append path. Min throws on an
                 // empty list, so at least one index is required.
                 int maxIndex = (0 < this.m_cacheData.Count) ? this.m_cacheData.Max(x => x.PageIndex) : -1;
-                int minAddIndex = (int)i_addPageIndexes.Min();
+                int minAddIndex = i_addPageIndexes.Min();
                 // Every added page lies past the last one, so nothing shifts and no change is
                 // reported.
                 if (maxIndex < minAddIndex)
