@@ -70,7 +70,7 @@ namespace Selnevel.elroVo.DMS
                         {
                             if (null != i_libraryRootPath)
                             {
-                                ((IDtProtocolHandler)retValue).CabinetPath = i_libraryRootPath;
+                                retValue.CabinetPath = i_libraryRootPath;
                             }
                             return retValue;
                         }

@@ -115,7 +115,7 @@ namespace Selnevel.elroVo.DMS
 #pragma warning restore 612
 				bool filterFailedItemFlag = false;
 				// ReSharper disable once SuspiciousTypeConversion.Global
-				IList<CDtItem> list = ((IDtProtocolHandlerDMS)View330).AttributeSearch(
+				IList<CDtItem> list = View330.AttributeSearch(
 					condition,
 					i_item,
 					null,
@@ -237,7 +237,7 @@ namespace Selnevel.elroVo.DMS
 					bool filterFailedItemFlag = false;
 					s_logger.LogPerformanceStart("AttributeSearch By {0}", sItem.FileLeafName);
 					// ReSharper disable once SuspiciousTypeConversion.Global
-					list = ((IDtProtocolHandlerDMS)View330).AttributeSearch(
+					list = View330.AttributeSearch(
 						sItem.Condition,
 						i_folder,
 						i_requestingProperties,
@@ -303,7 +303,7 @@ namespace Selnevel.elroVo.DMS
 				if (sItem != null && sItem.IsGroupByCondition)
 				{
 					// ReSharper disable once SuspiciousTypeConversion.Global
-					CDtCabinetItemPropertyDefinition def = ((IDtProtocolHandlerDMS)View330).GetItemPropertyDefinitions(sItem);
+					CDtCabinetItemPropertyDefinition def = View330.GetItemPropertyDefinitions(sItem);
 					doGroupBySearchItemList(sItem, i_maxCount, def, list);
 				}
 			}
