@@ -64,7 +64,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
                 }
             }
 
-            return (Object)PanelView;
+            return PanelView;
         }
 
         /// <summary>

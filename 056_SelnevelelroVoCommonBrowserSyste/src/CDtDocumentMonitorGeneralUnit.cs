@@ -63,7 +63,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
                 }
             }
 
-            return (Object)PanelView;
+            return PanelView;
         }
 
         /// <summary>

@@ -371,7 +371,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
                 XmlDocument newDocumentMonitorSettingDataFile = convertSettingInfoToXML();
 
                 CDtXMLDocAccessor XMLaccessor = new CDtXMLDocAccessor();
-                XMLaccessor.XMLSave(CDtSettigInfoHandler.SettingFileName, (XmlDocument)newDocumentMonitorSettingDataFile);
+                XMLaccessor.XMLSave(CDtSettigInfoHandler.SettingFileName, newDocumentMonitorSettingDataFile);
             }
             catch (CDtBaseXmlLoadException ex)
             {
