@@ -35,10 +35,10 @@ namespace Selnevel.elroVo.Binder.Convert.IwdConvert
         private const string EDIT_INFORMATION_FILE_FORMAT_R2 = "!";
 
         /// <summary>IWD PM(Panel manager)1バイトデータ種類を表す定数(データタイプ）</summary>
-        private const byte IWD_PM_DATATYPE_NORMAL = (byte)1;
+        private const byte IWD_PM_DATATYPE_NORMAL = 1;
 
         /// <summary>IWD PM(Panel manager)インデックスデータ種別値を表す定数(データタイプ）</summary>
-        private const byte IWD_PM_DATATYPE_INDEX = (byte)2;
+        private const byte IWD_PM_DATATYPE_INDEX = 2;
 
         #endregion
 
