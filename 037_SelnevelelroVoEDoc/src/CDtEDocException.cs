@@ -64,8 +64,7 @@ namespace Selnevel.elroVo.EDoc
             // class adds no fields. The text here is therefore the base text behind a "Base:"
             // prefix. CurrentCulture affects only this outer format; the base string is inserted
             // unchanged.
-            string ret = string.Format(CultureInfo.CurrentCulture, "Base:{0}", base.ToString());
-            return ret;
+            return string.Format(CultureInfo.CurrentCulture, "Base:{0}", base.ToString());
         }
         #endregion
 

@@ -37,8 +37,7 @@ namespace Selnevel.elroVo.EDoc
             {
                 // The constructors that take an exception, a message or nothing never set this. It
                 // then holds the enum's default (0) while the return code is EDocToolKitError (3).
-                DtEDocErrorCode ret = this._errorCode;
-                return ret;
+                return this._errorCode;
             }
 
             // The setter also writes the inherited _returnCode, so the numeric return code always
@@ -106,8 +105,7 @@ namespace Selnevel.elroVo.EDoc
         {
             // ErrorCode is formatted as its enum name, or as its number when the value has no
             // name.
-            string ret = string.Format(CultureInfo.CurrentCulture, "Base:{0} ErrorCode{1}", base.ToString(), this.ErrorCode);
-            return ret;
+            return string.Format(CultureInfo.CurrentCulture, "Base:{0} ErrorCode{1}", base.ToString(), this.ErrorCode);
         }
 
         /// <summary>

@@ -64,8 +64,7 @@ namespace Selnevel.elroVo.EDoc
             // class holds no fields of its own. The output is the base text behind a "Base:"
             // prefix. CurrentCulture applies only to this outer format; the base string is
             // inserted unchanged.
-            string ret = string.Format(CultureInfo.CurrentCulture, "Base:{0}", base.ToString());
-            return ret;
+            return string.Format(CultureInfo.CurrentCulture, "Base:{0}", base.ToString());
         }
         #endregion
 

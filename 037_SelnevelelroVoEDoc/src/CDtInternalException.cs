@@ -63,8 +63,7 @@ namespace Selnevel.elroVo.EDoc
             // Every constructor passes MODULE_ID and InternalError (6) to the base, and this class
             // adds no fields. The result is therefore the base text behind a "Base:" prefix.
             // CurrentCulture affects only this outer format; the base string goes in as it is.
-            string ret = string.Format(CultureInfo.CurrentCulture, "Base:{0}", base.ToString());
-            return ret;
+            return string.Format(CultureInfo.CurrentCulture, "Base:{0}", base.ToString());
         }
         #endregion
 

@@ -218,8 +218,7 @@ namespace Selnevel.elroVo.EDoc
         {
             get
             {
-                int ret = this.m_left;
-                return ret;
+                return this.m_left;
             }
 
             set
@@ -236,8 +235,7 @@ namespace Selnevel.elroVo.EDoc
         {
             get
             {
-                int ret = this.m_top;
-                return ret;
+                return this.m_top;
             }
 
             set
@@ -252,8 +250,7 @@ namespace Selnevel.elroVo.EDoc
         {
             get
             {
-                int ret = this.m_right;
-                return ret;
+                return this.m_right;
             }
 
             set
@@ -268,8 +265,7 @@ namespace Selnevel.elroVo.EDoc
         {
             get
             {
-                int ret = this.m_bottom;
-                return ret;
+                return this.m_bottom;
             }
 
             set
@@ -288,8 +284,7 @@ namespace Selnevel.elroVo.EDoc
             {
                 // Plain int subtraction, positive only when Top is above Bottom. Without checked
                 // arithmetic, extreme edge values wrap around.
-                int ret = this.m_top - this.m_bottom;
-                return ret;
+                return this.m_top - this.m_bottom;
             }
         }
 
@@ -303,8 +298,7 @@ namespace Selnevel.elroVo.EDoc
             {
                 // Negative when Right lies left of Left, for example after clipping to a box that
                 // does not overlap.
-                int ret = this.m_right - this.m_left;
-                return ret;
+                return this.m_right - this.m_left;
             }
         }
         #endregion

@@ -150,8 +150,7 @@ namespace Selnevel.elroVo.EDoc
                 // AsReadOnly wraps the list without copying it. The result is a live view that
                 // shows later Add calls, and changing it through IList throws
                 // NotSupportedException.
-                IList<string> ret = this._controlFileList.AsReadOnly();
-                return ret;
+                return this._controlFileList.AsReadOnly();
             }
         }
 
@@ -165,8 +164,7 @@ namespace Selnevel.elroVo.EDoc
             {
                 // A new read-only wrapper over the same list is returned on each call. Callers can
                 // only add through AddDataBaseFile.
-                IList<string> ret = this._dataBaseFileList.AsReadOnly();
-                return ret;
+                return this._dataBaseFileList.AsReadOnly();
             }
         }
 
@@ -180,8 +178,7 @@ namespace Selnevel.elroVo.EDoc
             {
                 // A new read-only wrapper over the same list is returned on each call. Callers can
                 // only add through AddImageFile.
-                IList<string> ret = this._imageFileList.AsReadOnly();
-                return ret;
+                return this._imageFileList.AsReadOnly();
             }
         }
         #endregion
