@@ -635,7 +635,7 @@ namespace Selnevel.elroVo.TaskTray.Upgrade
                                 if (node.Name.Equals(SETTING_IS_MONITOR_NEWARRIVAL))
                                 {
                                     XmlText value = (XmlText)node.LastChild;
-                                    if (Boolean.TryParse(value.Value, out bool ret1))
+                                    if (Boolean.TryParse(value.Value, out _))
                                     {
                                         documentMonitorSettingInfo.IsMonitorNewArrival = Boolean.Parse(value.Value);
                                     }
@@ -643,7 +643,7 @@ namespace Selnevel.elroVo.TaskTray.Upgrade
                                 if (node.Name.Equals(SETTING_IS_DISPLAY_NEWARRIVAL_ICON))
                                 {
                                     XmlText value = (XmlText)node.LastChild;
-                                    if (Boolean.TryParse(value.Value, out bool ret1))
+                                    if (Boolean.TryParse(value.Value, out _))
                                     {
                                         documentMonitorSettingInfo.IsDisplayNewArrivalIcon = Boolean.Parse(value.Value);
                                     }
@@ -651,7 +651,7 @@ namespace Selnevel.elroVo.TaskTray.Upgrade
                                 if (node.Name.Equals(SETTING_IS_NOTIFY_NEWARRIVAL))
                                 {
                                     XmlText value = (XmlText)node.LastChild;
-                                    if (Boolean.TryParse(value.Value, out bool ret1))
+                                    if (Boolean.TryParse(value.Value, out _))
                                     {
                                         documentMonitorSettingInfo.IsNotifyNewArrival = Boolean.Parse(value.Value);
                                     }
@@ -662,7 +662,7 @@ namespace Selnevel.elroVo.TaskTray.Upgrade
                                     // The interval is read with the current thread culture, not
                                     // the invariant one; "60" gives 60.
                                     if (Int32.TryParse(value.Value, NumberStyles.Integer, 
-                                        Thread.CurrentThread.CurrentCulture, out int ret1))
+                                        Thread.CurrentThread.CurrentCulture, out _))
                                     {
                                         documentMonitorSettingInfo.MonitorIntaval = Int32.Parse(
                                             value.Value, Thread.CurrentThread.CurrentCulture);
@@ -671,7 +671,7 @@ namespace Selnevel.elroVo.TaskTray.Upgrade
                                 if (node.Name.Equals(SETTING_IS_NOTIFY_NEWARRIVAL_DOCUMENTS))
                                 {
                                     XmlText value = (XmlText)node.LastChild;
-                                    if (Boolean.TryParse(value.Value, out bool ret2))
+                                    if (Boolean.TryParse(value.Value, out _))
                                     {
                                         documentMonitorSettingInfo.IsNotifyNewArrivalDocuments = Boolean.Parse(value.Value);
                                     }
@@ -767,7 +767,7 @@ namespace Selnevel.elroVo.TaskTray.Upgrade
                                 if (node.Name.Equals(SETTING_IS_MONITOR_DEFAULT_PRINTER))
                                 {
                                     XmlText value = (XmlText)node.LastChild;
-                                    if (Boolean.TryParse(value.Value, out bool ret2))
+                                    if (Boolean.TryParse(value.Value, out _))
                                     {
                                         printerMonitorSettingInfo.IsMonitorDefaultPrinter = Boolean.Parse(value.Value);
                                     }
@@ -775,7 +775,7 @@ namespace Selnevel.elroVo.TaskTray.Upgrade
                                 if (node.Name.Equals(SETTING_IS_DISPLAY_FAX_ADDRESS))
                                 {
                                     XmlText value = (XmlText)node.LastChild;
-                                    if (Boolean.TryParse(value.Value, out bool ret3))
+                                    if (Boolean.TryParse(value.Value, out _))
                                     {
                                         printerMonitorSettingInfo.IsDisplayFaxAddress = Boolean.Parse(value.Value);
                                     }
@@ -783,7 +783,7 @@ namespace Selnevel.elroVo.TaskTray.Upgrade
                                 if (node.Name.Equals(SETTING_IS_DISPLAY_JOB_STATUS_ICON))
                                 {
                                     XmlText value = (XmlText)node.LastChild;
-                                    if (Boolean.TryParse(value.Value, out bool ret3))
+                                    if (Boolean.TryParse(value.Value, out _))
                                     {
                                         if (printerInfo == null)
                                         {
@@ -795,7 +795,7 @@ namespace Selnevel.elroVo.TaskTray.Upgrade
                                 if (node.Name.Equals(SETTING_IS_DISPLAY_JOB_COMPLETION_ICON))
                                 {
                                     XmlText value = (XmlText)node.LastChild;
-                                    if (Boolean.TryParse(value.Value, out bool ret3))
+                                    if (Boolean.TryParse(value.Value, out _))
                                     {
                                         if (printerInfo == null)
                                         {
@@ -807,7 +807,7 @@ namespace Selnevel.elroVo.TaskTray.Upgrade
                                 if (node.Name.Equals(SETTING_IS_NOTIFY_JOB_COMPLETION))
                                 {
                                     XmlText value = (XmlText)node.LastChild;
-                                    if (Boolean.TryParse(value.Value, out bool ret3))
+                                    if (Boolean.TryParse(value.Value, out _))
                                     {
                                         if (printerInfo == null)
                                         {
@@ -819,7 +819,7 @@ namespace Selnevel.elroVo.TaskTray.Upgrade
                                 if (node.Name.Equals(SETTING_IS_DISPLAY_FAX_RECIEVE))
                                 {
                                     XmlText value = (XmlText)node.LastChild;
-                                    if (Boolean.TryParse(value.Value, out bool ret3))
+                                    if (Boolean.TryParse(value.Value, out _))
                                     {
                                         if (printerInfo == null)
                                         {
@@ -831,7 +831,7 @@ namespace Selnevel.elroVo.TaskTray.Upgrade
                                 if (node.Name.Equals(SETTING_IS_NOTIFY_FAX_RECIEVE))
                                 {
                                     XmlText value = (XmlText)node.LastChild;
-                                    if (Boolean.TryParse(value.Value, out bool ret3))
+                                    if (Boolean.TryParse(value.Value, out _))
                                     {
                                         if (printerInfo == null)
                                         {
