@@ -3326,8 +3326,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 		{
 			// Scale to whole percent using Math.Round's default midpoint-to-even rule. For
 			// example, 0.7007 gives 70 and 0.125 gives 12.
-			var value = (int)Math.Round(i_scale * 100);
-			return value;
+			return (int)Math.Round(i_scale * 100);
 		}
 
 		/// <summary>
@@ -3397,8 +3396,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 			}
 
 			// 全体表示時はスケールで切り捨てて、表示するページのサイズと表示の起点の整合をとって描画にずれが出ないようにする
-			double floorScale = Math.Floor(scale * 100) * 0.01;
-			return floorScale;
+			return Math.Floor(scale * 100) * 0.01;
 		}
 
 		/// <summary>
@@ -3448,8 +3446,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 			}
 
 			// 全体表示時はスケールで切り捨てて、表示するページのサイズと表示の起点の整合をとって描画にずれが出ないようにする
-			double floorScale = Math.Floor(scale * 100) * 0.01;
-			return floorScale;
+			return Math.Floor(scale * 100) * 0.01;
 		}
 
 		/// <summary>
@@ -3555,8 +3552,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview
 			double width = Math.Ceiling(originalPageSize.Width * scale);
 			double height = Math.Ceiling(originalPageSize.Height * scale);
 
-			Size current = new Size(width, height);
-			return current;
+			return new Size(width, height);
 		}
 
 		/// <summary>
