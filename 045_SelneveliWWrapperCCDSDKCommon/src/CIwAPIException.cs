@@ -68,8 +68,7 @@ namespace Selnevel.iW.Wrapper.CCDSDK.Common
             // two constructors taking an IwReturnCode has set it.
             get
             {
-                IwReturnCode ret = _errorCode;
-                return ret;
+                return _errorCode;
             }
 
             set
@@ -261,8 +260,7 @@ namespace Selnevel.iW.Wrapper.CCDSDK.Common
         {
             // Formatted with the current culture, so the numeric parts of the text can differ
             // between machines. ErrorCode is always shown, even when no constructor set it.
-            string ret = string.Format(CultureInfo.CurrentCulture, "Base: {0} ErrorCode: {1}", base.ToString(), ErrorCode);
-            return ret;
+            return string.Format(CultureInfo.CurrentCulture, "Base: {0} ErrorCode: {1}", base.ToString(), ErrorCode);
         }
         #endregion
     }

@@ -29,8 +29,7 @@ namespace Selnevel.iW.Wrapper.CCDSDK.Common
         {
             get
             {
-                uint ret = _unmanagedDataSize;
-                return ret;
+                return _unmanagedDataSize;
             }
 
             // The setter only stores the value. A derived class may override just the getter to
@@ -59,8 +58,7 @@ namespace Selnevel.iW.Wrapper.CCDSDK.Common
         {
             // Reads the virtual property, so for a derived class with a computed getter, the
             // computed size is what appears here.
-            string ret = string.Format(System.Globalization.CultureInfo.CurrentCulture, "UnmanagedDataSize: {0}", UnmanagedDataSize);
-            return ret;
+            return string.Format(System.Globalization.CultureInfo.CurrentCulture, "UnmanagedDataSize: {0}", UnmanagedDataSize);
         }
 
         /// <summary>

@@ -40,8 +40,7 @@ namespace Selnevel.iW.Wrapper.CCDSDK.Common
         {
             get
             {
-                uint ret = _itemID;
-                return ret;
+                return _itemID;
             }
 
             set
@@ -62,8 +61,7 @@ namespace Selnevel.iW.Wrapper.CCDSDK.Common
             // so any int is stored as given.
             get
             {
-                int ret = _changeUnit;
-                return ret;
+                return _changeUnit;
             }
 
             set
@@ -121,8 +119,7 @@ namespace Selnevel.iW.Wrapper.CCDSDK.Common
         /// <seealso cref="CIwCCDSt_AVAILABLEITEMINFO.ToString"/>
         public override string ToString()
         {
-            string ret = string.Format(CultureInfo.CurrentCulture, "Base: {0} ItemID: {1} ChangeUnit: {2}", base.ToString(), ItemID, ChangeUnit);
-            return ret;
+            return string.Format(CultureInfo.CurrentCulture, "Base: {0} ItemID: {1} ChangeUnit: {2}", base.ToString(), ItemID, ChangeUnit);
         }
         #endregion
     }

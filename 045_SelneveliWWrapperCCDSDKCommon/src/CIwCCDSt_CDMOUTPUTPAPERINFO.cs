@@ -62,8 +62,7 @@ namespace Selnevel.iW.Wrapper.CCDSDK.Common
         {
             get
             {
-                short ret = _paperType;
-                return ret;
+                return _paperType;
             }
 
             set
@@ -82,8 +81,7 @@ namespace Selnevel.iW.Wrapper.CCDSDK.Common
         {
             get
             {
-                ushort ret = _reserved;
-                return ret;
+                return _reserved;
             }
 
             set
@@ -102,8 +100,7 @@ namespace Selnevel.iW.Wrapper.CCDSDK.Common
         {
             get
             {
-                string ret = _paperName;
-                return ret;
+                return _paperName;
             }
 
             set
@@ -135,8 +132,7 @@ namespace Selnevel.iW.Wrapper.CCDSDK.Common
         {
             get
             {
-                uint ret = _paperInfo;
-                return ret;
+                return _paperInfo;
             }
 
             set
@@ -152,8 +148,7 @@ namespace Selnevel.iW.Wrapper.CCDSDK.Common
         {
             get
             {
-                int ret = _paperNameMaxLen;
-                return ret;
+                return _paperNameMaxLen;
             }
         }
         #endregion

@@ -49,8 +49,7 @@ namespace Selnevel.iW.Wrapper.CCDSDK.Common
         {
             get
             {
-                IntPtr ret = _wnd;
-                return ret;
+                return _wnd;
             }
 
             set
@@ -69,8 +68,7 @@ namespace Selnevel.iW.Wrapper.CCDSDK.Common
         {
             get
             {
-                int ret = _result;
-                return ret;
+                return _result;
             }
 
             set
@@ -86,8 +84,7 @@ namespace Selnevel.iW.Wrapper.CCDSDK.Common
         {
             get
             {
-                int ret = _listType;
-                return ret;
+                return _listType;
             }
 
             set
@@ -112,8 +109,7 @@ namespace Selnevel.iW.Wrapper.CCDSDK.Common
             {
                 // Returns the internal collection itself, not a copy. Adding or removing IDs
                 // through it changes the computed unmanaged size.
-                Collection<ushort> ret = _idList;
-                return ret;
+                return _idList;
             }
         }
         #endregion

@@ -57,8 +57,7 @@ namespace Selnevel.iW.Wrapper.CCDSDK.Common
             // constructor leaves it at 0.
             get
             {
-                uint ret = _errorCode;
-                return ret;
+                return _errorCode;
             }
 
             set
@@ -200,8 +199,7 @@ namespace Selnevel.iW.Wrapper.CCDSDK.Common
         {
             // Uses the current culture. ErrorCode is printed as a plain unsigned number, 0 when it
             // was never set.
-            string ret = string.Format(CultureInfo.CurrentCulture, "Base: {0} ErrorCode: {1}", base.ToString(),ErrorCode);
-            return ret;
+            return string.Format(CultureInfo.CurrentCulture, "Base: {0} ErrorCode: {1}", base.ToString(),ErrorCode);
         }
         #endregion
     }

@@ -106,8 +106,7 @@ namespace Selnevel.iW.Wrapper.CCDSDK.Common
             // no fields of its own. That is why there is no GetObjectData override, and why the
             // text is just the base text behind a "Base:" prefix, formatted with the current
             // culture.
-            string ret = string.Format(CultureInfo.CurrentCulture, "Base: {0}", base.ToString());
-            return ret;
+            return string.Format(CultureInfo.CurrentCulture, "Base: {0}", base.ToString());
         }
         #endregion メソッド
     }

@@ -56,8 +56,7 @@ namespace Selnevel.iW.Wrapper.CCDSDK.Common
             // constructor leaves it at 0.
             get
             {
-                uint ret = _errorCode;
-                return ret;
+                return _errorCode;
             }
 
             set
@@ -203,8 +202,7 @@ namespace Selnevel.iW.Wrapper.CCDSDK.Common
         public override string ToString()
         {
             // Uses the current culture. A code that was never set prints as 0.
-            string ret = string.Format(CultureInfo.CurrentCulture, "Base: {0} ErrorCode: {1}", base.ToString(), ErrorCode);
-            return ret;
+            return string.Format(CultureInfo.CurrentCulture, "Base: {0} ErrorCode: {1}", base.ToString(), ErrorCode);
         }
         #endregion
     }
