@@ -378,8 +378,7 @@ namespace Selnevel.elroVo.DMS.Utility
             permission.Demand();
 
             // The Win32 result is returned to the caller, 0 on success, and never thrown.
-            int returnCode = NativeMethods.WNetAddConnection3(ownerWnd, ref netRes, null, null, conFlags);
-            return returnCode;
+            return NativeMethods.WNetAddConnection3(ownerWnd, ref netRes, null, null, conFlags);
         }
 
         /// <summary>
