@@ -25,8 +25,7 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Controls {
             // then green, then blue. The top byte is ignored and the result is always opaque, so
             // 0x0000FF gives pure red with A = 255.
             var drawingColor = System.Drawing.ColorTranslator.FromWin32(i_intColor);
-            var mediaColor = ToMediaColorFromDrawingColor(drawingColor);
-            return mediaColor;
+            return ToMediaColorFromDrawingColor(drawingColor);
         }
 
         [SuppressMessage("Microsoft.Globalization", "CA1305:SpecifyIFormatProvider")]
@@ -36,20 +35,17 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Controls {
             // ColorTranslator.ToWin32 packs only R, G and B (R | G << 8 | B << 16) and drops
             // alpha. A translucent colour therefore comes back opaque after a round trip through
             // ToMediaColorFromWin32.
-            var win32Color = System.Drawing.ColorTranslator.ToWin32(drawingColor);
-            return win32Color;
+            return System.Drawing.ColorTranslator.ToWin32(drawingColor);
         }
 
         internal static System.Drawing.Color ToDrawingColorFromMediaColor(System.Windows.Media.Color i_mediaColor) {
             // All four channels are copied byte for byte in A, R, G, B order, so converting to
             // Drawing and back keeps the same ARGB values.
-            var drawingColor = System.Drawing.Color.FromArgb(i_mediaColor.A, i_mediaColor.R, i_mediaColor.G, i_mediaColor.B);
-            return drawingColor;
+            return System.Drawing.Color.FromArgb(i_mediaColor.A, i_mediaColor.R, i_mediaColor.G, i_mediaColor.B);
         }
 
         internal static System.Windows.Media.Color ToMediaColorFromDrawingColor(System.Drawing.Color i_drawingColor) {
-            var mediaColor = System.Windows.Media.Color.FromArgb(i_drawingColor.A, i_drawingColor.R, i_drawingColor.G, i_drawingColor.B);
-            return mediaColor;
+            return System.Windows.Media.Color.FromArgb(i_drawingColor.A, i_drawingColor.R, i_drawingColor.G, i_drawingColor.B);
         }
 
         internal static double ToRoundDown(double i_dValue, int i_decimalPlace) {
@@ -86,8 +82,7 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Controls {
         }
 
         internal static string ConvertToFormattedFontSizeText(double i_value) {
-            var formattedText = ConvertToFormattedText(i_value, CDtControlsDefine.FONT_SIZE_STRING_FORMAT, IsDisplayableFontSize);
-            return formattedText;
+            return ConvertToFormattedText(i_value, CDtControlsDefine.FONT_SIZE_STRING_FORMAT, IsDisplayableFontSize);
         }
 
         /// <summary>
@@ -282,8 +277,7 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.Controls {
             // 文字列の取得文字数を取得する
             var selectionLength = textBox.SelectionLength;
             // 取得範囲の文字列を、入力文字に置き換える
-            var previewText = textBox.Text.Remove(selectionStart, selectionLength).Insert(selectionStart, e.Text);
-            return previewText;
+            return textBox.Text.Remove(selectionStart, selectionLength).Insert(selectionStart, e.Text);
         }
 
         [SuppressMessage("Microsoft.Design", "CA1062:ValidateArgumentsOfPublicMethods")]

@@ -216,8 +216,7 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.StickyNote
         {
             lock (this.m_dataLockObject)
             {
-                var pageIndexes = this.m_cacheData.Where(page => page.CacheStatus == DtStickyNoteImageCache.None).Select(page => page.PageIndex).ToList();
-                return pageIndexes;
+                return this.m_cacheData.Where(page => page.CacheStatus == DtStickyNoteImageCache.None).Select(page => page.PageIndex).ToList();
             }
         }
 
@@ -605,8 +604,7 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.StickyNote
         {
             // One file per annotation ID and scale, e.g. 12_150.png. Invariant culture keeps the
             // digits the same under any locale.
-            string fileName = string.Format(CultureInfo.InvariantCulture, "{0}_{1}.png", i_imageData.AnnotationID, i_imageScale);
-            return fileName;
+            return string.Format(CultureInfo.InvariantCulture, "{0}_{1}.png", i_imageData.AnnotationID, i_imageScale);
         }
     }
 }

@@ -152,8 +152,7 @@ namespace Selnevel.elroVo.Editor.Integrate.CommonUI.StickyNote
             // Returns what the cache holds for this bucket now. Images may be missing until
             // ImageChanged announces the page.
             int scale = getCreateImagePercentScale(i_pageScale);
-            CDtStickyNotePageData pageData = m_cache.GetPageData(i_pageIndex, scale);
-            return pageData;
+            return m_cache.GetPageData(i_pageIndex, scale);
         }
 
         /// <summary>
