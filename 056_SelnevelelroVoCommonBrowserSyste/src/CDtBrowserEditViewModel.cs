@@ -250,8 +250,7 @@ namespace Selnevel.elroVo.Common.BrowserSystemSettingsPlugin
         public bool IsValid()
         {
             // This page has no input rule, so validation always succeeds.
-            bool isValid = true;
-            return isValid;
+            return true;
         }
         #endregion
 
