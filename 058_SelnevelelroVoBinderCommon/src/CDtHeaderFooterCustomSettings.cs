@@ -454,8 +454,7 @@ namespace Selnevel.elroVo.Binder.Common
             // The list decides which members are written. Its entries are also used by
             // DeserializeXml, so both directions stay in step.
             List<CDtXmlSerializeHelpInformation> informationList = getXmlSerializeInformationList();
-            string retValue = CDtXmlSerializeHelper.Serialize(this, informationList);
-            return retValue;
+            return CDtXmlSerializeHelper.Serialize(this, informationList);
         }
 
         /// <summary>

@@ -93,8 +93,7 @@ namespace Selnevel.elroVo.Binder.Common
 				"HeaderFooterCustomSettingsList",
 				this.HeaderFooterCustomSettingsList);
 
-			string _returnValue = _builder.ToString();
-			return _returnValue;
+			return _builder.ToString();
 		}
 		/// <summary>
 		/// 指定したオブジェクトが、現在のオブジェクトと等しいかどうかを判断します。

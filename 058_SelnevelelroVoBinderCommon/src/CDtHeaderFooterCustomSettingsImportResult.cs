@@ -156,8 +156,7 @@ namespace Selnevel.elroVo.Binder.Common
 				"ImportedDataIds",
 				this.ImportedDataIds);
 
-			string _returnValue = _builder.ToString();
-			return _returnValue;
+			return _builder.ToString();
 		}
 		/// <summary>
 		/// 指定したオブジェクトが、現在のオブジェクトと等しいかどうかを判断します。

@@ -619,8 +619,7 @@ namespace Selnevel.elroVo.Binder.Common
 			string _environmentFolderPath = CIwAppEnvironment.GetLocalAppDataPath("BinderLib",
 					LocaleType.Neutral);
 		
-			string _environmentFilePath = System.IO.Path.Combine(_environmentFolderPath, HEADER_FOOTER_CUSTOM_SETTINGS_FILE_NAME);
-			return _environmentFilePath;
+			return System.IO.Path.Combine(_environmentFolderPath, HEADER_FOOTER_CUSTOM_SETTINGS_FILE_NAME);
 		}
 
 		/// <summary>
@@ -631,8 +630,7 @@ namespace Selnevel.elroVo.Binder.Common
 			string _environmentFolderPath = CIwAppEnvironment.GetLocalAppDataPath("BinderLib",
 					LocaleType.Neutral);
 
-			string _environmentFilePath = System.IO.Path.Combine(_environmentFolderPath, HEADER_FOOTER_CUSTOM_SETTINGS_IMAGE_DIRECTORY_PATH);
-			return _environmentFilePath;
+			return System.IO.Path.Combine(_environmentFolderPath, HEADER_FOOTER_CUSTOM_SETTINGS_IMAGE_DIRECTORY_PATH);
 		}
 		/// <summary>
 		/// 指定したヘッダーフッターのお気に入りの設定の名称に、指定した数値を付加した名称を生成します

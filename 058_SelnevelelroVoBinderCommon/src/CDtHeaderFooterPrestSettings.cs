@@ -52,8 +52,7 @@ namespace Selnevel.elroVo.Binder.Common
             // Returns the cached list itself, not a copy, so every caller shares it and any change
             // made through it is seen by all later calls. Print pages use the LayoutedPage
             // positions.
-            IList<CDtHeaderFooterPresetData> retValue = getHeaderFooterPrestItems(DtHeaderFooterSettingPosition.LayoutedPageHeader);
-            return retValue;
+            return getHeaderFooterPrestItems(DtHeaderFooterSettingPosition.LayoutedPageHeader);
         }
 
         /// <summary>
@@ -62,8 +61,7 @@ namespace Selnevel.elroVo.Binder.Common
         /// <returns>プリセット設定</returns>
         public static IList<CDtHeaderFooterPresetData> GetInstalledPrintPageFooter()
         {
-            IList<CDtHeaderFooterPresetData> retValue = getHeaderFooterPrestItems(DtHeaderFooterSettingPosition.LayoutedPageFooter);
-            return retValue;
+            return getHeaderFooterPrestItems(DtHeaderFooterSettingPosition.LayoutedPageFooter);
         }
 
         /// <summary>
@@ -72,8 +70,7 @@ namespace Selnevel.elroVo.Binder.Common
         /// <returns>プリセット設定</returns>
         public static IList<CDtHeaderFooterPresetData> GetInstalledDocumentPageHeader()
         {
-            IList<CDtHeaderFooterPresetData> retValue = getHeaderFooterPrestItems(DtHeaderFooterSettingPosition.DocumentPageHeader);
-            return retValue;
+            return getHeaderFooterPrestItems(DtHeaderFooterSettingPosition.DocumentPageHeader);
         }
 
         /// <summary>
@@ -82,8 +79,7 @@ namespace Selnevel.elroVo.Binder.Common
         /// <returns>プリセット設定</returns>
         public static IList<CDtHeaderFooterPresetData> GetInstalledDocumentPageFooter()
         {
-            IList<CDtHeaderFooterPresetData> retValue = getHeaderFooterPrestItems(DtHeaderFooterSettingPosition.DocumentPageFooter);
-            return retValue;
+            return getHeaderFooterPrestItems(DtHeaderFooterSettingPosition.DocumentPageFooter);
         }
 
         /// <summary>

@@ -168,8 +168,7 @@ namespace Selnevel.elroVo.Binder.Common
             List<CDtXmlSerializeHelpInformation> xmlSerializeInformationList = getXmlSerializeInformationList();
 
             // SerializeしてXML文字列を返します
-            string xmlData = CDtXmlSerializeHelper.Serialize(this, xmlSerializeInformationList);
-            return xmlData;
+            return CDtXmlSerializeHelper.Serialize(this, xmlSerializeInformationList);
         }
 
         #endregion IDtXmlSerializable メンバー

@@ -163,8 +163,7 @@ namespace Selnevel.elroVo.Binder.Common
             buffer.AppendFormat(System.Globalization.CultureInfo.CurrentCulture, ", {0}: {1}", XML_ELEMENT_NAME_TABDATA_GUID, this.DataId);
             buffer.AppendFormat(System.Globalization.CultureInfo.CurrentCulture, ", {0}: {1}", XML_ELEMENT_NAME_TABDATA_SHAPE, this.Shape);
             buffer.AppendFormat(System.Globalization.CultureInfo.CurrentCulture, ", {0}: {1}", XML_ELEMENT_NAME_TABDATA_PRINTSETTINGS, this.PrintSettings);
-            String result = buffer.ToString();
-            return result;
+            return buffer.ToString();
         }
 
         /// <summary>
@@ -227,8 +226,7 @@ namespace Selnevel.elroVo.Binder.Common
         {
             // Cloning goes through the copying constructor, so the copy holds clones of the shape
             // and print settings and keeps the same Id.
-            CDtTabCustomData result = new CDtTabCustomData(this.DataName, this.DataId, this.Shape, this.PrintSettings);
-            return result;
+            return new CDtTabCustomData(this.DataName, this.DataId, this.Shape, this.PrintSettings);
         }
 
         /// <summary>
@@ -983,8 +981,7 @@ namespace Selnevel.elroVo.Binder.Common
         private static String getCustomTabDataFilePath()
         {
             String localAppDataPath = CIwAppEnvironment.GetLocalAppDataPath("BinderLib", LocaleType.Neutral);
-            String customTabDataFilePath = Path.Combine(localAppDataPath, "CustomTabSettings.xml");
-            return customTabDataFilePath;
+            return Path.Combine(localAppDataPath, "CustomTabSettings.xml");
         }
 
         /// <summary>
@@ -1027,8 +1024,7 @@ namespace Selnevel.elroVo.Binder.Common
         /// <returns>付加文字列付の名称.</returns>
         private static String createIndexTabName(String i_baseTabDataName, Int32 i_index)
         {
-            String indexTabName = String.Format(CultureInfo.CurrentCulture, "{0}({1})", i_baseTabDataName, i_index);
-            return indexTabName;
+            return String.Format(CultureInfo.CurrentCulture, "{0}({1})", i_baseTabDataName, i_index);
         }
         
         /// <summary>
@@ -1340,8 +1336,7 @@ namespace Selnevel.elroVo.Binder.Common
         /// <returns>用紙設定.</returns>
         public static CDtTabShape GetPresetTabShape(Int32 i_paperSize, DtTabPaperFormat i_tabFormat)
         {
-            CDtTabShape result = CDtTabPresetManager.GetTabShape(i_paperSize, i_tabFormat);
-            return result;
+            return CDtTabPresetManager.GetTabShape(i_paperSize, i_tabFormat);
         }
 
         /// <summary>

@@ -84,8 +84,7 @@ namespace Selnevel.elroVo.Binder.Common
             builder.AppendFormat(CultureInfo.CurrentCulture, ", {0}: {1}", "IsUpperMinorVersion", this.IsUpperMinorVersion);
             builder.AppendFormat(CultureInfo.CurrentCulture, ", {0}: {1}", "CustamTabDataList", this.CustamTabDataList);
 
-            string retStr = builder.ToString();
-            return retStr;
+            return builder.ToString();
         }
 
         /// <summary>
