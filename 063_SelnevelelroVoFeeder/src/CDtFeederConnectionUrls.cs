@@ -239,8 +239,7 @@ namespace Selnevel.elroVo.Feeder
         {
             string url = Application.Current.TryFindResource(FEEDER_SITE_URL) as string;
 
-            string[] list = new[] { url };
-            return list;
+            return new[] { url };
         }
     }
 }
