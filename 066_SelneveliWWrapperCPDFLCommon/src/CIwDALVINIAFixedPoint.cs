@@ -73,8 +73,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
         {
             // The labels read fxX and fxY, not the property names X and Y, so log searches must
             // use these labels.
-            String result = string.Format(CultureInfo.CurrentCulture, "fxX: {0} fxY: {1}", m_fxX, m_fxY);
-            return result;
+            return string.Format(CultureInfo.CurrentCulture, "fxX: {0} fxY: {1}", m_fxX, m_fxY);
         }
 
         /// <summary>

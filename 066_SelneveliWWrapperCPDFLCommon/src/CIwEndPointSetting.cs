@@ -196,8 +196,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                bool isReflectLineStyle = this.m_bReflectLineStyle;
-                return isReflectLineStyle;
+                return this.m_bReflectLineStyle;
             }
 
             // Incoming values are marshalled as one byte, matching the getter, so both directions
@@ -220,8 +219,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                bool isArrowUnitDrawInnerLine = this.m_bArrowUnitDrawInnerLine;
-                return isArrowUnitDrawInnerLine;
+                return this.m_bArrowUnitDrawInnerLine;
             }
 
             [param: MarshalAs(UnmanagedType.U1)]
@@ -309,8 +307,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                bool isCircleUnitDrawInnerLine = this.m_bCircleUnitDrawInnerLine;
-                return isCircleUnitDrawInnerLine;
+                return this.m_bCircleUnitDrawInnerLine;
             }
 
             [param: MarshalAs(UnmanagedType.U1)]
@@ -347,8 +344,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                bool isSquareUnitDrawInnerLine = this.m_bSquareUnitDrawInnerLine;
-                return isSquareUnitDrawInnerLine;
+                return this.m_bSquareUnitDrawInnerLine;
             }
 
             [param: MarshalAs(UnmanagedType.U1)]
@@ -384,8 +380,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                bool isDiamondUnitDrawInnerLine = this.m_bDiamondUnitDrawInnerLine;
-                return isDiamondUnitDrawInnerLine;
+                return this.m_bDiamondUnitDrawInnerLine;
             }
 
             [param: MarshalAs(UnmanagedType.U1)]

@@ -123,8 +123,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
         {
             get
             {
-                int intPageNum = this.m_lPageNum;
-                return intPageNum;
+                return this.m_lPageNum;
             }
 
             set
@@ -142,8 +141,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
         {
             get
             {
-                IwFitType intFitType = this.m_eFitType;
-                return intFitType;
+                return this.m_eFitType;
             }
 
             set
@@ -159,8 +157,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
         {
             get
             {
-                CIwDALVINIAFixedRect intDestination = this.m_stDestination;
-                return intDestination;
+                return this.m_stDestination;
             }
 
             set
@@ -176,8 +173,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
         {
             get
             {
-                IW_DALVINIA_FIXED fxZoom = this.m_fxZoom;
-                return fxZoom;
+                return this.m_fxZoom;
             }
 
             set
@@ -294,8 +290,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
         {
             get
             {
-                IwWindowAction intWindowAction = this.m_eWindowAction;
-                return intWindowAction;
+                return this.m_eWindowAction;
             }
 
             set
@@ -405,8 +400,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
             {
                 // This returns the stored instance, not a copy. Items added or removed by a caller
                 // change this object.
-                Collection<CIwEmbFileRelateInfo> intEmbFileRelateInfo = this.m_embFileRelateInfo;
-                return intEmbFileRelateInfo;
+                return this.m_embFileRelateInfo;
             }
 
             set

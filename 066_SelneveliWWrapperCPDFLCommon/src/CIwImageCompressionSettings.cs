@@ -111,8 +111,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
             {
                 // The stored value is returned directly, so a caller gets exactly what was filled
                 // from native or last set.
-                CIwImageCompressionStateColor imageCompressionStateColor = this._imageCompressionStateColor;
-                return imageCompressionStateColor;
+                return this._imageCompressionStateColor;
             }
 
             set
@@ -129,8 +128,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
         {
             get
             {
-                CIwImageCompressionStateGray imageCompressionStateGray = this._imageCompressionStateGray;
-                return imageCompressionStateGray;
+                return this._imageCompressionStateGray;
             }
 
             set
@@ -146,8 +144,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
         {
             get
             {
-                CIwImageCompressionStateMono ImageCompressionStateMono = this._imageCompressionStateMono;
-                return ImageCompressionStateMono;
+                return this._imageCompressionStateMono;
             }
 
             set
@@ -163,8 +160,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
         {
             get
             {
-                IwColorModeFlag eColorModeFlag = this._eColorModeFlag;
-                return eColorModeFlag;
+                return this._eColorModeFlag;
             }
 
             set

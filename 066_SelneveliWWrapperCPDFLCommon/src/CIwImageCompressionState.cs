@@ -83,8 +83,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
         {
             get
             {
-                IW_DALVINIA_FIXED fxResolutionX = this._fxResolutionX;
-                return fxResolutionX;
+                return this._fxResolutionX;
             }
 
             set
@@ -101,8 +100,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
         {
             get
             {
-                IW_DALVINIA_FIXED fxResolutionY = this._fxResolutionY;
-                return fxResolutionY;
+                return this._fxResolutionY;
             }
 
             set
@@ -118,8 +116,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
         {
             get
             {
-                IW_DALVINIA_FIXED fxMinResolution = this._fxMinResolution;
-                return fxMinResolution;
+                return this._fxMinResolution;
             }
 
             set
@@ -136,8 +133,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
         {
             get
             {
-                IwFilterType eFilterType = this._eFilterType;
-                return eFilterType;
+                return this._eFilterType;
             }
 
             set
@@ -155,8 +151,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
         {
             get
             {
-                uint ulImageQuality = this._ulImageQuality;
-                return ulImageQuality;
+                return this._ulImageQuality;
             }
 
             set
@@ -173,8 +168,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
         {
             get
             {
-                IwImageSamplingStateFlag ImageSamplingStateFlag = this._eImageSamplingStateFlag;
-                return ImageSamplingStateFlag;
+                return this._eImageSamplingStateFlag;
             }
 
             set

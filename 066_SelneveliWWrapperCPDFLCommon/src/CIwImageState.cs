@@ -160,8 +160,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
         {
             get
             {
-                uint ValidStateFlag = this._ValidStateFlag;
-                return ValidStateFlag;
+                return this._ValidStateFlag;
             }
 
             set
@@ -178,8 +177,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
         {
             get
             {
-                IW_DALVINIA_FIXED fxRotateAngle = this._fxRotateAngle;
-                return fxRotateAngle;
+                return this._fxRotateAngle;
             }
 
             set
@@ -196,8 +194,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
         {
             get
             {
-                IwBlendMode TransBlendMode = this._TransBlendMode;
-                return TransBlendMode;
+                return this._TransBlendMode;
             }
 
             set
@@ -213,8 +210,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
         {
             get
             {
-                IW_DALVINIA_FIXED Transparency = this._fxTransparency;
-                return Transparency;
+                return this._fxTransparency;
             }
 
             set

@@ -83,8 +83,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
         {
             get
             {
-                uint uiErrorCode = this._errorCode;
-                return uiErrorCode;
+                return this._errorCode;
             }
 
             set

@@ -134,8 +134,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
         {
             get
             {
-                int InsertPageAfter = this._InsertPageAfter;
-                return InsertPageAfter;
+                return this._InsertPageAfter;
             }
 
             set
@@ -153,8 +152,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
         {
             get
             {
-                string ImageFilePath = this._ImageFilePath;
-                return ImageFilePath;
+                return this._ImageFilePath;
             }
 
             set
@@ -171,8 +169,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
         {
             get
             {
-                IwFilterType Compress = this._Compress;
-                return Compress;
+                return this._Compress;
             }
 
             set
@@ -191,8 +188,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                bool Externalize = this._Externalize;
-                return Externalize;
+                return this._Externalize;
             }
 
             // The setter uses the same one-byte width as the getter.
@@ -212,8 +208,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                bool Interpolate = this._Interpolate;
-                return Interpolate;
+                return this._Interpolate;
             }
 
             [param: MarshalAs(UnmanagedType.U1)]
@@ -230,8 +225,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
         {
             get
             {
-                int DctQFactor = this._DctQFactor;
-                return DctQFactor;
+                return this._DctQFactor;
             }
 
             set
@@ -249,8 +243,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
         {
             get
             {
-                string ColorProfile = this._ColorProfile;
-                return ColorProfile;
+                return this._ColorProfile;
             }
 
             set

@@ -141,8 +141,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
         {
             get
             {
-                IwWindowAction intWindowAction = this.m_eWindowAction;
-                return intWindowAction;
+                return this.m_eWindowAction;
             }
 
             set
@@ -158,8 +157,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
         {
             get
             {
-                string intFilePath = this.m_strFilePath;
-                return intFilePath;
+                return this.m_strFilePath;
             }
 
             set

@@ -96,8 +96,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
         {
             // Only adds a "Base: " prefix and a trailing space to the base text. Nothing specific
             // to this class is added.
-            string result = string.Format(CultureInfo.CurrentCulture, "Base: {0} ", base.ToString());
-            return result;
+            return string.Format(CultureInfo.CurrentCulture, "Base: {0} ", base.ToString());
         }
     }
 }

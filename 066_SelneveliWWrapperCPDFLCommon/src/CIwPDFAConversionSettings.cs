@@ -60,8 +60,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
         {
             // Undefined enum values print as numbers, which shows native values the enum does not
             // define.
-            string result = string.Format(CultureInfo.CurrentCulture, "Version: {0} ColorSpace: {1} Option: {2}", this._Version, this._ColorSpace, this._Option);
-            return result;
+            return string.Format(CultureInfo.CurrentCulture, "Version: {0} ColorSpace: {1} Option: {2}", this._Version, this._ColorSpace, this._Option);
         }
     }
 }

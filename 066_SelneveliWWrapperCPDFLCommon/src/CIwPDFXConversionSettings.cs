@@ -48,8 +48,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
         public override string ToString()
         {
             // Enum names come from the managed enum, so renaming a member changes the log text.
-            string result = string.Format(CultureInfo.CurrentCulture, "Standard: {0} Option: {1}", this._Standard, this._Option);
-            return result;
+            return string.Format(CultureInfo.CurrentCulture, "Standard: {0} Option: {1}", this._Standard, this._Option);
         }
     }
 }

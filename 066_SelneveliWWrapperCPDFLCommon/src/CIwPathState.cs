@@ -263,8 +263,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
         {
             // The raw uint fields are printed, so flags and colours appear unsigned here even
             // though the properties return them as int.
-            string result = string.Format(CultureInfo.CurrentCulture, "ValidStateFlag: {0} RotateAngle: {1} TransBlendMode: {2} TransFill: {3} TransStroke: {4} DrawingMode: {5} FillColor: {6} LineColor: {7} LineStyle:{8} LineWidth: {9} LineCap:{10} LineJoin:{11}", this._ValidStateFlag, this._fxRotateAngle, this._TransBlendMode, this._fxTransFill, this._fxTransStroke, this._DrawingMode, this._FillColor, this._LineColor, this._LineStyle, this._fxLineWidth, this._LineCap, this._LineJoin);
-            return result;
+            return string.Format(CultureInfo.CurrentCulture, "ValidStateFlag: {0} RotateAngle: {1} TransBlendMode: {2} TransFill: {3} TransStroke: {4} DrawingMode: {5} FillColor: {6} LineColor: {7} LineStyle:{8} LineWidth: {9} LineCap:{10} LineJoin:{11}", this._ValidStateFlag, this._fxRotateAngle, this._TransBlendMode, this._fxTransFill, this._fxTransStroke, this._DrawingMode, this._FillColor, this._LineColor, this._LineStyle, this._fxLineWidth, this._LineCap, this._LineJoin);
         }
     }
 }

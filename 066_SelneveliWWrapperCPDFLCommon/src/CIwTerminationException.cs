@@ -56,8 +56,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
         /// </summary>
         public override string ToString()
         {
-            string ret = string.Format(CultureInfo.CurrentCulture, "Base: {0} ErrorCode: {1}", base.ToString(), ErrorCode);
-            return ret;
+            return string.Format(CultureInfo.CurrentCulture, "Base: {0} ErrorCode: {1}", base.ToString(), ErrorCode);
         }
 
         #endregion
