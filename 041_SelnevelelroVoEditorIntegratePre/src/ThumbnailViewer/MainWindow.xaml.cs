@@ -436,14 +436,14 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer
             }
 
             //  5未満になったら5
-            if (zoom < 5)
+            if (zoom < CDtPreviewDefines.ZOOM_MINIMUM)
             {
-                zoom = 5;
+                zoom = CDtPreviewDefines.ZOOM_MINIMUM;
             }
             //  200より大きくなったら200
-            else if (zoom > 200)
+            else if (zoom > CDtPreviewDefines.ZOOM_MAXIMUM)
             {
-                zoom = 200;
+                zoom = CDtPreviewDefines.ZOOM_MAXIMUM;
             }
 
             // 一番上のページに「/」が表示されてしまう
@@ -662,13 +662,13 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer
 
                 if (isSuccess)
                 {
-                    if (value < 5)
+                    if (value < CDtPreviewDefines.ZOOM_MINIMUM)
                     {
-                        point = 5;
+                        point = CDtPreviewDefines.ZOOM_MINIMUM;
                     }
-                    else if (value > 200)
+                    else if (value > CDtPreviewDefines.ZOOM_MAXIMUM)
                     {
-                        point = 200;
+                        point = CDtPreviewDefines.ZOOM_MAXIMUM;
                     }
                     else
                     {

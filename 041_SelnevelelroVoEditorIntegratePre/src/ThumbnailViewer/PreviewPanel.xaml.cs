@@ -2003,7 +2003,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer
                     throw exp;
                 }
                 // The zoom must be from 5 to 200 percent and not above the slider limit.
-                if (i_zoom < 5 || 200 < i_zoom)
+                if (i_zoom < CDtPreviewDefines.ZOOM_MINIMUM || CDtPreviewDefines.ZOOM_MAXIMUM < i_zoom)
                 {
                     ArgumentOutOfRangeException exp = new ArgumentOutOfRangeException("i_zoom");
                     CDtDefines.Logger.LogError("{0}", exp.Message);
@@ -2282,13 +2282,13 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer
                     // double丸め誤差吸収
                     ret = (int)Math.Truncate(zoom * ZOOM_CONVERT_VALUE);
                     // 最大許容範囲で丸め込む
-                    if (ret < 5)
+                    if (ret < CDtPreviewDefines.ZOOM_MINIMUM)
                     {
-                        ret = 5;
+                        ret = CDtPreviewDefines.ZOOM_MINIMUM;
                     }
-                    else if (200 < ret)
+                    else if (CDtPreviewDefines.ZOOM_MAXIMUM < ret)
                     {
-                        ret = 200;
+                        ret = CDtPreviewDefines.ZOOM_MAXIMUM;
                     }
 
                     // A limit below 200 set on the toolbar slider takes priority over the fixed
@@ -2916,11 +2916,11 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer
 
                     if (0 < i_mouseWheelDelta)
                     {
-                        win.Zoom = win.Zoom + 10;
+                        win.Zoom = win.Zoom + CDtPreviewDefines.MOUSE_WHEEL_CHANGE_ZOOM;
                     }
                     else
                     {
-                        win.Zoom = win.Zoom - 10;
+                        win.Zoom = win.Zoom - CDtPreviewDefines.MOUSE_WHEEL_CHANGE_ZOOM;
                     }
                 }
                 else
