@@ -95,10 +95,10 @@ namespace Selnevel.elroVo.Browser.Output.UniFlowFolder
 
                 // Paths longer than 247 characters are rejected before any directory is created.
                 // The same limit appears in the message for PathTooLongException below.
-                if (iconFolderPath.Length > 247)
+                if (iconFolderPath.Length > CDtUniFlowFolderPlugIn.UNIFLOW_FOLDER_MAX_LENGTH)
                 {
                     string commonErrorCode = CDtOutputBarException.GetErrorCode("001");
-                    throw new CDtOutputBarException(CDtOutputBarException.GetErrorMessage("MG_OTB_0096", commonErrorCode, 247.ToString(Thread.CurrentThread.CurrentCulture)), commonErrorCode);
+                    throw new CDtOutputBarException(CDtOutputBarException.GetErrorMessage("MG_OTB_0096", commonErrorCode, CDtUniFlowFolderPlugIn.UNIFLOW_FOLDER_MAX_LENGTH.ToString(Thread.CurrentThread.CurrentCulture)), commonErrorCode);
                 }
 
                 iconInfo.FolderPath = iconFolderPath;
@@ -126,7 +126,7 @@ namespace Selnevel.elroVo.Browser.Output.UniFlowFolder
                     {
                         s_logger.LogErrorException(exception);
                         string commonErrorCode = CDtOutputBarException.GetErrorCode("003");
-                        throw new CDtOutputBarException(CDtOutputBarException.GetErrorMessage("MG_OTB_0096", commonErrorCode, 247.ToString(Thread.CurrentThread.CurrentCulture)), commonErrorCode);
+                        throw new CDtOutputBarException(CDtOutputBarException.GetErrorMessage("MG_OTB_0096", commonErrorCode, CDtUniFlowFolderPlugIn.UNIFLOW_FOLDER_MAX_LENGTH.ToString(Thread.CurrentThread.CurrentCulture)), commonErrorCode);
                     }
                     catch (SystemException exception)
                     {
