@@ -288,7 +288,7 @@ namespace Selnevel.elroVo.CPCA.Common.Packet
 		/// </summary>
 		private bool getFlag(byte i_flag)
 		{
-			if ((((CpcaUnsignedByte)this[FLAG]).Value & (byte)i_flag) != i_flag)
+			if ((((CpcaUnsignedByte)this[FLAG]).Value & i_flag) != i_flag)
 			{
 				return false;
 			}
