@@ -440,7 +440,7 @@ namespace Selnevel.elroVo.DMS.Utility.IwzToolkit.Fax
             {
                 l_itemProperty = SearchFromPropertyDescriptions(
                     ConvertXmlElementToItemProperty(
-                        (XmlElement)DocumentHeaderPropertiesNode.ChildNodes[l_index] as XmlElement));
+                        (XmlElement)DocumentHeaderPropertiesNode.ChildNodes[l_index]));
             }
             return l_itemProperty;            
         }
