@@ -199,11 +199,10 @@ namespace Selnevel.elroVo.EDoc
             // Left, Top, Right and Bottom.
             objs[4] = this.Width;
             objs[5] = this.Height;
-            string ret = string.Format(
+            return string.Format(
                 CultureInfo.CurrentCulture,
                 "Left : {0} Top : {1} Right : {2} Bottom : {3} Width : {4} Height : {5}",
                 objs);
-            return ret;
         }
 
         #endregion

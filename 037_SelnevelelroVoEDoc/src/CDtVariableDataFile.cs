@@ -125,13 +125,12 @@ namespace Selnevel.elroVo.EDoc
         {
             // Each list is formatted by its own ToString. For a ReadOnlyCollection that gives the
             // type name, not the file entries.
-            string ret = string.Format(
+            return string.Format(
                 CultureInfo.CurrentCulture,
                 "ControlFileList : {0} DataBaseFileList : {1} ImageFileList : {2}",
                 this.ControlFileList,
                 this.DataBaseFileList,
                 this.ImageFileList);
-            return ret;
         }
 
         #endregion
