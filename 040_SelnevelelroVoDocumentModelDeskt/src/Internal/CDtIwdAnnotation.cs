@@ -625,14 +625,13 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.AnnotationConverter
 		private static DT_PM_RECT normalizeRect(DT_PM_RECT i_rect)
 		{
 			// XSdk x UI 着地点でLeftjTopがLeftjBottomより大きいオブジェクトが返ってくるためここで修正
-			DT_PM_RECT normalizedRect = new DT_PM_RECT
+			return new DT_PM_RECT
 			{
 				Left = Math.Min(i_rect.Left, i_rect.Right),
 				Right = Math.Max(i_rect.Left, i_rect.Right),
 				Top = Math.Min(i_rect.Top, i_rect.Bottom),
 				Bottom = Math.Max(i_rect.Top, i_rect.Bottom),
 			};
-			return normalizedRect;
 		}
 
 		#region オブジェクト単位処理
