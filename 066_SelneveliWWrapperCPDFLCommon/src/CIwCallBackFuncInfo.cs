@@ -82,11 +82,10 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
         {
             // IntPtr prints as a plain decimal number, so the output shows the address value, not
             // the data behind it.
-            String result = string.Format(
+            return string.Format(
                 CultureInfo.CurrentCulture,
                 "Interval: {0} DataForCallBackFunction: {1}",
                 new object[2] { _interval, _dataForCallBackFunction });
-            return result;
         }
 
         /// <summary>

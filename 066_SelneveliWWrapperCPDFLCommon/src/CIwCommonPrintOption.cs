@@ -64,10 +64,9 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
         {
             // CropBox and FlattenInfo are formatted through their own ToString; a null one prints
             // as empty text.
-            string str = string.Format( CultureInfo.CurrentCulture,
+            return string.Format( CultureInfo.CurrentCulture,
                 "ControlFlags: {0} TransQuality: {1} ResultJobID: {2} CropBox: {3} FlattenInfo: {4}",
                  _ControlFlags, _TransQuality, _ResultJobID, _CropBox, _FlattenInfo );
-            return str;
         }
 
         /// <summary>

@@ -78,11 +78,10 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
         /// <returns>現在の CIwDALVINIAFixedRect オブジェクトの値を文字列</returns>
         public override string ToString()
         {
-            String result = string.Format(
+            return string.Format(
                 CultureInfo.CurrentCulture,
                 "Left: {0} Top: {1} Right: {2} Bottom: {3}",
                 new object[4] { m_fxLeft, m_fxTop, m_fxRight, m_fxBottom });
-            return result;
         }
 
         /// <summary>

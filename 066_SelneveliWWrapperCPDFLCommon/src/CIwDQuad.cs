@@ -82,10 +82,9 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
         {
             // Corners print in the order top-left, top-right, bottom-left, bottom-right, with x
             // before y for each.
-            string str = string.Format( CultureInfo.CurrentCulture,
+            return string.Format( CultureInfo.CurrentCulture,
                 "TopLeftX: {0} TopLeftY: {1} TopRightX: {2} TopRightY: {3} BottomLeftX: {4} BottomLeftY: {5} BottomRightX: {6} BottomRightY: {7}",
                  m_topLeftX, m_topLeftY, m_topRightX, m_topRightY, m_bottomLeftX, m_bottomLeftY, m_bottomRightX, m_bottomRightY );
-            return str;
         }
 
         /// <summary>

@@ -84,10 +84,9 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
         {
             // A default instance prints "Year: 0 Month: 0 Day: 0 ..." with nothing after
             // "GMTRelationship:", because null formats as empty text.
-            string str = string.Format( CultureInfo.CurrentCulture,
+            return string.Format( CultureInfo.CurrentCulture,
                 "Year: {0} Month: {1} Day: {2} Hour: {3} Minute: {4} Second: {5} GMTRelationship: {6} GMTOffsetHour: {7} GMTOffsetMinute: {8}",
                  _Year, _Month, _Day, _Hour, _Minute, _Second, _GMTRelationship, _GMTOffsetHour, _GMTOffsetMinute );
-            return str;
         }
         /// <summary>
         /// for year property

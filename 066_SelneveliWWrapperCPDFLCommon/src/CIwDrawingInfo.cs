@@ -99,7 +99,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
 		{
 			// TargetDC prints as the handle's numeric value. CancelEvent, ColorSettings and
 			// CallBackInfo print as empty text when null.
-			string str = string.Format( CultureInfo.CurrentCulture, 
+			return string.Format( CultureInfo.CurrentCulture, 
                 "TargetDC: {0} ControlFlags: {1} PageLeft: {2} PageTop: {3} " +
                 "Zoom: {4} ResolutionX: {5} ResolutionY: {6} PageRotateAngle: {7} " +
                 "ColorSettings: {8} Left: {9} Top: {10} Right: {11} Bottom: {12} " +
@@ -108,7 +108,6 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
                 _zoom, _resolutionX, _resolutionY, _pageRotateAngle, 
                 _colorSettings, _left, _top, _right, _bottom,
                 _drawingAreaCoordinate, _cancelEvent, _callBackInfo, _allowContentCopyingRestriction );
-			return str;
 		}
 
         /// <summary>

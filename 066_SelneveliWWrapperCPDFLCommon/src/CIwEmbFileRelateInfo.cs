@@ -63,10 +63,9 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
 		public override string ToString()
 		{
 			// Any of the three name strings may be null and then prints as empty text.
-			string str = string.Format( CultureInfo.CurrentCulture, 
+			return string.Format( CultureInfo.CurrentCulture, 
                 "AnnotPageNum: {0} AnnotIndex: {1} EmbFileRelate: {2} TagName: {3} AnnotPageDestsName: {4} AnnotName: {5}",
                   m_lAnnotPageNum, m_lAnnotIndex, m_eEmbFileRelate, m_strTagName, m_strAnnotPageDestsName, m_strAnnotName);
-			return str;
 		}
 
         /// <summary>

@@ -89,14 +89,13 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
             // Formatted with the current culture, so the text can differ between machines; use it
             // for logging, not for parsing. TilingMode prints as a member name, or as a number
             // when the value has no named member.
-            string str = string.Format( CultureInfo.CurrentCulture,
+            return string.Format( CultureInfo.CurrentCulture,
                 "TilingMode: {0} UseTextOutlines: {1} AllowShadingOutput: {2} AllowLevel3ShadingOutput: {3} " +
                 "StrokeToFill: {4} ClipComplexRegions: {5} InternalDPI: {6} ExternalDPI: {7} PathDPI: {8} " +
                 "TileSizePts: {9} MaxFltnrImageSize: {10} AdaptiveThreshold: {11} " +
                 "PreserveOverprint: {12}",
                  _TilingMode, _UseTextOutlines, _AllowShadingOutput, _AllowLevel3ShadingOutput, _StrokeToFill,
                  _ClipComplexRegions, _InternalDPI, _ExternalDPI, _PathDPI, _TileSizePts, _MaxFltnrImageSize, _AdaptiveThreshold, _PreserveOverprint  );
-            return str;
         }
 
         /// <summary>

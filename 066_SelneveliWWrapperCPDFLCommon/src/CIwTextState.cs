@@ -188,9 +188,8 @@ namespace Selnevel.iW.Wrapper.CPDFL.Common
         /// </summary>
         public override string ToString()
         {
-            string result = string.Format(CultureInfo.CurrentCulture, "ValidStateFlag: {0} Transparency: {1} TransBlendMode: {2} NumCharStates: {3}",
+            return string.Format(CultureInfo.CurrentCulture, "ValidStateFlag: {0} Transparency: {1} TransBlendMode: {2} NumCharStates: {3}",
                 this._ValidStateFlag, this._fxTransparency, this._TransBlendMode, (this._pastCharStates == null) ? 0 : this._pastCharStates.Count);
-            return result;
         }
     }
 }
