@@ -173,7 +173,7 @@ namespace Selnevel.elroVo.JobManager.Trace
                 // address.
                 if (i_ipAddress == null)
                 {
-                    throw new ArgumentNullException((string)null, "i_ipAddress is null or empty");
+                    throw new ArgumentNullException(null, "i_ipAddress is null or empty");
                 }
 
                 CDtTracerConstants.Logger.LogFunctionStart( MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "i_eventType=[{0}], i_ipAddress=[{1}], i_unicode=[{2}]",
@@ -230,7 +230,7 @@ namespace Selnevel.elroVo.JobManager.Trace
             {
                 if ( i_ipAddress == null )
                 {
-                    throw new ArgumentNullException((string)null, "i_ipAddress is null or empty");
+                    throw new ArgumentNullException(null, "i_ipAddress is null or empty");
                 }
 
                 CDtTracerConstants.Logger.LogFunctionStart( MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "i_eventType=[{0}], i_ipAddress=[{1}], i_unicode=[{2}]",
