@@ -331,7 +331,7 @@ namespace Selnevel.elroVo.Writer.FileConvert
                         // This is a size-only call with no buffer, and ERROR_INSUFFICIENT_BUFFER
                         // is the expected failure. Any other error is thrown and caught below,
                         // which keeps the printer local.
-                        if (!NativeMethods.EnumPorts((string)null, 2, IntPtr.Zero, 0, ref iPortInfoSize, ref iPortsReturned))
+                        if (!NativeMethods.EnumPorts(null, 2, IntPtr.Zero, 0, ref iPortInfoSize, ref iPortsReturned))
                         {
                             int ret_err = Marshal.GetLastWin32Error();
                             if ((int)DtWin32Error.ErrorInsufficientBuffer != ret_err)
@@ -348,7 +348,7 @@ namespace Selnevel.elroVo.Writer.FileConvert
                             iPortInfoSize = iPortInfoSize * 2;
                             pBuff = Marshal.AllocHGlobal(iPortInfoSize);
                             // If this call fails, no port is examined and the printer stays local.
-                            if (NativeMethods.EnumPorts((string)null, 2, pBuff, iPortInfoSize, ref iPortInfoSize, ref iPortsReturned))
+                            if (NativeMethods.EnumPorts(null, 2, pBuff, iPortInfoSize, ref iPortInfoSize, ref iPortsReturned))
                             {
                                 // Set the array to the size for the number of structures returned,
                                 // then iterate through the entire list to set each element to
