@@ -117,7 +117,7 @@ namespace Selnevel.iW.FaxSendLog.JobMonitor.Utility
                 try
                 {
                     // ライブラリキーを取得する
-                    libraryKey = CDtCabinetIwz.GetLibraryIdSetting(i_libraryPath, (Type)null);
+                    libraryKey = CDtCabinetIwz.GetLibraryIdSetting(i_libraryPath, null);
                 }
                 catch (Exception ex)
                 {
