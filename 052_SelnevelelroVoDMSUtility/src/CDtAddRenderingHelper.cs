@@ -290,7 +290,7 @@ namespace Selnevel.elroVo.DMS.Utility
         {
             try
             {
-                s_logger.LogLocalFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, (string)null, (object[])null);
+                s_logger.LogLocalFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, null, null);
                 if (i_desktopDocumentModelWrapper == null)
                     throw new ArgumentNullException("i_desktopDocumentModelWrapper");
                 DtThumbnailSetType targetThumbnailType = DtThumbnailSetType.eThumbnails_TargetPageOnly;
@@ -300,7 +300,7 @@ namespace Selnevel.elroVo.DMS.Utility
             }
             finally
             {
-                s_logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, (string)null, (object[])null);
+                s_logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, null, null);
             }
         }
 

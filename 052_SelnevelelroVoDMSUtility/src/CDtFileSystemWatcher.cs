@@ -278,7 +278,7 @@ namespace Selnevel.elroVo.DMS.Utility
             // setupWatcher runs on the calling thread, so a bad path reaches the caller as
             // CDtArgumentException. Enabling runs on the new thread, where failures are only
             // logged.
-            s_logger.LogFunctionStart(MethodBase.GetCurrentMethod().Name, (string)null);
+            s_logger.LogFunctionStart(MethodBase.GetCurrentMethod().Name, null);
             //監視開始時処理
             setupWatcher();
 
@@ -289,7 +289,7 @@ namespace Selnevel.elroVo.DMS.Utility
             // The thread ends after enabling events. Watcher callbacks and timer callbacks then
             // run on thread-pool threads.
             m_thread.Start();
-            s_logger.LogFunctionEnd(MethodBase.GetCurrentMethod().Name, (string)null);
+            s_logger.LogFunctionEnd(MethodBase.GetCurrentMethod().Name, null);
         }
 
         /// <summary>
@@ -340,7 +340,7 @@ namespace Selnevel.elroVo.DMS.Utility
         /// </summary>
         private void startWatcher()
         {
-            s_logger.LogLocalFunctionStart(MethodBase.GetCurrentMethod().Name, (string)null);
+            s_logger.LogLocalFunctionStart(MethodBase.GetCurrentMethod().Name, null);
             //すでに破棄されていたときは何もしない
 
             if (m_disposed)
@@ -363,7 +363,7 @@ namespace Selnevel.elroVo.DMS.Utility
             }
             finally
             {
-                s_logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().Name, (string)null);
+                s_logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().Name, null);
 
             }
         }
@@ -376,7 +376,7 @@ namespace Selnevel.elroVo.DMS.Utility
         [SecurityPermission(SecurityAction.Demand)]
         public void Stop()
         {
-            s_logger.LogFunctionStart(MethodBase.GetCurrentMethod().Name, (string)null);
+            s_logger.LogFunctionStart(MethodBase.GetCurrentMethod().Name, null);
             //すでに破棄されていたときは何もしない
             if (m_disposed)
             {
@@ -404,7 +404,7 @@ namespace Selnevel.elroVo.DMS.Utility
 
             // イベント情報を全て破棄
             m_fileSystemManager.ClearCacheEventList();
-            s_logger.LogFunctionEnd(MethodBase.GetCurrentMethod().Name, (string)null);
+            s_logger.LogFunctionEnd(MethodBase.GetCurrentMethod().Name, null);
         }
 
         /// <summary>
@@ -540,7 +540,7 @@ namespace Selnevel.elroVo.DMS.Utility
             }
             finally
             {
-                s_logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().Name, (string)null);
+                s_logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().Name, null);
 
             }
         }
@@ -571,7 +571,7 @@ namespace Selnevel.elroVo.DMS.Utility
             }
             finally
             {
-                s_logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().Name,(string)null);
+                s_logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().Name,null);
 
             }
         }
@@ -623,7 +623,7 @@ namespace Selnevel.elroVo.DMS.Utility
                 }
             }
 
-            s_logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().Name,(string)null);
+            s_logger.LogLocalFunctionEnd(MethodBase.GetCurrentMethod().Name,null);
         }
         #endregion
 
