@@ -613,14 +613,14 @@ namespace Selnevel.elroVo.DMS.Utility
                         break;
                 }
 
-                Uri p = null;
+                Uri remoteUri = null;
 
-                if (!Uri.TryCreate(System.IO.Path.Combine(stringBuilder.ToString(), path), UriKind.Absolute, out p))
+                if (!Uri.TryCreate(System.IO.Path.Combine(stringBuilder.ToString(), path), UriKind.Absolute, out remoteUri))
                 {
                     return i_path;
                 }
 
-                return p.ToString();
+                return remoteUri.ToString();
             }
             catch (ArgumentException ex)
             {
