@@ -100,31 +100,31 @@ namespace Selnevel.elroVo.DMS.Local
             }
             string fileExtension = CDtFileIwz.FileExtension;
             CDtFileInfo item = null;
-            foreach (CDtFileInfo info2 in fileInfos)
+            foreach (CDtFileInfo documentInfo in fileInfos)
             {
-                if (enableFile(info2))
+                if (enableFile(documentInfo))
                 {
-                    if (dictionary.ContainsKey(info2.Name + fileExtension))
+                    if (dictionary.ContainsKey(documentInfo.Name + fileExtension))
                     {
-                        item = dictionary[info2.Name + fileExtension];
-                        dictionary.Remove(info2.Name + fileExtension);
+                        item = dictionary[documentInfo.Name + fileExtension];
+                        dictionary.Remove(documentInfo.Name + fileExtension);
                     }
                     else
                     {
                         item = null;
                     }
-                    hitList.Add(new CDtFileInfoData(info2, item, this.m_cabinetEnvironment));
+                    hitList.Add(new CDtFileInfoData(documentInfo, item, this.m_cabinetEnvironment));
                 }
             }
             // Cleanup runs only after hitList is complete, and any error in it is swallowed, so it
             // never changes or aborts the listing.
             try
             {
-                foreach (string str2 in dictionary.Keys)
+                foreach (string sideFileName in dictionary.Keys)
                 {
-                    if (dictionary[str2].Extension.Equals(".iwx", StringComparison.OrdinalIgnoreCase))
+                    if (dictionary[sideFileName].Extension.Equals(".iwx", StringComparison.OrdinalIgnoreCase))
                     {
-                        string fullName = dictionary[str2].FullName;
+                        string fullName = dictionary[sideFileName].FullName;
                         // Temporary ".tmp.iwx" files and .iwn files are never deleted here.
                         if (!fullName.EndsWith(".tmp.iwx", StringComparison.OrdinalIgnoreCase))
                         {
@@ -133,7 +133,7 @@ namespace Selnevel.elroVo.DMS.Local
                             // hidden from the listing is kept.
                             if (!fileExists(fullName.Substring(0, fullName.Length - ".iwx".Length)))
                             {
-                                FileDeleteWrap(dictionary[str2].FullName);
+                                FileDeleteWrap(dictionary[sideFileName].FullName);
                                 CDtDotNetIoApiWrapper.s_logger.LogComment(2, "cleanup IllegalIwx. path = {0}", new object[] { fullName });
                             }
                             else
@@ -280,10 +280,10 @@ namespace Selnevel.elroVo.DMS.Local
                 bool createIwzFile = hasPdfInfoRequest(i_requestingProperties);
                 for (int j = 0; j < hitList.Count; j++)
                 {
-                    CDtFileInfoData data2 = hitList[j] as CDtFileInfoData;
-                    if (data2 != null)
+                    CDtFileInfoData fileData = hitList[j] as CDtFileInfoData;
+                    if (fileData != null)
                     {
-                        hitList[j] = SyncAccotationEx(data2, createIwzFile);
+                        hitList[j] = SyncAccotationEx(fileData, createIwzFile);
                     }
                 }
             }
@@ -303,16 +303,16 @@ namespace Selnevel.elroVo.DMS.Local
             {
                 return false;
             }
-            bool flag = false;
+            bool hasPdfInfo = false;
             foreach (CDtItemProperty property in i_requestingProperties)
             {
                 if ((property.Item == "Selnevel.elroVo.HasAnnotation") || (property.Item == "Selnevel.elroVo.TotalPages"))
                 {
-                    flag = true;
+                    hasPdfInfo = true;
                     break;
                 }
             }
-            return flag;
+            return hasPdfInfo;
         }
 
         /// <summary>
@@ -351,7 +351,7 @@ namespace Selnevel.elroVo.DMS.Local
 
         internal CDtFileInfoData SyncAnnotation(CDtFileInfoData i_itemData)
         {
-            CDtFileInfoData data2 = i_itemData;
+            CDtFileInfoData data = i_itemData;
             CDtItem i_item = new CDtItem(CDtCommonItemOperation.PathFullNameToLocation(i_itemData.FilInfo.FullName), DtItemType.FILE);
             IList<CDtItemProperty> i_properties = new List<CDtItemProperty>();
             // The lock is static, so no other sync in this process can rewrite a side file between
@@ -365,11 +365,11 @@ namespace Selnevel.elroVo.DMS.Local
                     string i_iwzPath = CDtFileIwz.MakeIwzPathString(absoluteFilePath);
                     // MinValue stands for "no side file yet", so any side file present after the
                     // update counts as rewritten.
-                    DateTime minValue = DateTime.MinValue;
+                    DateTime previousIwzWriteTimeUtc = DateTime.MinValue;
                     if (File.Exists(i_iwzPath))
                     {
                         CDtFileInfo info = new CDtFileInfo(i_iwzPath);
-                        minValue = info.LastWriteTimeUtc;
+                        previousIwzWriteTimeUtc = info.LastWriteTimeUtc;
                     }
                     // A failed update is logged and ignored; the item is still returned with
                     // whatever side file exists.
@@ -385,34 +385,34 @@ namespace Selnevel.elroVo.DMS.Local
                     {
                         logIgnoreException(exception2);
                     }
-                    DateTime time2 = DateTime.MinValue;
-                    CDtFileInfo info2 = new CDtFileInfo(i_iwzPath);
-                    bool flag = File.Exists(i_iwzPath);
-                    if (flag)
+                    DateTime iwzWriteTimeUtc = DateTime.MinValue;
+                    CDtFileInfo iwzInfo = new CDtFileInfo(i_iwzPath);
+                    bool iwzExists = File.Exists(i_iwzPath);
+                    if (iwzExists)
                     {
-                        time2 = info2.LastWriteTimeUtc;
+                        iwzWriteTimeUtc = iwzInfo.LastWriteTimeUtc;
                     }
                     // The side file's write time is pinned to the document's only when this pass
                     // rewrote it. editItemProperties treats the side file as current when the
                     // document is not newer, so a document written at 10:00 and a side file
                     // rewritten at 10:05 both end at 10:00, and the next read skips extraction
                     // until the document changes.
-                    if (flag && (time2.CompareTo(minValue) > 0))
+                    if (iwzExists && (iwzWriteTimeUtc.CompareTo(previousIwzWriteTimeUtc) > 0))
                     {
-                        CDtFileInfo info3 = new CDtFileInfo(absoluteFilePath);
-                        info2.LastWriteTimeUtc = info3.LastWriteTimeUtc;
-                        info2.LastWriteTime = info3.LastWriteTime;
-                        File.SetLastWriteTimeUtc(info2.FullName, info3.LastWriteTimeUtc);
+                        CDtFileInfo sourceInfo = new CDtFileInfo(absoluteFilePath);
+                        iwzInfo.LastWriteTimeUtc = sourceInfo.LastWriteTimeUtc;
+                        iwzInfo.LastWriteTime = sourceInfo.LastWriteTime;
+                        File.SetLastWriteTimeUtc(iwzInfo.FullName, sourceInfo.LastWriteTimeUtc);
                         // A new data object is returned only when the input had no side file
                         // attached, so the caller sees the one just created.
                         if (!i_itemData.HasIwzFile())
                         {
-                            data2 = new CDtFileInfoData(info3, info2);
+                            data = new CDtFileInfoData(sourceInfo, iwzInfo);
                         }
                     }
                 }
             }
-            return data2;
+            return data;
         }
 
         internal CDtFileInfoData SyncAccotationEx(CDtFileInfoData i_itemData, bool i_createIwx)
@@ -427,12 +427,12 @@ namespace Selnevel.elroVo.DMS.Local
                 {
                     CDtItem i_item = new CDtItem(i_location, DtItemType.FILE);
                     string absoluteFilePath = CDtFileSystemUtility.GetAbsoluteFilePath(i_item.Location);
-                    string str2 = CDtFileIwz.MakeIwzPathString(absoluteFilePath);
-                    DateTime minValue = DateTime.MinValue;
-                    if (File.Exists(str2))
+                    string iwzPath = CDtFileIwz.MakeIwzPathString(absoluteFilePath);
+                    DateTime previousIwzWriteTimeUtc = DateTime.MinValue;
+                    if (File.Exists(iwzPath))
                     {
-                        CDtFileInfo info = new CDtFileInfo(str2);
-                        minValue = info.LastWriteTimeUtc;
+                        CDtFileInfo info = new CDtFileInfo(iwzPath);
+                        previousIwzWriteTimeUtc = info.LastWriteTimeUtc;
                     }
                     try
                     {
@@ -446,24 +446,24 @@ namespace Selnevel.elroVo.DMS.Local
                     {
                         logIgnoreException(exception2);
                     }
-                    DateTime time2 = DateTime.MinValue;
-                    CDtFileInfo info2 = new CDtFileInfo(str2);
-                    bool flag = File.Exists(str2);
-                    if (flag)
+                    DateTime iwzWriteTimeUtc = DateTime.MinValue;
+                    CDtFileInfo iwzInfo = new CDtFileInfo(iwzPath);
+                    bool iwzExists = File.Exists(iwzPath);
+                    if (iwzExists)
                     {
-                        time2 = info2.LastWriteTimeUtc;
+                        iwzWriteTimeUtc = iwzInfo.LastWriteTimeUtc;
                     }
                     // Same rule as in SyncAnnotation: pinning the side file's write time to the
                     // document's makes the next comparison in editItemPropertiesEx return early.
-                    if (flag && (time2.CompareTo(minValue) > 0))
+                    if (iwzExists && (iwzWriteTimeUtc.CompareTo(previousIwzWriteTimeUtc) > 0))
                     {
-                        CDtFileInfo info3 = new CDtFileInfo(absoluteFilePath);
-                        info2.LastWriteTimeUtc = info3.LastWriteTimeUtc;
-                        info2.LastWriteTime = info3.LastWriteTime;
-                        File.SetLastWriteTimeUtc(info2.FullName, info3.LastWriteTimeUtc);
+                        CDtFileInfo sourceInfo = new CDtFileInfo(absoluteFilePath);
+                        iwzInfo.LastWriteTimeUtc = sourceInfo.LastWriteTimeUtc;
+                        iwzInfo.LastWriteTime = sourceInfo.LastWriteTime;
+                        File.SetLastWriteTimeUtc(iwzInfo.FullName, sourceInfo.LastWriteTimeUtc);
                         if (!i_itemData.HasIwzFile())
                         {
-                            data = new CDtFileInfoData(info3, info2);
+                            data = new CDtFileInfoData(sourceInfo, iwzInfo);
                         }
                     }
                 }
@@ -528,7 +528,7 @@ namespace Selnevel.elroVo.DMS.Local
             {
                 throw new ArgumentException("Argument null has specified. :i_properties");
             }
-            bool flag = false;
+            bool isAnnotationSupplied = false;
             try
             {
                 // Only .pdf and .iwb documents get extracted properties; every other file is
@@ -543,7 +543,7 @@ namespace Selnevel.elroVo.DMS.Local
                 throw;
             }
             // When the caller already supplies Annotation, only TotalPages may still be added, and
-            // only for .pdf; flag then keeps the extracted text from being added next to the
+            // only for .pdf; isAnnotationSupplied then keeps the extracted text from being added next to the
             // caller's. SingleOrDefault throws if two entries share one Item.
             if (i_properties.SingleOrDefault<CDtItemProperty>(x => (x.Item == "Selnevel.elroVo.Annotation")) != null)
             {
@@ -555,7 +555,7 @@ namespace Selnevel.elroVo.DMS.Local
                 {
                     return i_properties;
                 }
-                flag = true;
+                isAnnotationSupplied = true;
             }
             DateTime lastWriteTimeUtc = new DateTime();
             try
@@ -566,13 +566,13 @@ namespace Selnevel.elroVo.DMS.Local
             {
                 return i_properties;
             }
-            DateTime time2 = new DateTime();
+            DateTime iwzWriteTimeUtc = new DateTime();
             try
             {
-                time2 = new CDtFileInfo(i_propertyFilePathOnDMS, true).LastWriteTimeUtc;
+                iwzWriteTimeUtc = new CDtFileInfo(i_propertyFilePathOnDMS, true).LastWriteTimeUtc;
                 // The side file is up to date when the document is not newer; equal times count as
                 // current, which is the state SyncAnnotation leaves after a rewrite.
-                if (lastWriteTimeUtc.CompareTo(time2) <= 0)
+                if (lastWriteTimeUtc.CompareTo(iwzWriteTimeUtc) <= 0)
                 {
                     return i_properties;
                 }
@@ -588,7 +588,7 @@ namespace Selnevel.elroVo.DMS.Local
             // A missing side file falls through to here, so its properties are extracted and
             // written anew.
             CDtAnnotationInfo annotationFromFile = CDtAddRenderingHelper.GetAnnotationFromFile(i_sourcePath);
-            if (!flag)
+            if (!isAnnotationSupplied)
             {
                 // The Annotation definition is required; HasAnnotation is added only if the
                 // cabinet defines it.
@@ -628,7 +628,7 @@ namespace Selnevel.elroVo.DMS.Local
             {
                 throw new ArgumentException("Argument null has specified. :i_properties");
             }
-            bool flag = false;
+            bool isAnnotationSupplied = false;
             try
             {
                 if (!fullName.EndsWith(".pdf", StringComparison.OrdinalIgnoreCase) && !fullName.EndsWith(".iwb", StringComparison.OrdinalIgnoreCase))
@@ -650,10 +650,10 @@ namespace Selnevel.elroVo.DMS.Local
                 {
                     return i_properties;
                 }
-                flag = true;
+                isAnnotationSupplied = true;
             }
             DateTime lastWriteTimeUtc = new DateTime();
-            DateTime time2 = new DateTime();
+            DateTime iwzWriteTimeUtc = new DateTime();
             try
             {
                 // Uses the timestamps cached in the listing's file info rather than reading the
@@ -670,8 +670,8 @@ namespace Selnevel.elroVo.DMS.Local
                 // passes true only when HasAnnotation or TotalPages is requested.
                 if (i_sourceFileInfoData.IwzFile != null)
                 {
-                    time2 = i_sourceFileInfoData.IwzFile.LastWriteTimeUtc;
-                    if (lastWriteTimeUtc.CompareTo(time2) <= 0)
+                    iwzWriteTimeUtc = i_sourceFileInfoData.IwzFile.LastWriteTimeUtc;
+                    if (lastWriteTimeUtc.CompareTo(iwzWriteTimeUtc) <= 0)
                     {
                         return i_properties;
                     }
@@ -690,7 +690,7 @@ namespace Selnevel.elroVo.DMS.Local
             {
             }
             CDtAnnotationInfo annotationFromFile = CDtAddRenderingHelper.GetAnnotationFromFile(fullName);
-            if (!flag)
+            if (!isAnnotationSupplied)
             {
                 CDtItemProperty property = this.m_cabinetEnvironment.PropertyDefinition.GetExtensionItemProperty("Selnevel.elroVo.Annotation");
                 if (property == null)
@@ -976,7 +976,7 @@ namespace Selnevel.elroVo.DMS.Local
             targetIwzFile.LoadToMemory();
             targetIwzFile.CloseFile();
             List<CDtItemProperty> list = new List<CDtItemProperty>();
-            List<string> list2 = new List<string>();
+            List<string> removedSlotNames = new List<string>();
             foreach (CDtItemProperty property in i_properties)
             {
                 // Name and FileLeafName are skipped because the name is applied by renaming the
@@ -992,15 +992,15 @@ namespace Selnevel.elroVo.DMS.Local
                     // Empty lines are dropped and take no slot; both Environment.NewLine and a
                     // bare "\n" split.
                     string[] strArray = ((string) property.Value).Split(new string[] { Environment.NewLine, "\n" }, StringSplitOptions.RemoveEmptyEntries);
-                    int num2 = 0;
+                    int slotIndex = 0;
                     // Annotation text goes into numbered slots 1 to 100, one line each. Slots past
                     // the last line are queued for removal so lines left from a longer earlier
                     // text disappear: three lines set slots 1 to 3 and remove 4 to 100.
-                    while (num2 < 100)
+                    while (slotIndex < 100)
                     {
-                        if (num2 < strArray.Length)
+                        if (slotIndex < strArray.Length)
                         {
-                            CDtItemProperty item = this.m_cabinetEnvironment.PropertyDefinition.ExtensionProperties.SingleOrDefault<CDtItemProperty>(x => (x.Item == CDtItemDefineLocal.GetItemPropertyAnnotationName(num2 + 1)));
+                            CDtItemProperty item = this.m_cabinetEnvironment.PropertyDefinition.ExtensionProperties.SingleOrDefault<CDtItemProperty>(x => (x.Item == CDtItemDefineLocal.GetItemPropertyAnnotationName(slotIndex + 1)));
                             // If a numbered slot has no definition, the whole text is stored under
                             // Annotation itself and no later slot is filled or removed.
                             if (item == null)
@@ -1009,30 +1009,30 @@ namespace Selnevel.elroVo.DMS.Local
                                 break;
                             }
                             item = item.CloneExceptValue();
-                            item.Value = (num2 < strArray.Length) ? strArray[num2] : string.Empty;
+                            item.Value = (slotIndex < strArray.Length) ? strArray[slotIndex] : string.Empty;
                             list.Add(item);
                         }
                         else
                         {
-                            list2.Add(CDtItemDefineLocal.GetItemPropertyAnnotationName(num2 + 1));
+                            removedSlotNames.Add(CDtItemDefineLocal.GetItemPropertyAnnotationName(slotIndex + 1));
                         }
-                        int num3 = num2;
-                        num2 = num3 + 1;
+                        int num3 = slotIndex;
+                        slotIndex = num3 + 1;
                     }
                     continue;
                 }
                 list.Add(property);
             }
             // The file is opened for writing only when something is set or removed.
-            if ((list2.Count > 0) || (list.Count > 0))
+            if ((removedSlotNames.Count > 0) || (list.Count > 0))
             {
                 if (list.Count > 0)
                 {
                     targetIwzFile.SetProperties(list);
                 }
-                if (list2.Count > 0)
+                if (removedSlotNames.Count > 0)
                 {
-                    targetIwzFile.RemoveProperties(list2);
+                    targetIwzFile.RemoveProperties(removedSlotNames);
                 }
                 // Writing is tried up to eleven times (j = 0 to 10), 500 ms apart, while access is
                 // refused; the failure on the last attempt is rethrown.
@@ -1091,12 +1091,12 @@ namespace Selnevel.elroVo.DMS.Local
             // The new location is the parent folder plus the new name. The move happens only when
             // the location strings differ, compared case-sensitively, so a change of case alone
             // still moves.
-            CDtItem item2 = new CDtItem(CDtFileSystemUtility.GetDirectoryName(item.Location) + "/" + ((string) nameProp.Value), item.FileType);
-            if (!item.Location.Equals(item2.Location))
+            CDtItem renamedItem = new CDtItem(CDtFileSystemUtility.GetDirectoryName(item.Location) + "/" + ((string) nameProp.Value), item.FileType);
+            if (!item.Location.Equals(renamedItem.Location))
             {
-                this.InnerMove(item, item2, false, false);
+                this.InnerMove(item, renamedItem, false, false);
             }
-            return item2;
+            return renamedItem;
         }
 
         private static CDtItemProperty createNameProperty(CDtItem i_item, IList<CDtItemProperty> i_properties)
@@ -1238,29 +1238,29 @@ namespace Selnevel.elroVo.DMS.Local
         /// </summary>
         public static bool IsSubPath(string srcPath, string targetPath)
         {
-            string str = CDtCommonFunctions.ReplaceSlashFromEn(srcPath);
-            string str2 = CDtCommonFunctions.ReplaceSlashFromEn(targetPath);
-            if (string.IsNullOrEmpty(str) || string.IsNullOrEmpty(str2))
+            string srcNormalized = CDtCommonFunctions.ReplaceSlashFromEn(srcPath);
+            string targetNormalized = CDtCommonFunctions.ReplaceSlashFromEn(targetPath);
+            if (string.IsNullOrEmpty(srcNormalized) || string.IsNullOrEmpty(targetNormalized))
             {
                 throw CDtArgumentException.NewInstance("srcPath or targetPath string is null or empty.");
             }
-            bool flag = false;
-            if (!str.Equals(str2, StringComparison.OrdinalIgnoreCase))
+            bool isSubPath = false;
+            if (!srcNormalized.Equals(targetNormalized, StringComparison.OrdinalIgnoreCase))
             {
-                flag = str2.StartsWith(str, StringComparison.OrdinalIgnoreCase);
-                if (flag)
+                isSubPath = targetNormalized.StartsWith(srcNormalized, StringComparison.OrdinalIgnoreCase);
+                if (isSubPath)
                 {
-                    if (str2.Length > str.Length)
+                    if (targetNormalized.Length > srcNormalized.Length)
                     {
-                        if (str2[str.Length].Equals('/'))
+                        if (targetNormalized[srcNormalized.Length].Equals('/'))
                         {
                             return true;
                         }
                     }
-                    flag = false;
+                    isSubPath = false;
                 }
             }
-            return flag;
+            return isSubPath;
         }
 
 
@@ -1343,8 +1343,8 @@ namespace Selnevel.elroVo.DMS.Local
             {
                 return encodedAbsLocation;
             }
-            string str2 = CDtFileSystemUtility.GetAbsoluteFilePath(i_item.Location);
-            return CDtCommonFunctions.ReplaceEnFromSlash(str2);
+            string absoluteFilePath = CDtFileSystemUtility.GetAbsoluteFilePath(i_item.Location);
+            return CDtCommonFunctions.ReplaceEnFromSlash(absoluteFilePath);
         }
 
         /// <summary>
