@@ -627,7 +627,7 @@ namespace Selnevel.elroVo.DMS.Local
         {
             string gDir = this.RecycleBinDirectoryInfo.FullName + '/' + "g";
             string temp = i_temporary ?? gDir + '/' + PathGetFileNameWrap(source);
-            string temp2 = PathGetDirectoryNameWrap(temp) + '/' + PathGetFileNameWrap(dest);
+            string renamedTemp = PathGetDirectoryNameWrap(temp) + '/' + PathGetFileNameWrap(dest);
             try
             {
                 if (!Directory.Exists(gDir))
@@ -636,16 +636,16 @@ namespace Selnevel.elroVo.DMS.Local
                 }
 
                 this.fileTransferTransaction(source, temp, i_force, i_iwz, false, false);
-                this.fileTransferTransaction(temp, temp2, i_force, i_iwz, false, false);
+                this.fileTransferTransaction(temp, renamedTemp, i_force, i_iwz, false, false);
                 if (!i_isReadOnlyOperation)
                 {
-                    this.fileTransferTransaction(temp2, dest, i_force, i_iwz, false, false);
+                    this.fileTransferTransaction(renamedTemp, dest, i_force, i_iwz, false, false);
                 }
                 else
                 {
                     // In a read-only operation, the last step runs forced and with the extra
                     // read-only flags.
-                    this.fileTransferTransaction(temp2, dest, true, i_iwz, false, true, i_isReadOnlyOperation, false);
+                    this.fileTransferTransaction(renamedTemp, dest, true, i_iwz, false, true, i_isReadOnlyOperation, false);
                 }
             }
             catch (CDtDuplicatedAndRenamedException)
@@ -654,13 +654,13 @@ namespace Selnevel.elroVo.DMS.Local
             }
             catch
             {
-                // Walks the steps backwards, from temp2 to temp to source. Rollback errors of type
+                // Walks the steps backwards, from renamedTemp to temp to source. Rollback errors of type
                 // CDtDMSException are only logged, and the original exception is rethrown.
                 try
                 {
-                    if (CDtDotNetIoApiWrapper.FileExistsWrap(temp2))
+                    if (CDtDotNetIoApiWrapper.FileExistsWrap(renamedTemp))
                     {
-                        this.fileTransferTransaction(temp2, temp, i_force, i_iwz, false, false);
+                        this.fileTransferTransaction(renamedTemp, temp, i_force, i_iwz, false, false);
                     }
 
                     if (CDtDotNetIoApiWrapper.FileExistsWrap(temp))
@@ -694,7 +694,7 @@ namespace Selnevel.elroVo.DMS.Local
         {
             string gDir = RecycleBinDirectoryInfo.FullName + '/' + "g";
             string temp = i_temporary ?? gDir + '/' + PathGetFileNameWrap(source);
-            string temp2 = PathGetDirectoryNameWrap(temp) + '/' + PathGetFileNameWrap(dest);
+            string renamedTemp = PathGetDirectoryNameWrap(temp) + '/' + PathGetFileNameWrap(dest);
             try
             {
                 if (!Directory.Exists(gDir))
@@ -703,14 +703,14 @@ namespace Selnevel.elroVo.DMS.Local
                 }
 
                 directoryTransferTransaction(source, temp, i_force, true, false);
-                directoryTransferTransaction(temp, temp2, i_force, true, false);
+                directoryTransferTransaction(temp, renamedTemp, i_force, true, false);
                 if (!i_isReadOnlyOperation)
                 {
-                    directoryTransferTransaction(temp2, dest, i_force, true, false);
+                    directoryTransferTransaction(renamedTemp, dest, i_force, true, false);
                 }
                 else
                 {
-                    directoryTransferTransaction(temp2, dest, true, true, false, true, i_isReadOnlyOperation);
+                    directoryTransferTransaction(renamedTemp, dest, true, true, false, true, i_isReadOnlyOperation);
                 }
             }
             catch (CDtDuplicatedAndRenamedException)
@@ -723,9 +723,9 @@ namespace Selnevel.elroVo.DMS.Local
                 // is swallowed.
                 try
                 {
-                    if (Directory.Exists(temp2))
+                    if (Directory.Exists(renamedTemp))
                     {
-                        directoryTransferTransaction(temp2, temp, i_force, true, false);
+                        directoryTransferTransaction(renamedTemp, temp, i_force, true, false);
                     }
 
                     if (Directory.Exists(temp))

@@ -63,15 +63,15 @@ namespace Selnevel.elroVo.DMS.Local
 
             // Last() is evaluated once per keyword so that no joiner follows the final group. For
             // A and B with "and", the result is (A group) And (B group).
-            var v1 = i_condition.SearchValueList.OfTypeSearchData();
-            foreach (CDtSearchData keyword in v1)
+            var keywords = i_condition.SearchValueList.OfTypeSearchData();
+            foreach (CDtSearchData keyword in keywords)
             {
                 // key is null when the keyword value is not a string.
                 string key = keyword.ItemProperty.Value as string;
 
                 this.addPredeterminedCondition(condition, key);
 
-                if (!(string.IsNullOrEmpty(OperateName)) && !(v1.Last().Equals(keyword)))
+                if (!(string.IsNullOrEmpty(OperateName)) && !(keywords.Last().Equals(keyword)))
                 {
                     condition = "and".Equals(OperateName, StringComparison.OrdinalIgnoreCase) ? condition.And : condition.Or;
                 }
