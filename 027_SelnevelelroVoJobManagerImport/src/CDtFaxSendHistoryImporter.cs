@@ -311,7 +311,7 @@ namespace Selnevel.elroVo.JobManager.Import
                 // is false, post-processing deletes the upload copy of the FJH instead of moving
                 // it to the history folder, so the next pass copies the device file again and
                 // retries.
-                bool num = true;
+                bool isUploadSuccess = true;
                 if (collection.Count > 0)
                 {
                     // Filter設定無しの場合のみ接続を確立しておく
@@ -382,7 +382,7 @@ namespace Selnevel.elroVo.JobManager.Import
                                 if (CDtImporterManager.Instance.IsEnableUpload)
                                 {
                                     // NOTE:  ArchivingIDで対象Filter検索
-                                    CDtFilterSetting target2 = null;
+                                    CDtFilterSetting matchedFilter = null;
 
                                     if (CDtImporterManager.Instance.FilterSettings != null && CDtImporterManager.Instance.FilterSettings.Count > 0)
                                     {
@@ -391,14 +391,14 @@ namespace Selnevel.elroVo.JobManager.Import
                                         // The first filter that matches wins. A filter whose key
                                         // the converter cannot evaluate throws
                                         // NotSupportedException, and only that filter is skipped.
-                                        foreach (CDtFilterSetting item2 in CDtImporterManager.Instance.FilterSettings)
+                                        foreach (CDtFilterSetting filterSetting in CDtImporterManager.Instance.FilterSettings)
                                         {
                                             try
                                             {
-                                                if (CDtFaxSendHistoryConverter.IsMatchFilter(item2.KeyPropertyName, item2.KeyPropertyValue, historyItem))
+                                                if (CDtFaxSendHistoryConverter.IsMatchFilter(filterSetting.KeyPropertyName, filterSetting.KeyPropertyValue, historyItem))
                                                 {
-                                                    target2 = item2;
-                                                    dmsPath = target2.LibraryPath;
+                                                    matchedFilter = filterSetting;
+                                                    dmsPath = matchedFilter.LibraryPath;
                                                     break;
                                                 }
                                             }
@@ -421,7 +421,7 @@ namespace Selnevel.elroVo.JobManager.Import
                                         cM_default = CDtImporterManager.Instance.GetConnectionManager(dmsPath);
                                         dIP_default = (cM_default.ProtocolHandler as IDtFaxProtocolHandler);
                                         // A failed connection for a filter's library skips only
-                                        // this entry. It does not clear num.
+                                        // this entry. It does not clear isUploadSuccess.
                                         if (!cM_default.Connected && !cM_default.Connect(CDtImporterManager.Instance.OwnerWindow, true))
                                         {
                                             continue;
@@ -475,14 +475,14 @@ namespace Selnevel.elroVo.JobManager.Import
                                         // プレフィルタプラグイン処理
                                         try
                                         {
-                                            if (target2 != null)
+                                            if (matchedFilter != null)
                                             {
                                                 // Pre-plugins receive the property list itself and
                                                 // can change it before the upload. A plugin
                                                 // exception is logged and the upload still runs, and
                                                 // any plugins after the failing one are not
                                                 // executed.
-                                                foreach (IDtFilterPlugIn fp in target2.PrePlugIns)
+                                                foreach (IDtFilterPlugIn fp in matchedFilter.PrePlugIns)
                                                 {
                                                     fp.Execute(historyItem.TIFFFilePath, list);
                                                 }
@@ -527,7 +527,7 @@ namespace Selnevel.elroVo.JobManager.Import
                                         if (string.IsNullOrEmpty(ex2.Path))
                                         {
                                             CDtImporterConstants.Logger.LogError("!!! Upload File Duplicated !!! :[{0}]/[{1}]", historyItem.JHDID, reuploadFileNameOnly);
-                                            num = false;
+                                            isUploadSuccess = false;
                                             continue;
                                         }
                                         CDtImporterConstants.Logger.LogError("Upload Duplicated :[{0}]/[{1}]", historyItem.JHDID, reuploadFileNameOnly);
@@ -547,7 +547,7 @@ namespace Selnevel.elroVo.JobManager.Import
                                             CDtFaxJobInfoList.AddReuploadJob(historyItem.JHDID, reuploadFileNameOnly, m_uploadFolderPath);
                                         }
 
-                                        num = false;
+                                        isUploadSuccess = false;
                                         continue;
                                     }
 
@@ -568,13 +568,13 @@ namespace Selnevel.elroVo.JobManager.Import
                                 {
                                     target = new List<CDtFaxSendJobInfo>();
                                 }
-                                foreach (CDtFaxSendJobInfo item3 in jobInfos)
+                                foreach (CDtFaxSendJobInfo jobInfo in jobInfos)
                                 {
-                                    target.Add(item3);
-                                    CDtImporterConstants.Logger.LogComment(2u, "{0}::: ::: jobInfo=[{1}]", methodName, item3.ToFullString());
-                                    if (item3.FaxCommStateList != null && item3.FaxCommStateList.Count > 0)
+                                    target.Add(jobInfo);
+                                    CDtImporterConstants.Logger.LogComment(2u, "{0}::: ::: jobInfo=[{1}]", methodName, jobInfo.ToFullString());
+                                    if (jobInfo.FaxCommStateList != null && jobInfo.FaxCommStateList.Count > 0)
                                     {
-                                        foreach (CDtFaxCommInfo faxCommState in item3.FaxCommStateList)
+                                        foreach (CDtFaxCommInfo faxCommState in jobInfo.FaxCommStateList)
                                         {
                                             CDtImporterConstants.Logger.LogComment(2u, "commInfo=[{0}]", faxCommState.ToString());
                                         }
@@ -587,8 +587,8 @@ namespace Selnevel.elroVo.JobManager.Import
                                         // converter left them.
                                         if (!string.IsNullOrEmpty(uploadFolderItemID))
                                         {
-                                            item3.LibraryPath = uploadItemContainer;
-                                            item3.FileName = uploadFolderItemID;
+                                            jobInfo.LibraryPath = uploadItemContainer;
+                                            jobInfo.FileName = uploadFolderItemID;
                                         }
                                         else
                                         {
@@ -608,9 +608,9 @@ namespace Selnevel.elroVo.JobManager.Import
                                 // Trackingへ登録　
                                 if (CDtImporterManager.Instance.IsEnableUpload)
                                 {
-                                    foreach (CDtFaxSendJobInfo item4 in target)
+                                    foreach (CDtFaxSendJobInfo jobInfo in target)
                                     {
-                                        submittJob(item4);
+                                        submittJob(jobInfo);
                                     }
                                 }
                                 else
@@ -625,13 +625,13 @@ namespace Selnevel.elroVo.JobManager.Import
 
                     // Returning early on cancellation skips this call, so local copies and the
                     // upload FJH are kept for the next pass.
-                    executePostProcessing(collection, true, num);
+                    executePostProcessing(collection, true, isUploadSuccess);
                     return;
                 }
 
                 // An empty target list still counts as success, so the FJH becomes the new history
                 // baseline.
-                executePostProcessing(null, false, num);
+                executePostProcessing(null, false, isUploadSuccess);
             }
             finally
             {
@@ -769,37 +769,37 @@ namespace Selnevel.elroVo.JobManager.Import
                 CDtImporterConstants.Logger.LogLocalFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
 
                 bool isNeedMerge = false;
-                Hashtable hashtable = Hashtable.Synchronized(new Hashtable());
-                Hashtable hashtable2 = Hashtable.Synchronized(new Hashtable());
+                Hashtable byTrackingID = Hashtable.Synchronized(new Hashtable());
+                Hashtable byWindowsJobID = Hashtable.Synchronized(new Hashtable());
                 foreach (CDtFaxSendJobInfo item in i_jobInfos)
                 {
                     if (!string.IsNullOrEmpty(item.TrackingID))
                     {
-                        List<CDtFaxSendJobInfo> list = hashtable[item.TrackingID] as List<CDtFaxSendJobInfo>;
-                        if (list == null)
+                        List<CDtFaxSendJobInfo> jobGroup = byTrackingID[item.TrackingID] as List<CDtFaxSendJobInfo>;
+                        if (jobGroup == null)
                         {
-                            List<CDtFaxSendJobInfo> list2 = new List<CDtFaxSendJobInfo>();
-                            list2.Add(item);
-                            hashtable.Add(item.TrackingID, list2);
+                            List<CDtFaxSendJobInfo> newJobGroup = new List<CDtFaxSendJobInfo>();
+                            newJobGroup.Add(item);
+                            byTrackingID.Add(item.TrackingID, newJobGroup);
                         }
                         else
                         {
-                            list.Add(item);
+                            jobGroup.Add(item);
                             isNeedMerge = true;
                         }
                     }
                     else if (item.WindowsJobID != 0)
                     {
-                        List<CDtFaxSendJobInfo> list3 = hashtable2[item.WindowsJobID] as List<CDtFaxSendJobInfo>;
-                        if (list3 == null)
+                        List<CDtFaxSendJobInfo> jobGroup = byWindowsJobID[item.WindowsJobID] as List<CDtFaxSendJobInfo>;
+                        if (jobGroup == null)
                         {
-                            List<CDtFaxSendJobInfo> list2 = new List<CDtFaxSendJobInfo>();
-                            list2.Add(item);
-                            hashtable2.Add(item.WindowsJobID, list2);
+                            List<CDtFaxSendJobInfo> newJobGroup = new List<CDtFaxSendJobInfo>();
+                            newJobGroup.Add(item);
+                            byWindowsJobID.Add(item.WindowsJobID, newJobGroup);
                         }
                         else
                         {
-                            list3.Add(item);
+                            jobGroup.Add(item);
                             isNeedMerge = true;
                         }
                     }
@@ -811,57 +811,57 @@ namespace Selnevel.elroVo.JobManager.Import
                 // input order.
                 if (isNeedMerge)
                 {
-                    List<CDtFaxSendJobInfo> list4 = new List<CDtFaxSendJobInfo>();
-                    if (hashtable != null && hashtable.Count > 0)
+                    List<CDtFaxSendJobInfo> mergedJobInfos = new List<CDtFaxSendJobInfo>();
+                    if (byTrackingID != null && byTrackingID.Count > 0)
                     {
-                        foreach (string key in hashtable.Keys)
+                        foreach (string key in byTrackingID.Keys)
                         {
-                            List<CDtFaxSendJobInfo> list = hashtable[key] as List<CDtFaxSendJobInfo>;
-                            CDtFaxSendJobInfo cDtFaxSendJobInfo = null;
-                            foreach (CDtFaxSendJobInfo item2 in list)
+                            List<CDtFaxSendJobInfo> jobGroup = byTrackingID[key] as List<CDtFaxSendJobInfo>;
+                            CDtFaxSendJobInfo mergedJobInfo = null;
+                            foreach (CDtFaxSendJobInfo jobInfo in jobGroup)
                             {
-                                if (cDtFaxSendJobInfo == null)
+                                if (mergedJobInfo == null)
                                 {
-                                    cDtFaxSendJobInfo = item2;
+                                    mergedJobInfo = jobInfo;
                                 }
                                 else
                                 {
-                                    foreach (CDtFaxCommInfo faxCommState in item2.FaxCommStateList)
+                                    foreach (CDtFaxCommInfo faxCommState in jobInfo.FaxCommStateList)
                                     {
-                                        cDtFaxSendJobInfo.FaxCommStateList.Add(faxCommState);
+                                        mergedJobInfo.FaxCommStateList.Add(faxCommState);
                                     }
                                 }
                             }
 
-                            list4.Add(cDtFaxSendJobInfo);
+                            mergedJobInfos.Add(mergedJobInfo);
                         }
                     }
-                    else if (hashtable2 != null && hashtable2.Count > 0)
+                    else if (byWindowsJobID != null && byWindowsJobID.Count > 0)
                     {
-                        foreach (int key2 in hashtable2.Keys)
+                        foreach (int windowsJobID in byWindowsJobID.Keys)
                         {
-                            List<CDtFaxSendJobInfo> list3 = hashtable2[key2] as List<CDtFaxSendJobInfo>;
-                            CDtFaxSendJobInfo cDtFaxSendJobInfo2 = null;
-                            foreach (CDtFaxSendJobInfo item3 in list3)
+                            List<CDtFaxSendJobInfo> jobGroup = byWindowsJobID[windowsJobID] as List<CDtFaxSendJobInfo>;
+                            CDtFaxSendJobInfo mergedJobInfo = null;
+                            foreach (CDtFaxSendJobInfo jobInfo in jobGroup)
                             {
-                                if (cDtFaxSendJobInfo2 == null)
+                                if (mergedJobInfo == null)
                                 {
-                                    cDtFaxSendJobInfo2 = item3;
+                                    mergedJobInfo = jobInfo;
                                 }
                                 else
                                 {
-                                    foreach (CDtFaxCommInfo faxCommState2 in item3.FaxCommStateList)
+                                    foreach (CDtFaxCommInfo faxCommState in jobInfo.FaxCommStateList)
                                     {
-                                        cDtFaxSendJobInfo2.FaxCommStateList.Add(faxCommState2);
+                                        mergedJobInfo.FaxCommStateList.Add(faxCommState);
                                     }
                                 }
                             }
 
-                            list4.Add(cDtFaxSendJobInfo2);
+                            mergedJobInfos.Add(mergedJobInfo);
                         }
                     }
 
-                    return list4;
+                    return mergedJobInfos;
                 }
 
                 return i_jobInfos;
@@ -943,23 +943,23 @@ namespace Selnevel.elroVo.JobManager.Import
                 return collection;
             }
 
-            Collection<CDtFaxSendJobInfo> collection2 = null;
+            Collection<CDtFaxSendJobInfo> savedJobInfos = null;
             try
             {
-                collection2 = CDtFaxJobInfoList.Read(m_uploadFolderPath);
+                savedJobInfos = CDtFaxJobInfoList.Read(m_uploadFolderPath);
             }
             catch (XmlException ex)
             {
                 CDtImporterConstants.Logger.LogErrorException(ex);
                 // If the job list still fails to parse after five more reads 500 ms apart,
-                // collection2 stays null and the initial-process branch below rebuilds the whole
+                // savedJobInfos stays null and the initial-process branch below rebuilds the whole
                 // job list from the current send history. A later successful read is kept, because
-                // a failed retry does not overwrite collection2.
+                // a failed retry does not overwrite savedJobInfos.
                 for (int i = 0; i < 5; i++)
                 {
                     try
                     {
-                        collection2 = CDtFaxJobInfoList.Read(m_uploadFolderPath);
+                        savedJobInfos = CDtFaxJobInfoList.Read(m_uploadFolderPath);
                     }
                     catch (XmlException)
                     {
@@ -969,7 +969,7 @@ namespace Selnevel.elroVo.JobManager.Import
                 }
             }
             // initial process.
-            if (collection2 == null)
+            if (savedJobInfos == null)
             {
                 // On the first pass, when no job list can be read, every send already in the
                 // history is recorded as known and nothing is uploaded. Moving the FJH into the
@@ -989,13 +989,13 @@ namespace Selnevel.elroVo.JobManager.Import
             {
                 foreach (var item in cDtFaxSendHistoryData.JobHistoryList)
                 {
-                    bool flag = true;
+                    bool isTarget = true;
                     // RCNで分割保存している場合は、Upload対象外とする
                     if (item.InvalidData)
                     {
                         // Entries flagged as invalid are never uploaded. They are counted in the
                         // error-image log only when upload is enabled.
-                        flag = false;
+                        isTarget = false;
                         if (CDtImporterManager.Instance.IsEnableUpload)
                         {
                             saveErrorImageLogFile(item, false);
@@ -1003,36 +1003,36 @@ namespace Selnevel.elroVo.JobManager.Import
                     }
                     else
                     {
-                        foreach (var item2 in collection2)
+                        foreach (var savedJobInfo in savedJobInfos)
                         {
                             // JHDIDs are compared ignoring case. Entries with an empty JHDID never
                             // match, so they are always selected.
-                            if (!string.IsNullOrEmpty(item.JHDID) && item.JHDID.Equals(item2.JHDID, StringComparison.OrdinalIgnoreCase))
+                            if (!string.IsNullOrEmpty(item.JHDID) && item.JHDID.Equals(savedJobInfo.JHDID, StringComparison.OrdinalIgnoreCase))
                             {
-                                if (!string.IsNullOrEmpty(item2.FileName) 
-                                    && string.IsNullOrEmpty(item2.TrackingID))// アップロードのみしか完了していないジョブは、再度Uploadの対象とする　
+                                if (!string.IsNullOrEmpty(savedJobInfo.FileName) 
+                                    && string.IsNullOrEmpty(savedJobInfo.TrackingID))// アップロードのみしか完了していないジョブは、再度Uploadの対象とする　
                                 {
                                     // A send that was uploaded but never got a tracking ID is
                                     // selected again. It carries its stored file name so the
                                     // upload replaces the existing item. Any other JHDID already
                                     // in the job list is skipped.
-                                    item.ReuploadFileName = item2.FileName;
+                                    item.ReuploadFileName = savedJobInfo.FileName;
                                     break;
                                 }
-                                flag = false;
+                                isTarget = false;
                                 break;
                             }
                         }
                     }
 
-                    if (flag)
+                    if (isTarget)
                     {
                         collection.Add(item);
                     }
                 }
 
                 // Job-list cleanup is skipped when the current history holds no entries.
-                refreshJobInfo(collection2, cDtFaxSendHistoryData, i_filterCompleted);
+                refreshJobInfo(savedJobInfos, cDtFaxSendHistoryData, i_filterCompleted);
             }
 
             return collection;
@@ -1083,12 +1083,12 @@ namespace Selnevel.elroVo.JobManager.Import
                     }
                 }
                 CDtImporterConstants.Logger.LogComment(2u, "history.InvalidData[ winJobTime=[{0}], jobTrackingID=[{1}], windosJobID=[{2}]]", dateTime.ToLocalTime(), jobTrackingID, winJobId);
-                List<CDtErrorImageLog> list = CDtFaxSendHistoryErrorImageLog.Read("ErrorImageLog.xml") as List<CDtErrorImageLog>;
-                List<CDtErrorImageLog> list2 = CDtFaxSendHistoryErrorImageLog.Read("ErrorImageLogNotification.xml") as List<CDtErrorImageLog>;
+                List<CDtErrorImageLog> errorImageLogs = CDtFaxSendHistoryErrorImageLog.Read("ErrorImageLog.xml") as List<CDtErrorImageLog>;
+                List<CDtErrorImageLog> notificationLogs = CDtFaxSendHistoryErrorImageLog.Read("ErrorImageLogNotification.xml") as List<CDtErrorImageLog>;
                 CDtErrorImageLog cDtErrorImageLog = null;
-                if (list != null && list.Count > 0)
+                if (errorImageLogs != null && errorImageLogs.Count > 0)
                 {
-                    cDtErrorImageLog = list.Find((CDtErrorImageLog err) => !string.IsNullOrEmpty(err.TrackingID) && !string.IsNullOrEmpty(jobTrackingID) && err.TrackingID.Equals(jobTrackingID, StringComparison.OrdinalIgnoreCase));
+                    cDtErrorImageLog = errorImageLogs.Find((CDtErrorImageLog err) => !string.IsNullOrEmpty(err.TrackingID) && !string.IsNullOrEmpty(jobTrackingID) && err.TrackingID.Equals(jobTrackingID, StringComparison.OrdinalIgnoreCase));
                     // Entries that have reached the maximum, and all existing entries during
                     // initialization, are left unchanged and nothing is saved.
                     if (cDtErrorImageLog != null && !i_initialize && cDtErrorImageLog.ErrorCheckCount < MAX_CHECK_COUNT_ERROR_IMAGE_LOG)
@@ -1096,17 +1096,17 @@ namespace Selnevel.elroVo.JobManager.Import
                         cDtErrorImageLog.ErrorCheckCount++;
                         if (cDtErrorImageLog.ErrorCheckCount == MAX_CHECK_COUNT_ERROR_IMAGE_LOG)
                         {
-                            if (list2 == null)
+                            if (notificationLogs == null)
                             {
-                                list2 = new List<CDtErrorImageLog>();
+                                notificationLogs = new List<CDtErrorImageLog>();
                             }
-                            if (list2.Find((CDtErrorImageLog err) => !string.IsNullOrEmpty(err.TrackingID) && !string.IsNullOrEmpty(jobTrackingID) && err.TrackingID.Equals(jobTrackingID, StringComparison.OrdinalIgnoreCase)) == null)
+                            if (notificationLogs.Find((CDtErrorImageLog err) => !string.IsNullOrEmpty(err.TrackingID) && !string.IsNullOrEmpty(jobTrackingID) && err.TrackingID.Equals(jobTrackingID, StringComparison.OrdinalIgnoreCase)) == null)
                             {
-                                list2.Add(cDtErrorImageLog);
+                                notificationLogs.Add(cDtErrorImageLog);
                             }
-                            CDtFaxSendHistoryErrorImageLog.Save(list2, "ErrorImageLogNotification.xml");
+                            CDtFaxSendHistoryErrorImageLog.Save(notificationLogs, "ErrorImageLogNotification.xml");
                         }
-                        CDtFaxSendHistoryErrorImageLog.Save(list, "ErrorImageLog.xml");
+                        CDtFaxSendHistoryErrorImageLog.Save(errorImageLogs, "ErrorImageLog.xml");
                     }
                 }
                 if (cDtErrorImageLog == null)
@@ -1123,12 +1123,12 @@ namespace Selnevel.elroVo.JobManager.Import
                         // were already invalid at the baseline never trigger a notification.
                         cDtErrorImageLog2.ErrorCheckCount = MAX_CHECK_COUNT_ERROR_IMAGE_LOG;
                     }
-                    if (list == null || list.Count == 0)
+                    if (errorImageLogs == null || errorImageLogs.Count == 0)
                     {
-                        list = new List<CDtErrorImageLog>();
+                        errorImageLogs = new List<CDtErrorImageLog>();
                     }
-                    list.Add(cDtErrorImageLog2);
-                    CDtFaxSendHistoryErrorImageLog.Save(list, "ErrorImageLog.xml");
+                    errorImageLogs.Add(cDtErrorImageLog2);
+                    CDtFaxSendHistoryErrorImageLog.Save(errorImageLogs, "ErrorImageLog.xml");
                 }
             }
             catch (Exception ex)
@@ -1196,18 +1196,18 @@ namespace Selnevel.elroVo.JobManager.Import
                 List<CDtFaxSendJobInfo> list = new List<CDtFaxSendJobInfo>();
                 foreach (CDtFaxSendJobInfo item in i_previousJobInfo)
                 {
-                    bool flag = false;
+                    bool isInCurrentHistory = false;
                     foreach (CDtFaxSendHistory jobHistory in i_readData.JobHistoryList)
                     {
                         // Entries whose JHDID is still in the current history are always kept.
                         if (!string.IsNullOrEmpty(jobHistory.JHDID) && jobHistory.JHDID.Equals(item.JHDID, StringComparison.OrdinalIgnoreCase))
                         {
-                            flag = true;
+                            isInCurrentHistory = true;
                             break;
                         }
                     }
 
-                    if (flag)
+                    if (isInCurrentHistory)
                     {
                         continue;
                     }
