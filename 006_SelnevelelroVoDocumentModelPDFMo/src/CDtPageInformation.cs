@@ -1532,10 +1532,10 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     if (currSharedHFObjects == null) throw new InvalidOperationException("Ungrouped shared HF objects");
 
                     //Compare the obj2 to the body. Check if indexes exist.
-                    int u_1 = obj1.Elements.IndexOf(obj2.Elements[i]);
+                    int indexInObj1 = obj1.Elements.IndexOf(obj2.Elements[i]);
                     // Only groups present in both candidate sets are handled. A plain object in
                     // both sets stays as it is.
-                    if (u_1 < 0 || obj1.Elements[u_1].ObjectType != EditObjectType.Group)
+                    if (indexInObj1 < 0 || obj1.Elements[indexInObj1].ObjectType != EditObjectType.Group)
                     {
                         i++;
                         continue;
@@ -1544,7 +1544,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     //Get the current equivalence of the element in the original pdf.
                     var pgObjIdx = this.IndexOf(obj2.Elements[i]);
 
-                    // u_1 was found before this removal, so inserting at u_1 + j below restores
+                    // indexInObj1 was found before this removal, so inserting at indexInObj1 + j below restores
                     // the original position.
                     obj1.Elements.Remove(obj2.Elements[i]);
                     obj2.Elements.Remove(obj2.Elements[i]);
@@ -1582,10 +1582,10 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     //Insert the ungroupped objects to sets obj1, obj2 and the shared hf
                     for (int j = 0; j < ungroupedObjects.Length; j++)
                     {
-                        // The pieces take the removed group's slot in each candidate set: u_1 in
+                        // The pieces take the removed group's slot in each candidate set: indexInObj1 in
                         // obj1 and i in obj2. They also go into a shared set that
                         // RevertSharedNonHFObjects regroups later.
-                        obj1.AddElement(elements[ungroupedObjects[j]], u_1 + j);
+                        obj1.AddElement(elements[ungroupedObjects[j]], indexInObj1 + j);
                         obj2.AddElement(elements[ungroupedObjects[j]], i + j);
                         currSharedHFObjects.AddElement(elements[ungroupedObjects[j]], 0);
                     }
@@ -2405,11 +2405,11 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 //Get the render bounds
                 for (int i = 0; i < hfObjects.Elements.Count; i++)
                 {
-                    var obj = sourceElements.IndexOf(hfObjects.Elements[i]);
+                    var sourceIndex = sourceElements.IndexOf(hfObjects.Elements[i]);
 
                     // Candidates missing from the current valid list are dropped. i-- makes the
                     // next element, which shifted into slot i, get checked.
-                    if (obj < 0)
+                    if (sourceIndex < 0)
                     {
                         hfObjects.Elements.Remove(hfObjects.Elements[i]);
                         i--;
@@ -2423,7 +2423,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         hfElements.Add(hfObjects.Elements[i]);
 
                         //Tick object counters
-                        var objType = sourceElements[obj].ObjectType;
+                        var objType = sourceElements[sourceIndex].ObjectType;
 
                         //Sum of areas in a page
                         var rbounds = hfObjects.Elements[i].RenderBounds;
