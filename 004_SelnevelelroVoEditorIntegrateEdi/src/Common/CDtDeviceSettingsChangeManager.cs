@@ -297,17 +297,17 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
                 }
 
 
-                CDtDesktopDocumentModel model1 = this._commonStatusViewModel.DocumentViewModel.DocumentModel;
+                CDtDesktopDocumentModel documentModel = this._commonStatusViewModel.DocumentViewModel.DocumentModel;
 
                 Boolean isValidDocument = false;
                 // 文書が取得できる場合
                 Action action1 = (System.Action)(() =>
                 {
-                    isValidDocument = model1.IsValidDocument;
+                    isValidDocument = documentModel.IsValidDocument;
                 });
                 // isValidDocument is read right after RunNew. If the action has not run by then,
                 // it stays false and the document update is skipped.
-                CDtModelTaskFactory.RunNew(model1.TaskScheduler, action1);
+                CDtModelTaskFactory.RunNew(documentModel.TaskScheduler, action1);
                 
                 if (isValidDocument)
                 {
@@ -317,9 +317,9 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
                     // 文書が取得できる場合
                     Action action2 = (System.Action)(() =>
                     {
-                        result = model1.ConfirmDeviceSettingsChange();
+                        result = documentModel.ConfirmDeviceSettingsChange();
                     });
-                    CDtModelTaskFactory.RunNew(model1.TaskScheduler, action2);
+                    CDtModelTaskFactory.RunNew(documentModel.TaskScheduler, action2);
 
                     // The result is a set of flags, so both messages can be shown, the
                     // model-closed one first.
@@ -343,9 +343,9 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
                     // confirmation returned.
                     Action action3 = (System.Action)(() =>
                     {
-                        model1.DeviceSettingsChange();
+                        documentModel.DeviceSettingsChange();
                     });
-                    CDtModelTaskFactory.RunNew(model1.TaskScheduler, action3);
+                    CDtModelTaskFactory.RunNew(documentModel.TaskScheduler, action3);
                 }
             }
             catch (OutOfMemoryException ex)

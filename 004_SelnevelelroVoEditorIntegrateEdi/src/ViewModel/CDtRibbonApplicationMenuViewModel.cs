@@ -858,10 +858,10 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                 // Notifies when Equals says the values differ. It also notifies when the current
                 // value is icon data that reports changed settings against the new one, even if
                 // Equals treats the two as the same.
-                var vm0 = _dynamicControlData as CDtOuterOutputIconData;
-                var vm1 = value as CDtOuterOutputIconData;
+                var currentIconData = _dynamicControlData as CDtOuterOutputIconData;
+                var newIconData = value as CDtOuterOutputIconData;
                 // OuterOutputIconはユーザ設定が変わっても同一Idなので特別処理にて対応
-                if ((null != vm0 && vm0.IsChangeData(vm1)) || !Object.Equals(_dynamicControlData, value))
+                if ((null != currentIconData && currentIconData.IsChangeData(newIconData)) || !Object.Equals(_dynamicControlData, value))
                 {
                     _dynamicControlData = value;
                     NotifyPropertyChanged("DynamicControlData");

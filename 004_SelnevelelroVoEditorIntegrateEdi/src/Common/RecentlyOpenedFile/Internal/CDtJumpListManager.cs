@@ -811,16 +811,16 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common.RecentlyOpenedFile.Inte
         /// <returns>同じであればTrue</returns>
         internal override bool IsSameFile(CDtRecentlyOpenedFileInfo info)
         {
-            CDtRecentlyOpenedLibraryFileInfo info2 = info as CDtRecentlyOpenedLibraryFileInfo;
+            CDtRecentlyOpenedLibraryFileInfo libraryInfo = info as CDtRecentlyOpenedLibraryFileInfo;
             // Only entries with exactly one location can match, so two entries that each have
             // several locations are never the same file. Locations and roots are compared ignoring
             // case.
-            return (null != info2
+            return (null != libraryInfo
                     && (1 == this.LibraryFileData.Locations.Count)
-                    && (1 == info2.LibraryFileData.Locations.Count)
-                    && this.LibraryFileData.Locations[0].Equals(info2.LibraryFileData.Locations[0], StringComparison.OrdinalIgnoreCase)
-                    && this.LibraryFileData.RootLibraryLocation.Equals(info2.LibraryFileData.RootLibraryLocation, StringComparison.OrdinalIgnoreCase)
-                    && this.LibraryFileData.RootLocation.Equals(info2.LibraryFileData.RootLocation, StringComparison.OrdinalIgnoreCase));
+                    && (1 == libraryInfo.LibraryFileData.Locations.Count)
+                    && this.LibraryFileData.Locations[0].Equals(libraryInfo.LibraryFileData.Locations[0], StringComparison.OrdinalIgnoreCase)
+                    && this.LibraryFileData.RootLibraryLocation.Equals(libraryInfo.LibraryFileData.RootLibraryLocation, StringComparison.OrdinalIgnoreCase)
+                    && this.LibraryFileData.RootLocation.Equals(libraryInfo.LibraryFileData.RootLocation, StringComparison.OrdinalIgnoreCase));
         }
 
         internal override object GetDetailData()
