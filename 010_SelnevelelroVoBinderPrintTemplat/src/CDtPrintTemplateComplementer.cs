@@ -969,8 +969,8 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                 }
                 else
                 {
-                    bool value1 = (bool)i_printSettings[(int)DtAttribute.FitPrintableArea];
-                    if (value1)
+                    bool fitPrintableArea = (bool)i_printSettings[(int)DtAttribute.FitPrintableArea];
+                    if (fitPrintableArea)
                     {
                         value = DtScaleAccordingPrintArea.FitPrintArea;
                     }
@@ -978,7 +978,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                     {
                         value = DtScaleAccordingPrintArea.OriginalSize;
                     }
-                    io_settings.Add((int)DtAttribute.FitPrintableArea, value1);
+                    io_settings.Add((int)DtAttribute.FitPrintableArea, fitPrintableArea);
                 }
             }
             finally
