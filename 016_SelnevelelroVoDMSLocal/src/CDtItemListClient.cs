@@ -1358,8 +1358,8 @@ namespace Selnevel.elroVo.DMS.Local
                 return string.Empty;
             }
             StringBuilder builder = new StringBuilder();
-            int num = Math.Min(100, annotations.Count);
-            for (int i = 0; i < num; i++)
+            int count = Math.Min(100, annotations.Count);
+            for (int i = 0; i < count; i++)
             {
                 builder.AppendLine(annotations[i]);
             }

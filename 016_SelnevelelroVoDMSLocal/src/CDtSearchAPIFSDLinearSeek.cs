@@ -566,7 +566,7 @@ namespace Selnevel.elroVo.DMS.Local
                 }
 
                 // For the comparison.()
-                int num;
+                int compareResult;
                 DateTime dateFileValue;
                 // The time check
                 if (fileValue is DateTime)
@@ -579,12 +579,12 @@ namespace Selnevel.elroVo.DMS.Local
                     if (dateCompValue.Kind == DateTimeKind.Utc)
                     {
                         dateFileValue = (DateTime)fileValue;
-                        num = CompareToDateTime(dateFileValue, dateCompValue);
+                        compareResult = CompareToDateTime(dateFileValue, dateCompValue);
                     }
                     else
                     {
                         dateFileValue = (DateTime)fileValue;
-                        num = CompareToDateTime(dateFileValue, dateCompValue.ToUniversalTime());
+                        compareResult = CompareToDateTime(dateFileValue, dateCompValue.ToUniversalTime());
                     }
                 }
                 else
@@ -602,46 +602,46 @@ namespace Selnevel.elroVo.DMS.Local
                     if (fileValue.GetType().IsPrimitive)
                     {
                         // All numeric values. Because of compare long, I need a very small index Double may be truncated timestamp file., Double when converted to  . 00:00:00.0010, including some floating-point calculation error hit. 
-                        num = Convert.ToDouble(fileValue, CultureInfo.InvariantCulture).CompareTo(Convert.ToDouble(compValue, CultureInfo.InvariantCulture));
+                        compareResult = Convert.ToDouble(fileValue, CultureInfo.InvariantCulture).CompareTo(Convert.ToDouble(compValue, CultureInfo.InvariantCulture));
                     }
                     else if (str_fileValue != null)
                     {
                         // String. Partial, forward, rear integral determine earlier ,  coincides here to compare. 
-                        num = CultureInfo.CurrentCulture.CompareInfo.Compare(
+                        compareResult = CultureInfo.CurrentCulture.CompareInfo.Compare(
                                     str_fileValue, str_compValue, USE_COMPARE_OPTIONS);
                     }
                     else
                     {
                         // Other types. Cast dirValue. If it is a class I did not define is IComparable, there is a class incompatibility exception. 
-                        num = (fileValue as IComparable).CompareTo(compValue);
+                        compareResult = (fileValue as IComparable).CompareTo(compValue);
                     }
                 }
 
                 if (operatorType == DtSearchOperator.Equals)
                 {
-                    return num == 0;
+                    return compareResult == 0;
                 }
                 else if (operatorType == DtSearchOperator.NotEquals)
                 {
-                    return num != 0;
+                    return compareResult != 0;
                 }
                 else if (operatorType == DtSearchOperator.GreaterThanOrEqual)
                 {
                     // GREATER and LESS include equality, while GT and LT are strict. An operator
                     // not handled here falls through and returns false.
-                    return num >= 0;
+                    return compareResult >= 0;
                 }
                 else if (operatorType == DtSearchOperator.LessThanOrEqual)
                 {
-                    return num <= 0;
+                    return compareResult <= 0;
                 }
                 else if (operatorType == DtSearchOperator.GreaterThan)
                 {
-                    return num > 0;
+                    return compareResult > 0;
                 }
                 else if (operatorType == DtSearchOperator.LessThan)
                 {
-                    return num < 0;
+                    return compareResult < 0;
                 }
             }
             catch (System.Exception e)
