@@ -703,8 +703,7 @@ namespace Selnevel.elroVo.CommonUI.SettingImport
             Guid tempGuid = default(Guid);
             // Guid.TryParse returns false for null or malformed input, so such IDs are treated as
             // non-GUID.
-            bool ret = Guid.TryParse(id, out tempGuid);
-            return ret;
+            return Guid.TryParse(id, out tempGuid);
         }
 
         /// <summary>
