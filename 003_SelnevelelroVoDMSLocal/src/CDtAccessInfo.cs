@@ -356,8 +356,7 @@ namespace Selnevel.elroVo.DMS.Local
         {
             try
             {
-                string localPath = CDtCommonFunctions.ConvertFromCabinetIdToLocalPath(i_libraryRoot);
-                return localPath;
+                return CDtCommonFunctions.ConvertFromCabinetIdToLocalPath(i_libraryRoot);
             }
             catch (IOException ex)
             {
