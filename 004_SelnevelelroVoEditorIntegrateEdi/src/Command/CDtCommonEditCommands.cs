@@ -1068,8 +1068,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Command
         {
             // Uses the status view model's own CanImport, not the mode's CanImport or
             // CanEditDocument.
-            bool result = m_CommonStatusViewModel.CanImport();
-            return result;
+            return m_CommonStatusViewModel.CanImport();
         }
 
         #endregion Writer機能

@@ -49,13 +49,11 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Command
         {
             // Deletion is undone through the document model's page history, the same path used by
             // the rotate and import commands.
-            CDtUndoRedoEditResult result = CDtUndoRedoEditPageCommand.UndoPage(this.ModeKey, DtCommandKind.PageDelete, this.DocumentViewModel);
-            return result;
+            return CDtUndoRedoEditPageCommand.UndoPage(this.ModeKey, DtCommandKind.PageDelete, this.DocumentViewModel);
         }
         private CDtUndoRedoEditResult redo()
         {
-            CDtUndoRedoEditResult result = CDtUndoRedoEditPageCommand.RedoPage(this.ModeKey, DtCommandKind.PageDelete, this.DocumentViewModel);
-            return result;
+            return CDtUndoRedoEditPageCommand.RedoPage(this.ModeKey, DtCommandKind.PageDelete, this.DocumentViewModel);
         }
 
         /// <summary>

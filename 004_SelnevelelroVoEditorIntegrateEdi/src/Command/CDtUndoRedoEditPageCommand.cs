@@ -235,8 +235,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Command
             // The model is only touched through its own task scheduler. The result below is built
             // after RunNew returns and reads LastNotifyDocumentChange at that point.
             CDtModelTaskFactory.RunNew(i_documentViewModel.DocumentModel.TaskScheduler, undoTaskAction);
-            CDtUndoRedoEditResult result = new CDtUndoRedoEditResult(i_modeKey, i_commandKind, i_documentViewModel.LastNotifyDocumentChange);
-            return result;
+            return new CDtUndoRedoEditResult(i_modeKey, i_commandKind, i_documentViewModel.LastNotifyDocumentChange);
         }
         /// <summary>
         /// Redo処理を行う。
@@ -255,8 +254,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Command
                 i_documentViewModel.DocumentModel.RedoPage(out changeResultSet);
             };
             CDtModelTaskFactory.RunNew(i_documentViewModel.DocumentModel.TaskScheduler, redoTaskAction);
-            CDtUndoRedoEditResult result = new CDtUndoRedoEditResult(i_modeKey, i_commandKind, i_documentViewModel.LastNotifyDocumentChange);
-            return result;
+            return new CDtUndoRedoEditResult(i_modeKey, i_commandKind, i_documentViewModel.LastNotifyDocumentChange);
         }
 
         /// <summary>
@@ -283,8 +281,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Command
                 i_documentViewModel.DocumentModel.GetImageDocument().GetImageInterfaceCoreGetter().GetImageDocumentCore().Undo();
             };
             CDtModelTaskFactory.RunNew(i_documentViewModel.DocumentModel.TaskScheduler, undoTaskAction);
-            CDtUndoRedoEditResult result = new CDtUndoRedoEditResult(i_modeKey, i_commandKind, i_documentViewModel.LastNotifyDocumentChange);
-            return result;
+            return new CDtUndoRedoEditResult(i_modeKey, i_commandKind, i_documentViewModel.LastNotifyDocumentChange);
         }
 
         /// <summary>
@@ -308,8 +305,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Command
                 i_documentViewModel.DocumentModel.GetImageDocument().GetImageInterfaceCoreGetter().GetImageDocumentCore().Redo();
             };
             CDtModelTaskFactory.RunNew(i_documentViewModel.DocumentModel.TaskScheduler, redoTaskAction);
-            CDtUndoRedoEditResult result = new CDtUndoRedoEditResult(i_modeKey, i_commandKind, i_documentViewModel.LastNotifyDocumentChange);
-            return result;
+            return new CDtUndoRedoEditResult(i_modeKey, i_commandKind, i_documentViewModel.LastNotifyDocumentChange);
         }
     }
 }

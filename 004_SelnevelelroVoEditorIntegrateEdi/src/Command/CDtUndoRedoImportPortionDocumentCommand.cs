@@ -56,13 +56,11 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Command
 
         private CDtUndoRedoEditResult undo()
         {
-            CDtUndoRedoEditResult result = CDtUndoRedoEditPageCommand.UndoPage(this.ModeKey, this._commandKind, this.DocumentViewModel);
-            return result;
+            return CDtUndoRedoEditPageCommand.UndoPage(this.ModeKey, this._commandKind, this.DocumentViewModel);
         }
         private CDtUndoRedoEditResult redo()
         {
-            CDtUndoRedoEditResult result = CDtUndoRedoEditPageCommand.RedoPage(this.ModeKey, this._commandKind, this.DocumentViewModel);
-            return result;
+            return CDtUndoRedoEditPageCommand.RedoPage(this.ModeKey, this._commandKind, this.DocumentViewModel);
         }
 
         /// <summary>

@@ -34,13 +34,11 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Command {
         private CDtUndoRedoEditResult undo() {
             // Undo and redo pass BlankPageInsert, the same kind DoAction reports, so the shared
             // page helpers treat all three alike.
-            CDtUndoRedoEditResult undoResult = CDtUndoRedoEditPageCommand.UndoPage(this.ModeKey, DtCommandKind.BlankPageInsert, DocumentViewModel);
-            return undoResult;
+            return CDtUndoRedoEditPageCommand.UndoPage(this.ModeKey, DtCommandKind.BlankPageInsert, DocumentViewModel);
         }
 
         private CDtUndoRedoEditResult redo() {
-           CDtUndoRedoEditResult redoResult = CDtUndoRedoEditPageCommand.RedoPage(this.ModeKey, DtCommandKind.BlankPageInsert, DocumentViewModel);
-           return redoResult;
+           return CDtUndoRedoEditPageCommand.RedoPage(this.ModeKey, DtCommandKind.BlankPageInsert, DocumentViewModel);
         }
 
         /// <summary>

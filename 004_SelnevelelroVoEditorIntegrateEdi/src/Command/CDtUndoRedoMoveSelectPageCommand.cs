@@ -46,13 +46,11 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Command {
         }
 
         private CDtUndoRedoEditResult undo() {
-            CDtUndoRedoEditResult undoResult = CDtUndoRedoEditPageCommand.UndoPage(this.ModeKey, _commandKind, DocumentViewModel);
-            return undoResult;
+            return CDtUndoRedoEditPageCommand.UndoPage(this.ModeKey, _commandKind, DocumentViewModel);
         }
 
         private CDtUndoRedoEditResult redo() {
-            CDtUndoRedoEditResult redoResult = CDtUndoRedoEditPageCommand.RedoPage(this.ModeKey, _commandKind, DocumentViewModel);
-            return redoResult;
+            return CDtUndoRedoEditPageCommand.RedoPage(this.ModeKey, _commandKind, DocumentViewModel);
          }
 
         /// <summary>

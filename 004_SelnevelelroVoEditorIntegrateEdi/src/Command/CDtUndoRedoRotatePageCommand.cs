@@ -38,19 +38,16 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Command
 			CDtModelTaskFactory.RunNew(base.DocumentViewModel.DocumentModel.TaskScheduler, this.taskAction, args);
 			// The change arguments come from the caller through args.ChangeEventArgs. If they are
 			// left null, Do falls back to the view model's last change notification.
-			CDtUndoRedoEditResult result = new CDtUndoRedoEditResult(this.ModeKey, DtCommandKind.PageRotate, args.ChangeEventArgs);
-			return result;
+			return new CDtUndoRedoEditResult(this.ModeKey, DtCommandKind.PageRotate, args.ChangeEventArgs);
 		}
 
 		private CDtUndoRedoEditResult undo()
 		{
-			CDtUndoRedoEditResult result = CDtUndoRedoEditPageCommand.UndoPage(this.ModeKey, DtCommandKind.PageRotate, this.DocumentViewModel);
-			return result;
+			return CDtUndoRedoEditPageCommand.UndoPage(this.ModeKey, DtCommandKind.PageRotate, this.DocumentViewModel);
 		}
 		private CDtUndoRedoEditResult redo()
 		{
-			CDtUndoRedoEditResult result = CDtUndoRedoEditPageCommand.RedoPage(this.ModeKey, DtCommandKind.PageRotate, this.DocumentViewModel);
-			return result;
+			return CDtUndoRedoEditPageCommand.RedoPage(this.ModeKey, DtCommandKind.PageRotate, this.DocumentViewModel);
 		}
 		/// <summary>
 		/// タスクで行う処理。

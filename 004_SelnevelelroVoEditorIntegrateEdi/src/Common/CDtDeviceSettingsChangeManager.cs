@@ -301,7 +301,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
 
                 Boolean isValidDocument = false;
                 // 文書が取得できる場合
-                Action action1 = (System.Action)(() =>
+                Action action1 = (() =>
                 {
                     isValidDocument = documentModel.IsValidDocument;
                 });
@@ -315,7 +315,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
                     DtPrinterConfirmResult result = DtPrinterConfirmResult.OK;
 
                     // 文書が取得できる場合
-                    Action action2 = (System.Action)(() =>
+                    Action action2 = (() =>
                     {
                         result = documentModel.ConfirmDeviceSettingsChange();
                     });
@@ -341,7 +341,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
 
                     // DeviceSettingsChange runs for any valid document, whatever flags the
                     // confirmation returned.
-                    Action action3 = (System.Action)(() =>
+                    Action action3 = (() =>
                     {
                         documentModel.DeviceSettingsChange();
                     });

@@ -235,8 +235,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
         {
             ImageSourceConverter converter = new ImageSourceConverter();
             // A new ImageSource is built from the pack URI on every call.
-            ImageSource imageSource = converter.ConvertFromString(s_mainIconResource.AbsoluteUri) as ImageSource;
-            return imageSource;
+            return converter.ConvertFromString(s_mainIconResource.AbsoluteUri) as ImageSource;
         }
 
         /// <summary>

@@ -222,8 +222,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
                 _routedUICommands.Remove(i_key);
             }
             // Returns false for an unknown key, which otherwise changes nothing.
-            var result = _commandCollection.Remove(i_key);
-            return result;
+            return _commandCollection.Remove(i_key);
         }
         #endregion  
       

@@ -1176,8 +1176,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
             double right = Math.Round((i_pageBounds.Right + PAGESIZE_ADJUDTMENT_VALUE) * zoom);
             double bottom = Math.Round((i_pageBounds.Bottom + PAGESIZE_ADJUDTMENT_VALUE) * zoom);
 
-            var bounds = new Rect(new Point(left, top), new Point(right, bottom));
-            return bounds;
+            return new Rect(new Point(left, top), new Point(right, bottom));
         }
 
         /// <summary>
@@ -1198,8 +1197,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
             double right = Math.Ceiling((i_stickyNoteBounds.Right + STICKYNOTESIZE_ADJUDTMENT_VALUE) * zoom);
             double bottom = Math.Ceiling((i_stickyNoteBounds.Bottom + STICKYNOTESIZE_ADJUDTMENT_VALUE) * zoom);
 
-            var bounds = new Rect(new Point(left, top), new Point(right, bottom));
-            return bounds;
+            return new Rect(new Point(left, top), new Point(right, bottom));
         }
 
         /// <summary>

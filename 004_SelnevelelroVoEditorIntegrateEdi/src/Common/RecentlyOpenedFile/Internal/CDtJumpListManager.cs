@@ -498,8 +498,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common.RecentlyOpenedFile.Inte
             {
                 io_fileInfo.JumpKey = Guid.NewGuid().ToString();
             }
-            string argument = "/jump " + io_fileInfo.JumpKey;
-            return argument;
+            return "/jump " + io_fileInfo.JumpKey;
         }
 
         /// <summary>
