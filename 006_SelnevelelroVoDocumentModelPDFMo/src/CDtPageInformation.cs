@@ -361,7 +361,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 originalPdf.MoveObjects(pageIdx, targetObjectIndexes, x_disposition, y_disposition);
 
                 //Get the new bounds of the moved objects
-                IList<Tuple<EditObjectType, Rect>> objInfos = originalPdf.GetObjectInfos(pageIdx, (IList<int>)targetObjectIndexes).ToList();
+                IList<Tuple<EditObjectType, Rect>> objInfos = originalPdf.GetObjectInfos(pageIdx, targetObjectIndexes).ToList();
 
                 for (int i = 0; i < targetObjectIndexes.Length; i++)
                 {
@@ -410,7 +410,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     var targetIdxs = objectDisplacement.Select((x) => x.Item1).ToArray();
 
                     //Get the new bounds of the moved objects
-                    IList<Tuple<EditObjectType, Rect>> objInfos = originalPdf.GetObjectInfos(pageIdx, (IList<int>)targetIdxs).ToList();
+                    IList<Tuple<EditObjectType, Rect>> objInfos = originalPdf.GetObjectInfos(pageIdx, targetIdxs).ToList();
 
                     for (int i = 0; i < targetIdxs.Length; i++)
                     {
@@ -526,7 +526,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     originalPdf.MoveObjects(pageIdx, pastedIdxs.ToArray(), x_offset, y_offset);
                 }
 
-                IList<Tuple<EditObjectType, Rect>> objInfos = originalPdf.GetObjectInfos(pageIdx, (IList<int>)pastedIdxs);
+                IList<Tuple<EditObjectType, Rect>> objInfos = originalPdf.GetObjectInfos(pageIdx, pastedIdxs);
 
                 for (int i = 0; i < pasteObjectCount; i++)
                 {

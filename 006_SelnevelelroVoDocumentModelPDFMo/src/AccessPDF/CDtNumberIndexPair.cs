@@ -278,8 +278,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.AccessPDF
             int pageIndex = this.PageIndex;
             // Goes through the constructor, so the non-negative check runs again. The copy is
             // independent, so callers can shift its PageIndex without touching the original.
-            CDtNumberIndexPair clonedNumberIndex = new CDtNumberIndexPair(documentNumber, pageIndex);
-            return clonedNumberIndex;
+            return new CDtNumberIndexPair(documentNumber, pageIndex);
         }
 
         #endregion
