@@ -780,8 +780,7 @@ namespace Selnevel.elroVo.TaskTray.Gadget
                 // A new collection on every read. Bindings only see changes after
                 // onPrinterPropertyChanged raises "Printers". Every entry whose DriverType is not
                 // Fax counts as a printer here, Writer included.
-                ObservableCollection<CDtPrinterData> printers = new ObservableCollection<CDtPrinterData>(PrinterList.Where(x => x.DriverType != DriverType.Fax));
-                return printers;
+                return new ObservableCollection<CDtPrinterData>(PrinterList.Where(x => x.DriverType != DriverType.Fax));
             }
         }
 
