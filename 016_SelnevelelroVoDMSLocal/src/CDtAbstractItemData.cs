@@ -210,7 +210,7 @@ namespace Selnevel.elroVo.DMS.Local
 
             // Location is derived from EncodedAbsLocation in the same way as the constructor
             // argument, so the two always agree.
-            SetBasicData(dic, i_itemPropertyDefinition, "Selnevel.elroVo.Location", (object)CDtCommonFunctions.ReplaceSlashFromEn(CDtCommonItemOperation.PathFullNameToLocation(this.GetValue("Selnevel.elroVo.EncodedAbsLocation").ToString())));
+            SetBasicData(dic, i_itemPropertyDefinition, "Selnevel.elroVo.Location", CDtCommonFunctions.ReplaceSlashFromEn(CDtCommonItemOperation.PathFullNameToLocation(this.GetValue("Selnevel.elroVo.EncodedAbsLocation").ToString())));
 
 
             // File type. IsFile does not delay the rating, and the real property to continue to keep in the last
@@ -220,7 +220,7 @@ namespace Selnevel.elroVo.DMS.Local
             SetBasicData(dic, i_itemPropertyDefinition, "Selnevel.elroVo.FileSize");
 
             // The ID at this FS is a hash code of the Location to the ID that is made from the URL in the API section.
-            SetBasicData(dic, i_itemPropertyDefinition, "Selnevel.elroVo.Id", (object)item.Location.GetHashCode().ToString(CultureInfo.InvariantCulture));
+            SetBasicData(dic, i_itemPropertyDefinition, "Selnevel.elroVo.Id", item.Location.GetHashCode().ToString(CultureInfo.InvariantCulture));
 
             // Default property value definition
             item.BasicProperties.Clear();
@@ -271,7 +271,7 @@ namespace Selnevel.elroVo.DMS.Local
 
             // The decryption process performed from EncodedAbsLocation
             SetBasicData(dic, i_itemPropertyDefinition, "Selnevel.elroVo.EncodedAbsLocation", typeof(string));
-            SetBasicData(dic, i_itemPropertyDefinition, "Selnevel.elroVo.Location", (object)CDtCommonFunctions.ReplaceSlashFromEn(CDtCommonItemOperation.PathFullNameToLocation(this.GetValue("Selnevel.elroVo.EncodedAbsLocation").ToString())));
+            SetBasicData(dic, i_itemPropertyDefinition, "Selnevel.elroVo.Location", CDtCommonFunctions.ReplaceSlashFromEn(CDtCommonItemOperation.PathFullNameToLocation(this.GetValue("Selnevel.elroVo.EncodedAbsLocation").ToString())));
 
 
             // File type. IsFile does not delay the rating, and the real property to continue to keep in the last
@@ -280,7 +280,7 @@ namespace Selnevel.elroVo.DMS.Local
             SetBasicData(dic, i_itemPropertyDefinition, "Selnevel.elroVo.Modified");
 
             // The ID at this FS is a hash code of the URL that is made from the URL in the API section.
-            SetBasicData(dic, i_itemPropertyDefinition, "Selnevel.elroVo.Id", (object)item.Location.GetHashCode().ToString(CultureInfo.InvariantCulture));
+            SetBasicData(dic, i_itemPropertyDefinition, "Selnevel.elroVo.Id", item.Location.GetHashCode().ToString(CultureInfo.InvariantCulture));
 
             // Default property value definition
             item.BasicProperties.Clear();
