@@ -72,8 +72,7 @@ namespace Selnevel.elroVo.TaskTray.NewDocumentArrival.MonitorTargetManager
         public static string GetSeitonConfigFileLocation(string i_folderPath)
         {
             // Neither the folder nor the file is checked for existence.
-            string ret = CDtDefines.ConcatSeparator(i_folderPath) + SEITON_FAX_CONFIG_FILE_NAME;
-            return ret;
+            return CDtDefines.ConcatSeparator(i_folderPath) + SEITON_FAX_CONFIG_FILE_NAME;
         }
 
         /// <summary>
