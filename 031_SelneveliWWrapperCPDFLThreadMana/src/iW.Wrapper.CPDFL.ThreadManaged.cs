@@ -221,8 +221,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.ThreadManaged {
             }
             finally {
             }
-            bool returnValue = returnGetRect;
-            return returnValue;
+            return returnGetRect;
         }
         public bool GetReadOnlyFlag(ref bool o_readOnly) {
             global::System.Exception wrapperException = null;
@@ -247,8 +246,7 @@ namespace Selnevel.iW.Wrapper.CPDFL.ThreadManaged {
             }
             finally {
             }
-            bool returnValue = returnGetReadOnly;
-            return returnValue;
+            return returnGetReadOnly;
         }
         /// <summary>
         /// Checks only that a thread is set. It does not check whether a field is attached, so
