@@ -855,8 +855,7 @@ namespace Selnevel.elroVo.DMS.SMB
                 }
                 // Paging is applied to the merged list because each sub-search was run with no
                 // limit. No keywords give an empty list and a null key.
-                IList<CDtItem> retItems = pagingListItems(mergeItemListAND(retItemListByConditions), ref io_pagingKey, i_maxCount);
-                return retItems;
+                return pagingListItems(mergeItemListAND(retItemListByConditions), ref io_pagingKey, i_maxCount);
             }
             finally
             {
@@ -907,8 +906,7 @@ namespace Selnevel.elroVo.DMS.SMB
                     }
                 }
                 // The intersection covers only the keywords that produced a file-system condition.
-                IList<CDtItem> retItems = pagingListItems(mergeItemListAND(retItemListByConditions), ref io_pagingKey, i_maxCount);
-                return retItems;
+                return pagingListItems(mergeItemListAND(retItemListByConditions), ref io_pagingKey, i_maxCount);
             }
             finally
             {
