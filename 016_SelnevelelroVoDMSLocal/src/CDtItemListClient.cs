@@ -600,12 +600,12 @@ namespace Selnevel.elroVo.DMS.Local
                 property = property.CloneExceptValue();
                 property.Value = ConvertAnnotationStrings(annotationFromFile.Texts);
                 i_properties.Add(property);
-                CDtItemProperty property2 = this.m_cabinetEnvironment.PropertyDefinition.GetExtensionItemProperty("Selnevel.elroVo.HasAnnotation");
-                if (property2 != null)
+                CDtItemProperty hasAnnotationProperty = this.m_cabinetEnvironment.PropertyDefinition.GetExtensionItemProperty("Selnevel.elroVo.HasAnnotation");
+                if (hasAnnotationProperty != null)
                 {
-                    property2 = property2.CloneExceptValue();
-                    property2.Value = annotationFromFile.Contains;
-                    i_properties.Add(property2);
+                    hasAnnotationProperty = hasAnnotationProperty.CloneExceptValue();
+                    hasAnnotationProperty.Value = annotationFromFile.Contains;
+                    i_properties.Add(hasAnnotationProperty);
                 }
             }
             createTotalPagesProperty(annotationFromFile, i_sourcePath, this.m_cabinetEnvironment.PropertyDefinition, i_properties);
@@ -700,12 +700,12 @@ namespace Selnevel.elroVo.DMS.Local
                 property = property.CloneExceptValue();
                 property.Value = ConvertAnnotationStrings(annotationFromFile.Texts);
                 i_properties.Add(property);
-                CDtItemProperty property2 = this.m_cabinetEnvironment.PropertyDefinition.GetExtensionItemProperty("Selnevel.elroVo.HasAnnotation");
-                if (property2 != null)
+                CDtItemProperty hasAnnotationProperty = this.m_cabinetEnvironment.PropertyDefinition.GetExtensionItemProperty("Selnevel.elroVo.HasAnnotation");
+                if (hasAnnotationProperty != null)
                 {
-                    property2 = property2.CloneExceptValue();
-                    property2.Value = annotationFromFile.Contains;
-                    i_properties.Add(property2);
+                    hasAnnotationProperty = hasAnnotationProperty.CloneExceptValue();
+                    hasAnnotationProperty.Value = annotationFromFile.Contains;
+                    i_properties.Add(hasAnnotationProperty);
                 }
             }
             createTotalPagesProperty(annotationFromFile, fullName, this.m_cabinetEnvironment.PropertyDefinition, i_properties);
@@ -826,7 +826,7 @@ namespace Selnevel.elroVo.DMS.Local
             CDtArgumentValidator.ValidateExistsAnyone(i_item);
             CDtItemProperty nameProp = createNameProperty(i_item, i_properties);
             CDtItem targetItem = i_item;
-            IList<CDtItemProperty> i_properties2 = new List<CDtItemProperty>(i_properties);
+            IList<CDtItemProperty> propertiesToWrite = new List<CDtItemProperty>(i_properties);
             // The rename happens first, so later steps write the side file at the new location.
             if (nameProp != null)
             {
@@ -837,17 +837,17 @@ namespace Selnevel.elroVo.DMS.Local
                 // Name and FileExtension are already applied by the rename, so they are removed
                 // from the copy; the removals and additions below never touch the caller's list.
                 CDtItemProperty property = i_properties.SingleOrDefault<CDtItemProperty>(x => (x.Item == "Selnevel.elroVo.Name"));
-                CDtItemProperty property2 = i_properties.SingleOrDefault<CDtItemProperty>(x => (x.Item == "Selnevel.elroVo.FileExtension"));
+                CDtItemProperty extensionProperty = i_properties.SingleOrDefault<CDtItemProperty>(x => (x.Item == "Selnevel.elroVo.FileExtension"));
                 if (property != null)
                 {
-                    i_properties2.Remove(property);
+                    propertiesToWrite.Remove(property);
                 }
-                if (property2 != null)
+                if (extensionProperty != null)
                 {
-                    i_properties2.Remove(property2);
+                    propertiesToWrite.Remove(extensionProperty);
                 }
-                i_properties2 = this.advicedProperties(targetItem, i_properties2);
-                this.updateIwzFile(i_item, targetItem, i_properties2);
+                propertiesToWrite = this.advicedProperties(targetItem, propertiesToWrite);
+                this.updateIwzFile(i_item, targetItem, propertiesToWrite);
             }
             catch (Exception)
             {
@@ -1101,39 +1101,39 @@ namespace Selnevel.elroVo.DMS.Local
 
         private static CDtItemProperty createNameProperty(CDtItem i_item, IList<CDtItemProperty> i_properties)
         {
-            CDtItemProperty y = null;
-            CDtItemProperty property2 = null;
-            CDtItemProperty property3 = i_properties.SingleOrDefault<CDtItemProperty>(x => (x.Item == "Selnevel.elroVo.Name"));
-            if (property3 != null)
+            CDtItemProperty nameProperty = null;
+            CDtItemProperty extensionProperty = null;
+            CDtItemProperty givenProperty = i_properties.SingleOrDefault<CDtItemProperty>(x => (x.Item == "Selnevel.elroVo.Name"));
+            if (givenProperty != null)
             {
-                y = property3.CloneExceptValue();
-                y.Value = property3.Value;
+                nameProperty = givenProperty.CloneExceptValue();
+                nameProperty.Value = givenProperty.Value;
             }
-            property3 = i_properties.SingleOrDefault<CDtItemProperty>(x => (x.Item == "Selnevel.elroVo.FileExtension"));
-            if (property3 != null)
+            givenProperty = i_properties.SingleOrDefault<CDtItemProperty>(x => (x.Item == "Selnevel.elroVo.FileExtension"));
+            if (givenProperty != null)
             {
-                property2 = property3.CloneExceptValue();
-                property2.Value = property3.Value;
+                extensionProperty = givenProperty.CloneExceptValue();
+                extensionProperty.Value = givenProperty.Value;
             }
             // Returns null when neither Name nor FileExtension is given, which means no rename.
             // With only FileExtension the base name is kept: "a.pdf" with "txt" becomes "a.txt".
-            if (y == null)
+            if (nameProperty == null)
             {
-                if (property2 != null)
+                if (extensionProperty != null)
                 {
-                    y = property2;
-                    y.Value = CDtFileSystemUtility.GetFileBaseName(i_item.Location) + "." + property2.Value;
+                    nameProperty = extensionProperty;
+                    nameProperty.Value = CDtFileSystemUtility.GetFileBaseName(i_item.Location) + "." + extensionProperty.Value;
                 }
             }
             else
             {
                 // An empty Name is rejected.
-                if (string.IsNullOrEmpty((string) y.Value))
+                if (string.IsNullOrEmpty((string) nameProperty.Value))
                 {
-                    throw CDtDMSArgumentException.NewInstance(y.Item + "value is empty.", i_item.Location, 1);
+                    throw CDtDMSArgumentException.NewInstance(nameProperty.Item + "value is empty.", i_item.Location, 1);
                 }
                 // A folder cannot take a FileExtension together with a Name.
-                if ((i_item.FileType == DtItemType.FOLDER) && (property2 != null))
+                if ((i_item.FileType == DtItemType.FOLDER) && (extensionProperty != null))
                 {
                     throw CDtArgumentException.NewInstance("Uneditable itemproperty is specified. ItemProperty=Selnevel.elroVo.FileExtension");
                 }
@@ -1143,20 +1143,20 @@ namespace Selnevel.elroVo.DMS.Local
                 // "a.pdf" renamed to "report" becomes "report.pdf".
                 if (i_item.FileType == DtItemType.FILE)
                 {
-                    if ((property2 != null) && (property2.Value is string))
+                    if ((extensionProperty != null) && (extensionProperty.Value is string))
                     {
-                        if (!string.IsNullOrEmpty(((string) property2.Value).Trim()))
+                        if (!string.IsNullOrEmpty(((string) extensionProperty.Value).Trim()))
                         {
-                            y.Value = ((string) y.Value) + "." + property2.Value;
+                            nameProperty.Value = ((string) nameProperty.Value) + "." + extensionProperty.Value;
                         }
                     }
                     else
                     {
-                        y.Value = ((string) y.Value) + CDtFileSystemUtility.GetExtension(i_item.Location);
+                        nameProperty.Value = ((string) nameProperty.Value) + CDtFileSystemUtility.GetExtension(i_item.Location);
                     }
                 }
             }
-            return y;
+            return nameProperty;
         }
 
         internal void InnerCopy(CDtItem i_sourceItem, CDtItem i_destItem, bool i_force)
