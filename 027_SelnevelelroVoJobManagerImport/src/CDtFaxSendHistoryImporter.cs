@@ -427,12 +427,12 @@ namespace Selnevel.elroVo.JobManager.Import
                                             continue;
                                         }
 
-                                        CDtItem parentItem2 = new CDtLibraryItem(dIP_default.CabinetPath)
+                                        CDtItem faxParentItem = new CDtLibraryItem(dIP_default.CabinetPath)
                                         {
                                             ID = "Selnevel.elroVo.Fax"
                                         };
-                                        cDtCabinetCapability = dIP_default.GetCabinetCapability(parentItem2);
-                                        cDtCabinetItemPropertyDefinition = dIP_default.GetItemPropertyDefinitions(parentItem2);
+                                        cDtCabinetCapability = dIP_default.GetCabinetCapability(faxParentItem);
+                                        cDtCabinetItemPropertyDefinition = dIP_default.GetItemPropertyDefinitions(faxParentItem);
                                     }
 
                                     // The re-upload name is set before the item properties are
@@ -452,10 +452,10 @@ namespace Selnevel.elroVo.JobManager.Import
                                     }
 
                                     // ステータスがない場合、ComponentからエラーがあがってくるのでProcessing Status属性を追加　
-                                    CDtItemProperty cDtItemProperty = getProcessingStatus(historyItem, cDtCabinetItemPropertyDefinition);
-                                    if (cDtItemProperty != null)
+                                    CDtItemProperty processingStatusProperty = getProcessingStatus(historyItem, cDtCabinetItemPropertyDefinition);
+                                    if (processingStatusProperty != null)
                                     {
-                                        list.Add(cDtItemProperty);
+                                        list.Add(processingStatusProperty);
                                     }
 
                                     string reuploadFileNameOnly = null;
@@ -463,10 +463,10 @@ namespace Selnevel.elroVo.JobManager.Import
                                     // SingleOrDefault throws InvalidOperationException if the list
                                     // holds more than one leaf-name property. That exception is
                                     // not caught in this method.
-                                    CDtItemProperty cDtItemProperty2 = list.SingleOrDefault((CDtItemProperty x) => x.Item == "Selnevel.elroVo.FileLeafName");
-                                    if (cDtItemProperty2 != null && cDtItemProperty2.Value != null)
+                                    CDtItemProperty leafNameProperty = list.SingleOrDefault((CDtItemProperty x) => x.Item == "Selnevel.elroVo.FileLeafName");
+                                    if (leafNameProperty != null && leafNameProperty.Value != null)
                                     {
-                                        reuploadFileNameOnly = cDtItemProperty2.Value.ToString();
+                                        reuploadFileNameOnly = leafNameProperty.Value.ToString();
                                     }
 
                                     CDtItem cDtItem = null;
@@ -647,18 +647,18 @@ namespace Selnevel.elroVo.JobManager.Import
                 // Copies only files that are missing locally and present on the device. A file
                 // left from an interrupted pass is reused, not overwritten.
                 string sourceFilePath = TargetFolder + Path.DirectorySeparatorChar + i_targetHistory.TIFFRelativeFilePath;
-                string sourceFilePath2 = TargetFolder + Path.DirectorySeparatorChar + i_targetHistory.JHRRelativeFilePath;
+                string sourceJHRFilePath = TargetFolder + Path.DirectorySeparatorChar + i_targetHistory.JHRRelativeFilePath;
                 string targetFilePath = m_uploadFolderPath + Path.DirectorySeparatorChar + i_targetHistory.TIFFRelativeFilePath;
-                string targetFilePath2 = m_uploadFolderPath + Path.DirectorySeparatorChar + i_targetHistory.JHRRelativeFilePath;
+                string targetJHRFilePath = m_uploadFolderPath + Path.DirectorySeparatorChar + i_targetHistory.JHRRelativeFilePath;
 
                 if (!File.Exists(targetFilePath) && File.Exists(sourceFilePath))
                 {
                     CDtImportIO.Copy(sourceFilePath, targetFilePath);
                 }
 
-                if (!File.Exists(targetFilePath2) && File.Exists(sourceFilePath2))
+                if (!File.Exists(targetJHRFilePath) && File.Exists(sourceJHRFilePath))
                 {
-                    CDtImportIO.Copy(sourceFilePath2, targetFilePath2);
+                    CDtImportIO.Copy(sourceJHRFilePath, targetJHRFilePath);
                 }
             }
         }
@@ -1056,19 +1056,19 @@ namespace Selnevel.elroVo.JobManager.Import
                 // is used. Missing keys leave 0, the default DateTime, or "null".
                 if (i_history.Properties.ContainsKey(4107u))
                 {
-                    Collection<long> collection = i_history.Properties[4107u] as Collection<long>;
-                    if (collection != null && collection.Count > 0)
+                    Collection<long> winJobIds = i_history.Properties[4107u] as Collection<long>;
+                    if (winJobIds != null && winJobIds.Count > 0)
                     {
-                        winJobId = collection[0];
+                        winJobId = winJobIds[0];
                     }
                 }
                 DateTime dateTime = default(DateTime);
                 if (i_history.Properties.ContainsKey(4108u))
                 {
-                    Collection<DateTime> collection2 = i_history.Properties[4108u] as Collection<DateTime>;
-                    if (collection2 != null && collection2.Count > 0)
+                    Collection<DateTime> submittedTimes = i_history.Properties[4108u] as Collection<DateTime>;
+                    if (submittedTimes != null && submittedTimes.Count > 0)
                     {
-                        dateTime = collection2[0].ToUniversalTime();
+                        dateTime = submittedTimes[0].ToUniversalTime();
                     }
                 }
                 // The literal string "null" is stored when the history has no tracking ID. Because
@@ -1076,10 +1076,10 @@ namespace Selnevel.elroVo.JobManager.Import
                 string jobTrackingID = "null";
                 if (i_history.Properties.ContainsKey(4106u))
                 {
-                    Collection<string> collection3 = i_history.Properties[4106u] as Collection<string>;
-                    if (collection3 != null && collection3.Count > 0)
+                    Collection<string> trackingIDs = i_history.Properties[4106u] as Collection<string>;
+                    if (trackingIDs != null && trackingIDs.Count > 0)
                     {
-                        jobTrackingID = collection3[0];
+                        jobTrackingID = trackingIDs[0];
                     }
                 }
                 CDtImporterConstants.Logger.LogComment(2u, "history.InvalidData[ winJobTime=[{0}], jobTrackingID=[{1}], windosJobID=[{2}]]", dateTime.ToLocalTime(), jobTrackingID, winJobId);
@@ -1111,23 +1111,23 @@ namespace Selnevel.elroVo.JobManager.Import
                 }
                 if (cDtErrorImageLog == null)
                 {
-                    CDtErrorImageLog cDtErrorImageLog2 = new CDtErrorImageLog();
-                    cDtErrorImageLog2.JobSubmittedTime = dateTime;
-                    cDtErrorImageLog2.TrackingID = jobTrackingID;
-                    cDtErrorImageLog2.WindowsJobID = (int)winJobId;
-                    cDtErrorImageLog2.ErrorCheckCount++;
-                    cDtErrorImageLog2.ErrorRecordTime = DateTime.UtcNow;
+                    CDtErrorImageLog newErrorImageLog = new CDtErrorImageLog();
+                    newErrorImageLog.JobSubmittedTime = dateTime;
+                    newErrorImageLog.TrackingID = jobTrackingID;
+                    newErrorImageLog.WindowsJobID = (int)winJobId;
+                    newErrorImageLog.ErrorCheckCount++;
+                    newErrorImageLog.ErrorRecordTime = DateTime.UtcNow;
                     if (i_initialize)
                     {
                         // During initialization, new entries start at the maximum, so sends that
                         // were already invalid at the baseline never trigger a notification.
-                        cDtErrorImageLog2.ErrorCheckCount = MAX_CHECK_COUNT_ERROR_IMAGE_LOG;
+                        newErrorImageLog.ErrorCheckCount = MAX_CHECK_COUNT_ERROR_IMAGE_LOG;
                     }
                     if (errorImageLogs == null || errorImageLogs.Count == 0)
                     {
                         errorImageLogs = new List<CDtErrorImageLog>();
                     }
-                    errorImageLogs.Add(cDtErrorImageLog2);
+                    errorImageLogs.Add(newErrorImageLog);
                     CDtFaxSendHistoryErrorImageLog.Save(errorImageLogs, "ErrorImageLog.xml");
                 }
             }
