@@ -1016,8 +1016,7 @@ namespace Selnevel.elroVo.DMS.Local
                         {
                             removedSlotNames.Add(CDtItemDefineLocal.GetItemPropertyAnnotationName(slotIndex + 1));
                         }
-                        int num3 = slotIndex;
-                        slotIndex = num3 + 1;
+                        slotIndex++;
                     }
                     continue;
                 }
