@@ -996,7 +996,7 @@ namespace Selnevel.elroVo.DMS.Local
                     // Annotation text goes into numbered slots 1 to 100, one line each. Slots past
                     // the last line are queued for removal so lines left from a longer earlier
                     // text disappear: three lines set slots 1 to 3 and remove 4 to 100.
-                    while (slotIndex < 100)
+                    while (slotIndex < CDtItemDefineLocal.MAX_ITEM_PROPERTY_ANNOTATION)
                     {
                         if (slotIndex < strArray.Length)
                         {
@@ -1357,7 +1357,7 @@ namespace Selnevel.elroVo.DMS.Local
                 return string.Empty;
             }
             StringBuilder builder = new StringBuilder();
-            int count = Math.Min(100, annotations.Count);
+            int count = Math.Min(CDtItemDefineLocal.MAX_ITEM_PROPERTY_ANNOTATION, annotations.Count);
             for (int i = 0; i < count; i++)
             {
                 builder.AppendLine(annotations[i]);
