@@ -3017,7 +3017,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 List<uint> objIdList = new List<uint>();
                 for (uint objIndex = 0; objIndex < numAnnot; objIndex++)
                 {
-                    CDtDALVINIAAnnotationAccess dalviniaAnnotationAccess = this.m_dalviniaPageAccess.LoadAnnotationIndex((uint)objIndex);
+                    CDtDALVINIAAnnotationAccess dalviniaAnnotationAccess = this.m_dalviniaPageAccess.LoadAnnotationIndex(objIndex);
                     if (dalviniaAnnotationAccess.GetAnnotationType() == IwAnnotationType.AnnotationRedact)
                     {
                         objIdList.Add(dalviniaAnnotationAccess.GetAnnotationID());

@@ -94,7 +94,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
                     textElement.GetFontStyle(0, -1, ref fontStyle, ref o_index);
                     // Any style other than the four listed, including Unknown, is reported as
                     // neither bold nor italic.
-                    switch ((IwFontStyle)fontStyle) {
+                    switch (fontStyle) {
                         case IwFontStyle.FontType_Bold:
                             textInfo.IsBold = true; textInfo.IsItalic = false;
                             break;
@@ -710,7 +710,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
                         uint c = 0;
                         int objIndex = int.MinValue;
                         t.GetTextColor(0, -1, ref c, ref objIndex);
-                        color = (uint)c;
+                        color = c;
                         break;
                     default:
                         break;

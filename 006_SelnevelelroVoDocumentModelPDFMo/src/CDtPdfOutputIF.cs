@@ -785,7 +785,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         CDtDALVINIAPageAccess workDALVINIAPage = new CDtDALVINIAPageAccess(workDPage, documentNumber, new CDtPDFError(), null, null);
                         for (uint annoIndex = 0; annoIndex < workAnnoNum; ++annoIndex)
                         {
-                            CDtDALVINIAAnnotationAccess annoManagement = workDALVINIAPage.LoadAnnotationIndex((uint)annoIndex);
+                            CDtDALVINIAAnnotationAccess annoManagement = workDALVINIAPage.LoadAnnotationIndex(annoIndex);
                             // Only text and image object annotations are counted. Other annotation
                             // types affect neither the zoom nor the placement.
                             if (annoManagement.AnalyzeAnnotationTypes() == AnnotationTypes.Text
