@@ -95,7 +95,7 @@ namespace Selnevel.elroVo.CustomAction.Wrap
             }
 
             // The handler's result becomes the exit code the installer sees.
-            Environment.ExitCode = (int)result;
+            Environment.ExitCode = result;
         }
 
         /// <summary>
