@@ -61,7 +61,7 @@ namespace Selnevel.elroVo.JobManager.Import
                 for (var i = (int)jobLog.dwJobLogCount-1; i >= 0; i--)
                 {
 
-                    var history = readFaxSendHistory(dir, jobLog, (int)i);
+                    var history = readFaxSendHistory(dir, jobLog, i);
                     // This is a case-insensitive ordinal match, and a null TIFFFilePath never
                     // matches.
                     if (i_targetImagePath.Equals(history.TIFFFilePath, StringComparison.OrdinalIgnoreCase))
@@ -127,7 +127,7 @@ namespace Selnevel.elroVo.JobManager.Import
                 for (var i = 0; i < jobLog.dwJobLogCount; i++)
                 {
 
-                    var history = readFaxSendHistory(dir, jobLog, (int)i);
+                    var history = readFaxSendHistory(dir, jobLog, i);
                     data.JobHistoryList.Add(history);
                 }
 
