@@ -2238,7 +2238,7 @@ public class CIwDALVINIAPage
                         // The document's managed object is reattached whether pasting succeeded or
                         // failed, but only if Detach actually returned one.
                         if( managedDocument != null ){
-                            i_sourceDocument.Attach((Wrapper.CPDFL.Managed.CIwDALVINIADocument)managedDocument);
+                            i_sourceDocument.Attach(managedDocument);
                         }
                     }
                 });
