@@ -937,9 +937,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
             // The word is saved before the selection is cleared and written back afterwards, so it
             // survives any change made to EasySearchWord in between. The setter notifies only if
             // the restored value differs from the one stored at that moment.
-            string str = EasySearchWord;
+            string searchWord = EasySearchWord;
             SelectedEasySearchIndex = -1;
-            EasySearchWord = str;
+            EasySearchWord = searchWord;
         }
         public bool InvalidExcuteCondition { get; set; }
     }
