@@ -672,12 +672,12 @@ namespace Selnevel.elroVo.CommonUI.SettingImport
             {
                 for (int i = 0; i < i_importGroupInfo.Controls.Count; i++)
                 {
-                    var ribbonControlInfo = i_importGroupInfo.Controls[i];
-                    var ribbonControlInfo2 = i_baseGroupInfo.Controls[i];
+                    var importControlInfo = i_importGroupInfo.Controls[i];
+                    var baseControlInfo = i_baseGroupInfo.Controls[i];
 
                     // Output buttons are compared by their settings, other controls by ID
-                    if ((checkOutputButton(ribbonControlInfo.ID) || !ribbonControlInfo.ID.Equals(ribbonControlInfo2.ID))
-                        && (!checkOutputButton(ribbonControlInfo.ID) || !i_importOutputBar.EqualsOutputButton(ribbonControlInfo.ID, ribbonControlInfo2.ID)))
+                    if ((checkOutputButton(importControlInfo.ID) || !importControlInfo.ID.Equals(baseControlInfo.ID))
+                        && (!checkOutputButton(importControlInfo.ID) || !i_importOutputBar.EqualsOutputButton(importControlInfo.ID, baseControlInfo.ID)))
                     {
                         break;
                     }
