@@ -150,7 +150,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
 					bool changedflg = false;
 					// Keeps the previous BeforeEditMode so a failed switch can restore both
 					// current and previous modes.
-					var s = this.BeforeEditMode;
+					var previousBeforeEditMode = this.BeforeEditMode;
 					try
 					{
 						CDtDefines.Logger.LogFunctionStart(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
@@ -209,7 +209,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
 							this._currentEditMode = this.BeforeEditMode;
 							this._currentEditMode.ModeChangedInitialize();
 							this.NotifyPropertyChanged("CurrentEditMode");
-							this.BeforeEditMode = s;
+							this.BeforeEditMode = previousBeforeEditMode;
 						}
 						catch (Exception ex2)
 						{
