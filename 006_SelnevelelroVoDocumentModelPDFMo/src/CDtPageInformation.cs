@@ -1102,7 +1102,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
                 // The result is true only when Delete removed something. Retain and Disable return
                 // false.
-                var b = false;
+                var isDeleted = false;
 
                 //HFOpearation = 1 object = retain
                 if (HFSettings.HFOperation == CDtHFOperation.RetainHF)
@@ -1113,12 +1113,12 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 else if (HFSettings.HFOperation == CDtHFOperation.DeleteHF)
                 {
                     //HFOpearation = 0 object = delete HF
-                    b = DeleteHFObjects();
+                    isDeleted = DeleteHFObjects();
                 }
 
-                retVal = b;
+                retVal = isDeleted;
 
-                return b;
+                return isDeleted;
             }
             catch (CIwException iwEx)
             {
