@@ -386,9 +386,9 @@ namespace Selnevel.elroVo.DMS.DBManager
                         i_strLibPath = reader.GetAttribute("Path");
                         i_protocol = reader.GetAttribute("Key");
                         CDtDbmLibrarySettings settings = CDtDbmSettings.Load().Library(i_protocol, i_strLibPath, strProtocolStatus, number);
-                        CDtLibraryTypeFactory factory3 = CDtLibraryTypeFactoryLoader.Load(strProtocolStatus);
-                        factory3.SetSettings(settings);
-                        CDtDBManagerProtocolHandler hander = factory3.CreateProtocolHandler(i_protocol, strProtocolStatus, number);                    
+                        CDtLibraryTypeFactory factory = CDtLibraryTypeFactoryLoader.Load(strProtocolStatus);
+                        factory.SetSettings(settings);
+                        CDtDBManagerProtocolHandler hander = factory.CreateProtocolHandler(i_protocol, strProtocolStatus, number);                    
                     }
                     else if ("Fax".Equals(strProtocolStatus, StringComparison.OrdinalIgnoreCase))
                     {
