@@ -74,14 +74,14 @@ namespace Selnevel.elroVo.DMS.DBManager.DAO.SMB
                 {
                     // The sql column holds the CREATE TABLE text, which SQLite updates when ALTER
                     // TABLE adds a column.
-                    string str = r.GetString(0);
+                    string createTableSql = r.GetString(0);
 
                     //アップグレードが必要なカラムがあるかをチェック、アップグレード済みの場合は、特に変種も必要ないので、FALSE
                       string needCol = NeedColunmsName;
 
                       // This is a case-sensitive substring test, so any column name containing
                       // needCol counts as present. A null NeedColunmsName makes Contains throw.
-                      ret = !str.Contains(needCol);
+                      ret = !createTableSql.Contains(needCol);
                 }
 
                 return ret;
