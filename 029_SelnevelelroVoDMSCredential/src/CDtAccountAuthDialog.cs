@@ -132,14 +132,14 @@ namespace Selnevel.elroVo.DMS.Credential
             }
             else
             {
-                Window owner2 = owner as System.Windows.Window;
-                if (owner2 != null)
+                Window ownerWindow = owner as System.Windows.Window;
+                if (ownerWindow != null)
                 {
                     try
                     {
                         // WPF throws InvalidOperationException when the owner window has not been
                         // shown yet. The dialog then opens unowned and flashes instead of failing.
-                        this.Owner = owner2;
+                        this.Owner = ownerWindow;
                     }
                     catch (InvalidOperationException e)
                     {
