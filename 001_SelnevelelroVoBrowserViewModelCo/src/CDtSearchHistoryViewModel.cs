@@ -227,7 +227,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Common
       // The list starts with a blank entry at index 0 (see the constructor), so with 11 items
       // index 10 is the last of the ten locations after it. It is read before anything is
       // recorded.
-      if (this.SearchLocationHistories.Count == 11)
+      if (this.SearchLocationHistories.Count == CDtSearchHelper.MAX_SEARCH_LOCATION_NUM)
       {
         romovedLocation = this.SearchLocationHistories[10];
       }
