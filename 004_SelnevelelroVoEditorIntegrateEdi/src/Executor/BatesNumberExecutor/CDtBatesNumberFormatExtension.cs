@@ -836,8 +836,8 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor.BatesNumberExecutor
                         // Each opening starts from fixed defaults, not from a previous choice: 3
                         // to 15 digits with 6 as the default, start number 1 to 999999 with 1, and
                         // an empty prefix and suffix.
-                        viewmodel.NumberFigure.Minimum = 3;
-                        viewmodel.NumberFigure.Maximum = 15;
+                        viewmodel.NumberFigure.Minimum = CDtBatesNumberMacroParser.BATESNUMBER_FIGURE_MINIMUM;
+                        viewmodel.NumberFigure.Maximum = CDtBatesNumberMacroParser.BATESNUMBER_FIGURE_MAXIMUM;
                         viewmodel.NumberFigure.Value = BATESNUMBER_FIGURE_DEFAULT;
                         viewmodel.StartNumber.Minimum = BATESNUMBER_STARTNUMBER_MINIMUM;
                         viewmodel.StartNumber.Maximum = BATESNUMBER_STARTNUMBER_MAXIMUM;
