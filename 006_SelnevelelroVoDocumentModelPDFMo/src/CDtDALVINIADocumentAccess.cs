@@ -426,7 +426,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 }
 
                 // Undoの上限回数を指定して_dalviniaAccessDocumentから生成。
-                CIwDALVINIAUndoManager undoManager = this.m_dalviniaDocument.InitializeUndoManager(20);
+                CIwDALVINIAUndoManager undoManager = this.m_dalviniaDocument.InitializeUndoManager(CDtDALVINIAAccessCommon.NUM_UNDO_OPERATIONS);
 
                 this.m_dalviniaUndoManagerAccess = new CDtDALVINIAUndoManagerAccess(undoManager, this);
             }
@@ -1833,7 +1833,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     // finally returns it to non-signalled so later draws are not cancelled.
                     this.m_drawToMemoryCancelEvent.Set();
                     Thread.Yield();
-                    Thread.Sleep(50);
+                    Thread.Sleep(CDtDALVINIAAccessCommon.INTERVAL_WAIT_CANCEL_DRAWING);
                 }
                 finally
                 {

@@ -216,7 +216,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     // The flag is set before InitializeUndoManager so that a failure there still
                     // lets closeExternalDocument call Close.
                     m_isOpenPDF = true;
-                    m_dalviniaExternalDocument.InitializeUndoManager(20);
+                    m_dalviniaExternalDocument.InitializeUndoManager(CDtDALVINIAAccessCommon.NUM_UNDO_OPERATIONS);
                 }
 
                 // コピー元ページのサイズ等の情報を取得
@@ -356,7 +356,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     m_isOpenPDF = true;
                     // As in PasteTo, the flag is set before the undo manager is initialized so
                     // Close still runs if that fails.
-                    m_dalviniaExternalDocument.InitializeUndoManager(20);
+                    m_dalviniaExternalDocument.InitializeUndoManager(CDtDALVINIAAccessCommon.NUM_UNDO_OPERATIONS);
                 }
 
 
