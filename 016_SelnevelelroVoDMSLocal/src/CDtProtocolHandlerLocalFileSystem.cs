@@ -359,7 +359,7 @@ namespace Selnevel.elroVo.DMS.Local
                 // Inside a box, an access failure that reports 1000 or more items becomes
                 // CDtItemMaxCountOverException. At 999 items, or outside a box, the original
                 // exception is rethrown. The other operations below repeat this threshold.
-                if (this.CabinetEnvironment.IsABox && ex.ItemCount >= 1000)
+                if (this.CabinetEnvironment.IsABox && ex.ItemCount >= CDtCabinetEnvironment.ABOX_ITEM_MAX_COUNT)
                 {
                     throw CDtItemMaxCountOverException.NewInstance(ex.Message, ex);
                 }
@@ -392,7 +392,7 @@ namespace Selnevel.elroVo.DMS.Local
             }
             catch (CDtLocalUnauthorizedAccessException ex)
             {
-                if (this.CabinetEnvironment.IsABox && ex.ItemCount >= 1000)
+                if (this.CabinetEnvironment.IsABox && ex.ItemCount >= CDtCabinetEnvironment.ABOX_ITEM_MAX_COUNT)
                 {
                     throw CDtItemMaxCountOverException.NewInstance(ex.Message, ex);
                 }
@@ -433,7 +433,7 @@ namespace Selnevel.elroVo.DMS.Local
             {
                 // The threshold is the same as in RestoreRecycleBinItems. Below it, the
                 // operation-denied conversion is tried before the original is rethrown.
-                if (this.CabinetEnvironment.IsABox && ex.ItemCount >= 1000)
+                if (this.CabinetEnvironment.IsABox && ex.ItemCount >= CDtCabinetEnvironment.ABOX_ITEM_MAX_COUNT)
                 {
                     throw CDtItemMaxCountOverException.NewInstance(ex.Message, ex);
                 }
@@ -546,7 +546,7 @@ namespace Selnevel.elroVo.DMS.Local
             }
             catch (CDtLocalUnauthorizedAccessException ex)
             {
-                if (this.CabinetEnvironment.IsABox && ex.ItemCount >= 1000)
+                if (this.CabinetEnvironment.IsABox && ex.ItemCount >= CDtCabinetEnvironment.ABOX_ITEM_MAX_COUNT)
                 {
                     throw CDtItemMaxCountOverException.NewInstance(ex.Message, ex);
                 }
@@ -648,7 +648,7 @@ namespace Selnevel.elroVo.DMS.Local
             }
             catch (CDtLocalUnauthorizedAccessException ex)
             {
-                if (this.CabinetEnvironment.IsABox && ex.ItemCount >= 1000)
+                if (this.CabinetEnvironment.IsABox && ex.ItemCount >= CDtCabinetEnvironment.ABOX_ITEM_MAX_COUNT)
                 {
                     throw CDtItemMaxCountOverException.NewInstance(ex.Message, ex);
                 }
@@ -687,7 +687,7 @@ namespace Selnevel.elroVo.DMS.Local
             }
             catch (CDtLocalUnauthorizedAccessException ex)
             {
-                if (this.CabinetEnvironment.IsABox && ex.ItemCount >= 1000)
+                if (this.CabinetEnvironment.IsABox && ex.ItemCount >= CDtCabinetEnvironment.ABOX_ITEM_MAX_COUNT)
                 {
                     throw CDtItemMaxCountOverException.NewInstance(ex.Message, ex);
                 }
@@ -736,7 +736,7 @@ namespace Selnevel.elroVo.DMS.Local
             }
             catch (CDtLocalUnauthorizedAccessException ex)
             {
-                if (this.CabinetEnvironment.IsABox && ex.ItemCount >= 1000)
+                if (this.CabinetEnvironment.IsABox && ex.ItemCount >= CDtCabinetEnvironment.ABOX_ITEM_MAX_COUNT)
                 {
                     throw CDtItemMaxCountOverException.NewInstance(ex.Message, ex);
                 }
@@ -839,7 +839,7 @@ namespace Selnevel.elroVo.DMS.Local
             }
             catch (CDtLocalUnauthorizedAccessException ex)
             {
-                if (this.CabinetEnvironment.IsABox && ex.ItemCount >= 1000)
+                if (this.CabinetEnvironment.IsABox && ex.ItemCount >= CDtCabinetEnvironment.ABOX_ITEM_MAX_COUNT)
                 {
                     throw CDtItemMaxCountOverException.NewInstance(ex.Message, ex);
                 }

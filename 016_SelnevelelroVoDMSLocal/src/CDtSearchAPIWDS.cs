@@ -1472,7 +1472,7 @@ namespace Selnevel.elroVo.DMS.Local
                 extensionTotalPages = new DataColumn("Selnevel.elroVo.TotalPages", typeof(long));
 
                 // Fifty annotation columns, matching Annotation1 to Annotation50 in the IWZ query.
-                int annotationCount = 50;
+                int annotationCount = MAX_ANNOTATION_ITEM_NO;
                 var extensionAnnotationColumn = new DataColumn[annotationCount];
                 for (int i = 0; i < annotationCount; i++)
                 {
