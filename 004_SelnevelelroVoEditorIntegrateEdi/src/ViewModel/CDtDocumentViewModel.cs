@@ -750,47 +750,47 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.ViewModel
 			// CurrentPageIndex itself is never changed here. Only the CurrentPage object at that
 			// index is looked up again, when the change touches a position at or before it.
 			// Replace counts only at the exact index, and Reset always counts.
-			var flag = false;
+			var isCurrentPageAffected = false;
 			switch(i_e.Action)
 			{
 			case System.Collections.Specialized.NotifyCollectionChangedAction.Add:
 				if(i_e.NewStartingIndex <= this.CurrentPageIndex)
 				{
-					flag = true;
+					isCurrentPageAffected = true;
 				}
 				break;
 			case System.Collections.Specialized.NotifyCollectionChangedAction.Move:
 				if(i_e.NewStartingIndex <= this.CurrentPageIndex
 					&& i_e.OldStartingIndex <= this.CurrentPageIndex)
 				{
-					flag = false;
+					isCurrentPageAffected = false;
 				}
 				if(i_e.NewStartingIndex <= this.CurrentPageIndex)
 				{
-					flag = true;
+					isCurrentPageAffected = true;
 				}
 				if(i_e.OldStartingIndex <= this.CurrentPageIndex)
 				{
-					flag = true;
+					isCurrentPageAffected = true;
 				}
 				break;
 			case System.Collections.Specialized.NotifyCollectionChangedAction.Remove:
 				if(i_e.OldStartingIndex <= this.CurrentPageIndex)
 				{
-					flag = true;
+					isCurrentPageAffected = true;
 				}
 				break;
 			case System.Collections.Specialized.NotifyCollectionChangedAction.Replace:
 				if(i_e.NewStartingIndex == this.CurrentPageIndex)
 				{
-					flag = true;
+					isCurrentPageAffected = true;
 				}
 				break;
 			case System.Collections.Specialized.NotifyCollectionChangedAction.Reset:
-				flag = true;
+				isCurrentPageAffected = true;
 				break;
 			}
-			if(flag)
+			if(isCurrentPageAffected)
 			{
 				this.CurrentPage = getPageViewModel(this.Pages, this.CurrentPageIndex);
 			}
