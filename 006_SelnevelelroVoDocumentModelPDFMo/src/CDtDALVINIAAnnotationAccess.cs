@@ -378,13 +378,13 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         /// </returns>
         internal bool HasPopup()
         {
-            bool flag = false;
+            bool hasPopup = false;
             try
             {
                 // A null wrapped annotation reports no popup rather than throwing.
                 if (m_dalviniaAnnotation != null && (null != m_dalviniaAnnotation.GetPopup()))
                 {
-                    flag = true;
+                    hasPopup = true;
                 }
             }
             catch (CIwAPIException ex)
@@ -397,7 +397,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 throw;
             }
 
-            return flag;
+            return hasPopup;
         }
 
         /// <summary>

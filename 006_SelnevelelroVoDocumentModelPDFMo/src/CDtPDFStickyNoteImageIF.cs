@@ -686,15 +686,15 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             var unusedColor = Color.FromArgb(0xFFFFFF);
             int colorCode = unusedColor.ToArgb();
 
-            bool flag = true;
+            bool isSearching = true;
             var r = unusedColor.R;
             var g = unusedColor.G;
             var b = unusedColor.B;
-            for (; 0 <= r && flag; r--)
+            for (; 0 <= r && isSearching; r--)
             {
-                for (; 0 <= g && flag; g--)
+                for (; 0 <= g && isSearching; g--)
                 {
-                    for (; 0 <= b && flag; b--)
+                    for (; 0 <= b && isSearching; b--)
                     {
                         // The code is packed with b in the high byte and r in the low byte,
                         // matching the 24-bit codes in the list. The alpha byte stays 0.
@@ -702,12 +702,12 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         if (i_colorCodeList.Where((item) => item == colorCode).Any())
                         {
                             // 重複時は続行（重複しない色をみつけるまで続ける）
-                            flag = true;
+                            isSearching = true;
                             continue;
                         }
 
                         // 重複しない色が見つかった時点で抜ける
-                        flag = false;
+                        isSearching = false;
                     }
                 }
             }

@@ -313,12 +313,12 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         /// <param name="pageIndex"> The zero based index of page to calculate. </param>
         private void UngroupInvalidObjects(int pageIndex)
         {
-            CDtPdfObjectIF obj = null;
+            CDtPdfObjectIF pdfObject = null;
 
             try
             {
                 CDtPageInformation currentPage = GetPage(pageIndex);
-                obj = new CDtPdfObjectIF(m_originalPdf);
+                pdfObject = new CDtPdfObjectIF(m_originalPdf);
 
                 // After the initial partioning get all groups that are still invalid. We can't undo grouping if a certain block is not within
                 // acceptable size. These blocks will not undergo header/footer detection/replacement and considered as app data.
@@ -342,7 +342,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     // group indexes pointing at the right objects. Example: groups at 2 and 7, the
                     // first holding 3 members: the second is ungrouped at index 9. This relies on
                     // orderedInvalidObjects being in ascending ObjIndex order.
-                    int count = obj.UngroupObjects(pageIndex, new[] { orderedInvalidObjects[i].ObjIndex + ungroupedInvalidCount }, false).Length;
+                    int count = pdfObject.UngroupObjects(pageIndex, new[] { orderedInvalidObjects[i].ObjIndex + ungroupedInvalidCount }, false).Length;
 
                     // Resolved an error upon generating invalid blocks with only one object inside.
                     // Example of such error.
@@ -381,10 +381,10 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             }
             finally
             {
-                if (obj != null)
+                if (pdfObject != null)
                 {
-                    obj.Dispose();
-                    obj = null;
+                    pdfObject.Dispose();
+                    pdfObject = null;
                 }
             }
         }
