@@ -353,8 +353,8 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                         saveArgs.SavingDialog.Dispatcher.Invoke(() =>
                         {
                             {
-                                var temp = CDtMessageBox.ShowMessageBox(saveArgs.SavingDialog, CDtConstMessageID.MG_ITE_0103, new string[] { string.Empty });
-                                if (temp != DtMessageResult.OK)
+                                var messageResult = CDtMessageBox.ShowMessageBox(saveArgs.SavingDialog, CDtConstMessageID.MG_ITE_0103, new string[] { string.Empty });
+                                if (messageResult != DtMessageResult.OK)
                                 {
                                     saveArgs.Result = DtBackgroundWorkerResult.Cancel;
                                     continuance = false;

@@ -1095,8 +1095,8 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.View
             // sizes each fit. A page not in Pages gives index -1, and GetProspectZoom then throws.
             if (zoomMode == DtZoomModes.StandardsWidth || zoomMode == DtZoomModes.PageAll)
             {
-                int pageNumber = m_commonStatusViewModel.DocumentViewModel.Pages.IndexOf(i_pageViewModel);
-                zoom = this.GetProspectZoom(pageNumber, m_commonStatusViewModel.ZoomMode);
+                int pageIndex = m_commonStatusViewModel.DocumentViewModel.Pages.IndexOf(i_pageViewModel);
+                zoom = this.GetProspectZoom(pageIndex, m_commonStatusViewModel.ZoomMode);
             }
 
             Rect bound = CDtUIUtility.ConvertPtToPixel(i_pageViewModel.CropBox);
