@@ -119,12 +119,12 @@ namespace Selnevel.elroVo.CommonUI.SettingDialog
                 {
                     // The resource holds the ID of a DisplayLanguageItems entry, not an enum name.
                     // An unknown or empty ID leaves the result None.
-                    var tmp = Application.Current.TryFindResource("GL_OCR_Default") as string;
-                    if (!string.IsNullOrEmpty(tmp))
+                    var defaultLanguageID = Application.Current.TryFindResource("GL_OCR_Default") as string;
+                    if (!string.IsNullOrEmpty(defaultLanguageID))
                     {
                         // Dictionary keys are matched ordinally and case-sensitively against the
                         // ID attribute.
-                        m_displayLanguageItems.TryGetValue(tmp, out ret);
+                        m_displayLanguageItems.TryGetValue(defaultLanguageID, out ret);
                     }
                 }
                 catch (ArgumentNullException ex)
