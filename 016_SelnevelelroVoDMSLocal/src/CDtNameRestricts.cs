@@ -38,21 +38,21 @@ namespace Selnevel.elroVo.DMS.Local
                         XmlNode nameRestrictNode = root.ChildNodes[0];
                         if (nameRestrictNode.HasChildNodes)
                         {
-                            foreach(XmlNode tempNode1 in nameRestrictNode.ChildNodes)
+                            foreach(XmlNode childNode in nameRestrictNode.ChildNodes)
                             {
-                                if ("url".Equals(tempNode1.Name)
-                                    && tempNode1.HasChildNodes
-                                    && tempNode1.ChildNodes.Count == 1)
+                                if ("url".Equals(childNode.Name)
+                                    && childNode.HasChildNodes
+                                    && childNode.ChildNodes.Count == 1)
                                 {
-                                    XmlNode tempNode2 = tempNode1.FirstChild;
-                                    if ("length.max".Equals(tempNode2.Name)
-                                        && tempNode2.HasChildNodes
-                                        && tempNode2.ChildNodes.Count == 1)
+                                    XmlNode lengthMaxNode = childNode.FirstChild;
+                                    if ("length.max".Equals(lengthMaxNode.Name)
+                                        && lengthMaxNode.HasChildNodes
+                                        && lengthMaxNode.ChildNodes.Count == 1)
                                     {
                                         // The text is parsed with the current thread culture.
                                         // Non-numeric text throws FormatException.
                                         s_locationMaxLength = 
-                                            Convert.ToInt32(tempNode2.FirstChild.Value, Thread.CurrentThread.CurrentCulture);
+                                            Convert.ToInt32(lengthMaxNode.FirstChild.Value, Thread.CurrentThread.CurrentCulture);
                                         found = true;
                                     }
                                 }

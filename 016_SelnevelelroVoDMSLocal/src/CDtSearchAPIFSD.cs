@@ -163,11 +163,11 @@ namespace Selnevel.elroVo.DMS.Local
                 else if (i_sourceSearchValueList[i] is CDtSearchValueList)
                 {
                     // Copy CDtSearchValueList object.
-                    CDtSearchValueList resoute1 = new CDtSearchValueList(o_destSearchValueList, ((CDtSearchValueList)i_sourceSearchValueList[i]).IsNot);
+                    CDtSearchValueList clonedList = new CDtSearchValueList(o_destSearchValueList, ((CDtSearchValueList)i_sourceSearchValueList[i]).IsNot);
                     // The nested list keeps its IsNot flag and is added before recursion, so the
                     // original nesting and order are preserved.
-                    o_destSearchValueList.Add(resoute1);
-                    cloneSearchValueListSub((CDtSearchValueList)i_sourceSearchValueList[i], resoute1);
+                    o_destSearchValueList.Add(clonedList);
+                    cloneSearchValueListSub((CDtSearchValueList)i_sourceSearchValueList[i], clonedList);
                 }
             }
         }
@@ -204,13 +204,13 @@ namespace Selnevel.elroVo.DMS.Local
 
             CDtSearchValueList sourceSearchValueList = i_searchCondition.SearchValueList;
 
-            CDtSearchValueList resoute1 = new CDtSearchValueList(destSearchValueList, false);
+            CDtSearchValueList clonedList = new CDtSearchValueList(destSearchValueList, false);
             
             bool containsMemoProp = false;
 
-            cloneSearchValueListSubForMemo(sourceSearchValueList, resoute1, ref containsMemoProp);
+            cloneSearchValueListSubForMemo(sourceSearchValueList, clonedList, ref containsMemoProp);
 
-            destSearchValueList.Add(resoute1);
+            destSearchValueList.Add(clonedList);
 
             o_searchCondition = newSearchCondition;
 
@@ -259,11 +259,11 @@ namespace Selnevel.elroVo.DMS.Local
                 else if (i_sourceSearchValueList[i] is CDtSearchValueList)
                 {
                     // Copy CDtSearchValueList object
-                    CDtSearchValueList resoute1 = new CDtSearchValueList(o_destSearchValueList, ((CDtSearchValueList)i_sourceSearchValueList[i]).IsNot);
+                    CDtSearchValueList clonedList = new CDtSearchValueList(o_destSearchValueList, ((CDtSearchValueList)i_sourceSearchValueList[i]).IsNot);
 
-                    o_destSearchValueList.Add(resoute1);
+                    o_destSearchValueList.Add(clonedList);
 
-                    cloneSearchValueListSubForMemo((CDtSearchValueList)i_sourceSearchValueList[i], resoute1, ref io_containsMemoProp);
+                    cloneSearchValueListSubForMemo((CDtSearchValueList)i_sourceSearchValueList[i], clonedList, ref io_containsMemoProp);
                 }
             }
         }
