@@ -296,15 +296,15 @@ namespace Selnevel.elroVo.JobManager.Import
                     { // <FilterPlugins>
                         // Only exact "FilterPlugIn" children count, with a capital I. A spelling
                         // of "FilterPlugin" is ignored.
-                        foreach (XmlNode childNode2 in childNode.ChildNodes)
+                        foreach (XmlNode pluginNode in childNode.ChildNodes)
                         {
-                            if (childNode2.Name.Equals(NODE_FILTER_PLUGIN))
+                            if (pluginNode.Name.Equals(NODE_FILTER_PLUGIN))
                             { // <FilterPlugin>
                                 CDtPluginProperty pluginProperty = new CDtPluginProperty();
 
-                                if (childNode2.Attributes != null)
+                                if (pluginNode.Attributes != null)
                                 {
-                                    XmlNode orderAttribute = childNode2.Attributes.GetNamedItem(NODE_PLUGIN_ORDER_TYPE);
+                                    XmlNode orderAttribute = pluginNode.Attributes.GetNamedItem(NODE_PLUGIN_ORDER_TYPE);
                                     DtOrderType orderType;
                                     // The order is parsed ignoring case, so "pre" and "PRE" both
                                     // give Pre. A missing or unknown value leaves Order at its
@@ -313,7 +313,7 @@ namespace Selnevel.elroVo.JobManager.Import
                                     {
                                         pluginProperty.Order = orderType;
                                     }
-                                    XmlNode pathAttribute = childNode2.Attributes.GetNamedItem(NODE_PLUGIN_PATH);
+                                    XmlNode pathAttribute = pluginNode.Attributes.GetNamedItem(NODE_PLUGIN_PATH);
                                     if (pathAttribute != null)
                                     {
                                         pluginProperty.PluginPath = pathAttribute.InnerText;
