@@ -437,12 +437,12 @@ namespace Selnevel.elroVo.DMS.SMB
             // as not found at the end.
             if (recycleBinTemps.Length == 1)
             {
-                string originalLocationAbsFilePath2 = originalLocationAbsFilePath;
+                string restoreFilePath = originalLocationAbsFilePath;
                 //復元先まで有効なディレクトリの構造にする
-                fillParentFolder(originalLocationAbsFilePath2);
+                fillParentFolder(restoreFilePath);
                 if (i_progress != null)
                 {
-                    i_progress.Report(Path.GetFileName(originalLocationAbsFilePath2));
+                    i_progress.Report(Path.GetFileName(restoreFilePath));
                 }
 
                 bool isMove = false;
@@ -509,14 +509,14 @@ namespace Selnevel.elroVo.DMS.SMB
                     {
                         // Across repositories the item is copied back, and the bin copy is deleted
                         // only after the copy has succeeded.
-                        documentTransferTransaction(recycleBinTemps[0].FullName, originalLocationAbsFilePath2, 
+                        documentTransferTransaction(recycleBinTemps[0].FullName, restoreFilePath, 
                             false, CDtFileIoApi.DtTransferOperation.Copy, CDtFileIoApi.DtHiddenItemOperation.Normal, true, false);
                     }
                     catch (UnauthorizedAccessException e)
                     {
                         throw CDtUnauthorizedAccessException.NewInstance(
                             "It failed in the filesystem operation due to the problem of the access authority. "
-                            + "i_destItem.Location=" + originalLocationAbsFilePath2 + ", i_sourcePath=" + recycleBinTemps[0].FullName, e);
+                            + "i_destItem.Location=" + restoreFilePath + ", i_sourcePath=" + recycleBinTemps[0].FullName, e);
                     }
 
                     // 正常にデータを復元できた場合は、復元対象ファイルを削除します。
@@ -530,7 +530,7 @@ namespace Selnevel.elroVo.DMS.SMB
                         {
                             try
                             {
-                                if (CheckDeleteAfterCopy(recycleBinTemps[0].FullName, originalLocationAbsFilePath2, DtItemType.FILE))
+                                if (CheckDeleteAfterCopy(recycleBinTemps[0].FullName, restoreFilePath, DtItemType.FILE))
                                 {
                                     FileDeleteIgnoreException(recycleBinTemps[0].FullName);
                                 }
@@ -554,7 +554,7 @@ namespace Selnevel.elroVo.DMS.SMB
                         {
                             try
                             {
-                                if (CheckDeleteAfterCopy(recycleBinTemps[0].FullName, originalLocationAbsFilePath2, DtItemType.FILE))
+                                if (CheckDeleteAfterCopy(recycleBinTemps[0].FullName, restoreFilePath, DtItemType.FILE))
                                 {
                                     // Removing the bin copy failed, so the restored copy at the
                                     // destination is deleted instead, leaving the item only in the
