@@ -415,8 +415,8 @@ namespace Selnevel.elroVo.Common.Utility
                 {
                     if ("length.max".Equals(childNode.Name) && childNode.ChildNodes.Count == 1)
                     {
-                        XmlNode childNode1 = childNode.FirstChild;
-                        this.m_maxLength = System.Convert.ToInt32(childNode1.Value, this.m_cultureInfo);
+                        XmlNode lengthTextNode = childNode.FirstChild;
+                        this.m_maxLength = System.Convert.ToInt32(lengthTextNode.Value, this.m_cultureInfo);
                     }
                     else if ("character.check".Equals(childNode.Name))
                     {
