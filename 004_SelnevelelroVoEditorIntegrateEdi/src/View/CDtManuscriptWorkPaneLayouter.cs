@@ -1394,8 +1394,8 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.View
                         left = Math.Floor(manuscriptPageBounds.Left);
                     }
 
-                    double width1 = imageMargin.Left + left + manuscriptPageBounds.Width + (width - manuscriptPageBounds.Right) + imageMargin.Right;
-                    if (prospectWidth < width1)
+                    double requiredWidth = imageMargin.Left + left + manuscriptPageBounds.Width + (width - manuscriptPageBounds.Right) + imageMargin.Right;
+                    if (prospectWidth < requiredWidth)
                     {
                         reduceByHorizontalScroll = true;
                     }
@@ -1713,8 +1713,8 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.View
                         // 上から現在の値にもっとも近づく値へ移動する。
                         for (int i = i_totalPageCount - 1; 0 <= i; i--)
                         {
-                            int comp2 = CDtUIUtility.CompareAt(i_topBorderList[i], i_nextVerticalOffset, delta);
-                            if (comp2 <= 0)
+                            int comparison = CDtUIUtility.CompareAt(i_topBorderList[i], i_nextVerticalOffset, delta);
+                            if (comparison <= 0)
                             {
                                 result = i;
                                 break;
@@ -1752,8 +1752,8 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.View
                 // 上スクロールの場合
                 for (int i = 0; i < i_totalPageCount; i++)
                 {
-                    int comp2 = CDtUIUtility.CompareAt(i_nextVerticalOffset, i_bottomBorderList[i], delta);
-                    if (comp2 <= 0)
+                    int comparison = CDtUIUtility.CompareAt(i_nextVerticalOffset, i_bottomBorderList[i], delta);
+                    if (comparison <= 0)
                     {
                         result = i;
                         break;
@@ -1770,8 +1770,8 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.View
                 // 上から現在の値にもっとも近づく値へ移動する。
                 for (int i = i_totalPageCount - 1; i >= 0; i--)
                 {
-                    int comp2 = CDtUIUtility.CompareAt(i_nextVerticalOffset, i_topBorderList[i], delta);
-                    if (comp2 >= 0)
+                    int comparison = CDtUIUtility.CompareAt(i_nextVerticalOffset, i_topBorderList[i], delta);
+                    if (comparison >= 0)
                     {
                         result = i;
                         break;
