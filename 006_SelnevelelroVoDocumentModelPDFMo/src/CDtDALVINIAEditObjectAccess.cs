@@ -1032,8 +1032,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
                     foreach (CDtDALVINIAEditObjectAccess editObject in group.GetEditObjects()) {
                         // The as cast relies on the recursive call always returning a List, which
                         // this method guarantees.
-                        List<CIwDALVINIAEditText> dummy = editObject.GetDALVINIAEditTextList() as List<CIwDALVINIAEditText>;
-                        textList.AddRange(dummy.ToArray());
+                        List<CIwDALVINIAEditText> childTexts = editObject.GetDALVINIAEditTextList() as List<CIwDALVINIAEditText>;
+                        textList.AddRange(childTexts.ToArray());
                     }
                     break;
                 case IwEditObjectType.Shading: break;    //[すでに未対応]
@@ -1043,8 +1043,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel {
                     CDtDALVINIAContentsEditorAccess batesTxt = new CDtDALVINIAContentsEditorAccess(
                                                            (this.m_editObject as CIwDALVINIAEditBatesNumber).GetContentsEditor(ref option2), this);
                     foreach (CDtDALVINIAEditObjectAccess editObject in batesTxt.GetEditObjects()) {
-                        List<CIwDALVINIAEditText> dummy = editObject.GetDALVINIAEditTextList() as List<CIwDALVINIAEditText>;
-                        textList.AddRange(dummy.ToArray());
+                        List<CIwDALVINIAEditText> childTexts = editObject.GetDALVINIAEditTextList() as List<CIwDALVINIAEditText>;
+                        textList.AddRange(childTexts.ToArray());
                     }
                     break;
             }

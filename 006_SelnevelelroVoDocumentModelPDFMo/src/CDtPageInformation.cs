@@ -1339,10 +1339,10 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     if (relatedObjects.Elements[i].ObjectType == EditObjectType.Group)
                     {
                         //Get Index of Pagination Objects
-                        var docIdx1 = IndexOf(relatedObjects.Elements[i]);
+                        var groupIndex = IndexOf(relatedObjects.Elements[i]);
 
                         // A group no longer found on the page is left in the set untouched.
-                        if (docIdx1 == -1)
+                        if (groupIndex == -1)
                         {
                             i++;
                             continue;
@@ -1369,19 +1369,19 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         //New: It seems that the PDFL Engine is inconsistent. Ungrouping a group object
                         //     results in a mixture of Group Type and other Object Type.
                         //Soln: Redo by attempting to ungroup the one with ungrouped type = group.
-                        var ungroupedObjects = objIF.UngroupObjects(pageIdx, new int[] { docIdx1 },false);
+                        var ungroupedObjects = objIF.UngroupObjects(pageIdx, new int[] { groupIndex },false);
                         // Groups recorded by UpdateSharedHFElements are unpacked fully, like the
                         // wrapper loop there.
                         if (HFSettings.SharedHFGroupObjectsInfo.Count != 0)
                         {
-                            var ungroupInfo = new CDtObjectInformation(docIdx1, this.originalPdf, pageIdx, false);
+                            var ungroupInfo = new CDtObjectInformation(groupIndex, this.originalPdf, pageIdx, false);
 
                             if (HFSettings.SharedHFGroupObjectsInfo.Contains(ungroupInfo.Bounds) && ungroupInfo.ObjectType == EditObjectType.Group)
                             {
                                 while (ungroupedObjects.Length == 1 && ungroupInfo.ObjectType == EditObjectType.Group)
                                 {                                    
-                                    ungroupedObjects = objIF.UngroupObjects(pageIdx, new int[] { docIdx1 },false);
-                                    ungroupInfo = new CDtObjectInformation(docIdx1, this.originalPdf, pageIdx, false);
+                                    ungroupedObjects = objIF.UngroupObjects(pageIdx, new int[] { groupIndex },false);
+                                    ungroupInfo = new CDtObjectInformation(groupIndex, this.originalPdf, pageIdx, false);
                                 }
                             }
                         }

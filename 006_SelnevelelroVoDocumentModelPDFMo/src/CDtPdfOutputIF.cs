@@ -835,8 +835,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         double zoomValue = CIwTypeConverter.FixedToDouble(workZoom);
 
                         //倍率値設定
-                        double tempZoom1 = zoomValue;
-                        double tempZoom2 = zoomValue;
+                        double widthZoom = zoomValue;
+                        double heightZoom = zoomValue;
                         double totalExZoomValue = zoomValue;
 
                         //範囲外設定で変更
@@ -846,18 +846,18 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                             // Shrinks only when the annotation bounds are wider than the page and,
                             // at the caller's zoom, wider than the division. E.g. page 600, bounds
                             // 800, zoom 1.0, division 700 gives 700 / 800 = 0.875.
-                            tempZoom1 = (int)tempPageWidth / totalExternalRect.Width;
+                            widthZoom = (int)tempPageWidth / totalExternalRect.Width;
                         }
                         if (totalExternalRect.Height > (int)pageHeight && totalExternalRect.Height * zoomValue > (int)tempPageHeight)
                         {
-                            tempZoom2 = (int)tempPageHeight / totalExternalRect.Height;
+                            heightZoom = (int)tempPageHeight / totalExternalRect.Height;
                         }
 
                         // The smaller factor wins, so the bounds fit on both axes. An axis that
                         // does not need shrinking keeps the caller's zoom. Each factor is either
                         // the caller's zoom or a value below it, so this step never enlarges the
                         // page. E.g. 0.875 and 1.0 give 0.875.
-                        totalExZoomValue = Math.Min(tempZoom1, tempZoom2);
+                        totalExZoomValue = Math.Min(widthZoom, heightZoom);
 
                         //呼び出し元で設定した倍率が各面積より大きくなっている判定
                         //totalExternalRect.Width⇒wholeExtWidth/totalExternalRect.Height⇒wholeExtHeight

@@ -507,12 +507,12 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel.Variable
                 // The vector is turned by -i_Radian. The object is then moved by spacePoint minus
                 // the turned vector. For example, with i_Radian = π/2 and spacePoint (10,0), the
                 // turned vector is (0,-10) and the move is (10,10).
-                double radian = Math.Cos(-i_Radian);
-                double radian2 = Math.Sin(-i_Radian);
-                drawpoint.X = (DrawLIB.IW_DALVINIA_FIXED)CIwUnitConverter.DevPixelToPt(CIwUnitConverter.PtToDevPixel((int)spacePoint.X) * radian -
-                    CIwUnitConverter.PtToDevPixel((int)spacePoint.Y) * radian2);
-                drawpoint.Y = (DrawLIB.IW_DALVINIA_FIXED)CIwUnitConverter.DevPixelToPt(CIwUnitConverter.PtToDevPixel((int)spacePoint.X) * radian2 +
-                    CIwUnitConverter.PtToDevPixel((int)spacePoint.Y) * radian);
+                double cosine = Math.Cos(-i_Radian);
+                double sine = Math.Sin(-i_Radian);
+                drawpoint.X = (DrawLIB.IW_DALVINIA_FIXED)CIwUnitConverter.DevPixelToPt(CIwUnitConverter.PtToDevPixel((int)spacePoint.X) * cosine -
+                    CIwUnitConverter.PtToDevPixel((int)spacePoint.Y) * sine);
+                drawpoint.Y = (DrawLIB.IW_DALVINIA_FIXED)CIwUnitConverter.DevPixelToPt(CIwUnitConverter.PtToDevPixel((int)spacePoint.X) * sine +
+                    CIwUnitConverter.PtToDevPixel((int)spacePoint.Y) * cosine);
                 CIwDALVINIAFixedPoint cn = new CIwDALVINIAFixedPoint();
                 cn.X = (DrawLIB.IW_DALVINIA_FIXED)((int)spacePoint.X - (int)drawpoint.X);
                 cn.Y = (DrawLIB.IW_DALVINIA_FIXED)((int)spacePoint.Y - (int)drawpoint.Y);
