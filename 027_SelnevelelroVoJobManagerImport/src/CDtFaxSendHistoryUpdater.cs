@@ -286,15 +286,15 @@ namespace Selnevel.elroVo.JobManager.Import
 
                         // Left at 0 when the property is missing or its value is null. The
                         // conversion uses the invariant culture.
-                        IEnumerable<CDtItemProperty> querys2 = propResult.Where(p => string.Compare(p.Item, "Selnevel.elroVo.FaxDataCount", StringComparison.OrdinalIgnoreCase) == 0);
+                        IEnumerable<CDtItemProperty> dataCountQuery = propResult.Where(p => string.Compare(p.Item, "Selnevel.elroVo.FaxDataCount", StringComparison.OrdinalIgnoreCase) == 0);
 
-                        if (querys2 != null)
+                        if (dataCountQuery != null)
                         {
-                            List<CDtItemProperty> propList2 = querys2.ToList<CDtItemProperty>();
+                            List<CDtItemProperty> dataCountProps = dataCountQuery.ToList<CDtItemProperty>();
 
-                            if (0 < propList2.Count && propList2[0].Value != null)
+                            if (0 < dataCountProps.Count && dataCountProps[0].Value != null)
                             {
-                                dataCount = Convert.ToInt64(propList2[0].Value, CultureInfo.InvariantCulture);
+                                dataCount = Convert.ToInt64(dataCountProps[0].Value, CultureInfo.InvariantCulture);
                             }
                         }
 
