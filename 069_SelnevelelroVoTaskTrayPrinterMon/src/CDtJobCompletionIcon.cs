@@ -249,14 +249,14 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
                 m_contextMenu = new ContextMenu();
 
                 // メニュー項目とイベントハンドラーの定義
-                System.Windows.Forms.MenuItem item1 = new System.Windows.Forms.MenuItem(CDtTaskTrayUtility.ConvertAccesTextForForm(m_iconResource.ContextNameShowLog));
+                System.Windows.Forms.MenuItem contextMenuItemShowLog = new System.Windows.Forms.MenuItem(CDtTaskTrayUtility.ConvertAccesTextForForm(m_iconResource.ContextNameShowLog));
                 // The items and their handlers stay fixed for the lifetime of the instance.
-                item1.Click += new EventHandler(menuShowLogClickEventHandler);
-                m_contextMenu.MenuItems.Add(item1);
+                contextMenuItemShowLog.Click += new EventHandler(menuShowLogClickEventHandler);
+                m_contextMenu.MenuItems.Add(contextMenuItemShowLog);
 
-                System.Windows.Forms.MenuItem item2 = new System.Windows.Forms.MenuItem(CDtTaskTrayUtility.ConvertAccesTextForForm(m_iconResource.ContextNameClearIcon));
-                item2.Click += new EventHandler(menuClearIconClickEventHandler);
-                m_contextMenu.MenuItems.Add(item2);
+                System.Windows.Forms.MenuItem contextMenuItemClearIcon = new System.Windows.Forms.MenuItem(CDtTaskTrayUtility.ConvertAccesTextForForm(m_iconResource.ContextNameClearIcon));
+                contextMenuItemClearIcon.Click += new EventHandler(menuClearIconClickEventHandler);
+                m_contextMenu.MenuItems.Add(contextMenuItemClearIcon);
 
                 // The menu is attached to this class's own NotifyIcon.
                 m_notifyIcon.ContextMenu = m_contextMenu;

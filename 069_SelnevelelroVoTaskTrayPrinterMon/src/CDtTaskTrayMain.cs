@@ -452,25 +452,25 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
 
                 m_updateLogTimer = new DispatcherTimer();
 
-                DateTime n;
-                n = DateTime.Now;
+                DateTime now;
+                now = DateTime.Now;
 
                 DateTime tomorrow;
                 tomorrow = DateTime.Today;
                 tomorrow = tomorrow.AddDays(1);
 
-                TimeSpan t;
+                TimeSpan firstInterval;
                 // The first tick falls at the next local midnight. For example, starting at 21:30
                 // gives an interval of 2 h 30 min, and starting at 23:59:30 gives 30 s.
-                t = tomorrow - n;
+                firstInterval = tomorrow - now;
 
                 m_updateLogTimer.Tick += updateLogTimerTickEventHandler;
 
                 // The timer is started only for a positive interval; otherwise the daily log
                 // update never runs.
-                if (t > TimeSpan.Zero)
+                if (firstInterval > TimeSpan.Zero)
                 {
-                    m_updateLogTimer.Interval = t;
+                    m_updateLogTimer.Interval = firstInterval;
                     m_updateLogTimer.Start();
                 }
             }
@@ -497,10 +497,10 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                 {
                     // After the first midnight tick, the timer is restarted with a 24-hour
                     // interval, so later updates follow on a daily cycle.
-                    TimeSpan t = TimeSpan.FromDays(1);
+                    TimeSpan dailyInterval = TimeSpan.FromDays(1);
 
                     m_updateLogTimer.Stop();
-                    m_updateLogTimer.Interval = t;
+                    m_updateLogTimer.Interval = dailyInterval;
                     m_updateLogTimer.Start();
                     m_firstTime = false;
                 }
@@ -1581,11 +1581,11 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                         // The stored number is stripped before the second comparison. For example,
                         // "03-1234-5678" becomes "0312345678" and then matches a dial record of
                         // "0312345678". If nothing valid is left, there is no match.
-                        string str1 = trimInvalidChar(i_dialData);
+                        string strippedDialData = trimInvalidChar(i_dialData);
 
-                        if (!string.IsNullOrEmpty(str1))
+                        if (!string.IsNullOrEmpty(strippedDialData))
                         {
-                            if (i_dialDataTrimmed.Equals(str1, StringComparison.OrdinalIgnoreCase))
+                            if (i_dialDataTrimmed.Equals(strippedDialData, StringComparison.OrdinalIgnoreCase))
                             {
                                 result = true;
                             }
