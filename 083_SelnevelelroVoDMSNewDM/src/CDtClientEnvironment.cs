@@ -1310,13 +1310,13 @@ namespace Selnevel.elroVo.DMS.NewDM
                 foreach (String eachFullUri in versionInformation.MappingInfo)
                 {
                     Uri mappingUri = new Uri(eachFullUri);
-                    int result = Uri.Compare(requestUri, mappingUri
+                    int schemeResult = Uri.Compare(requestUri, mappingUri
                         , UriComponents.Scheme, UriFormat.SafeUnescaped, StringComparison.OrdinalIgnoreCase);
-                    int result2 = Uri.Compare(requestUri, mappingUri
+                    int hostResult = Uri.Compare(requestUri, mappingUri
                         , UriComponents.Host, UriFormat.SafeUnescaped, StringComparison.OrdinalIgnoreCase);
-                    int result3 = Uri.Compare(requestUri, mappingUri
+                    int portResult = Uri.Compare(requestUri, mappingUri
                         , UriComponents.Port, UriFormat.SafeUnescaped, StringComparison.OrdinalIgnoreCase);
-                    if (result == 0 && result2 == 0 && result3 == 0)
+                    if (schemeResult == 0 && hostResult == 0 && portResult == 0)
                     {
                         return true;
                     }
