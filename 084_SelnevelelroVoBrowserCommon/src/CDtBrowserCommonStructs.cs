@@ -127,15 +127,15 @@ namespace Selnevel.elroVo.Browser.Common
                 return false;
             }
 
-            DT_CONVERT_RESULT obj1 = (DT_CONVERT_RESULT)obj;
+            DT_CONVERT_RESULT other = (DT_CONVERT_RESULT)obj;
             // All five fields must match. Exception does not override Equals, so two results
             // holding different exception objects are unequal even when their messages agree.
             return
-                isEqual(this.m_filePath, obj1.m_filePath)
-             && this.m_result.Equals(obj1.m_result)
-             && isEqual(this.m_exception, obj1.m_exception)
-             && isEqual(this.m_lockUserName, obj1.m_lockUserName)
-             && isEqual(this.m_lockMachineName, obj1.m_lockMachineName);
+                isEqual(this.m_filePath, other.m_filePath)
+             && this.m_result.Equals(other.m_result)
+             && isEqual(this.m_exception, other.m_exception)
+             && isEqual(this.m_lockUserName, other.m_lockUserName)
+             && isEqual(this.m_lockMachineName, other.m_lockMachineName);
         }
 
         /// <summary>

@@ -1595,23 +1595,23 @@ namespace Selnevel.elroVo.Browser.Common
             else if ("Convert".Equals(i_itemProperty.Item))
             {
                 string ret = null;
-                string ret1 = null;
+                string typeAttributeValue = null;
                 // Only Original, PdfPre and PdfPost are mapped. The Convert setter turns None into
                 // a null value before this point, so None never reaches this branch.
                 if (DtConvertType.Original.Equals(i_value))
                 {
                     ret = "original";
-                    ret1 = null;
+                    typeAttributeValue = null;
                 }
                 else if (DtConvertType.PdfPre.Equals(i_value))
                 {
                     ret = "pdf";
-                    ret1 = "pre";
+                    typeAttributeValue = "pre";
                 }
                 else if (DtConvertType.PdfPost.Equals(i_value))
                 {
                     ret = "pdf";
-                    ret1 = "post";
+                    typeAttributeValue = "post";
                 }
                 if (null == element.FirstChild)
                 {
@@ -1636,12 +1636,12 @@ namespace Selnevel.elroVo.Browser.Common
                     if (null == element.Attributes["Type"])
                     {
                         attribute = m_xmlDocument.CreateAttribute("Type");
-                        attribute.Value = ret1;
+                        attribute.Value = typeAttributeValue;
                         element.Attributes.Append(attribute);
                     }
                     else
                     {
-                        element.Attributes["Type"].Value = ret1;
+                        element.Attributes["Type"].Value = typeAttributeValue;
                     }
                 }
             }
