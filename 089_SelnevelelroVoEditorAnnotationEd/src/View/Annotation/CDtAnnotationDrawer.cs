@@ -1650,7 +1650,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Annotation
                     Thickness overMargin = new Thickness();
 
                     // ベースを作成
-                    Grid result1 = createStampBaseGrid(parentSize, stampCenterPositionFixedValue, stampSize, ref overMargin);
+                    Grid stampBaseGrid = createStampBaseGrid(parentSize, stampCenterPositionFixedValue, stampSize, ref overMargin);
 
                     // 位置が補正されたスタンプ情報
                     Canvas fixCanvas = new Canvas();
@@ -1665,10 +1665,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Annotation
                     // The middle cell (1,1) is the text cell created by the base grid.
                     Grid.SetColumn(fixCanvas, 1);
                     Grid.SetRow(fixCanvas, 1);
-                    result1.Children.Add(fixCanvas);
+                    stampBaseGrid.Children.Add(fixCanvas);
 
                     // 不透明度
-                    result1.Opacity = i_args.Opacity;
+                    stampBaseGrid.Opacity = i_args.Opacity;
 
                     // 最大フォントサイズ
                     double maxFontSize = 0d;
@@ -1716,7 +1716,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Annotation
                     //スタンプの印枠描画
                     CDtAnnotationDrawerUtility.ApplyStampBoxToCanvas(i_args.StampBoxType, maxFontSize, stampBoxRect, stampCenter, i_args.BaseColor.CloneCurrentValue(), i_args.RoundRatio, separator, fixCanvas);
 
-                    result = result1;
+                    result = stampBaseGrid;
                     return result;
                 }
                 finally

@@ -488,17 +488,17 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Annotation
                 // 上下の大きさがズレないよう、Gridの中にImageを入れる。
                 // GridはBackGroundがnullだとクリック出来ないため、
                 // BackGround設定しておく
-                Grid result2 = new Grid();
-                result2.BeginInit();
-                result2.Children.Add(element);
+                Grid imageGrid = new Grid();
+                imageGrid.BeginInit();
+                imageGrid.Children.Add(element);
                 // The grid takes the same size as the bitmap, so the element's layout size equals
                 // the image size.
-                result2.Width = bitmap.Width;
-                result2.Height = bitmap.Height;
-                result2.Background = Brushes.Transparent;
-                result2.EndInit();
+                imageGrid.Width = bitmap.Width;
+                imageGrid.Height = bitmap.Height;
+                imageGrid.Background = Brushes.Transparent;
+                imageGrid.EndInit();
 
-                result = result2;
+                result = imageGrid;
             }
             finally
             {

@@ -344,17 +344,17 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
         CDtDefines.LOGGER.LogFunctionStart("CDtAnnotationCreateExecutor." + CIwLogger.GetMethodName(nameof (DeleteAnnotation)));
         // Selected markups and groups are each filtered by their own Delete capability, then
         // merged into one ID list.
-        List<uint> list1 = this.m_selector.GetSelectedAnnotations(false).Where<CDtAbstractAnnotationViewModel>((Func<CDtAbstractAnnotationViewModel, bool>) (a => CDtAnnotationUIUtility.CheckAnnotationCapability(a, DtAnnotationCapabilities.Delete))).Select<CDtAbstractAnnotationViewModel, uint>((Func<CDtAbstractAnnotationViewModel, uint>) (a => a.ID)).ToList<uint>();
-        IList<CDtGroupInfo> list2 = (IList<CDtGroupInfo>) this.m_selector.GetSelectedGroups(true).Where<CDtAnnotationGroupViewModel>((Func<CDtAnnotationGroupViewModel, bool>) (a => CDtAnnotationUIUtility.CheckGroupCapability(a, DtAnnotationCapabilities.Delete))).Select<CDtAnnotationGroupViewModel, CDtGroupInfo>((Func<CDtAnnotationGroupViewModel, CDtGroupInfo>) (a => a.GetGroupInfo())).ToList<CDtGroupInfo>();
-        IList<uint> i_deleteAnnotationIDList = CDtAnnotationUIUtility.MergeIDListAndGroupList((IList<uint>) list1, list2);
+        List<uint> selectedAnnotationIDList = this.m_selector.GetSelectedAnnotations(false).Where<CDtAbstractAnnotationViewModel>((Func<CDtAbstractAnnotationViewModel, bool>) (a => CDtAnnotationUIUtility.CheckAnnotationCapability(a, DtAnnotationCapabilities.Delete))).Select<CDtAbstractAnnotationViewModel, uint>((Func<CDtAbstractAnnotationViewModel, uint>) (a => a.ID)).ToList<uint>();
+        IList<CDtGroupInfo> selectedGroupInfoList = (IList<CDtGroupInfo>) this.m_selector.GetSelectedGroups(true).Where<CDtAnnotationGroupViewModel>((Func<CDtAnnotationGroupViewModel, bool>) (a => CDtAnnotationUIUtility.CheckGroupCapability(a, DtAnnotationCapabilities.Delete))).Select<CDtAnnotationGroupViewModel, CDtGroupInfo>((Func<CDtAnnotationGroupViewModel, CDtGroupInfo>) (a => a.GetGroupInfo())).ToList<CDtGroupInfo>();
+        IList<uint> i_deleteAnnotationIDList = CDtAnnotationUIUtility.MergeIDListAndGroupList((IList<uint>) selectedAnnotationIDList, selectedGroupInfoList);
         IList<CDtAbstractAnnotationDrawingInfo> annotationDrawingInfoList = (IList<CDtAbstractAnnotationDrawingInfo>) null;
         // This flag records whether any group takes part in the deletion.
-        bool flag = list2 != null && 0 < list2.Count;
+        bool flag = selectedGroupInfoList != null && 0 < selectedGroupInfoList.Count;
         IList<CDtAbstractAnnotationInfo> deleteRestAnnotationList = this.m_context.EditManager.DeleteAnnotation(this.m_context.Common.CurrentPageIndex, i_deleteAnnotationIDList, flag);
         // Only requested IDs that are absent from the returned rest list leave the source. For
         // example, with request [4, 7, 9] and rest [7], IDs 4 and 9 are removed.
-        IList<uint> list3 = (IList<uint>) i_deleteAnnotationIDList.Where<uint>((Func<uint, bool>) (request => !deleteRestAnnotationList.Any<CDtAbstractAnnotationInfo>((Func<CDtAbstractAnnotationInfo, bool>) (rest => request == rest.AnnotationID)))).ToList<uint>();
-        this.m_context.SourceManager.RemoveAnnotation(this.m_context.Common.CurrentPageIndex, list3);
+        IList<uint> removeAnnotationIDList = (IList<uint>) i_deleteAnnotationIDList.Where<uint>((Func<uint, bool>) (request => !deleteRestAnnotationList.Any<CDtAbstractAnnotationInfo>((Func<CDtAbstractAnnotationInfo, bool>) (rest => request == rest.AnnotationID)))).ToList<uint>();
+        this.m_context.SourceManager.RemoveAnnotation(this.m_context.Common.CurrentPageIndex, removeAnnotationIDList);
         annotationDrawingInfoList = (IList<CDtAbstractAnnotationDrawingInfo>) new List<CDtAbstractAnnotationDrawingInfo>();
         CDtDrawingInfoConverter.ConvertToAnnotationDrawingInfoList(deleteRestAnnotationList, (IList<uint>) null, DtGroupDrawingMode.Group, annotationDrawingInfoList);
         this.m_searcher.ConfirmEditedAnnotationsSearchReset();
@@ -593,34 +593,34 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
         CDtDefines.LOGGER.LogFunctionStart("CDtAnnotationCreateExecutor." + CIwLogger.GetMethodName(nameof (SubsequentPagesPasteAnnotation)));
         // Keys are ZIndex values, so the selected markups and group children must have distinct
         // ZIndex values. A repeated key makes Dictionary.Add throw ArgumentException.
-        Dictionary<int, uint> dictionary1 = new Dictionary<int, uint>();
+        Dictionary<int, uint> dictionary = new Dictionary<int, uint>();
         foreach (CDtAbstractAnnotationViewModel abstractAnnotationViewModel in this.m_selector.GetSelectedAnnotations(false))
         {
           if (CDtAnnotationUIUtility.CheckAnnotationCapability(abstractAnnotationViewModel, DtAnnotationCapabilities.Copy))
-            dictionary1.Add(abstractAnnotationViewModel.ZIndex, abstractAnnotationViewModel.ID);
+            dictionary.Add(abstractAnnotationViewModel.ZIndex, abstractAnnotationViewModel.ID);
         }
         IList<CDtGroupInfo> i_groupInfoList = (IList<CDtGroupInfo>) new List<CDtGroupInfo>();
         foreach (CDtAnnotationGroupViewModel selectedGroup in this.m_selector.GetSelectedGroups(true))
         {
           if (CDtAnnotationUIUtility.CheckGroupCapability(selectedGroup, DtAnnotationCapabilities.Copy))
           {
-            CDtGroupInfo groupInfo1 = selectedGroup.GetGroupInfo();
-            i_groupInfoList.Add(groupInfo1);
-            foreach (uint num in groupInfo1.IDList)
+            CDtGroupInfo groupInfo = selectedGroup.GetGroupInfo();
+            i_groupInfoList.Add(groupInfo);
+            foreach (uint id in groupInfo.IDList)
             {
-              CDtAbstractAnnotationDrawingInfo childDrawingInfo = selectedGroup.GetChildDrawingInfo(num);
-              dictionary1.Add(childDrawingInfo.ZIndex, num);
+              CDtAbstractAnnotationDrawingInfo childDrawingInfo = selectedGroup.GetChildDrawingInfo(id);
+              dictionary.Add(childDrawingInfo.ZIndex, id);
             }
           }
         }
         // With nothing copyable selected, the edit manager is not called.
-        if (0 >= dictionary1.Count)
+        if (0 >= dictionary.Count)
           return;
-        List<int> list = new List<int>((IEnumerable<int>) dictionary1.Keys);
+        List<int> list = new List<int>((IEnumerable<int>) dictionary.Keys);
         list.Sort();
         IList<uint> i_copyAnnotationIDList = (IList<uint>) new List<uint>();
         foreach (int key in list)
-          i_copyAnnotationIDList.Add(dictionary1[key]);
+          i_copyAnnotationIDList.Add(dictionary[key]);
         IList<int> i_pageIndexList = (IList<int>) new List<int>();
         int pageCount = this.m_context.Common.PageCount;
         // This covers every later page. For example, with 5 pages and current index 1 the targets
@@ -1001,9 +1001,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
             rect = new Rect(new Point(i_basePoint.X - size.Width / 2.0, i_basePoint.Y - size.Height / 2.0), size);
             // Only the left and top edges are pulled back to zero. In the example the offset is
             // (50, 0), which gives (0, 30)–(300, 130). The right and bottom edges are not limited.
-            double num1 = Math.Max(0.0, 0.0 - rect.Left);
-            double num2 = Math.Max(0.0, 0.0 - rect.Top);
-            rect.Offset(num1, num2);
+            double offsetX = Math.Max(0.0, 0.0 - rect.Left);
+            double offsetY = Math.Max(0.0, 0.0 - rect.Top);
+            rect.Offset(offsetX, offsetY);
             abstractAnnotationInfo = this.m_context.CreateManager.CreateAnnotation(annotationSettings, this.m_context.Common.CurrentPageIndex, (IList<Point>) new List<Point>()
             {
               rect.TopLeft,
@@ -1073,30 +1073,30 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
       IList<CDtAbstractAnnotationDrawingInfo> i_orderByZIndexList)
     {
       uint duplicatedGroupId = 0;
-      int num = -1;
+      int targetGroupIndex = -1;
       for (int index = 0; index < i_groupList.Count; ++index)
       {
         if (i_targetID.Equals(i_groupList[index].ID))
-          num = index;
+          targetGroupIndex = index;
       }
-      if (0 <= num)
+      if (0 <= targetGroupIndex)
       {
-        int num1 = 0;
-        uint num2 = 0;
+        int groupCount = 0;
+        uint previousGroupID = 0;
         for (int index = 0; index < i_orderByZIndexList.Count; ++index)
         {
           CDtGroupInfo groupInfo = i_orderByZIndexList[index].GroupInfo;
           // A new group is counted only when its ID differs from the previous one, so children
           // next to each other are not counted twice.
-          if (groupInfo != null && !groupInfo.ID.Equals(num2))
+          if (groupInfo != null && !groupInfo.ID.Equals(previousGroupID))
           {
-            num2 = groupInfo.ID;
-            if (num.Equals(num1))
+            previousGroupID = groupInfo.ID;
+            if (targetGroupIndex.Equals(groupCount))
             {
               duplicatedGroupId = groupInfo.ID;
               break;
             }
-            ++num1;
+            ++groupCount;
           }
         }
       }
@@ -1114,10 +1114,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
       IList<CDtAbstractAnnotationDrawingInfo> i_orderByZIndexList)
     {
       uint duplicatedAnnotationId = 0;
-      int num1 = i_annotationList.OrderBy<CDtAbstractAnnotationViewModel, int>((Func<CDtAbstractAnnotationViewModel, int>) (a => a.ZIndex)).Select<CDtAbstractAnnotationViewModel, uint>((Func<CDtAbstractAnnotationViewModel, uint>) (a => a.ID)).ToList<uint>().IndexOf(i_targetID);
-      if (0 <= num1)
+      int targetIndex = i_annotationList.OrderBy<CDtAbstractAnnotationViewModel, int>((Func<CDtAbstractAnnotationViewModel, int>) (a => a.ZIndex)).Select<CDtAbstractAnnotationViewModel, uint>((Func<CDtAbstractAnnotationViewModel, uint>) (a => a.ID)).ToList<uint>().IndexOf(i_targetID);
+      if (0 <= targetIndex)
       {
-        int num2 = 0;
+        int entryCount = 0;
         for (int index = 0; index < i_orderByZIndexList.Count; ++index)
         {
           // Ungrouped entries and entries of selected groups advance the counter; entries of
@@ -1131,13 +1131,13 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
           else
             flag = true;
           // The match is tested before the counter advances for this entry.
-          if (num1.Equals(num2))
+          if (targetIndex.Equals(entryCount))
           {
             duplicatedAnnotationId = i_orderByZIndexList[index].ID;
             break;
           }
           if (flag)
-            ++num2;
+            ++entryCount;
         }
       }
       return duplicatedAnnotationId;
@@ -1183,11 +1183,11 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
         Rect rect = Rect.Empty;
         foreach (CDtFavoriteAnnotationChildData favoriteAnnotationChild in this.m_context.FavoriteAnnotationData.FavoriteAnnotationChildList)
         {
-          Rect rect2 = new Rect(favoriteAnnotationChild.X, favoriteAnnotationChild.Y, favoriteAnnotationChild.Width, favoriteAnnotationChild.Height);
+          Rect childRect = new Rect(favoriteAnnotationChild.X, favoriteAnnotationChild.Y, favoriteAnnotationChild.Width, favoriteAnnotationChild.Height);
           if (rect.IsEmpty)
-            rect = rect2;
+            rect = childRect;
           else
-            rect.Union(rect2);
+            rect.Union(childRect);
         }
         // First() throws InvalidOperationException when i_points is empty.
         return Point.Subtract(i_points.First<Point>(), rect.Location);
