@@ -1339,7 +1339,7 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
                 // from nested mails.
                 string sendFolder = CIwAppEnvironment.GetLocalTempPath("Browser") + Path.DirectorySeparatorChar + "Outlook" + Path.DirectorySeparatorChar + DateTime.Now.ToString("yyyyMMddHHmmssfff", CultureInfo.InvariantCulture);
                 List<string> list = new List<string>();
-                List<string> list2 = new List<string>();
+                List<string> handledList = new List<string>();
                 list.Add(i_fileFullName);
                 // Two passes. Pass 0 splits the dropped mail; pass 1 splits any .msg files found
                 // among its attachments. Example: A.msg holding b.pdf and C.msg, where C.msg holds
@@ -1347,7 +1347,7 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
                 // pass 1. A .msg nested deeper is returned as a file and not opened.
                 for (int i = 0; i < 2; i++)
                 {
-                    List<string> list3 = new List<string>();
+                    List<string> passList = new List<string>();
                     foreach (string current in list)
                     {
                         // From pass 1 on, every entry of the previous pass is carried over. In
@@ -1355,44 +1355,44 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
                         // already starts with the mail path.
                         if (i != 0)
                         {
-                            list3.Add(current);
+                            passList.Add(current);
                         }
-                        // list2 holds paths already handled, so the mail split in pass 0 is not
+                        // handledList holds paths already handled, so the mail split in pass 0 is not
                         // opened again in pass 1. A share-violation copy is recorded under its
                         // copy path.
-                        if (!list2.Contains(current) && CDtDataImportUtility.IsMsg(current))
+                        if (!handledList.Contains(current) && CDtDataImportUtility.IsMsg(current))
                         {
-                            List<string> list4 = SplitMSGFiles(current, sendFolder);
-                            for (int j = 0; j < list4.Count; j++)
+                            List<string> splitList = SplitMSGFiles(current, sendFolder);
+                            for (int j = 0; j < splitList.Count; j++)
                             {
                                 // Index 0 of a split result is the mail path itself. It is kept
                                 // only for the top-level mail; for nested mails only their
                                 // attachments are appended, since the mail is already in the list.
                                 if (i == 0 && j == 0)
                                 {
-                                    list3.Add(list4[j]);
+                                    passList.Add(splitList[j]);
                                 }
                                 else
                                 {
                                     if (j != 0)
                                     {
-                                        list3.Add(list4[j]);
+                                        passList.Add(splitList[j]);
                                     }
                                 }
                             }
                             // Marks the first entry of the list being built as handled. In pass 0
                             // this is the top-level mail path.
-                            if (list3.Count > 0)
+                            if (passList.Count > 0)
                             {
-                                list2.Add(list3[0]);
+                                handledList.Add(passList[0]);
                             }
                         }
                         else
                         {
-                            list2.Add(current);
+                            handledList.Add(current);
                         }
                     }
-                    list = list3;
+                    list = passList;
                 }
                 // The order is: the mail, its attachments, then the attachments of each attached
                 // mail, each set placed after its parent.
