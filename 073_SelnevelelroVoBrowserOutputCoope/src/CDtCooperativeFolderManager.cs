@@ -230,23 +230,23 @@ namespace Selnevel.elroVo.Browser.Output.CooperativeFolder
 
                 if (element.HasChildNodes)
                 {
-                    foreach (XmlNode element1 in element.ChildNodes)
+                    foreach (XmlNode childNode in element.ChildNodes)
                     {
-                        if (element1.Name.Equals(OUTPUT_XMLNODE_FOLDER))
+                        if (childNode.Name.Equals(OUTPUT_XMLNODE_FOLDER))
                         {
                             // Only a text first child is read. An empty node keeps the defaults:
                             // an empty path and Move.
-                            if (element1.FirstChild is XmlText)
+                            if (childNode.FirstChild is XmlText)
                             {
-                                XmlText xmlText = element1.FirstChild as XmlText;
+                                XmlText xmlText = childNode.FirstChild as XmlText;
                                 cooperativeFolderIconinfo.FolderPath = xmlText.Data;
                             }
                         }
-                        else if (element1.Name.Equals(OUTPUT_XMLNODE_ACTION))
+                        else if (childNode.Name.Equals(OUTPUT_XMLNODE_ACTION))
                         {
-                            if (element1.FirstChild is XmlText)
+                            if (childNode.FirstChild is XmlText)
                             {
-                                XmlText xmlText = element1.FirstChild as XmlText;
+                                XmlText xmlText = childNode.FirstChild as XmlText;
                                 // Parsing ignores case. An unknown name throws ArgumentException,
                                 // which is not caught here. A numeric string parses even when no
                                 // enum member has that value.
