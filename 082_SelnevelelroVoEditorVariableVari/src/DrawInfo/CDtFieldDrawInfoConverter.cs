@@ -142,10 +142,10 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.DrawInfo
                             {
                                 //単語ごとに分ける
                                 IList<CDtGlyphData> wordUnitGlyphData = CDtTextFieldDrawInfoWorker.GetGlyphDataUnitOfWord(i_TextFieldProperty.FieldPositionSetting, pt, grd);
-                                foreach (CDtGlyphData gd2 in wordUnitGlyphData)
+                                foreach (CDtGlyphData wordGlyphData in wordUnitGlyphData)
                                 {
-                                    m_GlyphDataList.Add(gd2);
-                                    ret.Add(gd2);
+                                    m_GlyphDataList.Add(wordGlyphData);
+                                    ret.Add(wordGlyphData);
                                 }
                             }
                             else
@@ -169,10 +169,10 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.DrawInfo
 
                             //単語ごとに分ける・・・　CDtTextFieldDrawInfoWorker.GetGlyphDataUnitOfWord のメソッドで文字ごとにフォントの種類、サイズ、色を判定してくれる
                             IList<CDtGlyphData> wordUnitGlyphData = CDtTextFieldDrawInfoWorker.GetGlyphDataUnitOfWord(i_TextFieldProperty.FieldPositionSetting, pt, grd);
-                            foreach (CDtGlyphData gd2 in wordUnitGlyphData)
+                            foreach (CDtGlyphData wordGlyphData in wordUnitGlyphData)
                             {
-                                m_GlyphDataList.Add(gd2);
-                                ret.Add(gd2);
+                                m_GlyphDataList.Add(wordGlyphData);
+                                ret.Add(wordGlyphData);
                             }
 
                         }
