@@ -53,9 +53,9 @@ namespace Selnevel.elroVo.DMS.NewDM
                     parent.AppendChild(item);
                     if (!parent.GetElement().Name.Equals(node.ToString(), System.StringComparison.OrdinalIgnoreCase))
                     {
-                        var parent2 = new CDtLogicalOperatorNode(s_doc, node.ToString());
-                        parent2.AppendChild(parent);
-                        parent = parent2;
+                        var outerParent = new CDtLogicalOperatorNode(s_doc, node.ToString());
+                        outerParent.AppendChild(parent);
+                        parent = outerParent;
                     }
                     item = null;
                 }
