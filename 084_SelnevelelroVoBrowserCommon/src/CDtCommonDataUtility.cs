@@ -992,10 +992,10 @@ namespace Selnevel.elroVo.Browser.Common
             // matches at the start of a parameter and "ID" never matches inside "SCID". With
             // "?SCID=7&DocID=34&Extension=.pdf" and key DocID, the first search fails and the
             // second finds "&DocID=" at index 7.
-            var key1 = queryParameters.IndexOf(key, StringComparison.OrdinalIgnoreCase);
+            var keyIndex = queryParameters.IndexOf(key, StringComparison.OrdinalIgnoreCase);
 
             // 見つからなかったときの不具合対応
-            if (key1 == -1)
+            if (keyIndex == -1)
             {
                 // 頭に"?"じゃなくて、"&"がついていても探しに行くように修正
                 key = CDtCommonDataUtility.THEREFORE_URL_QUERY_PARAMETER_SEPARATOR + i_queryParameterKey + CDtCommonDataUtility.THEREFORE_URL_QUERY_PARAMETER_KEY_VALUE_SEPARATOR;
@@ -1004,21 +1004,21 @@ namespace Selnevel.elroVo.Browser.Common
                 keyLen = key.Length;
 
                 // 再検索
-                key1 = queryParameters.IndexOf(key, StringComparison.OrdinalIgnoreCase);
+                keyIndex = queryParameters.IndexOf(key, StringComparison.OrdinalIgnoreCase);
             }
 
-            if (key1 == -1)
+            if (keyIndex == -1)
             {
                 return string.Empty;
             }
 
             // キーを除いたパラメータの部分を取得
-            var value = queryParameters.Substring(key1 + keyLen);
-            var key2 = value.IndexOf(CDtCommonDataUtility.THEREFORE_URL_QUERY_PARAMETER_SEPARATOR, StringComparison.OrdinalIgnoreCase);
+            var value = queryParameters.Substring(keyIndex + keyLen);
+            var separatorIndex = value.IndexOf(CDtCommonDataUtility.THEREFORE_URL_QUERY_PARAMETER_SEPARATOR, StringComparison.OrdinalIgnoreCase);
 
-            if (key2 != -1)
+            if (separatorIndex != -1)
             {
-                value = value.Substring(0, key2);
+                value = value.Substring(0, separatorIndex);
             }
 
             // パラメータの値を返却
@@ -1055,18 +1055,18 @@ namespace Selnevel.elroVo.Browser.Common
             var key = CDtCommonDataUtility.THEREFORE_URL_SUFFIX + i_queryParameterKey + CDtCommonDataUtility.THEREFORE_URL_QUERY_PARAMETER_KEY_VALUE_SEPARATOR;
             // Uses the same two-step search as getQueryParameterValue, but a key with an empty
             // value still counts as present here.
-            var key1 = queryParameters.IndexOf(key, StringComparison.OrdinalIgnoreCase);
+            var keyIndex = queryParameters.IndexOf(key, StringComparison.OrdinalIgnoreCase);
 
             // 見つからなかったときの不具合対応
-            if (key1 == -1)
+            if (keyIndex == -1)
             {
                 // 頭に"?"じゃなくて、"&"がついていても探しに行く
                 key = CDtCommonDataUtility.THEREFORE_URL_QUERY_PARAMETER_SEPARATOR + i_queryParameterKey + CDtCommonDataUtility.THEREFORE_URL_QUERY_PARAMETER_KEY_VALUE_SEPARATOR;
                 // 再検索
-                key1 = queryParameters.IndexOf(key, StringComparison.OrdinalIgnoreCase);
+                keyIndex = queryParameters.IndexOf(key, StringComparison.OrdinalIgnoreCase);
             }
 
-            if (key1 == -1)
+            if (keyIndex == -1)
             {
                 return false;
             }
