@@ -211,54 +211,54 @@ namespace Selnevel.elroVo.DMS.Fax
             var item = new CDtFaxItem(CDtCommonFunctions.ReplaceSlashFromEn(CDtCommonItemOperation.PathFullNameToLocation(this.m_filePath)));
 
             // Set basic pronerty.
-            var prop1 = i_itemPropertyDefinition.GetBasicItemProperty("Selnevel.elroVo.FileLeafName").CloneExceptValue();
-            prop1.Value = Path.GetFileName(this.m_filePath);
-            item.BasicProperties.Add(prop1);
-            var prop2 = i_itemPropertyDefinition.GetBasicItemProperty("Selnevel.elroVo.Name").CloneExceptValue();
-            string n = Path.GetFileName(this.m_filePath);
-            if (n.Contains("."))
+            var fileLeafName = i_itemPropertyDefinition.GetBasicItemProperty("Selnevel.elroVo.FileLeafName").CloneExceptValue();
+            fileLeafName.Value = Path.GetFileName(this.m_filePath);
+            item.BasicProperties.Add(fileLeafName);
+            var name = i_itemPropertyDefinition.GetBasicItemProperty("Selnevel.elroVo.Name").CloneExceptValue();
+            string fileName = Path.GetFileName(this.m_filePath);
+            if (fileName.Contains("."))
             {
-                prop2.Value = n.Substring(0, n.LastIndexOf(".", StringComparison.OrdinalIgnoreCase));
+                name.Value = fileName.Substring(0, fileName.LastIndexOf(".", StringComparison.OrdinalIgnoreCase));
             }
             else
             {
-                prop2.Value = n;
+                name.Value = fileName;
             }
 
-            item.BasicProperties.Add(prop2);
-            var prop3 = i_itemPropertyDefinition.GetBasicItemProperty("Selnevel.elroVo.FileExtension").CloneExceptValue();
+            item.BasicProperties.Add(name);
+            var fileExtension = i_itemPropertyDefinition.GetBasicItemProperty("Selnevel.elroVo.FileExtension").CloneExceptValue();
             string ext = Path.GetExtension(this.m_filePath);
             if (ext.StartsWith(".", StringComparison.OrdinalIgnoreCase))
             {
-                prop3.Value = ext.Substring(1);
+                fileExtension.Value = ext.Substring(1);
             }
             else
             {
-                prop3.Value = ext;
+                fileExtension.Value = ext;
             }
 
-            item.BasicProperties.Add(prop3);
-            var prop4 = i_itemPropertyDefinition.GetBasicItemProperty("Selnevel.elroVo.EncodedAbsLocation").CloneExceptValue();
-            prop4.Value = this.m_filePath;
-            item.BasicProperties.Add(prop4);
-            var prop5 = i_itemPropertyDefinition.GetBasicItemProperty("Selnevel.elroVo.Location").CloneExceptValue();
-            prop5.Value = CDtCommonFunctions.ReplaceSlashFromEn(CDtCommonItemOperation.PathFullNameToLocation(this.m_filePath));
-            item.BasicProperties.Add(prop5);
+            item.BasicProperties.Add(fileExtension);
+            var encodedAbsLocation = i_itemPropertyDefinition.GetBasicItemProperty("Selnevel.elroVo.EncodedAbsLocation").CloneExceptValue();
+            encodedAbsLocation.Value = this.m_filePath;
+            item.BasicProperties.Add(encodedAbsLocation);
+            var location = i_itemPropertyDefinition.GetBasicItemProperty("Selnevel.elroVo.Location").CloneExceptValue();
+            location.Value = CDtCommonFunctions.ReplaceSlashFromEn(CDtCommonItemOperation.PathFullNameToLocation(this.m_filePath));
+            item.BasicProperties.Add(location);
             item.FileType = DtItemType.FILE;
             var created = i_itemPropertyDefinition.GetBasicItemProperty("Selnevel.elroVo.Created").CloneExceptValue();
             created.Value = this.m_fileDate.Value.ToUniversalTime();
             item.BasicProperties.Add(created);
-            var prop6 = i_itemPropertyDefinition.GetBasicItemProperty("Selnevel.elroVo.Modified").CloneExceptValue();
-            prop6.Value = this.m_fileDate.Value.ToUniversalTime();
-            item.BasicProperties.Add(prop6);
-            var prop7 = i_itemPropertyDefinition.GetBasicItemProperty("Selnevel.elroVo.FileSize").CloneExceptValue();
-            prop7.Value = 0;
-            item.BasicProperties.Add(prop7);
-            var prop8 = i_itemPropertyDefinition.GetBasicItemProperty("Selnevel.elroVo.Id").CloneExceptValue();
+            var modified = i_itemPropertyDefinition.GetBasicItemProperty("Selnevel.elroVo.Modified").CloneExceptValue();
+            modified.Value = this.m_fileDate.Value.ToUniversalTime();
+            item.BasicProperties.Add(modified);
+            var fileSize = i_itemPropertyDefinition.GetBasicItemProperty("Selnevel.elroVo.FileSize").CloneExceptValue();
+            fileSize.Value = 0;
+            item.BasicProperties.Add(fileSize);
+            var id = i_itemPropertyDefinition.GetBasicItemProperty("Selnevel.elroVo.Id").CloneExceptValue();
             // The Id is the location string's hash code written as text, so it depends only on the
             // location.
-            prop8.Value = item.Location.GetHashCode().ToString(System.Globalization.CultureInfo.InvariantCulture);
-            item.BasicProperties.Add(prop8);
+            id.Value = item.Location.GetHashCode().ToString(System.Globalization.CultureInfo.InvariantCulture);
+            item.BasicProperties.Add(id);
 
             // Set other properties.
             this.SetExtendProperties(item, i_requestingProperties);
