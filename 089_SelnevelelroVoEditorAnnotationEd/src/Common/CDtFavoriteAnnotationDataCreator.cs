@@ -731,10 +731,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                 // already exist, because FileStream does not create directories.
                 using (var fileStream = new FileStream(ret, FileMode.Create))
                 {
-                    var encoder1 = new PngBitmapEncoder();
+                    var encoder = new PngBitmapEncoder();
 
-                    encoder1.Frames.Add(BitmapFrame.Create(sourceBitmapSource));
-                    encoder1.Save(fileStream);
+                    encoder.Frames.Add(BitmapFrame.Create(sourceBitmapSource));
+                    encoder.Save(fileStream);
                 }
             }
             finally
@@ -861,9 +861,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                                 {
                                     points = CDtBezierCurves.PointSetToBezierCurvePoints(ink.InkPoints);
                                 }
-                                foreach (var point2 in points)
+                                foreach (var inkPoint in points)
                                 {
-                                    inkCopy.InkPoints.Add(point2);
+                                    inkCopy.InkPoints.Add(inkPoint);
                                 }
                                 inkCopy.InkType = InkTypes.Bezier; // already converted to bezier
                                 inkStrokes.Add(inkCopy);
