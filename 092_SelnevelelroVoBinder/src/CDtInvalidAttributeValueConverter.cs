@@ -191,8 +191,8 @@ namespace Selnevel.elroVo.Binder
         foreach (DtAttribute dtAttribute in attributeList)
         {
           object value = io_chapterPrintSettings.GetValue(dtAttribute);
-          var returnValue2 = tryConvertCommonAttributeValue(i_defaultPrintSettings, i_printMode, i_paperOrient, DtAttributeTarget.Chapter, dtAttribute, ref value);
-          if (returnValue2)
+          var isConverted = tryConvertCommonAttributeValue(i_defaultPrintSettings, i_printMode, i_paperOrient, DtAttributeTarget.Chapter, dtAttribute, ref value);
+          if (isConverted)
           {
             // A null converted value means the attribute is removed from the chapter, not stored
             // as null.
@@ -278,8 +278,8 @@ namespace Selnevel.elroVo.Binder
         foreach (DtAttribute dtAttribute in attributeList)
         {
           object value = io_pagePrintSettings.GetValue(dtAttribute);
-          var returnValue2 = tryConvertCommonAttributeValue(i_defaultPrintSettings, i_printMode, i_paperOrient, DtAttributeTarget.Page, dtAttribute, ref value);
-          if (returnValue2)
+          var isConverted = tryConvertCommonAttributeValue(i_defaultPrintSettings, i_printMode, i_paperOrient, DtAttributeTarget.Page, dtAttribute, ref value);
+          if (isConverted)
           {
             // At page level a conversion always yields null, so a converted attribute is removed
             // from the page settings.
