@@ -901,8 +901,8 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
             {
                 //マウスカーソル座標を取得する。
 
-                var mousePosition2 = System.Windows.Forms.Cursor.Position;
-                var mousePosition = new Point(mousePosition2.X, mousePosition2.Y);
+                var cursorPosition = System.Windows.Forms.Cursor.Position;
+                var mousePosition = new Point(cursorPosition.X, cursorPosition.Y);
 
                 //新着到着ウィンドウの領域オブジェクトを作成する。
                 try
