@@ -152,11 +152,11 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
         // the source manager before any asynchronous work resumes.
         using (this.m_context.SourceManager.RefuseAsync())
         {
-          CDtAbstractAnnotationInfo o_annotationInfo = this.m_context.CreateManager.CreateAnnotation(this.m_context.CurrentAnnotationSettings, this.m_context.Common.CurrentPageIndex, i_points, string.Empty, this.m_context.ResidentWindowManager);
-          if (o_annotationInfo != null)
+          CDtAbstractAnnotationInfo annotationInfo = this.m_context.CreateManager.CreateAnnotation(this.m_context.CurrentAnnotationSettings, this.m_context.Common.CurrentPageIndex, i_points, string.Empty, this.m_context.ResidentWindowManager);
+          if (annotationInfo != null)
           {
-            this.m_context.SourceManager.UpdateAnnotation(o_annotationInfo);
-            annotationDrawingInfo = CDtAnnotationInfoConverter.ConvertToAnnotationDrawingInfo(o_annotationInfo);
+            this.m_context.SourceManager.UpdateAnnotation(annotationInfo);
+            annotationDrawingInfo = CDtAnnotationInfoConverter.ConvertToAnnotationDrawingInfo(annotationInfo);
           }
         }
         // Runs even when nothing was created, so the search state is reset after every attempt.
@@ -235,22 +235,22 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
             CDtAbstractAnnotationDrawingInfo annotationDrawingInfo = (CDtAbstractAnnotationDrawingInfo) null;
             using (this.m_context.SourceManager.RefuseAsync())
             {
-              CDtAbstractAnnotationInfo o_annotationInfo = this.m_context.CreateManager.CreateManuscriptTextAnnotation(annotationSettings ?? this.m_context.CurrentAnnotationSettings, this.m_context.Common.CurrentPageIndex, i_textSelection);
-              this.m_context.SourceManager.UpdateAnnotation(o_annotationInfo);
-              annotationDrawingInfo = CDtAnnotationInfoConverter.ConvertToAnnotationDrawingInfo(o_annotationInfo);
+              CDtAbstractAnnotationInfo annotationInfo = this.m_context.CreateManager.CreateManuscriptTextAnnotation(annotationSettings ?? this.m_context.CurrentAnnotationSettings, this.m_context.Common.CurrentPageIndex, i_textSelection);
+              this.m_context.SourceManager.UpdateAnnotation(annotationInfo);
+              annotationDrawingInfo = CDtAnnotationInfoConverter.ConvertToAnnotationDrawingInfo(annotationInfo);
             }
             this.m_searcher.ConfirmEditedAnnotationsSearchReset();
             if (annotationDrawingInfo != null)
             {
               // As in CreateAnnotation, a markup inserted in sequence stays out of the top of the
               // visual tree.
-              bool flag = true;
+              bool isShowTopOfVisualTree = true;
               if (this.IsCurrentInsertMode && this.IsInsertSequence)
-                flag = false;
+                isShowTopOfVisualTree = false;
               this.m_selector.Select((IList<CDtAbstractAnnotationDrawingInfo>) new List<CDtAbstractAnnotationDrawingInfo>()
               {
                 annotationDrawingInfo
-              }, DtGroupDrawingMode.None, true, true, flag, new bool?(true), new uint?(annotationDrawingInfo.ID), true);
+              }, DtGroupDrawingMode.None, true, true, isShowTopOfVisualTree, new bool?(true), new uint?(annotationDrawingInfo.ID), true);
               this.m_selector.BringIntoView(DtBringIntoViewSearchMethod.ID, DtTargetType.Annotation, annotationDrawingInfo.ID, DtBringIntoViewTrigger.Create);
             }
             // Outside sequence insertion the editor returns to manuscript selection. In sequence
@@ -295,12 +295,12 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
         using (this.m_context.SourceManager.RefuseAsync())
         {
           string authorName = CDtAnnotationStatusHelper.GetSystemSettingAuthorName(this.m_context);
-          IList<CDtAbstractAnnotationInfo> o_annotationInfoList = this.m_context.CreateManager.CreateFavoriteAnnotation(this.m_context.FavoriteAnnotationData, this.m_context.Common.CurrentPageIndex, authorName, this.m_context.ResidentWindowManager, vector.X, vector.Y);
-          if (o_annotationInfoList != null)
+          IList<CDtAbstractAnnotationInfo> annotationInfoList = this.m_context.CreateManager.CreateFavoriteAnnotation(this.m_context.FavoriteAnnotationData, this.m_context.Common.CurrentPageIndex, authorName, this.m_context.ResidentWindowManager, vector.X, vector.Y);
+          if (annotationInfoList != null)
           {
-            this.m_context.SourceManager.UpdateAnnotation(o_annotationInfoList);
+            this.m_context.SourceManager.UpdateAnnotation(annotationInfoList);
             abstractAnnotationDrawingInfoList = (IList<CDtAbstractAnnotationDrawingInfo>) new List<CDtAbstractAnnotationDrawingInfo>();
-            CDtDrawingInfoConverter.ConvertToAnnotationDrawingInfoList(o_annotationInfoList, (IList<uint>) null, DtGroupDrawingMode.Group, abstractAnnotationDrawingInfoList);
+            CDtDrawingInfoConverter.ConvertToAnnotationDrawingInfoList(annotationInfoList, (IList<uint>) null, DtGroupDrawingMode.Group, abstractAnnotationDrawingInfoList);
           }
         }
         this.m_searcher.ConfirmEditedAnnotationsSearchReset();
@@ -346,14 +346,14 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
         // merged into one ID list.
         List<uint> selectedAnnotationIDList = this.m_selector.GetSelectedAnnotations(false).Where<CDtAbstractAnnotationViewModel>((Func<CDtAbstractAnnotationViewModel, bool>) (a => CDtAnnotationUIUtility.CheckAnnotationCapability(a, DtAnnotationCapabilities.Delete))).Select<CDtAbstractAnnotationViewModel, uint>((Func<CDtAbstractAnnotationViewModel, uint>) (a => a.ID)).ToList<uint>();
         IList<CDtGroupInfo> selectedGroupInfoList = (IList<CDtGroupInfo>) this.m_selector.GetSelectedGroups(true).Where<CDtAnnotationGroupViewModel>((Func<CDtAnnotationGroupViewModel, bool>) (a => CDtAnnotationUIUtility.CheckGroupCapability(a, DtAnnotationCapabilities.Delete))).Select<CDtAnnotationGroupViewModel, CDtGroupInfo>((Func<CDtAnnotationGroupViewModel, CDtGroupInfo>) (a => a.GetGroupInfo())).ToList<CDtGroupInfo>();
-        IList<uint> i_deleteAnnotationIDList = CDtAnnotationUIUtility.MergeIDListAndGroupList((IList<uint>) selectedAnnotationIDList, selectedGroupInfoList);
+        IList<uint> deleteAnnotationIDList = CDtAnnotationUIUtility.MergeIDListAndGroupList((IList<uint>) selectedAnnotationIDList, selectedGroupInfoList);
         IList<CDtAbstractAnnotationDrawingInfo> annotationDrawingInfoList = (IList<CDtAbstractAnnotationDrawingInfo>) null;
         // This flag records whether any group takes part in the deletion.
-        bool flag = selectedGroupInfoList != null && 0 < selectedGroupInfoList.Count;
-        IList<CDtAbstractAnnotationInfo> deleteRestAnnotationList = this.m_context.EditManager.DeleteAnnotation(this.m_context.Common.CurrentPageIndex, i_deleteAnnotationIDList, flag);
+        bool isGroupDelete = selectedGroupInfoList != null && 0 < selectedGroupInfoList.Count;
+        IList<CDtAbstractAnnotationInfo> deleteRestAnnotationList = this.m_context.EditManager.DeleteAnnotation(this.m_context.Common.CurrentPageIndex, deleteAnnotationIDList, isGroupDelete);
         // Only requested IDs that are absent from the returned rest list leave the source. For
         // example, with request [4, 7, 9] and rest [7], IDs 4 and 9 are removed.
-        IList<uint> removeAnnotationIDList = (IList<uint>) i_deleteAnnotationIDList.Where<uint>((Func<uint, bool>) (request => !deleteRestAnnotationList.Any<CDtAbstractAnnotationInfo>((Func<CDtAbstractAnnotationInfo, bool>) (rest => request == rest.AnnotationID)))).ToList<uint>();
+        IList<uint> removeAnnotationIDList = (IList<uint>) deleteAnnotationIDList.Where<uint>((Func<uint, bool>) (request => !deleteRestAnnotationList.Any<CDtAbstractAnnotationInfo>((Func<CDtAbstractAnnotationInfo, bool>) (rest => request == rest.AnnotationID)))).ToList<uint>();
         this.m_context.SourceManager.RemoveAnnotation(this.m_context.Common.CurrentPageIndex, removeAnnotationIDList);
         annotationDrawingInfoList = (IList<CDtAbstractAnnotationDrawingInfo>) new List<CDtAbstractAnnotationDrawingInfo>();
         CDtDrawingInfoConverter.ConvertToAnnotationDrawingInfoList(deleteRestAnnotationList, (IList<uint>) null, DtGroupDrawingMode.Group, annotationDrawingInfoList);
@@ -366,16 +366,16 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
           // The first remaining markup decides both the drawing mode and the scroll target.
           CDtGroupInfo groupInfo = annotationDrawingInfoList[0].GroupInfo;
           DtGroupDrawingMode drawingMode = DtGroupDrawingMode.None;
-          DtTargetType i_searchType = DtTargetType.Annotation;
-          uint i_searchID = annotationDrawingInfoList[0].ID;
+          DtTargetType searchType = DtTargetType.Annotation;
+          uint searchID = annotationDrawingInfoList[0].ID;
           if (groupInfo != null)
           {
             drawingMode = groupInfo.DrawingMode;
-            i_searchType = DtTargetType.Group;
-            i_searchID = groupInfo.ID;
+            searchType = DtTargetType.Group;
+            searchID = groupInfo.ID;
           }
           this.m_selector.Select(annotationDrawingInfoList, drawingMode, true);
-          this.m_selector.BringIntoView(DtBringIntoViewSearchMethod.ID, i_searchType, i_searchID, DtBringIntoViewTrigger.Edit);
+          this.m_selector.BringIntoView(DtBringIntoViewSearchMethod.ID, searchType, searchID, DtBringIntoViewTrigger.Edit);
         }
         else
           this.m_selector.UnSelectAll(true);
@@ -434,29 +434,29 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
         CDtDefines.LOGGER.LogFunctionStart("CDtAnnotationCreateExecutor." + CIwLogger.GetMethodName(nameof (CutAnnotation)));
         if (this.m_context.EditManager == null)
           return;
-        IList<CDtGroupInfo> i_groupInfoList = (IList<CDtGroupInfo>) new List<CDtGroupInfo>();
-        IList<uint> i_cutAnnotationIDList = (IList<uint>) new List<uint>();
-        this.prepareCutAnnotation(i_cutAnnotationIDList, i_groupInfoList);
+        IList<CDtGroupInfo> groupInfoList = (IList<CDtGroupInfo>) new List<CDtGroupInfo>();
+        IList<uint> cutAnnotationIDList = (IList<uint>) new List<uint>();
+        this.prepareCutAnnotation(cutAnnotationIDList, groupInfoList);
         // A null result from the edit manager means the cut did not happen. The flag then skips
         // the search reset and the selection changes.
-        bool flag = true;
+        bool isCut = true;
         IList<CDtAbstractAnnotationDrawingInfo> annotationDrawingInfoList = (IList<CDtAbstractAnnotationDrawingInfo>) null;
         using (this.m_context.SourceManager.RefuseAsync())
         {
-          IList<CDtAbstractAnnotationInfo> cutRestAnnotationList = this.m_context.EditManager.CutAnnotation(this.m_context.Common.CurrentPageIndex, i_cutAnnotationIDList, i_groupInfoList);
+          IList<CDtAbstractAnnotationInfo> cutRestAnnotationList = this.m_context.EditManager.CutAnnotation(this.m_context.Common.CurrentPageIndex, cutAnnotationIDList, groupInfoList);
           if (cutRestAnnotationList != null)
           {
             // Same rule as delete: only requested IDs absent from the rest list are removed from
             // the source.
-            IList<uint> list = (IList<uint>) i_cutAnnotationIDList.Where<uint>((Func<uint, bool>) (request => !cutRestAnnotationList.Any<CDtAbstractAnnotationInfo>((Func<CDtAbstractAnnotationInfo, bool>) (rest => request == rest.AnnotationID)))).ToList<uint>();
+            IList<uint> list = (IList<uint>) cutAnnotationIDList.Where<uint>((Func<uint, bool>) (request => !cutRestAnnotationList.Any<CDtAbstractAnnotationInfo>((Func<CDtAbstractAnnotationInfo, bool>) (rest => request == rest.AnnotationID)))).ToList<uint>();
             this.m_context.SourceManager.RemoveAnnotation(this.m_context.Common.CurrentPageIndex, list);
             annotationDrawingInfoList = (IList<CDtAbstractAnnotationDrawingInfo>) new List<CDtAbstractAnnotationDrawingInfo>();
             CDtDrawingInfoConverter.ConvertToAnnotationDrawingInfoList(cutRestAnnotationList, (IList<uint>) null, DtGroupDrawingMode.Group, annotationDrawingInfoList);
           }
           else
-            flag = false;
+            isCut = false;
         }
-        if (flag)
+        if (isCut)
         {
           this.m_searcher.ConfirmEditedAnnotationsSearchReset();
           this.m_selector.UnSelectAll(true);
@@ -553,23 +553,23 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
         // The last pasted item is targeted. If it is grouped, the group is targeted and drawn in
         // Load mode; otherwise the markup is drawn new.
         CDtAbstractAnnotationDrawingInfo annotationDrawingInfo = annotationDrawingInfoList[annotationDrawingInfoList.Count - 1];
-        uint i_searchID = 0;
-        DtTargetType i_searchType = DtTargetType.Annotation;
+        uint searchID = 0;
+        DtTargetType searchType = DtTargetType.Annotation;
         DtGroupDrawingMode drawingMode = DtGroupDrawingMode.None;
         if (annotationDrawingInfo.GroupInfo != null)
         {
-          i_searchID = annotationDrawingInfo.GroupInfo.ID;
-          i_searchType = DtTargetType.Group;
+          searchID = annotationDrawingInfo.GroupInfo.ID;
+          searchType = DtTargetType.Group;
           drawingMode = DtGroupDrawingMode.Group;
         }
         else
         {
-          i_searchID = annotationDrawingInfo.ID;
-          i_searchType = DtTargetType.Annotation;
+          searchID = annotationDrawingInfo.ID;
+          searchType = DtTargetType.Annotation;
         }
         this.m_selector.UnSelectAll(false);
-        this.m_selector.Select(annotationDrawingInfoList, drawingMode, false, true, i_targetAnnotationID: new uint?(i_searchID));
-        this.m_selector.BringIntoView(DtBringIntoViewSearchMethod.ID, i_searchType, i_searchID, DtBringIntoViewTrigger.Create);
+        this.m_selector.Select(annotationDrawingInfoList, drawingMode, false, true, i_targetAnnotationID: new uint?(searchID));
+        this.m_selector.BringIntoView(DtBringIntoViewSearchMethod.ID, searchType, searchID, DtBringIntoViewTrigger.Create);
       }
       finally
       {
@@ -599,13 +599,13 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
           if (CDtAnnotationUIUtility.CheckAnnotationCapability(abstractAnnotationViewModel, DtAnnotationCapabilities.Copy))
             dictionary.Add(abstractAnnotationViewModel.ZIndex, abstractAnnotationViewModel.ID);
         }
-        IList<CDtGroupInfo> i_groupInfoList = (IList<CDtGroupInfo>) new List<CDtGroupInfo>();
+        IList<CDtGroupInfo> groupInfoList = (IList<CDtGroupInfo>) new List<CDtGroupInfo>();
         foreach (CDtAnnotationGroupViewModel selectedGroup in this.m_selector.GetSelectedGroups(true))
         {
           if (CDtAnnotationUIUtility.CheckGroupCapability(selectedGroup, DtAnnotationCapabilities.Copy))
           {
             CDtGroupInfo groupInfo = selectedGroup.GetGroupInfo();
-            i_groupInfoList.Add(groupInfo);
+            groupInfoList.Add(groupInfo);
             foreach (uint id in groupInfo.IDList)
             {
               CDtAbstractAnnotationDrawingInfo childDrawingInfo = selectedGroup.GetChildDrawingInfo(id);
@@ -618,16 +618,16 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
           return;
         List<int> list = new List<int>((IEnumerable<int>) dictionary.Keys);
         list.Sort();
-        IList<uint> i_copyAnnotationIDList = (IList<uint>) new List<uint>();
+        IList<uint> copyAnnotationIDList = (IList<uint>) new List<uint>();
         foreach (int key in list)
-          i_copyAnnotationIDList.Add(dictionary[key]);
-        IList<int> i_pageIndexList = (IList<int>) new List<int>();
+          copyAnnotationIDList.Add(dictionary[key]);
+        IList<int> pageIndexList = (IList<int>) new List<int>();
         int pageCount = this.m_context.Common.PageCount;
         // This covers every later page. For example, with 5 pages and current index 1 the targets
         // are [2, 3, 4]. On the last page the list is empty.
         for (int key = this.m_context.Common.CurrentPageIndex + 1; key < pageCount; ++key)
-          i_pageIndexList.Add(key);
-        this.m_context.EditManager.SubsequentPagesPasteAnnotation(this.m_context.Common.CurrentPageIndex, i_copyAnnotationIDList, i_groupInfoList, i_pageIndexList);
+          pageIndexList.Add(key);
+        this.m_context.EditManager.SubsequentPagesPasteAnnotation(this.m_context.Common.CurrentPageIndex, copyAnnotationIDList, groupInfoList, pageIndexList);
       }
       finally
       {
@@ -680,13 +680,13 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
           this.m_selector.UnSelectAll(false);
           if (annotationDrawingInfoList != null)
           {
-            DtTargetType i_searchType = DtTargetType.Annotation;
+            DtTargetType searchType = DtTargetType.Annotation;
             // The target counts as a group when its ID is among the given group IDs.
             if (i_groupViewModelList.Select<CDtAnnotationGroupViewModel, uint>((Func<CDtAnnotationGroupViewModel, uint>) (a => a.ID)).Contains<uint>(i_targetAnnotationID))
-              i_searchType = DtTargetType.Group;
+              searchType = DtTargetType.Group;
             uint duplicatedId = getDuplicatedID(i_targetAnnotationID, i_annotationViewModelList, i_groupViewModelList, annotationDrawingInfoList);
             this.m_selector.Select(annotationDrawingInfoList, DtGroupDrawingMode.Group, true, i_targetAnnotationID: new uint?(duplicatedId));
-            this.m_selector.BringIntoView(DtBringIntoViewSearchMethod.ID, i_searchType, duplicatedId, DtBringIntoViewTrigger.Create);
+            this.m_selector.BringIntoView(DtBringIntoViewSearchMethod.ID, searchType, duplicatedId, DtBringIntoViewTrigger.Create);
           }
         }
       }
@@ -750,12 +750,12 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
           this.m_selector.UnSelectAll(false);
           if (annotationDrawingInfoList != null)
           {
-            DtTargetType i_searchType = DtTargetType.Annotation;
+            DtTargetType searchType = DtTargetType.Annotation;
             if (i_groupViewModelList.Select<CDtAnnotationGroupViewModel, uint>((Func<CDtAnnotationGroupViewModel, uint>) (a => a.ID)).Contains<uint>(i_targetAnnotationID))
-              i_searchType = DtTargetType.Group;
+              searchType = DtTargetType.Group;
             uint duplicatedId = getDuplicatedID(i_targetAnnotationID, i_annotationViewModelList, i_groupViewModelList, annotationDrawingInfoList);
             this.m_selector.Select(annotationDrawingInfoList, DtGroupDrawingMode.Group, true, i_targetAnnotationID: new uint?(duplicatedId));
-            this.m_selector.BringIntoView(DtBringIntoViewSearchMethod.ID, i_searchType, duplicatedId, DtBringIntoViewTrigger.Create);
+            this.m_selector.BringIntoView(DtBringIntoViewSearchMethod.ID, searchType, duplicatedId, DtBringIntoViewTrigger.Create);
           }
         }
       }
@@ -977,13 +977,13 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
         CDtAbstractAnnotationInfo abstractAnnotationInfo = (CDtAbstractAnnotationInfo) null;
         CDtAbstractAnnotationSettings annotationSettings = (CDtAbstractAnnotationSettings) null;
         Rect rect = Rect.Empty;
-        Point i_basePoint = this.m_context.UI.GetWorkPaneVisualCenter();
+        Point basePoint = this.m_context.UI.GetWorkPaneVisualCenter();
         if (i_format == DtHandlingDataFormats.TextAnnotationFormat)
         {
           annotationSettings = this.m_context.SettingsManager.GetAnnotationSettings(AnnotationTypes.Text);
           annotationSettings.Author = CDtAnnotationStatusHelper.GetSystemSettingAuthorName(this.m_context);
           // Non-string data reaches the create manager as null, because the conversion uses "as".
-          abstractAnnotationInfo = this.m_context.CreateManager.CreateAnnotationFromTextFormat(annotationSettings, this.m_context.Common.CurrentPageIndex, i_basePoint, i_data as string, this.m_context.ResidentWindowManager);
+          abstractAnnotationInfo = this.m_context.CreateManager.CreateAnnotationFromTextFormat(annotationSettings, this.m_context.Common.CurrentPageIndex, basePoint, i_data as string, this.m_context.ResidentWindowManager);
         }
         else if (i_format == DtHandlingDataFormats.ImageAnnotationFormat)
         {
@@ -998,7 +998,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
             (annotationSettings as CDtImageAnnotationSettings).SourceFile = path;
             // The image is centred on the base point. For example, a centre of (100, 80) and a
             // 300×100 image give left -50 and top 30.
-            rect = new Rect(new Point(i_basePoint.X - size.Width / 2.0, i_basePoint.Y - size.Height / 2.0), size);
+            rect = new Rect(new Point(basePoint.X - size.Width / 2.0, basePoint.Y - size.Height / 2.0), size);
             // Only the left and top edges are pulled back to zero. In the example the offset is
             // (50, 0), which gives (0, 30)–(300, 130). The right and bottom edges are not limited.
             double offsetX = Math.Max(0.0, 0.0 - rect.Left);
@@ -1122,21 +1122,21 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel.Status.Function
         {
           // Ungrouped entries and entries of selected groups advance the counter; entries of
           // unselected groups do not.
-          bool flag = false;
+          bool isCounted = false;
           if (i_orderByZIndexList[index].GroupInfo != null)
           {
             CDtGroupInfo groupInfo = i_orderByZIndexList[index].GroupInfo;
-            flag = groupInfo.Selected;
+            isCounted = groupInfo.Selected;
           }
           else
-            flag = true;
+            isCounted = true;
           // The match is tested before the counter advances for this entry.
           if (targetIndex.Equals(entryCount))
           {
             duplicatedAnnotationId = i_orderByZIndexList[index].ID;
             break;
           }
-          if (flag)
+          if (isCounted)
             ++entryCount;
         }
       }
