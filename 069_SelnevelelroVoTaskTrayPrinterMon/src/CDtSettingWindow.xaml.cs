@@ -72,7 +72,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
                 // printer that is no longer installed.
                 setPrinterList();
                 monitorDefaultPrinter.IsChecked = m_currentSetting.IsMonitorDefaultPrinter;
-                comboBoxPrinter.SelectedItem = m_currentSetting.MonitorPrinterName as string;
+                comboBoxPrinter.SelectedItem = m_currentSetting.MonitorPrinterName;
                 try
                 {
                     CDtLauncherSettingHandler launcherSettingHandler = new CDtLauncherSettingHandler();
