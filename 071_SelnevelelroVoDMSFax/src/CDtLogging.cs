@@ -116,7 +116,7 @@ namespace Selnevel.elroVo.DMS.Fax
         {
             // Ordinary comments go out at NORMAL_COMMENTLOG_LEVEL. Use LogOperationComment to log
             // at the operation level instead.
-            logger.LogComment((uint)NORMAL_COMMENTLOG_LEVEL, i_format, i_args);
+            logger.LogComment(NORMAL_COMMENTLOG_LEVEL, i_format, i_args);
         }
 
         /// <summary>
@@ -128,7 +128,7 @@ namespace Selnevel.elroVo.DMS.Fax
         {
             // This writes at OPERATION_COMMENTLOG_LEVEL, so these entries can be filtered
             // separately from ordinary comments.
-            logger.LogComment((uint)OPERATION_COMMENTLOG_LEVEL, i_format, i_args);
+            logger.LogComment(OPERATION_COMMENTLOG_LEVEL, i_format, i_args);
         }
 
         /// <summary>
