@@ -192,7 +192,7 @@ namespace Selnevel.elroVo.Binder.PrinterProperty
             info.AddValue("IsNecessaryLimit", this.IsNecessaryLimit);
             // Written as Int64 so the value has the same width whether the sender is a 32-bit or a
             // 64-bit process.
-            info.AddValue("ParentWindowHandle", ((IntPtr)this.ParentWindowHandle).ToInt64());
+            info.AddValue("ParentWindowHandle", this.ParentWindowHandle.ToInt64());
             byte[] devMode = null;
             //DevModeはハンドルのためバイト配列に置き換え
             if (this.DevMode != null)
