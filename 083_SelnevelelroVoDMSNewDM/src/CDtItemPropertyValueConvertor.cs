@@ -74,7 +74,7 @@ namespace Selnevel.elroVo.DMS.NewDM
                 }
                 else if (i_property.Format.IsPrimitive)
                 {
-                    return ((Object)i_property.Value).ToString();
+                    return i_property.Value.ToString();
                 }
 
                 string strValue = i_property.Value as string;
