@@ -1579,7 +1579,7 @@ namespace Selnevel.elroVo.Browser.Common
             if (null == element)
             {
                 CDtDefines.Logger.LogComment(
-                    (uint)CIwLogger.LogLevel.LEVEL_CAUTION,
+                    CIwLogger.LogLevel.LEVEL_CAUTION,
                     "BasicItemProperty do not update because {0} : {1} at {2}",
                     new object[] { "The element doesn't exist.", i_itemProperty.Item, GetType().Name + "." + CIwLogger.GetMethodName() });
             }
