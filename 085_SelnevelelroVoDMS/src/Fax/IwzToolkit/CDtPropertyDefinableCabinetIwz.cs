@@ -51,7 +51,7 @@ namespace Selnevel.elroVo.DMS.Fax.IwzToolkit
             XmlDoc = new XmlDocument();
             try
             {
-                ( (XmlDocument)XmlDoc ).Load( Stream );
+                XmlDoc.Load( Stream );
             }
             catch ( XmlException e )
             {
@@ -62,8 +62,8 @@ namespace Selnevel.elroVo.DMS.Fax.IwzToolkit
             }
             // Only the first element with each tag is used; if the file has none, the XmlNodeList
             // indexer yields null and the field becomes null.
-            m_propertyDescriptionNode = ( (XmlDocument)XmlDoc ).GetElementsByTagName( "PropertyDescriptions" )[0];
-            CabinetPropertiesNode = ( (XmlDocument)XmlDoc ).GetElementsByTagName( "CabinetProperties" )[0];
+            m_propertyDescriptionNode = XmlDoc.GetElementsByTagName( "PropertyDescriptions" )[0];
+            CabinetPropertiesNode = XmlDoc.GetElementsByTagName( "CabinetProperties" )[0];
             IsLoaded = true;
         }
 
@@ -75,7 +75,7 @@ namespace Selnevel.elroVo.DMS.Fax.IwzToolkit
         {
             if( XmlDoc != null )
             {
-                this.m_propertyDescriptionNode = ( (XmlDocument)XmlDoc ).GetElementsByTagName( "PropertyDescriptions" )[0];
+                this.m_propertyDescriptionNode = XmlDoc.GetElementsByTagName( "PropertyDescriptions" )[0];
             }
         }
 
