@@ -1583,7 +1583,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                     if (true == i_args.IsPopupActive.HasValue)
                     {
                         FrameworkElement pageCanvasElement = AnnotationStatusViewModel.UI.GetPageCanvas(v);
-                        m_popupManager.ShowPopupAdorner(vm, (UIElement)pageCanvasElement, (bool)i_args.IsPopupActive.Value, isLogicalFocus, false, DtResizeHandleType.Move);
+                        m_popupManager.ShowPopupAdorner(vm, (UIElement)pageCanvasElement, i_args.IsPopupActive.Value, isLogicalFocus, false, DtResizeHandleType.Move);
                     }
                 };
                 

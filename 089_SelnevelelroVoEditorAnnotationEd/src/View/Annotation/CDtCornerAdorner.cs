@@ -907,7 +907,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Annotation
                     // The draggable border is shifted up and left by half its thickness. With
                     // thickness 10 and an area at Left 100, it starts at 95. Its size comes from
                     // the constructor's bindings, not from finalSize.
-                    double margin = (double)DRAGGABLE_BORDER_THICKNESS / 2;
+                    double margin = DRAGGABLE_BORDER_THICKNESS / 2;
 
                     m_draggableRectangle.Arrange(new Rect(
                             layoutArea.Left - margin,
