@@ -445,7 +445,7 @@ namespace Selnevel.elroVo.DMS
                 string xmlFilePath = appdatalocalPath + Path.DirectorySeparatorChar + "InputBar" + Path.DirectorySeparatorChar + HOTFOLDERLIST_FILENAME;
 
                 // A missing list means no hot folders are registered.
-                if (!File.Exists((string)xmlFilePath))
+                if (!File.Exists(xmlFilePath))
                 {
                     return false;
                 }
@@ -495,7 +495,7 @@ namespace Selnevel.elroVo.DMS
                 string xmlFilePath = appdatalocalPath + Path.DirectorySeparatorChar + "InputBar" + Path.DirectorySeparatorChar + SENDFOLDERLIST_FILENAME;
 
                 // A missing list means no input folders are registered.
-                if (!File.Exists((string)xmlFilePath))
+                if (!File.Exists(xmlFilePath))
                 {
                     return false;
                 }
@@ -636,7 +636,7 @@ namespace Selnevel.elroVo.DMS
                 string xmlFilePath = appdatalocalPath + Path.DirectorySeparatorChar + "InputBar" + Path.DirectorySeparatorChar + WORKINFOLDERHFLIST_FILENAME;
 
                 // A missing list means no working folders are registered.
-                if (!File.Exists((string)xmlFilePath))
+                if (!File.Exists(xmlFilePath))
                 {
                     return false;
                 }

@@ -61,7 +61,7 @@ namespace Selnevel.elroVo.DMS.Exception
         {
             // getAttribute returns the outermost method on the call stack that carries
             // CDtApiIdAttribute, or null when none does.
-            CDtApiIdAttribute apiId = (CDtApiIdAttribute)CDtLibraryNotFoundException.getAttribute();
+            CDtApiIdAttribute apiId = CDtLibraryNotFoundException.getAttribute();
 
             // With no marked caller there is no module ID or API number, and createErrorIdString
             // leaves the message as given, so the constructor without codes is used.
@@ -99,7 +99,7 @@ namespace Selnevel.elroVo.DMS.Exception
         {
             // This overload keeps the caller's error code and takes only the module ID from the
             // attribute.
-            CDtApiIdAttribute apiId = (CDtApiIdAttribute)CDtLibraryNotFoundException.getAttribute();
+            CDtApiIdAttribute apiId = CDtLibraryNotFoundException.getAttribute();
 
             if (apiId == null)
             {

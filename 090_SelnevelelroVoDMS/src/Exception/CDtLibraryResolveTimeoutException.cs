@@ -62,7 +62,7 @@ namespace Selnevel.elroVo.DMS.Exception
         {
             // The lookup is the same stack walk as in CDtLibraryException, so the outermost marked
             // API method decides the module and API number.
-            CDtApiIdAttribute apiId = (CDtApiIdAttribute)CDtLibraryResolveTimeoutException.getAttribute();
+            CDtApiIdAttribute apiId = CDtLibraryResolveTimeoutException.getAttribute();
 
             // With no marked caller, no codes are attached and the message gets no ID suffix.
             if (apiId == null)

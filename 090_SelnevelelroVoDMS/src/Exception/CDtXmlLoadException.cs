@@ -90,7 +90,7 @@ namespace Selnevel.elroVo.DMS.Exception
         {
             // The lookup is shared with the library exceptions even though this type derives from
             // CIwException directly. It finds the outermost method marked with CDtApiIdAttribute.
-            CDtApiIdAttribute apiId = (CDtApiIdAttribute)CDtLibraryException.getAttribute();
+            CDtApiIdAttribute apiId = CDtLibraryException.getAttribute();
 
             // With no marked caller there are no codes and the message carries no ID suffix.
             if (apiId == null)
