@@ -449,23 +449,23 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
                         {
                             string v_TempPath = CDtDataImportHelperBase.getTempFolderPath() + DateTime.Now.ToString("yyyyMMddHHmmssfff", CultureInfo.InvariantCulture);
                             m_unZipFolderPathList.Add(v_TempPath);
-                            eleminatePaths = (IList<string>)CDtDragDropUtility.SetDescriptorData(i_data, v_TempPath);
+                            eleminatePaths = CDtDragDropUtility.SetDescriptorData(i_data, v_TempPath);
                         }
                         catch (ArgumentException)
                         {
-                            eleminatePaths = (IList<string>)CDtDragDropUtility.GetDescriptorData(i_data);
+                            eleminatePaths = CDtDragDropUtility.GetDescriptorData(i_data);
                         }
                         catch (IOException)
                         {
-                            eleminatePaths = (IList<string>)CDtDragDropUtility.GetDescriptorData(i_data);
+                            eleminatePaths = CDtDragDropUtility.GetDescriptorData(i_data);
                         }
                         catch (UnauthorizedAccessException)
                         {
-                            eleminatePaths = (IList<string>)CDtDragDropUtility.GetDescriptorData(i_data);
+                            eleminatePaths = CDtDragDropUtility.GetDescriptorData(i_data);
                         }
                         catch (NotSupportedException)
                         {
-                            eleminatePaths = (IList<string>)CDtDragDropUtility.GetDescriptorData(i_data);
+                            eleminatePaths = CDtDragDropUtility.GetDescriptorData(i_data);
                         }
 
                         if (eleminatePaths == null)
@@ -790,19 +790,19 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
                                     }
                                     catch (ArgumentException)
                                     {
-                                        i_fileFolderPathList = (IList<string>)CDtDragDropUtility.GetDescriptorData(m_dataObject);
+                                        i_fileFolderPathList = CDtDragDropUtility.GetDescriptorData(m_dataObject);
                                     }
                                     catch (IOException)
                                     {
-                                        i_fileFolderPathList = (IList<string>)CDtDragDropUtility.GetDescriptorData(m_dataObject);
+                                        i_fileFolderPathList = CDtDragDropUtility.GetDescriptorData(m_dataObject);
                                     }
                                     catch (UnauthorizedAccessException)
                                     {
-                                        i_fileFolderPathList = (IList<string>)CDtDragDropUtility.GetDescriptorData(m_dataObject);
+                                        i_fileFolderPathList = CDtDragDropUtility.GetDescriptorData(m_dataObject);
                                     }
                                     catch (NotSupportedException)
                                     {
-                                        i_fileFolderPathList = (IList<string>)CDtDragDropUtility.GetDescriptorData(m_dataObject);
+                                        i_fileFolderPathList = CDtDragDropUtility.GetDescriptorData(m_dataObject);
                                     }
                                 }
                             }
@@ -905,19 +905,19 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
                             }
                             catch (ArgumentException)
                             {
-                                i_fileFolderPathList = (IList<string>)CDtDragDropUtility.GetDescriptorData(m_dataObject);
+                                i_fileFolderPathList = CDtDragDropUtility.GetDescriptorData(m_dataObject);
                             }
                             catch (IOException)
                             {
-                                i_fileFolderPathList = (IList<string>)CDtDragDropUtility.GetDescriptorData(m_dataObject);
+                                i_fileFolderPathList = CDtDragDropUtility.GetDescriptorData(m_dataObject);
                             }
                             catch (UnauthorizedAccessException)
                             {
-                                i_fileFolderPathList = (IList<string>)CDtDragDropUtility.GetDescriptorData(m_dataObject);
+                                i_fileFolderPathList = CDtDragDropUtility.GetDescriptorData(m_dataObject);
                             }
                             catch (NotSupportedException)
                             {
-                                i_fileFolderPathList = (IList<string>)CDtDragDropUtility.GetDescriptorData(m_dataObject);
+                                i_fileFolderPathList = CDtDragDropUtility.GetDescriptorData(m_dataObject);
                             }
                             if (i_fileFolderPathList == null)
                             {
@@ -1567,9 +1567,9 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
                             m_tempPath = v_TempPath;
                             m_unZipFolderPathList.Add(v_TempPath);
                             
-                            eleminatePaths = (IList<string>)CDtDragDropUtility.SetDescriptorData(i_data, v_TempPath);
+                            eleminatePaths = CDtDragDropUtility.SetDescriptorData(i_data, v_TempPath);
                             StringCollection filelist = new StringCollection();
-                            foreach(string eleminatePath in eleminatePaths as IList<string>)
+                            foreach(string eleminatePath in eleminatePaths)
                             {
                                 filelist.Add(eleminatePath);
                             }
@@ -1581,19 +1581,19 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
                         }
                         catch (ArgumentException)
                         {
-                            eleminatePaths = (IList<string>)CDtDragDropUtility.GetDescriptorData(i_data);
+                            eleminatePaths = CDtDragDropUtility.GetDescriptorData(i_data);
                         }
                         catch (IOException)
                         {
-                            eleminatePaths = (IList<string>)CDtDragDropUtility.GetDescriptorData(i_data);
+                            eleminatePaths = CDtDragDropUtility.GetDescriptorData(i_data);
                         }
                         catch (UnauthorizedAccessException)
                         {
-                            eleminatePaths = (IList<string>)CDtDragDropUtility.GetDescriptorData(i_data);
+                            eleminatePaths = CDtDragDropUtility.GetDescriptorData(i_data);
                         }
                         catch (NotSupportedException)
                         {
-                            eleminatePaths = (IList<string>)CDtDragDropUtility.GetDescriptorData(i_data);
+                            eleminatePaths = CDtDragDropUtility.GetDescriptorData(i_data);
                         }
 
                         if (eleminatePaths == null)
@@ -1615,7 +1615,7 @@ namespace Selnevel.elroVo.CommonUI.FileSortDialog
                     return false;
                 }
 
-                setSortImportData((IList<string>)eleminatePaths);
+                setSortImportData(eleminatePaths);
                 return CheckShowFileSortDialog(i_data);
             }
             catch (CDtDataImportException)
