@@ -1069,7 +1069,7 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl {
 			try {
 				XmlDocument xmlDocument = (XmlDocument)getUserESealDocumet();
 				XmlNode esealsNode;
-				esealsNode = (XmlNode)xmlDocument.SelectSingleNode("iWDTESeal");
+				esealsNode = xmlDocument.SelectSingleNode("iWDTESeal");
 
 				//ユーザが作ったEシールを取り出す
 				XmlNodeList esealNodes = esealsNode.SelectNodes("ESeal");

@@ -581,7 +581,7 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl
             CDtESealData ret = this.MemberwiseClone() as CDtESealData;
             if (this.DateData != null)
             {
-                ret.DateData = (CDtDateSettingsData)this.DateData.Clone();
+                ret.DateData = this.DateData.Clone();
             }
             return ret;
         }

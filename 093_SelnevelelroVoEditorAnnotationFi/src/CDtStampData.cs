@@ -537,7 +537,7 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl
             }
             if (this.DateData != null)
             {
-                returnStampData.DateData = (CDtDateSettingsData)this.DateData.Clone();
+                returnStampData.DateData = this.DateData.Clone();
             }
             return returnStampData;
         }
