@@ -33,7 +33,7 @@ namespace Selnevel.elroVo.Binder.Device
         [System.CLSCompliant(false)]
         public const uint  SINGLE_INSERTER_ID = 0x00010000;
         [System.CLSCompliant(false)]
-        public const int   DMBIN_AUTO = (int)7;
+        public const int   DMBIN_AUTO = 7;
         [System.CLSCompliant(false)]
         public const uint TAB1               = 0;
 
