@@ -309,9 +309,7 @@ namespace Selnevel.elroVo.Common.FaxCooperationSystemSettingsPlugin
         /// <returns>妥当性</returns>
         public bool IsValid()
         {
-            bool isValid = true;
-
-            return isValid;
+            return true;
         }
 
         #region プライベートメソッド
