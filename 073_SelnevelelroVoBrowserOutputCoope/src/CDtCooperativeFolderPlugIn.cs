@@ -512,8 +512,7 @@ namespace Selnevel.elroVo.Browser.Output.CooperativeFolder
 		/// <returns>アイコンビューモデルのリスト</returns>
 		private CDtCooperativeFolderIconViewModel getIconViewModel(CDtCooperativeFolderIconInfo i_iconInfo)
 		{
-			CDtCooperativeFolderIconViewModel iconVm = new CDtCooperativeFolderIconViewModel(m_logicVM, i_iconInfo);
-			return iconVm;
+			return new CDtCooperativeFolderIconViewModel(m_logicVM, i_iconInfo);
 		}
 
 		#endregion
