@@ -37,8 +37,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.DataConvert
 
             // Position and decoration settings are passed through unchanged; only text position,
             // output style and XAML are built here.
-            var textFieldProperty = new CDtTextFieldProperty(i_fieldPositionSetting, i_fieldDecorationSetting, textPositionSetting, outputStyleSetting, rtbXamlString);
-            return textFieldProperty;
+            return new CDtTextFieldProperty(i_fieldPositionSetting, i_fieldDecorationSetting, textPositionSetting, outputStyleSetting, rtbXamlString);
         }
 
         //VFDFFieldPropertyからoutputStyleSettingを作成

@@ -371,8 +371,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.DataConvert
             }
 
             //imageFieldPropertyの作成
-            var imageFieldProperty = new CDtImageFieldProperty(i_fieldPositionSetting, i_fieldDecorationSetting, imageSetting);
-            return imageFieldProperty;
+            return new CDtImageFieldProperty(i_fieldPositionSetting, i_fieldDecorationSetting, imageSetting);
         }
     }
 }
