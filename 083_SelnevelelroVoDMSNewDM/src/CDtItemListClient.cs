@@ -54,9 +54,7 @@ namespace Selnevel.elroVo.DMS.NewDM
 
 			var isCancel = false;
 
-			var folders = this.GetItemListEngine(null, i_folder, i_requestingProperties, i_thumbnail, i_maxCount, ref io_pagingKey, ref isCancel);
-
-			return folders;
+			return this.GetItemListEngine(null, i_folder, i_requestingProperties, i_thumbnail, i_maxCount, ref io_pagingKey, ref isCancel);
 		}
 
 		/// <summary>
@@ -870,8 +868,7 @@ namespace Selnevel.elroVo.DMS.NewDM
 				newWidth = 256;
 			}
 
-			System.Drawing.Size newSize = new System.Drawing.Size(newWidth, newHeight);
-			return newSize;
+			return new System.Drawing.Size(newWidth, newHeight);
 		}
 
 		[SecurityPermissionAttribute(SecurityAction.Demand, UnmanagedCode = true)]

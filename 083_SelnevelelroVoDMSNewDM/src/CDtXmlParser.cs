@@ -31,8 +31,7 @@ namespace Selnevel.elroVo.DMS.NewDM
             var nsq = new XmlNamespaceManager(i_listNode.OwnerDocument.NameTable);
             nsq.AddNamespace("soap", XML_NAMESPACE_SOAP);
 
-            XmlNodeList result = i_listNode.SelectNodes("/", nsq);
-            return result;
+            return i_listNode.SelectNodes("/", nsq);
         }
         /// <summary>
         /// Parses Xml node which are fields attribute of BACKUP library.
@@ -42,8 +41,7 @@ namespace Selnevel.elroVo.DMS.NewDM
             var nsq = new XmlNamespaceManager(i_listNode.OwnerDocument.NameTable);
             nsq.AddNamespace("soap", XML_NAMESPACE_SOAP);
 
-            XmlNodeList result = i_listNode.SelectNodes("soap:Fields/soap:Field", nsq);
-            return result;
+            return i_listNode.SelectNodes("soap:Fields/soap:Field", nsq);
         }
         /// <summary>
         /// Parses Xml node which are fields attribute of BACKUP library which is in ExtensionFields.
@@ -53,8 +51,7 @@ namespace Selnevel.elroVo.DMS.NewDM
             var nsq = new XmlNamespaceManager(i_listNode.OwnerDocument.NameTable);
             nsq.AddNamespace("soap", XML_NAMESPACE_SOAP);
 
-            XmlNodeList result = i_listNode.SelectNodes("soap:Fields/soap:Field[@Group='CWSUserIndex']", nsq);
-            return result;
+            return i_listNode.SelectNodes("soap:Fields/soap:Field[@Group='CWSUserIndex']", nsq);
         }
         /// <summary>
         /// Parses Xml node which are choices attribute of FIELD node of BACKUP library.
@@ -64,8 +61,7 @@ namespace Selnevel.elroVo.DMS.NewDM
             var nsq = new XmlNamespaceManager(i_fieldNode.OwnerDocument.NameTable);
             nsq.AddNamespace("soap", XML_NAMESPACE_SOAP);
 
-            XmlNodeList result = i_fieldNode.SelectNodes("soap:CHOICES/soap:CHOICE", nsq);
-            return result;
+            return i_fieldNode.SelectNodes("soap:CHOICES/soap:CHOICE", nsq);
         }
         /// <summary>
         /// Parses ListItems Data node from result value which executes GetListItems.
@@ -82,8 +78,7 @@ namespace Selnevel.elroVo.DMS.NewDM
             nsq.AddNamespace("z", "#RowsetSchema");
             nsq.AddNamespace("rs", "urn:schemas-microsoft-com:rowset");
 
-            XmlNode result = doc.SelectSingleNode("/rs:data", nsq);
-            return result;
+            return doc.SelectSingleNode("/rs:data", nsq);
         }
 
         /// <summary>
@@ -104,8 +99,7 @@ namespace Selnevel.elroVo.DMS.NewDM
             // Note : SelectNodes is faster than SelectSingleNode in single data.
             // SelectSingleNode takes five times as long as SelectNodes.
 
-            XmlNodeList result = doc.SelectNodes("/rs:data/z:row", nsq);
-            return result;
+            return doc.SelectNodes("/rs:data/z:row", nsq);
         }
         /// <summary>
         /// Parse a element of CDtXmlNode form 
@@ -141,8 +135,7 @@ namespace Selnevel.elroVo.DMS.NewDM
             var nsq = new XmlNamespaceManager(i_versionNode.OwnerDocument.NameTable);
             nsq.AddNamespace("soap", XML_NAMESPACE_SOAP);
 
-            XmlNodeList result = i_versionNode.SelectNodes("/soap:result", nsq);
-            return result;
+            return i_versionNode.SelectNodes("/soap:result", nsq);
         }
         /// <summary>
         /// Parses Xml node which is in GetListCollection result.
@@ -152,8 +145,7 @@ namespace Selnevel.elroVo.DMS.NewDM
             var nsq = new XmlNamespaceManager(i_versionNode.OwnerDocument.NameTable);
             nsq.AddNamespace("soap", XML_NAMESPACE_SOAP);
 
-            XmlNodeList result = i_versionNode.SelectNodes("/soap:Version", nsq);
-            return result;
+            return i_versionNode.SelectNodes("/soap:Version", nsq);
         }
         /// <summary>
         /// Parses Xml node which are ContentTypes.
@@ -167,8 +159,7 @@ namespace Selnevel.elroVo.DMS.NewDM
 
             // This is a relative path, so only ContentType children of the given node named
             // CWSDocument are returned.
-            var result = i_contentTypesNode.SelectNodes("rs:ContentType[@Name='CWSDocument']", nsq);
-            return result;
+            return i_contentTypesNode.SelectNodes("rs:ContentType[@Name='CWSDocument']", nsq);
         }
 
         /// <summary>
@@ -181,8 +172,7 @@ namespace Selnevel.elroVo.DMS.NewDM
 
             // The path is absolute, so it is evaluated from the root of the node's document, not
             // from the node itself.
-            XmlNode result = i_resultNode.SelectSingleNode("/soap:Result/soap:ErrorCode", nsq);
-            return result;
+            return i_resultNode.SelectSingleNode("/soap:Result/soap:ErrorCode", nsq);
         }
 
         /// <summary>

@@ -343,9 +343,7 @@ namespace Selnevel.elroVo.DMS.NewDM
         /// </summary>
         internal static XmlNode CreateQueryNode()
         {
-            XmlElement queryNode = s_doc.CreateElement("Query");
-
-            return queryNode;
+            return s_doc.CreateElement("Query");
         }
 
         /// <summary>
