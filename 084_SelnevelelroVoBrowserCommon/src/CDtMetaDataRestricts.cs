@@ -59,8 +59,7 @@ namespace Selnevel.elroVo.Browser.Common
 		{
 			XDocument xmlDoc = CDtMetaDataRestricts.loadTemplate();
 			// XDocument.ToString leaves out the XML declaration, so it is prepended here.
-			string retString = xmlDoc.Declaration.ToString() + xmlDoc.ToString();
-			return retString;
+			return xmlDoc.Declaration.ToString() + xmlDoc.ToString();
 		}
 
 		/// <summary>
