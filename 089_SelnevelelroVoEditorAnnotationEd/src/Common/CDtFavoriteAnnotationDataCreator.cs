@@ -545,9 +545,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common
                 ratio = widthRatio;
             }
 
-            ScaleTransform trans = new ScaleTransform(ratio, ratio);
-
-            return trans;
+            return new ScaleTransform(ratio, ratio);
         }
 
         /// <summary>
