@@ -153,9 +153,7 @@ namespace Selnevel.elroVo.Library.UI
         {
             // Setting Source loads the dictionary at once, so a file that exists but fails to load
             // throws here.
-            ResourceDictionary l_return = new ResourceDictionary { Source = i_glossaryUri };
-
-            return l_return;
+            return new ResourceDictionary { Source = i_glossaryUri };
 
         }
 
@@ -178,9 +176,7 @@ namespace Selnevel.elroVo.Library.UI
 
             // The absolute path becomes a file URI, which is compared against the existing Source
             // values.
-            var l_return = new Uri(l_file, UriKind.Absolute);
-
-            return l_return;
+            return new Uri(l_file, UriKind.Absolute);
 
         }
 
