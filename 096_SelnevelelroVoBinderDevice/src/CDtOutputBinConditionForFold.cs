@@ -77,8 +77,7 @@ namespace Selnevel.elroVo.Binder.Device
         {
             // With the default Fold of 0, XOR leaves the base hash unchanged. Equal objects hash
             // the same because Equals compares these same fields.
-            int hashCode = base.GetHashCode() ^ this.Fold.GetHashCode();
-            return hashCode;
+            return base.GetHashCode() ^ this.Fold.GetHashCode();
         }
 
         /// <summary>
