@@ -1009,7 +1009,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                 if (jobInfo.JobType == DtJobType.Print) {
                     if (m_monitorPrintList != null && m_monitorPrintList.Count > 0) {
                         foreach (string ip in m_monitorPrintList.Keys) {
-                            IList<CDtPrinterInfo> printerList = m_monitorPrintList[ip] as IList<CDtPrinterInfo>;
+                            IList<CDtPrinterInfo> printerList = m_monitorPrintList[ip];
 
                             if (printerList != null && printerList.Count > 0) {
                                 foreach (CDtPrinterInfo printerInfo in printerList) {
@@ -1032,7 +1032,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
                 } else if (jobInfo.JobType == DtJobType.Fax) {
                     if (m_monitorFaxSendList != null && m_monitorFaxSendList.Count > 0) {
                         foreach (string ip in m_monitorFaxSendList.Keys) {
-                            IList<CDtPrinterInfo> printerList = m_monitorFaxSendList[ip] as IList<CDtPrinterInfo>;
+                            IList<CDtPrinterInfo> printerList = m_monitorFaxSendList[ip];
 
                             if (printerList != null && printerList.Count > 0) {
                                 foreach (CDtPrinterInfo printerInfo in printerList) {
