@@ -168,7 +168,7 @@ namespace Selnevel.elroVo.Common.FaxCooperationSystemSettingsPlugin
                 }
 
                 // ソースとなるデータを転送
-                var writeOut = m_targetFaxCoopSettingXml.ImportNode( m_sourceFaxCoopSettingRootNode as XmlNode, true );
+                var writeOut = m_targetFaxCoopSettingXml.ImportNode( m_sourceFaxCoopSettingRootNode, true );
                 m_targetFaxCoopSettingXml.AppendChild( writeOut );
 
                 if ( CDtSettingImportExportUtility.SaveXml( ref o_resultData, m_targetFaxCoopSettingXml, CDtSystemConfiguration.FaxConfigurationFilePath ) == false )
