@@ -321,7 +321,7 @@ namespace Selnevel.elroVo.DMS.Fax
             }
             // LibraryRootPath is in local path form here; it is turned into a cabinet id before
             // the capacity check and before it is stored.
-            CDtLibraryAccessInfo accessInfo = Dialog.AccessInformation as CDtLibraryAccessInfo;
+            CDtLibraryAccessInfo accessInfo = Dialog.AccessInformation;
 
             //------------------------------------------------------
             // In the event of a registration that is not edited.
@@ -457,7 +457,7 @@ namespace Selnevel.elroVo.DMS.Fax
         {
             // Keeps what the user typed so the reopened dialog shows it; the path goes back to
             // cabinet id form, the same form used when defaults come from a registered library.
-            this.DefaultAccessInformation = Dialog.AccessInformation as CDtLibraryAccessInfo;
+            this.DefaultAccessInformation = Dialog.AccessInformation;
             this.DefaultAccessInformation.LibraryRootPath = CDtCommonFunctions.ConvertFromLocalPathToCabinetId(this.DefaultAccessInformation.LibraryRootPath);
             this.ActiveSpan = Dialog.ActiveSpan;
 
