@@ -66,7 +66,7 @@ namespace Selnevel.elroVo.DMS
                 // false, or does nothing.
                 if (null != i_adaptersView)
                 {
-                    this.m_adaptersView = i_adaptersView as IDtAccessInfoDMS;
+                    this.m_adaptersView = i_adaptersView;
                 }
             }
             finally
