@@ -1445,7 +1445,7 @@ namespace Selnevel.elroVo.Browser.Common
                             return bRet;
                         }
 
-                        XmlElement documentElement = doc.DocumentElement as XmlElement;
+                        XmlElement documentElement = doc.DocumentElement;
                         if (documentElement != null)
                         {
                             // XMLの値を設定
@@ -1551,7 +1551,7 @@ namespace Selnevel.elroVo.Browser.Common
                             return bRet;
                         }
 
-                        XmlElement documentElement = doc.DocumentElement as XmlElement;
+                        XmlElement documentElement = doc.DocumentElement;
                         if (documentElement != null)
                         {
                             // XMLの値を設定
@@ -1669,7 +1669,7 @@ namespace Selnevel.elroVo.Browser.Common
                         bRet = getXmlDocument(WORKINGFOLDER_HF_LIST_XML_FILE, ref doc);
                         if (!bRet)
                         {
-                            XmlElement documentElement = doc.DocumentElement as XmlElement;
+                            XmlElement documentElement = doc.DocumentElement;
                             if (documentElement != null)
                             {
                                 // XMLの値を設定
@@ -2092,7 +2092,7 @@ namespace Selnevel.elroVo.Browser.Common
                             return returnData;
                         }
 
-                        XmlElement documentElement = doc.DocumentElement as XmlElement;
+                        XmlElement documentElement = doc.DocumentElement;
                         if (documentElement == null)
                         {
                             return returnData;

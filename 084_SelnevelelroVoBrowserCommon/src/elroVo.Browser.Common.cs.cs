@@ -867,7 +867,7 @@ namespace Selnevel.elroVo.Browser.Common
                     throw new ArgumentException("Drop data offset is out of range.", "memory");
                 }
                 // PIDLの先頭アドレスを取得
-                IntPtr pidl = (IntPtr)checked((long)(IntPtr)handle + pidlOffset);
+                IntPtr pidl = (IntPtr)checked((long)handle + pidlOffset);
 
                 List<string> listDroppedDevicesName = new List<string>();
                 for (int i = 0; i < (long)itemLength; i++)
@@ -886,7 +886,7 @@ namespace Selnevel.elroVo.Browser.Common
 
                     // pidl and every itemId point into handle, so handle must stay allocated until
                     // the loop ends. It is freed only in finally.
-                    IntPtr itemId = (IntPtr)checked((long)(IntPtr)handle + itemOffset);
+                    IntPtr itemId = (IntPtr)checked((long)handle + itemOffset);
 
                     // IDListをCombineする
                     IntPtr currRootItemId = System.IntPtr.Zero;
