@@ -326,13 +326,13 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                     }
 
                     CDtItemData itemData = new CDtItemData();
-                    itemData.DateSettingsData = i_addPattern.Clone() as CDtDateSettingsData;
+                    itemData.DateSettingsData = i_addPattern.Clone();
                     // Inserting at m_historyFirstIndex here and at 0 in m_historyList puts the new
                     // entry first in both lists.
                     this.DateFormatList.Insert(m_historyFirstIndex, itemData);
 
                     //なかったら先頭に追加する。
-                    this.m_historyList.Insert(0, i_addPattern.Clone() as CDtDateSettingsData);
+                    this.m_historyList.Insert(0, i_addPattern.Clone());
                     
                     // Trims from the end until MAX_HISTORY_COUNT entries remain. Example: with 3
                     // entries plus a new one, Count is 4. Index 3 is removed from m_historyList,
@@ -485,7 +485,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Manager
                                 if (false == containtsDateFormat(data))
                                 {
                                     CDtItemData itemHistoryData = new CDtItemData();
-                                    itemHistoryData.DateSettingsData = data.Clone() as CDtDateSettingsData;
+                                    itemHistoryData.DateSettingsData = data.Clone();
 
                                     calendarMaxSupportedDateTime = itemHistoryData.DateSettingsData.Calendar.MaxSupportedDateTime;
                                     calendarMinSupportedDateTime = itemHistoryData.DateSettingsData.Calendar.MinSupportedDateTime;

@@ -364,7 +364,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Behavior
                     // This is cleared before the blocking DoDragDrop, so moves that arrive after
                     // it returns cannot start a second drag from the same press.
                     m_readyScreenPosition = null;
-                    ItemsControl dragSourceObject = AssociatedObject as ItemsControl;
+                    ItemsControl dragSourceObject = AssociatedObject;
                     // The index recorded at press time selects the dragged item.
                     CDtDragDropArgs dragDropArgs = createDragDropArgs(AssociatedObject.Items[m_hitItemIndex]);
                     try
@@ -445,7 +445,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Behavior
                 // [4]
                 if (isNoDragDrop == false)
                 {
-                    var selectControl = AssociatedObject as ItemsControl;
+                    var selectControl = AssociatedObject;
                     Point pointAssociatedObject = Mouse.GetPosition(selectControl);
                     // isHitItem also sets m_hitItemIndex, leaving it at -1 when no item is under
                     // the mouse.
