@@ -1759,10 +1759,10 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl
 				System.Xml.XmlElement xmlElement = xmlDocument.DocumentElement;
 
 				// These [0] lookups expect Version and ButtonSize to be present in the file.
-				System.Xml.XmlNode fileVersionNode = xmlElement.GetElementsByTagName(DtFavoriteAnnotationFileTag.Version.ToString())[0] as XmlNode;
+				System.Xml.XmlNode fileVersionNode = xmlElement.GetElementsByTagName(DtFavoriteAnnotationFileTag.Version.ToString())[0];
 				o_favoriteFileVersion = fileVersionNode.InnerText;
 
-				System.Xml.XmlNode buttonSizeNode = xmlElement.GetElementsByTagName(DtFavoriteAnnotationFileTag.ButtonSize.ToString())[0] as XmlNode;
+				System.Xml.XmlNode buttonSizeNode = xmlElement.GetElementsByTagName(DtFavoriteAnnotationFileTag.ButtonSize.ToString())[0];
 				System.Windows.Size favoriteButtonSize = new Size();
 				foreach (XmlNode childNode in buttonSizeNode.ChildNodes)
 				{

@@ -1059,7 +1059,7 @@ namespace Selnevel.elroVo.Editor.Annotation.FileControl
 		{
 			// The new element is attached only when a value is actually written, so a skipped
 			// value leaves nothing in the file.
-			XmlElement writeNode = io_annotationDataNode.OwnerDocument.CreateElement(i_tagName.ToString()) as XmlElement;
+			XmlElement writeNode = io_annotationDataNode.OwnerDocument.CreateElement(i_tagName.ToString());
 
 			if (writeNode == null)
 			{
