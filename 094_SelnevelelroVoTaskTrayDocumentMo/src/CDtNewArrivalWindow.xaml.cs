@@ -660,7 +660,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                 return false;
             }
 
-            var visualHitInstance = hitTestResultOfMouse.VisualHit as DependencyObject;
+            var visualHitInstance = hitTestResultOfMouse.VisualHit;
             if (visualHitInstance == null)
             {
                 return false;
@@ -965,7 +965,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                 e.Handled = true;
                 return;
             }
-            var visualHitInstance = hitTestResultOfMouse.VisualHit as DependencyObject;
+            var visualHitInstance = hitTestResultOfMouse.VisualHit;
             if (visualHitInstance == null)
             {
                 e.Handled = true;
