@@ -77,9 +77,9 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
 		private MessageClearLogDelegate m_massgeDelegateClearLog = null;
 
         // ログ保存日数
-        private int m_keepDaysPrint = 30;
-        private int m_keepDaysFaxSend = 30;
-        private int m_keepDaysFaxReceive = 30;
+        private int m_keepDaysPrint = DEFAULT_PRINTLOG_PERIOD;
+        private int m_keepDaysFaxSend = DEFAULT_FAXSENDLOG_PERIOD;
+        private int m_keepDaysFaxReceive = DEFAULT_FAXRECLOG_PERIOD;
 
         // ログ保存日数を設定する。
         //  指定された日数が不正の場合、デフォルト値を設定。
