@@ -295,9 +295,8 @@ namespace Selnevel.elroVo.DMS.Fax
                 catch (CDtDMSNotFoundException)
                 {
                     // The sleep happens only after attempts 1 and 2, and the third miss creates
-                    // the file instead. The literal 3 and MAX_RETRY_COUNT_MIN have to change
-                    // together.
-                    if (index < 3)
+                    // the file instead.
+                    if (index < MAX_RETRY_COUNT_MIN)
                     {
                         Thread.Sleep(RETRY_INTERVAL);
                         continue;
