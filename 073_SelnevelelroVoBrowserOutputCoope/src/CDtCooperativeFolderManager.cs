@@ -101,10 +101,10 @@ namespace Selnevel.elroVo.Browser.Output.CooperativeFolder
 
                     // Paths over 190 characters are rejected, so a 191-character path fails. The
                     // message shows the limit of 190.
-                    if (i_folderPath.Length > 190)
+                    if (i_folderPath.Length > CDtCooperativeFolderPlugIn.COOPERATIVE_FOLDER_MAX_LENGTH)
                     {
                         string errorCode = CDtOutputBarException.GetErrorCode("001");
-                        throw new CDtOutputBarException(CDtOutputBarException.GetErrorMessage("MG_OTB_0096", errorCode, (190).ToString(CultureInfo.CurrentCulture)), errorCode);
+                        throw new CDtOutputBarException(CDtOutputBarException.GetErrorMessage("MG_OTB_0096", errorCode, CDtCooperativeFolderPlugIn.COOPERATIVE_FOLDER_MAX_LENGTH.ToString(CultureInfo.CurrentCulture)), errorCode);
                     }
 
                     // Checks run in this order: length, then sharing, then own receive folder,

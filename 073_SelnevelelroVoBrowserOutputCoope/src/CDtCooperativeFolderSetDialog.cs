@@ -665,10 +665,10 @@ namespace Selnevel.elroVo.Browser.Output.CooperativeFolder
         /// </summary>
         private bool isFolderPathLengthOver()
         {
-            if (m_folderPathBox.Text.Trim().Length > 190)
+            if (m_folderPathBox.Text.Trim().Length > CDtCooperativeFolderPlugIn.COOPERATIVE_FOLDER_MAX_LENGTH)
             {
                 string errorCode = CDtOutputBarException.GetErrorCode("011");
-                CDtMessageData errorMessageData = CDtOutputBarException.GetErrorMessage("MG_OTB_0096", errorCode, 190.ToString(Thread.CurrentThread.CurrentCulture));
+                CDtMessageData errorMessageData = CDtOutputBarException.GetErrorMessage("MG_OTB_0096", errorCode, CDtCooperativeFolderPlugIn.COOPERATIVE_FOLDER_MAX_LENGTH.ToString(Thread.CurrentThread.CurrentCulture));
                 CDtMessageBoxHelper.ShowMessageBox(this, errorMessageData);
                 m_folderPathBox.Focus();
                 return true;
