@@ -250,11 +250,11 @@ namespace Selnevel.elroVo.Browser.Common
                         // The default of 10 is stored before parsing. If reading or parsing the
                         // property throws, the catch blocks leave 10 cached, and HasValue is
                         // already true when Value is read below.
-                        s_timeOutDays = 10;
+                        s_timeOutDays = CDtMetaDataProperties.UNIFLOW_TIME_OUT_DAYS_DEFAULT_VALUE;
                         // The fallback text is formatted with the invariant culture, so int.Parse
                         // with the same culture always accepts it. For example, a missing property
                         // gives "10", which parses to 10.
-                        string value = CDtMetaDataProperties.Instance.GetProperty("UniFlow.TimeOut.Days", 10.ToString(CultureInfo.InvariantCulture));
+                        string value = CDtMetaDataProperties.Instance.GetProperty("UniFlow.TimeOut.Days", CDtMetaDataProperties.UNIFLOW_TIME_OUT_DAYS_DEFAULT_VALUE.ToString(CultureInfo.InvariantCulture));
                         // The parsed value is cached for the life of the process. Later changes to
                         // the property are not picked up.
                         s_timeOutDays = int.Parse(value, CultureInfo.InvariantCulture);
