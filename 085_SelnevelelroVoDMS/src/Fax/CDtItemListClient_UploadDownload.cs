@@ -60,7 +60,7 @@ namespace Selnevel.elroVo.DMS.Fax
             if (m_libSetting.IsABox)
             {
                 int jobCount = CDtDotNetIoApiWrapper.GetDestItemCount(i_destPath);
-                if (jobCount >= 960)
+                if (jobCount >= CDtLibrarySettings.ABOX_FAX_ITEM_MAX_COUNT)
                 {
                     throw CDtLocalUnauthorizedAccessException.NewInstance("FaxItem max count over on ABOX.", null, jobCount);
                 }

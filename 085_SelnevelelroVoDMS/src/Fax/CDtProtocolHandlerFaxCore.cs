@@ -258,7 +258,7 @@ namespace Selnevel.elroVo.DMS.Fax
             {
                 // In a box, an access failure with 1000 or more items is reported as
                 // CDtItemMaxCountOverException. Any other access failure is rethrown as is.
-                if (LibrarySetting.IsABox && ex.ItemCount >= 1000)
+                if (LibrarySetting.IsABox && ex.ItemCount >= CDtLibrarySettings.ABOX_ITEM_MAX_COUNT)
                 {
                     throw CDtItemMaxCountOverException.NewInstance(ex.Message, ex);
                 }
@@ -354,7 +354,7 @@ namespace Selnevel.elroVo.DMS.Fax
             {
                 // Same 1000-item limit as CreateFolder, checked before the operation-denied
                 // mapping.
-                if (LibrarySetting.IsABox && ex.ItemCount >= 1000)
+                if (LibrarySetting.IsABox && ex.ItemCount >= CDtLibrarySettings.ABOX_ITEM_MAX_COUNT)
                 {
                     throw CDtItemMaxCountOverException.NewInstance(ex.Message, ex);
                 }
@@ -402,7 +402,7 @@ namespace Selnevel.elroVo.DMS.Fax
                 // In a box, an access failure at 960 or more items does not fail the upload. The
                 // item is uploaded again into a numbered sibling folder such as "Fax(2)", then
                 // "Fax(3)". CreateFolder and UpdateItemProperties use a limit of 1000 instead.
-                if (LibrarySetting.IsABox && ex.ItemCount >= 960)
+                if (LibrarySetting.IsABox && ex.ItemCount >= CDtLibrarySettings.ABOX_FAX_ITEM_MAX_COUNT)
                 {
                     CDtItem nextDestItem = createNextDestItem(i_destItem.Location);
                     // The retry can overflow again and recurse one folder further. Each successful
