@@ -155,7 +155,7 @@ namespace Selnevel.elroVo.Binder
 		{
 			get
 			{
-				return 128;
+				return CDtBinderManuscriptFile.CHAPTER_NAME_MAX_LEN;
 			}
 		}
 

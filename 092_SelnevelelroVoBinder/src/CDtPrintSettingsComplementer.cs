@@ -174,10 +174,8 @@ namespace Selnevel.elroVo.Binder
                             object Value = null;
                             if (i_targetPrintSettings.IsExistAttribute(attribute))
                             {
-                                // The literals 5 and 6 equal COMPLEMENT_STAMP_MAJOR_VERSION and
-                                // COMPLEMENT_STAMP_MINOR_VERSION, so this gate covers the same
-                                // versions as the one in complement.
-                                if (attribute == DtAttribute.AddSeparateStampBooklet && i_majorVersion == 5 && i_minorVersion < 6)
+                                // This gate covers the same versions as the one in complement.
+                                if (attribute == DtAttribute.AddSeparateStampBooklet && i_majorVersion == COMPLEMENT_STAMP_MAJOR_VERSION && i_minorVersion < COMPLEMENT_STAMP_MINOR_VERSION)
                                 {
                                     //刻印の有無の補完
                                     Value = complementStamp(i_documentPrintSettings, i_targetPrintSettings);
@@ -257,7 +255,7 @@ namespace Selnevel.elroVo.Binder
                             if (i_targetPrintSettings.IsExistAttribute(attribute))
                             {
                                 // Same stamp gate as for chapters: major 5 with minor below 6.
-                                if (attribute == DtAttribute.AddSeparateStampBooklet && i_majorVersion == 5 && i_minorVersion < 6)
+                                if (attribute == DtAttribute.AddSeparateStampBooklet && i_majorVersion == COMPLEMENT_STAMP_MAJOR_VERSION && i_minorVersion < COMPLEMENT_STAMP_MINOR_VERSION)
                                 {
                                     //刻印の有無の補完
                                     Value = complementStamp(i_documentPrintSettings, i_targetPrintSettings);
