@@ -294,8 +294,7 @@ namespace Selnevel.elroVo.Editor.Binder.Upgrade
                             // 設定ファイル
                             if (fileName.Equals(USER_CONFIG_FILE_NAME, StringComparison.OrdinalIgnoreCase))
                             {
-                                string oldPath = file;
-                                upgradeUserConfigData(i_oldVersion, newDir, oldPath);
+                                upgradeUserConfigData(i_oldVersion, newDir, file);
                             }
                             // バインダー設定ファイル
                             else if (fileName.Equals(BINDER_SETTINGS_FILE, StringComparison.OrdinalIgnoreCase))
