@@ -271,8 +271,7 @@ namespace Selnevel.elroVo.DMS.Fax
                 cutProperties.Remove(extension);
             }
 
-            CDtItem dispItem = i_item;
-            updateIwzFile(i_item, dispItem, cutProperties, i_isUpload);
+            updateIwzFile(i_item, i_item, cutProperties, i_isUpload);
         }
 
         #region Ⅰ／Ｏ依存しない内部使用メソッド群
