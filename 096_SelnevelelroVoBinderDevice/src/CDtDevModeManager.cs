@@ -1256,8 +1256,7 @@ namespace Selnevel.elroVo.Binder.Device
                 bool result = this.m_availableItemList.ContainsKey(IwItemID.DtColorSurfaceAttrID);
                 if (this.m_ccdSdkWrapper != null && result)
                 {
-                    uint colorModeValue = i_colorMode;
-                    this.m_ccdSdkWrapper.SelnevelDeviceModeExSetItem(IwItemID.DtColorSurfaceAttrID, io_devMode, colorModeValue);
+                    this.m_ccdSdkWrapper.SelnevelDeviceModeExSetItem(IwItemID.DtColorSurfaceAttrID, io_devMode, i_colorMode);
                 }
                 else
                 {
@@ -1576,8 +1575,7 @@ namespace Selnevel.elroVo.Binder.Device
                 bool result = this.m_availableItemList.ContainsKey(i_itemID);
                 if (this.m_ccdSdkWrapper != null && result)
                 {
-                    uint value = i_value;
-                    this.m_ccdSdkWrapper.SelnevelDeviceModeExSetItem(i_itemID, io_devMode, value);
+                    this.m_ccdSdkWrapper.SelnevelDeviceModeExSetItem(i_itemID, io_devMode, i_value);
                 }
                 else
                 {
