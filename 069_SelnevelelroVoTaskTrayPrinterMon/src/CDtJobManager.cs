@@ -303,41 +303,41 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
 
                     m_isConfiguring = true;
 
-                    bool i_isChanged = false;
+                    bool isChanged = false;
 
                     if (isShuttingDown(logMethodName)) {
                         return;
                     }
 
                     //monitorList(printer)
-                    checkMonitorSetupInfo(DtMonitorType.Print, ref m_monitorPrintList, ref i_isChanged);
+                    checkMonitorSetupInfo(DtMonitorType.Print, ref m_monitorPrintList, ref isChanged);
 
                     if (isShuttingDown(logMethodName)) {
                         return;
                     }
 
                     //monitorList(fax send)
-                    checkMonitorSetupInfo(DtMonitorType.FaxSend, ref m_monitorFaxSendList, ref i_isChanged);
+                    checkMonitorSetupInfo(DtMonitorType.FaxSend, ref m_monitorFaxSendList, ref isChanged);
 
                     if (isShuttingDown(logMethodName)) {
                         return;
                     }
 
                     //monitorList(fax recieve)
-                    checkMonitorSetupInfo(DtMonitorType.FaxRecieve, ref m_monitorFaxRecieveList, ref i_isChanged);
+                    checkMonitorSetupInfo(DtMonitorType.FaxRecieve, ref m_monitorFaxRecieveList, ref isChanged);
 
                     // Even when no IP or port has changed, a rebuild is done if any gadget lists a
                     // printer that is missing from the monitor lists.
-                    if (!i_isChanged) {
+                    if (!isChanged) {
                         foreach (var gadget in m_gadgetManager.GadgetList) {
                             if (isContinueUpdateSetting(gadget)) {
-                                i_isChanged = true;
+                                isChanged = true;
                                 break;
                             }
                         }
                     }
 
-                    if (i_isChanged) {
+                    if (isChanged) {
                         List<string> addPrinters = null;
 
                         // MonitorList
@@ -443,14 +443,14 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
             }
             CDtMonitorConstants.Logger.LogLocalFunctionStart(logMethodName);
 
-            List<string> i_printer = new List<string>();
+            List<string> printerNames = new List<string>();
             List<string> i_fax_s = new List<string>();
             List<string> i_fax_r = new List<string>();
 
             // create monitor list  m_printer、m_fax_s、m_fax_r
             foreach (var gadget in m_gadgetManager.GadgetList) {
                 if (gadget.IsMonitorPrint) {
-                    i_printer = toPrinterNameList(gadget.Printers, i_printer);
+                    printerNames = toPrinterNameList(gadget.Printers, printerNames);
                 }
                 if (gadget.IsMonitorFaxSend) {
                     i_fax_s = toPrinterNameList(gadget.Faxs, i_fax_s);
@@ -466,7 +466,7 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor {
             // ユーザーにより、プリンタの設定を追加している場合に、
             // 追加したプリンタが監視対象のプリンタかどうかを判定により
             // 監視対象のプリンタであった場合に AddPrinter に登録しています。
-            addList = buildMonitorDictionally(i_printer, ref m_monitorPrintList, DtMonitorType.Print);
+            addList = buildMonitorDictionally(printerNames, ref m_monitorPrintList, DtMonitorType.Print);
             if (addList.Count > 0) {
                 foreach (string printerName in addList) {
                     addPrinters.Add(printerName);
