@@ -98,16 +98,16 @@ namespace Selnevel.elroVo.Feeder.FeederSystemSettingsPlugin
         /// <returns>読み込みデータ</returns>
         public string Read(DtFeederSettingData i_tagInquiry, string i_fileName)
         {                        
-            string o_data = null;
+            string data = null;
 
             // Only the bare system setting file name matches, compared ordinally and
             // case-sensitively. A full path or any other name returns null.
             if (CDtDefines.SYSTEM_SETTING_FILE_NAME.Equals(i_fileName))
             {
-                o_data = this.readSystemSetting(i_tagInquiry);
+                data = this.readSystemSetting(i_tagInquiry);
             }                       
             
-            return o_data;
+            return data;
         }
         
         /// <summary>
@@ -129,14 +129,14 @@ namespace Selnevel.elroVo.Feeder.FeederSystemSettingsPlugin
         /// <exception cref="System.Exception">すべてのExceptionchatch</exception>
         public bool Write(string i_fileName)
         {                
-            bool o_result = false;
+            bool result = false;
             // Any other file name is ignored and reported as not written.
             if (CDtDefines.SYSTEM_SETTING_FILE_NAME.Equals(i_fileName))
             {
-                o_result = this.writeSystemSetting();
+                result = this.writeSystemSetting();
             }                      
             
-            return o_result;
+            return result;
         }             
 
         /// <summary>
@@ -171,7 +171,7 @@ namespace Selnevel.elroVo.Feeder.FeederSystemSettingsPlugin
         /// <returns>結果文字列</returns>
         private string readSystemSetting(DtFeederSettingData i_tagInquiry)
         {            
-            string o_data = null;
+            string data = null;
             
             bool result = false;            
             if (null == this.m_systemSettingDataFile)
@@ -180,7 +180,7 @@ namespace Selnevel.elroVo.Feeder.FeederSystemSettingsPlugin
             }
             if (false == result)
             {
-                return o_data;
+                return data;
             }                                             
             
             // Every child of the root must carry both the property and value attributes, or the
@@ -192,12 +192,12 @@ namespace Selnevel.elroVo.Feeder.FeederSystemSettingsPlugin
             {
                 if ((node.Attributes.GetNamedItem(SYSTEM_XMLNODE_PROPERTY).Value).Equals(nodeValue))
                 {
-                    o_data = node.Attributes.GetNamedItem(SYSTEM_XMLNODE_VALUE).Value;
+                    data = node.Attributes.GetNamedItem(SYSTEM_XMLNODE_VALUE).Value;
                     break;
                 }
             }
 
-            return o_data;
+            return data;
         }
         
         /// <summary>

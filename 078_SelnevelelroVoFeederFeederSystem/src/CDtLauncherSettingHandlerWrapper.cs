@@ -23,14 +23,14 @@ namespace Selnevel.elroVo.Feeder.FeederSystemSettingsPlugin
         {
             // Defaults to true, so when the handler throws, auto launch is reported as on after
             // the error is shown.
-            bool o_result = true;
+            bool result = true;
 
             try
             {
                 CDtLauncherSettingHandler cDtLauncherSettingHandler = new CDtLauncherSettingHandler();
 
                 // The error display is passed as a delegate so the handler can show it itself.
-                o_result = cDtLauncherSettingHandler.GetAutoLaunch(this.FEEDER_APPLICATION_NAME_ID, new ShowErrorMsgDelegate(setLauncherSettingErrorMessage));
+                result = cDtLauncherSettingHandler.GetAutoLaunch(this.FEEDER_APPLICATION_NAME_ID, new ShowErrorMsgDelegate(setLauncherSettingErrorMessage));
             }
             catch (System.Exception ex)
             {
@@ -38,7 +38,7 @@ namespace Selnevel.elroVo.Feeder.FeederSystemSettingsPlugin
                 setLauncherSettingErrorMessage();
             }
 
-            return o_result;
+            return result;
         }
 
         /// <summary>
