@@ -41,11 +41,11 @@ namespace Selnevel.elroVo.Browser.Common
                 // The dictionary is assigned before load, so the instance survives a failed load.
                 // Only CDtBrowserXmlLoadException is caught.
                 this.m_browserModuleIDData = new CDtProperties();
-                string i_path = CDtBrowserDataFileConstants.NEUTRAL_XML_DATA_FOLDER_PATH + MODULE_ID_XML_FILE_NAME;
+                string path = CDtBrowserDataFileConstants.NEUTRAL_XML_DATA_FOLDER_PATH + MODULE_ID_XML_FILE_NAME;
 
                 // Keys are namespace strings and values are module IDs. A lookup must match the
                 // namespace exactly.
-                this.m_browserModuleIDData.load(i_path, "nameSpace", "value");
+                this.m_browserModuleIDData.load(path, "nameSpace", "value");
             }
             catch (CDtBrowserXmlLoadException ex)
             {
@@ -88,15 +88,15 @@ namespace Selnevel.elroVo.Browser.Common
         /// </returns>
         public string GetProperty(string nameSpace)
         {
-            string i_moduleId = this.m_browserModuleIDData.GetProperty(nameSpace);
-            if (i_moduleId == null)
+            string moduleId = this.m_browserModuleIDData.GetProperty(nameSpace);
+            if (moduleId == null)
             {
                 // An unknown namespace logs a warning on every call and falls back to "MZZ". This
                 // method therefore never returns null, and error codes always have a prefix.
                 CDtDefines.Logger.LogWarning("Module ID(NameSpace={0}) not found at {1}.", nameSpace, MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
-                i_moduleId = "MZZ";
+                moduleId = "MZZ";
             }
-            return i_moduleId;
+            return moduleId;
         }
         #endregion
     }

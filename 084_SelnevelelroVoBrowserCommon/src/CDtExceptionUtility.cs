@@ -69,10 +69,10 @@ namespace Selnevel.elroVo.Browser.Common
         {
             // The low 16 bits of the HRESULT carry the Win32 code when the HRESULT wraps a Win32
             // error. For example, 0x80070070 & 0xffff = 0x70 = 112, which counts as disk full.
-            int i_errorCode = Marshal.GetHRForException(i_ex);
+            int errorCode = Marshal.GetHRForException(i_ex);
 
-            if (((i_errorCode & 0xffff) == ERROR_DISK_FULL)
-                || ((i_errorCode & 0xffff) == ERROR_HANDLE_DISK_FULL))
+            if (((errorCode & 0xffff) == ERROR_DISK_FULL)
+                || ((errorCode & 0xffff) == ERROR_HANDLE_DISK_FULL))
             {
                 return true;
             }
@@ -93,9 +93,9 @@ namespace Selnevel.elroVo.Browser.Common
         public static bool IsNotCheckoutError(Exception i_ex)
         {
             // Unlike IsDiskFullError, the whole HRESULT is compared here, with no mask.
-            int i_errorCode = Marshal.GetHRForException(i_ex);
+            int errorCode = Marshal.GetHRForException(i_ex);
 
-            if (i_errorCode == ERROR_HANDLE_NOT_CHECKOUT)
+            if (errorCode == ERROR_HANDLE_NOT_CHECKOUT)
             {
                 return true;
             }
@@ -129,25 +129,25 @@ namespace Selnevel.elroVo.Browser.Common
                     o_resultData.Result = DtResultType.Failure;
                     o_resultData.ErrorType = DtResultErrorType.Warning;
 
-                    string i_messageID = "MG_FLV_0110";
+                    string messageID = "MG_FLV_0110";
                     // The number and "91" are joined as strings, not added. A base of 0 gives
                     // "091", and a base of 12 gives "1291", so the suffix length grows with the
                     // number.
-                    string i_errorCode = CDtBrowserErrorCodeManager.Instance.GetProperty((i_codeNum) + "91", i_callerIndex);
+                    string errorCode = CDtBrowserErrorCodeManager.Instance.GetProperty((i_codeNum) + "91", i_callerIndex);
                     o_resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData(
-                        i_messageID,
-                        i_errorCode);
+                        messageID,
+                        errorCode);
                 }
                 else
                 {
                     i_codeNum = i_codeNum + 1;
                     o_resultData.Result = DtResultType.Failure;
                     o_resultData.ErrorType = DtResultErrorType.Error;
-                    string i_messageID = "MG_FLV_0184";
-                    string i_errorCode = CDtBrowserErrorCodeManager.Instance.GetProperty((i_codeNum) + "91", i_callerIndex);
+                    string messageID = "MG_FLV_0184";
+                    string errorCode = CDtBrowserErrorCodeManager.Instance.GetProperty((i_codeNum) + "91", i_callerIndex);
                     o_resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData(
-                        i_messageID,
-                        i_errorCode);
+                        messageID,
+                        errorCode);
                 }
                 return;
             }
@@ -158,11 +158,11 @@ namespace Selnevel.elroVo.Browser.Common
             o_resultData.Result = DtResultType.Failure;
             o_resultData.ErrorType = DtResultErrorType.Error;
             {
-                string i_messageID = "MG_FLV_0019";
-                string i_errorCode = CDtBrowserErrorCodeManager.Instance.GetProperty((i_codeNum) + "91", i_callerIndex);
+                string messageID = "MG_FLV_0019";
+                string errorCode = CDtBrowserErrorCodeManager.Instance.GetProperty((i_codeNum) + "91", i_callerIndex);
                 o_resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData(
-                    i_messageID,
-                    i_errorCode);
+                    messageID,
+                    errorCode);
             }
         }
         #endregion
