@@ -359,7 +359,7 @@ namespace Selnevel.elroVo.DMS.Fax
 			if ( !i_force  &  existDest )	{ throw CDtLocalDuplicatedException.NewInstance("Destination document already exists. i_destinationFilePath=" + i_destinationFilePath, i_destinationFilePath); }
 
 			//String creation for backing up destination document.
-			string i_backupFilePath	= string.Empty;
+			string backupFilePath	= string.Empty;
 			string movetarget = string.Empty;
 
 			try
@@ -374,9 +374,9 @@ namespace Selnevel.elroVo.DMS.Fax
 					checkFreeSpace(i_sourcePath: i_sourceFilePath, i_destPath: i_destinationFilePath);
 					// The copy goes to a temporary file beside the destination and is then moved
 					// into place, so the destination only ever receives a complete file.
-					// i_backupFilePath receives the temporary name for cleanup.
-					createCopyFile(i_sourceFilePath, i_destinationFilePath, ref i_backupFilePath);
-					movetarget = i_backupFilePath;
+					// backupFilePath receives the temporary name for cleanup.
+					createCopyFile(i_sourceFilePath, i_destinationFilePath, ref backupFilePath);
+					movetarget = backupFilePath;
 				}
 
 				// IOServiceProvider.dll の BUG 対応
@@ -423,7 +423,7 @@ namespace Selnevel.elroVo.DMS.Fax
 				{
 					// Removes the temporary copy on any failure. When the failure came before the
 					// temporary file existed, the path is still empty and the delete does nothing.
-					FileDeleteIgnoreException(i_backupFilePath);
+					FileDeleteIgnoreException(backupFilePath);
 				}
 
 				throw;

@@ -42,24 +42,24 @@ namespace Selnevel.elroVo.DMS.Fax
             {
                 throw CDtArgumentException.NewInstance("Folder has specified as i_sourcePath.");
             }
-            string i_destPath = CDtItemTransfer.GetAbsoluteFilePath(i_destItem.Location);
+            string destPath = CDtItemTransfer.GetAbsoluteFilePath(i_destItem.Location);
             // Copying a file onto itself is rejected outright, even when forced.
-            if (CDtItemFax.PathEquals(i_sourcePath, i_destPath))
+            if (CDtItemFax.PathEquals(i_sourcePath, destPath))
             {
                 throw CDtArgumentException.NewInstance("Upload source path was equal to destination path. i_sourcePath=" + i_sourcePath + ", i_destItem.Location=" + i_destItem.Location);
             }
             // With force, an existing destination is allowed.
             if (!i_force)
             {
-                if (FileExists(i_destPath))
+                if (FileExists(destPath))
                 {
-                    throw CDtLocalDuplicatedException.NewInstance("Upload target path already exists. i_sourcePath=" + i_sourcePath + ", i_destItem.Location=" + i_destItem.Location, i_destPath);
+                    throw CDtLocalDuplicatedException.NewInstance("Upload target path already exists. i_sourcePath=" + i_sourcePath + ", i_destItem.Location=" + i_destItem.Location, destPath);
                 }
             }
             //A-Box のジョブ登録数のエラーチェック
             if (m_libSetting.IsABox)
             {
-                int jobCount = CDtDotNetIoApiWrapper.GetDestItemCount(i_destPath);
+                int jobCount = CDtDotNetIoApiWrapper.GetDestItemCount(destPath);
                 if (jobCount >= CDtLibrarySettings.ABOX_FAX_ITEM_MAX_COUNT)
                 {
                     throw CDtLocalUnauthorizedAccessException.NewInstance("FaxItem max count over on ABOX.", null, jobCount);
@@ -77,10 +77,10 @@ namespace Selnevel.elroVo.DMS.Fax
         internal void Upload(string i_sourcePath, CDtItem i_destItem, bool i_force)
         {
             // None of the checks in UploadCheck are run here.
-            string i_destPath = CDtItemTransfer.GetAbsoluteFilePath(i_destItem.Location);
+            string destPath = CDtItemTransfer.GetAbsoluteFilePath(i_destItem.Location);
             try
             {
-                documentTransferTransaction(i_sourcePath, i_destPath, i_force, true);
+                documentTransferTransaction(i_sourcePath, destPath, i_force, true);
             }
             catch (UnauthorizedAccessException ex)
             {
@@ -109,21 +109,21 @@ namespace Selnevel.elroVo.DMS.Fax
         internal void Download(CDtItem i_sourceItem, string i_destPath, bool i_force)
         {
             checkParameterUploadDownload(i_sourceItem);
-            string i_sourcePath = CDtItemTransfer.GetAbsoluteFilePath(i_sourceItem.Location);
+            string sourcePath = CDtItemTransfer.GetAbsoluteFilePath(i_sourceItem.Location);
             // The item may be typed as a file while a directory exists at its path. That case is
             // rejected here.
-            if (Directory.Exists(i_sourcePath))
+            if (Directory.Exists(sourcePath))
             {
                 throw CDtUnauthorizedAccessException.NewInstance("Folder has specified as i_sourceItem.");
             }
             // Unlike upload, the same source and destination path are allowed when forced.
-            if (CDtItemFax.PathEquals(i_sourcePath, i_destPath) && !i_force)
+            if (CDtItemFax.PathEquals(sourcePath, i_destPath) && !i_force)
             {
                 throw CDtDuplicatedException.NewInstance("Download source path was equal to destination path. i_destPath=" + i_destPath + ", i_sourceItem.Location=" + i_sourceItem.Location);
             }
             try
             {
-                documentTransferTransaction(i_sourcePath, i_destPath, i_force, true);
+                documentTransferTransaction(sourcePath, i_destPath, i_force, true);
             }
             catch (UnauthorizedAccessException ex)
             {
