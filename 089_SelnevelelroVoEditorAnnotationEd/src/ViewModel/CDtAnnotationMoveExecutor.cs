@@ -1055,12 +1055,12 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel {
             // groups.
             bool t_isTextMemoOnly = false;
             if (i_annotationList != null) {
-                int i_totalCount = i_annotationList.Count;
+                int totalCount = i_annotationList.Count;
                 if (i_groupList != null) {
-                    i_totalCount += i_groupList.Count;
+                    totalCount += i_groupList.Count;
                 }
 
-                if (i_annotationList.Count == 1 && i_totalCount == 1 && i_annotationList[0] is CDtTextMemoAnnotationViewModel) {
+                if (i_annotationList.Count == 1 && totalCount == 1 && i_annotationList[0] is CDtTextMemoAnnotationViewModel) {
                     t_isTextMemoOnly = true;
                 }
             }
