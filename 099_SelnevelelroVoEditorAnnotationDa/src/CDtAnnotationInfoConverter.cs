@@ -1287,12 +1287,12 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
         {
             // Both casts use 'as'. If the first yields null, the evaluationIsValid call below
             // throws. A null from the second only skips the padding and corner radius.
-            var i_stampAnnotationDrawingInfo = i_drawingInfo as CDtStampAnnotationDrawingInfo;
-            var i_textStampDrawingInfo = i_stampAnnotationDrawingInfo as CDtTextStampAnnotationDrawingInfo;
+            var stampAnnotationDrawingInfo = i_drawingInfo as CDtStampAnnotationDrawingInfo;
+            var textStampDrawingInfo = stampAnnotationDrawingInfo as CDtTextStampAnnotationDrawingInfo;
             // Only the block list is cleared. PDFTextInfoList and SeparatorInfo are appended to or
             // cleared separately further down.
             io_stampAnnotationInfo.BlockTextInfoList.Clear();
-            Collection<bool> isValid = evaluationIsValid(i_stampAnnotationDrawingInfo);
+            Collection<bool> isValid = evaluationIsValid(stampAnnotationDrawingInfo);
             List<CDtPDFTextBoxFontSettings> fontSetting = new List<CDtPDFTextBoxFontSettings>();
 
             // Builds one output block per entry of isValid, in both branches. BlockTextInfoList
@@ -1309,10 +1309,10 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
                 if (isValid[index] == true)
                 {
                     // フォント情報が渡されているかつ確定情報が存在
-                    if (index < i_stampAnnotationDrawingInfo.BlockInfoList.Count)
+                    if (index < stampAnnotationDrawingInfo.BlockInfoList.Count)
                     {
                         // 比較用の値
-                        var stampBlockInfo = i_stampAnnotationDrawingInfo.BlockInfoList[index];
+                        var stampBlockInfo = stampAnnotationDrawingInfo.BlockInfoList[index];
                         bool isUse = (stampBlockInfo.IsUse == true);
 
                         // 有効化されている場合のみブロック種類を設定
@@ -1369,7 +1369,7 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
                         confirmFontSetting.IsItalic = confvertFontSetting.IsItalic;
                         confirmFontSetting.IsStrikethrough = confvertFontSetting.IsStrikethrough;
                         confirmFontSetting.IsUnderline = confvertFontSetting.IsUnderline;
-                        confirmFontSetting.Transparency = CDtDataConvertCommon.ConvertToTransparency(i_stampAnnotationDrawingInfo.Opacity);
+                        confirmFontSetting.Transparency = CDtDataConvertCommon.ConvertToTransparency(stampAnnotationDrawingInfo.Opacity);
                         stampInfo.TextFontSettings = confirmFontSetting;
 
                         stampInfo.TextStampAlignment = stampBlockInfo.TextAlignment;
@@ -1402,7 +1402,7 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
             {
                 // Layout blocks beyond the count of drawing blocks are skipped, so they produce no
                 // PDF text.
-                if (i < i_stampAnnotationDrawingInfo.BlockInfoList.Count)
+                if (i < stampAnnotationDrawingInfo.BlockInfoList.Count)
                 {
                     CDtTextStampBlockInfo blockInfoList = i_textStampInfo.BlockInfoList[i];
                     for (int j = 0; j < blockInfoList.TextBoxInfo.Count; j++)
@@ -1429,7 +1429,7 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
                         System.Globalization.CultureInfo cultureInfo = null;
 
                         // 先頭にカルチャ情報があればそれを入れる
-                        foreach (var item in i_stampAnnotationDrawingInfo.BlockInfoList)
+                        foreach (var item in stampAnnotationDrawingInfo.BlockInfoList)
                         {
                             if (item.TextProperty != null)
                             {
@@ -1443,7 +1443,7 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
                         blockInfo.TextFontSettings = fontSetting[i];
 
                         // 矩形ごとにPDFTextInfo情報を挿入する
-                        foreach (var pdfInfo in CDtPDFTextInfoAnalyzer.GetPDFTextInfo(i_stampAnnotationDrawingInfo.AnnotationType, textRect, blockInfo, null, i_verticalDefaultFontName, temp.VerticalTextPositionGap))
+                        foreach (var pdfInfo in CDtPDFTextInfoAnalyzer.GetPDFTextInfo(stampAnnotationDrawingInfo.AnnotationType, textRect, blockInfo, null, i_verticalDefaultFontName, temp.VerticalTextPositionGap))
                         {
                             // LineCount is the index of the text box within its block, so every
                             // PDF text info produced from one box shares the same value.
@@ -1469,22 +1469,22 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
                 io_stampAnnotationInfo.SeparatorInfo.Add(item);
             }
 
-            setOffsetAdjustment(i_textStampDrawingInfo, io_stampAnnotationInfo);
+            setOffsetAdjustment(textStampDrawingInfo, io_stampAnnotationInfo);
 
             // Only the text-stamp subclass carries RoundRatio and padding. A plain stamp drawing
             // info leaves SquareRadius and OffsetAdjustment as they were.
-            if (i_textStampDrawingInfo != null)
+            if (textStampDrawingInfo != null)
             {
                 double radius = 0;
                 // The corner radius is the shorter side of BorderRect times RoundRatio. Example: a
                 // border of 100 by 40 with a ratio of 0.1 gives a radius of 4 on both axes.
                 if (io_stampAnnotationInfo.BorderRect.Width < io_stampAnnotationInfo.BorderRect.Height)
                 {
-                    radius = io_stampAnnotationInfo.BorderRect.Width * i_textStampDrawingInfo.RoundRatio;
+                    radius = io_stampAnnotationInfo.BorderRect.Width * textStampDrawingInfo.RoundRatio;
                 }
                 else
                 {
-                    radius = io_stampAnnotationInfo.BorderRect.Height * i_textStampDrawingInfo.RoundRatio;
+                    radius = io_stampAnnotationInfo.BorderRect.Height * textStampDrawingInfo.RoundRatio;
                 }
 
                 io_stampAnnotationInfo.SquareRadius = new CDtSquareRadius(radius, radius);
