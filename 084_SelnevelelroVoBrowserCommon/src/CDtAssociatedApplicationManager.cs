@@ -69,7 +69,7 @@ namespace Selnevel.elroVo.Browser.Common
             {
                 try
                 {
-                    bool i_checkResult = true;
+                    bool checkResult = true;
                     // Obtain the version of OS.
                     OperatingSystem os = Environment.OSVersion;
                   
@@ -77,44 +77,44 @@ namespace Selnevel.elroVo.Browser.Common
                      if (os.Version.Major == 6 && os.Version.Minor >= 2 || os.Version.Major > 6)//win8~
                     {
                         // If Windows 8 .. or later, read the value of OpenWithProgids registry entry (read only).
-                        i_checkResult = checkRegistoryKeyValue(KEY_OPEN_WITH_PROGIDS);
+                        checkResult = checkRegistoryKeyValue(KEY_OPEN_WITH_PROGIDS);
 
                         // If the value of OpenWithProgids registry entry cannot get, read the values of OpenWithList registry entry (read only).
-                        if (!i_checkResult)
+                        if (!checkResult)
                         {
-                            i_checkResult = checkRegistoryKeySubKey(KEY_OPEN_WITH_LIST);
+                            checkResult = checkRegistoryKeySubKey(KEY_OPEN_WITH_LIST);
 
                             // If the value of OpenWithList registry entry cannot get, read the value of "".
-                            if (!i_checkResult)
+                            if (!checkResult)
                             {
                                 // With "" the key path is just ".pdf", so this reads that key's
                                 // default value.
-                                i_checkResult = checkRegistoryKeyDefaultValue("");
+                                checkResult = checkRegistoryKeyDefaultValue("");
                             }
                         }
                     }
                     else//win8~以外
                     {
                         // If Windows 7 or earlier OS, read the value of "".
-                        i_checkResult = checkRegistoryKeyDefaultValue("");
+                        checkResult = checkRegistoryKeyDefaultValue("");
                     }
 
                     // If check the various registry entry seems to be able to normally obtain the application name, executed is ASSOCF_NOTRUNCATE.
-                    if (i_checkResult)
+                    if (checkResult)
                     {
-                        StringBuilder i_sb;
-                        uint i_length = 0;
+                        StringBuilder sb;
+                        uint length = 0;
 
                         // Get the value length ASSOCSTR_FRIENDLYAPPNAME.
                         NativeMethods.AssocQueryString(ASSOCF.NOTRUNCATE, ASSOCSTR.FRIENDLYAPPNAME,
-                            PDF_EXTENSION, null, null, ref i_length);
-                        i_sb = new StringBuilder(System.Convert.ToInt32(i_length));
+                            PDF_EXTENSION, null, null, ref length);
+                        sb = new StringBuilder(System.Convert.ToInt32(length));
 
                         // Get the value of ASSOCSTR_FRIENDLYAPPNAME.
                         if (NativeMethods.AssocQueryString(ASSOCF.NOTRUNCATE, ASSOCSTR.FRIENDLYAPPNAME,
-                            PDF_EXTENSION, null, i_sb, ref i_length).ToUInt32() == 0x00000000)
+                            PDF_EXTENSION, null, sb, ref length).ToUInt32() == 0x00000000)
                         {
-                            s_applicationName = i_sb.ToString().Trim();
+                            s_applicationName = sb.ToString().Trim();
                         }
                     }
                 }
@@ -141,7 +141,7 @@ namespace Selnevel.elroVo.Browser.Common
         /// </returns>
         private bool checkRegistoryKeyValue(string i_keyName)
         {
-            bool i_checkResult = false;
+            bool checkResult = false;
 
             // OpenSubKey opens the key read-only and returns null when the key is missing, which
             // counts as a failed check.
@@ -154,14 +154,14 @@ namespace Selnevel.elroVo.Browser.Common
                         // The value of the registry to get a string of characters are not null or empty, it is a normal state.
                         if (!string.IsNullOrEmpty(i_key.GetValue(i_keySub) as string))
                         {
-                            i_checkResult = true;
+                            checkResult = true;
                             break;    // Does not need to confirm all of the keys, it is confirmed a normal state at least, exit from foreach.
                         }
                     }
                 }
             }
 
-            return i_checkResult;
+            return checkResult;
         }
 
         /// <summary>
@@ -173,7 +173,7 @@ namespace Selnevel.elroVo.Browser.Common
         /// </returns>
         private bool checkRegistoryKeyDefaultValue(string i_keyName)
         {
-            bool i_checkResult = false;
+            bool checkResult = false;
 
             // Every caller passes "", so this key is always ".pdf" itself. GetValue("") reads its
             // default value.
@@ -183,11 +183,11 @@ namespace Selnevel.elroVo.Browser.Common
                 if (i_key != null && !string.IsNullOrEmpty(i_key.GetValue("") as string))
                 {
                     // It is not a problem if those are not default.
-                    i_checkResult = true;
+                    checkResult = true;
                 }
             }
 
-            return i_checkResult;
+            return checkResult;
         }
 
         /// <summary>
@@ -199,18 +199,18 @@ namespace Selnevel.elroVo.Browser.Common
         /// </returns>
         private bool checkRegistoryKeySubKey(string i_keyName)
         {
-            bool i_checkResult = false;
+            bool checkResult = false;
 
             using (RegistryKey i_key = Registry.ClassesRoot.OpenSubKey(this.PDF_EXTENSION + i_keyName))
             {
                 // If the registry key is subordinate is not closed, a normal state.
                 if (i_key != null && i_key.SubKeyCount > 0)
                 {
-                    i_checkResult = true;
+                    checkResult = true;
                 }
             }
 
-            return i_checkResult;
+            return checkResult;
         }
 
         #endregion

@@ -58,15 +58,15 @@ namespace Selnevel.elroVo.Browser.Common
                 // Each path is resolved on first read and then cached for the life of the process.
                 if (s_installPath == null)
                 {
-                    string i_installPath = CIwAppEnvironment.GetInstallPath();
+                    string installPath = CIwAppEnvironment.GetInstallPath();
                     // When the configured install path is null or empty, the folder of this
                     // assembly is used instead.
-                    if (String.IsNullOrEmpty(i_installPath))
+                    if (String.IsNullOrEmpty(installPath))
                     {
                         // Obtain the path of the assembly.
-                        i_installPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+                        installPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                     }
-                    s_installPath = CDtBrowserPathUtility.ConcatSeparator(i_installPath, Path.DirectorySeparatorChar.ToString());
+                    s_installPath = CDtBrowserPathUtility.ConcatSeparator(installPath, Path.DirectorySeparatorChar.ToString());
                 }
 
                 return s_installPath;

@@ -45,11 +45,11 @@ namespace Selnevel.elroVo.Browser.Common
             try
             {
                 this.m_browserErrorCodeData = new CDtProperties();
-                string i_path = CDtBrowserDataFileConstants.NEUTRAL_XML_DATA_FOLDER_PATH + ERROR_CODE_XML_FILE_NAME;
+                string path = CDtBrowserDataFileConstants.NEUTRAL_XML_DATA_FOLDER_PATH + ERROR_CODE_XML_FILE_NAME;
 
                 // Keys are full type names, and values are the class numbers joined into error
                 // codes.
-                this.m_browserErrorCodeData.load(i_path, "fullName", "value");
+                this.m_browserErrorCodeData.load(path, "fullName", "value");
             }
             catch (CDtBrowserXmlLoadException ex)
             {
@@ -121,7 +121,7 @@ namespace Selnevel.elroVo.Browser.Common
         /// <since>4.0</since>
         public string GetProperty(string i_lowerData, int i_callerIndex)
         {
-            string o_errorCode = null;
+            string errorCode = null;
             try
             {
                 CDtDefines.Logger.LogFunctionStart(this.GetType().Name + "." + CIwLogger.GetMethodName(), "Lower={0}", i_lowerData);
@@ -129,29 +129,29 @@ namespace Selnevel.elroVo.Browser.Common
                 // Frame 0 is this method and frame 1 is the one-argument overload, so the default
                 // of 2 names the class that called that overload. A direct call to this overload
                 // needs 1 to name its own caller.
-                MethodBase i_methodBase = new StackFrame(i_callerIndex).GetMethod();
+                MethodBase methodBase = new StackFrame(i_callerIndex).GetMethod();
 
-                string i_fullName = i_methodBase.DeclaringType.FullName;
+                string fullName = methodBase.DeclaringType.FullName;
 
-                string i_nameSpace = i_methodBase.DeclaringType.Namespace;
+                string nameSpace = methodBase.DeclaringType.Namespace;
 
-                string i_class = this.m_browserErrorCodeData.GetProperty(i_fullName);
-                if (i_class == null)
+                string classCode = this.m_browserErrorCodeData.GetProperty(fullName);
+                if (classCode == null)
                 {
                     // "99" is used when the calling type is not listed.
-                    i_class = "99";
+                    classCode = "99";
                 }
 
                 // The code is module ID + class number + lower part. With an unknown namespace and
                 // type and lower "091", the result is "MZZ" + "99" + "091" = "MZZ99091".
-                o_errorCode = CDtBrowserModuleIDManager.Instance.GetProperty(i_nameSpace) + i_class + i_lowerData;
-        return o_errorCode
+                errorCode = CDtBrowserModuleIDManager.Instance.GetProperty(nameSpace) + classCode + i_lowerData;
+        return errorCode
     ;
             }
             finally
             {
                 // If the lookup throws, this end log records a null error code.
-                CDtDefines.Logger.LogFunctionEnd(this.GetType().Name + "." + CIwLogger.GetMethodName(), "ErrorCode={0}", o_errorCode);
+                CDtDefines.Logger.LogFunctionEnd(this.GetType().Name + "." + CIwLogger.GetMethodName(), "ErrorCode={0}", errorCode);
             }
         }
 
@@ -185,32 +185,32 @@ namespace Selnevel.elroVo.Browser.Common
         /// <since>4.0</since>
         public string GetHexadecimalProperty(string i_hexadecimalErrorCode, int i_callerIndex)
         {
-            string o_errorCode = null;
+            string errorCode = null;
             try
             {
                 CDtDefines.Logger.LogFunctionStart(this.GetType().Name + "." + CIwLogger.GetMethodName(), "ErrorCode={0}", i_hexadecimalErrorCode);
 
                 // Only the caller's namespace is used here. The type's class number is not part of
                 // this code.
-                string i_nameSpace = new StackFrame(i_callerIndex).GetMethod().DeclaringType.Namespace;
+                string nameSpace = new StackFrame(i_callerIndex).GetMethod().DeclaringType.Namespace;
 
-                string i_class = CDtBrowserModuleIDManager.Instance.GetProperty(i_nameSpace);
+                string moduleId = CDtBrowserModuleIDManager.Instance.GetProperty(nameSpace);
 
-                string i_code = i_hexadecimalErrorCode;
-                if (string.IsNullOrEmpty(i_code))
+                string code = i_hexadecimalErrorCode;
+                if (string.IsNullOrEmpty(code))
                 {
                     // A null or empty code becomes "99999". An unknown namespace and an empty code
                     // give "MZZ99999".
-                    i_code = "99999";
+                    code = "99999";
                 }
 
-                o_errorCode = i_class + i_code;
+                errorCode = moduleId + code;
 
-            return o_errorCode;
+            return errorCode;
             }
             finally
             {
-                CDtDefines.Logger.LogFunctionEnd(this.GetType().Name + "." + CIwLogger.GetMethodName(), "ErrorCode={0}", o_errorCode);
+                CDtDefines.Logger.LogFunctionEnd(this.GetType().Name + "." + CIwLogger.GetMethodName(), "ErrorCode={0}", errorCode);
             }
         }
 
@@ -241,26 +241,26 @@ namespace Selnevel.elroVo.Browser.Common
         /// </returns>
         public static string GetProperty(int i_returnCode, int i_callerIndex)
         {
-            string o_errorCode = null;
+            string errorCode = null;
             try
             {
                 CDtDefines.Logger.LogFunctionStart("CDtBrowserErrorCodeManager." + CIwLogger.GetMethodName(), "ReturnCode={0}", i_returnCode);
 
                 // This method is static but keeps the same frame layout: frame 1 is
                 // GetProperty(int), so index 2 is that method's caller.
-                string i_nameSpace = new StackFrame(i_callerIndex).GetMethod().DeclaringType.Namespace;
+                string nameSpace = new StackFrame(i_callerIndex).GetMethod().DeclaringType.Namespace;
 
                 // D5 pads to at least five digits. For example, 42 gives "00042", -42 gives
                 // "-00042", and 123456 stays six digits.
-                string i_returnCodes = string.Format(System.Threading.Thread.CurrentThread.CurrentCulture, "{0:D5}", i_returnCode);
+                string returnCodes = string.Format(System.Threading.Thread.CurrentThread.CurrentCulture, "{0:D5}", i_returnCode);
 
-                o_errorCode = CDtBrowserModuleIDManager.Instance.GetProperty(i_nameSpace) + i_returnCodes;
+                errorCode = CDtBrowserModuleIDManager.Instance.GetProperty(nameSpace) + returnCodes;
 
-                return o_errorCode;
+                return errorCode;
             }
             finally
             {
-                CDtDefines.Logger.LogFunctionEnd("CDtBrowserErrorCodeManager." + CIwLogger.GetMethodName(), "ErrorCode={0}", o_errorCode);
+                CDtDefines.Logger.LogFunctionEnd("CDtBrowserErrorCodeManager." + CIwLogger.GetMethodName(), "ErrorCode={0}", errorCode);
             }
         }
     /// <summary>
@@ -290,29 +290,29 @@ namespace Selnevel.elroVo.Browser.Common
         /// <since>4.0</since>
         public string GetPropertyNumber(string i_lowerData, int i_callerIndex)
         {
-            string o_errorCode = null;
+            string errorCode = null;
             try
             {
                 CDtDefines.Logger.LogFunctionStart(this.GetType().Name + "." + CIwLogger.GetMethodName(), "Lower={0}", i_lowerData);
 
-                MethodBase i_methodBase = new StackFrame(i_callerIndex).GetMethod();
+                MethodBase methodBase = new StackFrame(i_callerIndex).GetMethod();
 
-                string i_fullName = i_methodBase.DeclaringType.FullName;
+                string fullName = methodBase.DeclaringType.FullName;
 
-                string i_class = this.m_browserErrorCodeData.GetProperty(i_fullName);
-                if (i_class == null)
+                string classCode = this.m_browserErrorCodeData.GetProperty(fullName);
+                if (classCode == null)
                 {
-                    i_class = "99";
+                    classCode = "99";
                 }
 
                 // No module ID prefix is added here. An unlisted type with lower "001" gives
                 // "99001".
-                o_errorCode = i_class + i_lowerData;
-                return o_errorCode;
+                errorCode = classCode + i_lowerData;
+                return errorCode;
             }
             finally
             {
-                CDtDefines.Logger.LogFunctionEnd(this.GetType().Name + "." + CIwLogger.GetMethodName(), "ErrorCode={0}", o_errorCode);
+                CDtDefines.Logger.LogFunctionEnd(this.GetType().Name + "." + CIwLogger.GetMethodName(), "ErrorCode={0}", errorCode);
             }
         }
 
