@@ -295,14 +295,14 @@ namespace Selnevel.elroVo.Binder.Device
 
             // PAPERSIZE and PAPERORIENT must be present and unbox to int. A missing key throws
             // from the indexer, and a value of another boxed type throws InvalidCastException.
-            int i_paperSize = (int)i_condition[DtAttribute.PaperSize];
+            int paperSizeId = (int)i_condition[DtAttribute.PaperSize];
 
             // The first PaperSize whose RawKind equals the setting is used. If none matches,
             // PaperSize is not set here. Every element of the list must be a PaperSize, or the
             // foreach cast throws.
             foreach (PaperSize paperSize in i_outputPaperSizes)
             {
-                if (paperSize.RawKind == i_paperSize)
+                if (paperSize.RawKind == paperSizeId)
                 {
                     result.PaperSize = paperSize;
                     break;
@@ -325,22 +325,22 @@ namespace Selnevel.elroVo.Binder.Device
         {
             CDtStaplePositionCondition result = new CDtStaplePositionCondition();
 
-            int i_paperSize = (int)i_condition[DtAttribute.PaperSize];
+            int paperSize = (int)i_condition[DtAttribute.PaperSize];
 
             // For mixed paper, the Cut component is resolved against the output paper list of the
             // passed capabilities, and MixedPaper is set to 1. Otherwise the setting is used
             // unchanged with MixedPaper set to 0.
-            if (CDtMixedPaperInformation.IsMixedPaper(i_paperSize))
+            if (CDtMixedPaperInformation.IsMixedPaper(paperSize))
             {
                 result.PaperSize = CDtMixedPaperInformation.GetFixedPaperSizeID(
-                    i_paperSize,
+                    paperSize,
                     DtComponentMixedPaper.SmallPaper,
                     getOutputPaperAlternative(i_deviceCapabilities));
                 result.MixedPaper = 1;
             }
             else
             {
-                result.PaperSize = i_paperSize;
+                result.PaperSize = paperSize;
                 result.MixedPaper = 0;
             }
 
@@ -363,18 +363,18 @@ namespace Selnevel.elroVo.Binder.Device
         {
             CDtHolePunchCondition result = new CDtHolePunchCondition();
 
-            int i_paperSize = (int)i_condition[DtAttribute.PaperSize];
+            int paperSize = (int)i_condition[DtAttribute.PaperSize];
 
             // Paper size is stored unchanged in both branches, and only the MixedPaper flag
             // differs. Callers resolve the fixed size themselves.
-            if (CDtMixedPaperInformation.IsMixedPaper(i_paperSize))
+            if (CDtMixedPaperInformation.IsMixedPaper(paperSize))
             {
-                result.PaperSize = i_paperSize;
+                result.PaperSize = paperSize;
                 result.MixedPaper = 1;
             }
             else
             {
-                result.PaperSize = i_paperSize;
+                result.PaperSize = paperSize;
                 result.MixedPaper = 0;
             }
 
@@ -573,20 +573,20 @@ namespace Selnevel.elroVo.Binder.Device
         {
             CDtOutputBinConditionBase result = new CDtOutputBinConditionBase();
 
-            int i_paperSize = (int)i_condition[DtAttribute.PaperSize];
+            int paperSize = (int)i_condition[DtAttribute.PaperSize];
 
             // A mixed size is resolved to the Cut component against the output paper list of the
             // passed capabilities. This base condition has no MixedPaper flag.
-            if (CDtMixedPaperInformation.IsMixedPaper(i_paperSize))
+            if (CDtMixedPaperInformation.IsMixedPaper(paperSize))
             {
                 result.PaperSize = CDtMixedPaperInformation.GetFixedPaperSizeID(
-                    i_paperSize,
+                    paperSize,
                     DtComponentMixedPaper.SmallPaper,
                     getOutputPaperAlternative(i_deviceCapabilities));
             }
             else
             {
-                result.PaperSize = i_paperSize;
+                result.PaperSize = paperSize;
             }
 
             // PaperOrient must be set before the binding location conversion that uses it.
@@ -2518,9 +2518,9 @@ namespace Selnevel.elroVo.Binder.Device
 
             // PAPERSIZE is used directly as the user paper size ID, without any mixed-paper
             // resolution.
-            int i_userPaperSizeId = (int)i_condition[DtAttribute.PaperSize];
+            int userPaperSizeId = (int)i_condition[DtAttribute.PaperSize];
 
-            i_verifyDeviceCahceCheckArgs.RealDeviceCapabilities.CachePhysicalPaperSize(i_userPaperSizeId,
+            i_verifyDeviceCahceCheckArgs.RealDeviceCapabilities.CachePhysicalPaperSize(userPaperSizeId,
                 i_verifyDeviceCahceCheckArgs.DriverName, i_verifyDeviceCahceCheckArgs.PrinterName);
             SortedList<int, Size> physicalPaperSizeListCache = i_verifyDeviceCahceCheckArgs.CacheCapabilities.PhysicalPaperSizeList;
             SortedList<int, Size> physicalPaperSizeList = i_verifyDeviceCahceCheckArgs.RealDeviceCapabilities.PhysicalPaperSizeList;
