@@ -100,14 +100,14 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         /// <summary>
         /// Both operators delegate to Equals, so == and != always agree with it.
         /// </summary>
-        public static bool operator ==(DtDownloadData point1, DtDownloadData point2)
+        public static bool operator ==(DtDownloadData left, DtDownloadData right)
         {
-            return point1.Equals(point2);
+            return left.Equals(right);
         }
 
-        public static bool operator !=(DtDownloadData point1, DtDownloadData point2)
+        public static bool operator !=(DtDownloadData left, DtDownloadData right)
         {
-            return !point1.Equals(point2);
+            return !left.Equals(right);
         }
     }
 }

@@ -51,14 +51,14 @@ namespace Selnevel.iW.Wrapper.FAXSDK.Managed
         /// <summary>
         /// The operators defer to Equals and follow the same count-only rule.
         /// </summary>
-        public static bool operator ==(CARECORDID point1, CARECORDID point2)
+        public static bool operator ==(CARECORDID left, CARECORDID right)
         {
-            return point1.Equals(point2);
+            return left.Equals(right);
         }
 
-        public static bool operator !=(CARECORDID point1, CARECORDID point2)
+        public static bool operator !=(CARECORDID left, CARECORDID right)
         {
-            return !point1.Equals(point2);
+            return !left.Equals(right);
         }
     }
 
@@ -106,14 +106,14 @@ namespace Selnevel.iW.Wrapper.FAXSDK.Managed
         /// <summary>
         /// The operators defer to Equals and follow the same count-only rule.
         /// </summary>
-        public static bool operator ==(CARECORDPROP point1, CARECORDPROP point2)
+        public static bool operator ==(CARECORDPROP left, CARECORDPROP right)
         {
-            return point1.Equals(point2);
+            return left.Equals(right);
         }
 
-        public static bool operator !=(CARECORDPROP point1, CARECORDPROP point2)
+        public static bool operator !=(CARECORDPROP left, CARECORDPROP right)
         {
-            return !point1.Equals(point2);
+            return !left.Equals(right);
         }
     }
 }

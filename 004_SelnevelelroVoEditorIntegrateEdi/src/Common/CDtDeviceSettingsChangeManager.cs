@@ -486,12 +486,12 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
         /// <summary>
         /// Equals Compare.
         /// </summary>
-        /// <param name="point1">Comparison</param>
-        /// <param name="point2">Comparison</param>
+        /// <param name="left">Comparison</param>
+        /// <param name="right">Comparison</param>
         /// <returns>If equivalent → true</returns>
-        public static Boolean operator ==(CDtDeviceSettingsChangeDisabled point1, CDtDeviceSettingsChangeDisabled point2)
+        public static Boolean operator ==(CDtDeviceSettingsChangeDisabled left, CDtDeviceSettingsChangeDisabled right)
         {
-            if (!(Object.Equals(point1.m_guid, point2.m_guid)))
+            if (!(Object.Equals(left.m_guid, right.m_guid)))
             {
                 return false;
             }
@@ -501,12 +501,12 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common
         /// <summary>
         /// Not equals Compare.
         /// </summary>
-        /// <param name="point1">Comparison</param>
-        /// <param name="point2">Comparison</param>
+        /// <param name="left">Comparison</param>
+        /// <param name="right">Comparison</param>
         /// <returns>If  not equivalent → true</returns>
-        public static Boolean operator !=(CDtDeviceSettingsChangeDisabled point1, CDtDeviceSettingsChangeDisabled point2)
+        public static Boolean operator !=(CDtDeviceSettingsChangeDisabled left, CDtDeviceSettingsChangeDisabled right)
         {
-            if (!(Object.Equals(point1.m_guid, point2.m_guid)))
+            if (!(Object.Equals(left.m_guid, right.m_guid)))
             {
                 return true;
             }
