@@ -793,7 +793,7 @@ namespace Selnevel.elroVo.Common.Utility
                 }
             }
 
-            double num = Convert.ToDouble(i_itemProperty.Value, this.m_cultureInfo);
+            double value = Convert.ToDouble(i_itemProperty.Value, this.m_cultureInfo);
             double min = this.m_minNumber;
             double max = this.m_maxNumber;
 
@@ -809,13 +809,13 @@ namespace Selnevel.elroVo.Common.Utility
 
             // Bounds are inclusive. A NaN value fails both comparisons and is reported as out of
             // range.
-            if (min <= num && num <= max)
+            if (min <= value && value <= max)
             {
                 return;
             }
             else
             {
-                throw new CDtNumberRangeOverException(string.Format(this.m_cultureInfo, "Number outside lange error value:{0}", num.ToString(this.m_cultureInfo)))
+                throw new CDtNumberRangeOverException(string.Format(this.m_cultureInfo, "Number outside lange error value:{0}", value.ToString(this.m_cultureInfo)))
                 {
                     MinNumber = min,
                     MaxNumber = max,
@@ -843,7 +843,7 @@ namespace Selnevel.elroVo.Common.Utility
             }
 
             // The value is converted, not cast: a double 7.6 becomes 8 before comparison.
-            int num = Convert.ToInt32(i_itemProperty.Value, this.m_cultureInfo);
+            int value = Convert.ToInt32(i_itemProperty.Value, this.m_cultureInfo);
             // Spec bounds are stored as double. Convert.ToInt32 rounds halves to even (2.5 to 2,
             // 3.5 to 4) and throws OverflowException outside the int range.
             int min = Convert.ToInt32(this.m_minNumber);
@@ -859,13 +859,13 @@ namespace Selnevel.elroVo.Common.Utility
                 max = Convert.ToInt32(i_itemProperty.MaxValue, this.m_cultureInfo);
             }
 
-            if (min <= num && num <= max)
+            if (min <= value && value <= max)
             {
                 return;
             }
             else
             {
-                throw new CDtNumberRangeOverException(string.Format(this.m_cultureInfo, "Number outside lange error value:{0}", num.ToString(this.m_cultureInfo)))
+                throw new CDtNumberRangeOverException(string.Format(this.m_cultureInfo, "Number outside lange error value:{0}", value.ToString(this.m_cultureInfo)))
                 {
                     MinNumber = min,
                     MaxNumber = max,
