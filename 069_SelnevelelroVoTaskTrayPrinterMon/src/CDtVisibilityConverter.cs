@@ -21,9 +21,9 @@ namespace Selnevel.elroVo.TaskTray.PrinterMonitor
                 return Binding.DoNothing;
             }
 
-            bool flag = (bool)value;
+            bool isHidden = (bool)value;
 
-            if (flag == false)
+            if (isHidden == false)
             {
                 return Visibility.Visible;
             }
