@@ -504,7 +504,7 @@ namespace Selnevel.elroVo.Feeder.FeederSystemSettingsPlugin
             // refuse.
             try
             {
-                bool flag;
+                bool createdNew;
 
                 // mutexの全ユーザーへのアクセスを確保するため
                 // ユーザーアカウント以外でアクセスの可能性があるプログラムで
@@ -522,7 +522,7 @@ namespace Selnevel.elroVo.Feeder.FeederSystemSettingsPlugin
                 mutexSecurity.AddAccessRule(rule);
 
                 // アクセス権をMutexに反映させる
-                this.m_browserSystemSettingDataAccessMutex = new Mutex(false, USERBROWSER_MUTEX_NAME, out flag, mutexSecurity);
+                this.m_browserSystemSettingDataAccessMutex = new Mutex(false, USERBROWSER_MUTEX_NAME, out createdNew, mutexSecurity);
                 // mutex取得する。
                 this.m_browserSystemSettingDataAccessMutex.WaitOne();
             }

@@ -177,12 +177,12 @@ namespace Selnevel.elroVo.Feeder.FeederSystemSettingsPlugin
             // The incoming value is always overwritten: the parsed value on success, otherwise
             // false. bool.TryParse accepts "True" or "false" in any letter case; "1" or "yes" fall
             // back to false.
-            bool flag = false;
+            bool isParsed = false;
             if (false == string.IsNullOrEmpty(stringValue))
             {
-                flag = bool.TryParse(stringValue, out value);
+                isParsed = bool.TryParse(stringValue, out value);
             }
-            if (false == flag)
+            if (false == isParsed)
             {
                 value = false;
             }
@@ -202,12 +202,12 @@ namespace Selnevel.elroVo.Feeder.FeederSystemSettingsPlugin
         {
             // Same rule, but a null, empty or unparseable value defaults to true, so auto launch
             // stays on unless the file says otherwise.
-            bool flag = false;
+            bool isParsed = false;
             if (false == string.IsNullOrEmpty(stringValue))
             {
-                flag = bool.TryParse(stringValue, out value);
+                isParsed = bool.TryParse(stringValue, out value);
             }
-            if (false == flag)
+            if (false == isParsed)
             {
                 value = true;
             }
