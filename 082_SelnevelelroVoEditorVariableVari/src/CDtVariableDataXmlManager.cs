@@ -1042,11 +1042,11 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib
                         // position, so this order must stay in step with the writer.
                         var strList = attrValue.Split(' ');
                         var paddingList = new Collection<int>();
-                        foreach (var num in strList)
+                        foreach (var token in strList)
                         {
                             int data = 0;
                             if (int.TryParse(
-                                num, System.Globalization.NumberStyles.Number, CultureInfo.InvariantCulture, out data))
+                                token, System.Globalization.NumberStyles.Number, CultureInfo.InvariantCulture, out data))
                             {
                                 paddingList.Add(data);
                             }
@@ -1118,11 +1118,11 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib
                         // dropped.
                         var strList = attrValue.Split(' ');
                         var styleList = new Collection<double>();
-                        foreach (var num in strList)
+                        foreach (var token in strList)
                         {
                             double data = 0.0;
                             if (double.TryParse(
-                                num, System.Globalization.NumberStyles.Number, CultureInfo.InvariantCulture, out data))
+                                token, System.Globalization.NumberStyles.Number, CultureInfo.InvariantCulture, out data))
                             {
                                 styleList.Add(data);
                             }
@@ -1349,11 +1349,11 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib
                         // fail to parse are dropped.
                         var strList = attrValue.Split(' ');
                         var groupSizes = new Collection<int>();
-                        foreach (var num in strList)
+                        foreach (var token in strList)
                         {
                             int data = 0;
                             if (int.TryParse(
-                                num, System.Globalization.NumberStyles.Number, CultureInfo.InvariantCulture, out data))
+                                token, System.Globalization.NumberStyles.Number, CultureInfo.InvariantCulture, out data))
                             {
                                 groupSizes.Add(data);
                             }
@@ -1417,11 +1417,11 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib
                         // The format is the same as for number group sizes: "3 2" gives {3, 2}.
                         var strList = attrValue.Split(' ');
                         var groupSizes = new Collection<int>();
-                        foreach (var num in strList)
+                        foreach (var token in strList)
                         {
                             int data = 0;
                             if (int.TryParse(
-                                num, System.Globalization.NumberStyles.Number, CultureInfo.InvariantCulture, out data))
+                                token, System.Globalization.NumberStyles.Number, CultureInfo.InvariantCulture, out data))
                             {
                                 groupSizes.Add(data);
                             }
