@@ -324,7 +324,7 @@ namespace Selnevel.elroVo.DMS.NewDM
 				int length = i_comment.Length;
 
 				int index = 0; // コメント配列インデックス値
-				int num = 0; // 行数
+				int chunkNumber = 0; // 行数
 
 
 				// A zero-length comment skips the loop and logs nothing.
@@ -333,7 +333,7 @@ namespace Selnevel.elroVo.DMS.NewDM
 					// Each chunk starts with the header and a running chunk number. For example, a
 					// 1000-character comment is logged as chunks 0, 1 and 2 of 420, 420 and 160
 					// characters.
-					StringBuilder sb = new StringBuilder().Append(i_header).Append(num).Append(COLON_STR);
+					StringBuilder sb = new StringBuilder().Append(i_header).Append(chunkNumber).Append(COLON_STR);
 
 					if (length - index <= BASE_LENGTH)
 					{
@@ -346,7 +346,7 @@ namespace Selnevel.elroVo.DMS.NewDM
 					{
 						this.LogComment(i_level, sb.Append(i_comment.Substring(index, BASE_LENGTH)).ToString(), null);
 						index += BASE_LENGTH;
-						num++;
+						chunkNumber++;
 					}
 				}
 			}
