@@ -274,9 +274,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Controls
             // 入力内容取得
             string inputString = FontSizeComboBox.Text.Trim();
             // The parse uses the current culture. Empty or blank input does not convert.
-            double num = 0;
+            double fontSize = 0;
             // 入力値数値化チェック
-            bool isConverted = double.TryParse(inputString, out num);
+            bool isConverted = double.TryParse(inputString, out fontSize);
             // 変化フラグ
             bool isChanged = true;
             //エラー設定リセット
@@ -291,7 +291,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Controls
                     return false;
                 }
                 // 入力されている値に戻す
-                num = _stampFontSize;
+                fontSize = _stampFontSize;
             }
             else
             {            
@@ -313,24 +313,24 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Controls
                     {//小数点以下が1桁を超えている場合は切り捨てる
                         double dNum;                       
                         // AllowDecimalPoint alone rejects signs and group separators. If this
-                        // parse fails, num keeps the fully parsed value.
+                        // parse fails, fontSize keeps the fully parsed value.
                         if (double.TryParse(inputString.Remove(index + 2), 
                             System.Globalization.NumberStyles.AllowDecimalPoint, System.Globalization.CultureInfo.CurrentCulture, out dNum))
                         {
-                            num = dNum;
+                            fontSize = dNum;
                         }
                     }
                 }
             }
             // フォントサイズの最少値・最大値チェック
-            if (num < MinStampFontSize)
+            if (fontSize < MinStampFontSize)
             {
-                num = MinStampFontSize;
+                fontSize = MinStampFontSize;
                 m_errorTextInputed = true;
             }
-            else if (MaxStampFontSize < num)
+            else if (MaxStampFontSize < fontSize)
             {
-                num = MaxStampFontSize;
+                fontSize = MaxStampFontSize;
                 m_errorTextInputed = true;
             }
 
@@ -340,13 +340,13 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Controls
             }
 
             // スタンプ文字サイズが以前と比較して変化があるか比較
-            if (_stampFontSize == num)
+            if (_stampFontSize == fontSize)
             {
                 isChanged = false;
             }
             else
             {
-                _stampFontSize = num;
+                _stampFontSize = fontSize;
             }
             setFormattedText();
             //未選択時処理フラグを戻す

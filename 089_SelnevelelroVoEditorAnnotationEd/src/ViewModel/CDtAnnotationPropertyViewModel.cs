@@ -2723,12 +2723,12 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
             // everything except Solid, ShortDashDot and ShortDashDotDot. Balloon loses only Solid.
             // The Unknown entry shows only while the current line type is Unknown, and items of
             // any other class are hidden.
-            bool flag = true;
+            bool isVisible = true;
 
             CDtLineTypeData item = i_item as CDtLineTypeData;
             if (item == null)
             {
-                flag = false;
+                isVisible = false;
             }
             else if (item.LineType == LineTypes.Solid)
             {
@@ -2736,7 +2736,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                     (this.AnnotationType == AnnotationTypes.MaskRectAngle) ||
                     (this.AnnotationType == AnnotationTypes.Callout))
                 {
-                    flag = false;
+                    isVisible = false;
                 }
             }
             else if ((item.LineType == LineTypes.DashDotMiddle) ||
@@ -2749,7 +2749,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                      (this.AnnotationType == AnnotationTypes.Ellipse) ||
                      (this.AnnotationType == AnnotationTypes.Stamp))
                 {
-                    flag = false;
+                    isVisible = false;
                 }
             }
             else if ((item.LineType == LineTypes.Dot) ||
@@ -2767,22 +2767,22 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
                 if ((this.AnnotationType == AnnotationTypes.Ellipse) ||
                     (this.AnnotationType == AnnotationTypes.Stamp))
                 {
-                    flag = false;
+                    isVisible = false;
                 }
             }
             else if (item.LineType == LineTypes.Unknown)
             {
                 if (this.ShapePropertyViewModel.LineType == LineTypes.Unknown)
                 {
-                    flag = true;
+                    isVisible = true;
                 }
                 else
                 {
-                    flag = false;
+                    isVisible = false;
                 }
             }
 
-            return flag;
+            return isVisible;
         }
 
         /// <summary>
@@ -2794,26 +2794,26 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
         {
             // Every end shape is allowed. Only the Unknown entry depends on the current start
             // type.
-            bool flag = true;
+            bool isVisible = true;
 
             CDtLineEndTypeData item = i_item as CDtLineEndTypeData;
             if (item == null)
             {
-                flag = false;
+                isVisible = false;
             }
             else if (item.LineEndType == LineEndTypes.Unknown)
             {
                 if (this.ShapePropertyViewModel.LineStartType == LineEndTypes.Unknown)
                 {
-                    flag = true;
+                    isVisible = true;
                 }
                 else
                 {
-                    flag = false;
+                    isVisible = false;
                 }
             }
 
-            return flag;
+            return isVisible;
         }
 
         /// <summary>
@@ -2824,26 +2824,26 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
         private bool lineEndTypeFilterPredicate(object i_item)
         {
             // Every end shape is allowed. Only the Unknown entry depends on the current end type.
-            bool flag = true;
+            bool isVisible = true;
 
             CDtLineEndTypeData item = i_item as CDtLineEndTypeData;
             if (item == null)
             {
-                flag = false;
+                isVisible = false;
             }
             else if (item.LineEndType == LineEndTypes.Unknown)
             {
                 if (this.ShapePropertyViewModel.LineEndType == LineEndTypes.Unknown)
                 {
-                    flag = true;
+                    isVisible = true;
                 }
                 else
                 {
-                    flag = false;
+                    isVisible = false;
                 }
             }
 
-            return flag;
+            return isVisible;
         }
 
         #endregion

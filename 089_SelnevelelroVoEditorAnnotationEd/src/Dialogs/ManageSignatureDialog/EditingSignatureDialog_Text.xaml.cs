@@ -125,7 +125,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageSignatureDialog
             // The finally block restores the previous value, not true. This lets this method and
             // the nested InitializeDateList call each mute notifications while leaving an outer
             // caller's state intact.
-            bool flag = this.m_canRaiseTextChangedHandler;
+            bool previousCanRaiseTextChangedHandler = this.m_canRaiseTextChangedHandler;
             try
             {
                 this.m_canRaiseTextChangedHandler = false;
@@ -172,7 +172,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageSignatureDialog
             }
             finally
             {
-                this.m_canRaiseTextChangedHandler = flag;
+                this.m_canRaiseTextChangedHandler = previousCanRaiseTextChangedHandler;
             }
         }
 
@@ -201,7 +201,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageSignatureDialog
             
             // Setting SelectedItem below raises SelectionChanged, and the flag keeps this rebuild
             // from sending a change notification.
-            bool flag = this.m_canRaiseTextChangedHandler;
+            bool previousCanRaiseTextChangedHandler = this.m_canRaiseTextChangedHandler;
             try
             {
                 this.m_canRaiseTextChangedHandler = false;
@@ -348,7 +348,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Dialogs.ManageSignatureDialog
             }
             finally
             {
-                this.m_canRaiseTextChangedHandler = flag;
+                this.m_canRaiseTextChangedHandler = previousCanRaiseTextChangedHandler;
             }
         }
 
