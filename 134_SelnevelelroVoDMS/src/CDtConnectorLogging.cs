@@ -323,20 +323,20 @@ namespace Selnevel.elroVo.DMS
 			int maximum = 420;
 			int length = i_comment.Length;
 			int calc = 0;
-			int num = 0;
+			int chunkNumber = 0;
 
 			while (calc < length)
 			{
 				if (length - calc <= maximum)
 				{
-					s_logger.LogComment(level, new StringBuilder().Append(i_header).Append(num).Append(" : ").Append(i_comment.Substring(calc)).ToString());
+					s_logger.LogComment(level, new StringBuilder().Append(i_header).Append(chunkNumber).Append(" : ").Append(i_comment.Substring(calc)).ToString());
 					break;
 				}
 				else
 				{
-					s_logger.LogComment(level, new StringBuilder().Append(i_header).Append(num).Append(" : ").Append(i_comment.Substring(calc, maximum)).ToString());
+					s_logger.LogComment(level, new StringBuilder().Append(i_header).Append(chunkNumber).Append(" : ").Append(i_comment.Substring(calc, maximum)).ToString());
 					calc += maximum;
-					num++;
+					chunkNumber++;
 				}
 			}
 		}
