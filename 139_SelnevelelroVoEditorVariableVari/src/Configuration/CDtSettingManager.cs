@@ -69,19 +69,19 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.Configuration
                         // Each item is read on its own, so one bad value keeps only that item at
                         // its default.
                         GridLength gridLength;
-                        bool flag;
+                        bool isVisible;
                         string text;
                         if (tryParseGridLength(getValue(rootNode, XML_NAVIGATION_PANE_WIDTH), out gridLength))
                         {
                             result.NavigationPaneWidth = gridLength;
                         }
-                        if (bool.TryParse(getValue(rootNode, XML_IS_NAVIGATION_PANE_VISIBLE), out flag))
+                        if (bool.TryParse(getValue(rootNode, XML_IS_NAVIGATION_PANE_VISIBLE), out isVisible))
                         {
-                            result.IsNavigationPaneVisible = flag;
+                            result.IsNavigationPaneVisible = isVisible;
                         }
-                        if (bool.TryParse(getValue(rootNode, XML_IS_PROPERTY_PANE_VISIBLE), out flag))
+                        if (bool.TryParse(getValue(rootNode, XML_IS_PROPERTY_PANE_VISIBLE), out isVisible))
                         {
-                            result.IsPropertyPaneVisible = flag;
+                            result.IsPropertyPaneVisible = isVisible;
                         }
                         if (tryParseGridLength(getValue(rootNode, XML_DB_PANE_HEIGHT), out gridLength))
                         {
