@@ -549,7 +549,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			if (!ViewItemInfo.EqualsLocation(sAddressPath, StringComparison.OrdinalIgnoreCase))
 			{
 				//子ノードを検索
-				bool flag = false;
+				bool isFound = false;
 				// The node reached may sit at a location other than the typed path. In that case
 				// the cached file entry with the typed location is selected instead; if there is
 				// none, the expand fails with code "071".
@@ -560,13 +560,13 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 					{
 						// ここを選択
 						ViewItemInfo = info;
-						flag = true;
+						isFound = true;
 						break;
 					}
 				}
 
 				// 見つからなかったらエラー
-				if (!flag)
+				if (!isFound)
 				{
 					m_resultData.Result = DtResultType.Error;
 					m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null, CDtCabinetHelper.GetMessageId_MG_ADR_0001_OR_MG_ADR_0007_OR_MG_THR_0003(Cabinet, null), CDtBrowserErrorCodeManager.Instance.GetProperty("071"));
@@ -1033,7 +1033,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				if (!CDtBrowserPathUtility.RemoveLastSeparator(ViewItemInfo.Address).Equals(targetPath, StringComparison.OrdinalIgnoreCase))
 				{
 					//子ノードを検索
-					bool flag = false;
+					bool isFound = false;
 					foreach (IDtViewItemInfo info in NavigationTreeItem.CacheItems.FileInfos)
 					{
 						// Working folder entries are matched on their metadata file path against
@@ -1046,13 +1046,13 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 							// ここを選択
 							ViewItemInfo = info;
 
-							flag = true;
+							isFound = true;
 							break;
 						}
 					}
 
 					//見つからなかったらエラー
-					if (!flag)
+					if (!isFound)
 					{
 						m_resultData.Result = DtResultType.Error;
 						m_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(null,
@@ -1180,7 +1180,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 			{
 				#region リダイレクト対応
 				// 子ノードにターゲットアドレスが存在するかを先にチェック
-				bool flag = true;
+				bool mustGetChildNodes = true;
 				// 子ノードが必要となるため、キャビネットではない場合をキャストして格納しておく
 				CDtSite site = treeItem.ViewItem as CDtSite;
 				// cabinetをまだ取得していない場合はCabinetに登録しておく
@@ -1205,7 +1205,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 					// 保持するアドレスより下階層で一致する物が一つでもあるか
 					if (target.StartsWith(itemLocation + location, StringComparison.OrdinalIgnoreCase))
 					{
-						flag = false;
+						mustGetChildNodes = false;
 						break;
 					}
 					// 子ノードに含まれているか
@@ -1216,7 +1216,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 				}
 
 				// ドキュメント一覧を自分で保持することを明示
-				if (flag)
+				if (mustGetChildNodes)
 				{
 					// 子ノードを取得し適切な個所まで移動する。
 					this.getTargetNavigationDirectoryNotItem(treeItem, site);

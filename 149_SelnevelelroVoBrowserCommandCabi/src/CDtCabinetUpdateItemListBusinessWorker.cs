@@ -1627,11 +1627,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     Array.Sort(viewItems, new CDtItemComparer());
 
                     var locations = new string[allItemList.Count];
-                    int num = 0;
+                    int locationIndex = 0;
                     foreach (var viewItem in viewItems)
                     {
-                        locations[num] = viewItem.Location;
-                        num++;
+                        locations[locationIndex] = viewItem.Location;
+                        locationIndex++;
                     }
 
                     if (ret.DataList != null)

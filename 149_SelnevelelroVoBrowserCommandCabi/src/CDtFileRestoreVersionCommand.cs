@@ -612,10 +612,10 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         {
             // The main browser is used unless the command came from the sub browser.
             var browserType = DtPreviewWindow.MainWindow;
-            var flag = DtBrowserType.Search.Equals(this.CommandParameter.BrowserType);
+            var isSearchBrowser = DtBrowserType.Search.Equals(this.CommandParameter.BrowserType);
 
             CDtUIAgent preViewAgent = null;
-            if (flag)
+            if (isSearchBrowser)
             {
                 preViewAgent = this.LogicViewModel.GetTargetAgent(DtBrowserType.Search);
                 browserType = DtPreviewWindow.SearchWindow;
