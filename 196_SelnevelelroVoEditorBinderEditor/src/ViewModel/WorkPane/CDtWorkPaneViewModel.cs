@@ -2326,10 +2326,10 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                         CDtPageViewModel pageInformation = PrintPages.SelectMany((CDtPrintPageViewModel printPage) => printPage.Pages).ElementAtOrDefault(i_args.TypeIndexPair.Index);
                         if(pageInformation != null)
                         {
-                            int num = ConvertToPageIndexInPrintPage(pageInformation);
-                            if(0 <= num)
+                            int pageIndexInPrintPage = ConvertToPageIndexInPrintPage(pageInformation);
+                            if(0 <= pageIndexInPrintPage)
                             {
-                                tuple = Tuple.Create(pageInformation.ImageNo - 1, num);
+                                tuple = Tuple.Create(pageInformation.ImageNo - 1, pageIndexInPrintPage);
                             }
                         }
                     }
@@ -2391,14 +2391,14 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
 
                     if (0 <= pageIndex)
                     {
-                        bool flag = false;
+                        bool isPageVisible = false;
                         // Outside Area mode, a selected page that is already visible keeps the
                         // view where it is, and false then blocks every scroll below.
                         if (isScrollManuscriptPages.HasValue == false)
                         {
-                            flag = IsManuscriptPageVisible(pageIndex, true);
+                            isPageVisible = IsManuscriptPageVisible(pageIndex, true);
                         }
-                        if (flag == false)
+                        if (isPageVisible == false)
                         {
                             // 選択中の原稿ページを含むプリントページへスクロールする
                             isScrollManuscriptPages = true;
