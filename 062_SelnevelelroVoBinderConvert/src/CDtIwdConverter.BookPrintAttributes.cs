@@ -38,16 +38,16 @@ namespace Selnevel.elroVo.Binder.Convert
             {
                 CDtDefines.LOGGER.LogLocalFunctionStart(GetType().Name + "." + System.Reflection.MethodInfo.GetCurrentMethod().Name, "Argument1 = {0} : Argument2 = {1}", i_iwdAttributeInformation, i_iwdInformationAccessor);
 
-                bool i_isConvertTargetAttribute = false;
+                bool isConvertTargetAttribute = false;
                 // Each changeConvert method receives every attribute and acts only on its own id.
                 // Any other id leaves the document untouched.
                 if (i_iwdAttributeInformation.Id == CDtIwdInformation.DtIwdAttributeId.DecoratePattern)
                 {
-                    i_isConvertTargetAttribute = true;
+                    isConvertTargetAttribute = true;
                 }
-                if (i_isConvertTargetAttribute)
+                if (isConvertTargetAttribute)
                 {
-                    CDtDocumentStructureEditor i_modelEditor = m_binderFile.EditDocument;
+                    CDtDocumentStructureEditor modelEditor = m_binderFile.EditDocument;
                     //「セット単位で綴じる」属性
                     //「セット単位で見開きにする」属性
                     //.iwdではチャプタとセットが同一属性で取り扱うので、ここで属性値を取得する。
@@ -62,139 +62,139 @@ namespace Selnevel.elroVo.Binder.Convert
                     //SETBOOKLET 0x04
                     //UNIFORMINSERTCHAPTERPAPERは 0x08
                     //ドキュメント属性値で{int:SetSizePerSheet:0x01},{int:SetBinding:0x02},{int:SetBooklet:0x04},{int:UnifiedBase:0x08}
-                    bool i_isSetBinding = false;
-                    bool i_isUnifiedBase = false;
-                    Dictionary<byte, DtAttribute> i_documentDecoratePatternAttribute = new Dictionary<byte, DtAttribute>();
-                    i_documentDecoratePatternAttribute.Add(0x01, DtAttribute.SetSizePerSheet);
-                    i_documentDecoratePatternAttribute.Add(0x02, DtAttribute.SetBinding);
-                    i_documentDecoratePatternAttribute.Add(0x04, DtAttribute.SetBooklet);
-                    i_documentDecoratePatternAttribute.Add(0x08, DtAttribute.UnifiedBase);
+                    bool isSetBinding = false;
+                    bool isUnifiedBase = false;
+                    Dictionary<byte, DtAttribute> documentDecoratePatternAttribute = new Dictionary<byte, DtAttribute>();
+                    documentDecoratePatternAttribute.Add(0x01, DtAttribute.SetSizePerSheet);
+                    documentDecoratePatternAttribute.Add(0x02, DtAttribute.SetBinding);
+                    documentDecoratePatternAttribute.Add(0x04, DtAttribute.SetBooklet);
+                    documentDecoratePatternAttribute.Add(0x08, DtAttribute.UnifiedBase);
                     // The file value is parsed as a bit mask with the invariant culture, so the
                     // result does not vary with locale settings.
-                    int i_iwdAttributeValue = System.Convert.ToInt32(i_iwdAttributeInformation.Value, System.Globalization.CultureInfo.InvariantCulture);
-                    foreach (KeyValuePair<byte, DtAttribute> i_attribute in i_documentDecoratePatternAttribute)
+                    int iwdAttributeValue = System.Convert.ToInt32(i_iwdAttributeInformation.Value, System.Globalization.CultureInfo.InvariantCulture);
+                    foreach (KeyValuePair<byte, DtAttribute> attribute in documentDecoratePatternAttribute)
                     {
                         //ビットが立っているかチェック
-                        int i_decoratePatternValue = System.Convert.ToInt32(i_attribute.Key, System.Globalization.CultureInfo.InvariantCulture);
+                        int decoratePatternValue = System.Convert.ToInt32(attribute.Key, System.Globalization.CultureInfo.InvariantCulture);
                         // Only the four low bits are tested, and higher bits are ignored. A clear
                         // bit writes nothing, so that attribute keeps whatever value the document
                         // already had. Example: 0x0B sets SetSizePerSheet, SetBinding and
                         // UnifiedBase to true and leaves SetBooklet untouched.
-                        if ((i_iwdAttributeValue & i_decoratePatternValue) != 0)
+                        if ((iwdAttributeValue & decoratePatternValue) != 0)
                         {
                             //ビットが立っていたら変更
-                            i_modelEditor.SetDocumentValue(i_attribute.Value, true);
+                            modelEditor.SetDocumentValue(attribute.Value, true);
                             //ビットの立っている属性をチェック
-                            if (DtAttribute.SetBinding == i_attribute.Value)
+                            if (DtAttribute.SetBinding == attribute.Value)
                             {
-                                i_isSetBinding = true;
+                                isSetBinding = true;
                             }
-                            else if (DtAttribute.SetBooklet == i_attribute.Value)
+                            else if (DtAttribute.SetBooklet == attribute.Value)
                             {
-                                i_isUnifiedBase = true;
+                                isUnifiedBase = true;
                             }
                         }
                     }
                     //合冊基準+最終ページ行の挿入NG属性
-                    if (i_isUnifiedBase)
+                    if (isUnifiedBase)
                     {
                         // Runs only when bit 0x04 was set in the pattern. It turns SetBooklet off
                         // for chapter 0 when the file excludes the first chapter from
                         // interleaving.
-                        bool i_isInterLeaveNoInsertFirstChapter = i_iwdInformationAccessor.IsInterLeaveNoInsertFirstChapter();
-                        if (i_isInterLeaveNoInsertFirstChapter)
+                        bool isInterLeaveNoInsertFirstChapter = i_iwdInformationAccessor.IsInterLeaveNoInsertFirstChapter();
+                        if (isInterLeaveNoInsertFirstChapter)
                         {
-                            int i_chapterNum = 0;
+                            int chapterNum = 0;
                             //目次は扉紙対象外
-                            CDtPrintSettings i_chapterPrintSettings = i_modelEditor.GetChapterPrintSettings(i_chapterNum);
+                            CDtPrintSettings chapterPrintSettings = modelEditor.GetChapterPrintSettings(chapterNum);
                             // Chapter 0 may have no print settings of its own. Empty ones are
                             // created first so that the chapter value below can be held.
-                            if (i_chapterPrintSettings == null)
+                            if (chapterPrintSettings == null)
                             {
                                 //目次が扉紙対象外とすると関連小冊子がいなくなるので対象外設定を外す
-                                i_modelEditor.SetChapterPrintSettings(i_chapterNum, new CDtPrintSettings());                                
+                                modelEditor.SetChapterPrintSettings(chapterNum, new CDtPrintSettings());                                
                             }
                             //セット単位で見開きにする属性を挿入禁止にする
-                            i_modelEditor.SetChapterValue(i_chapterNum, DtAttribute.SetBooklet, false);
+                            modelEditor.SetChapterValue(chapterNum, DtAttribute.SetBooklet, false);
                         }
                     }
                     //合冊基準+リーフ属性
-                    if (i_isSetBinding)
+                    if (isSetBinding)
                     {
                         // Runs only when bit 0x02 was set. It turns SetBinding off for chapter 0
                         // when the file excludes the first chapter from tab paper.
-                        bool i_isTabPaperNoInsertFirstChapter = i_iwdInformationAccessor.IsTabPaperNoInsertFirstChapter();
-                        if (i_isTabPaperNoInsertFirstChapter)
+                        bool isTabPaperNoInsertFirstChapter = i_iwdInformationAccessor.IsTabPaperNoInsertFirstChapter();
+                        if (isTabPaperNoInsertFirstChapter)
                         {
-                            int i_chapterNum = 0;
+                            int chapterNum = 0;
                             //目次は扉紙対象外
-                            CDtPrintSettings i_chapterPrintSettings = i_modelEditor.GetChapterPrintSettings(i_chapterNum);
-                            if (i_chapterPrintSettings == null)
+                            CDtPrintSettings chapterPrintSettings = modelEditor.GetChapterPrintSettings(chapterNum);
+                            if (chapterPrintSettings == null)
                             {
                                 //目次が扉紙対象外とすると関連小冊子がいなくなるので対象外設定を外す
-                                i_modelEditor.SetChapterPrintSettings(i_chapterNum, new CDtPrintSettings());
+                                modelEditor.SetChapterPrintSettings(chapterNum, new CDtPrintSettings());
                             }
                             //合冊基準+リーフ属性を挿入禁止にする
-                            i_modelEditor.SetChapterValue(i_chapterNum, DtAttribute.SetBinding, false);
+                            modelEditor.SetChapterValue(chapterNum, DtAttribute.SetBinding, false);
                         }
 
-                        CDtPMTabString i_tabPaperTabStringObject = i_iwdInformationAccessor.GetTabPaperTabStringObject();
+                        CDtPMTabString tabPaperTabStringObject = i_iwdInformationAccessor.GetTabPaperTabStringObject();
                         // Tab-title settings are changed only when the document already holds a
                         // CDtTabPrintSettings. Otherwise nothing is written and the tab string
                         // object goes unused.
-                        CDtTabPrintSettings i_modelTabPrintSettings = i_modelEditor.GetDocumentValue(DtAttribute.TabPrintSettings) as CDtTabPrintSettings;
-                        if (i_modelTabPrintSettings != null)
+                        CDtTabPrintSettings modelTabPrintSettings = modelEditor.GetDocumentValue(DtAttribute.TabPrintSettings) as CDtTabPrintSettings;
+                        if (modelTabPrintSettings != null)
                         {
                             //見出し印刷有効
-                            i_modelTabPrintSettings.IsPrint = i_iwdInformationAccessor.IsTabPaperTabStringDrawing();
+                            modelTabPrintSettings.IsPrint = i_iwdInformationAccessor.IsTabPaperTabStringDrawing();
                             // Font and alignment are converted only when printing is on. When it
                             // is off, the previously stored font and alignment stay as they were
                             // and only IsPrint changes.
-                            if (i_modelTabPrintSettings.IsPrint)
+                            if (modelTabPrintSettings.IsPrint)
                             {
-                                bool i_isNotSupportedVartical = false;
-                                i_modelTabPrintSettings.FontSettings = convertFontSettings(i_tabPaperTabStringObject.PMFont, out i_isNotSupportedVartical);
+                                bool isNotSupportedVartical = false;
+                                modelTabPrintSettings.FontSettings = convertFontSettings(tabPaperTabStringObject.PMFont, out isNotSupportedVartical);
                                 // A vertical font the model cannot represent is still converted,
                                 // and its name is recorded as unsupported information for this
                                 // book.
-                                if (i_isNotSupportedVartical)
+                                if (isNotSupportedVartical)
                                 {
                                     //1.6互換対象外縦書きフォント名を格納
-                                    m_iwdUnSupportedInformation.LostTabStringVerticalFontName = string.Copy(i_tabPaperTabStringObject.PMFont.FontName);
+                                    m_iwdUnSupportedInformation.LostTabStringVerticalFontName = string.Copy(tabPaperTabStringObject.PMFont.FontName);
                                 }
 
                                 // Top and bottom variants share one alignment where the model has
                                 // no bottom form. Layouts not listed, such as a centred bottom
                                 // layout, leave Alignment unchanged.
-                                switch (i_tabPaperTabStringObject.Layout)
+                                switch (tabPaperTabStringObject.Layout)
                                 {
                                     case DtPMTabLayout.LeftTop:
                                     case DtPMTabLayout.LeftBottom:
-                                        i_modelTabPrintSettings.Alignment = DtTabPrintAlignment.LeftTop;
+                                        modelTabPrintSettings.Alignment = DtTabPrintAlignment.LeftTop;
                                         break;
                                     case DtPMTabLayout.CenterTop:
-                                        i_modelTabPrintSettings.Alignment = DtTabPrintAlignment.CenterTop;
+                                        modelTabPrintSettings.Alignment = DtTabPrintAlignment.CenterTop;
                                         break;
                                     case DtPMTabLayout.RightTop:
                                     case DtPMTabLayout.RightBottom:
-                                        i_modelTabPrintSettings.Alignment = DtTabPrintAlignment.RightTop;
+                                        modelTabPrintSettings.Alignment = DtTabPrintAlignment.RightTop;
                                         break;
                                     case DtPMTabLayout.VerticalLeftTop:
-                                        i_modelTabPrintSettings.Alignment = DtTabPrintAlignment.VerticalLeftTop;
+                                        modelTabPrintSettings.Alignment = DtTabPrintAlignment.VerticalLeftTop;
                                         break;
                                     case DtPMTabLayout.VerticalRightTop:
                                     case DtPMTabLayout.VerticalRightDown:
-                                        i_modelTabPrintSettings.Alignment = DtTabPrintAlignment.VerticalRightTop;
+                                        modelTabPrintSettings.Alignment = DtTabPrintAlignment.VerticalRightTop;
                                         break;
                                     case DtPMTabLayout.VerticalLeftDown:
-                                        i_modelTabPrintSettings.Alignment = DtTabPrintAlignment.VerticalLeftDown;
+                                        modelTabPrintSettings.Alignment = DtTabPrintAlignment.VerticalLeftDown;
                                         break;
                                 }
                             }
 
                             // The object is written back whether IsPrint ended up true or false,
                             // so the new IsPrint value always reaches the document.
-                            i_modelEditor.SetDocumentValue(DtAttribute.TabPrintSettings, i_modelTabPrintSettings);
+                            modelEditor.SetDocumentValue(DtAttribute.TabPrintSettings, modelTabPrintSettings);
                         }
                     }
                 }
@@ -216,24 +216,24 @@ namespace Selnevel.elroVo.Binder.Convert
             {
                 CDtDefines.LOGGER.LogLocalFunctionStart(GetType().Name + "." + System.Reflection.MethodInfo.GetCurrentMethod().Name, "Argument1 = {0} : Argument2 = {1}", i_iwdAttributeInformation, "CDtIwdInformationAccessor");
 
-                bool i_isConvertTargetAttribute = false;
+                bool isConvertTargetAttribute = false;
                 if (i_iwdAttributeInformation.Id == CDtIwdInformation.DtIwdAttributeId.ZoomForArea)
                 {
-                    i_isConvertTargetAttribute = true;
+                    isConvertTargetAttribute = true;
                 }
-                if (i_isConvertTargetAttribute)
+                if (isConvertTargetAttribute)
                 {
-                    byte i_zoomForPaperValue = i_iwdInformationAccessor.GetBookAttributeByteValue(CDtIwdInformation.DtIwdAttributeId.ZoomForPaper, 0);
-                    byte i_zoomForAreaValue = System.Convert.ToByte(i_iwdAttributeInformation.Value, System.Globalization.CultureInfo.InvariantCulture);
+                    byte zoomForPaperValue = i_iwdInformationAccessor.GetBookAttributeByteValue(CDtIwdInformation.DtIwdAttributeId.ZoomForPaper, 0);
+                    byte zoomForAreaValue = System.Convert.ToByte(i_iwdAttributeInformation.Value, System.Globalization.CultureInfo.InvariantCulture);
                     //1.6互換ではズーム無効時も「部分印刷の有無」属性でON印刷を行っている。
                     //Selnevel.elroVo.Binderでは、ズーム無効時「部分印刷の無効」属性でのみOFF印刷となるため、常にONにするよう挙動合わせを行う。
                     //※「インポーズする面数」属性で指定している縮小率は、ズームの無効・有効に関係なく使用するため、.iwdと同一の挙動となる。
-                    if (2 == i_zoomForAreaValue)
+                    if (2 == zoomForAreaValue)
                     {
                         m_binderFile.EditDocument.SetDocumentValue(DtAttribute.EnableScaleAccordingPartPrint, DtScaleAccordingPrintArea.FitPrintArea);
                         m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PartPrintType, DtPrintAreaType.CenterOfPage);
                     }
-                    else if (1 == i_zoomForPaperValue)
+                    else if (1 == zoomForPaperValue)
                     {
                         m_binderFile.EditDocument.SetDocumentValue(DtAttribute.EnableScaleAccordingPartPrint, DtScaleAccordingPrintArea.FitPrintArea);
                         m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PartPrintType, DtPrintAreaType.UpperRightOfPage);
@@ -262,46 +262,46 @@ namespace Selnevel.elroVo.Binder.Convert
             {
                 CDtDefines.LOGGER.LogLocalFunctionStart(GetType().Name + "." + System.Reflection.MethodInfo.GetCurrentMethod().Name, "Argument1 = {0} : Argument2 = {1}", i_iwdAttributeInformation, i_iwdInformationAccessor);
 
-                bool i_isConvertTargetAttribute = false;
+                bool isConvertTargetAttribute = false;
                 if (i_iwdAttributeInformation.Id == CDtIwdInformation.DtIwdAttributeId.PaperSize)
                 {
-                    i_isConvertTargetAttribute = true;
+                    isConvertTargetAttribute = true;
                 }
-                if (i_isConvertTargetAttribute)
+                if (isConvertTargetAttribute)
                 {
-                    int i_iwdPaperSize = System.Convert.ToInt32(i_iwdAttributeInformation.Value, System.Globalization.CultureInfo.InvariantCulture);
+                    int iwdPaperSize = System.Convert.ToInt32(i_iwdAttributeInformation.Value, System.Globalization.CultureInfo.InvariantCulture);
                     // The table is keyed by the raw attribute value, not by the parsed int. When
                     // it matches, the mapped value replaces the file's paper size before anything
                     // is stored.
                     bool isConvertPaperSize = m_paperSizeValueConvertTable.ContainsKey(i_iwdAttributeInformation.Value);
                     if (isConvertPaperSize)
                     {
-                        i_iwdPaperSize = System.Convert.ToInt32(m_paperSizeValueConvertTable[i_iwdAttributeInformation.Value], System.Globalization.CultureInfo.InvariantCulture);
+                        iwdPaperSize = System.Convert.ToInt32(m_paperSizeValueConvertTable[i_iwdAttributeInformation.Value], System.Globalization.CultureInfo.InvariantCulture);
                     }
 
-                    m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PaperSize, i_iwdPaperSize);
+                    m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PaperSize, iwdPaperSize);
                     // A mixed paper size carries two sizes. The fixed one goes into PaperSizeW/H
                     // and the range one into MixedPaperW/H, and no custom width or height is read
                     // from the file.
-                    bool i_isMixedPaperSize = CDtMixedPaperInformation.IsMixedPaper(i_iwdPaperSize);
+                    bool isMixedPaperSize = CDtMixedPaperInformation.IsMixedPaper(iwdPaperSize);
                     //混合用紙
-                    if (i_isMixedPaperSize)
+                    if (isMixedPaperSize)
                     {
                         //定形側の用紙サイズを書き込み
-                        Size i_fixedSize = CDtMixedPaperInformation.GetFixedPaperSize(i_iwdPaperSize, DtComponentMixedPaper.SmallPaper);
-                        m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PaperWidth, i_fixedSize.Width);
-                        m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PaperHeight, i_fixedSize.Height);
+                        Size fixedSize = CDtMixedPaperInformation.GetFixedPaperSize(iwdPaperSize, DtComponentMixedPaper.SmallPaper);
+                        m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PaperWidth, fixedSize.Width);
+                        m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PaperHeight, fixedSize.Height);
 
                         //範囲指定側の用紙サイズを書き込み
-                        Size i_rangeSize = CDtMixedPaperInformation.GetFixedPaperSize(i_iwdPaperSize, DtComponentMixedPaper.LargePaper);
-                        m_binderFile.EditDocument.SetDocumentValue(DtAttribute.LargePaperWidth, i_rangeSize.Width);
-                        m_binderFile.EditDocument.SetDocumentValue(DtAttribute.LargePaperHeight, i_rangeSize.Height);
+                        Size rangeSize = CDtMixedPaperInformation.GetFixedPaperSize(iwdPaperSize, DtComponentMixedPaper.LargePaper);
+                        m_binderFile.EditDocument.SetDocumentValue(DtAttribute.LargePaperWidth, rangeSize.Width);
+                        m_binderFile.EditDocument.SetDocumentValue(DtAttribute.LargePaperHeight, rangeSize.Height);
                     }
                     //通常用紙
                     else
                     {
                         //不定形の場合は用紙幅と用紙高さどちらも 0 が入る
-                        if (i_iwdPaperSize == 0)
+                        if (iwdPaperSize == 0)
                         {
                             m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PaperWidth, 0);
                             m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PaperHeight, 0);
@@ -310,31 +310,31 @@ namespace Selnevel.elroVo.Binder.Convert
                         {
                             // A DtExtendedPaper value names a size by itself, so width and height
                             // are stored as 0, the same as the irregular case.
-                            bool i_isDefined = Enum.IsDefined(typeof(DtExtendedPaper), i_iwdPaperSize);
-                            if (i_isDefined)
+                            bool isDefined = Enum.IsDefined(typeof(DtExtendedPaper), iwdPaperSize);
+                            if (isDefined)
                             {
                                 m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PaperWidth, 0);
                                 m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PaperHeight, 0);
                             }
                             else
                             {
-                                object i_iwdWidth = i_iwdInformationAccessor.GetBookAttributeInformation(CDtIwdInformation.DtIwdAttributeId.PaperSizeX);
+                                object iwdWidth = i_iwdInformationAccessor.GetBookAttributeInformation(CDtIwdInformation.DtIwdAttributeId.PaperSizeX);
                                 //mm単位に変換後、小数切り捨てをする
-                                double i_iwdWidthDouble = System.Convert.ToDouble(i_iwdWidth, System.Globalization.CultureInfo.InvariantCulture) / 100d;
-                                int i_modelWidth = CIwUnitConverter.MmToPt(i_iwdWidthDouble);
-                                m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PaperWidth, i_modelWidth);
+                                double iwdWidthDouble = System.Convert.ToDouble(iwdWidth, System.Globalization.CultureInfo.InvariantCulture) / 100d;
+                                int modelWidth = CIwUnitConverter.MmToPt(iwdWidthDouble);
+                                m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PaperWidth, modelWidth);
 
-                                object i_iwdHeight = i_iwdInformationAccessor.GetBookAttributeInformation(CDtIwdInformation.DtIwdAttributeId.PaperSizeY);
+                                object iwdHeight = i_iwdInformationAccessor.GetBookAttributeInformation(CDtIwdInformation.DtIwdAttributeId.PaperSizeY);
                                 //mm単位に変換後、小数切り捨てをする
-                                double i_iwdHeightDouble = System.Convert.ToDouble(i_iwdHeight, System.Globalization.CultureInfo.InvariantCulture) / 100d;
-                                int i_modelHeight = CIwUnitConverter.MmToPt(i_iwdHeightDouble);
-                                m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PaperHeight, i_modelHeight);
+                                double iwdHeightDouble = System.Convert.ToDouble(iwdHeight, System.Globalization.CultureInfo.InvariantCulture) / 100d;
+                                int modelHeight = CIwUnitConverter.MmToPt(iwdHeightDouble);
+                                m_binderFile.EditDocument.SetDocumentValue(DtAttribute.PaperHeight, modelHeight);
 
-                                bool i_isUserPaperSize = CDtPaperUtility.IsUserPaperSize(i_iwdPaperSize);
+                                bool isUserPaperSize = CDtPaperUtility.IsUserPaperSize(iwdPaperSize);
                                 // For a user paper size, the converted width and height are kept,
                                 // but the attribute is recorded as unsupported so that its paper
                                 // name is not carried into the binder.
-                                if (i_isUserPaperSize)
+                                if (isUserPaperSize)
                                 {
                                     //.iwdで読み込んだ用紙名をバインダーに設定しない
                                     m_iwdUnSupportedInformation.AddBookInformation(i_iwdAttributeInformation);
@@ -423,13 +423,13 @@ namespace Selnevel.elroVo.Binder.Convert
             try
             {
                 CDtDefines.LOGGER.LogLocalFunctionStart("CDtIwdConverter.changeConvertMarginArea", "Argument1 = {0} : Argument2 = {1}", i_iwdAttributeInformation, i_iwdInformationAccessor);
-                DtAttribute i_marginAreaAttribute = DtAttribute.MarginArea;
-                bool i_isConvertTargetAttribute = false;
+                DtAttribute marginAreaAttribute = DtAttribute.MarginArea;
+                bool isConvertTargetAttribute = false;
 
                 //1つでも書かれていれば常に4つとも書かれているので一度だけでいい
-                if (!m_convertedBookAttribute.Contains(i_marginAreaAttribute))
+                if (!m_convertedBookAttribute.Contains(marginAreaAttribute))
                 {
-                    List<CDtIwdInformation.DtIwdAttributeId> i_convertTargetId = new List<CDtIwdInformation.DtIwdAttributeId>
+                    List<CDtIwdInformation.DtIwdAttributeId> convertTargetId = new List<CDtIwdInformation.DtIwdAttributeId>
                     {
                         CDtIwdInformation.DtIwdAttributeId.PmarginLeft,
                         CDtIwdInformation.DtIwdAttributeId.PmarginTop,
@@ -439,91 +439,91 @@ namespace Selnevel.elroVo.Binder.Convert
                         CDtIwdInformation.DtIwdAttributeId.PmarginInside
                     };
 
-                    if (i_convertTargetId.Contains(i_iwdAttributeInformation.Id))
+                    if (convertTargetId.Contains(i_iwdAttributeInformation.Id))
                     {
-                        i_isConvertTargetAttribute = true;
-                        m_convertedBookAttribute.Add(i_marginAreaAttribute);
+                        isConvertTargetAttribute = true;
+                        m_convertedBookAttribute.Add(marginAreaAttribute);
                     }
                 }
 
-                if (i_isConvertTargetAttribute)
+                if (isConvertTargetAttribute)
                 {
-                    CDtMarginArea i_modelMarginAreaValue = new CDtMarginArea();
+                    CDtMarginArea modelMarginAreaValue = new CDtMarginArea();
 
                     //宣言
-                    Dictionary<CDtIwdInformation.DtIwdAttributeId, int> i_documentMarginAreaAttribute = new Dictionary<CDtIwdInformation.DtIwdAttributeId, int>
+                    Dictionary<CDtIwdInformation.DtIwdAttributeId, int> documentMarginAreaAttribute = new Dictionary<CDtIwdInformation.DtIwdAttributeId, int>
                     {
-                        { CDtIwdInformation.DtIwdAttributeId.PmarginLeft, i_modelMarginAreaValue.LeftMargin},
-                        { CDtIwdInformation.DtIwdAttributeId.PmarginTop, i_modelMarginAreaValue.TopMargin},
-                        { CDtIwdInformation.DtIwdAttributeId.PmarginRight, i_modelMarginAreaValue.RightMargin},
-                        { CDtIwdInformation.DtIwdAttributeId.PmarginBottom, i_modelMarginAreaValue.BottomMargin},
-                        { CDtIwdInformation.DtIwdAttributeId.PmarginOutside, i_modelMarginAreaValue.OutSideMargin},
-                        { CDtIwdInformation.DtIwdAttributeId.PmarginInside, i_modelMarginAreaValue.InSideMargin}
+                        { CDtIwdInformation.DtIwdAttributeId.PmarginLeft, modelMarginAreaValue.LeftMargin},
+                        { CDtIwdInformation.DtIwdAttributeId.PmarginTop, modelMarginAreaValue.TopMargin},
+                        { CDtIwdInformation.DtIwdAttributeId.PmarginRight, modelMarginAreaValue.RightMargin},
+                        { CDtIwdInformation.DtIwdAttributeId.PmarginBottom, modelMarginAreaValue.BottomMargin},
+                        { CDtIwdInformation.DtIwdAttributeId.PmarginOutside, modelMarginAreaValue.OutSideMargin},
+                        { CDtIwdInformation.DtIwdAttributeId.PmarginInside, modelMarginAreaValue.InSideMargin}
                     };
-                    List<CDtIwdInformation.DtIwdAttributeId> i_iwdAttributeId = new List<CDtIwdInformation.DtIwdAttributeId>(i_documentMarginAreaAttribute.Keys);
+                    List<CDtIwdInformation.DtIwdAttributeId> iwdAttributeId = new List<CDtIwdInformation.DtIwdAttributeId>(documentMarginAreaAttribute.Keys);
 
                     //入力
-                    foreach (CDtIwdInformation.DtIwdAttributeId i_attributeId in i_iwdAttributeId)
+                    foreach (CDtIwdInformation.DtIwdAttributeId attributeId in iwdAttributeId)
                     {
-                        object i_iwdAttributeValue = i_iwdInformationAccessor.GetBookAttributeInformation(i_attributeId);
-                        if (i_iwdAttributeValue != null)
+                        object iwdAttributeValue = i_iwdInformationAccessor.GetBookAttributeInformation(attributeId);
+                        if (iwdAttributeValue != null)
                         {
-                            int i_iwdIntAttributeValue = System.Convert.ToInt32(i_iwdAttributeValue, System.Globalization.CultureInfo.InvariantCulture);
+                            int iwdIntAttributeValue = System.Convert.ToInt32(iwdAttributeValue, System.Globalization.CultureInfo.InvariantCulture);
                             // Each margin arrives already converted by
                             // convertIwdAttributeValeToFixed and is narrowed to int here. Margins
                             // the accessor returns null for keep the CDtMarginArea default
                             // captured when the dictionary was built.
-                            i_documentMarginAreaAttribute[i_attributeId] = (int)convertIwdAttributeValeToFixed(i_iwdIntAttributeValue);
+                            documentMarginAreaAttribute[attributeId] = (int)convertIwdAttributeValeToFixed(iwdIntAttributeValue);
                         }
                     }
 
                     //印刷形式による上下左右の入れ替え判定
-                    bool i_isPrintBooklet = false;
+                    bool isPrintBooklet = false;
                     // This repeats the booklet test from changeConvertPrintStyle against the raw
                     // book attributes, so the margin layout does not depend on which attribute was
                     // converted first.
-                    byte i_iwdPrintStyle = i_iwdInformationAccessor.GetBookAttributeByteValue(CDtIwdInformation.DtIwdAttributeId.PrintStyle, 1);
-                    if (i_iwdPrintStyle.Equals((byte)2))
+                    byte iwdPrintStyle = i_iwdInformationAccessor.GetBookAttributeByteValue(CDtIwdInformation.DtIwdAttributeId.PrintStyle, 1);
+                    if (iwdPrintStyle.Equals((byte)2))
                     {
-                        byte i_iwdBookletMethod = i_iwdInformationAccessor.GetBookAttributeByteValue(CDtIwdInformation.DtIwdAttributeId.BookletMethod, 1);
-                        if (i_iwdBookletMethod.Equals((byte)3))
+                        byte iwdBookletMethod = i_iwdInformationAccessor.GetBookAttributeByteValue(CDtIwdInformation.DtIwdAttributeId.BookletMethod, 1);
+                        if (iwdBookletMethod.Equals((byte)3))
                         {
-                            i_isPrintBooklet = true;
+                            isPrintBooklet = true;
                         }
                     }
 
                     // Only print style 2 with booklet method 3 reaches this branch. There, only
                     // one opposing pair plus outside and inside is taken from the file, and the
                     // other pair keeps its CDtMarginArea default.
-                    if (i_isPrintBooklet)
+                    if (isPrintBooklet)
                     {
-                        byte i_iwdDocOrientation = i_iwdInformationAccessor.GetBookAttributeByteValue(CDtIwdInformation.DtIwdAttributeId.DocOrientation, 1);
+                        byte iwdDocOrientation = i_iwdInformationAccessor.GetBookAttributeByteValue(CDtIwdInformation.DtIwdAttributeId.DocOrientation, 1);
                         // With orientation 1, left and right come from the file and top and bottom
                         // stay at their defaults. Any other orientation keeps top and bottom from
                         // the file instead.
-                        if (i_iwdDocOrientation.Equals((byte)1))
+                        if (iwdDocOrientation.Equals((byte)1))
                         {
-                            i_modelMarginAreaValue.LeftMargin = i_documentMarginAreaAttribute[CDtIwdInformation.DtIwdAttributeId.PmarginLeft];
-                            i_modelMarginAreaValue.RightMargin = i_documentMarginAreaAttribute[CDtIwdInformation.DtIwdAttributeId.PmarginRight];
+                            modelMarginAreaValue.LeftMargin = documentMarginAreaAttribute[CDtIwdInformation.DtIwdAttributeId.PmarginLeft];
+                            modelMarginAreaValue.RightMargin = documentMarginAreaAttribute[CDtIwdInformation.DtIwdAttributeId.PmarginRight];
                         }
                         else
                         {
-                            i_modelMarginAreaValue.TopMargin = i_documentMarginAreaAttribute[CDtIwdInformation.DtIwdAttributeId.PmarginTop];
-                            i_modelMarginAreaValue.BottomMargin = i_documentMarginAreaAttribute[CDtIwdInformation.DtIwdAttributeId.PmarginBottom];
+                            modelMarginAreaValue.TopMargin = documentMarginAreaAttribute[CDtIwdInformation.DtIwdAttributeId.PmarginTop];
+                            modelMarginAreaValue.BottomMargin = documentMarginAreaAttribute[CDtIwdInformation.DtIwdAttributeId.PmarginBottom];
                         }
-                        i_modelMarginAreaValue.OutSideMargin = i_documentMarginAreaAttribute[CDtIwdInformation.DtIwdAttributeId.PmarginOutside];
-                        i_modelMarginAreaValue.InSideMargin = i_documentMarginAreaAttribute[CDtIwdInformation.DtIwdAttributeId.PmarginInside];
+                        modelMarginAreaValue.OutSideMargin = documentMarginAreaAttribute[CDtIwdInformation.DtIwdAttributeId.PmarginOutside];
+                        modelMarginAreaValue.InSideMargin = documentMarginAreaAttribute[CDtIwdInformation.DtIwdAttributeId.PmarginInside];
                     }
                     else
                     {
-                        i_modelMarginAreaValue.TopMargin = i_documentMarginAreaAttribute[CDtIwdInformation.DtIwdAttributeId.PmarginTop];
-                        i_modelMarginAreaValue.BottomMargin = i_documentMarginAreaAttribute[CDtIwdInformation.DtIwdAttributeId.PmarginBottom];
-                        i_modelMarginAreaValue.LeftMargin = i_documentMarginAreaAttribute[CDtIwdInformation.DtIwdAttributeId.PmarginLeft];
-                        i_modelMarginAreaValue.RightMargin = i_documentMarginAreaAttribute[CDtIwdInformation.DtIwdAttributeId.PmarginRight];
+                        modelMarginAreaValue.TopMargin = documentMarginAreaAttribute[CDtIwdInformation.DtIwdAttributeId.PmarginTop];
+                        modelMarginAreaValue.BottomMargin = documentMarginAreaAttribute[CDtIwdInformation.DtIwdAttributeId.PmarginBottom];
+                        modelMarginAreaValue.LeftMargin = documentMarginAreaAttribute[CDtIwdInformation.DtIwdAttributeId.PmarginLeft];
+                        modelMarginAreaValue.RightMargin = documentMarginAreaAttribute[CDtIwdInformation.DtIwdAttributeId.PmarginRight];
                     }
 
                     //バインダーに設定
-                    m_binderFile.EditDocument.SetDocumentValue(i_marginAreaAttribute, i_modelMarginAreaValue);
+                    m_binderFile.EditDocument.SetDocumentValue(marginAreaAttribute, modelMarginAreaValue);
                 }
             }
             finally

@@ -26,18 +26,18 @@ namespace Selnevel.elroVo.Binder.Convert
         /// <returns>非サポートのヘッダ・フッタ情報</returns>
         private CDtUnSupportedHeaderFooterSettings.CDtHeaderFooter convertHeaderFooterArea(ref CDtHeaderFooterArea io_headerFooterArea, CDtIwdHeaderFooterInformation i_iwdHeaderFooterInformation, CDtIwdInformationAccessor i_iwdInformationAccessor)
         {
-            CDtUnSupportedHeaderFooterSettings.CDtHeaderFooter o_unSupportedHeaderFooter = null;
+            CDtUnSupportedHeaderFooterSettings.CDtHeaderFooter unSupportedHeaderFooter = null;
             try
             {
                 LOGGER.LogLocalFunctionStart(this.GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, "Argument1 = {0} : Argument2 = {1} : Argument3 = {2}", nameof(CDtHeaderFooterArea), nameof(CDtIwdHeaderFooterInformation), nameof(CDtIwdInformationAccessor));
                 // A new unsupported record is created for every area and returned even when
                 // nothing in it is set.
-                o_unSupportedHeaderFooter = new CDtUnSupportedHeaderFooterSettings.CDtHeaderFooter();
+                unSupportedHeaderFooter = new CDtUnSupportedHeaderFooterSettings.CDtHeaderFooter();
                 // Left, center and right are converted one after another into the same area and
                 // the same unsupported record. Each call writes only its own slot.
-                convertHeaderFooterPosition(ref io_headerFooterArea, CDtHeaderFooterPosition.DtPosition.Left, i_iwdHeaderFooterInformation, i_iwdInformationAccessor, ref o_unSupportedHeaderFooter);
-                convertHeaderFooterPosition(ref io_headerFooterArea, CDtHeaderFooterPosition.DtPosition.Center, i_iwdHeaderFooterInformation, i_iwdInformationAccessor, ref o_unSupportedHeaderFooter);
-                convertHeaderFooterPosition(ref io_headerFooterArea, CDtHeaderFooterPosition.DtPosition.Right, i_iwdHeaderFooterInformation, i_iwdInformationAccessor, ref o_unSupportedHeaderFooter);
+                convertHeaderFooterPosition(ref io_headerFooterArea, CDtHeaderFooterPosition.DtPosition.Left, i_iwdHeaderFooterInformation, i_iwdInformationAccessor, ref unSupportedHeaderFooter);
+                convertHeaderFooterPosition(ref io_headerFooterArea, CDtHeaderFooterPosition.DtPosition.Center, i_iwdHeaderFooterInformation, i_iwdInformationAccessor, ref unSupportedHeaderFooter);
+                convertHeaderFooterPosition(ref io_headerFooterArea, CDtHeaderFooterPosition.DtPosition.Right, i_iwdHeaderFooterInformation, i_iwdInformationAccessor, ref unSupportedHeaderFooter);
                 io_headerFooterArea.DrawOption = convertHeaderFooterDrawOption(i_iwdHeaderFooterInformation);
                 Object reverseLeftRightAttributeValue = CDtIwdHeaderFooterUtility.GetAttributeValue(i_iwdHeaderFooterInformation, CDtIwdInformation.DtIwdAttributeId.HfinfSettingMethod);
                 if (reverseLeftRightAttributeValue != null)
@@ -54,9 +54,9 @@ namespace Selnevel.elroVo.Binder.Convert
             {
                 // The end log runs in finally, so it is written even when a conversion step
                 // throws.
-                LOGGER.LogLocalFunctionEnd(this.GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, "Return = {0}", o_unSupportedHeaderFooter);
+                LOGGER.LogLocalFunctionEnd(this.GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, "Return = {0}", unSupportedHeaderFooter);
             }
-            return o_unSupportedHeaderFooter;
+            return unSupportedHeaderFooter;
         }
 
         /// <summary>
@@ -169,7 +169,7 @@ namespace Selnevel.elroVo.Binder.Convert
         {
             // The default is no flags set. Each option is OR-ed in only when its attribute is
             // present and equals 1, and all three attributes must be boxed bytes.
-            DtHeaderFooterDrawOption o_drawOption = default(DtHeaderFooterDrawOption);
+            DtHeaderFooterDrawOption drawOption = default(DtHeaderFooterDrawOption);
             try
             {
                 LOGGER.LogLocalFunctionStart(this.GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, "Argument1 = {0}", nameof(CDtIwdHeaderFooterInformation));
@@ -181,7 +181,7 @@ namespace Selnevel.elroVo.Binder.Convert
                     byte val = (byte)documentFirstHeaderFooterNotPrint;
                     if (val == 1)
                     {
-                        o_drawOption |= DtHeaderFooterDrawOption.FirstPage;
+                        drawOption |= DtHeaderFooterDrawOption.FirstPage;
                     }
                 }
 
@@ -192,7 +192,7 @@ namespace Selnevel.elroVo.Binder.Convert
                     byte val = (byte)chapterFirstHeaderFooterNotPrint;
                     if (val == 1)
                     {
-                        o_drawOption |= DtHeaderFooterDrawOption.FirstPageInChapter;
+                        drawOption |= DtHeaderFooterDrawOption.FirstPageInChapter;
                     }
                 }
 
@@ -203,15 +203,15 @@ namespace Selnevel.elroVo.Binder.Convert
                     byte val = (byte)documentLastHeaderFooterNotPrint;
                     if (val == 1)
                     {
-                        o_drawOption |= DtHeaderFooterDrawOption.LastPage;
+                        drawOption |= DtHeaderFooterDrawOption.LastPage;
                     }
                 }
             }
             finally
             {
-                LOGGER.LogLocalFunctionEnd(this.GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, "Return = {0}", o_drawOption);
+                LOGGER.LogLocalFunctionEnd(this.GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, "Return = {0}", drawOption);
             }
-            return o_drawOption;
+            return drawOption;
         }
 
         /// <summary>
@@ -266,7 +266,7 @@ namespace Selnevel.elroVo.Binder.Convert
         /// <returns>ビューアライブラリ用に変換されたヘッダ・フッタ設定種別</returns>
         private DtHeaderFooterSettingType convertHeaderFooterSettingType(CDtIwdHeaderFooterControlInformation i_iwdHeaderFooterControlInformation)
         {
-            DtHeaderFooterSettingType o_iwdHeaderFooterSettingType = default(DtHeaderFooterSettingType);
+            DtHeaderFooterSettingType iwdHeaderFooterSettingType = default(DtHeaderFooterSettingType);
             try
             {
                 LOGGER.LogLocalFunctionStart(this.GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, "Argument1 = {0}", nameof(CDtIwdHeaderFooterControlInformation));
@@ -280,10 +280,10 @@ namespace Selnevel.elroVo.Binder.Convert
                     switch (headerFooterSettingsPattern)
                     {
                         case 1: //手差し
-                            o_iwdHeaderFooterSettingType = DtHeaderFooterSettingType.DtManual;
+                            iwdHeaderFooterSettingType = DtHeaderFooterSettingType.DtManual;
                             break;
                         case 2: //自動
-                            o_iwdHeaderFooterSettingType = DtHeaderFooterSettingType.DtAuto;
+                            iwdHeaderFooterSettingType = DtHeaderFooterSettingType.DtAuto;
                             break;
                         default:
                             LOGGER.LogComment(1, "IWD内のヘッダ・フッタ設定方法{0}が不正です", headerFooterSettingsPattern);
@@ -293,9 +293,9 @@ namespace Selnevel.elroVo.Binder.Convert
             }
             finally
             {
-                LOGGER.LogLocalFunctionEnd(this.GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, "Return = {0}", o_iwdHeaderFooterSettingType);
+                LOGGER.LogLocalFunctionEnd(this.GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, "Return = {0}", iwdHeaderFooterSettingType);
             }
-            return o_iwdHeaderFooterSettingType;
+            return iwdHeaderFooterSettingType;
         }
 
         /// <summary>
@@ -305,7 +305,7 @@ namespace Selnevel.elroVo.Binder.Convert
         /// <returns>ヘッダ・フッタが挿入できる開始章・終了章情報</returns>
         private CDtHeaderFooterRange convertHeaderFooterRange(CDtIwdHeaderFooterInformation i_iwdHeaderFooterInformation)
         {
-            CDtHeaderFooterRange o_iwdHeaderFooterRange = null;
+            CDtHeaderFooterRange iwdHeaderFooterRange = null;
             try
             {
                 LOGGER.LogLocalFunctionStart(this.GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, "Argument1 = {0}", nameof(CDtIwdHeaderFooterInformation));
@@ -316,20 +316,20 @@ namespace Selnevel.elroVo.Binder.Convert
                 // either is missing, the method returns null rather than a half-filled range.
                 if (headerFooterStartChapter != null && headerFooterEndChapter != null)
                 {
-                    o_iwdHeaderFooterRange = new CDtHeaderFooterRange();
+                    iwdHeaderFooterRange = new CDtHeaderFooterRange();
                     // IWD chapter numbers are taken as 1-based and stored 0-based, so a range of
                     // chapters 1 to 3 becomes Start 0 and End 2. The values must be boxed ints or
                     // the unboxing throws. checked makes int.MinValue throw OverflowException
                     // instead of wrapping.
-                    o_iwdHeaderFooterRange.Start = checked((int)headerFooterStartChapter - 1);
-                    o_iwdHeaderFooterRange.End = checked((int)headerFooterEndChapter - 1);
+                    iwdHeaderFooterRange.Start = checked((int)headerFooterStartChapter - 1);
+                    iwdHeaderFooterRange.End = checked((int)headerFooterEndChapter - 1);
                 }
             }
             finally
             {
-                LOGGER.LogLocalFunctionEnd(this.GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, "Return = {0}", o_iwdHeaderFooterRange);
+                LOGGER.LogLocalFunctionEnd(this.GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, "Return = {0}", iwdHeaderFooterRange);
             }
-            return o_iwdHeaderFooterRange;
+            return iwdHeaderFooterRange;
         }
 
         /// <summary>
@@ -342,7 +342,7 @@ namespace Selnevel.elroVo.Binder.Convert
         {
             // -1 is returned when the face has no annotation-ID attribute for the position. The
             // value must be a boxed int when present.
-            int o_annotationId = -1;
+            int annotationId = -1;
             try
             {
                 LOGGER.LogLocalFunctionStart(this.GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, "Argument1 = {0} : Argument2 = {1}", nameof(CDtIwdHeaderFooterFaceInformation), i_targetPosition);
@@ -365,14 +365,14 @@ namespace Selnevel.elroVo.Binder.Convert
                 Object headerFooterFaceAnnotationId = CDtIwdHeaderFooterUtility.GetFaceAttributeValue(i_iwdHeaderFooterFaceInformation, annotationIdAttributeId);
                 if (headerFooterFaceAnnotationId != null)
                 {
-                    o_annotationId = (int)headerFooterFaceAnnotationId;
+                    annotationId = (int)headerFooterFaceAnnotationId;
                 }
             }
             finally
             {
-                LOGGER.LogLocalFunctionEnd(this.GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, "Return = {0}", o_annotationId);
+                LOGGER.LogLocalFunctionEnd(this.GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, "Return = {0}", annotationId);
             }
-            return o_annotationId;
+            return annotationId;
         }
 
         /// <summary>
@@ -383,7 +383,7 @@ namespace Selnevel.elroVo.Binder.Convert
         /// <returns>座標値[X座標/Y座標]</returns>
         private Point convertHeaderFooterCoordinates(CDtIwdHeaderFooterFaceInformation i_iwdHeaderFooterFaceInformation, CDtHeaderFooterPosition.DtPosition i_targetPosition)
         {
-            Point o_point = default(Point);
+            Point point = default(Point);
             try
             {
                 LOGGER.LogLocalFunctionStart(this.GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, "Argument1 = {0} : Argument2 = {1}", nameof(CDtIwdHeaderFooterFaceInformation), i_targetPosition);
@@ -426,13 +426,13 @@ namespace Selnevel.elroVo.Binder.Convert
                     y = (int)yOfAttrValue;
                 }
 
-                o_point = new Point((int)convertIwdAttributeValeToFixed(x), (int)convertIwdAttributeValeToFixed(y));
+                point = new Point((int)convertIwdAttributeValeToFixed(x), (int)convertIwdAttributeValeToFixed(y));
             }
             finally
             {
-                LOGGER.LogLocalFunctionEnd(this.GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, "Return = {0}", o_point);
+                LOGGER.LogLocalFunctionEnd(this.GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, "Return = {0}", point);
             }
-            return o_point;
+            return point;
         }
 
         /// <summary>
@@ -443,7 +443,7 @@ namespace Selnevel.elroVo.Binder.Convert
         /// <returns>ビューアライブラリ用に変換されたページ番号フォーマット</returns>
         private DtHeaderFooterNumberFormat convertHaederFooterNumberFormat(CDtIwdInformation.DtIwdAttributeId i_numberFormatAttributeId, CDtIwdHeaderFooterInformation i_iwdHeaderFooterInformation)
         {
-            DtHeaderFooterNumberFormat o_numberFormat = default(DtHeaderFooterNumberFormat);
+            DtHeaderFooterNumberFormat numberFormat = default(DtHeaderFooterNumberFormat);
             try
             {
                 LOGGER.LogLocalFunctionStart(this.GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, "Argument1 = {0} : Argument2 = {1}", i_numberFormatAttributeId, nameof(CDtIwdHeaderFooterInformation));
@@ -457,43 +457,43 @@ namespace Selnevel.elroVo.Binder.Convert
                     switch ((int)numberFormatAttribute)
                     {
                         case 1:
-                            o_numberFormat = DtHeaderFooterNumberFormat.Arabia;
+                            numberFormat = DtHeaderFooterNumberFormat.Arabia;
                             break;
                         case 2:
-                            o_numberFormat = DtHeaderFooterNumberFormat.DtNumberWithPoint;
+                            numberFormat = DtHeaderFooterNumberFormat.DtNumberWithPoint;
                             break;
                         case 3:
-                            o_numberFormat = DtHeaderFooterNumberFormat.AlphabetSmall;
+                            numberFormat = DtHeaderFooterNumberFormat.AlphabetSmall;
                             break;
                         case 4:
-                            o_numberFormat = DtHeaderFooterNumberFormat.AlphabetCapital;
+                            numberFormat = DtHeaderFooterNumberFormat.AlphabetCapital;
                             break;
                         case 5:
-                            o_numberFormat = DtHeaderFooterNumberFormat.RomanianSmall;
+                            numberFormat = DtHeaderFooterNumberFormat.RomanianSmall;
                             break;
                         case 6:
-                            o_numberFormat = DtHeaderFooterNumberFormat.RomanianCapital;
+                            numberFormat = DtHeaderFooterNumberFormat.RomanianCapital;
                             break;
                         case 7:
-                            o_numberFormat = DtHeaderFooterNumberFormat.FullwidthDecimal;
+                            numberFormat = DtHeaderFooterNumberFormat.FullwidthDecimal;
                             break;
                         case 8:
-                            o_numberFormat = DtHeaderFooterNumberFormat.DtFullWidthNumberWithPoint;
+                            numberFormat = DtHeaderFooterNumberFormat.DtFullWidthNumberWithPoint;
                             break;
                         case 9:
-                            o_numberFormat = DtHeaderFooterNumberFormat.DtDaedthong;
+                            numberFormat = DtHeaderFooterNumberFormat.DtDaedthong;
                             break;
                         case 10:
-                            o_numberFormat = DtHeaderFooterNumberFormat.DtThai;
+                            numberFormat = DtHeaderFooterNumberFormat.DtThai;
                             break;
                     }
                 }
             }
             finally
             {
-                LOGGER.LogLocalFunctionEnd(this.GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, "Return = {0}", o_numberFormat);
+                LOGGER.LogLocalFunctionEnd(this.GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, "Return = {0}", numberFormat);
             }
-            return o_numberFormat;
+            return numberFormat;
         }
 
         /// <summary>
@@ -504,7 +504,7 @@ namespace Selnevel.elroVo.Binder.Convert
         /// <returns>ブール値に変換された印刷開始指定</returns>
         private bool convertHeaderFooterStartingNumberSpecify(CDtIwdInformation.DtIwdAttributeId i_startingNumberAppointAttributeId, CDtIwdHeaderFooterInformation i_iwdHeaderFooterInformation)
         {
-            bool o_isStartingNumberSpecify = false;
+            bool isStartingNumberSpecify = false;
             try
             {
                 LOGGER.LogLocalFunctionStart(this.GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, "Argument1 = {0} : Argument2 = {1}", i_startingNumberAppointAttributeId, nameof(CDtIwdHeaderFooterInformation));
@@ -517,15 +517,15 @@ namespace Selnevel.elroVo.Binder.Convert
                     int val = (int)startingNumberAppointAttribute;
                     if (val == 1)
                     {
-                        o_isStartingNumberSpecify = true;
+                        isStartingNumberSpecify = true;
                     }
                 }
             }
             finally
             {
-                LOGGER.LogLocalFunctionEnd(this.GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, "Return = {0}", o_isStartingNumberSpecify);
+                LOGGER.LogLocalFunctionEnd(this.GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, "Return = {0}", isStartingNumberSpecify);
             }
-            return o_isStartingNumberSpecify;
+            return isStartingNumberSpecify;
         }
 
 		/// <summary>
