@@ -63,7 +63,7 @@ namespace Selnevel.elroVo.Binder.Convert
                     //UNIFORMINSERTCHAPTERPAPERは 0x08
                     //ドキュメント属性値で{int:SetSizePerSheet:0x01},{int:SetBinding:0x02},{int:SetBooklet:0x04},{int:UnifiedBase:0x08}
                     bool isSetBinding = false;
-                    bool isUnifiedBase = false;
+                    bool isSetBooklet = false;
                     Dictionary<byte, DtAttribute> documentDecoratePatternAttribute = new Dictionary<byte, DtAttribute>();
                     documentDecoratePatternAttribute.Add(0x01, DtAttribute.SetSizePerSheet);
                     documentDecoratePatternAttribute.Add(0x02, DtAttribute.SetBinding);
@@ -91,12 +91,12 @@ namespace Selnevel.elroVo.Binder.Convert
                             }
                             else if (DtAttribute.SetBooklet == attribute.Value)
                             {
-                                isUnifiedBase = true;
+                                isSetBooklet = true;
                             }
                         }
                     }
                     //合冊基準+最終ページ行の挿入NG属性
-                    if (isUnifiedBase)
+                    if (isSetBooklet)
                     {
                         // Runs only when bit 0x04 was set in the pattern. It turns SetBooklet off
                         // for chapter 0 when the file excludes the first chapter from

@@ -413,7 +413,7 @@ namespace Selnevel.elroVo.Binder.Convert
 		/// 頁の各属性情報に対して区分をもとに特殊な変換を施す
 		/// @note スレッド安全性：スレッドセーフではない
 		/// </summary>
-		/// <param name="i_chapterAttributeInformation">頁属性(IEnumerable)</param>
+		/// <param name="i_logPageAttributeInformation">頁属性(IEnumerable)</param>
 		/// <param name="i_convertTypeDivideTable">変換タイプ辞書</param>
 		/// <param name="i_simpleIdConvertTable">ID単純変換テーブル</param>
 		/// <param name="i_simpleValueConvertTable">値単純変換テーブル</param>
@@ -423,7 +423,7 @@ namespace Selnevel.elroVo.Binder.Convert
 		/// <param name="i_iwdInformationAccessor">IWD情報アクセッサ</param>
 		private void divideIwdLogPageData(
 
-			IList<CDtAttributeInformation> i_chapterAttributeInformation,
+			IList<CDtAttributeInformation> i_logPageAttributeInformation,
 			Dictionary<CDtIwdInformation.DtIwdAttributeId, DtConvertType> i_convertTypeDivideTable,
 			Dictionary<CDtIwdInformation.DtIwdAttributeId, DtAttribute> i_simpleIdConvertTable,
 			Dictionary<CDtIwdInformation.DtIwdAttributeId, Dictionary<object, object>> i_simpleValueConvertTable,
@@ -433,7 +433,7 @@ namespace Selnevel.elroVo.Binder.Convert
 			CDtIwdInformationAccessor i_iwdInformationAccessor) {
 
 			try {
-				CDtDefines.LOGGER.LogLocalFunctionStart(this.GetType().Name + "." + MethodInfo.GetCurrentMethod().Name, "Argument1 = {0} : Argument2 = {1} : Argument3 = {2} : Argument4 = {3} : Argument5 = {4} : Argument6 = {5} : Argument7 = {6} : Argument8 = {7}", i_chapterAttributeInformation, i_convertTypeDivideTable, i_simpleIdConvertTable, i_simpleValueConvertTable, i_changeConvertTable, i_chapterNumber, i_logPageNumber, i_iwdInformationAccessor);
+				CDtDefines.LOGGER.LogLocalFunctionStart(this.GetType().Name + "." + MethodInfo.GetCurrentMethod().Name, "Argument1 = {0} : Argument2 = {1} : Argument3 = {2} : Argument4 = {3} : Argument5 = {4} : Argument6 = {5} : Argument7 = {6} : Argument8 = {7}", i_logPageAttributeInformation, i_convertTypeDivideTable, i_simpleIdConvertTable, i_simpleValueConvertTable, i_changeConvertTable, i_chapterNumber, i_logPageNumber, i_iwdInformationAccessor);
 
 				// Both settings are read once, before the loop, and the same objects go to every
 				// simple conversion on this page. Chapter settings can be null when
@@ -442,7 +442,7 @@ namespace Selnevel.elroVo.Binder.Convert
 				CDtPrintSettings chapterPrintSettings = m_binderFile.EditDocument.GetChapterPrintSettings(i_chapterNumber);
 
 				//属性一覧から各属性に対して変換方法の確認/実施
-				foreach (CDtAttributeInformation information in i_chapterAttributeInformation) {
+				foreach (CDtAttributeInformation information in i_logPageAttributeInformation) {
 					if (i_convertTypeDivideTable.ContainsKey(information.Id)) {
 						switch (i_convertTypeDivideTable[information.Id]) {
 							case DtConvertType.Simple:

@@ -96,11 +96,11 @@ namespace Selnevel.elroVo.Binder.Convert {
                             }
                             else {
                                 object    targetPaperSizeX     = null;
-                                double    targetPaperSizeX2     = 0.0;
-                                int       targetPaperSizeX3     = 0;
+                                double    targetPaperSizeXMm     = 0.0;
+                                int       targetPaperSizeXPt     = 0;
                                 object    targetPaperSizeY     = null;
-                                double    targetPaperSizeY2     = 0.0;
-                                int       targetPaperSizeY3     = 0;
+                                double    targetPaperSizeYMm     = 0.0;
+                                int       targetPaperSizeYPt     = 0;
 
                                 //ユーザ定義用紙サイズの場合
                                 bool bIsUserPaperSize = CDtPaperUtility.IsUserPaperSize(targetValue);
@@ -115,12 +115,12 @@ namespace Selnevel.elroVo.Binder.Convert {
                                         targetPaperSizeX = i_iwdInformationAccessor.GetBookAttributeInformation(CDtIwdInformation.DtIwdAttributeId.PaperSizeX);
                                         // Source sizes are in 1/100 mm: for example 21000 becomes
                                         // 210.0 mm before conversion to points.
-                                        targetPaperSizeX2 = System.Convert.ToDouble(targetPaperSizeX, System.Globalization.CultureInfo.InvariantCulture) / 100.0; //単位は1/100mm
-                                        targetPaperSizeX3 = CIwUnitConverter.MmToPt(targetPaperSizeX2);
+                                        targetPaperSizeXMm = System.Convert.ToDouble(targetPaperSizeX, System.Globalization.CultureInfo.InvariantCulture) / 100.0; //単位は1/100mm
+                                        targetPaperSizeXPt = CIwUnitConverter.MmToPt(targetPaperSizeXMm);
 
                                         targetPaperSizeY = i_iwdInformationAccessor.GetBookAttributeInformation(CDtIwdInformation.DtIwdAttributeId.PaperSizeY);
-                                        targetPaperSizeY2 = System.Convert.ToDouble(targetPaperSizeY, System.Globalization.CultureInfo.InvariantCulture) / 100.0; //単位は1/100mm
-                                        targetPaperSizeY3 = CIwUnitConverter.MmToPt(targetPaperSizeY2);
+                                        targetPaperSizeYMm = System.Convert.ToDouble(targetPaperSizeY, System.Globalization.CultureInfo.InvariantCulture) / 100.0; //単位は1/100mm
+                                        targetPaperSizeYPt = CIwUnitConverter.MmToPt(targetPaperSizeYMm);
                                     }
 
                                     // A user-defined size is always recorded as not fully
@@ -132,19 +132,19 @@ namespace Selnevel.elroVo.Binder.Convert {
                                 // did not match or whose book dimensions were zero. Falls back to
                                 // the chapter's own dimensions only when both are zero; a book
                                 // width with a zero height is kept as it is.
-                                if (targetPaperSizeX3 == 0 && targetPaperSizeY3 == 0) {
+                                if (targetPaperSizeXPt == 0 && targetPaperSizeYPt == 0) {
                                     //チャプター属性を利用して取得する。
                                     targetPaperSizeX = i_iwdInformationAccessor.GetChapterAttributeInformation(CDtIwdInformation.DtIwdAttributeId.PaperSizeX, i_chapterNumber);
-                                    targetPaperSizeX2 = System.Convert.ToDouble(targetPaperSizeX, System.Globalization.CultureInfo.InvariantCulture) / 100.0; //単位は1/100mm
-                                    targetPaperSizeX3 = CIwUnitConverter.MmToPt(targetPaperSizeX2);
+                                    targetPaperSizeXMm = System.Convert.ToDouble(targetPaperSizeX, System.Globalization.CultureInfo.InvariantCulture) / 100.0; //単位は1/100mm
+                                    targetPaperSizeXPt = CIwUnitConverter.MmToPt(targetPaperSizeXMm);
 
                                     targetPaperSizeY = i_iwdInformationAccessor.GetChapterAttributeInformation(CDtIwdInformation.DtIwdAttributeId.PaperSizeY, i_chapterNumber);
-                                    targetPaperSizeY2 = System.Convert.ToDouble(targetPaperSizeY, System.Globalization.CultureInfo.InvariantCulture) / 100.0; //単位は1/100mm
-                                    targetPaperSizeY3 = CIwUnitConverter.MmToPt(targetPaperSizeY2);
+                                    targetPaperSizeYMm = System.Convert.ToDouble(targetPaperSizeY, System.Globalization.CultureInfo.InvariantCulture) / 100.0; //単位は1/100mm
+                                    targetPaperSizeYPt = CIwUnitConverter.MmToPt(targetPaperSizeYMm);
                                 }
 
-                                m_binderFile.EditDocument.SetChapterValue(i_chapterNumber, DtAttribute.PaperWidth, targetPaperSizeX3);
-                                m_binderFile.EditDocument.SetChapterValue(i_chapterNumber, DtAttribute.PaperHeight, targetPaperSizeY3);
+                                m_binderFile.EditDocument.SetChapterValue(i_chapterNumber, DtAttribute.PaperWidth, targetPaperSizeXPt);
+                                m_binderFile.EditDocument.SetChapterValue(i_chapterNumber, DtAttribute.PaperHeight, targetPaperSizeYPt);
                             }
                         }
                         // Set for every non-mixed paper size written above, including 0, extended
@@ -446,8 +446,8 @@ namespace Selnevel.elroVo.Binder.Convert {
                     // 4 (even/odd) has no binder equivalent and is recorded as not convertible
                     // instead.
                     if (previousByteValue != 4) {
-                        DtColorMode previousIntValue = convertColorMode(previousByteValue);
-                        m_binderFile.EditDocument.SetChapterValue(i_chapterNumber, DtAttribute.ColorMode, previousIntValue);
+                        DtColorMode colorMode = convertColorMode(previousByteValue);
+                        m_binderFile.EditDocument.SetChapterValue(i_chapterNumber, DtAttribute.ColorMode, colorMode);
                     }
                     else {
                         //変換非対象
@@ -610,9 +610,9 @@ namespace Selnevel.elroVo.Binder.Convert {
 
                     // 4 (even/odd) cannot be set per page and is recorded as not convertible.
                     if (previousByteValue != 4) {
-                        DtColorMode previousIntValue = convertColorMode(previousByteValue);
+                        DtColorMode colorMode = convertColorMode(previousByteValue);
                         // Written per page, addressed by chapter and logical page number.
-                        m_binderFile.EditDocument.SetPageValue(new CDtTreePosition(i_chapterNumber, i_logPageNumber), DtAttribute.ColorMode, previousIntValue);
+                        m_binderFile.EditDocument.SetPageValue(new CDtTreePosition(i_chapterNumber, i_logPageNumber), DtAttribute.ColorMode, colorMode);
                     }
                     else {
                         //偶奇は指定できないので変換非対象

@@ -449,7 +449,7 @@ namespace Selnevel.elroVo.Binder.Convert {
             				isOutputDBEnabled = convertExeute.IsDataEmbeded();
 
 							if (isOutputDBEnabled) {
-								bool retryExport = false;
+								bool isExportFolderCreated = false;
 								openIwdEventArgs = new CDtOpenIwdEventArgs();
 								openIwdEventArgs.EventType = DtOpenIwdEventType.CDtSelectFolder;
 								// The handler runs before the loop and answers through the args.
@@ -457,11 +457,11 @@ namespace Selnevel.elroVo.Binder.Convert {
 								// at once if Result is false, which means the user cancelled.
 								i_openIwdEventHandler(this, openIwdEventArgs);
 								while (openIwdEventArgs.Result == true &&
-									retryExport == false) {
+									isExportFolderCreated == false) {
 									try {
 										workExportFolder = createExportVariableDBFolder(
 											openIwdEventArgs.ExportFolder, eDocVariableInfo);
-										retryExport = true;
+										isExportFolderCreated = true;
                                     } catch (PathTooLongException pe) {
                                         // パス長がエラーとなった場合、再度フォルダ選択を行わせる
                                         CDtDefines.LOGGER.LogErrorException(pe);
@@ -677,14 +677,14 @@ namespace Selnevel.elroVo.Binder.Convert {
 				"Argument1 = {0} : Argument2 = {1}",new object[] { i_exportRootFolder, i_variableDataFile });
 				string exportBaseFolder = Path.Combine(i_exportRootFolder, VARIABLE_IWD_CONVERT_DATABASE_FOLDERNAME);
 				// 取り出し先が存在している場合は取り出し先名を変える(存在しない名前が見つかるまで試行)
-				bool retryGetNewExportFolder = false;
+				bool isUnusedFolderFound = false;
 				ulong loops = 1;
 				exportFolder = exportBaseFolder;
 				// The first free name wins. If the base folder and base(2) both exist, base(3) is
 				// used. The counter starts at 1, so the first suffix is (2).
-				while (!retryGetNewExportFolder) {
+				while (!isUnusedFolderFound) {
 					if (!Directory.Exists(exportFolder)) {
-						retryGetNewExportFolder = true;
+						isUnusedFolderFound = true;
 					} else {
 						loops++;
 						exportFolder = string.Format(

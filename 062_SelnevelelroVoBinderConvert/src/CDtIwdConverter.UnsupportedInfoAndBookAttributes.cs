@@ -738,9 +738,9 @@ namespace Selnevel.elroVo.Binder.Convert
                     String printerName = i_iwdAttributeInformation.Value as String;
                     
                     //製品名が空でない
-                    bool isPrinterName = String.IsNullOrEmpty(printerName);
+                    bool isPrinterNameEmpty = String.IsNullOrEmpty(printerName);
                     // A null or empty name leaves the binder's printer name as it was.
-                    if (!isPrinterName)
+                    if (!isPrinterNameEmpty)
                     {
                         //バインダーへ設定
                         this.m_binderFile.SetPrinterName(printerName);
