@@ -697,7 +697,7 @@ namespace Selnevel.elroVo.Binder.Convert {
 				string testImageFolder = Path.Combine(exportFolder, VARIABLE_IWD_CONVERT_IMAGE_FOLDERNAME);
 				// All length checks happen before anything is created, so a too-long path leaves
 				// no folder behind. The caller then asks for another folder.
-				if (testImageFolder.Length > 247) {
+				if (testImageFolder.Length > VARIABLE_IWD_MAX_FOLDER) {
 					PathTooLongException ioe = new PathTooLongException();
 					CDtDefines.LOGGER.LogError("{0}, InnerException : {1}", new object[2] { ioe.Message, ioe.InnerException });
 					throw ioe;
@@ -705,7 +705,7 @@ namespace Selnevel.elroVo.Binder.Convert {
 				// 制御ファイル/図版情報ファイルに含まれるファイルのパスが255文字を超過する場合はエラー
 				foreach (string dbfile in i_variableDataFile.DataBaseFileList) {
 					string testExportFile = Path.Combine(exportFolder, dbfile);
-					if (testExportFile.Length > 255) {
+					if (testExportFile.Length > VARIABLE_IWD_MAX_PATH) {
 						PathTooLongException ioe = new PathTooLongException();
 						CDtDefines.LOGGER.LogError("{0}, InnerException : {1}", new object[2] { ioe.Message, ioe.InnerException });
 						throw ioe;
@@ -713,7 +713,7 @@ namespace Selnevel.elroVo.Binder.Convert {
 				}
 				foreach (string imgFile in i_variableDataFile.ImageFileList) {
 					string testExportFile = Path.Combine(testImageFolder, imgFile);
-					if ((testExportFile.Length + 5) > 255) {
+					if ((testExportFile.Length + VARIABLE_IWD_MAX_IMAGE_EXTENSION) > VARIABLE_IWD_MAX_PATH) {
 						PathTooLongException ioe = new PathTooLongException();
 						CDtDefines.LOGGER.LogError("{0}, InnerException : {1}", new object[2] { ioe.Message, ioe.InnerException });
 						throw ioe;
