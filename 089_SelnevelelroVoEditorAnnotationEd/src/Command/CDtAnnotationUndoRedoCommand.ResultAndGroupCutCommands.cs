@@ -400,11 +400,11 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                 CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME + ".DoAction",
                     "Argument1 = {0}", i_parameter);
 
-                IList<CDtAbstractAnnotationInfo> i_updateAnnotationList = this.PdfModelFacade.CancelAnnotationGroup(this.TargetPageNumber, this.m_annotationIDList);
+                IList<CDtAbstractAnnotationInfo> updateAnnotationInfoList = this.PdfModelFacade.CancelAnnotationGroup(this.TargetPageNumber, this.m_annotationIDList);
 
                 // The ungroup result selects the updated annotations and leaves the group mode at
                 // its type default.
-                r = new CDtAnnotationUndoRedoCommandResult(this.ModeKey, this.TargetPageNumber, i_updateAnnotationList);
+                r = new CDtAnnotationUndoRedoCommandResult(this.ModeKey, this.TargetPageNumber, updateAnnotationInfoList);
                 return r;
 
             }
@@ -529,11 +529,11 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Command
                 CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME + ".DoAction",
                     "Argument1 = {0}", i_parameter);
 
-                IList<CDtAbstractAnnotationInfo> i_updateAnnotationList = this.PdfModelFacade.CreateAnnotationGroup(this.TargetPageNumber, this.m_annotationIDList);
+                IList<CDtAbstractAnnotationInfo> updateAnnotationInfoList = this.PdfModelFacade.CreateAnnotationGroup(this.TargetPageNumber, this.m_annotationIDList);
 
                 // The creation result selects the updated annotations and leaves the group mode at
                 // its type default.
-                r = new CDtAnnotationUndoRedoCommandResult(this.ModeKey, this.TargetPageNumber, i_updateAnnotationList);
+                r = new CDtAnnotationUndoRedoCommandResult(this.ModeKey, this.TargetPageNumber, updateAnnotationInfoList);
                 return r;
 
             }
