@@ -50,13 +50,13 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 				// SEITON FaxSetting Folder配下の"FaxSetting?"のパスを生成 
 				var newSeitonFaxList = i_updateMonitorTarget.SeitonConfigData.CreateMonitorTargetList(i_updateMonitorTarget.FolderPath);
 
-				var add = new System.Collections.ArrayList();
+				var removedSeitonFaxList = new System.Collections.ArrayList();
 
-				// 削除リストを取得する為、元となるリストをコピー
-				var delete = new System.Collections.ArrayList(newSeitonFaxList);
+				// 追加リストを取得する為、元となるリストをコピー
+				var addedSeitonFaxList = new System.Collections.ArrayList(newSeitonFaxList);
 
-				// Only SEITONFolderChild targets are diffed; for any other type the add list stays
-				// empty and the delete list keeps every new path.
+				// Only SEITONFolderChild targets are diffed; for any other type removedSeitonFaxList stays
+				// empty and addedSeitonFaxList keeps every new path.
 				if (io_monitorTarget.MonitorTargetType.Equals(DtMonitorTargetType.SeitonFax))
 				{
 					// Loops over a snapshot, so changes to SeitonFaxTargetList while the loop runs
@@ -75,13 +75,13 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 
 						if (isExists)
 						{
-							delete.Remove(seitonFax);
+							addedSeitonFaxList.Remove(seitonFax);
 						}
 						else
 						{
 							// Holds old entries that have no case-insensitive match in the new
 							// list.
-							add.Add(seitonFax);
+							removedSeitonFaxList.Add(seitonFax);
 						}
 					}
 				}
@@ -115,7 +115,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 					delFolder = io_monitorTarget.Clone();
 				}
 
-				if (add.Count == 0 && delete.Count == 0
+				if (removedSeitonFaxList.Count == 0 && addedSeitonFaxList.Count == 0
 					&& addTarget == null && delFolder == null)
 				{
 					CDtDefines.Logger.LogComment(65535, "SeitonFaxSettingFolder no change. FolderPath={0}", i_updateMonitorTarget.FolderPath);
@@ -147,7 +147,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 				{
 					CDtMoniTargetHandlerManager.Instance.UpdateSeitonFaxTarget(
 						io_monitorTarget,
-						add,
+						removedSeitonFaxList,
 						delFolder,
 						addTarget,
 						resultList);

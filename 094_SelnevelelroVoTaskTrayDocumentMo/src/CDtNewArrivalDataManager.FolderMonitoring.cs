@@ -45,7 +45,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
             // during this pass.
             bool monitored = false;
             bool createFolderItemFlag = false;
-            int audioItemCount = 0;
+            int notSupportedItemCount = 0;
             IList<CDtMonitorFileItem> monitorFiles = null;
             CDtMonitorFileItem monitorFile = null;
             List<CDtMonitorFileItem> nowMonitorItemList = new List<CDtMonitorFileItem>();
@@ -191,7 +191,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                             // This counts every item isNotSupportItem rejects, not only audio
                             // files. The total is subtracted from the item count passed to
                             // updateItems.
-                            audioItemCount++;
+                            notSupportedItemCount++;
                             continue;
                         }
                         // 監視対象ファイルだけ取り出す。
@@ -567,7 +567,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 
                     // フォルダ監視チェック結果を関連アイテムに反映(非同期)
                     this.updateItems(
-                        true, createFolderItemFlag, folderData, dmsFileItemList.Count - audioItemCount);
+                        true, createFolderItemFlag, folderData, dmsFileItemList.Count - notSupportedItemCount);
                     createFolderItemFlag = false;
                 }
                 catch (CDtXmlLoadFailedException exception)
@@ -939,16 +939,16 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 
         private void renameFileInAutoExecutionFolder(string i_folderPath, IList<string> i_filePathList)
         {
-            // The list must hold exactly two paths, previous then next. Any other count is
+            // The list must hold exactly two paths, new then old. Any other count is
             // ignored, and renames that differ only in case do nothing.
             if (i_filePathList != null && i_filePathList.Count == 2)
             {
-                string prevPath = i_filePathList[0];
-                string nextPath = i_filePathList[1];
-                if (!string.Equals(prevPath, nextPath, StringComparison.OrdinalIgnoreCase))
+                string newPath = i_filePathList[0];
+                string oldPath = i_filePathList[1];
+                if (!string.Equals(newPath, oldPath, StringComparison.OrdinalIgnoreCase))
                 {
-                    this.addFileToAutoExecutionFolder(i_folderPath, new List<string> { prevPath });
-                    this.deleteFileFromAutoExecutionFolder(i_folderPath, new List<string> { nextPath });
+                    this.addFileToAutoExecutionFolder(i_folderPath, new List<string> { newPath });
+                    this.deleteFileFromAutoExecutionFolder(i_folderPath, new List<string> { oldPath });
                     // The status refresh runs only after both the add and the delete.
                     updateAutoExecutionFilesStatus(i_folderPath);
                 }

@@ -52,15 +52,15 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
         {
             if (null != AddNewArrivalLog && null != i_fileItemNewDoc)
             {
-                CDtClearNewArrivalEventArgs addSitem = new CDtClearNewArrivalEventArgs();
+                CDtClearNewArrivalEventArgs eventArgs = new CDtClearNewArrivalEventArgs();
                 ArrayList list = new ArrayList();
                 // A single document is wrapped in a one-item list, so the same event argument
                 // shape serves both single and batch logging.
                 list.Add(i_fileItemNewDoc);
-                addSitem.AddLogDocList = list;
+                eventArgs.AddLogDocList = list;
 
                 // Both log events are raised with a null sender.
-                AddNewArrivalLog(null, addSitem);
+                AddNewArrivalLog(null, eventArgs);
                 }
             }
 
@@ -73,10 +73,10 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
             // An empty or null list raises no event.
             if (null != AddNewArrivalLog && null != i_addLogFileItemList && 0 < i_addLogFileItemList.Count)
             {
-                CDtClearNewArrivalEventArgs addSitem = new CDtClearNewArrivalEventArgs();
+                CDtClearNewArrivalEventArgs eventArgs = new CDtClearNewArrivalEventArgs();
                 // The caller's list is handed to the handlers as is, not copied.
-                addSitem.AddLogDocList = i_addLogFileItemList;
-                AddNewArrivalLog(null, addSitem);
+                eventArgs.AddLogDocList = i_addLogFileItemList;
+                AddNewArrivalLog(null, eventArgs);
         }
         }
 
@@ -95,10 +95,10 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                 // attached.
                 CDtAutoExecutionLogFileItem logFileItem = createLogFileItem(i_folderPath, i_autoExecutionFileItem, i_taskStatus, i_currentTime);
 
-                CDtAutoExecutionLogEventArgs addSitem = new CDtAutoExecutionLogEventArgs();
-                addSitem.AutoExecutionLogFileItem = logFileItem;
+                CDtAutoExecutionLogEventArgs eventArgs = new CDtAutoExecutionLogEventArgs();
+                eventArgs.AutoExecutionLogFileItem = logFileItem;
 
-                AddAutoExecutionLog(null, addSitem);
+                AddAutoExecutionLog(null, eventArgs);
             }
         }
 
@@ -155,13 +155,13 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
         private CDtNewArrivalFolderData getNewArrivalFolderData(CDtNewArrivalFolderData i_newArrivalFolderData)
         {
             // Search the directory path in new arrival dictionary.
-            foreach (CDtNewArrivalFolderData getNewArrivalFolderData in m_comparisonNewArrivalCollection)
+            foreach (CDtNewArrivalFolderData comparisonFolderData in m_comparisonNewArrivalCollection)
             {
                 // This match is case-sensitive and searches the comparison collection, not the
                 // displayed one. It returns the first match, or null.
-                if (getNewArrivalFolderData.FolderPath.Equals(i_newArrivalFolderData.FolderPath))
+                if (comparisonFolderData.FolderPath.Equals(i_newArrivalFolderData.FolderPath))
                 {
-                    return getNewArrivalFolderData;
+                    return comparisonFolderData;
                 }
             }
 

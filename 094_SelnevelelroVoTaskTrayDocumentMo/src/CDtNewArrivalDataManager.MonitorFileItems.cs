@@ -255,19 +255,19 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
         /// <returns>hit file name</returns>
         private static CDtMonitorFileItem getHitMonitorFileItem(IList<CDtMonitorFileItem> i_monitorFileItemList, string i_fileName)
         {
-            CDtMonitorFileItem hitFileName = null;
+            CDtMonitorFileItem hitFileItem = null;
             // Finds the first item whose FileName matches exactly, case-sensitive. Returns null
             // when nothing matches. The list must not be null.
-            foreach (CDtMonitorFileItem fileName in i_monitorFileItemList)
+            foreach (CDtMonitorFileItem monitorFileItem in i_monitorFileItemList)
             {
-                if (fileName.FileName.Equals(i_fileName))
+                if (monitorFileItem.FileName.Equals(i_fileName))
                 {
-                    hitFileName = fileName;
+                    hitFileItem = monitorFileItem;
                     break;
                 }
             }
 
-            return hitFileName;
+            return hitFileItem;
         }
 
         /// <summary>
@@ -368,7 +368,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
         private bool monitorAllFolders(DtNewArrivalUpdateDataTypes i_newArrivalDataType)
         {
             bool hasSomeEvent = false;
-            bool monitorFolderData = false;
+            bool monitored = false;
             try
             {
                 foreach (CDtMonitorTarget target in
@@ -392,12 +392,12 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                         }
                         else
                         {
-                            monitorFolderData = this.monitorFolder(target.FolderPath, target.CabinetPath, i_newArrivalDataType);
+                            monitored = this.monitorFolder(target.FolderPath, target.CabinetPath, i_newArrivalDataType);
                             // The result is true if any single folder reported an event. A later
                             // false never clears it.
-                            if (monitorFolderData)
+                            if (monitored)
                             {
-                                hasSomeEvent = monitorFolderData;
+                                hasSomeEvent = monitored;
                             }
                         }
                     }

@@ -50,14 +50,14 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
             // The paths are copied and sorted, so a batch runs in a fixed order whatever order the
             // queue gathered them in. The first sorted path then decides the cabinet and the
             // folder below.
-            string[] u_array = new string[i_updateQueueData.FilePathList.Count];
-            i_updateQueueData.FilePathList.CopyTo( u_array, 0 );
-            Array.Sort( u_array );
+            string[] sortedFilePaths = new string[i_updateQueueData.FilePathList.Count];
+            i_updateQueueData.FilePathList.CopyTo( sortedFilePaths, 0 );
+            Array.Sort( sortedFilePaths );
             // Caches the item list per folder so that GetItemList runs at most once per folder in
             // a batch.
             Dictionary<string, IList<CDtItem>> itemListDictionary = new Dictionary<string, IList<CDtItem>>();
 
-            foreach ( string newDocumentPath in u_array )
+            foreach ( string newDocumentPath in sortedFilePaths )
             {
                 // Returning here skips the apply step at the end, so nothing gathered so far
                 // reaches the list or the log.
@@ -135,11 +135,11 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                 // I get an Item. 
                                 CDtItem getItem = null;
                                 // Location is compared with the full path, ignoring case.
-                                foreach ( CDtItem i_sDtItem in localItemList )
+                                foreach ( CDtItem localItem in localItemList )
                                 {
-                                    if ( i_sDtItem.Location.Equals( newDocumentPath, StringComparison.OrdinalIgnoreCase ) )
+                                    if ( localItem.Location.Equals( newDocumentPath, StringComparison.OrdinalIgnoreCase ) )
                                     {
-                                        getItem = i_sDtItem;
+                                        getItem = localItem;
                                         break;
                                     }
                                 }
@@ -277,15 +277,15 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                             // entry stays shown and no saved state changes.
                             if ( i_updateQueueData.DataType != DtNewArrivalUpdateDataTypes.Updated )
                             {
-                                CDtMonitorFileItem opObj = new CDtMonitorFileItem();
-                                opObj.FileName = deleteDocumentData.DisplayName;
+                                CDtMonitorFileItem deleteFileItem = new CDtMonitorFileItem();
+                                deleteFileItem.FileName = deleteDocumentData.DisplayName;
 
                                 try
                                 {
                                     // The saved state is looked up under the old entry's
                                     // DisplayName so that its emphasis and update flags can be
                                     // carried over to the new name.
-                                    opObj = CDtMoniFilesManager.Instance.GetFile( folderPath, opObj );
+                                    deleteFileItem = CDtMoniFilesManager.Instance.GetFile( folderPath, deleteFileItem );
                                     m_isShowXMLReadAccessFailedMessage = false;
                                 }
                                 catch ( CDtXmlLoadFailedException ex )
@@ -311,14 +311,14 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                 // The old entry is already queued for removal whatever happens
                                 // next. Saved state under the old name is deleted only when some
                                 // was found.
-                                if ( opObj != null )
+                                if ( deleteFileItem != null )
                                 {
-                                    setDeleteFile( folderPath, opObj );
+                                    setDeleteFile( folderPath, deleteFileItem );
                                 }
 
                                 if ( newDocumentItem != null )
                                 {
-                                    if ( opObj != null )
+                                    if ( deleteFileItem != null )
                                     {
                                         // Emphasised and updated gives UnreadUpdateDocument.
                                         // Emphasised only gives UnreadUpdateDocument when modified
@@ -327,21 +327,21 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                         // otherwise. Updated only gives UpdateDocument. Neither
                                         // keeps the old entry's type unless the item was modified
                                         // since.
-                                        if ( opObj.IsEmphasis && opObj.IsUpdated )
+                                        if ( deleteFileItem.IsEmphasis && deleteFileItem.IsUpdated )
                                         {
                                             //The same display already if it's there
                                             newDocumentData = new CDtNewArrivalDocumentData( newDocumentFileName, DtNewArrivalDocumentTypes.UnreadUpdateDocument, newDocumentPath, getTotalPages( newDocumentItem ), getSummary( newDocumentItem ) );
                                         }
-                                        else if ( opObj.IsEmphasis )
+                                        else if ( deleteFileItem.IsEmphasis )
                                         {
-                                            if ( opObj.UpdateTime < newDocumentItem.LastModified && !CDtSettigInfoHandler.TaskTraySetting.IsNotifyNewArrivalDocuments )
+                                            if ( deleteFileItem.UpdateTime < newDocumentItem.LastModified && !CDtSettigInfoHandler.TaskTraySetting.IsNotifyNewArrivalDocuments )
                                             {
                                                 //In the case of renaming update
                                                 newDocumentData = new CDtNewArrivalDocumentData( newDocumentFileName, DtNewArrivalDocumentTypes.UnreadUpdateDocument, newDocumentPath, getTotalPages( newDocumentItem ), getSummary( newDocumentItem ) );
 
                                                 // The flag set here is passed to setEmphasisFiles
                                                 // below, which records it under the new name.
-                                                opObj.IsUpdated = true;
+                                                deleteFileItem.IsUpdated = true;
                                             }
                                             else
                                             {
@@ -349,20 +349,20 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                                 newDocumentData = new CDtNewArrivalDocumentData( newDocumentFileName, DtNewArrivalDocumentTypes.UnreadDocument, newDocumentPath, getTotalPages( newDocumentItem ), getSummary( newDocumentItem ) );
                                             }
                                         }
-                                        else if ( opObj.IsUpdated )
+                                        else if ( deleteFileItem.IsUpdated )
                                         {
                                             //The same display already if it's there
                                             newDocumentData = new CDtNewArrivalDocumentData( newDocumentFileName, DtNewArrivalDocumentTypes.UpdateDocument, newDocumentPath, getTotalPages( newDocumentItem ), getSummary( newDocumentItem ) );
                                         }
                                         else
                                         {
-                                            if ( opObj.UpdateTime < newDocumentItem.LastModified && !CDtSettigInfoHandler.TaskTraySetting.IsNotifyNewArrivalDocuments )
+                                            if ( deleteFileItem.UpdateTime < newDocumentItem.LastModified && !CDtSettigInfoHandler.TaskTraySetting.IsNotifyNewArrivalDocuments )
                                             {
                                                 //In the case of renaming update
                                                 newDocumentData = new CDtNewArrivalDocumentData( newDocumentFileName, DtNewArrivalDocumentTypes.UpdateDocument, newDocumentPath, getTotalPages( newDocumentItem ), getSummary( newDocumentItem ) );
 
                                                 //Set a flag to notify
-                                                opObj.IsUpdated = true;
+                                                deleteFileItem.IsUpdated = true;
                                             }
                                             else
                                             {
@@ -396,14 +396,14 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                         isNotify = true;
                                     }
 
-                                    if ( opObj != null )
+                                    if ( deleteFileItem != null )
                                     {
-                                        opObj.FileName = newDocumentFileName;
+                                        deleteFileItem.FileName = newDocumentFileName;
                                     }
                                     CDtMonitorFileItem createLogTarget = null;
-                                    if ( opObj != null )
+                                    if ( deleteFileItem != null )
                                     {
-                                        createLogTarget = setEmphasisFiles( folderPath, newDocumentFileName, opObj.Summary, newDocumentPath, newDocumentItem.Editor, newDocumentItem.LastModified, opObj.IsEmphasis, opObj.IsUpdated );
+                                        createLogTarget = setEmphasisFiles( folderPath, newDocumentFileName, deleteFileItem.Summary, newDocumentPath, newDocumentItem.Editor, newDocumentItem.LastModified, deleteFileItem.IsEmphasis, deleteFileItem.IsUpdated );
                                     }
                                     else
                                     {
@@ -413,10 +413,10 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                     }
                                     if ( createLogTarget != null )
                                     {
-                                        CDtFileItemNewDoc opNewDocFile = createLogFileItem( createLogTarget, notifyDateTime );
-                                        if ( opNewDocFile != null )
+                                        CDtFileItemNewDoc logFileItem = createLogFileItem( createLogTarget, notifyDateTime );
+                                        if ( logFileItem != null )
                                         {
-                                            fileItemList.Add( opNewDocFile );
+                                            fileItemList.Add( logFileItem );
                                         }
                                     }
                                 }
@@ -477,10 +477,10 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                 m_removeItemList.Add( newDocumentData );
                                 m_insertItemList.Insert( 0, newDocumentData );
 
-                                CDtFileItemNewDoc opNewDocFile = createLogFileItem( createLogTarget, notifyDateTime );
-                                if ( opNewDocFile != null )
+                                CDtFileItemNewDoc logFileItem = createLogFileItem( createLogTarget, notifyDateTime );
+                                if ( logFileItem != null )
                                 {
-                                    fileItemList.Add( opNewDocFile );
+                                    fileItemList.Add( logFileItem );
                                 }
 
                                 m_isMainIconNotifyMode = true;
@@ -568,12 +568,12 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                 // Insert(0) puts later paths above earlier ones: with sorted paths
                                 // a, b, c the insert list ends as c, b, a.
                                 m_insertItemList.Insert( 0, newDocumentData );
-                                CDtFileItemNewDoc opNewDocFile = createLogFileItem(
+                                CDtFileItemNewDoc logFileItem = createLogFileItem(
                                     setEmphasisFiles( folderPath, newDocumentItem.FileLeafName, getSummary( newDocumentItem ), newDocumentItem.Location,
                                     newDocumentItem.Editor, newDocumentItem.LastModified, true, false ), notifyDateTime );
-                                if ( opNewDocFile != null )
+                                if ( logFileItem != null )
                                 {
-                                    fileItemList.Add( opNewDocFile );
+                                    fileItemList.Add( logFileItem );
                                 }
                                 m_isMainIconNotifyMode = true;
                                 isNotify = true;
@@ -618,10 +618,10 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                 }
                                 m_insertItemList.Insert( 0, newDocumentData );
 
-                                CDtFileItemNewDoc opNewDocFile = createLogFileItem( createLogTarget, notifyDateTime );
-                                if ( opNewDocFile != null )
+                                CDtFileItemNewDoc logFileItem = createLogFileItem( createLogTarget, notifyDateTime );
+                                if ( logFileItem != null )
                                 {
-                                    fileItemList.Add( opNewDocFile );
+                                    fileItemList.Add( logFileItem );
                                 }
                                 m_isMainIconNotifyMode = true;
                                 isNotify = true;
@@ -643,10 +643,10 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                 }
                                 m_insertItemList.Insert( 0, newDocumentData );
 
-                                CDtFileItemNewDoc opNewDocFile = createLogFileItem( createLogTarget, notifyDateTime );
-                                if ( opNewDocFile != null )
+                                CDtFileItemNewDoc logFileItem = createLogFileItem( createLogTarget, notifyDateTime );
+                                if ( logFileItem != null )
                                 {
-                                    fileItemList.Add( opNewDocFile );
+                                    fileItemList.Add( logFileItem );
                                 }
                                 m_isMainIconNotifyMode = true;
                                 isNotify = true;

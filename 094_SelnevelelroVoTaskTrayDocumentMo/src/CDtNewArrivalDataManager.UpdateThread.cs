@@ -158,8 +158,8 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                         // ※ マイトレイ配下と監視フォルダ配下のデータを更新
                                         bool isMyTrayUpdateOk = false;
                                         // 「配下要素に変更があったか」否か
-                                        bool isSoundNotification1 = false;
-                                        CDtNotificationSoundData soundDataImport = null;
+                                        bool isSoundNotification = false;
+                                        CDtNotificationSoundData newArrivalSoundData = null;
 
                                         // 参照フォルダが表示の場合
                                         bool isShowWorkingFolder = false;                                        
@@ -181,7 +181,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                             {
                                                 if (CDtSettigInfoHandler.TaskTraySetting.IsNotifyImport)
                                                 {
-                                                    isSoundNotification1 = true;
+                                                    isSoundNotification = true;
                                                 }
                                             }
                                             if (m_isNewArrivalChanged)
@@ -221,12 +221,12 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                             {
                                                 if (CDtSettigInfoHandler.TaskTraySetting.IsNotifyNewArrival)
                                                 {
-                                                    isSoundNotification1 = true;
+                                                    isSoundNotification = true;
                                                 }
                                             }
                                             if (m_isNewArrivalChanged)
                                             {                                                
-                                                soundDataImport = s_notificationWindowManager.PrepareSoundDataNewArrival();
+                                                newArrivalSoundData = s_notificationWindowManager.PrepareSoundDataNewArrival();
                                                 // This is set after the tray step. When both the
                                                 // tray and the folders changed, the notification
                                                 // type ends as NEWARRIVAL and the new-arrival sound
@@ -295,9 +295,9 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                                                     m_failedFolderList,
                                                                     m_isNewArrivalChanged,      // 更新内容に変化があったか
                                                                     isNewFailedFolder,          // 新規失敗フォルダ存在フラグ
-                                                                    soundDataImport,
+                                                                    newArrivalSoundData,
                                                                     m_isMainIconNotifyMode,     // メインアイコン通知モードフラグ
-                                                                    isSoundNotification1,       // SoundをNotifyとして通知の場合にTrue
+                                                                    isSoundNotification,       // SoundをNotifyとして通知の場合にTrue
                                                                     commonModeFlag,             // 共通モードフラグ                                                            
                                                                     notificationType);          // 通知種別
                                                 }
@@ -321,7 +321,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                                                 false,
                                                                 null,
                                                                 m_isMainIconNotifyMode, // メインアイコン通知モードフラグ
-                                                                isSoundNotification1,   // SoundをNotifyとして通知の場合にTrue
+                                                                isSoundNotification,   // SoundをNotifyとして通知の場合にTrue
                                                                 commonModeFlag,         // 共通モードフラグ
                                                                 notificationType);      // 通知種別
                                             }
@@ -384,12 +384,12 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                             // import setting. For monitoring folders it also needs
                                             // the update to have succeeded. Any other folder type
                                             // leaves it false.
-                                            isSoundNotification1 = false;
+                                            isSoundNotification = false;
                                             // 通知条件を確認
                                             if ((isUpdateOk && DtNewArrivalFolderTypes.MonitoringFolder.Equals(data.FolderType) && CDtSettigInfoHandler.TaskTraySetting.IsNotifyNewArrival) ||
                                                 (DtNewArrivalFolderTypes.MyTray.Equals(data.FolderType) && CDtSettigInfoHandler.TaskTraySetting.IsNotifyImport))
                                             {
-                                                isSoundNotification1 = true;
+                                                isSoundNotification = true;
                                             }
 
                                             // Removing a child folder raises
@@ -529,7 +529,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                                                         isNewFailedFolder,      // 新規失敗フォルダ存在フラグ
                                                                         soundData,
                                                                         m_isMainIconNotifyMode, // メインアイコン通知モードフラグ
-                                                                        isSoundNotification1,   // SoundをNotifyとして通知の場合にTrue
+                                                                        isSoundNotification,   // SoundをNotifyとして通知の場合にTrue
                                                                         commonModeFlag,         // 共通モードフラグ                                                            
                                                                         notificationType);      // 通知種別
                                                 }
@@ -593,12 +593,12 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 
                                         if (updateForDocument(data))
                                         {
-                                            isSoundNotification1 = false;
+                                            isSoundNotification = false;
                                             // 通知条件を確認
                                             if ((DtNewArrivalFolderTypes.MonitoringFolder.Equals(data.FolderType) && CDtSettigInfoHandler.TaskTraySetting.IsNotifyNewArrival) ||
                                                 (DtNewArrivalFolderTypes.MyTray.Equals(data.FolderType) && CDtSettigInfoHandler.TaskTraySetting.IsNotifyImport))
                                             {
-                                                isSoundNotification1 = true;
+                                                isSoundNotification = true;
                                             }
 
                                             // A document event that updateForDocument accepted
@@ -660,7 +660,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                                                     isNewFailedFolder,          // 新規失敗フォルダ存在フラグ
                                                                     soundData,
                                                                     m_isMainIconNotifyMode,     // メインアイコン通知モードフラグ
-                                                                    isSoundNotification1,       // SoundをNotifyとして通知の場合にTrue
+                                                                    isSoundNotification,       // SoundをNotifyとして通知の場合にTrue
                                                                     commonModeFlag,             // 共通モードフラグ                                                            
                                                                     notificationType);          // 通知種別
                                             }

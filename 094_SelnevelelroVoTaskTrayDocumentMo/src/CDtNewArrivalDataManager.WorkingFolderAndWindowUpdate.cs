@@ -802,13 +802,13 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                     = CDtFolderItemWrapper.CreateInstance(folderItem, null);
 
                 // 監視対象フォルダの親フォルダに対して共通処理チェック
-                CDtResultData dataPTH01 = CDtFolderMonitorExecutor.CheckMonitorTargetFolder(
+                CDtResultData checkFolderResult = CDtFolderMonitorExecutor.CheckMonitorTargetFolder(
                     protocolHandler, 
                     cabinetCapability,
                     folderItemWrapper, 
                     DtFolderMonitorExecutorSettingType.ApplyCheck, 
                     false);
-                if (dataPTH01.Result == DtResultType.Failure)
+                if (checkFolderResult.Result == DtResultType.Failure)
                 {
                     return;
                 }
@@ -849,7 +849,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                     IList<string> fileList = new List<string>();
                     fileList.Add(seitonConfigData.ChangedPath);
 
-                    CDtFolderMonitorExecutorMessageBoxData dataCPH01 = new CDtFolderMonitorExecutorMessageBoxData();
+                    CDtFolderMonitorExecutorMessageBoxData messageBoxData = new CDtFolderMonitorExecutorMessageBoxData();
                     GetProtocolHandlerDelegate callback = getProtocolHandler;
                     newMonitorTarget = CDtFolderMonitorExecutor.CheckChangedPath(
                             folderPath,
@@ -857,7 +857,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                             fileList,
                             // Bug 12740:タスクトレイの自動詳細表示が認証を促さない場合がある
                             DtFolderMonitorExecutorSettingType.ApplyCheck,
-                            dataCPH01,
+                            messageBoxData,
                             callback);
                     if (newMonitorTarget == null)
                     {
@@ -865,10 +865,10 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                     }
 
                     // 監視対象の設定可能チェック
-                    CDtResultData dataCA01 = CDtFolderMonitorExecutor.CanAddMonitorTarget(
+                    CDtResultData canAddResult = CDtFolderMonitorExecutor.CanAddMonitorTarget(
                         newMonitorTarget.CabinetPath,
                         newMonitorTarget.FolderPath);
-                    if (dataCA01.Result == DtResultType.Failure)
+                    if (canAddResult.Result == DtResultType.Failure)
                     {
                         return;
                     }
