@@ -92,11 +92,11 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 				{
 					if (io_monitorTarget.MonitorTargetType.Equals(i_updateMonitorTarget.MonitorTargetType))
 					{
-						CDtDefines.Logger.LogComment(65535, "FolderPath and MonitorTargetType no change. FolderPath={0} MonitorTargetType={1}", i_updateMonitorTarget.FolderPath, i_updateMonitorTarget.MonitorTargetType);
+						CDtDefines.Logger.LogComment(CIwLogLevel.LL_RELEASE, "FolderPath and MonitorTargetType no change. FolderPath={0} MonitorTargetType={1}", i_updateMonitorTarget.FolderPath, i_updateMonitorTarget.MonitorTargetType);
 					}
 					else
 					{
-						CDtDefines.Logger.LogComment(65535, "MonitorTargetType change. FolderPath={0} MonitorTargetType={1}", i_updateMonitorTarget.FolderPath, i_updateMonitorTarget.MonitorTargetType);
+						CDtDefines.Logger.LogComment(CIwLogLevel.LL_RELEASE, "MonitorTargetType change. FolderPath={0} MonitorTargetType={1}", i_updateMonitorTarget.FolderPath, i_updateMonitorTarget.MonitorTargetType);
 
 						addTarget = i_updateMonitorTarget.Clone();
 						// With the same path and a changed type, the old target is only dropped
@@ -109,7 +109,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 				}
 				else
 				{
-					CDtDefines.Logger.LogComment(65535, "MonitorTargetType change. FolderPath={0} MonitorTargetType={1}", i_updateMonitorTarget.FolderPath, i_updateMonitorTarget.MonitorTargetType);
+					CDtDefines.Logger.LogComment(CIwLogLevel.LL_RELEASE, "MonitorTargetType change. FolderPath={0} MonitorTargetType={1}", i_updateMonitorTarget.FolderPath, i_updateMonitorTarget.MonitorTargetType);
 
 					addTarget = i_updateMonitorTarget.Clone();
 					delFolder = io_monitorTarget.Clone();
@@ -118,20 +118,20 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 				if (removedSeitonFaxList.Count == 0 && addedSeitonFaxList.Count == 0
 					&& addTarget == null && delFolder == null)
 				{
-					CDtDefines.Logger.LogComment(65535, "SeitonFaxSettingFolder no change. FolderPath={0}", i_updateMonitorTarget.FolderPath);
+					CDtDefines.Logger.LogComment(CIwLogLevel.LL_RELEASE, "SeitonFaxSettingFolder no change. FolderPath={0}", i_updateMonitorTarget.FolderPath);
 
 					// Return early only when nothing changed and the caller flagged a date change.
 					// With i_changeDate false, an unchanged target is still rewritten and passed
 					// to the handler.
 					if (i_changeDate)
 					{
-						CDtDefines.Logger.LogComment(65535, "SeitonFaxSettingFolder no update. FolderPath={0} ChangeDate={1}", i_updateMonitorTarget.FolderPath, i_changeDate);
+						CDtDefines.Logger.LogComment(CIwLogLevel.LL_RELEASE, "SeitonFaxSettingFolder no update. FolderPath={0} ChangeDate={1}", i_updateMonitorTarget.FolderPath, i_changeDate);
 						return;
 					}
 				}
 				else
 				{
-					CDtDefines.Logger.LogComment(65535, "SeitonFaxSettingFolder change. FolderPath={0}", i_updateMonitorTarget.FolderPath);
+					CDtDefines.Logger.LogComment(CIwLogLevel.LL_RELEASE, "SeitonFaxSettingFolder change. FolderPath={0}", i_updateMonitorTarget.FolderPath);
 				}
 
 				// Must run before the handler call, which receives this updated instance. The type
@@ -167,7 +167,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 						}
 						else
 						{
-							CDtDefines.Logger.LogComment(65535, "FolderPath={0} UpdateTargetStatus={1}", result.FolderPath, result.UpdateTargetStatus);
+							CDtDefines.Logger.LogComment(CIwLogLevel.LL_RELEASE, "FolderPath={0} UpdateTargetStatus={1}", result.FolderPath, result.UpdateTargetStatus);
 						}
 					}
 

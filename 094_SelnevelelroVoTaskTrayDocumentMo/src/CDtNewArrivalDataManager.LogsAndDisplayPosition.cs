@@ -295,7 +295,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                             else
                             {
                                 CDtDefines.Logger.LogComment(
-                                    65535u,
+                                    CIwLogLevel.LL_RELEASE,
                                     "FolderPath={0} UpdateTargetStatus={1}",
                                     updateTargetData.FolderPath,
                                     updateTargetData.UpdateTargetStatus);

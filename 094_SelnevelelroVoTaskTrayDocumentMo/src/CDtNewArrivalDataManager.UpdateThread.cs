@@ -85,7 +85,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                         // to be started.
                         m_wakeUpEvent.Reset();
                         m_thread = null;
-                        CDtDefines.Logger.LogComment(15u, "UpdateNewArrivalDataThread Thread Stop.");                        
+                        CDtDefines.Logger.LogComment(CIwLogLevel.LOG_LEVEL_15, "UpdateNewArrivalDataThread Thread Stop.");                        
                         break;
                     }
 
@@ -121,7 +121,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                 // changed only inside these calls.
                                 Dispatcher dispatcher = DocumentMonitorMain.s_dispatcher;
 
-                                CDtDefines.Logger.LogComment(15u, "updateNewArrivalDataThreadProcess Start DataType={0}", data.DataType.ToString());
+                                CDtDefines.Logger.LogComment(CIwLogLevel.LOG_LEVEL_15, "updateNewArrivalDataThreadProcess Start DataType={0}", data.DataType.ToString());
 
                                 // 共通モードフラグ
                                 bool commonModeFlag = false;
@@ -706,7 +706,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                                         break;
                                 }
 
-                                CDtDefines.Logger.LogComment(15u, "updateNewArrivalDataThreadProcess End DataType={0}", data.DataType.ToString());
+                                CDtDefines.Logger.LogComment(CIwLogLevel.LOG_LEVEL_15, "updateNewArrivalDataThreadProcess End DataType={0}", data.DataType.ToString());
                             }
                             finally
                             {
