@@ -200,21 +200,21 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                     double sinTheta = Math.Sin(angle);
                     double cosTheta = Math.Cos(angle);
 
-                    double temp;
+                    double unrotatedHeight;
 
                     // At 45° (and 135°, 225°, 315°) sin² equals cos², so the formula below would
                     // divide by zero. The current box height is used instead.
                     if (((currentRotate + 45) % ROTATE_90) == 0)
                     {
-                        temp = textHeight;
+                        unrotatedHeight = textHeight;
                     }
                     else
                     {
-                        temp = Math.Abs(((rectWidth * sinTheta) - (rectHeight * cosTheta)) / (Math.Pow(sinTheta, 2) - Math.Pow(cosTheta, 2)));
+                        unrotatedHeight = Math.Abs(((rectWidth * sinTheta) - (rectHeight * cosTheta)) / (Math.Pow(sinTheta, 2) - Math.Pow(cosTheta, 2)));
                     }
 
-                    rectWidth = Math.Abs((rectWidth - (temp * sinTheta)) / cosTheta);
-                    rectHeight = temp;
+                    rectWidth = Math.Abs((rectWidth - (unrotatedHeight * sinTheta)) / cosTheta);
+                    rectHeight = unrotatedHeight;
                 }
 
                 // The box only ever grows to fit the rotated bounds. A box already larger than the

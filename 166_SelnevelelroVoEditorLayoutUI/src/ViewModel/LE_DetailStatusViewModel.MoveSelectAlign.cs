@@ -30,31 +30,31 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel {
         [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes")]
         internal void MoveObjectsOnKeyCommand(Key key)
         {
-            double num;
+            double moveStep;
             LE_WorkpaneManager.ObjectPosition newMargin;
             try
             {
                 // Ctrl gives a fine step of 1 instead of 5. For example, Ctrl+Left gives X = -1, Y
                 // = 0, while plain Down gives X = 0, Y = 5.
-                num = Keyboard.IsKeyDown(Key.LeftCtrl) || Keyboard.IsKeyDown(Key.RightCtrl) ? 1 : 5;
+                moveStep = Keyboard.IsKeyDown(Key.LeftCtrl) || Keyboard.IsKeyDown(Key.RightCtrl) ? 1 : 5;
                 // Both axes start at zero, so only one axis moves per key. A key that is not an
                 // arrow leaves a zero offset.
                 newMargin = new LE_WorkpaneManager.ObjectPosition() { X = 0.0, Y = 0.0 };
                 if (Key.Up == key)
                 {
-                    newMargin.Y = -num;
+                    newMargin.Y = -moveStep;
                 }
                 else if (Key.Down == key)
                 {
-                    newMargin.Y = num;
+                    newMargin.Y = moveStep;
                 }
                 else if (Key.Left == key)
                 {
-                    newMargin.X = -num;
+                    newMargin.X = -moveStep;
                 }
                 else if (Key.Right == key)
                 {
-                    newMargin.X = num;
+                    newMargin.X = moveStep;
                 }
 
                 // ObjPosition carries the offset to MoveObjectsCommand, which reads it from there

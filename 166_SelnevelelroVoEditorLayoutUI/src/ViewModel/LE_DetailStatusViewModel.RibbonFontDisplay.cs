@@ -393,29 +393,29 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
             // request also clears IsFontSizeUpdated on the work pane.
             try
             {
-                LE_FontSettingForCreateText i_setFont;
+                LE_FontSettingForCreateText setFont;
 
-                i_setFont = this.CommonViewModel.FontSettingForCreateText;
+                setFont = this.CommonViewModel.FontSettingForCreateText;
 
                 object retValue = null;
 
                 switch (operation)
                 {
                     case LE_UpdatedFontSetting.Name:
-                        retValue = i_setFont.FontName;
+                        retValue = setFont.FontName;
                         break;
                     case LE_UpdatedFontSetting.Size:
-                        retValue = i_setFont.FontSize.ToString(CultureInfo.CurrentCulture);
+                        retValue = setFont.FontSize.ToString(CultureInfo.CurrentCulture);
                         this.DetailWorkPaneViewModel.IsFontSizeUpdated = false;
                         break;
                     case LE_UpdatedFontSetting.Weight:
-                        retValue = i_setFont.IsBold;
+                        retValue = setFont.IsBold;
                         break;
                     case LE_UpdatedFontSetting.Style:
-                        retValue = i_setFont.IsItalic;
+                        retValue = setFont.IsItalic;
                         break;
                     case LE_UpdatedFontSetting.Color:
-                        retValue = i_setFont.Color;
+                        retValue = setFont.Color;
                         break;
                 }
 
@@ -440,43 +440,43 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 // Only the horizontal scale is applied to the font size.
                 this.fontScaleSize = WorkPaneManager.ScaleOle.ScaleX;
 
-                double i_textBasedFontSize;
-                string i_textBasedFontName;
-                bool i_textBasedFontStyle, i_textBasedFontWeight;
-                SolidColorBrush i_textBasedFontBrush;
+                double textBasedFontSize;
+                string textBasedFontName;
+                bool textBasedFontStyle, textBasedFontWeight;
+                SolidColorBrush textBasedFontBrush;
 
                 if (EditingType == PdfEditingType.EditText ||
                     EditingType == PdfEditingType.EditTextInAGroup)
                 {
-                    i_textBasedFontSize = editTextProperties.FontSize.Value;
-                    i_textBasedFontName = editTextProperties.FontName;
-                    i_textBasedFontStyle = this.isEditTextItalic;
-                    i_textBasedFontWeight = this.isEditTextBold;
-                    i_textBasedFontBrush = new SolidColorBrush(Color.FromRgb(editTextProperties.TextColor.Red,
+                    textBasedFontSize = editTextProperties.FontSize.Value;
+                    textBasedFontName = editTextProperties.FontName;
+                    textBasedFontStyle = this.isEditTextItalic;
+                    textBasedFontWeight = this.isEditTextBold;
+                    textBasedFontBrush = new SolidColorBrush(Color.FromRgb(editTextProperties.TextColor.Red,
                                                        editTextProperties.TextColor.Green, editTextProperties.TextColor.Blue));
                 }
                 else
                 {
                     // Passing true also enables all five ribbon font controls and writes any newly
                     // resolved defaults back to the ribbon.
-                    this.SetFontForCreateTextDisplay(out i_textBasedFontSize, out i_textBasedFontName,
-                                                 out i_textBasedFontWeight, out i_textBasedFontStyle, out i_textBasedFontBrush, true);
+                    this.SetFontForCreateTextDisplay(out textBasedFontSize, out textBasedFontName,
+                                                 out textBasedFontWeight, out textBasedFontStyle, out textBasedFontBrush, true);
                 }
 
                 // Points are 1/72 inch and WPF units are 1/96 inch. So 12 pt at a scale of 1.5
                 // gives 12 * 96 / 72 * 1.5 = 24, rounded to two decimals.
-                textBox.FontSize = Math.Round(i_textBasedFontSize * 96 / 72 * fontScaleSize, 2);
-                textBox.FontStyle = i_textBasedFontStyle ? FontStyles.Italic : FontStyles.Normal;
-                textBox.FontWeight = i_textBasedFontWeight ? FontWeights.Bold : FontWeights.Normal;
-                textBox.FontFamily = new FontFamily(i_textBasedFontName);
-                textBox.Foreground = i_textBasedFontBrush;
+                textBox.FontSize = Math.Round(textBasedFontSize * 96 / 72 * fontScaleSize, 2);
+                textBox.FontStyle = textBasedFontStyle ? FontStyles.Italic : FontStyles.Normal;
+                textBox.FontWeight = textBasedFontWeight ? FontWeights.Bold : FontWeights.Normal;
+                textBox.FontFamily = new FontFamily(textBasedFontName);
+                textBox.Foreground = textBasedFontBrush;
                 // Weighted sum of the colour channels: red weighs 5, blue 2, and green
                 // GREENBRIGHTNESS. At or above TEXTBOXBACKGROUNDLIMIT the box takes the
                 // DefaultColor resource as its background; below it, the background is left as it
                 // was. If the resource is missing, TryFindResource returns null and the background
                 // is cleared.
-                if (((i_textBasedFontBrush.Color.G * GREENBRIGHTNESS) +
-                    (i_textBasedFontBrush.Color.R * 5) + (i_textBasedFontBrush.Color.B * 2)) >= TEXTBOXBACKGROUNDLIMIT)
+                if (((textBasedFontBrush.Color.G * GREENBRIGHTNESS) +
+                    (textBasedFontBrush.Color.R * 5) + (textBasedFontBrush.Color.B * 2)) >= TEXTBOXBACKGROUNDLIMIT)
                 {
                     textBox.Background = (SolidColorBrush)Application.Current.TryFindResource("DefaultColor");
                 }
@@ -517,18 +517,18 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
         /// <summary>
         /// Set Fonts in Ribbon for Creating Text.
         /// </summary>
-        /// <param name="i_FontSize">Current fond Size</param>
-        /// <param name="i_FontName">Current Font Name</param>
-        /// <param name="i_isBold">flag which tell whether the text is bold.</param>
-        /// <param name="i_isItalic">flag which tell whether the text is Italic.</param>
-        /// <param name="i_FontColor">Current Font color.</param>
+        /// <param name="o_FontSize">Current fond Size</param>
+        /// <param name="o_FontName">Current Font Name</param>
+        /// <param name="o_isBold">flag which tell whether the text is bold.</param>
+        /// <param name="o_isItalic">flag which tell whether the text is Italic.</param>
+        /// <param name="o_FontColor">Current Font color.</param>
         /// <param name="isCreateText">flag which tell whether the font controls are enabled.</param>
         internal void SetFontForCreateTextDisplay(
-                                                 out double i_FontSize,
-                                                 out string i_FontName,
-                                                 out bool i_isBold,
-                                                 out bool i_isItalic,
-                                                 out System.Windows.Media.SolidColorBrush i_FontColor,
+                                                 out double o_FontSize,
+                                                 out string o_FontName,
+                                                 out bool o_isBold,
+                                                 out bool o_isItalic,
+                                                 out System.Windows.Media.SolidColorBrush o_FontColor,
                                                  bool isCreateText)
         {
             // Resolves size, name and colour for new text. For each value, one already on the
@@ -542,99 +542,99 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 {
                     if (CommonViewModel.FontSettingForCreateText != null)
                     {
-                        i_FontSize = CommonViewModel.FontSettingForCreateText.FontSize;
+                        o_FontSize = CommonViewModel.FontSettingForCreateText.FontSize;
                     }
                     else
                         if (CommonViewModel.EnvSettings != null)
                     {
-                        i_FontSize = ((LE_DetailSettings)CommonViewModel.EnvSettings).FontSettings.Size;
+                        o_FontSize = ((LE_DetailSettings)CommonViewModel.EnvSettings).FontSettings.Size;
                     }
                     else
                     {
                         // Fallback size when no settings are available.
-                        i_FontSize = 10d;
+                        o_FontSize = 10d;
                     }
 
-                    DetailRibbonVM.FontSize = i_FontSize;
+                    DetailRibbonVM.FontSize = o_FontSize;
                 }
                 else
                 {
-                    i_FontSize = DetailRibbonVM.FontSize;
+                    o_FontSize = DetailRibbonVM.FontSize;
                 }
 
                 if (string.IsNullOrWhiteSpace(DetailRibbonVM.CurrentFontName))
                 {
                     if (CommonViewModel.FontSettingForCreateText != null)
                     {
-                        i_FontName = CommonViewModel.FontSettingForCreateText.FontName;
+                        o_FontName = CommonViewModel.FontSettingForCreateText.FontName;
                     }
                     else
                         if (CommonViewModel.EnvSettings != null)
                     {
-                        i_FontName = ((LE_DetailSettings)CommonViewModel.EnvSettings).FontSettings.Name.Font;
+                        o_FontName = ((LE_DetailSettings)CommonViewModel.EnvSettings).FontSettings.Name.Font;
                     }
                     else
                     {
                         // Name fallbacks run in order: the application resource, then the PDF
                         // model's default font, then "Arial". An empty result moves on to the
                         // next.
-                        i_FontName = Application.Current.TryFindResource("GL_DON_2001_0029") as string;
-                        if (string.IsNullOrEmpty(i_FontName))
+                        o_FontName = Application.Current.TryFindResource("GL_DON_2001_0029") as string;
+                        if (string.IsNullOrEmpty(o_FontName))
                         {
-                            i_FontName = LE_GetDefaultFontCommand.GetDefaultFontCommand(CommonViewModel.PDFModel, CommonViewModel.TaskScheduler);
-                            if (string.IsNullOrEmpty(i_FontName))
+                            o_FontName = LE_GetDefaultFontCommand.GetDefaultFontCommand(CommonViewModel.PDFModel, CommonViewModel.TaskScheduler);
+                            if (string.IsNullOrEmpty(o_FontName))
                             {
-                                i_FontName = "Arial";
+                                o_FontName = "Arial";
                             }
                         }
                     }
 
                     // Conversion runs only on a freshly resolved name. A name already on the
                     // ribbon is used as it is.
-                    i_FontName = CDtFontManager.ConvertInvariantCultureFontName(i_FontName);
-                    i_FontName = CDtFontManager.GetCurentCultureFontName(i_FontName);
+                    o_FontName = CDtFontManager.ConvertInvariantCultureFontName(o_FontName);
+                    o_FontName = CDtFontManager.GetCurentCultureFontName(o_FontName);
 
-                    DetailRibbonVM.CurrentFontName = i_FontName;
+                    DetailRibbonVM.CurrentFontName = o_FontName;
                 }
                 else
                 {
-                    i_FontName = DetailRibbonVM.CurrentFontName;
+                    o_FontName = DetailRibbonVM.CurrentFontName;
                 }
 
                 // Bold and italic never come from the ribbon; they always follow
                 // FontSettingForCreateText.
-                i_isItalic = CommonViewModel.FontSettingForCreateText.IsItalic;
-                i_isBold = CommonViewModel.FontSettingForCreateText.IsBold;
+                o_isItalic = CommonViewModel.FontSettingForCreateText.IsItalic;
+                o_isBold = CommonViewModel.FontSettingForCreateText.IsBold;
 
                 if (DetailRibbonVM.CurrentFontColor == null)
                 {
-                    System.Drawing.Color i_setFontColor = new System.Drawing.Color();
+                    System.Drawing.Color setFontColor = new System.Drawing.Color();
                     if (CommonViewModel.FontSettingForCreateText != null)
                     {
-                        i_FontColor = CommonViewModel.FontSettingForCreateText.Color;
+                        o_FontColor = CommonViewModel.FontSettingForCreateText.Color;
                     }
                     else
                         if (CommonViewModel.EnvSettings != null)
                     {
                         // FromHtml accepts HTML colour strings; for example, "#FF0000" gives R
                         // 255, G 0, B 0.
-                        i_setFontColor = System.Drawing.ColorTranslator.FromHtml(((LE_DetailSettings)CommonViewModel.EnvSettings).FontSettings.Color);
-                        i_FontColor = new System.Windows.Media.SolidColorBrush(Color.FromRgb(i_setFontColor.R, i_setFontColor.G, i_setFontColor.B));
+                        setFontColor = System.Drawing.ColorTranslator.FromHtml(((LE_DetailSettings)CommonViewModel.EnvSettings).FontSettings.Color);
+                        o_FontColor = new System.Windows.Media.SolidColorBrush(Color.FromRgb(setFontColor.R, setFontColor.G, setFontColor.B));
                     }
                     else
                     {
                         // Fallback colour is white.
-                        i_setFontColor = System.Drawing.Color.FromArgb(255, 255, 255);
-                        i_FontColor = new System.Windows.Media.SolidColorBrush(Color.FromRgb(i_setFontColor.R, i_setFontColor.G, i_setFontColor.B));
+                        setFontColor = System.Drawing.Color.FromArgb(255, 255, 255);
+                        o_FontColor = new System.Windows.Media.SolidColorBrush(Color.FromRgb(setFontColor.R, setFontColor.G, setFontColor.B));
                     }
 
-                    DetailRibbonVM.CurrentFontColor = i_FontColor;
+                    DetailRibbonVM.CurrentFontColor = o_FontColor;
                 }
                 else
                 {
                     // A new opaque brush is built from the ribbon colour's RGB. The ribbon's own
                     // brush is not handed out, and its alpha is dropped.
-                    i_FontColor = new System.Windows.Media.SolidColorBrush(Color.FromRgb(DetailRibbonVM.CurrentFontColor.Color.R, DetailRibbonVM.CurrentFontColor.Color.G
+                    o_FontColor = new System.Windows.Media.SolidColorBrush(Color.FromRgb(DetailRibbonVM.CurrentFontColor.Color.R, DetailRibbonVM.CurrentFontColor.Color.G
                          , DetailRibbonVM.CurrentFontColor.Color.B));
                 }
 
