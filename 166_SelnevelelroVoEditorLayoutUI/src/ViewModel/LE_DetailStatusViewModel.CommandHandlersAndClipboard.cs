@@ -1022,7 +1022,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
             catch (Exception ex)
             {
                 LE_Defines.LogErrorException(ex);
-                throw new LE_Exception(CLASS_ID, 171, ex, CommonViewModel.WorkPaneManager.IsOleOpen);
+                throw new LE_Exception(CLASS_ID, (int)Method_ID.IsBinderPage, ex, CommonViewModel.WorkPaneManager.IsOleOpen);
             }
             finally
             {

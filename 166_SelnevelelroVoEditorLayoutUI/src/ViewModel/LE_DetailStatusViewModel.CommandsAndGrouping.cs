@@ -36,7 +36,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 111, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.get_IsFontItalicChecked, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
 
@@ -54,7 +54,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 112, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.set_IsFontItalicChecked, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
                 finally
                 {
@@ -85,7 +85,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 106, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.set_IsFontBoldEnabled, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
         }
@@ -110,7 +110,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 114, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.set_IsFontItalicEnabled, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
         }
@@ -165,7 +165,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 126, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.get_IsFontNameSet, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
 
@@ -181,7 +181,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 121, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.set_IsFontNameSet, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
         }
@@ -201,7 +201,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 127, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.get_IsFontSizeSet, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
 
@@ -214,7 +214,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 122, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.set_IsFontSizeSet, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
         }
@@ -234,7 +234,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 128, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.get_IsFontWeightSet, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
 
@@ -247,7 +247,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 123, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.set_IsFontWeightSet, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
         }
@@ -267,7 +267,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 129, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.get_IsFontStyleSet, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
 
@@ -280,7 +280,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 124, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.set_IsFontStyleSet, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
         }
@@ -300,7 +300,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 130, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.get_IsFontColorSet, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
 
@@ -313,7 +313,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 125, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.set_IsFontColorSet, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
         }
@@ -343,7 +343,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    LE_Exception newException = new LE_Exception(CLASS_ID, 77, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    LE_Exception newException = new LE_Exception(CLASS_ID, (int)Method_ID.get_DeleteObjectsCommand, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                     newException.HandleException();
                 }
 
@@ -373,7 +373,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    LE_Exception newException = new LE_Exception(CLASS_ID, 73, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    LE_Exception newException = new LE_Exception(CLASS_ID, (int)Method_ID.get_CopyObjectsCommand, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                     newException.HandleException();
                 }
 
@@ -403,7 +403,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    LE_Exception newException = new LE_Exception(CLASS_ID, 133, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    LE_Exception newException = new LE_Exception(CLASS_ID, (int)Method_ID.get_PasteObjectsCommand, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                     newException.HandleException();
                 }
 
@@ -433,7 +433,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    LE_Exception newException = new LE_Exception(CLASS_ID, 76, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    LE_Exception newException = new LE_Exception(CLASS_ID, (int)Method_ID.get_CutObjectsCommand, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                     newException.HandleException();
                 }
 
@@ -463,7 +463,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    LE_Exception newException = new LE_Exception(CLASS_ID, 137, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    LE_Exception newException = new LE_Exception(CLASS_ID, (int)Method_ID.get_SelectAllObjectsCommand, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                     newException.HandleException();
                 }
 
@@ -493,7 +493,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    LE_Exception newException = new LE_Exception(CLASS_ID, 88, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    LE_Exception newException = new LE_Exception(CLASS_ID, (int)Method_ID.get_GroupObjectsCommand, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                     newException.HandleException();
                 }
 
@@ -523,7 +523,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    LE_Exception newException = new LE_Exception(CLASS_ID, 146, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    LE_Exception newException = new LE_Exception(CLASS_ID, (int)Method_ID.get_UngroupObjectsCommand, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                     newException.HandleException();
                 }
 
@@ -553,7 +553,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    LE_Exception newException = new LE_Exception(CLASS_ID, 70, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    LE_Exception newException = new LE_Exception(CLASS_ID, (int)Method_ID.get_BringToFrontCommand, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                     newException.HandleException();
                 }
 
@@ -583,7 +583,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    LE_Exception newException = new LE_Exception(CLASS_ID, 139, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    LE_Exception newException = new LE_Exception(CLASS_ID, (int)Method_ID.get_SendToBackCommand, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                     newException.HandleException();
                 }
 
@@ -613,7 +613,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    LE_Exception newException = new LE_Exception(CLASS_ID, 69, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    LE_Exception newException = new LE_Exception(CLASS_ID, (int)Method_ID.get_BringForwardCommand, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                     newException.HandleException();
                 }
 
@@ -643,7 +643,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    LE_Exception newException = new LE_Exception(CLASS_ID, 138, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    LE_Exception newException = new LE_Exception(CLASS_ID, (int)Method_ID.get_SendBackwardCommand, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                     newException.HandleException();
                 }
 
@@ -756,7 +756,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
             catch (Exception e)
             {
                 LE_Defines.LogErrorException(e);
-                throw new LE_Exception(CLASS_ID, 9, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                throw new LE_Exception(CLASS_ID, (int)Method_ID.CloseDetailMode, e, CommonViewModel.WorkPaneManager.IsOleOpen);
             }
             finally
             {
@@ -847,7 +847,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
             catch (Exception e)
             {
                 LE_Defines.LogErrorException(e);
-                throw new LE_Exception(CLASS_ID, 25, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                throw new LE_Exception(CLASS_ID, (int)Method_ID.GroupObjects, e, CommonViewModel.WorkPaneManager.IsOleOpen);
             }
             finally
             {
@@ -944,7 +944,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
             catch (Exception e)
             {
                 LE_Defines.LogErrorException(e);
-                throw new LE_Exception(CLASS_ID, 62, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                throw new LE_Exception(CLASS_ID, (int)Method_ID.UngroupObjects, e, CommonViewModel.WorkPaneManager.IsOleOpen);
             }
             finally
             {
@@ -979,7 +979,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 }
 
                 LE_Defines.LogErrorException(ex);
-                throw new LE_Exception(CLASS_ID, 32, ex, true);
+                throw new LE_Exception(CLASS_ID, (int)Method_ID.IsZeroBounds, ex, true);
             }
             finally
             {
@@ -1070,7 +1070,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
             catch (Exception e)
             {
                 LE_Defines.LogErrorException(e);
-                LE_Exception newException = new LE_Exception(CLASS_ID, 16, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                LE_Exception newException = new LE_Exception(CLASS_ID, (int)Method_ID.DeleteObjects, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 newException.HandleException();
             }
             finally

@@ -465,7 +465,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
 
                 // Points are 1/72 inch and WPF units are 1/96 inch. So 12 pt at a scale of 1.5
                 // gives 12 * 96 / 72 * 1.5 = 24, rounded to two decimals.
-                textBox.FontSize = Math.Round(textBasedFontSize * 96 / 72 * fontScaleSize, 2);
+                textBox.FontSize = Math.Round(textBasedFontSize * PIXEL_PER_INCH / POINTS_PER_INCH * fontScaleSize, 2);
                 textBox.FontStyle = textBasedFontStyle ? FontStyles.Italic : FontStyles.Normal;
                 textBox.FontWeight = textBasedFontWeight ? FontWeights.Bold : FontWeights.Normal;
                 textBox.FontFamily = new FontFamily(textBasedFontName);
@@ -476,7 +476,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 // was. If the resource is missing, TryFindResource returns null and the background
                 // is cleared.
                 if (((textBasedFontBrush.Color.G * GREENBRIGHTNESS) +
-                    (textBasedFontBrush.Color.R * 5) + (textBasedFontBrush.Color.B * 2)) >= TEXTBOXBACKGROUNDLIMIT)
+                    (textBasedFontBrush.Color.R * REDBRIGHTNESS) + (textBasedFontBrush.Color.B * BLUEBRIGHTNESS)) >= TEXTBOXBACKGROUNDLIMIT)
                 {
                     textBox.Background = (SolidColorBrush)Application.Current.TryFindResource("DefaultColor");
                 }

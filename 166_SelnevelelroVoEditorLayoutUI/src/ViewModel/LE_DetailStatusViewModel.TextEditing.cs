@@ -171,7 +171,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
             {
                 LE_Defines.LogErrorException(ex);
                 // Any other failure removes the box and is rethrown wrapped with this class's ID.
-                LE_Exception leEx = new LE_Exception(LE_DetailStatusViewModel.CLASS_ID, 20, ex, this.CommonViewModel.WorkPaneManager.IsOleOpen);
+                LE_Exception leEx = new LE_Exception(LE_DetailStatusViewModel.CLASS_ID, (int)Method_ID.EditTextCommand, ex, this.CommonViewModel.WorkPaneManager.IsOleOpen);
                 this.RemoveTextBox();
                 throw leEx;
             }
@@ -196,7 +196,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
             catch (Exception ex)
             {
                 LE_Defines.LogErrorException(ex);
-                throw new LE_Exception(LE_DetailStatusViewModel.CLASS_ID, 150, ex, this.CommonViewModel.WorkPaneManager.IsOleOpen);
+                throw new LE_Exception(LE_DetailStatusViewModel.CLASS_ID, (int)Method_ID.UntoggleCreateTextButton, ex, this.CommonViewModel.WorkPaneManager.IsOleOpen);
             }
             finally
             {
@@ -230,7 +230,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
             catch (Exception ex)
             {
                 LE_Defines.LogErrorException(ex);
-                throw new LE_Exception(LE_DetailStatusViewModel.CLASS_ID, 44, ex, this.CommonViewModel.WorkPaneManager.IsOleOpen);
+                throw new LE_Exception(LE_DetailStatusViewModel.CLASS_ID, (int)Method_ID.RemoveTextBox, ex, this.CommonViewModel.WorkPaneManager.IsOleOpen);
             }
         }
 
@@ -360,7 +360,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
             catch (Exception ex)
             {
                 LE_Defines.LogErrorException(ex);
-                throw new LE_Exception(LE_DetailStatusViewModel.CLASS_ID, 22, ex, this.CommonViewModel.WorkPaneManager.IsOleOpen);
+                throw new LE_Exception(LE_DetailStatusViewModel.CLASS_ID, (int)Method_ID.FinalizeTextBox, ex, this.CommonViewModel.WorkPaneManager.IsOleOpen);
             }
             finally
             {
@@ -400,7 +400,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
             catch (Exception ex)
             {
                 LE_Defines.LogErrorException(ex);
-                throw new LE_Exception(LE_DetailStatusViewModel.CLASS_ID, 177, ex, this.CommonViewModel.WorkPaneManager.IsOleOpen);
+                throw new LE_Exception(LE_DetailStatusViewModel.CLASS_ID, (int)Method_ID.ReselectEditTextObject, ex, this.CommonViewModel.WorkPaneManager.IsOleOpen);
             }
             finally
             {
@@ -436,7 +436,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
             catch (Exception ex)
             {
                 LE_Defines.LogErrorException(ex);
-                throw new LE_Exception(LE_DetailStatusViewModel.CLASS_ID, 12, ex, this.CommonViewModel.WorkPaneManager.IsOleOpen);
+                throw new LE_Exception(LE_DetailStatusViewModel.CLASS_ID, (int)Method_ID.CreateText, ex, this.CommonViewModel.WorkPaneManager.IsOleOpen);
             }
             finally
             {
@@ -548,7 +548,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
             catch (Exception ex)
             {
                 LE_Defines.LogErrorException(ex);
-                throw new LE_Exception(LE_DetailStatusViewModel.CLASS_ID, 19, ex, this.CommonViewModel.WorkPaneManager.IsOleOpen);
+                throw new LE_Exception(LE_DetailStatusViewModel.CLASS_ID, (int)Method_ID.EditText, ex, this.CommonViewModel.WorkPaneManager.IsOleOpen);
             }
             finally
             {
@@ -578,7 +578,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
             catch (Exception e)
             {
                 LE_Defines.LogErrorException(e);
-                throw new LE_Exception(LE_DetailStatusViewModel.CLASS_ID, 168, e, this.CommonViewModel.WorkPaneManager.IsOleOpen);
+                throw new LE_Exception(LE_DetailStatusViewModel.CLASS_ID, (int)Method_ID.GetDefaultFont, e, this.CommonViewModel.WorkPaneManager.IsOleOpen);
             }
             finally
 	        {
@@ -643,7 +643,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
             catch (Exception e)
             {
                 LE_Defines.LogErrorException(e);
-                throw new LE_Exception(LE_DetailStatusViewModel.CLASS_ID, 169, e, this.CommonViewModel.WorkPaneManager.IsOleOpen);
+                throw new LE_Exception(LE_DetailStatusViewModel.CLASS_ID, (int)Method_ID.SetDefaultFont, e, this.CommonViewModel.WorkPaneManager.IsOleOpen);
             }
             finally
             {
@@ -685,7 +685,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
             catch (Exception ex)
             {
                 LE_Defines.LogErrorException(ex);
-                throw new LE_Exception(LE_DetailStatusViewModel.CLASS_ID, 29, ex, this.CommonViewModel.WorkPaneManager.IsOleOpen);
+                throw new LE_Exception(LE_DetailStatusViewModel.CLASS_ID, (int)Method_ID.IsFontSupported, ex, this.CommonViewModel.WorkPaneManager.IsOleOpen);
             }
             finally
             {
@@ -726,7 +726,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
             catch (Exception ex)
             {
                 LE_Defines.LogErrorException(ex);
-                throw new LE_Exception(LE_DetailStatusViewModel.CLASS_ID, 30, ex, this.CommonViewModel.WorkPaneManager.IsOleOpen);
+                throw new LE_Exception(LE_DetailStatusViewModel.CLASS_ID, (int)Method_ID.IsStringUnchangeable, ex, this.CommonViewModel.WorkPaneManager.IsOleOpen);
             }
             finally
             {
@@ -770,7 +770,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
             catch (Exception ex)
             {
                 LE_Defines.LogErrorException(ex);
-                throw new LE_Exception(LE_DetailStatusViewModel.CLASS_ID, 24, ex, true);
+                throw new LE_Exception(LE_DetailStatusViewModel.CLASS_ID, (int)Method_ID.GetRecognizedFontFamily, ex, true);
             }
             finally
             {
@@ -792,7 +792,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 this.textEditIndex = -1;
 
                 // GL_DON_0100_0008 = “Editing this text may lose some property or change appearance so editing is unavailable.”
-                LE_MessageBox.ShowMessage("GL_DON_0100_0008", LE_DetailStatusViewModel.CLASS_ID, 27);
+                LE_MessageBox.ShowMessage("GL_DON_0100_0008", LE_DetailStatusViewModel.CLASS_ID, (int)Method_ID.HandleUneditableText);
             }
             catch (LE_Exception ex)
             {
@@ -802,7 +802,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
             catch (Exception ex)
             {
                 LE_Defines.LogErrorException(ex);
-                throw new LE_Exception(LE_DetailStatusViewModel.CLASS_ID, 27, ex, this.CommonViewModel.WorkPaneManager.IsOleOpen);
+                throw new LE_Exception(LE_DetailStatusViewModel.CLASS_ID, (int)Method_ID.HandleUneditableText, ex, this.CommonViewModel.WorkPaneManager.IsOleOpen);
             }
             finally
             {
@@ -846,7 +846,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 this.RemoveTextBox();
                 isTextSet = false;
                 LE_Defines.LogErrorException(ex);
-                throw new LE_Exception(LE_DetailStatusViewModel.CLASS_ID, 31, ex, this.CommonViewModel.WorkPaneManager.IsOleOpen);
+                throw new LE_Exception(LE_DetailStatusViewModel.CLASS_ID, (int)Method_ID.IsTextSet, ex, this.CommonViewModel.WorkPaneManager.IsOleOpen);
             }
             finally
             {
@@ -884,7 +884,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
             catch (Exception ex)
             {
                 LE_Defines.LogErrorException(ex);
-                throw new LE_Exception(LE_DetailStatusViewModel.CLASS_ID, 41, ex, this.CommonViewModel.WorkPaneManager.IsOleOpen);
+                throw new LE_Exception(LE_DetailStatusViewModel.CLASS_ID, (int)Method_ID.PerformTextCommand, ex, this.CommonViewModel.WorkPaneManager.IsOleOpen);
             }
             finally
             {
@@ -947,7 +947,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
             catch (Exception ex)
             {
                 LE_Defines.LogErrorException(ex);
-                throw new LE_Exception(LE_DetailStatusViewModel.CLASS_ID, 13, ex, this.CommonViewModel.WorkPaneManager.IsOleOpen);
+                throw new LE_Exception(LE_DetailStatusViewModel.CLASS_ID, (int)Method_ID.CreateTextBox, ex, this.CommonViewModel.WorkPaneManager.IsOleOpen);
             }
             finally
             {
@@ -1021,7 +1021,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
             catch (Exception ex)
             {
                 LE_Defines.LogErrorException(ex);
-                throw new LE_Exception(LE_DetailStatusViewModel.CLASS_ID, 59, ex, this.CommonViewModel.WorkPaneManager.IsOleOpen);
+                throw new LE_Exception(LE_DetailStatusViewModel.CLASS_ID, (int)Method_ID.SetTextBoxLimits, ex, this.CommonViewModel.WorkPaneManager.IsOleOpen);
             }
             finally
             {
@@ -1123,7 +1123,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
             catch (Exception ex)
             {
                 LE_Defines.LogErrorException(ex);
-                throw new LE_Exception(LE_DetailStatusViewModel.CLASS_ID, 57, ex, this.CommonViewModel.WorkPaneManager.IsOleOpen);
+                throw new LE_Exception(LE_DetailStatusViewModel.CLASS_ID, (int)Method_ID.SetSlantedTextBoxMaxWidth, ex, this.CommonViewModel.WorkPaneManager.IsOleOpen);
             }
             finally
             {
