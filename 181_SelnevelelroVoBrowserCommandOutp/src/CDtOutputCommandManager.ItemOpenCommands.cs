@@ -149,12 +149,12 @@ namespace Selnevel.elroVo.Browser.Command.Output
                                 // still set to true below.
                                 if (CDtBrowserCheckUtility.IsIwr(fileItem.FileLeafName))
                                 {
-                                    string mesG010 = CDtBrowserErrorCodeManager.Instance.GetProperty("021");
+                                    string errorCode = CDtBrowserErrorCodeManager.Instance.GetProperty("021");
                                     CDtBrowserMessageBoxHelper.ShowMessageBox(this.LogicViewModel.Agent.OwnerWindow, CDtMessageDataCommon.CreateBrowserMessageData(
                                         null,
                                         "MG_FLV_0332",
                                         new object[] { 
-                                            mesG010
+                                            errorCode
                                         }));
                                 }
                                 else
@@ -318,12 +318,12 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     {
                         // The saved condition is loaded through its own command. Result is true
                         // only if that command can execute.
-                        CDtCommandParameter<CDtSearchConditionData> parama =
+                        CDtCommandParameter<CDtSearchConditionData> loadConditionParameter =
                             new CDtCommandParameter<CDtSearchConditionData>(
                             DtCommandId.StructureSettingsLoadSearchCondition, searchCondition);
-                        if (this.LogicViewModel.CanExecute(parama))
+                        if (this.LogicViewModel.CanExecute(loadConditionParameter))
                         {
-                            this.LogicViewModel.Execute(parama);
+                            this.LogicViewModel.Execute(loadConditionParameter);
                             result = true;
                         }
                     }

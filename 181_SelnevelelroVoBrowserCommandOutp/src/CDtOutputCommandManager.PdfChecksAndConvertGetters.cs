@@ -86,21 +86,21 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 foreach (IDtViewItemInfo item in viewitem)
                 {
                     //またPreview表示遅延の対応が入ることで、item.FileLeafNameが異なったら実行不可に考える。
-                    IDtViewItemInfo pitem = LogicViewModel.Agent.PreviewHelper.GetPreviewItem(DtPreviewWindow.MainWindow, true);
+                    IDtViewItemInfo previewItem = LogicViewModel.Agent.PreviewHelper.GetPreviewItem(DtPreviewWindow.MainWindow, true);
                     // The preview item is fetched before the null checks. Either a null selection
                     // or a missing preview blocks the command.
                     if (item == null)
                     {
                         return false;
                     }
-                    if (pitem == null)
+                    if (previewItem == null)
                     {
                         return false;
                     }
                     // The preview can lag behind the selection. A selected name that differs from
                     // the previewed name blocks the command, so page data never comes from another
                     // file.
-                    if (!string.IsNullOrEmpty(item.FileLeafName) && !item.FileLeafName.Equals(pitem.FileLeafName))
+                    if (!string.IsNullOrEmpty(item.FileLeafName) && !item.FileLeafName.Equals(previewItem.FileLeafName))
                     {
                         return false;
                     }

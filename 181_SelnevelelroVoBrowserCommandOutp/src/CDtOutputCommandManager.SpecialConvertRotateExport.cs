@@ -669,10 +669,10 @@ namespace Selnevel.elroVo.Browser.Command.Output
                         if (LogicViewModel.Agent.Browser.Status.IsEditPreview == false)
                         {
                             // 編集履歴がクリアされる旨を通知するメッセージボックス表示
-                            CDtMessageBoxResultData result1;
-                            result1 = CDtBrowserMessageBoxHelper.ShowMessageBox(LogicViewModel.Agent.OwnerWindow,
+                            CDtMessageBoxResultData messageBoxResult;
+                            messageBoxResult = CDtBrowserMessageBoxHelper.ShowMessageBox(LogicViewModel.Agent.OwnerWindow,
                                 CDtMessageDataCommon.CreateBrowserMessageData(null, "MG_FLV_0326"));
-                            if (result1.MessageResult.Equals(DtMessageResult.OK) == false)
+                            if (messageBoxResult.MessageResult.Equals(DtMessageResult.OK) == false)
                             {
                                 return false;
                             }
