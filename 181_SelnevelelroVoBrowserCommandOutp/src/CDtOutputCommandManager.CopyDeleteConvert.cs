@@ -716,8 +716,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
         private bool canExecuteJpegConvertCommand(CDtCommandParameter i_commandParameter)
         {
             // JPEG is enabled under exactly the TIFF rules, so a change there changes both menus.
-            bool result = this.canExecuteTiffConvertCommand(i_commandParameter);
-            return result;
+            return this.canExecuteTiffConvertCommand(i_commandParameter);
         }
 
         /// <summary>

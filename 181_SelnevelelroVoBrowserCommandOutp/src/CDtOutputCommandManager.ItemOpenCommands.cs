@@ -347,8 +347,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
         private bool canExecuteFileOpenReadOnlyCommand(CDtCommandParameter i_commandParameter)
         {
             // Read-only opening is checked under the ReadOnly shared-document mode.
-            DtSharedDocumentMode flag = DtSharedDocumentMode.ReadOnly;
-            return CDtCabinetCheckCommon.CanSharedManagement(this.LogicViewModel, i_commandParameter, flag);
+            return CDtCabinetCheckCommon.CanSharedManagement(this.LogicViewModel, i_commandParameter, DtSharedDocumentMode.ReadOnly);
         }
 
         /// <summary>
