@@ -189,7 +189,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                                     if (i_e.AddedItems.Count >= 1)
                                     {
                                         // Only the first added item is used for the range label.
-                                        CDtHeaderFooterListItem item2 = i_e.AddedItems[0] as CDtHeaderFooterListItem;
+                                        CDtHeaderFooterListItem addedItem = i_e.AddedItems[0] as CDtHeaderFooterListItem;
                                         //章ラベルの更新
                                         bool isHeader = isSettingPositionHeader(m_commandParameter);
                                         if (isHeader)
@@ -197,13 +197,13 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                                             // ItemRange is zero-based and the label shows
                                             // one-based chapter numbers. For example, Start 0 and
                                             // End 2 appear as 1 and 3.
-                                            HeaderAllLabel.Content = string.Format(CultureInfo.CurrentCulture, m_dialogUtility.ResourceManager.FindResource(getHeaderFooterResourceKey(DtHeaderFooterResourceKind.ChapterFromTo, new Nullable<bool>(isHeader))).ToString(), item2.ItemRange.Start + 1, item2.ItemRange.End + 1);
+                                            HeaderAllLabel.Content = string.Format(CultureInfo.CurrentCulture, m_dialogUtility.ResourceManager.FindResource(getHeaderFooterResourceKey(DtHeaderFooterResourceKind.ChapterFromTo, new Nullable<bool>(isHeader))).ToString(), addedItem.ItemRange.Start + 1, addedItem.ItemRange.End + 1);
                                         }
                                         else
                                         {
                                             // The footer label uses the same one-based range as
                                             // the header label above.
-                                            FooterAllLabel.Content = string.Format(CultureInfo.CurrentCulture, m_dialogUtility.ResourceManager.FindResource(getHeaderFooterResourceKey(DtHeaderFooterResourceKind.ChapterFromTo, new Nullable<bool>(isHeader))).ToString(), item2.ItemRange.Start + 1, item2.ItemRange.End + 1);
+                                            FooterAllLabel.Content = string.Format(CultureInfo.CurrentCulture, m_dialogUtility.ResourceManager.FindResource(getHeaderFooterResourceKey(DtHeaderFooterResourceKind.ChapterFromTo, new Nullable<bool>(isHeader))).ToString(), addedItem.ItemRange.Start + 1, addedItem.ItemRange.End + 1);
                                         }
                                     }
 

@@ -249,7 +249,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 CDtDefines.Logger.LogLocalFunctionStart("CDtHeaderFooterDetailDialog.dispChapterItem", "Argument1 = {0}", i_selectedItem);
 
                 // Next to next.
-                bool nextFlag = false;
+                bool hasPageNoMacro = false;
 
                 // If the selected range has no entry, nothing is updated and the controls keep
                 // their previous contents.
@@ -282,18 +282,18 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
 
                         // Only the button for the header is set here. The footer's page-number
                         // button keeps its current state.
-                        nextFlag = this.isWithPageNoMacro(this.SettingsData.HeaderLeftTextData.Text, this.SettingsData.HeaderLeftImageData.DrawingDataType);
-                        if (!nextFlag)
+                        hasPageNoMacro = this.isWithPageNoMacro(this.SettingsData.HeaderLeftTextData.Text, this.SettingsData.HeaderLeftImageData.DrawingDataType);
+                        if (!hasPageNoMacro)
                         {
-                            nextFlag = this.isWithPageNoMacro(this.SettingsData.HeaderCenterTextData.Text, this.SettingsData.HeaderCenterImageData.DrawingDataType);
-                            if (!nextFlag)
+                            hasPageNoMacro = this.isWithPageNoMacro(this.SettingsData.HeaderCenterTextData.Text, this.SettingsData.HeaderCenterImageData.DrawingDataType);
+                            if (!hasPageNoMacro)
                             {
-                                nextFlag = this.isWithPageNoMacro(this.SettingsData.HeaderRightTextData.Text, this.SettingsData.HeaderRightImageData.DrawingDataType);
+                                hasPageNoMacro = this.isWithPageNoMacro(this.SettingsData.HeaderRightTextData.Text, this.SettingsData.HeaderRightImageData.DrawingDataType);
                             }
                         }
 
                         // Header Page NO Setting Button Enable or Disable
-                        this.HeaderPageNoSettingButton.IsEnabled = nextFlag;
+                        this.HeaderPageNoSettingButton.IsEnabled = hasPageNoMacro;
 
                         // Set Carriage Status.
                         this.SettingsData.HeaderLeftTextData.BindableSelectionStart = this.SettingsData.HeaderLeftTextData.Text.Length;
@@ -318,18 +318,18 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                             i_selectedItem.ItemRange.Start + 1,
                             i_selectedItem.ItemRange.End + 1);
 
-                        nextFlag = this.isWithPageNoMacro(this.SettingsData.FooterLeftTextData.Text, this.SettingsData.FooterLeftImageData.DrawingDataType);
-                        if (!nextFlag)
+                        hasPageNoMacro = this.isWithPageNoMacro(this.SettingsData.FooterLeftTextData.Text, this.SettingsData.FooterLeftImageData.DrawingDataType);
+                        if (!hasPageNoMacro)
                         {
-                            nextFlag = this.isWithPageNoMacro(this.SettingsData.FooterCenterTextData.Text, this.SettingsData.FooterCenterImageData.DrawingDataType);
-                            if (!nextFlag)
+                            hasPageNoMacro = this.isWithPageNoMacro(this.SettingsData.FooterCenterTextData.Text, this.SettingsData.FooterCenterImageData.DrawingDataType);
+                            if (!hasPageNoMacro)
                             {
-                                nextFlag = this.isWithPageNoMacro(this.SettingsData.FooterRightTextData.Text, this.SettingsData.FooterRightImageData.DrawingDataType);
+                                hasPageNoMacro = this.isWithPageNoMacro(this.SettingsData.FooterRightTextData.Text, this.SettingsData.FooterRightImageData.DrawingDataType);
                             }
                         }
 
                         // Footer Page NO Setting Button Enable or Disable
-                        this.PageNoSettingButton.IsEnabled = nextFlag;
+                        this.PageNoSettingButton.IsEnabled = hasPageNoMacro;
 
                         // Set Carriage Status.
                         this.SettingsData.FooterLeftTextData.BindableSelectionStart = this.SettingsData.FooterLeftTextData.Text.Length;

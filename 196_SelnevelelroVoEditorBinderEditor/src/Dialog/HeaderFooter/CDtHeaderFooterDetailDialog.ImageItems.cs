@@ -243,11 +243,11 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                 if (isValid)
                 {
                     setHeaderFooterTextOrImage(m_headerFooterAttribute);
-                    CDtHeaderFooter i_editorUtilityHeaderFooter = m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(attributeType) as CDtHeaderFooter;
+                    CDtHeaderFooter editorUtilityHeaderFooter = m_dialogUtility.GetFacadeAccessAgent().GetDocumentValue(attributeType) as CDtHeaderFooter;
                     // The change command runs only when the edited attribute differs from the
                     // current document value. Confirming an unchanged dialog therefore executes
                     // nothing and sends no change notification.
-                    if (!i_editorUtilityHeaderFooter.Equals(m_headerFooterAttribute))
+                    if (!editorUtilityHeaderFooter.Equals(m_headerFooterAttribute))
                     {
                         // Both name UIDs are recomputed from the setting type, the whole-document
                         // area and the chapter count, whichever side was edited.

@@ -873,8 +873,8 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                     this.m_dispAndMacroTextTeble = new List<CDtMacroDataItem>();
                 }
 
-                string dateText1type = "shortDate";
-                string dateText2type = "longDate";
+                string shortDateTextType = "shortDate";
+                string longDateTextType = "longDate";
                 string imageTestType = "image";
                 // Tuple values are the resource key or type tag, the macro format, and whether the
                 // entry counts as a page macro. Array order becomes table order, which fixes
@@ -912,9 +912,9 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
 
                     // Date Text.
                     new Tuple<string, DtHeaderFooterMacroFormat?, bool>(
-                        dateText1type, null, false),
+                        shortDateTextType, null, false),
                     new Tuple<string, DtHeaderFooterMacroFormat?, bool>(
-                        dateText2type, null, false),
+                        longDateTextType, null, false),
                     // Image.
                     new Tuple<string, DtHeaderFooterMacroFormat?, bool>(
                         imageTestType, null, false),
@@ -936,7 +936,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                             this.m_dialogUtility.ResourceManager.FindResource(insertTextItem.Item1).ToString());
                         dispAndMacro.MacroInfomation.MacroText = CDtHeaderFooterUtility.ToText(insertTextItem.Item2.Value);
                     }
-                    else if (insertTextItem.Item1.Equals(dateText1type))
+                    else if (insertTextItem.Item1.Equals(shortDateTextType))
                     {
                         // Get Current Date Time.
                         DateTime targetDate = DateTime.Now;
@@ -948,7 +948,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.Dialog.HeaderFooter
                         dispAndMacro.MacroInfomation.DisplayText = targetDate.ToShortDateString();
                         dispAndMacro.MacroInfomation.MacroText = targetDate.ToShortDateString();
                     }
-                    else if (insertTextItem.Item1.Equals(dateText2type))
+                    else if (insertTextItem.Item1.Equals(longDateTextType))
                     {
                         // Get Current Date Time.
                         DateTime targetDate = DateTime.Now;

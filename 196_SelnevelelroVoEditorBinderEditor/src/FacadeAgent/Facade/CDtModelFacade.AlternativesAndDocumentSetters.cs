@@ -203,37 +203,37 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade
                     }
                 }
                 //区切り線
-                CDtTabFormatAlternativeItem l_Item2 = new CDtTabFormatAlternativeItem();
+                CDtTabFormatAlternativeItem l_SeparatorItem = new CDtTabFormatAlternativeItem();
                 // ID -1 with IsSeparator set marks the divider row. It is disabled and has no
                 // custom tab data id, so it cannot be selected as a format.
-                l_Item2.ID = -1;
-                l_Item2.Name = string.Empty;
-                l_Item2.ShortName = string.Empty;
-                l_Item2.LongName = string.Empty;
-                l_Item2.IsEnabled = false;
-                l_Item2.IsSeparator = true;
-                l_Item2.CustomTabDataId = System.Guid.Empty;
-                fomatItemsList.Add(l_Item2);
+                l_SeparatorItem.ID = -1;
+                l_SeparatorItem.Name = string.Empty;
+                l_SeparatorItem.ShortName = string.Empty;
+                l_SeparatorItem.LongName = string.Empty;
+                l_SeparatorItem.IsEnabled = false;
+                l_SeparatorItem.IsSeparator = true;
+                l_SeparatorItem.CustomTabDataId = System.Guid.Empty;
+                fomatItemsList.Add(l_SeparatorItem);
 
                 //リソースファイルから引いて来るリストの追加
                 foreach (IDtAlternativeItem item in GetPrintSettingsAlternative(DtAlternativeKind.TabTextPageFormat)) {
                     //IDtAlternativeItemの情報をCDtTabFormatAlternativeItemに入れなおす
-                    CDtTabFormatAlternativeItem l_Item3 = new CDtTabFormatAlternativeItem();
-                    l_Item3.ID = item.ID;
-                    l_Item3.Name = item.Name;
-                    l_Item3.ShortName = item.ShortName;
-                    l_Item3.LongName = item.LongName;
-                    l_Item3.IconSource = item.IconSource;
-                    l_Item3.IconSource16 = item.IconSource16;
-                    l_Item3.IconSource32 = item.IconSource32;
-                    l_Item3.IsNameFromDevice = item.IsNameFromDevice;
+                    CDtTabFormatAlternativeItem l_ResourceFormatItem = new CDtTabFormatAlternativeItem();
+                    l_ResourceFormatItem.ID = item.ID;
+                    l_ResourceFormatItem.Name = item.Name;
+                    l_ResourceFormatItem.ShortName = item.ShortName;
+                    l_ResourceFormatItem.LongName = item.LongName;
+                    l_ResourceFormatItem.IconSource = item.IconSource;
+                    l_ResourceFormatItem.IconSource16 = item.IconSource16;
+                    l_ResourceFormatItem.IconSource32 = item.IconSource32;
+                    l_ResourceFormatItem.IsNameFromDevice = item.IsNameFromDevice;
                     // Resource formats always carry Guid.Empty and the empty tab data. Choosing
                     // one therefore never points at a saved custom tab.
-                    l_Item3.CustomTabDataId = System.Guid.Empty;
-                    l_Item3.IsEnabled = true;
-                    l_Item3.IsSeparator = false;
-                    l_Item3.TabCustomData = l_EmptyTabCustomData;
-                    fomatItemsList.Add(l_Item3);
+                    l_ResourceFormatItem.CustomTabDataId = System.Guid.Empty;
+                    l_ResourceFormatItem.IsEnabled = true;
+                    l_ResourceFormatItem.IsSeparator = false;
+                    l_ResourceFormatItem.TabCustomData = l_EmptyTabCustomData;
+                    fomatItemsList.Add(l_ResourceFormatItem);
                 }
             }
             finally
