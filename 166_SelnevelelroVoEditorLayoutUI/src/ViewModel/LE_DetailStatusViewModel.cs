@@ -232,7 +232,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                     // CLASS_ID and a number for this member. The IsOleOpen argument reads
                     // CommonViewModel, which goes through detailMode.
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 101, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.get_ImageHeight, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
         }
@@ -253,7 +253,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 102, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.get_ImageWidth, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
         }
@@ -272,7 +272,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 81, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.get_DetailWorkPaneViewModel, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
         }
@@ -291,7 +291,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 80, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.get_DetailRibbonVM, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
         }
@@ -311,7 +311,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 72, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.get_CommonViewModel, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
         }
@@ -332,7 +332,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 83, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.get_EditorParameter, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
         }
@@ -352,7 +352,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 135, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.get_RectBrush, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
             set
@@ -364,7 +364,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 136, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.set_RectBrush, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
         }
@@ -394,7 +394,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 78, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.get_DetailPageInfoProperty, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
             set
@@ -406,7 +406,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 79, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.set_DetailPageInfoProperty, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
         }
@@ -425,7 +425,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 131, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.get_MenuItem, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
             set
@@ -437,7 +437,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 132, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.set_MenuItem, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
         }
@@ -457,7 +457,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 140, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.get_SeparatorItem, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
             set
@@ -469,7 +469,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 141, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.set_SeparatorItem, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
         }
@@ -522,7 +522,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 165, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.get_IsMoreThanFontChangeLimit, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
         }
@@ -542,7 +542,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 179, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.get_IsMoreThanFontChangeLimitMessageDisplayed, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
             set
@@ -554,7 +554,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 180, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.set_IsMoreThanFontChangeLimitMessageDisplayed, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
         }
@@ -591,7 +591,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception x)
                 {
                     LE_Defines.LogErrorException(x);
-                    throw new LE_Exception(CLASS_ID, 143, x, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.get_SupportedFontNames, x, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
         }
@@ -627,7 +627,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
             catch (Exception e)
             {
                 LE_Defines.LogErrorException(e);
-                throw new LE_Exception(CLASS_ID, 56, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                throw new LE_Exception(CLASS_ID, (int)Method_ID.SetPropertyChangedEventHandler, e, CommonViewModel.WorkPaneManager.IsOleOpen);
             }
         }
 
@@ -658,7 +658,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 71, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.get_CommonStatusViewModel, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
         }
@@ -694,7 +694,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
             catch (Exception e)
             {
                 LE_Defines.LogErrorException(e);
-                LE_Exception le = new LE_Exception(CLASS_ID, 64, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                LE_Exception le = new LE_Exception(CLASS_ID, (int)Method_ID.UnsetPropertyChangedEventHandler, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 le.HandleException();
             }
         }
@@ -714,7 +714,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception ex)
                 {
                     LE_Defines.LogErrorException(ex);
-                    throw new LE_Exception(CLASS_ID, 148, ex, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.get_Zoom, ex, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
             set
@@ -732,7 +732,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 149, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.set_Zoom, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
         }
@@ -752,7 +752,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception ex)
                 {
                     LE_Defines.LogErrorException(ex);
-                    throw new LE_Exception(CLASS_ID, 74, ex, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.get_CurrentPageIndex, ex, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
             set
@@ -769,7 +769,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 75, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.set_CurrentPageIndex, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
         }
@@ -812,7 +812,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 144, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.get_Text, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
             set
@@ -824,7 +824,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 145, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.set_Text, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
         }
@@ -850,7 +850,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 153, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.get_IsCreatingText, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
             set
@@ -876,7 +876,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 154, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.set_IsCreatingText, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
         }
@@ -899,7 +899,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 152, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.set_IsCreateTextEnabled, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
         }
@@ -920,7 +920,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 155, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.get_IsTextUneditable, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
             set
@@ -932,7 +932,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 156, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.set_IsTextUneditable, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
         }
@@ -979,7 +979,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
             catch (Exception e)
             {
                 LE_Defines.LogErrorException(e);
-                throw new LE_Exception(CLASS_ID, 33, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                throw new LE_Exception(CLASS_ID, (int)Method_ID.LE_DetailStatusViewModel, e, CommonViewModel.WorkPaneManager.IsOleOpen);
             }
         }
         #endregion
@@ -1070,7 +1070,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 147, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.get_WorkPaneManager, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
         }
@@ -1097,7 +1097,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 107, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.get_IsFontChanged, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
             set
@@ -1109,7 +1109,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 108, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.set_IsFontChanged, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
         }
@@ -1134,7 +1134,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 117, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.get_IsFontSizeChanged, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
             set
@@ -1146,7 +1146,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 118, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.set_IsFontSizeChanged, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
         }
@@ -1171,7 +1171,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 166, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.get_InitialDefaultFont, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
             set
@@ -1183,7 +1183,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 167, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.set_InitialDefaultFont, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
         }
@@ -1215,7 +1215,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
             catch (Exception e)
             {
                 LE_Defines.LogErrorException(e);
-                throw new LE_Exception(CLASS_ID, 170, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                throw new LE_Exception(CLASS_ID, (int)Method_ID.GetBinderPages, e, CommonViewModel.WorkPaneManager.IsOleOpen);
             }
         }
 
@@ -1248,7 +1248,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 96, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.set_HasSelectedObject, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
         }
@@ -1268,7 +1268,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 99, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.get_HasSelectedTextObject, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
             set
@@ -1305,7 +1305,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 94, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.set_HasObjectOnCurrentPage, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
         }
@@ -1327,7 +1327,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 92, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.set_HasMultipleSelectedObjects, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
         }
@@ -1352,7 +1352,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 90, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.set_HasGroupedObjects, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
         }
@@ -1445,7 +1445,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 103, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.get_IsFontBoldChecked, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
             }
             set
@@ -1464,7 +1464,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
                 catch (Exception e)
                 {
                     LE_Defines.LogErrorException(e);
-                    throw new LE_Exception(CLASS_ID, 104, e, CommonViewModel.WorkPaneManager.IsOleOpen);
+                    throw new LE_Exception(CLASS_ID, (int)Method_ID.set_IsFontBoldChecked, e, CommonViewModel.WorkPaneManager.IsOleOpen);
                 }
                 finally
                 {
