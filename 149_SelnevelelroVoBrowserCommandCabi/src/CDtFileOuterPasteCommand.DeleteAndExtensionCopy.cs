@@ -510,9 +510,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // file ended up; no dialog is shown.
                     io_destItem = CDtCommonDataUtility.CreateItem(ex.RenamedItemLocation, DtItemType.FILE);
                 }
-                catch (CDtDuplicatedException ex1)
+                catch (CDtDuplicatedException ex)
                 {
-                    CDtDefines.Logger.LogErrorException(ex1);
+                    CDtDefines.Logger.LogErrorException(ex);
                     // 上書確認
                     if (!IsSameFileType(io_destItem, ProgressDialog))
                     {

@@ -124,14 +124,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     {
                         cacheFileName = m_pasteSourceCabinet.GetFileCache(CDtFileItemWrapper.CreateInstance(copyItem as CDtFileItem, m_pasteSourceCabinet), true);
                     }
-                    catch (CDtUnauthorizedAccessException instancErrord)
+                    catch (CDtUnauthorizedAccessException ex)
                     {
                         //システムエラーメッセージ表示
-                        CDtDefines.Logger.LogErrorException(instancErrord);
+                        CDtDefines.Logger.LogErrorException(ex);
                         // Missing rights on the source cache are reported as an error for this
                         // file and stop the loop.
                         io_resultData.Result = DtResultType.Error;
-                        io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(instancErrord, CDtCabinetHelper.GetMessageId_MG_FLV_0183_OR_MG_THR_0001(m_pasteSourceCabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(instancErrord._ReturnCode));
+                        io_resultData.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData(ex, CDtCabinetHelper.GetMessageId_MG_FLV_0183_OR_MG_THR_0001(m_pasteSourceCabinet), CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                         return DtResultLoopType.Break;
                     }
                 }
@@ -164,8 +164,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         // "dir\\scan.iwe" becomes "dir\\scan.pdf". The location must contain a
                         // '.': an index of -1 would make Substring throw.
                         int index = i_destItem.Location.LastIndexOf('.');
-                        var ext = i_destItem.Location.Substring(0, index) + ".pdf";
-                        i_destItem.Location = ext;
+                        var pdfLocation = i_destItem.Location.Substring(0, index) + ".pdf";
+                        i_destItem.Location = pdfLocation;
                     }
                 }
 
@@ -521,12 +521,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 }
 
                 // 2以上の数字で処理を継続していく。
-                uint index = 2;
+                uint generationNumber = 2;
                 bool isRenaming = false;
                 CDtItem renameDestItem = CDtCopyMoveCommon.GetCopyNameDestItem(
                     PasteFolderItem,
                     i_updateSourceItem,
-                    index,
+                    generationNumber,
                     string.Empty,
                     getCustomizeFileName(i_updateSourceItem.Location));
 
@@ -565,11 +565,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     catch (CDtDuplicatedException)
                     {
                         // 連番文字列を変えてリネーム再チャレンジ。
-                        index++;
+                        generationNumber++;
                         renameDestItem = CDtCopyMoveCommon.GetCopyNameDestItem(
                             PasteFolderItem,
                             i_updateSourceItem,
-                            index,
+                            generationNumber,
                             string.Empty,
                             getCustomizeFileName(i_updateSourceItem.Location));
                     }

@@ -55,15 +55,15 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 // The numbering starts at 2 for a move and at 1 for a copy. The same start values
                 // are used in createFolderNoOverwrite.
-                uint prefix;
+                uint generationNumber;
                 if (DragDropEffects.Move.Equals((object)this.ClipboardData.ClipboardMode))
-                    prefix = 2U;
+                    generationNumber = 2U;
                 else
-                    prefix = 1U;
-                bool flag = false;
+                    generationNumber = 1U;
+                bool isUploaded = false;
                 do
                 {
-                    CDtItem noOverwriteDestItem = CDtCopyMoveCommon.GetNoOverwriteDestItem(io_destItem, prefix, this.LogicViewModel.Agent.FindResource((object)"GL_FLV_0013_0002") as string, this.ClipboardData.ClipboardMode);
+                    CDtItem noOverwriteDestItem = CDtCopyMoveCommon.GetNoOverwriteDestItem(io_destItem, generationNumber, this.LogicViewModel.Agent.FindResource((object)"GL_FLV_0013_0002") as string, this.ClipboardData.ClipboardMode);
                     try
                     {
                         // Probing a candidate name: GetItem throwing CDtItemNotFoundException
@@ -134,17 +134,17 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             });
                             return DtResultLoopType.Break;
                         }
-                        flag = true;
+                        isUploaded = true;
                         // The caller receives the renamed item, so later steps work on the name
                         // that was actually written.
                         io_destItem = noOverwriteDestItem;
                     }
                     catch (CDtDuplicatedException ex)
                     {
-                        ++prefix;
+                        ++generationNumber;
                     }
                 }
-                while (!flag);
+                while (!isUploaded);
             }
             else
             {
@@ -301,8 +301,8 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 CDtResultData element = new CDtResultData();
                 if (i_lockManager != null)
                 {
-                    string empty1 = string.Empty;
-                    string empty2 = string.Empty;
+                    string userName = string.Empty;
+                    string machineName = string.Empty;
                     CDtMessageData cdtMessageData = (CDtMessageData)null;
                     // Reads the lock info up to 10 times. A generic failure waits 100 ms before
                     // the next try, so this gives up after about one second. The loop stops once a
@@ -315,10 +315,10 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                             cdtMessageData = CDtBrowserUtility.GetMoveLockMessage(lockInfo, CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode));
                             if (cdtMessageData == null)
                             {
-                                empty1 = CDtLockFileCommon.GetUserName(lockInfo);
-                                empty2 = CDtLockFileCommon.GetMachineName(lockInfo);
+                                userName = CDtLockFileCommon.GetUserName(lockInfo);
+                                machineName = CDtLockFileCommon.GetMachineName(lockInfo);
                             }
-                            if (!string.IsNullOrEmpty(empty1) || cdtMessageData != null)
+                            if (!string.IsNullOrEmpty(userName) || cdtMessageData != null)
                                 break;
                         }
                         catch (CIwItemNotFoundException ex2)
@@ -375,9 +375,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     else
                         element.ErrorMessageData = CDtMessageDataCommon.CreateBrowserMessageData((Exception)ex, "MG_FLV_0249", new object[3]
                         {
-                          (object) empty1,
+                          (object) userName,
                           (object) CDtBrowserErrorCodeManager.Instance.GetProperty(ex._ReturnCode),
-                          (object) empty2
+                          (object) machineName
                         });
                 }
                 else
@@ -399,7 +399,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
         }
 
         /// <summary>
-        /// flag marks that the destination folder exists, whether newly created or an accepted
+        /// destFolderExists marks that the destination folder exists, whether newly created or an accepted
         /// duplicate. If it stays false, the finally block records that not every item was pasted.
         /// </summary>
         private DtResultLoopType createFolder(
@@ -408,28 +408,28 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
           CDtResultData io_resultData,
           ref bool io_folderOverwriteConfirmDialogYesFlag)
         {
-            bool flag = false;
+            bool destFolderExists = false;
             try
             {
                 CDtDefines.Logger.LogLocalFunctionStart(this.GetType().Name + "." + CIwLogger.GetMethodName("createFolder"), "OuterPasteFolderName = {0}", new object[1]
                 {
             (object) i_copyItemData.FilePath
                 });
-                CDtItem copyItemData = this.GetDestItem(i_copyItemData.FilePath, i_hierarchical, DtItemType.FOLDER);
-                if (copyItemData != null)
-                    this.Worker.ReportProgress(0, (object)Path.GetFileName(copyItemData.Location));
+                CDtItem destFolderItem = this.GetDestItem(i_copyItemData.FilePath, i_hierarchical, DtItemType.FOLDER);
+                if (destFolderItem != null)
+                    this.Worker.ReportProgress(0, (object)Path.GetFileName(destFolderItem.Location));
                 try
                 {
-                    this.Cabinet.CreateFolder(copyItemData);
+                    this.Cabinet.CreateFolder(destFolderItem);
                 }
                 catch (CDtDuplicatedException ex)
                 {
                     CDtDefines.Logger.LogErrorException((Exception)ex);
-                    // A same-named item of a different type is skipped for this entry. flag stays
+                    // A same-named item of a different type is skipped for this entry. destFolderExists stays
                     // false, so the paste counts as not fully successful.
-                    if (!this.IsSameFileType(copyItemData, this.ProgressDialog))
+                    if (!this.IsSameFileType(destFolderItem, this.ProgressDialog))
                         return DtResultLoopType.Skip;
-                    DtResultLoopType resultLoopType = this.FolderOverwriteConfirm(copyItemData, ref io_folderOverwriteConfirmDialogYesFlag);
+                    DtResultLoopType resultLoopType = this.FolderOverwriteConfirm(destFolderItem, ref io_folderOverwriteConfirmDialogYesFlag);
                     if (!DtResultLoopType.Proceed.Equals((object)resultLoopType))
                     {
                         if (DtResultLoopType.Break.Equals((object)resultLoopType))
@@ -439,9 +439,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // With the rename choice checked, a numbered folder is created. Without it,
                     // the existing folder is reused as the target.
                     if (this.IsCheckedFolderOverwriteConfirmDialog)
-                        copyItemData = this.createFolderNoOverwrite(copyItemData, this.ClipboardData.ClipboardMode);
+                        destFolderItem = this.createFolderNoOverwrite(destFolderItem, this.ClipboardData.ClipboardMode);
                 }
-                flag = true;
+                destFolderExists = true;
                 try
                 {
                     // Extension properties are copied only when both cabinets define the same
@@ -452,7 +452,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                         CDtItem folderItem = CDtCommonDataUtility.CreateFolderItem(i_copyItemData.FilePath);
                         IList<CDtItemProperty> propertiesCopyForOverWrite = CDtCopyMoveCommon.GetUpdateExtensionProperties(this.Cabinet, this.m_pasteSourceCabinet.GetItem(this.m_pasteSourceCabinet.ExtensionProperties, (CDtThumbnailsRequest)null, folderItem).ExtendProperties, this.m_copyTargetFolderExtensionProperties, this.m_nonCopyTargetDestCabinetFolderExtensionProperties, CDtUserSettings.SystemSettingXmlDocument.IsExtensionPropertyCopyType);
                         if (propertiesCopyForOverWrite != null && propertiesCopyForOverWrite.Count > 0)
-                            this.Cabinet.UpdateItemProperties(copyItemData, propertiesCopyForOverWrite, this.LogicViewModel);
+                            this.Cabinet.UpdateItemProperties(destFolderItem, propertiesCopyForOverWrite, this.LogicViewModel);
                     }
                 }
                 catch (CDtAccessDeniedException ex)
@@ -465,23 +465,23 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     });
                     return DtResultLoopType.Break;
                 }
-                string empty = string.Empty;
+                string operationName = string.Empty;
                 string methodName = CIwLogger.GetMethodName("createFolder");
                 // Example entry for a move: "FileOuterPaste:Move C:\a\b -> <dest location> at
                 // CDtFileOuterPasteCommand.createFolder".
                 string format = "FileOuterPaste:{0} {1} -> {2} at {3}";
                 object[] objArray = new object[4];
                 int index1 = 0;
-                empty = "Copy";
+                operationName = "Copy";
                 if (DragDropEffects.Move.Equals((object)this.ClipboardData.ClipboardMode))
-                    empty = "Move";
-                string str1 = empty;
+                    operationName = "Move";
+                string str1 = operationName;
                 objArray[index1] = (object)str1;
                 int index2 = 1;
                 string filePath = i_copyItemData.FilePath;
                 objArray[index2] = (object)filePath;
                 int index3 = 2;
-                string location = copyItemData.Location;
+                string location = destFolderItem.Location;
                 objArray[index3] = (object)location;
                 int index4 = 3;
                 string str2 = this.GetType().Name + "." + methodName;
@@ -491,7 +491,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             }
             finally
             {
-                if (flag)
+                if (destFolderExists)
                 {
                     // Only top-level folders refresh the view list. The refresh result replaces
                     // io_resultData only while it is still Completed, so an earlier error is not
@@ -521,12 +521,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
           CDtItem destItem,
           DragDropEffects i_clipboardMode)
         {
-            uint num;
+            uint generationNumber;
             if (DragDropEffects.Move.Equals((object)i_clipboardMode))
-                num = 2U;
+                generationNumber = 2U;
             else
-                num = 1U;
-            bool flag = false;
+                generationNumber = 1U;
+            bool isCreated = false;
             do
             {
                 try
@@ -534,14 +534,14 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     CDtItem cdtItem;
                     if (DragDropEffects.Move.Equals((object)i_clipboardMode))
                     {
-                        cdtItem = CDtCommonDataUtility.CreateItem(string.Format((IFormatProvider)Thread.CurrentThread.CurrentCulture, "{0} ({1})", (object)destItem.Location, (object)num), DtItemType.FOLDER);
+                        cdtItem = CDtCommonDataUtility.CreateItem(string.Format((IFormatProvider)Thread.CurrentThread.CurrentCulture, "{0} ({1})", (object)destItem.Location, (object)generationNumber), DtItemType.FOLDER);
                     }
                     else
                     {
                         string format = "{0} {1} ({2})";
-                        if (num < 2U)
+                        if (generationNumber < 2U)
                             format = "{0} {1}";
-                        cdtItem = CDtCommonDataUtility.CreateItem(string.Format((IFormatProvider)Thread.CurrentThread.CurrentCulture, format, (object)destItem.Location, (object)(this.LogicViewModel.Agent.FindResource((object)"GL_FLV_0013_0002") as string), (object)num), DtItemType.FOLDER);
+                        cdtItem = CDtCommonDataUtility.CreateItem(string.Format((IFormatProvider)Thread.CurrentThread.CurrentCulture, format, (object)destItem.Location, (object)(this.LogicViewModel.Agent.FindResource((object)"GL_FLV_0013_0002") as string), (object)generationNumber), DtItemType.FOLDER);
                     }
                     try
                     {
@@ -557,15 +557,15 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // Maps the original folder location to the renamed one, so items pasted
                     // beneath it can be redirected there.
                     this.NoOverwriteFolderPathConvertTable.Add(destItem.Location, cdtItem.Location);
-                    flag = true;
+                    isCreated = true;
                     destItem = cdtItem;
                 }
                 catch (CDtDuplicatedException ex)
                 {
-                    ++num;
+                    ++generationNumber;
                 }
             }
-            while (!flag);
+            while (!isCreated);
             return destItem;
         }
 
@@ -594,11 +594,11 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
           string i_checkFilePath,
           CDtListItemData i_listItemData)
         {
-            bool flag = false;
+            bool isFound = false;
             if (i_listItemData.ItemList.Contains(i_checkFilePath))
             {
                 i_listItemData.RemoveItem(i_checkFilePath);
-                flag = true;
+                isFound = true;
             }
             else
             {
@@ -606,12 +606,12 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 {
                     if (this.isContainsCopyData(i_checkFilePath, folderData))
                     {
-                        flag = true;
+                        isFound = true;
                         break;
                     }
                 }
             }
-            return flag;
+            return isFound;
         }
     }
 }
