@@ -471,21 +471,13 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                 // CDtFileOuterPasteCommand.createFolder".
                 string format = "FileOuterPaste:{0} {1} -> {2} at {3}";
                 object[] objArray = new object[4];
-                int index1 = 0;
                 operationName = "Copy";
                 if (DragDropEffects.Move.Equals((object)this.ClipboardData.ClipboardMode))
                     operationName = "Move";
-                string str1 = operationName;
-                objArray[index1] = (object)str1;
-                int index2 = 1;
-                string filePath = i_copyItemData.FilePath;
-                objArray[index2] = (object)filePath;
-                int index3 = 2;
-                string location = destFolderItem.Location;
-                objArray[index3] = (object)location;
-                int index4 = 3;
-                string str2 = this.GetType().Name + "." + methodName;
-                objArray[index4] = (object)str2;
+                objArray[0] = (object)operationName;
+                objArray[1] = (object)i_copyItemData.FilePath;
+                objArray[2] = (object)destFolderItem.Location;
+                objArray[3] = (object)(this.GetType().Name + "." + methodName);
                 CDtDefines.Logger.LogComment(15U, format, objArray);
                 return DtResultLoopType.Proceed;
             }
