@@ -379,9 +379,9 @@ namespace Selnevel.elroVo.Binder.Device
                                     // 製本印刷方法
                                     if (m_deviceCore.DeviceCapabilities.IsAvailableDeviceCapability(DtDeviceCapability.BookletPrintingProcess))
                                     {
-                                        IwItemID id1 = IwItemID.ITEM_ID_BookletPrintingProcess;
-                                        uint value1 = (uint)CDtCcdSdkConstants.ITEM_VALUE_BookletPrintingProcess.SHEETREPRINTING;
-                                        m_deviceCore.DevModeManager.SetCcdSdkItem(id1, m_deviceCore.DevMode.GetDevMode(), value1);
+                                        IwItemID bookletPrintingProcessID = IwItemID.ITEM_ID_BookletPrintingProcess;
+                                        uint bookletPrintingProcessValue = (uint)CDtCcdSdkConstants.ITEM_VALUE_BookletPrintingProcess.SHEETREPRINTING;
+                                        m_deviceCore.DevModeManager.SetCcdSdkItem(bookletPrintingProcessID, m_deviceCore.DevMode.GetDevMode(), bookletPrintingProcessValue);
                                     }
 
                                     // コピー枚数
@@ -396,8 +396,8 @@ namespace Selnevel.elroVo.Binder.Device
 
                                     if (m_deviceCore.DeviceCapabilities.IsAvailableDeviceCapability(DtDeviceCapability.BookletMargin))
                                     {
-                                        IwItemID id2 = IwItemID.ITEM_ID_BookletMarginInner;
-                                        m_deviceCore.DevModeManager.FactoryResetCcdSdkItem(id2, m_deviceCore.DevMode.GetDevMode());
+                                        IwItemID bookletMarginInnerID = IwItemID.ITEM_ID_BookletMarginInner;
+                                        m_deviceCore.DevModeManager.FactoryResetCcdSdkItem(bookletMarginInnerID, m_deviceCore.DevMode.GetDevMode());
                                     }
                                 }
                             }

@@ -79,12 +79,12 @@ namespace Selnevel.elroVo.Binder.Device
                         backCoverInfoLists.Add(this.m_deviceCore.DeviceCapabilities.PaperBinInfoList[i]);
                     }
 
-                    bool available1 = this.IsAvailableDeviceCapability(DtDeviceCapability.SingleBackInsertion);
-                    bool available2 = this.IsAvailableDeviceCapability(DtDeviceCapability.MultiInserter);
+                    bool isSingleBackInsertionAvailable = this.IsAvailableDeviceCapability(DtDeviceCapability.SingleBackInsertion);
+                    bool isMultiInserterAvailable = this.IsAvailableDeviceCapability(DtDeviceCapability.MultiInserter);
                     // Inserter entries are looked up if either the single back insertion
                     // capability or the multi-inserter capability is available. Neither is
                     // required on its own.
-                    if (available1 || available2)
+                    if (isSingleBackInsertionAvailable || isMultiInserterAvailable)
                     {
                         // Entries that getInserterInfo adds to the list come after the
                         // deduplication loop, so they are not checked against the bins already
@@ -215,16 +215,16 @@ namespace Selnevel.elroVo.Binder.Device
                         // entries while reporting none here.
                         if ((value & 0x40) == 0x40 && (value & 0x80) == 0x80)
                         {
-                            bool containsKey1 = this.m_deviceCore.DeviceCapabilities.AvailableItemList.ContainsKey(IwItemID.Sheet2InserterUse1);
-                            bool containsKey2 = this.m_deviceCore.DeviceCapabilities.AvailableItemList.ContainsKey(IwItemID.Sheet2InserterUse2);
-                            bool containsKey3 = this.m_deviceCore.DeviceCapabilities.AvailableItemList.ContainsKey(IwItemID.SheetInserterPos3);
-                            // Operator precedence makes this containsKey1 && (containsKey2 |
-                            // containsKey3), because | binds tighter than &&. The inserter must
+                            bool hasSheet2InserterUse1 = this.m_deviceCore.DeviceCapabilities.AvailableItemList.ContainsKey(IwItemID.Sheet2InserterUse1);
+                            bool hasSheet2InserterUse2 = this.m_deviceCore.DeviceCapabilities.AvailableItemList.ContainsKey(IwItemID.Sheet2InserterUse2);
+                            bool hasSheetInserterPos3 = this.m_deviceCore.DeviceCapabilities.AvailableItemList.ContainsKey(IwItemID.SheetInserterPos3);
+                            // Operator precedence makes this hasSheet2InserterUse1 && (hasSheet2InserterUse2 |
+                            // hasSheetInserterPos3), because | binds tighter than &&. The inserter must
                             // offer Sheet2InserterUse1 plus at least one of Sheet2InserterUse2 or
                             // SheetInserterPos3. Example: true, false, true passes; false with
                             // anything fails. The | does not short-circuit, so both of the
                             // right-hand lookups are always evaluated.
-                            if (containsKey1 && containsKey2 | containsKey3)
+                            if (hasSheet2InserterUse1 && hasSheet2InserterUse2 | hasSheetInserterPos3)
                             {
                                 // Even with the right bits and items, inserter entries are added
                                 // only when the driver reports that inserting is available.
@@ -425,13 +425,13 @@ namespace Selnevel.elroVo.Binder.Device
                         // inserts but not for index tabs.
                         if ((value & 0x40) == 0x40)
                         {
-                            bool containsKey1 = this.m_deviceCore.DeviceCapabilities.AvailableItemList.ContainsKey(IwItemID.Sheet2InserterUse1);
-                            bool containsKey2 = this.m_deviceCore.DeviceCapabilities.AvailableItemList.ContainsKey(IwItemID.Sheet2InserterUse2);
-                            bool containsKey3 = this.m_deviceCore.DeviceCapabilities.AvailableItemList.ContainsKey(IwItemID.SheetInserterPos3);
-                            // Same precedence as in GetIndexTabInfo: containsKey1 && (containsKey2
-                            // | containsKey3). Sheet2InserterUse1 is mandatory, and either of the
+                            bool hasSheet2InserterUse1 = this.m_deviceCore.DeviceCapabilities.AvailableItemList.ContainsKey(IwItemID.Sheet2InserterUse1);
+                            bool hasSheet2InserterUse2 = this.m_deviceCore.DeviceCapabilities.AvailableItemList.ContainsKey(IwItemID.Sheet2InserterUse2);
+                            bool hasSheetInserterPos3 = this.m_deviceCore.DeviceCapabilities.AvailableItemList.ContainsKey(IwItemID.SheetInserterPos3);
+                            // Same precedence as in GetIndexTabInfo: hasSheet2InserterUse1 && (hasSheet2InserterUse2
+                            // | hasSheetInserterPos3). Sheet2InserterUse1 is mandatory, and either of the
                             // other two items is enough.
-                            if (containsKey1 && containsKey2 | containsKey3)
+                            if (hasSheet2InserterUse1 && hasSheet2InserterUse2 | hasSheetInserterPos3)
                             {
                                 bool available = this.m_deviceCore.DeviceCapabilities.IsAvailableInsertingDriver();
                                 if (available)

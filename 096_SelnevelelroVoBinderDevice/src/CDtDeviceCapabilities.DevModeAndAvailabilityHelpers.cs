@@ -355,9 +355,9 @@ namespace Selnevel.elroVo.Binder.Device
                 devModeHandleDest.HDevMode = NativeMethods.GlobalAlloc(NativeApiDefines.GHND, size);
                 if (devModeHandleDest.HDevMode == IntPtr.Zero)
                 {
-                    String messadhe = "DEVMODE取得失敗";
-                    CDtDefines.LOGGER.LogError(messadhe);
-                    throw new OutOfMemoryException(messadhe);
+                    String message = "DEVMODE取得失敗";
+                    CDtDefines.LOGGER.LogError(message);
+                    throw new OutOfMemoryException(message);
                 }
 
                 IntPtr pdevmodeDst = devModeHandleDest.GetDevMode();
@@ -369,9 +369,9 @@ namespace Selnevel.elroVo.Binder.Device
                 }
                 else
                 {
-                    string mesaggehf = "DEVMODE取得失敗";
-                    CDtDefines.LOGGER.LogError(mesaggehf);
-                    throw new CDtDevModeException(mesaggehf);
+                    string message = "DEVMODE取得失敗";
+                    CDtDefines.LOGGER.LogError(message);
+                    throw new CDtDevModeException(message);
                 }
 
                 #endregion
@@ -966,11 +966,11 @@ namespace Selnevel.elroVo.Binder.Device
             {
                 Action ReadAccess = delegate
                 {
-                    bool available1 = _availableItemList.ContainsKey(IwItemID.IW_KEY_MULTI_SIZE_ADJUST);
-                    bool available2 = _availableItemList.ContainsKey(IwItemID.IW_KEY_MULTI_SIZE_ADJUST_EXEC);
-                    bool available3 = _availableItemList.ContainsKey(IwItemID.IW_KEY_COMPOSITE_PAGE_SIZES);
+                    bool isAvailableMultiSizeAdjust = _availableItemList.ContainsKey(IwItemID.IW_KEY_MULTI_SIZE_ADJUST);
+                    bool isAvailableMultiSizeAdjustExec = _availableItemList.ContainsKey(IwItemID.IW_KEY_MULTI_SIZE_ADJUST_EXEC);
+                    bool isAvailableCompositePageSizes = _availableItemList.ContainsKey(IwItemID.IW_KEY_COMPOSITE_PAGE_SIZES);
                     // キャパの設定があるならtrue
-                    if (available1 && available2 && available3)
+                    if (isAvailableMultiSizeAdjust && isAvailableMultiSizeAdjustExec && isAvailableCompositePageSizes)
                     {
                         isAvailable = true;
                     }
@@ -997,9 +997,9 @@ namespace Selnevel.elroVo.Binder.Device
             {
                 Action ReadAccess = delegate
                 {
-                    bool available = _availableItemList.ContainsKey(IwItemID.IW_KEY_OPT_BOOKLET_BINDER_GUTTER);
-                    bool available2 = _availableItemList.ContainsKey(IwItemID.IW_KEY_BACKCOVER);
-                    if (available && available2)
+                    bool isAvailableBookletBinderGutter = _availableItemList.ContainsKey(IwItemID.IW_KEY_OPT_BOOKLET_BINDER_GUTTER);
+                    bool isAvailableBackCover = _availableItemList.ContainsKey(IwItemID.IW_KEY_BACKCOVER);
+                    if (isAvailableBookletBinderGutter && isAvailableBackCover)
                     {
                         if (!_minBookletMargin.HasValue)
                         {
@@ -1034,10 +1034,10 @@ namespace Selnevel.elroVo.Binder.Device
             {
                 Action ReadAccess = delegate
                 {
-                    bool available1 = _availableItemList.ContainsKey(IwItemID.IW_KEY_OPT_INFO);
-                    bool available2 = _availableItemList.ContainsKey(IwItemID.IW_KEY_OPT_SUBSETSTAPLE);
-                    bool available3 = _availableItemList.ContainsKey(IwItemID.IW_KEY_OPT_MULTI_BINDER);
-                    if (available1 && available2 && available3)
+                    bool isAvailableOptInfo = _availableItemList.ContainsKey(IwItemID.IW_KEY_OPT_INFO);
+                    bool isAvailableOptSubsetStaple = _availableItemList.ContainsKey(IwItemID.IW_KEY_OPT_SUBSETSTAPLE);
+                    bool isAvailableOptMultiBinder = _availableItemList.ContainsKey(IwItemID.IW_KEY_OPT_MULTI_BINDER);
+                    if (isAvailableOptInfo && isAvailableOptSubsetStaple && isAvailableOptMultiBinder)
                     {
                         if (!_maxMultiBinder.HasValue)
                         {

@@ -321,16 +321,16 @@ namespace Selnevel.elroVo.Binder.Device {
 						// sheets is requested, and the result counts only if the device reads back
 						// the same method and number.
 						try {
-							CDtDevModeManager dtDevModeManager1 = new CDtDevModeManager(_ccdSdkWrapper, _availableItemList);
+							CDtDevModeManager dtDevModeManager = new CDtDevModeManager(_ccdSdkWrapper, _availableItemList);
 							// As elsewhere in this class, OutputEnable is set first to put
 							// _copyDevMode back to default job settings before the probe's own
 							// settings are applied.
 							_ccdSdkWrapper.SelnevelDeviceModeExSetItem(IwItemID.OutputEnable, _copyDevMode, 1);
-							dtDevModeManager1.SetPaperSize(index, _copyDevMode, _printerSettings.PrinterName);
+							dtDevModeManager.SetPaperSize(index, _copyDevMode, _printerSettings.PrinterName);
 							CDtDevModeManager.SetOrientation(Convert.ToInt16(DtDmPaperOrient.Landscape, CultureInfo.InvariantCulture), _copyDevMode, _printerSettings.PrinterName);
-							dtDevModeManager1.SetCcdSdkItem(IwItemID.ITEM_ID_BOOKLET_PRINT, _copyDevMode, 1);
-							dtDevModeManager1.SetBookletPrintingMethod(1, 15, _copyDevMode); // methodはSaddle
-							CIwCCDSt_BOOKLETPRINTINGMETHOD bookletPrintingMethod = dtDevModeManager1.GetBookletPrintingMethod(_copyDevMode);
+							dtDevModeManager.SetCcdSdkItem(IwItemID.ITEM_ID_BOOKLET_PRINT, _copyDevMode, 1);
+							dtDevModeManager.SetBookletPrintingMethod(1, 15, _copyDevMode); // methodはSaddle
+							CIwCCDSt_BOOKLETPRINTINGMETHOD bookletPrintingMethod = dtDevModeManager.GetBookletPrintingMethod(_copyDevMode);
 							if (bookletPrintingMethod != null && bookletPrintingMethod.Method == 1 && bookletPrintingMethod.Num == 15) {
 								// 15 is the probe value set above. The cache holds 15 when it is
 								// accepted and stays at 0 when it is refused.
@@ -516,12 +516,12 @@ namespace Selnevel.elroVo.Binder.Device {
 						uint count = 0;
 						_ccdSdkWrapper.SelnevelDeviceModeExGetCount(IwItemID.OutputDestinationEnable, this._copyDevMode, ref count);
 						if (count != 0) {
-							CIwCCD_UInt32[] outputDestinationEnable2 = new CIwCCD_UInt32[count];
-							for (int i = 0; i < outputDestinationEnable2.Length; i++) {
-								outputDestinationEnable2[i] = new CIwCCD_UInt32();
+							CIwCCD_UInt32[] enabledOutputDestinations = new CIwCCD_UInt32[count];
+							for (int i = 0; i < enabledOutputDestinations.Length; i++) {
+								enabledOutputDestinations[i] = new CIwCCD_UInt32();
 							}
-							_ccdSdkWrapper.SelnevelDeviceModeExEnumItems(IwItemID.OutputDestinationEnable, this._copyDevMode, outputDestinationEnable2);
-							foreach (CIwCCD_UInt32 outputBin in outputDestinationEnable2) {
+							_ccdSdkWrapper.SelnevelDeviceModeExEnumItems(IwItemID.OutputDestinationEnable, this._copyDevMode, enabledOutputDestinations);
+							foreach (CIwCCD_UInt32 outputBin in enabledOutputDestinations) {
 								if (outputBin.Value == (uint)DtOutputBinExtID.StackTray) {
 									continue;
 								}

@@ -270,10 +270,10 @@ namespace Selnevel.elroVo.Binder.Device
                             IList<DtBindingLocation> bindingLocationAttributeValueList = new List<DtBindingLocation>();
                             for (var i = 0; i < alternativeBindingLocationList.Count; i++)
                             {
-                                var temp = DtBindingLocation.Left;
+                                var bindingLocation = DtBindingLocation.Left;
                                 try
                                 {
-                                    temp = (DtBindingLocation)CDtCcdSdkIDConverter.ConvertItemValueToAttributeValueOfBindingLocation(alternativeBindingLocationList[i], i_orientation);
+                                    bindingLocation = (DtBindingLocation)CDtCcdSdkIDConverter.ConvertItemValueToAttributeValueOfBindingLocation(alternativeBindingLocationList[i], i_orientation);
                                 }
                                 catch (ArgumentException)
                                 {
@@ -281,7 +281,7 @@ namespace Selnevel.elroVo.Binder.Device
                                     // defaulting to Left.
                                     continue;
                                 }
-                                bindingLocationAttributeValueList.Add(temp);
+                                bindingLocationAttributeValueList.Add(bindingLocation);
                             }
 
                             if (bindingLocationAttributeValueList.Count > 0)

@@ -738,7 +738,7 @@ namespace Selnevel.elroVo.Binder.Device
             {
                 m_dataAccessor.WriteAccess(() =>
                                            {
-                                               uint num = 0;
+                                               uint holePunchNumber = 0;
 
                                                var isHolePunch = IsAvailableDeviceCapability(DtDeviceCapability.HolePunch,
                                                                                              i_holePunchCondition.
@@ -808,17 +808,17 @@ namespace Selnevel.elroVo.Binder.Device
                                                        // The hole count is read from the copy only after
                                                        // the punch type is set, so it belongs to the punch
                                                        // just chosen.
-                                                       _ccdSdkWrapper.SelnevelDeviceModeExGetItem(IwItemID._PF_PUNCH_NO, _copyDevMode, ref num);
+                                                       _ccdSdkWrapper.SelnevelDeviceModeExGetItem(IwItemID._PF_PUNCH_NO, _copyDevMode, ref holePunchNumber);
                                                    }
                                                    catch (CIwAPIException)
                                                    {
                                                        // A refused punch type and a failed read both cache
                                                        // 0.
-                                                       num = 0;
+                                                       holePunchNumber = 0;
                                                    }
                                                }
 
-                                               _holePunchNumber.Add(i_holePunchCondition, num);
+                                               _holePunchNumber.Add(i_holePunchCondition, holePunchNumber);
                                            });
             }
             finally
