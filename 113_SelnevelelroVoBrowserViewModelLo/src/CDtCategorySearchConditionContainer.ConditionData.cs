@@ -54,7 +54,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 // The cap of 5000 counts both the listed conditions and NotSettingGlobalCount. For
                 // example, 4990 listed plus 10 not-setting gives 5000, so IsMaxItem is already
                 // true at that point.
-                if ((ConditionList.Count + NotSettingGlobalCount) >= 5000)
+                if ((ConditionList.Count + NotSettingGlobalCount) >= CDtCategorySearchConditionContainer.SEARCH_CONDITION_LIST_MAX_COUNT)
                 {
                     return true;
                 }
