@@ -591,7 +591,7 @@ namespace Selnevel.elroVo.Binder.Device
                     // Paper size codes 0 and 256 take the custom path, built from the point
                     // dimensions. Every other code is passed to the driver as is, and the width
                     // and height are ignored.
-                    if (i_size == 0 || i_size == 256)
+                    if (i_size == 0 || i_size == PAPERSIZE_USER)
                     {
                         // Custom size
                         short width = Convert.ToInt16(CIwUnitConverter.PtToMm(i_width) * 10d);

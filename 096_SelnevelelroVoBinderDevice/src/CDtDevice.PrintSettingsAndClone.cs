@@ -580,7 +580,7 @@ namespace Selnevel.elroVo.Binder.Device
                                 int CustomPageSize = Convert.ToInt32(PaperKind.Custom, CultureInfo.InvariantCulture);
                                 // Both PaperKind.Custom (0) and 256 are sent to the custom-size
                                 // branch. Every other value is set as a standard paper size.
-                                if (attributeValueTmp == CustomPageSize || attributeValueTmp == 256)
+                                if (attributeValueTmp == CustomPageSize || attributeValueTmp == PAPERSIZE_USER)
                                 {
                                     // Custom paper needs PaperWidth and PaperHeight in the
                                     // same list, in points. If either key is missing, the call

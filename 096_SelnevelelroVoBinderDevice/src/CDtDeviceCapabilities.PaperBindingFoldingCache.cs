@@ -44,11 +44,11 @@ namespace Selnevel.elroVo.Binder.Device
                             // Only sizes no wider than they are tall go into the list. For
                             // example, 210x297 is kept and 297x210 is skipped. RawKind 256 is
                             // never listed and only marks custom paper as available.
-                            if (currentPaperSize.RawKind != 256 && !(currentPaperSize.Width > currentPaperSize.Height))
+                            if (currentPaperSize.RawKind != CDtDevice.PAPERSIZE_USER && !(currentPaperSize.Width > currentPaperSize.Height))
                             {
                                 supportPaperSize.Add(currentPaperSize);
                             }
-                            if (currentPaperSize.RawKind == 256)
+                            if (currentPaperSize.RawKind == CDtDevice.PAPERSIZE_USER)
                             {
                                 this.IsAvailableCustomPaper = true;
                             }
