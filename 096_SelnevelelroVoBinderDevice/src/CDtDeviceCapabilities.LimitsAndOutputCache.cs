@@ -329,12 +329,12 @@ namespace Selnevel.elroVo.Binder.Device {
 							dtDevModeManager.SetPaperSize(index, _copyDevMode, _printerSettings.PrinterName);
 							CDtDevModeManager.SetOrientation(Convert.ToInt16(DtDmPaperOrient.Landscape, CultureInfo.InvariantCulture), _copyDevMode, _printerSettings.PrinterName);
 							dtDevModeManager.SetCcdSdkItem(IwItemID.ITEM_ID_BOOKLET_PRINT, _copyDevMode, 1);
-							dtDevModeManager.SetBookletPrintingMethod(1, 15, _copyDevMode); // methodはSaddle
+							dtDevModeManager.SetBookletPrintingMethod(1, MAX_BOOKLET_MATHOD_DIVIDE_COUNT, _copyDevMode); // methodはSaddle
 							CIwCCDSt_BOOKLETPRINTINGMETHOD bookletPrintingMethod = dtDevModeManager.GetBookletPrintingMethod(_copyDevMode);
-							if (bookletPrintingMethod != null && bookletPrintingMethod.Method == 1 && bookletPrintingMethod.Num == 15) {
+							if (bookletPrintingMethod != null && bookletPrintingMethod.Method == 1 && bookletPrintingMethod.Num == MAX_BOOKLET_MATHOD_DIVIDE_COUNT) {
 								// 15 is the probe value set above. The cache holds 15 when it is
 								// accepted and stays at 0 when it is refused.
-								maxSaddleStechNumber = 15;
+								maxSaddleStechNumber = MAX_BOOKLET_MATHOD_DIVIDE_COUNT;
 							}
 						} catch (CIwAPIException) { // <- 対応していないサイズだと[InvalidParam]
 						}

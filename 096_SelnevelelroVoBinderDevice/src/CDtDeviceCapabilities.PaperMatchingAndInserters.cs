@@ -718,7 +718,7 @@ namespace Selnevel.elroVo.Binder.Device
                             // This is the ID that IsAvailableInserter pairs with flag 0x001. A
                             // driver with single document insert gets exactly one default inserter
                             // entry with no name.
-                            retInserterInfo.InserterId = 0x00010000;
+                            retInserterInfo.InserterId = CDtDevice.SINGLE_INSERTER_ID;
                             retInserterInfo.InserterName = string.Empty;
 
                             // デフォルト挿入表紙(後付け)を登録
