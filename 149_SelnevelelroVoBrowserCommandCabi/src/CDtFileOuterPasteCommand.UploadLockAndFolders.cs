@@ -490,9 +490,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     // overwritten.
                     if (i_hierarchical == 0)
                     {
-                        CDtResultData viewItemInfoList = this.UpdateViewItemInfoList(this.GetDestItem(i_copyItemData.FilePath, i_hierarchical, DtItemType.FOLDER), this.ThumbnailsRequest, i_copyItemData);
+                        CDtResultData updateResultData = this.UpdateViewItemInfoList(this.GetDestItem(i_copyItemData.FilePath, i_hierarchical, DtItemType.FOLDER), this.ThumbnailsRequest, i_copyItemData);
                         if (DtResultType.Success.Equals((object)io_resultData.Result))
-                            io_resultData.SetResultData(viewItemInfoList);
+                            io_resultData.SetResultData(updateResultData);
                     }
                 }
                 else
