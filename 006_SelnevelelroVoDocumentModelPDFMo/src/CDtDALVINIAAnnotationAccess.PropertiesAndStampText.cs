@@ -274,23 +274,23 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             string szImageResource = null;
             try
             {
-                // Only stamp annotations are expected here. For any other type a is null, and the
+                // Only stamp annotations are expected here. For any other type stampAnnotation is null, and the
                 // call below throws NullReferenceException, which the last catch logs and
                 // rethrows.
-                CIwDALVINIAStampAnnotation a = m_dalviniaAnnotation as CIwDALVINIAStampAnnotation;
+                CIwDALVINIAStampAnnotation stampAnnotation = m_dalviniaAnnotation as CIwDALVINIAStampAnnotation;
                 try
                 {
-                    szImageResource = a.GetImageResource(szDataPath, szPreFix);
+                    szImageResource = stampAnnotation.GetImageResource(szDataPath, szPreFix);
                 }
                 catch (CIwAPIException exp)
                 {
-                    IwErrorCode ez = (IwErrorCode)0;
+                    IwErrorCode ec = (IwErrorCode)0;
                     // On an argument format error the lookup is retried once with '!' appended to
                     // the prefix. Any other API error, or a retry that also fails, goes to the
                     // outer catch.
-                    if (GetCPDFLErrorCode(exp, ref ez) && ez == IwErrorCode.DalviniaErrorInvalidArgument)
+                    if (GetCPDFLErrorCode(exp, ref ec) && ec == IwErrorCode.DalviniaErrorInvalidArgument)
                     {
-                        szImageResource = a.GetImageResource(szDataPath, szPreFix + '!');
+                        szImageResource = stampAnnotation.GetImageResource(szDataPath, szPreFix + '!');
                     }
                     else
                     {
@@ -392,13 +392,13 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             Rect rect = Rect.Empty;
             try
             {
-                // This expects a free-text annotation. For any other type a is null, and the
+                // This expects a free-text annotation. For any other type freeTextAnnot is null, and the
                 // NullReferenceException is logged and rethrown. GetFreeTextCalloutPosition and
                 // SetFreeTextBoxRect have the same precondition.
-                CIwDALVINIAFreeTextAnnotation a = m_dalviniaAnnotation as CIwDALVINIAFreeTextAnnotation;
+                CIwDALVINIAFreeTextAnnotation freeTextAnnot = m_dalviniaAnnotation as CIwDALVINIAFreeTextAnnotation;
                 CIwDALVINIAFixedRect innerRect = null;
                 // innerRect starts as null and is filled through the ref argument.
-                a.GetInnerRect(ref innerRect);
+                freeTextAnnot.GetInnerRect(ref innerRect);
 
                 rect = CDtDALVINIAAccessCommon.ConvertToSystemWindowsRect(innerRect, m_pageSize);
             }
@@ -798,14 +798,14 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         Rect beforeObjectBBox = lineData.TextRectangle;
                         // The quad is read before SetRotate, so the correction derived from it
                         // refers to the unrotated object, and the move is applied before rotating.
-                        CIwDQuad obj = editObjectAccess.GetEditObjectBBox();
+                        CIwDQuad geometryBBox = editObjectAccess.GetEditObjectBBox();
                         Rect rectTemp = CDtDALVINIAAccessCommon.ConvertToSystemWindowsRect(
                                     new CIwDALVINIAFixedRect
                                     {
-                                        Left = obj.TopLeftX,
-                                        Top = obj.TopLeftY,
-                                        Right = obj.BottomRightX,
-                                        Bottom = obj.BottomRightY
+                                        Left = geometryBBox.TopLeftX,
+                                        Top = geometryBBox.TopLeftY,
+                                        Right = geometryBBox.BottomRightX,
+                                        Bottom = geometryBBox.BottomRightY
                                     }, m_pageSize);
                         Rect nowObjectBBox = Rect.Empty;
                         Point movePos = new Point();
@@ -851,7 +851,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         // correction in pixels.
                         Point centerPosEsterrorQuad = new Point(nowObjectBBox.X + nowObjectBBox.Width / 2, nowObjectBBox.Y + nowObjectBBox.Height / 2);
 
-                        CDtQuad EsterrorQuad = CDtPDFModelCommon.ConvertPixcelQuad(obj);
+                        CDtQuad EsterrorQuad = CDtPDFModelCommon.ConvertPixcelQuad(geometryBBox);
                         // The correction is in pixels with Y pointing down. Before MoveEditObject
                         // it is converted to points and its Y is negated for page space, whose Y
                         // axis points up.

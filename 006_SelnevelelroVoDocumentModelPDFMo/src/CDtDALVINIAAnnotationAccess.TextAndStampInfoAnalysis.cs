@@ -201,7 +201,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         {
             CDtStampAnnotationInfo stampAnnotationInfo = null;
             IList<CDtDALVINIAEditObjectAccess> editObjects = this.GetContentsEditor(IwAnnotationType.AnnotationStamp).GetEditObjects();
-            CDtPDFCircumFigureInfo circumFigureInfo1 = null;
+            CDtPDFCircumFigureInfo circumFigureInfo = null;
             stampAnnotationInfo = new CDtStampAnnotationInfo(i_annotationType);
 
             CDtPDFPrivateData privateData = this.GetPrivateData();
@@ -232,12 +232,12 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 {
                     case IwEditObjectType.Line:
                         stampAnnotationInfo.CircumFigureType = StampBoxTypes.None;
-                        circumFigureInfo1 = editObj.GetEditCircumFigureInfo();
+                        circumFigureInfo = editObj.GetEditCircumFigureInfo();
                         break;
 
                     case IwEditObjectType.Rectangle:
                         stampAnnotationInfo.CircumFigureType = StampBoxTypes.Square;
-                        circumFigureInfo1 = editObj.GetEditCircumFigureInfo();
+                        circumFigureInfo = editObj.GetEditCircumFigureInfo();
                         break;
 
                     case IwEditObjectType.Ellipse:
@@ -248,7 +248,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         stampAnnotationInfo.PDFTextStampInfo.SquareRadius = new CDtSquareRadius(
                             CIwTypeConverter.FixedToDouble((int)radiusXx), 
                             CIwTypeConverter.FixedToDouble((int)radiusYy));
-                        circumFigureInfo1 = editObj.GetEditCircumFigureInfo();
+                        circumFigureInfo = editObj.GetEditCircumFigureInfo();
                         break;
 
                     case IwEditObjectType.Image:
@@ -258,12 +258,12 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         }
 
                         stampAnnotationInfo.ReadOnly = false;
-                        circumFigureInfo1 = editObj.GetEditCircumFigureInfo();
+                        circumFigureInfo = editObj.GetEditCircumFigureInfo();
 
                         // CNPLからいらない情報が返る事があるので矯正化
-                        if (circumFigureInfo1.BorderlineStyle == LineTypes.Cloud)
+                        if (circumFigureInfo.BorderlineStyle == LineTypes.Cloud)
                         {
-                            circumFigureInfo1.BorderlineStyle = LineTypes.Solid;
+                            circumFigureInfo.BorderlineStyle = LineTypes.Solid;
                         }
                         
                         break;
@@ -282,17 +282,17 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     }
                 }
 
-                if (circumFigureInfo1 != null)
+                if (circumFigureInfo != null)
                 {
                     // The figure type reported by the circum-figure info replaces the one set in
                     // the switch above.
-                    stampAnnotationInfo.CircumFigureType = circumFigureInfo1.CircumFigureType;
-                    stampAnnotationInfo.BorderlineStyle = circumFigureInfo1.BorderlineStyle;
-                    stampAnnotationInfo.BorderlineWidth = circumFigureInfo1.LineWidth;
-                    stampAnnotationInfo.StrokeColor24Bit = circumFigureInfo1.StrokeColor24Bit;
-                    stampAnnotationInfo.FillColor24Bit = circumFigureInfo1.FillColor24Bit;
-                    stampAnnotationInfo.TransFill = circumFigureInfo1.TransFill;
-                    stampAnnotationInfo.TransStroke = circumFigureInfo1.TransStroke;
+                    stampAnnotationInfo.CircumFigureType = circumFigureInfo.CircumFigureType;
+                    stampAnnotationInfo.BorderlineStyle = circumFigureInfo.BorderlineStyle;
+                    stampAnnotationInfo.BorderlineWidth = circumFigureInfo.LineWidth;
+                    stampAnnotationInfo.StrokeColor24Bit = circumFigureInfo.StrokeColor24Bit;
+                    stampAnnotationInfo.FillColor24Bit = circumFigureInfo.FillColor24Bit;
+                    stampAnnotationInfo.TransFill = circumFigureInfo.TransFill;
+                    stampAnnotationInfo.TransStroke = circumFigureInfo.TransStroke;
 
                     CIwDQuad boundingBox = editObj.GetEditObjectBBoxWithoutClipArea();
                     Rect boundingRect = CDtDALVINIAAccessCommon.ConvertToSystemWindowsRect(
@@ -318,7 +318,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     // Cleared so that a following object without figure info does not reapply this
                     // object's values or box. It also means the variable is always null once the
                     // loop ends.
-                    circumFigureInfo1 = null;
+                    circumFigureInfo = null;
                 }
             }
 
@@ -403,7 +403,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     stampAnnotationInfo.TransFill = textTransparency.Value;
                     stampAnnotationInfo.TransStroke = textTransparency.Value;
                 }
-                else if (circumFigureInfo1 == null && textInfoList.Count == 0)
+                else if (circumFigureInfo == null && textInfoList.Count == 0)
                 {
                     stampAnnotationInfo.TransFill = 0.0;
                     stampAnnotationInfo.TransStroke = 0.0;
