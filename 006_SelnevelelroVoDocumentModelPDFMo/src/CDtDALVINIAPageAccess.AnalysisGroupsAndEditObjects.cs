@@ -914,12 +914,12 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         /// <returns>ヒットする時はTrue、ヒットしない時はFalse</returns>
         public bool IsEditObjectHit(int i_elementIndex, Point i_hitPosition)
         {
-            bool flag = false;
+            bool isHit = false;
             try
             {
                 // The hit position is in PDF coordinates; the page size is passed for the
                 // conversion.
-                flag = this.getDALVINIAContentsEditorAccess().GetEditObject(i_elementIndex).IsHit(i_hitPosition, this.GetPageSize());
+                isHit = this.getDALVINIAContentsEditorAccess().GetEditObject(i_elementIndex).IsHit(i_hitPosition, this.GetPageSize());
             }
             catch (CIwAPIException cpdflException)
             {
@@ -930,7 +930,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 CDtDefines.LOGGER.LogErrorException(e);
                 throw;
             }
-            return flag;
+            return isHit;
         }
 
         /// <summary>
@@ -1046,16 +1046,16 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         /// <returns>指定ページのPDFに付箋注釈のアノテーションが、ページ外に存在する場合はtrueでそれ以外はfalse</returns>
         public bool GetExistOutsideStickyNoteAnnotation(bool? i_hasOwnerAuthority)
         {
-            bool flag = false;
+            bool existsOutside = false;
             try
             {
-                uint num = this.GetAnnotationObjectNumber();
-                if (0 < num)
+                uint annotationNum = this.GetAnnotationObjectNumber();
+                if (0 < annotationNum)
                 {
                     Size pageSize = Size.Empty;
                     Rect pageRect = Rect.Empty;
 
-                    for (uint i = 0; i < num; i++)
+                    for (uint i = 0; i < annotationNum; i++)
                     {
                         CDtDALVINIAAnnotationAccess dalviniaAnnotation = this.LoadAnnotationIndex(i);
                         // Only an explicit true includes the signature logo. Both false and null
@@ -1085,7 +1085,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                                     // ページと一部分でも重なっているが完全に含まれるわけではない場合
                                     if (!pageRect.Contains(info.ExternalRect))
                                     {
-                                        flag = true;
+                                        existsOutside = true;
                                         // The first partly outside note decides the result, so the
                                         // remaining annotations are not analysed.
                                         break;
@@ -1103,7 +1103,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 CDtDefines.LOGGER.LogErrorException(e);
                 throw;
             }
-            return flag;
+            return existsOutside;
         }
 
         #endregion

@@ -32,11 +32,11 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             {
                 List<CDtSerializeContentTextInfo> cpList = new List<CDtSerializeContentTextInfo>();
                 CIwDALVINIAEditText[] cpArr = new CIwDALVINIAEditText[i_textInfoList.Count];
-                IList<CDtDALVINIAEditObjectAccess> cp2
+                IList<CDtDALVINIAEditObjectAccess> editObjects
                     = getDALVINIAContentsEditorAccess().GetEditObjects();
                 int totalCharCount = 0;
                 int cpLen = 0;
-                foreach (CDtDALVINIAEditObjectAccess editObject in cp2)
+                foreach (CDtDALVINIAEditObjectAccess editObject in editObjects)
                 {
                     editObject.GetDALVINIAEditTextList(
                         IwPatternMatchingOption.PattarnMatching_SameLineTextObject,
@@ -380,7 +380,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
 
 
                 #region 重なりオーダーを指定する
-                IwOverlapOrder order2 = IwOverlapOrder.OverlapOrderOverlapToTop; //CPDFLに渡すオーダー
+                IwOverlapOrder overlapOrder = IwOverlapOrder.OverlapOrderOverlapToTop; //CPDFLに渡すオーダー
 
                 // Front orders map to OverlapOrderOverlapToTop and back orders to OverlapOrderOverlapToBottom. Any other
                 // OrderType keeps the OverlapOrderOverlapToTop default.
@@ -388,11 +388,11 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 {
                     case OrderType.MostFront:
                     case OrderType.Front:
-                        order2 = IwOverlapOrder.OverlapOrderOverlapToTop;
+                        overlapOrder = IwOverlapOrder.OverlapOrderOverlapToTop;
                         break;
                     case OrderType.MostBack:
                     case OrderType.Back:
-                        order2 = IwOverlapOrder.OverlapOrderOverlapToBottom;
+                        overlapOrder = IwOverlapOrder.OverlapOrderOverlapToBottom;
                         break;
                 }
 
@@ -457,7 +457,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         // front case this means its last position is below the lowest target. For
                         // the back case it means its last position is above the highest target.
                         // Such a move would only shuffle annotations on one side of the targets.
-                        if (order2 == IwOverlapOrder.OverlapOrderOverlapToTop)
+                        if (overlapOrder == IwOverlapOrder.OverlapOrderOverlapToTop)
                         {
                             // 前面に
                             if (sortedListTemp[sortedListTemp.Count - 1] < allListSorted[0])
@@ -466,7 +466,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                             }
 
                         }
-                        else if (order2 == IwOverlapOrder.OverlapOrderOverlapToBottom)
+                        else if (overlapOrder == IwOverlapOrder.OverlapOrderOverlapToBottom)
                         {
                             // 背面に
                             if (sortedListTemp[sortedListTemp.Count - 1] > allListSorted[allListSorted.Count - 1])
@@ -482,7 +482,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     {
                         uint[] array = new uint[sortedListTemp.Count];
                         sortedListTemp.CopyTo(array, 0);
-                        m_dalviniaPage.ChangeAnnotationOrder(array, order2);
+                        m_dalviniaPage.ChangeAnnotationOrder(array, overlapOrder);
                     }
 
                     // 最終的なリストを決める
@@ -500,7 +500,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                         // Cpdflへの指示で正確な移動が出来ず、
                         // オブジェクトが入れ替わってしまっているので、
                         // オブジェクトIDが指す位置を入れ替え前の状態にする必要があります。
-                        changeOrderInTargetID(lastIndex, order2, annotationListSorted);
+                        changeOrderInTargetID(lastIndex, overlapOrder, annotationListSorted);
                     }
                 }
                 #endregion
