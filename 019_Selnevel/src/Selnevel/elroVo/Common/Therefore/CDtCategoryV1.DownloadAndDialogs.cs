@@ -86,9 +86,9 @@ namespace Selnevel.elroVo.Common.Therefore
                         DocumentDispose(td, true);
                     }
                 }
-                catch (System.Exception ex2)
+                catch (System.Exception ex)
                 {
-                    debugLogger.Error(ex2, "Thex File Delete Error");
+                    debugLogger.Error(ex, "Thex File Delete Error");
                 }
 
                 debugLogger.MethodLeave(methodName);
@@ -276,9 +276,9 @@ namespace Selnevel.elroVo.Common.Therefore
                         DocumentDispose(td, true);
                     }
                 }
-                catch (System.Exception ex2)
+                catch (System.Exception ex)
                 {
-                    this.debugLogger.Error(ex2, "Thex File Delete Error");
+                    this.debugLogger.Error(ex, "Thex File Delete Error");
                 }
 
                this.debugLogger.MethodLeave(methodName);

@@ -546,7 +546,7 @@ namespace Selnevel.elroVo.Common.Therefore
       debugLogger.MethodEnter(methodName, new Dictionary<string, object>{ { "from", from }, { "to", to } });
       try
       {
-        var dds = new List<CDtRecycleBinItem>();
+        var recycleBinItems = new List<CDtRecycleBinItem>();
 
         Action<TheServer> action = (thereforeServer) =>
         {
@@ -560,13 +560,13 @@ namespace Selnevel.elroVo.Common.Therefore
             {
               // Every deleted object is reported as a file, and line feeds are removed from its
               // display text before it is used as the leaf name.
-              var dd = new CDtCategoryRecycleBinItem();
-              dd.DeleteTime = CDtThereforeUtil.ChangeKindUtcForDateTime(obj.DeletionDate);
-              dd.ID = obj.ID.ToString(System.Globalization.CultureInfo.InvariantCulture);
-              dd.ItemType = DtItemType.FILE;
-              dd.FileLeafName = CDtThereforeUtil.DeleteLineFeed(obj.DisplayText);
+              var recycleBinItem = new CDtCategoryRecycleBinItem();
+              recycleBinItem.DeleteTime = CDtThereforeUtil.ChangeKindUtcForDateTime(obj.DeletionDate);
+              recycleBinItem.ID = obj.ID.ToString(System.Globalization.CultureInfo.InvariantCulture);
+              recycleBinItem.ItemType = DtItemType.FILE;
+              recycleBinItem.FileLeafName = CDtThereforeUtil.DeleteLineFeed(obj.DisplayText);
 
-              dds.Add(dd);
+              recycleBinItems.Add(recycleBinItem);
             }
           }
           catch (COMException comException)
@@ -580,7 +580,7 @@ namespace Selnevel.elroVo.Common.Therefore
         };
         workerManager.DoJobSync(action);
 
-        return dds;
+        return recycleBinItems;
       }
       catch (CDtThereforeException dtEx)
       {

@@ -95,8 +95,8 @@ namespace Selnevel.elroVo.Common.Therefore
                         debugLogger.Error(null, "ErrorCode=[0x{0}({1})] Message=[{2}]", cme.ErrorCode.ToString("x8", CultureInfo.InvariantCulture), cme.ErrorCode, cme.Message);
                         errorOccured = true;
                         debugLogger.Error(cme);
-                        CDtThereforeException cdte2 = ConvertToCDtThereforeException(cme);
-                        throw cdte2 ?? new CDtThereforeException(CDtThereforeException.ErrorKind.THEREFORE_API_ERROR, cme.Message, cme);
+                        CDtThereforeException cdte = ConvertToCDtThereforeException(cme);
+                        throw cdte ?? new CDtThereforeException(CDtThereforeException.ErrorKind.THEREFORE_API_ERROR, cme.Message, cme);
                     }
                     catch (CDtThereforeException)
                     {

@@ -529,13 +529,13 @@ namespace Selnevel.elroVo.Common.Therefore {
                     this.debugLogger.Debug("GetValidOperators=" + validOperators);
 
                     int i = 0;
-                    foreach (OperatorsType type1 in Enum.GetValues(typeof(OperatorsType)))
+                    foreach (OperatorsType operatorType in Enum.GetValues(typeof(OperatorsType)))
                     {
                         // Pairs the i-th server operator with the i-th value from Enum.GetValues,
                         // which lists enum values in ascending numeric order. The server list must
                         // hold at least as many entries as OperatorsType has values, or indexing
                         // throws and UNKNOWN_ERROR is raised.
-                        this.operands.Add(type1, validOperators[i]);
+                        this.operands.Add(operatorType, validOperators[i]);
                         i++;
                     }
                 }
