@@ -600,8 +600,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // group position.
                 case OrderType.Front:
                     start = 0;
-                    Int32 endABoon = allListSorted[allListSorted.Count - 1];
-                    Int32 endIndex = groupListSorted.IndexOf(endABoon) + 1;
+                    Int32 highestTargetPos = allListSorted[allListSorted.Count - 1];
+                    Int32 endIndex = groupListSorted.IndexOf(highestTargetPos) + 1;
                     if(endIndex < groupListSorted.Count)
                     {
                         end = groupListSorted[endIndex];
@@ -615,8 +615,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                 // target, or the first group position when there is none below it or the target is
                 // not in the group. end runs to the last annotation on the page.
                 case OrderType.Back:
-                    Int32 startABoon = allListSorted[0];
-                    Int32 startIndex = groupListSorted.IndexOf(startABoon)-1;
+                    Int32 lowestTargetPos = allListSorted[0];
+                    Int32 startIndex = groupListSorted.IndexOf(lowestTargetPos)-1;
                     if (startIndex >= 0)
                     {
                         start = groupListSorted[startIndex];
