@@ -892,8 +892,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
         {
             // コンテンツエディタアクセス
             CDtDALVINIAContentsEditorAccess dalviniaContentsEditorAccess = this.getDALVINIAContentsEditorAccess();
-            var id = dalviniaContentsEditorAccess.PasteObjects(new Point(i_dx, i_dy), null);
-            return id;
+            return dalviniaContentsEditorAccess.PasteObjects(new Point(i_dx, i_dy), null);
         }
 
         internal IList<Tuple<EditObjectType, Rect>> PasteObjects(Point i_dislocate, bool i_requestResultData, CIwDALVINIADocument i_sourceDocument)

@@ -588,10 +588,10 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             {
                 case OrderType.MostFront:
                     start = 0;
-                    end = (Int32)groupListSorted[groupListSorted.Count - 1];
+                    end = groupListSorted[groupListSorted.Count - 1];
                     break;
                 case OrderType.MostBack:
-                    start = (Int32)groupListSorted[0];
+                    start = groupListSorted[0];
                     end = annotationlength - 1;
                     break;
                 // For example, with group positions {2,4,6} and the highest target at 4, end is 6.

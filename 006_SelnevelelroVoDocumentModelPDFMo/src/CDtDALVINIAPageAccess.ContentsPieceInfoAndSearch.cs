@@ -168,7 +168,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                             // When the stamp has its own ClipRect, the clip becomes its overlap
                             // with ExternalRect. If they do not overlap, Rect.Intersect yields
                             // Rect.Empty. Otherwise the caller's clip area is used.
-                            i_clipArea = Rect.Intersect(i_stampAnnotationInfo.ClipRect, ((CDtAbstractAnnotationInfo)i_stampAnnotationInfo).ExternalRect);
+                            i_clipArea = Rect.Intersect(i_stampAnnotationInfo.ClipRect, i_stampAnnotationInfo.ExternalRect);
                         }
                         // For rotated stamps the clip is set once, on the group, after the
                         // rotation. The individual objects are never clipped in this case.

@@ -478,7 +478,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                                 IW_DALVINIA_FIXED annotBottom = 0;
 
                                 this.m_dalviniaPage.GetSize(ref xVal, ref yVal);
-                                ((CIwDALVINIAAnnotation)msMemo).GetRect(ref annotLeft, ref yValEnd, ref xValEnd, ref annotBottom);
+                                msMemo.GetRect(ref annotLeft, ref yValEnd, ref xValEnd, ref annotBottom);
 
                                 popupRect = new CIwDALVINIAFixedRect();
                                 popupRect.Left = xVal;
