@@ -246,11 +246,11 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     // sums are done on the int values of the fixed numbers, and the results are
                     // cast back.
                     popupRect.Right = (IW_DALVINIA_FIXED)((int)popupRect.Left + (int)CDtPDFModelCommon.ConvertToCPDFLFixedValue(
-                        300d));
+                        CDtPDFPopupInfo.DEFAULT_WIDTH));
                     // Bottom is Top minus the height, so here y grows upward. A top of 700 gives a
                     // bottom of 500 before conversion.
                     popupRect.Bottom = (IW_DALVINIA_FIXED)((int)popupRect.Top - (int)CDtPDFModelCommon.ConvertToCPDFLFixedValue(
-                        200d));
+                        CDtPDFPopupInfo.DEFAULT_HEIGHT));
                 }
 
                 this.m_dalviniaPage.CreatePopupAnnotation(popupRect, i_parentAnnotation);
@@ -483,8 +483,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                                 popupRect = new CIwDALVINIAFixedRect();
                                 popupRect.Left = xVal;
                                 popupRect.Top = yValEnd;
-                                popupRect.Right = (IW_DALVINIA_FIXED)((int)popupRect.Left + (int)CDtPDFModelCommon.ConvertToCPDFLFixedValue(300d));
-                                popupRect.Bottom = (IW_DALVINIA_FIXED)((int)popupRect.Top - (int)CDtPDFModelCommon.ConvertToCPDFLFixedValue(200d));
+                                popupRect.Right = (IW_DALVINIA_FIXED)((int)popupRect.Left + (int)CDtPDFModelCommon.ConvertToCPDFLFixedValue(CDtPDFPopupInfo.DEFAULT_WIDTH));
+                                popupRect.Bottom = (IW_DALVINIA_FIXED)((int)popupRect.Top - (int)CDtPDFModelCommon.ConvertToCPDFLFixedValue(CDtPDFPopupInfo.DEFAULT_HEIGHT));
 
                                 this.m_dalviniaPage.CreatePopupAnnotation(popupRect, msMemo);
 
