@@ -313,7 +313,7 @@ namespace Selnevel.elroVo.Common.Therefore
 
                             // Any return value other than 1 is treated as a cancel and reported as
                             // USER_CANCEL.
-                            if (td.GetCheckInComment(this.m_categoryID, thereforeServer, out comment) != 1)
+                            if (td.GetCheckInComment(this.m_categoryID, thereforeServer, out comment) != T4_DIALOG_RESULT_OK)
                             {
                                 this.debugLogger.Error(null, "GetCheckInComment() is cancel.");
                                 throw new CDtThereforeException(CDtThereforeException.ErrorKind.USER_CANCEL, "cancel.", null);
@@ -448,7 +448,7 @@ namespace Selnevel.elroVo.Common.Therefore
                         {
                             iWindow.DoAsync();
                             // 画面の表示
-                            if(isResult.EditIxData(thereforeServer, string.Empty, string.Empty) != 1)
+                            if(isResult.EditIxData(thereforeServer, string.Empty, string.Empty) != T4_DIALOG_RESULT_OK)
                             {
                                 this.debugLogger.Error(null, "EditIxData() is cancel.");
                                 throw new CDtThereforeException(CDtThereforeException.ErrorKind.USER_CANCEL,"cancel.",null);

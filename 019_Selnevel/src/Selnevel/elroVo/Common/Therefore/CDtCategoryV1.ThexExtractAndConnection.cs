@@ -366,7 +366,7 @@ namespace Selnevel.elroVo.Common.Therefore
 
                     // The check sits outside the try, so USER_CANCEL is not rewrapped as
                     // UNKNOWN_ERROR. The outer catch rethrows it unchanged.
-                    if (ret == 0)
+                    if (ret == CATEGORY_SELECTION_CANCEL)
                     {
                         throw new CDtThereforeException(CDtThereforeException.ErrorKind.USER_CANCEL, "Operation is canceld");
                     }
