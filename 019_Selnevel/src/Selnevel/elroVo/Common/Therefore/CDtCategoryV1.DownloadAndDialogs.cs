@@ -376,7 +376,7 @@ namespace Selnevel.elroVo.Common.Therefore
             string methodName = MethodBase.GetCurrentMethod().Name;
             this.debugLogger.MethodEnter(methodName, new Dictionary<string, object> { { "destDocNo", destDocNo }, { "isMultiDoc", isMultiDoc } });
 
-            THEREFORELib.TheIndexData isResult = null;
+            THEREFORELib.TheIndexData indexData = null;
             try
             {
                 // 両方有効は単体のみエラー
@@ -392,7 +392,7 @@ namespace Selnevel.elroVo.Common.Therefore
                     {
                         // The index data is created inside the job and returned to the caller as
                         // object. It is not disposed here because the caller receives it.
-                        isResult = (THEREFORELib.TheIndexData)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("AD1CDF97-769A-4E8E-A01B-373558B2BB70")));
+                        indexData = (THEREFORELib.TheIndexData)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("AD1CDF97-769A-4E8E-A01B-373558B2BB70")));
 
                         // A destDocNo of 0 means there is no existing document to load. In that
                         // case the category defaults are applied instead.
@@ -401,7 +401,7 @@ namespace Selnevel.elroVo.Common.Therefore
                             try
                             {
                                 // destDocNoの属性を読み込む
-                                isResult.Load(destDocNo, this.m_categoryID, thereforeServer);
+                                indexData.Load(destDocNo, this.m_categoryID, thereforeServer);
                             }
                             catch (COMException ex)
                             {
@@ -417,7 +417,7 @@ namespace Selnevel.elroVo.Common.Therefore
                         {
                             // The category must be set before defaults can be written into the
                             // fields.
-                            isResult.SetCategory(this.m_categoryID, thereforeServer);
+                            indexData.SetCategory(this.m_categoryID, thereforeServer);
                             if (isMultiDoc)
                             {
                                 // マルチドキュメントのときは設定のデフォルト値を設定する
@@ -431,24 +431,24 @@ namespace Selnevel.elroVo.Common.Therefore
                                     // ヘッダ項目でデフォルト値が存在する場合のみ項目にデフォルト値を設定する。
                                     if (!string.IsNullOrEmpty(targetField.DefaultVal) && targetField.BelongsToTable == 0)
                                     {
-                                        isResult[targetField.IndexDataFieldName] = targetField.DefaultVal;
+                                        indexData[targetField.IndexDataFieldName] = targetField.DefaultVal;
                                     }
                                 }
                             }
                             else
                             {
                                 // 新規ドキュメントのときは「間接データ」デフォルト値を入れる。
-                                isResult.ResetToCategoryDefaults(thereforeServer);
+                                indexData.ResetToCategoryDefaults(thereforeServer);
                             }
                             // This runs after the defaults so that dependent fields are derived
                             // from them. It does not run for an existing document loaded above.
-                            isResult.FillDependentFields(thereforeServer);
+                            indexData.FillDependentFields(thereforeServer);
                         }
                         using (var iWindow = new CDtThereforeUtil.ActiveWindow())
                         {
                             iWindow.DoAsync();
                             // 画面の表示
-                            if(isResult.EditIxData(thereforeServer, string.Empty, string.Empty) != T4_DIALOG_RESULT_OK)
+                            if(indexData.EditIxData(thereforeServer, string.Empty, string.Empty) != T4_DIALOG_RESULT_OK)
                             {
                                 this.debugLogger.Error(null, "EditIxData() is cancel.");
                                 throw new CDtThereforeException(CDtThereforeException.ErrorKind.USER_CANCEL,"cancel.",null);
@@ -475,9 +475,9 @@ namespace Selnevel.elroVo.Common.Therefore
                 };
 
                 this.workerManager.DoJobSync(exec);
-                // isResult holds the values as edited in the dialog. A cancel never reaches this
+                // indexData holds the values as edited in the dialog. A cancel never reaches this
                 // line because it throws inside the job.
-                return isResult;
+                return indexData;
             }
             catch (CDtThereforeException ex)
             {
