@@ -635,25 +635,25 @@ namespace Selnevel.elroVo.TaskTray.Upgrade
                                 if (node.Name.Equals(SETTING_IS_MONITOR_NEWARRIVAL))
                                 {
                                     XmlText value = (XmlText)node.LastChild;
-                                    if (Boolean.TryParse(value.Value, out _))
+                                    if (Boolean.TryParse(value.Value, out bool parsedFlag))
                                     {
-                                        documentMonitorSettingInfo.IsMonitorNewArrival = Boolean.Parse(value.Value);
+                                        documentMonitorSettingInfo.IsMonitorNewArrival = parsedFlag;
                                     }
                                 }
                                 if (node.Name.Equals(SETTING_IS_DISPLAY_NEWARRIVAL_ICON))
                                 {
                                     XmlText value = (XmlText)node.LastChild;
-                                    if (Boolean.TryParse(value.Value, out _))
+                                    if (Boolean.TryParse(value.Value, out bool parsedFlag))
                                     {
-                                        documentMonitorSettingInfo.IsDisplayNewArrivalIcon = Boolean.Parse(value.Value);
+                                        documentMonitorSettingInfo.IsDisplayNewArrivalIcon = parsedFlag;
                                     }
                                 }
                                 if (node.Name.Equals(SETTING_IS_NOTIFY_NEWARRIVAL))
                                 {
                                     XmlText value = (XmlText)node.LastChild;
-                                    if (Boolean.TryParse(value.Value, out _))
+                                    if (Boolean.TryParse(value.Value, out bool parsedFlag))
                                     {
-                                        documentMonitorSettingInfo.IsNotifyNewArrival = Boolean.Parse(value.Value);
+                                        documentMonitorSettingInfo.IsNotifyNewArrival = parsedFlag;
                                     }
                                 }
                                 if (node.Name.Equals(SETTING_MONITOR_INTAVAL))
@@ -662,18 +662,17 @@ namespace Selnevel.elroVo.TaskTray.Upgrade
                                     // The interval is read with the current thread culture, not
                                     // the invariant one; "60" gives 60.
                                     if (Int32.TryParse(value.Value, NumberStyles.Integer, 
-                                        Thread.CurrentThread.CurrentCulture, out _))
+                                        Thread.CurrentThread.CurrentCulture, out int parsedInterval))
                                     {
-                                        documentMonitorSettingInfo.MonitorIntaval = Int32.Parse(
-                                            value.Value, Thread.CurrentThread.CurrentCulture);
+                                        documentMonitorSettingInfo.MonitorIntaval = parsedInterval;
                                     }
                                 }
                                 if (node.Name.Equals(SETTING_IS_NOTIFY_NEWARRIVAL_DOCUMENTS))
                                 {
                                     XmlText value = (XmlText)node.LastChild;
-                                    if (Boolean.TryParse(value.Value, out _))
+                                    if (Boolean.TryParse(value.Value, out bool parsedFlag))
                                     {
-                                        documentMonitorSettingInfo.IsNotifyNewArrivalDocuments = Boolean.Parse(value.Value);
+                                        documentMonitorSettingInfo.IsNotifyNewArrivalDocuments = parsedFlag;
                                     }
                                 }
                             }
@@ -767,77 +766,77 @@ namespace Selnevel.elroVo.TaskTray.Upgrade
                                 if (node.Name.Equals(SETTING_IS_MONITOR_DEFAULT_PRINTER))
                                 {
                                     XmlText value = (XmlText)node.LastChild;
-                                    if (Boolean.TryParse(value.Value, out _))
+                                    if (Boolean.TryParse(value.Value, out bool parsedFlag))
                                     {
-                                        printerMonitorSettingInfo.IsMonitorDefaultPrinter = Boolean.Parse(value.Value);
+                                        printerMonitorSettingInfo.IsMonitorDefaultPrinter = parsedFlag;
                                     }
                                 }
                                 if (node.Name.Equals(SETTING_IS_DISPLAY_FAX_ADDRESS))
                                 {
                                     XmlText value = (XmlText)node.LastChild;
-                                    if (Boolean.TryParse(value.Value, out _))
+                                    if (Boolean.TryParse(value.Value, out bool parsedFlag))
                                     {
-                                        printerMonitorSettingInfo.IsDisplayFaxAddress = Boolean.Parse(value.Value);
+                                        printerMonitorSettingInfo.IsDisplayFaxAddress = parsedFlag;
                                     }
                                 }
                                 if (node.Name.Equals(SETTING_IS_DISPLAY_JOB_STATUS_ICON))
                                 {
                                     XmlText value = (XmlText)node.LastChild;
-                                    if (Boolean.TryParse(value.Value, out _))
+                                    if (Boolean.TryParse(value.Value, out bool parsedFlag))
                                     {
                                         if (printerInfo == null)
                                         {
                                             printerInfo = new Gadget.CDtPrinterMonitorInfo();
                                         }
-                                        printerInfo.IsDisplayJobStatusIcon = Boolean.Parse(value.Value);
+                                        printerInfo.IsDisplayJobStatusIcon = parsedFlag;
                                     }
                                 }
                                 if (node.Name.Equals(SETTING_IS_DISPLAY_JOB_COMPLETION_ICON))
                                 {
                                     XmlText value = (XmlText)node.LastChild;
-                                    if (Boolean.TryParse(value.Value, out _))
+                                    if (Boolean.TryParse(value.Value, out bool parsedFlag))
                                     {
                                         if (printerInfo == null)
                                         {
                                             printerInfo = new Gadget.CDtPrinterMonitorInfo();
                                         }
-                                        printerInfo.IsDisplayJobCompletionIcon = Boolean.Parse(value.Value);
+                                        printerInfo.IsDisplayJobCompletionIcon = parsedFlag;
                                     }
                                 }
                                 if (node.Name.Equals(SETTING_IS_NOTIFY_JOB_COMPLETION))
                                 {
                                     XmlText value = (XmlText)node.LastChild;
-                                    if (Boolean.TryParse(value.Value, out _))
+                                    if (Boolean.TryParse(value.Value, out bool parsedFlag))
                                     {
                                         if (printerInfo == null)
                                         {
                                             printerInfo = new Gadget.CDtPrinterMonitorInfo();
                                         }
-                                        printerInfo.IsNotifyJobCompletion = Boolean.Parse(value.Value);
+                                        printerInfo.IsNotifyJobCompletion = parsedFlag;
                                     }
                                 }
                                 if (node.Name.Equals(SETTING_IS_DISPLAY_FAX_RECIEVE))
                                 {
                                     XmlText value = (XmlText)node.LastChild;
-                                    if (Boolean.TryParse(value.Value, out _))
+                                    if (Boolean.TryParse(value.Value, out bool parsedFlag))
                                     {
                                         if (printerInfo == null)
                                         {
                                             printerInfo = new Gadget.CDtPrinterMonitorInfo();
                                         }
-                                        printerInfo.IsDisplayFaxRecieveIcon = Boolean.Parse(value.Value);
+                                        printerInfo.IsDisplayFaxRecieveIcon = parsedFlag;
                                     }
                                 }
                                 if (node.Name.Equals(SETTING_IS_NOTIFY_FAX_RECIEVE))
                                 {
                                     XmlText value = (XmlText)node.LastChild;
-                                    if (Boolean.TryParse(value.Value, out _))
+                                    if (Boolean.TryParse(value.Value, out bool parsedFlag))
                                     {
                                         if (printerInfo == null)
                                         {
                                             printerInfo = new Gadget.CDtPrinterMonitorInfo();
                                         }
-                                        printerInfo.IsNotifyFaxRecieve = Boolean.Parse(value.Value);
+                                        printerInfo.IsNotifyFaxRecieve = parsedFlag;
                                     }
                                 }
 
