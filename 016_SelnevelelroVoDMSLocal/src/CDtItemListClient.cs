@@ -273,7 +273,7 @@ namespace Selnevel.elroVo.DMS.Local
             // Folders come before files, and the paging key is the number of entries skipped from
             // that combined list: key "40" starts at the 41st entry. i_maxCount is applied later
             // by GetCutoutList, which receives io_pagingKey by ref.
-            hitList = new List<CDtAbstractItemData>(from x in hitList select x).Skip<CDtAbstractItemData>(pagingKey = getPagingKey(io_pagingKey)).ToList<CDtAbstractItemData>();
+            hitList = hitList.Skip<CDtAbstractItemData>(pagingKey = getPagingKey(io_pagingKey)).ToList<CDtAbstractItemData>();
             // Annotation sync runs on every entry after the skip, not only on the page returned.
             if (!this.m_cabinetEnvironment.DisableAnnotation)
             {
