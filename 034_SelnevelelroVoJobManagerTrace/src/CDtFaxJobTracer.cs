@@ -594,7 +594,7 @@ namespace Selnevel.elroVo.JobManager.Trace
 
                             // The job is finalized as Completed only when at least one matching
                             // log entry was found.
-                            bool hasCommLog = (faxCommLogList.Count > 0) ? true : false;
+                            bool hasCommLog = faxCommLogList.Count > 0;
                             // Fax dial / state
                             if (jobInfo.FaxCommStateList == null || jobInfo.FaxCommStateList.Count == 0)
                             {
