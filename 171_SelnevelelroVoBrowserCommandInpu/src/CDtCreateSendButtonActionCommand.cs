@@ -112,12 +112,6 @@ namespace Selnevel.elroVo.Browser.Command.Input
 					return;
 				}
 
-				// キャンセルされていたら送信ボタンの追加は行わない（処理は発生していない）→ビジネスロジックで送信ボタン作成が終了しているならば処理を実施
-				if( e.Cancelled )
-				{
-					return;
-				}
-
 				// Only DETAIL_OK adds a button. DetailData is the element the worker wrote into
 				// the send button document, and it is null when no element was written.
 				if( DtResultType.Success.Equals( rslt.Result ) )

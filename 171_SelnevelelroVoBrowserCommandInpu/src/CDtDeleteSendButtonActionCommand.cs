@@ -134,12 +134,6 @@ namespace Selnevel.elroVo.Browser.Command.Input
 					}
 				}
 				
-				// キャンセルされていたら送信ボタンの削除は行わない（処理は発生していない）→ビジネスロジックで送信ボタン作成が終了しているならば処理を実施
-				if( e.Cancelled )
-				{
-					return;
-				}
-
 				// m_iconVM is the same view model handed to the worker. An
 				// ArgumentOutOfRangeException from the removal is only logged, and the user sees
 				// no message.

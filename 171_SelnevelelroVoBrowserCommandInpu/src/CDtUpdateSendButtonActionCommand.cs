@@ -117,12 +117,6 @@ namespace Selnevel.elroVo.Browser.Command.Input
                     return;
                 }
 
-                if (e.Cancelled)
-                {
-                    //中止時はなにもしない
-                    return;
-                }
-
                 // Only Success changes anything; any other result ends silently.
                 if (DtResultType.Success.Equals(ret.Result))
                 {
