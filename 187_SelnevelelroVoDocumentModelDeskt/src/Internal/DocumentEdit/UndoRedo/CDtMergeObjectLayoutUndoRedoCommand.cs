@@ -122,9 +122,6 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEd
                 IEnumerable<KeyValuePair<CDtCompositionPlace, CDtPageComposition>> tmpSortResult =
                     this.m_undoRedoPageInfoList.OrderBy(p => p.Key);
 
-                // 退避用ディクショナリを作成しておく
-                deletedPageInfoDic = new Dictionary<CDtCompositionPlace, CDtPageComposition>();
-
                 // A page joins deletedPageInfoDic only after InsertPage returns, so a rollback
                 // removes only pages that actually went in.
                 foreach (KeyValuePair<CDtCompositionPlace, CDtPageComposition> item in tmpSortResult)
@@ -244,9 +241,6 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEd
                 // 後方から削除していく（前方から削除すると位置が狂う）
                 IEnumerable<KeyValuePair<CDtCompositionPlace, CDtPageComposition>> tmpSortResult =
                     this.m_undoRedoPageInfoList.OrderByDescending(p => p.Key);
-
-                // 退避用ディクショナリを作成しておく
-                deletedPageInfoDic = new Dictionary<CDtCompositionPlace, CDtPageComposition>();
 
                 foreach (KeyValuePair<CDtCompositionPlace, CDtPageComposition> item in tmpSortResult)
                 {
