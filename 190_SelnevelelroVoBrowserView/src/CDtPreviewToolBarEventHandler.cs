@@ -162,11 +162,6 @@ namespace Selnevel.elroVo.Browser.View
                         m_previewPane.m_imageViewer.Width  = m_previewPane.ActualWidth;
                         m_previewPane.m_imageViewer.Height = Math.Max( 0.0, m_previewPane.ActualHeight - m_previewPane.m_controlToolBarArea.ActualHeight );
 
-                        if ( 0 > m_previewPane.m_imageViewer.Height )
-                        {
-                            m_previewPane.m_imageViewer.Height = 0;
-                        }
-
                         // ページプレビューエリアを再設定する。
                         m_previewPane.PreviewPageCommon.SetPagePreviewArea( true );
                     }
