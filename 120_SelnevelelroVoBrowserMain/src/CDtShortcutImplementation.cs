@@ -85,7 +85,7 @@ namespace Selnevel.elroVo.Browser.Main
         /// <returns>ショートカットが選択された場合はTRUEを返却する</returns>
         public string ShortcutAddress(string input)
         {
-            string shortcutPath = input == null ? null : input;
+            string shortcutPath = input;
 
             try
             {
