@@ -29,8 +29,9 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
             {
                 CDtDefines.Logger.LogFunctionStart(this.GetType().Name + "." + CIwLogger.GetMethodName());
 
-                // The completion handler is attached once, here, so it runs after every run of
-                // this command's worker. DoWork is attached later, in Execute.
+                // DoWork and the completion handler are attached once, here, so each run of this
+                // command's worker saves the condition once and then completes once.
+                this.Worker.DoWork += new DoWorkEventHandler(this.doSearchConditionSaveWorkEventHandler);
                 this.Worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(this.searchConditionSaveWorkerCompletedEventHandler);
             }
             finally
@@ -65,8 +66,6 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
 
                 // DoWork runs on a background thread. RunWorkerAsync throws
                 // InvalidOperationException while the worker is still busy.
-                this.Worker.DoWork -= new DoWorkEventHandler(this.doSearchConditionSaveWorkEventHandler);
-                this.Worker.DoWork += new DoWorkEventHandler(this.doSearchConditionSaveWorkEventHandler);
                 this.Worker.RunWorkerAsync();
             }
             finally
