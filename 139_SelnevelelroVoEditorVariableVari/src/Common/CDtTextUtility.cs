@@ -2836,20 +2836,10 @@ namespace Selnevel.elroVo.Editor.Variable.VariableEditor.Common
                             lastTmp = tmpInline.NextInline;
 
                             sourceParagraph.Inlines.Remove(tmpInline);
-                            if (tmpInline.Equals(endInline))
-                            {
-                                break;
-                            }
-
                             // endInline is removed here and the loop stops, so inlines after the
                             // selection stay in the paragraph.
-                            if (lastTmp != null && lastTmp.Equals(endInline))
+                            if (tmpInline.Equals(endInline))
                             {
-                                // Need to check after justing endInline, which has been selected.
-                                lastTmp = lastTmp.NextInline;
-
-                                // break for removal of ending inline with process twice.
-                                sourceParagraph.Inlines.Remove(endInline);
                                 break;
                             }
                         }
