@@ -191,8 +191,6 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     //// 進捗状態を報告する
                     ((BackgroundWorker)this.Worker).ReportProgress(0, ele.FileLeafName);
 
-                    //// ワーキングフォルダエラー管理クラス(初期値にはnullを設定する)
-                    CDtWorkingFolderErrorManager workingFolderErrorManager = null;
                     bool isErrorFileCreated = false;
 
                     //// UniFlow有効かつエラーの場合、エラーファイルを出力する。
@@ -245,7 +243,7 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     deletedFileListItems.Add(ele);
 
                     //// エラーファイルをUniFlowに送る。
-                    if (!string.IsNullOrEmpty(workingFolderErrorFilePath) && (workingFolderErrorManager != null || isErrorFileCreated))
+                    if (!string.IsNullOrEmpty(workingFolderErrorFilePath) && isErrorFileCreated)
                     {
                         var res = CDtWorkingFolderErrorManager.SendWorkingFolderErrorFileToUniFlowHF(workingFolderErrorFilePath);
 
