@@ -732,7 +732,7 @@ namespace Selnevel.elroVo.DMS.Utility.IwzToolkit
 			else if (i_Value is DateTime?)
 			{
 				DateTime? nullableTime = i_Value as DateTime?;
-				if (nullableTime.HasValue && nullableTime.HasValue)
+				if (nullableTime.HasValue)
 				{
 					strValue = convertItemPropertyValueToString(nullableTime.Value);
 				}
