@@ -828,7 +828,7 @@ namespace Selnevel.elroVo.DMS.NewDM
 		}
 
 		[SecurityPermissionAttribute(SecurityAction.Demand, UnmanagedCode = true)]
-		private static System.Drawing.Bitmap convertImageSourceToBitmap(BitmapSource bs)
+		internal static System.Drawing.Bitmap convertImageSourceToBitmap(BitmapSource bs)
 		{
 			if (bs == null) { return null; }
 

@@ -580,7 +580,7 @@ namespace Selnevel.elroVo.DMS.NewDM
                                 if (i_canConectInfo != null && i_canConectInfo.IsServerProtocolV2 && i_canConectInfo.IsDefaultThumbnailFileFormat && !thumbnailCreator.isTransparentThumbnail(i_sourcePath))
                                 {
                                     s_log.LogComment(LogDomain.MyCabinet, "jpeg Compression : sourcePath=[{0}]", i_sourcePath);
-                                    using (Bitmap bitmap = convertImageSourceToBitmap(bs))
+                                    using (Bitmap bitmap = CDtItemListClient.convertImageSourceToBitmap(bs))
                                     {
                                         using (MemoryStream tmpMs = new MemoryStream())
                                         {
@@ -600,7 +600,7 @@ namespace Selnevel.elroVo.DMS.NewDM
                                     //png保存
                                     s_log.LogComment(LogDomain.MyCabinet, "Not jpeg Compression : sourcePath=[{0}]", i_sourcePath);
                                     
-                                    using (Bitmap bitmap = convertImageSourceToBitmap(bs))
+                                    using (Bitmap bitmap = CDtItemListClient.convertImageSourceToBitmap(bs))
                                     {
                                         using (MemoryStream tmpMs = new MemoryStream())
                                         {
@@ -728,42 +728,6 @@ namespace Selnevel.elroVo.DMS.NewDM
                 }
             }
             return null;
-        }
-
-        /// <summary>
-        /// 変換元BitmapSourceをpngのbyteデータに変換し、Bitmapへ変換する
-        /// </summary>
-        /// <param name="bs">変換元BitmapSource</param>
-        /// <returns>変換後のBitmap</returns>
-        [System.Security.Permissions.SecurityPermission(System.Security.Permissions.SecurityAction.Demand, UnmanagedCode = true)]
-        private static System.Drawing.Bitmap convertImageSourceToBitmap(System.Windows.Media.Imaging.BitmapSource bs)
-        {
-            if(bs == null)
-            {
-                return null;
-            }
-
-            // The image goes through PNG so the GDI+ Bitmap receives the WPF pixels including
-            // transparency.
-            PngBitmapEncoder encoder = new PngBitmapEncoder();
-            encoder.Frames.Add(BitmapFrame.Create(bs));
-
-            Bitmap tmpBitmap;
-
-            using (MemoryStream tmpMs = new MemoryStream())
-            {
-                encoder.Save(tmpMs);
-                // The stream must be rewound after encoding; otherwise the Bitmap constructor
-                // reads from the end and finds no image.
-                tmpMs.Seek(0, SeekOrigin.Begin);
-                using (Bitmap streamBitmap = new Bitmap(tmpMs))
-                {
-                    tmpBitmap = new Bitmap(streamBitmap);
-                }
-            }
-            // The caller owns the returned Bitmap and must dispose it, as the callers above do
-            // with using.
-            return tmpBitmap;
         }
 
 
