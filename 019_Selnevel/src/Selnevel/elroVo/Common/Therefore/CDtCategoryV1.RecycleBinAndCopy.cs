@@ -639,13 +639,13 @@ namespace Selnevel.elroVo.Common.Therefore
                     try
                     {
                         tempDoc = new TheDocument();
+
+                        // エクスポート権限チェック
+                        this.CheckExportPermissionForDoc(thereforeServer, docNumber);
                         
                         debugLogger.Debug("Download Thex File: Document Number {0}, Version Number {1}, DestinationFolderPath {2}", docNumber, versionNumber, destinationFolderPath);
                         
                         downloadFilePath = tempDoc.Retrieve(docNumber, versionNumber, destinationFolderPath, thereforeServer);
-
-                        // エクスポート権限チェック
-                        this.CheckExportPermissionForDoc(thereforeServer, docNumber);
                     }
                     catch (COMException comEx)
                     {
