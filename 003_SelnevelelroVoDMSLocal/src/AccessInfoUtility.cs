@@ -556,7 +556,7 @@ namespace Selnevel.elroVo.DMS.Local
 						{
 							CDtLibraryIncludingException exception = CDtLibraryIncludingException.NewInstance("dt.iwu exists in children.");
 							exception.IncludingFolderPath = directoryInfo.FullName;
-							exception.RegisteringLibraryPosition = DtIncludingPosition.Inside;
+							exception.RegisteringLibraryPosition = DtIncludingPosition.Outside;
 							throw exception;
 						}
 					}

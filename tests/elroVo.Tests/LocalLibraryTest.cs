@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Reflection;
 using Selnevel.elroVo.Common.Data;
 using Selnevel.elroVo.DMS.Exception;
 using Selnevel.elroVo.DMS.Local;
@@ -7,7 +9,8 @@ using Xunit;
 namespace Selnevel.elroVo.Tests
 {
     /// <summary>
-    /// The local library connector (016): the rules its attribute and text searches check a search condition with.
+    /// The local library connector (016): the rules its attribute and text searches check a search condition with;
+    /// its registration (003): a library already set up below the folder being registered.
     /// </summary>
     public class LocalLibraryTest
     {
@@ -51,6 +54,26 @@ namespace Selnevel.elroVo.Tests
             CDtDMSCommonMethod.ValidateSearchApiArguments(text, null, 10, true, false);
             Assert.Throws<CDtArgumentException>(() => CDtDMSCommonMethod.ValidateSearchApiArguments(text, null, 10, false, false));
             Assert.Throws<CDtArgumentException>(() => CDtDMSCommonMethod.ValidateSearchApiArguments(nameOrTitleAndText(), null, 10, true, true));
+        }
+
+        [Fact]
+        public void ALibraryInASubfolderIsReportedAsLyingInsideTheOneBeingRegistered()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "s1test_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(root, "sub"));
+            File.WriteAllText(Path.Combine(root, "sub", "dt.iwu"), "");
+            try
+            {
+                MethodInfo check = typeof(CDtDMSCommonMethod).Assembly.GetType("Selnevel.elroVo.DMS.Local.AccessInfoUtility")
+                    .GetMethod("ExistsLibrarySettingsInChildren", BindingFlags.NonPublic | BindingFlags.Static);
+
+                TargetInvocationException e = Assert.Throws<TargetInvocationException>(() => check.Invoke(null, new object[] { root, false }));
+                Assert.Equal(DtIncludingPosition.Outside, Assert.IsType<CDtLibraryIncludingException>(e.InnerException).RegisteringLibraryPosition);
+            }
+            finally
+            {
+                Directory.Delete(root, true);
+            }
         }
     }
 }
