@@ -6,6 +6,7 @@ using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Ipc;
 using System.Runtime.Remoting.Lifetime;
 using System.Security;
+using System.Security.Principal;
 using Selnevel.iW.Common.Library.Terminal;
 
 namespace Selnevel.elroVo.DMS.DBManager.Utility.Ipc
@@ -63,6 +64,11 @@ namespace Selnevel.elroVo.DMS.DBManager.Utility.Ipc
                         props["name"] = terminalExclusiveName;
                         props["portName"] = terminalExclusiveNameForPort;
                         props["exclusiveAddressUse"] = false;
+                        using (WindowsIdentity identity = WindowsIdentity.GetCurrent())
+                        {
+                            // 接続は実行ユーザー自身のプロセスに限定する
+                            props["authorizedGroup"] = identity.Name;
+                        }
 
                         this.m_serverChannel = new IpcServerChannel(props, null);
                         ChannelServices.RegisterChannel(this.m_serverChannel, /*ensureSecurity*/false);
