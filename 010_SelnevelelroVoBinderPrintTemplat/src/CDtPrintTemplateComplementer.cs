@@ -920,7 +920,7 @@ namespace Selnevel.elroVo.Binder.PrintTemplate
                 }
                 else
                 {
-                    value = (DtManuscriptAdjustment)i_printSettings[(int)DtAttribute.ManuscriptArrange];
+                    value = (DtManuscriptArrange)i_printSettings[(int)DtAttribute.ManuscriptArrange];
                 }
 
                 // Null here means the arrangement was absent and fit to media was on.
