@@ -3166,8 +3166,8 @@ namespace Selnevel.elroVo.Editor.Integrate.Preview.ThumbnailViewer
                                     {
                                         Double width = info.Width;
                                         result.X += width;
-                                        colCount -= 1;
                                     }
+                                    colCount -= 1;
                                 }
                             }
                         }
