@@ -194,6 +194,10 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
 							// returned as GeneralError.
 							throw new ArgumentException("Open印刷時にテンプレートの指定はできません.");
 						}
+						if ( i_startupInformation.IsSilentPrint )
+						{
+							m_isSilentPrintMode = true;
+						}
 						break;
 					case DtCommandType.ImportAndFax:
 						displayMode = CDtPrintingDialog.DtDisplayMode.Outputting;
@@ -204,10 +208,6 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentOutput
 						m_isFaxDevice = false;
 						if ( i_startupInformation.IsSilentPrint )
 						{
-							// Only ImportAndPrint with IsSilentPrint sets m_isSilentPrintMode. For
-							// PrintTo the dialog takes the silent path via IsSilentPrint, but
-							// confirmContinueOutput, checkContinueEventHandler and
-							// checkVariablePrintAndConfirmContinue see silent mode as off.
 							m_isSilentPrintMode = true;
 						}
 						break;
