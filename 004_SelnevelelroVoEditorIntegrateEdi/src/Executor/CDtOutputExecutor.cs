@@ -394,7 +394,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                         if (!cStatus.DisplayedAnnotation && printMethod != DtPrintMethod.Customize)
                         {
                             // Reached only when annotations are hidden and a quick print will run.
-                            // Yes keeps the current method and annotation setting. No prints with
+                            // Yes switches to the print settings dialog. No prints with
                             // annotations. Cancel returns at once.
                             var result = CDtMessageBox.ShowMessageBox(CDtUIUtility.GetCurrentThreadWindow(),
                                                                     "MG_ITE_0141");
@@ -402,6 +402,7 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Executor
                             switch (result)
                             {
                                 case DtMessageResult.Yes: // 印刷設定ﾀﾞｲｱﾛｸﾞ表示
+                                    printMethod = DtPrintMethod.Customize;
                                     break;
                                 case DtMessageResult.No:  // 背景色を残して印刷
                                     isOutputAnnotation = true;
