@@ -274,13 +274,13 @@ namespace Selnevel.elroVo.Editor.Integrate.Editor.Common.RecentlyOpenedFile.Inte
                     // 表示タイプにOriginalが含まれるか
                     if (s_JumpListDisplayType.HasFlag(DtJumpListDisplayType.Original))
                     {
-                        // An existing entry for the same document is looked up so that it is moved
-                        // to the top instead of being listed twice.
-                        CDtRecentlyOpenedFileInfo info = CDtRecentlyOpenedFileManager.FindSameFileInfo(currentOpenedFileInfo, s_JumpListFileInfoList);
                         // Apply raises JumpItemsRemovedByUser on this thread for tasks the user
                         // removed in the shell. The handler takes s_lockObject again, which
                         // Monitor allows for the thread that already holds it.
                         s_JumpList.Apply();
+                        // An existing entry for the same document is looked up so that it is moved
+                        // to the top instead of being listed twice.
+                        CDtRecentlyOpenedFileInfo info = CDtRecentlyOpenedFileManager.FindSameFileInfo(currentOpenedFileInfo, s_JumpListFileInfoList);
 
                         if (info != null)
                         {
