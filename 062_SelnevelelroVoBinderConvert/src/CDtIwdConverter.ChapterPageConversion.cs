@@ -96,16 +96,16 @@ namespace Selnevel.elroVo.Binder.Convert
 					//文書本体ヘッダ・フッタ情報
 					if (flgDocumentHeaderFooter) {
 
-						// Document-body header/footer uses the DOUBLE top-left/right attribute
+						// Document-body header/footer goes to the document-page attribute
 						// pair. Both conversions share one unsupported-settings object through
 						// ref, so whatever either call adds ends up in the same record.
-						changeConvertHeaderFooterControlInformations(DtAttribute.DOC_DOUBLE_TOP_LEFT, DtAttribute.DOC_DOUBLE_TOP_RIGHT, headerFooterDoubleHeader, headerFooterDoubleFooter, i_iwdInformationAccessor, ref unSupportedHeaderFooterInformation);
+						changeConvertHeaderFooterControlInformations(DtAttribute.HeaderFooterDocumentPage, DtAttribute.HeaderFooterDocumentPageSettings, headerFooterDoubleHeader, headerFooterDoubleFooter, i_iwdInformationAccessor, ref unSupportedHeaderFooterInformation);
 					}
 					//用紙ヘッダ・フッタ情報
 					if (flgPaperHeaderFooter) {
 
-						// Paper header/footer uses the FACING top-left/right attribute pair.
-						changeConvertHeaderFooterControlInformations(DtAttribute.DOC_FACING_TOP_LEFT, DtAttribute.DOC_FACING_TOP_RIGHT, headerFooterPaperHeader, headerFooterPaperFooter, i_iwdInformationAccessor, ref unSupportedHeaderFooterInformation);
+						// Paper header/footer goes to the layouted-page attribute pair.
+						changeConvertHeaderFooterControlInformations(DtAttribute.HeaderFooterLayoutedPage, DtAttribute.HeaderFooterLayoutedPageSettings, headerFooterPaperHeader, headerFooterPaperFooter, i_iwdInformationAccessor, ref unSupportedHeaderFooterInformation);
 
 						//用紙ページがチャプタ末尾設定0のとき用紙ページが正しく表示されないため印刷設定に応じてチャプタ末尾設定を変更(V02.20.04で分かった)
 						DtChapterEnd chapterEnd = (DtChapterEnd)m_binderFile.EditDocument.GetDocumentValue(DtAttribute.ChapterEnd);

@@ -569,14 +569,14 @@ namespace Selnevel.elroVo.Binder.Convert
                         {
                             foreach (var headerInformation in convertedHeaderInformation)
                             {
-                                io_unSupportedHeaderFooterInformation.AddLayoutedPageHeaderInformation(headerInformation);
+                                io_unSupportedHeaderFooterInformation.AddDocumentPageHeaderInformation(headerInformation);
                             }
                         }
                         if (convertedFooterInformation != null)
                         {
                             foreach (var footerInformation in convertedFooterInformation)
                             {
-                                io_unSupportedHeaderFooterInformation.AddLayoutedPageFooterInformation(footerInformation);
+                                io_unSupportedHeaderFooterInformation.AddDocumentPageFooterInformation(footerInformation);
                             }
                         }
                     }
@@ -586,14 +586,14 @@ namespace Selnevel.elroVo.Binder.Convert
                         {
                             foreach (var headerInformation in convertedHeaderInformation)
                             {
-                                io_unSupportedHeaderFooterInformation.AddDocumentPageHeaderInformation(headerInformation);
+                                io_unSupportedHeaderFooterInformation.AddLayoutedPageHeaderInformation(headerInformation);
                             }
                         }
                         if (convertedFooterInformation != null)
                         {
                             foreach (var footerInformation in convertedFooterInformation)
                             {
-                                io_unSupportedHeaderFooterInformation.AddDocumentPageFooterInformation(footerInformation);
+                                io_unSupportedHeaderFooterInformation.AddLayoutedPageFooterInformation(footerInformation);
                             }
                         }
                     }
