@@ -1,5 +1,14 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.IO;
+using System.Threading;
+using System.Threading.Tasks;
+using Selnevel.elroVo.Binder.Common;
 using Selnevel.elroVo.Binder.Import;
+using Selnevel.elroVo.DocumentModel.Common.BatesNumber;
 using Selnevel.elroVo.DocumentModel.Common.Import;
+using Selnevel.iW.Wrapper.CPDFL.Common;
 using Xunit;
 
 namespace elroVo.Tests
@@ -44,6 +53,52 @@ namespace elroVo.Tests
             sorted.Add(new DT_IMPORT_FILE(@"C:\work\setup.exe"));
             Assert.Empty(sorted.NotSupportedFiles);
             Assert.All(sorted.SupportedFileTypeList, list => Assert.Empty(list));
+        }
+
+        [Fact]
+        public void TwoJpegConversionsIntoOneFolderRunOneAfterTheOther()
+        {
+            // 062 CDtJpegCreator: the second conversion waits for the first to end before it picks names.
+            Type creatorType = typeof(IDtPdfAccessor).Assembly.GetType("Selnevel.elroVo.Binder.Convert.PdfConvert.CDtJpegCreator", true);
+            string path = Path.Combine(Path.GetTempPath(), "h062f-out.jpg");
+            var first = new CountingPdf();
+            var second = new CountingPdf();
+            Task firstRun = Task.Run(() => creatorType.GetMethod("CreateFile").Invoke(Activator.CreateInstance(creatorType, true), new object[] { path, first }));
+            Assert.True(first.Entered.Wait(5000));
+            Task secondRun = Task.Run(() => creatorType.GetMethod("CreateFile").Invoke(Activator.CreateInstance(creatorType, true), new object[] { path, second }));
+
+            bool secondRanAlongside = second.Entered.Wait(1000);
+            first.Release.Set();
+            second.Release.Set();
+            Task.WaitAll(firstRun, secondRun);
+
+            Assert.False(secondRanAlongside);
+        }
+
+        /// <summary>A PDF of no pages whose page count is held until Release is set.</summary>
+        private sealed class CountingPdf : IDtPdfAccessor
+        {
+            public readonly ManualResetEventSlim Entered = new ManualResetEventSlim();
+            public readonly ManualResetEventSlim Release = new ManualResetEventSlim();
+
+            public int GetPageCount()
+            {
+                Entered.Set();
+                Release.Wait(5000);
+                return 0;
+            }
+
+            public MemoryStream GetPageImage(int i_pageIndex, CIwDrawingInfo i_pageDrawingInfo) { throw new NotSupportedException(); }
+            public bool HasAnnotaions() { throw new NotSupportedException(); }
+            public StringCollection GetAnnotationTextList() { throw new NotSupportedException(); }
+            public void SetInfo(string i_infoKey, string i_infoValue) { throw new NotSupportedException(); }
+            public void CreateEncryption(IwEncryptionLevel i_encryptionLevel, string i_userPassword, string i_ownerPassword, IwPermissionFlag i_permissionValue) { throw new NotSupportedException(); }
+            public void Save(string i_filePath, IwSaveFlags i_saveSettings, CIwImageCompressionSettings i_imageCompressionSettings) { throw new NotSupportedException(); }
+            public void ExportPDFA(string i_filePath, IwSaveFlags i_saveSettings, CIwImageCompressionSettings i_imageCompressionSettings, IwPdfAVersion i_pdfAVersion) { throw new NotSupportedException(); }
+            public System.Windows.Size GetPageSizePt(int i_pageIndex) { throw new NotSupportedException(); }
+            public bool IsImagePage(IList<int> i_pageIndexList) { throw new NotSupportedException(); }
+            public Tuple<long, long> CreateBatesNumber(CDtBatesNumberHeaderFooterSettings i_headerFooterSettings, long i_baseStartNumber, string i_documentName) { throw new NotSupportedException(); }
+            public IwColorType GetColorType(int i_pageIndex, IwControlFlags i_controlValue) { throw new NotSupportedException(); }
         }
     }
 }

@@ -256,53 +256,53 @@ namespace Selnevel.elroVo.Binder.Convert.PdfConvert
                                 // 他のプロセスがMutexの保持中に終了した場合は
                                 // 例外が投げられるが、そのまま変換する
                             }
+
+                            outputFilePathList = new List<string>();
+                            // The document's page count drives both the default range and the zero
+                            // padding of every file name, even when OutputRange picks only some pages.
+                            int pageCount = i_pdfDocument.GetPageCount();
+
+                            // OutputRangeが未設定の場合は全ページを対象とする
+                            IList<int> lList = null;
+
+                            if (OutputRange.Count == 0)
+                            {
+                                //ページの初期化
+                                lList = new List<int>();
+                                for (int i = 1; i <= pageCount; i++)
+                                {
+                                    lList.Add(i);
+                                }
+                            }
+                            else
+                            {
+                                // Entries are used as given: 1-based, in list order, with no range or
+                                // duplicate check here. A repeated page finds its first file already
+                                // present and gets a numbered name such as "out_03 (2).jpg".
+                                lList = OutputRange;
+                            }
+
+                            foreach (int lPageNo in lList)
+                            {
+                                // 中断確認
+                                CancelToken.ThrowIfCancellationRequested();
+
+                                // 作成先のファイルパスを作成する
+                                string jpegFilePath = getJpegFileName(i_baseJpegFilePath, lPageNo, pageCount);
+
+                                // 作成する
+                                int lNewPageNo = lPageNo - 1;
+                                // Page numbers are 1-based and createJpegFile takes a 0-based index,
+                                // so page 1 becomes index 0. The path is recorded only after the file
+                                // is complete, which limits the cleanup below to finished files.
+                                createJpegFile(jpegFilePath, i_pdfDocument, lNewPageNo);
+                                outputFilePathList.Add(jpegFilePath);
+                            }
                         }
                         finally
                         {
                             // Mutexを解放する
                             mutex.ReleaseMutex();
-                        }
-
-                        outputFilePathList = new List<string>();
-                        // The document's page count drives both the default range and the zero
-                        // padding of every file name, even when OutputRange picks only some pages.
-                        int pageCount = i_pdfDocument.GetPageCount();
-
-                        // OutputRangeが未設定の場合は全ページを対象とする
-                        IList<int> lList = null;
-
-                        if (OutputRange.Count == 0)
-                        {
-                            //ページの初期化
-                            lList = new List<int>();
-                            for (int i = 1; i <= pageCount; i++)
-                            {
-                                lList.Add(i);
-                            }
-                        }
-                        else
-                        {
-                            // Entries are used as given: 1-based, in list order, with no range or
-                            // duplicate check here. A repeated page finds its first file already
-                            // present and gets a numbered name such as "out_03 (2).jpg".
-                            lList = OutputRange;
-                        }
-
-                        foreach (int lPageNo in lList)
-                        {
-                            // 中断確認
-                            CancelToken.ThrowIfCancellationRequested();
-
-                            // 作成先のファイルパスを作成する
-                            string jpegFilePath = getJpegFileName(i_baseJpegFilePath, lPageNo, pageCount);
-
-                            // 作成する
-                            int lNewPageNo = lPageNo - 1;
-                            // Page numbers are 1-based and createJpegFile takes a 0-based index,
-                            // so page 1 becomes index 0. The path is recorded only after the file
-                            // is complete, which limits the cleanup below to finished files.
-                            createJpegFile(jpegFilePath, i_pdfDocument, lNewPageNo);
-                            outputFilePathList.Add(jpegFilePath);
                         }
                     }
                 }
