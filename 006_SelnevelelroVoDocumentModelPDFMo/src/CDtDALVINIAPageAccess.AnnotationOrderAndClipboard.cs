@@ -763,10 +763,10 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                                     sortedList.Add(index);
                                 }
                             }
-                            if (sortedList.Count > i)
+                            if (sortedList.Count > 0)
                             {
-                                startIndex = (Int32)sortedList[i] + 1;
-                                sortedList.Remove(sortedList[i]); // 今移動したのは、後から入った。
+                                startIndex = (Int32)sortedList[0] + 1;
+                                sortedList.Remove(sortedList[0]); // 今移動したのは、後から入った。
                             }
                         }
                     }

@@ -1,12 +1,15 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Text;
 using Selnevel.elroVo.DocumentModel.PDFModel;
 using Selnevel.elroVo.DocumentModel.PDFModel.PDFModelCommon;
 using Selnevel.iW.Common.Library.Data;
 using Selnevel.iW.Wrapper.CPDFL.Common;
 using Xunit;
 using Managed = Selnevel.iW.Wrapper.CPDFL.Managed;
+using ThreadManaged = Selnevel.iW.Wrapper.CPDFL.ThreadManaged;
 
 namespace Selnevel.elroVo.Tests
 {
@@ -66,6 +69,76 @@ namespace Selnevel.elroVo.Tests
                 document.CNPLPDFLTerm();
                 document.Dispose();
                 File.Delete(path);
+            }
+        }
+
+        /// <summary>
+        /// Three of seven annotations, every other one, sent to the back of their group while the top one is
+        /// read-only and so cannot change order: they are stepped down one by one and end at the bottom, side by
+        /// side in their order.
+        /// </summary>
+        [Fact]
+        public void GroupMembersSentToTheBackPastAReadOnlyOneEndSideBySideAtTheBottom()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "PdfModelTest_" + Guid.NewGuid().ToString("N") + ".pdf");
+            Encoding latin1 = Encoding.GetEncoding("ISO-8859-1");
+            using (ThreadManaged.CIwDALVINIADocument document = new ThreadManaged.CIwDALVINIADocument(new Managed.CIwDALVINIADocument()))
+            {
+                document.CNPLPDFLInit();
+                document.CreateDALVINIADocument();
+                try
+                {
+                    document.Create(IwPageAcquireMode.AcquireModePage);
+                    document.InsertWhitePage(-1, CIwTypeConverter.DoubleToFixed(595.32), CIwTypeConverter.DoubleToFixed(841.92));
+                    for (int i = 0; i < 7; i++)
+                    {
+                        CDtSquareAnnotationInfo square = new CDtSquareAnnotationInfo(AnnotationTypes.Square);
+                        square.PageNumber = 0;
+                        square.Author = i == 6 ? "RO_" : "A";
+                        PropertyInfo rect = typeof(CDtAbstractAnnotationInfo).GetProperty("ExternalRect");
+                        rect.SetValue(square, Activator.CreateInstance(rect.PropertyType, 100d, 100d + 10 * i, 200d, 150d));
+                        square.BorderlineWidth = 1;
+                        square.FillColor24Bit = unchecked((int)0x80000000);     // DT_RGBNONE: no fill
+                        square.TransFill = 0;
+                        square.TransStroke = 0;
+                        CDtPDFDocumentAccessor.CreatePDFGenuineAnnotation(document, square, null, null);
+                    }
+                    document.Save(path, IwSaveFlags.SaveFull);
+                    document.Close();
+                    // The top annotation's flags become /F 68 (print, read-only); its author loses a character, so
+                    // the object keeps its length and the file its offsets.
+                    string text = File.ReadAllText(path, latin1);
+                    int author = text.IndexOf("/T(RO_)", StringComparison.Ordinal);
+                    int flags = text.LastIndexOf("/F 4", author, StringComparison.Ordinal);
+                    text = text.Substring(0, flags) + "/F 68" + text.Substring(flags + 4, author - flags - 4) + "/T(RO)" + text.Substring(author + 7);
+                    File.WriteAllText(path, text, latin1);
+
+                    document.Open(path, IwPageAcquireMode.AcquireModePage);
+                    ThreadManaged.CIwDALVINIAPage page = document.AcquirePage(0);
+                    List<uint> ids = new List<uint>();
+                    for (uint i = 0; i < 7; i++)
+                    {
+                        ids.Add(page.GetAnnotation(i).GetAnnotationID());
+                    }
+                    Assembly model = typeof(CDtPDFDocumentAccessor).Assembly;
+                    Type pageAccessType = model.GetType("Selnevel.elroVo.DocumentModel.PDFModel.CDtDALVINIAPageAccess");
+                    object error = Activator.CreateInstance(model.GetType("Selnevel.elroVo.DocumentModel.PDFModel.CDtPDFError"), true);
+                    object pageAccess = Activator.CreateInstance(pageAccessType, BindingFlags.NonPublic | BindingFlags.Instance, null,
+                        new object[] { page, 0, error, null, null }, null);
+
+                    object positions = pageAccessType.GetMethod("ChangeAnnotationOrderInGroup", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(pageAccess, new object[] { new List<uint> { ids[1], ids[3], ids[5] }, ids, OrderType.MostBack });
+
+                    Assert.Equal(new uint[] { 0, 1, 2 }, (IList<uint>)positions);
+                    document.ReleasePage(0);
+                    document.Close();
+                }
+                finally
+                {
+                    document.DeleteDALVINIADocument();
+                    document.CNPLPDFLTerm();
+                    File.Delete(path);
+                }
             }
         }
 
