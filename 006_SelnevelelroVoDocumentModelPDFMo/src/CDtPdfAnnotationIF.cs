@@ -2255,8 +2255,6 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
           try
           {
             this.m_orignalPdf.Redo();
-            CDtDefines.LOGGER.LogErrorException(err);
-            throw;
           }
           catch
           {
@@ -2265,6 +2263,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             CDtDefines.LOGGER.LogErrorException(newErr);
             throw newErr;
           }
+          CDtDefines.LOGGER.LogErrorException(err);
+          throw;
         }
       }
       finally
