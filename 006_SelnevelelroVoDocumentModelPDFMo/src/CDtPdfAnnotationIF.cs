@@ -2302,8 +2302,6 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
           try
           {
             this.m_orignalPdf.Undo();
-            CDtDefines.LOGGER.LogErrorException(err);
-            throw;
           }
           catch
           {
@@ -2311,6 +2309,8 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             CDtDefines.LOGGER.LogErrorException(newErr);
             throw newErr;
           }
+          CDtDefines.LOGGER.LogErrorException(err);
+          throw;
         }
       }
       finally
