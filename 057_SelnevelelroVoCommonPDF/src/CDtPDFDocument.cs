@@ -107,10 +107,12 @@ namespace Selnevel.elroVo.Common.PDF
 		public static IList<string> GetSupportFontNames()
 		{
 			IList<string> fonts = null;
+			bool isInitialized = false;
 			try
 			{
 				CDtDefines.LOGGER.LogFunctionStart("CDtPDFDocument.GetSupportFontNames");
 				Init();
+				isInitialized = true;
 				// Copied into a new list so the result stays usable after Term in finally tears
 				// the engine down.
 				fonts = new List<string>(s_dalviniaDocument.GetSupportFontNames());
@@ -122,7 +124,11 @@ namespace Selnevel.elroVo.Common.PDF
 			}
 			finally
 			{
-				Term();
+				// Term only matches an Init that succeeded.
+				if (isInitialized)
+				{
+					Term();
+				}
 				CDtDefines.LOGGER.LogFunctionEnd("CDtPDFDocument.GetSupportFontNames", "Return = {0}", fonts);
 			}
 			return fonts;
@@ -136,10 +142,12 @@ namespace Selnevel.elroVo.Common.PDF
 		public static bool CheckSupportImage(string i_imageFilePath)
 		{
 			bool isSupport = false;
+			bool isInitialized = false;
 			try
 			{
 				CDtDefines.LOGGER.LogFunctionStart("CDtPDFDocument.CheckSupportImage", "Argument1 = {0}", i_imageFilePath);
 				Init();
+				isInitialized = true;
 				s_dalviniaDocument.CheckSupportImage(i_imageFilePath, ref isSupport);
 			}
 			catch (Exception eErr)
@@ -149,7 +157,10 @@ namespace Selnevel.elroVo.Common.PDF
 			}
 			finally
 			{
-				Term();
+				if (isInitialized)
+				{
+					Term();
+				}
 				CDtDefines.LOGGER.LogFunctionEnd("CDtPDFDocument.CheckSupportImage", "Return = {0}", isSupport);
 			}
 			return isSupport;
