@@ -52,11 +52,11 @@ namespace Selnevel.elroVo.DMS
         {
             get
             {
-                // The plugin ID fills bits 20-27, the module ID bits 16-23 and the class ID bits
-                // 8-15, combined with OR. Bits 0-7 are always zero. A module ID above 0x0F
-                // therefore shares bits with the plugin ID. Example: 1, 2 and 3 give 0x00120300.
+                // The plugin ID fills bits 24-31, the module ID bits 16-23 and the class ID bits
+                // 8-15, combined with OR. Bits 0-7 are always zero. Example: 1, 2 and 3 give
+                // 0x01020300.
                 return (
-                        ((uint)this.PluginId << 20)
+                        ((uint)this.PluginId << 24)
                         | ((uint)this.ModuleId << 16)
                         | ((uint)this.ClassId << 8));
             }

@@ -98,6 +98,14 @@ namespace Selnevel.elroVo.Tests
         }
 
         [Fact]
+        public void EachClassIdOfTheConnectorsGivesItsOwnErrorId()
+        {
+            // Plug-in, module and class ids are a byte each; the low byte takes the log's sequence number.
+            Assert.Equal(0x05020600u, new CDtClassIdAttribute(0x05, 0x02, 0x06).ErrorId);
+            Assert.NotEqual(new CDtClassIdAttribute(0, 0x12, 1).ErrorId, new CDtClassIdAttribute(1, 0x02, 1).ErrorId);
+        }
+
+        [Fact]
         public void ACapabilityFileSetsTheDeleteAndEditCapabilitiesOfTheCabinet()
         {
             // CabinetCapability.xml keeps enum values as numbers, as the settings dictionary takes no enum.
