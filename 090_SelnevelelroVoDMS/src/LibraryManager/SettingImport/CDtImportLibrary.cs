@@ -207,6 +207,7 @@ namespace Selnevel.elroVo.DMS.LibraryManager.SettingImport
                 if (m_sourcePluginConfigRootNodeDictionary != null)
                 {
                     m_sourcePluginConfigRootNodeDictionary.Clear();
+                    m_pluginConfigXmlVersionDictionary.Clear();
                 }
 
                 if (m_targetPluginConfigXmlDictionary != null)
