@@ -8,6 +8,7 @@ using Selnevel.elroVo.Editor.Variable.Common.Exception;
 using Selnevel.elroVo.Editor.Variable.DBConnectiorWow64Exe;
 using Selnevel.elroVo.Editor.Variable.DBConnector;
 using Selnevel.elroVo.Editor.Variable.VariableLib.DataBase;
+using Selnevel.elroVo.Editor.Variable.VariableLib.Field;
 using Xunit;
 
 namespace elroVo.Tests
@@ -87,6 +88,16 @@ namespace elroVo.Tests
             connector.Dispose();
             Assert.True(helper.Join(30000));
             child.Dispose();
+        }
+
+        [Fact]
+        public void ChangingTheImageSettingOfAPropertyCopyLeavesTheImageFieldAsItWas()
+        {
+            // GetProperty hands out a copy to edit; an edit reaches the field only through SetImageSetting.
+            var field = (CDtImageField)Activator.CreateInstance(typeof(CDtImageField), BindingFlags.NonPublic | BindingFlags.Instance,
+                null, new object[] { "Image1", "1", new CDtImageFieldProperty() }, null);
+            ((CDtImageFieldProperty)field.GetProperty()).ImageSetting.ImageFolderPath = "images";
+            Assert.Equal(string.Empty, ((CDtImageFieldProperty)field.GetProperty()).ImageSetting.ImageFolderPath);
         }
     }
 }

@@ -29,8 +29,8 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.Field
         /// <returns>フィールドプロパティオブジェクト</returns>
         public override CDtFieldProperty GetProperty()
         {
-            // Returns a copy for callers to edit; the copy still holds the same ImageSetting
-            // object, so only replacing that setting, as Swap does, leaves the copy untouched.
+            // Returns a copy for callers to edit; the copy holds its own ImageSetting, so editing
+            // it leaves the field untouched until SetImageSetting.
             return ((CDtImageFieldProperty)FieldProperty).Clone();
         }
 

@@ -61,11 +61,10 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.Field
         /// </summary>
         /// <param name="i_ImageFieldProperty">画像フィールドのプロパティオブジェクト</param>
         public CDtImageFieldProperty(CDtImageFieldProperty i_ImageFieldProperty)
-            : this(i_ImageFieldProperty.FieldPositionSetting, i_ImageFieldProperty.FieldDecorationSetting, i_ImageFieldProperty.ImageSetting)
+            : this(i_ImageFieldProperty.FieldPositionSetting, i_ImageFieldProperty.FieldDecorationSetting, i_ImageFieldProperty.ImageSetting.Clone())
         {
-            // The chained call passes the source's ImageSetting by reference, so the copy and the
-            // source share one setting object. A null source fails in that call before this body
-            // runs.
+            // The chained call passes a clone of the source's ImageSetting, so the copy gets its
+            // own setting object. A null source fails in that call before this body runs.
             try
             {
                 CDtDefines.Logger.LogFunctionStart(GetType().Name + "." + MethodBase.GetCurrentMethod().Name);
@@ -136,8 +135,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.Field
             {
                 CDtDefines.Logger.LogFunctionStart(GetType().Name + "." + MethodBase.GetCurrentMethod().Name);
 
-                // Shallow, as in the copy constructor: the new property shares ImageSetting with
-                // this one.
+                // Through the copy constructor, so the new property gets its own ImageSetting.
                 return new CDtImageFieldProperty(this);
             }
             finally
