@@ -85,11 +85,11 @@ namespace Selnevel.elroVo.Browser.Common
         /// <returns>2つ文字列を比較した後、内容が変わらないならばTrue、変わったならばFalse</returns>
         public static bool EqualsTrimmedString(string i_newValue, string i_previousValue)
         {
-            // A null or blank value on either side counts as unchanged, so this returns true even
-            // when only one side is blank. Only two non-blank values are actually compared.
+            // Null and blank values count as the same, so this returns true only when both sides
+            // are blank. Only two non-blank values are actually compared.
             if (string.IsNullOrWhiteSpace(i_newValue) || string.IsNullOrWhiteSpace(i_previousValue))
             {
-                return true;
+                return string.IsNullOrWhiteSpace(i_newValue) && string.IsNullOrWhiteSpace(i_previousValue);
             }
 
             string trimedNewValue = i_newValue.Trim();
