@@ -889,6 +889,13 @@ namespace Selnevel.elroVo.Browser.Common
                                 break;
                             }
                         }
+
+                        // A uuid no longer in the document is registered as a fresh, valid element.
+                        if (element == null)
+                        {
+                            element = doc.CreateElement(ELEMENT_INPUTBUTTON);
+                            i_sendButtonData.WatchStatus = CDtHotFolderConstants.VALID_WATCH_STATUS;
+                        }
                     }
 
                     // From here on, the same attributes are written for a new element and for a
