@@ -636,18 +636,17 @@ namespace Selnevel.elroVo.Browser.Common
                                   SearchThumbnailZoom.ToString(CultureInfo.InvariantCulture));
                     appendXmlNode(previewPaneXmlDocument, searchItemListNode,
                                   PREVIEW_PANE_XMLATTRIBUTE_PREVIEWVIEWERTYPE, SearchPreviewViewerType.ToString());
+                }
 
-                    // 大本のTagでドキュメントに保存されていなかったタグを再度ドキュメントに保存
-                    if (mainItemListNode != null)
+                // 大本のTagでドキュメントに保存されていなかったタグを再度ドキュメントに保存
+                if (mainItemListNode != null)
+                {
+                    // This runs whether or not the search list exists. ImportNode is needed
+                    // because the elements belong to the document read at load time, and
+                    // AppendChild rejects a node from another document.
+                    foreach (XmlElement element in m_otherElementList)
                     {
-                        // This runs only when the search list exists, so without a usable search
-                        // list the preserved items are not written back. ImportNode is needed
-                        // because the elements belong to the document read at load time, and
-                        // AppendChild rejects a node from another document.
-                        foreach (XmlElement element in m_otherElementList)
-                        {
-                            mainItemListNode.AppendChild(previewPaneXmlDocument.ImportNode(element, true));
-                        }
+                        mainItemListNode.AppendChild(previewPaneXmlDocument.ImportNode(element, true));
                     }
                 }
 
