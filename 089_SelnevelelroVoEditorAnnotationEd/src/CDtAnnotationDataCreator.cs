@@ -406,9 +406,9 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                     case AnnotationTypes.TextMemo:
                         result = createTextMemoAnnotationViewModel(i_drawingInfo);
                         break;
-                    // Only eSeal is listed here. Signature is not listed, although
-                    // CreateAnnotationDrawingInfo builds a CDtESealAnnotationDrawingInfo for it.
-                    // It falls to default, so this method returns null for it.
+                    // Signature and eSeal share CDtESealAnnotationDrawingInfo, which
+                    // CreateAnnotationDrawingInfo builds for both.
+                    case AnnotationTypes.Signature:
                     case AnnotationTypes.ESeal:
                         result = createSignatureAnnotationViewModel(i_drawingInfo);
                         break;
@@ -424,8 +424,8 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
                     case AnnotationTypes.Unknown:
                         result = createUnknownAnnotationViewModel(i_drawingInfo);
                         break;
-                    // Any type not listed leaves result null, and Signature is among them. Callers
-                    // get null, not an exception, so they must check the return value.
+                    // Any type not listed leaves result null. Callers get null, not an exception,
+                    // so they must check the return value.
                     default:
                         break;
                 }
@@ -2329,7 +2329,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor
         private static CDtAbstractAnnotationViewModel createSignatureAnnotationViewModel(
             CDtAbstractAnnotationDrawingInfo i_drawingInfo)
         {
-            // Only eSeal is dispatched here, although Signature drawing info uses the same class.
+            // Signature and eSeal are dispatched here; both use the same drawing info class.
             CDtESealAnnotationDrawingInfo signatureDrawingInfo = i_drawingInfo as CDtESealAnnotationDrawingInfo;
             if (signatureDrawingInfo == null)
             {
