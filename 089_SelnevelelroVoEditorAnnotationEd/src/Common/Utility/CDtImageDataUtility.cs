@@ -212,17 +212,17 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Common.Utility
                                 esealData.DateData.Time = today;
                             }
                         }
+
+                        // Max and min are both set to the seal's own date and time, so the allowed
+                        // range holds that single instant.
+                        esealData.DateData.MaxDateTime = esealData.DateData.DateTime.Value;
+                        esealData.DateData.MinDateTime = esealData.DateData.DateTime.Value;
+
+                        // The supported bounds are taken from the seal's own calendar rather than from
+                        // the current culture.
+                        esealData.DateData.MaxCalendarSupportedDateTime = esealData.DateData.Calendar.MaxSupportedDateTime;
+                        esealData.DateData.MinCalendarSupportedDateTime = esealData.DateData.Calendar.MinSupportedDateTime;
                     }
-
-                    // Max and min are both set to the seal's own date and time, so the allowed
-                    // range holds that single instant.
-                    esealData.DateData.MaxDateTime = esealData.DateData.DateTime.Value;
-                    esealData.DateData.MinDateTime = esealData.DateData.DateTime.Value;
-
-                    // The supported bounds are taken from the seal's own calendar rather than from
-                    // the current culture.
-                    esealData.DateData.MaxCalendarSupportedDateTime = esealData.DateData.Calendar.MaxSupportedDateTime;
-                    esealData.DateData.MinCalendarSupportedDateTime = esealData.DateData.Calendar.MinSupportedDateTime;
 
                     // 初期化データに不備がある場合、補完
                     if (string.IsNullOrEmpty(esealData.Win32FontFamilyString))
