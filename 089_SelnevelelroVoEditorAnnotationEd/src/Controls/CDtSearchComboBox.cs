@@ -270,16 +270,15 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.Controls
                 {
                     tempIsCallBase = true;
                 }
-                if( tempIsCallBase )
-                {
-                    base.OnPreviewKeyDown( e );
-                }
-
                 // Enter while the list is open confirms the reserved item, which the close handler
-                // then selects.
+                // then selects. Set before the base handling, which may close the list at once.
                 if( this.m_isDropDownOpening && e.Key == Key.Enter )
                 {
                     this.m_isSelectCancel = false;
+                }
+                if( tempIsCallBase )
+                {
+                    base.OnPreviewKeyDown( e );
                 }
             }
         }
