@@ -392,14 +392,15 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.View.Annotation
                 // the Alt key handlers call this method again later.
                 if (!this.IsDragging && !this.IsResizing)
                 {
-                    // With both modes enabled, only the vertex handles can show and the outline
-                    // adorner is always hidden, whatever AdornerVisibility requests. With one
+                    // With both modes enabled, the vertex handles follow AdornerVisibility and the
+                    // outline adorner is hidden; while Alt is held it is the other way round. With one
                     // mode, only that adorner follows AdornerVisibility and the other keeps its
                     // current visibility.
                     if (this.IsExternalResizable && this.IsVertexResizable)
                     {
-                        this.m_adorner.Visibility = Visibility.Hidden;
-                        this.m_vertexAdorner.Visibility = this.AdornerVisibility;
+                        bool isAltPressed = (Keyboard.Modifiers & ModifierKeys.Alt) == ModifierKeys.Alt;
+                        this.m_adorner.Visibility = isAltPressed ? this.AdornerVisibility : Visibility.Hidden;
+                        this.m_vertexAdorner.Visibility = isAltPressed ? Visibility.Hidden : this.AdornerVisibility;
                     }
                     else
                     {
