@@ -1227,7 +1227,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
 					    dateData.Culture = culture;
 					}
 
-					if (string.IsNullOrEmpty(AMDesignator) || !string.IsNullOrEmpty(AMDesignator))
+					if (AMDesignator == null || PMDesignator == null)
 					{
 						DateTimeFormatInfo dateTimeFormat = CultureInfo.CurrentCulture.DateTimeFormat;
 						dateData.AMDesignator = dateTimeFormat.AMDesignator;
