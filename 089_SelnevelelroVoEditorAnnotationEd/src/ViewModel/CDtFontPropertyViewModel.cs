@@ -360,11 +360,11 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel {
         public Brush UserFontColorBrush {
             get { return _userFontColorBrush; }
             set {
-                if (m_brushComparer.Equals(_userFontColorBrush, value) == false) {
-                    if (m_disposing || m_disposed) {
-                        return;
-                    }
+                if (m_disposing || m_disposed) {
+                    return;
+                }
 
+                if (m_brushComparer.Equals(_userFontColorBrush, value) == false) {
                     _userFontColorBrush = value;
                     NotifyPropertyChanged("UserFontColorBrush");
                 }

@@ -174,12 +174,11 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel {
         public Brush UserFillColorBrush {
             get { return _userFillColorBrush; }
             set {
+                // A value that arrives during or after Dispose is dropped without notification.
+                if (m_disposing || m_disposed) {
+                    return;
+                }
                 if (!m_brushComparer.Equals(_userFillColorBrush, value)) {
-                    // A differing value that arrives during or after Dispose is dropped without
-                    // notification.
-                    if (m_disposing || m_disposed) {
-                        return;
-                    }
                     _userFillColorBrush = value;
                     NotifyPropertyChanged(nameof(UserFillColorBrush));
                 }
@@ -191,10 +190,10 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel {
         public Brush UserLineColorBrush {
             get { return _userLineColorBrush; }
             set {
+                if (m_disposing || m_disposed) {
+                    return;
+                }
                 if (!m_brushComparer.Equals(_userLineColorBrush, value)) {
-                    if (m_disposing || m_disposed) {
-                        return;
-                    }
                     _userLineColorBrush = value;
                     NotifyPropertyChanged(nameof(UserLineColorBrush));
                 }

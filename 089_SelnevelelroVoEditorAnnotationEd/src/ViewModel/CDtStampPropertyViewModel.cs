@@ -129,14 +129,14 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
             }
             set
             {
+                // A value set during or after disposal is dropped without notification.
+                if (this.m_disposing || this.m_disposed)
+                {
+                    return;
+                }
+
                 if (!this.m_brushComparer.Equals(this._userBaseColorBrush, value))
                 {
-                    // A value set during or after disposal is dropped without notification.
-                    if (this.m_disposing || this.m_disposed)
-                    {
-                        return;
-                    }
-
                     this._userBaseColorBrush = value;
                     this.NotifyPropertyChanged("UserBaseColorBrush");
                 }
