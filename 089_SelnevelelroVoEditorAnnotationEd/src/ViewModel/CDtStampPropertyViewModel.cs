@@ -681,7 +681,7 @@ namespace Selnevel.elroVo.Editor.Annotation.Editor.ViewModel
             // Null settings yield a null preview.
             if (i_textStampAnnotationSettings != null)
             {
-                if (i_textStampAnnotationSettings.AnnotationType == AnnotationTypes.VerticalTextStampV410)
+                if (i_textStampAnnotationSettings.AnnotationType != AnnotationTypes.VerticalTextStampV410)
                 {
                     DtTextStampSizings textStampSizing = DtTextStampSizings.SpecifiedFontSize;
                     // Manual sizing needs both sides non-zero. Example: 120 × 0 gives AutoSizing.
