@@ -708,9 +708,12 @@ namespace Selnevel.elroVo.Binder
 			try
 			{
 				// The caller's print mode is forced to DriverMode only while writing. It is put
-				// back in finally, also when writing fails.
-				printMode = i_printInfo.PrintMode;
-				i_printInfo.PrintMode = DtPrintMode.DriverMode;
+				// back in finally, also when writing fails. Without print info there is none to force.
+				if (i_printInfo != null)
+				{
+					printMode = i_printInfo.PrintMode;
+					i_printInfo.PrintMode = DtPrintMode.DriverMode;
+				}
 
 				this.Editor.DeleteInvalidStampData();
 				// The backup is copied after invalid stamp data is deleted, so that deletion stays
@@ -757,7 +760,10 @@ namespace Selnevel.elroVo.Binder
 					backupEditor = null;
 				}
 
-				i_printInfo.PrintMode = printMode;
+				if (i_printInfo != null)
+				{
+					i_printInfo.PrintMode = printMode;
+				}
 			}
 		}
 
