@@ -112,11 +112,11 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor {
 								log.Location = childNode.InnerText;
 							}
 							else if( childNode.Name.Equals( "UpdateTime" ) ) {
-								// Stored times are written in UTC by XmlConvert. AdjustToUniversal
-								// reads them back as UTC values, so the round trip does not shift
-								// by the local offset.
+								// Stored times are written in UTC by XmlConvert. Parsing turns the
+								// trailing Z back into local time, the kind the entries were added
+								// with, so the round trip does not shift by the local offset.
 								log.UpdateTime = DateTime.Parse( childNode.InnerText, System.Globalization.CultureInfo.InvariantCulture,
- 									System.Globalization.DateTimeStyles.AdjustToUniversal );
+ 									System.Globalization.DateTimeStyles.None );
 							}
 							else if( childNode.Name.Equals( "Updater" ) ) {
 								log.Updater = childNode.InnerText;
@@ -126,7 +126,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor {
 							}
 							else if( childNode.Name.Equals( "NotificationTime" ) ) {
 								log.NotificationTime = DateTime.Parse( childNode.InnerText, System.Globalization.CultureInfo.InvariantCulture,
- 									System.Globalization.DateTimeStyles.AdjustToUniversal );
+ 									System.Globalization.DateTimeStyles.None );
 							}
 						}
 						list.Add( log );
@@ -210,7 +210,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor {
                             else if (child.Name.Equals("NotificationTime")) {
                                 log.NotificationTime = DateTime.Parse(child.InnerText,
                                                        System.Globalization.CultureInfo.InvariantCulture,
-                                                       System.Globalization.DateTimeStyles.AdjustToUniversal);
+                                                       System.Globalization.DateTimeStyles.None);
                             }
                             else if (child.Name.Equals("Comment")) {
                                 log.Comment = child.InnerText;
@@ -295,13 +295,13 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor {
                             {
                                 log.ExecutionResult.ExecutionTime = DateTime.Parse(child.InnerText,
                                                                     System.Globalization.CultureInfo.InvariantCulture,
-                                                                    System.Globalization.DateTimeStyles.AdjustToUniversal);
+                                                                    System.Globalization.DateTimeStyles.None);
                             }
                             else if (child.Name.Equals("NotificationTime"))
                             {
                                 log.NotificationTime = DateTime.Parse(child.InnerText,
                                                                     System.Globalization.CultureInfo.InvariantCulture,
-                                                                    System.Globalization.DateTimeStyles.AdjustToUniversal);
+                                                                    System.Globalization.DateTimeStyles.None);
                             }
                             else {
                                 // 何もしない
@@ -370,7 +370,7 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor {
 
                     itemSelectID = doc.CreateElement("UpdateTime");
 					// The "Utc" mode writes the value with a trailing Z, which the read side turns
-					// back into a UTC time.
+					// back into local time.
 					itemSelectID.InnerText = XmlConvert.ToString( log.UpdateTime, XmlDateTimeSerializationMode.Utc );
                     itemRecord.AppendChild(itemSelectID);
 
