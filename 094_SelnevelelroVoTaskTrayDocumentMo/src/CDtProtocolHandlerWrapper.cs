@@ -447,10 +447,10 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
 
 				CDtItem item = CDtCommonDataUtility.CreateItem(i_cabinetPath, DtItemType.UNKNOWN);
 				// Uses the handler created by Connect, so Connect must have succeeded first. A
-				// null handler or a null result here throws NullReferenceException, which none of
-				// the catch blocks handle.
+				// null handler here throws NullReferenceException, which none of the catch blocks
+				// handle. A null result counts as not a site.
 				CDtItem i_item = this.m_protocolHandler.GetItem(null, null, item);
-				if (i_item.FileType == DtItemType.SITE)
+				if (i_item != null && i_item.FileType == DtItemType.SITE)
 				{
 					isSite = true;
 				}
