@@ -413,8 +413,8 @@ namespace Selnevel.elroVo.TaskTray.DocumentMonitor
                             // Each folder result is handed to the handler as its own batch, in the
                             // order the event lists them.
                             m_importLogHandler.AddLogObjects(logObjectCollection);
+                            CDtDefines.Logger.LogComment(CDtDefines.CATEGORY_TRACE, "AddImportLog NumberOfDocuments=[{0}]", eventArgs.ImportResultList.Count);
                         }
-                        CDtDefines.Logger.LogComment(CDtDefines.CATEGORY_TRACE, "AddImportLog NumberOfDocuments=[{0}]", eventArgs.ImportResultList.Count);
                     }
 
 
