@@ -382,10 +382,10 @@ namespace Selnevel.elroVo.Binder.Device
             // Convert.ToUInt32 throws OverflowException for a negative value.
             result.BindingLocation = Convert.ToUInt32((int)i_condition[DtAttribute.PaperOrient], CultureInfo.InvariantCulture);
 
-            DtStaple staple = DtStaple.Off;
+            DtStaple staple = (DtStaple)i_condition[DtAttribute.Staple];
 
             // Only ECOGROUP_STAPLE, GROUP_STAPLE and NONE_ECOSORT_STAPLE change the value. Every
-            // other setting leaves staple at OFF before it is converted.
+            // other setting is converted as it is.
             switch ((DtStaple)i_condition[DtAttribute.Staple])
             {
                 case DtStaple.EcoCollectSamePage:
