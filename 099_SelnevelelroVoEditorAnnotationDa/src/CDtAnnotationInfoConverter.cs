@@ -1292,6 +1292,9 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
             // Only the block list is cleared. PDFTextInfoList and SeparatorInfo are appended to or
             // cleared separately further down.
             io_stampAnnotationInfo.BlockTextInfoList.Clear();
+            // Page-based copies of the layout's text boxes, keyed by the layout's own box. The
+            // layout may be the one stored on the drawing info, so it is left as it is.
+            var pageTextBoxInfos = new Dictionary<CDtTextStampTextBoxInfo, CDtTextStampTextBoxInfo>();
             Collection<bool> isValid = evaluationIsValid(stampAnnotationDrawingInfo);
             List<CDtPDFTextBoxFontSettings> fontSetting = new List<CDtPDFTextBoxFontSettings>();
 
@@ -1319,11 +1322,13 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
                         stampInfo.BlockType = isUse == false ? DtBlockType.None : stampBlockInfo.BlockType;
 
                         // フレーム座標補正用
-                        foreach (var textBoxInfo in i_textStampInfo.BlockInfoList[index].TextBoxInfo)
+                        foreach (var layoutTextBoxInfo in i_textStampInfo.BlockInfoList[index].TextBoxInfo)
                         {
-                            // The text box objects belong to i_textStampInfo and are rewritten in
-                            // place here. The same objects are then added to the output list, so
-                            // their TextRect is page-based from here on.
+                            // The text box objects belong to i_textStampInfo, which a later save
+                            // converts again. A copy is made page-based here and added to the
+                            // output list instead.
+                            var textBoxInfo = new CDtTextStampTextBoxInfo() { Text = layoutTextBoxInfo.Text, TextRect = layoutTextBoxInfo.TextRect, VerticalTextPositionGap = layoutTextBoxInfo.VerticalTextPositionGap };
+                            pageTextBoxInfos[layoutTextBoxInfo] = textBoxInfo;
                             if (i_drawingInfo.RotateAngle == 0)
                             {
                                 // 回転していない場合はリサイズ影響のみ
@@ -1407,11 +1412,15 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
                     CDtTextStampBlockInfo blockInfoList = i_textStampInfo.BlockInfoList[i];
                     for (int j = 0; j < blockInfoList.TextBoxInfo.Count; j++)
                     {
-                        CDtTextStampTextBoxInfo temp = blockInfoList.TextBoxInfo[j];
+                        CDtTextStampTextBoxInfo temp;
+                        if (!pageTextBoxInfos.TryGetValue(blockInfoList.TextBoxInfo[j], out temp))
+                        {
+                            temp = blockInfoList.TextBoxInfo[j];
+                        }
                         Rect textRect = Rect.Empty;
-                        // By this point the text rect has already been remapped for rotation
-                        // above. At 90 and 270, width and height are swapped back to the unrotated
-                        // extents before the PDF text info is built.
+                        // The page-based copy made above is used, whose rect has already been
+                        // remapped for rotation. At 90 and 270, width and height are swapped back
+                        // to the unrotated extents before the PDF text info is built.
                         if ((i_drawingInfo.RotateAngle == 90.0) || (i_drawingInfo.RotateAngle == 270.0))
                         {
                             textRect = new Rect(temp.TextRect.X, temp.TextRect.Y, temp.TextRect.Height, temp.TextRect.Width);
@@ -1462,11 +1471,10 @@ namespace Selnevel.elroVo.Editor.Annotation.DataConvert
             foreach (var item in i_textStampInfo.SeparatorInfoList)
             {
                 // Separator points are moved by the stamp's X and Y only; rotation is not applied
-                // to them. The items are updated in place on i_textStampInfo before being added.
-                item.Start = new Point(item.Start.X + i_drawingInfo.X, item.Start.Y + i_drawingInfo.Y);
-                item.End = new Point(item.End.X + i_drawingInfo.X, item.End.Y + i_drawingInfo.Y);
-
-                io_stampAnnotationInfo.SeparatorInfo.Add(item);
+                // to them. A moved copy is added, so the items of i_textStampInfo stay as laid out.
+                io_stampAnnotationInfo.SeparatorInfo.Add(new CDtTextStampSeparatorInfo(
+                    new Point(item.Start.X + i_drawingInfo.X, item.Start.Y + i_drawingInfo.Y),
+                    new Point(item.End.X + i_drawingInfo.X, item.End.Y + i_drawingInfo.Y)));
             }
 
             setOffsetAdjustment(textStampDrawingInfo, io_stampAnnotationInfo);
