@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using Selnevel.elroVo.Binder.Conflict;
 using Selnevel.elroVo.DocumentModel.DesktopDocumentModel;
 using Xunit;
 
@@ -21,6 +24,20 @@ namespace Selnevel.elroVo.Tests
                 Assert.Throws<FileNotFoundException>(() => model.Open(missing, null));
                 Assert.False(model.IsOpen);
             }
+        }
+
+        [Fact]
+        public void ChapterHistoryAppendThatFailsRethrowsItsOwnErrorOnceTheHistoryIsRestored()
+        {
+            // The append of a missing list fails at once; putting the chapter's history back works.
+            Type historyType = typeof(CDtDesktopDocumentModel).Assembly.GetType(
+                "Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandler.Handler.CDtPrintSettingsHandler+CDtChangeHistory");
+            object history = Activator.CreateInstance(historyType);
+            MethodInfo add = historyType.GetMethod("AddChapterHistory", new[] { typeof(int), typeof(IList<CDtBeforeAfterAttributeValue>) });
+
+            var e = Assert.Throws<TargetInvocationException>(() => add.Invoke(history, new object[] { 0, null }));
+
+            Assert.IsType<NullReferenceException>(e.InnerException);
         }
     }
 }

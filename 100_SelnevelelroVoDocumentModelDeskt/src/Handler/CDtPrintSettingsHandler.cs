@@ -645,7 +645,6 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                                 this.m_chapterHistoryList.Remove(i_chapterIndex);
                             }
                         }
-                        throw;
                     }
                     catch (Exception e2)
                     {
@@ -653,6 +652,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
                         throw new CDtRestoreImpossibleException(s, e2, "MBL", 999);
                     }
+                    throw;
                 }
                 finally
                 {
@@ -744,7 +744,6 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
                                 this.m_pageHistoryList.Remove(i_pageIndex);
                             }
                         }
-                        throw;
                     }
                     catch (Exception e2)
                     {
@@ -752,6 +751,7 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 
                         throw new CDtRestoreImpossibleException(s, e2, "MBL", 999);
                     }
+                    throw;
                 }
                 finally
                 {
