@@ -4,6 +4,7 @@ using System.IO;
 using System.Reflection;
 using Selnevel.elroVo.Binder.Conflict;
 using Selnevel.elroVo.DocumentModel.DesktopDocumentModel;
+using Selnevel.iW.Common.Library.Data;
 using Xunit;
 
 namespace Selnevel.elroVo.Tests
@@ -38,6 +39,31 @@ namespace Selnevel.elroVo.Tests
             var e = Assert.Throws<TargetInvocationException>(() => add.Invoke(history, new object[] { 0, null }));
 
             Assert.IsType<NullReferenceException>(e.InnerException);
+        }
+
+        [Fact]
+        public void CustomTabImportWhoseSaveFailsRethrowsTheSaveErrorOnceTheReloadWorked()
+        {
+            // An empty export file is imported while a folder holds the custom tab file's name: the save
+            // fails, and the reload (no file there) works.
+            Type utility = typeof(CDtDesktopDocumentModel).Assembly.GetType(
+                "Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandler.Utility.CDtCustomTabUtility");
+            string exported = Path.Combine(Path.GetTempPath(), "DesktopDocumentModelTest_" + Guid.NewGuid().ToString("N") + ".xml");
+            string settings = Path.Combine(CIwAppEnvironment.GetLocalAppDataPath("BinderLib", LocaleType.Neutral), "CustomTabSettings.xml");
+            utility.GetMethod("ExportCustomTabDataFile").Invoke(null, new object[] { exported, new List<Guid>() });
+            Directory.CreateDirectory(settings);
+            try
+            {
+                var e = Assert.Throws<TargetInvocationException>(() => utility.GetMethod("ImportCustomTabDataFile").Invoke(null, new object[] { exported }));
+
+                // The file system's own error, not the restore-impossible one.
+                Assert.IsAssignableFrom<SystemException>(e.InnerException);
+            }
+            finally
+            {
+                Directory.Delete(settings);
+                File.Delete(exported);
+            }
         }
     }
 }

@@ -396,17 +396,15 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 				{
 					// カスタム用紙情報の保存に失敗し変更を破棄し、変更前の情報を再読み込み
 					changeCustomTabDataOperationCancel();
-					// The bare throw is caught by the catch just below. Any save failure therefore
-					// reaches callers as CDtInvalidCustomTabFileException with
-					// RestoreImpossibleError. The inner exception is the save error if the reload
-					// worked, or the reload error if it did not.
-					throw;
 				}
 				catch (Exception resoreFailException)
 				{
 					throw new CDtInvalidCustomTabFileException("カスタムタブデータの変更確定(ファイル保存)に失敗し、復旧にも失敗しました.",
 																resoreFailException, CDtDefines.MODULE_ID, (int)CDtDefines.DtErrorCode.RestoreImpossibleError);
 				}
+				// The reload worked, so the save error itself reaches the caller. Only a failed
+				// reload is reported as CDtInvalidCustomTabFileException with RestoreImpossibleError.
+				throw;
 			}
 		}
 
