@@ -4,6 +4,7 @@ using System.IO;
 using System.Reflection;
 using Selnevel.elroVo.Binder.Conflict;
 using Selnevel.elroVo.DocumentModel.DesktopDocumentModel;
+using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandler.Extra.Element;
 using Selnevel.iW.Common.Library.Data;
 using Xunit;
 
@@ -63,6 +64,28 @@ namespace Selnevel.elroVo.Tests
             {
                 Directory.Delete(settings);
                 File.Delete(exported);
+            }
+        }
+
+        [Fact]
+        public void HeaderFooterFavouritesImportWhoseSaveFailsRethrowsTheSaveErrorOnceTheReloadWorked()
+        {
+            // The same as the custom tabs, for the header and footer favourites.
+            string exported = Path.Combine(Path.GetTempPath(), "DesktopDocumentModelTest_" + Guid.NewGuid().ToString("N"));
+            string settings = Path.Combine(CIwAppEnvironment.GetLocalAppDataPath("BinderLib", LocaleType.Neutral), "HeaderFooterCustomSettings.xml");
+            Directory.CreateDirectory(exported);
+            CDtExtraHeaderFooterDataAccessObject.ExportHeaderFooterCutomSettings(exported, new List<Guid>());
+            Directory.CreateDirectory(settings);
+            try
+            {
+                var e = Assert.ThrowsAny<Exception>(() => CDtExtraHeaderFooterDataAccessObject.ImportHeaderFooterCustomSettings(exported));
+
+                Assert.IsAssignableFrom<SystemException>(e);
+            }
+            finally
+            {
+                Directory.Delete(settings);
+                Directory.Delete(exported, true);
             }
         }
     }

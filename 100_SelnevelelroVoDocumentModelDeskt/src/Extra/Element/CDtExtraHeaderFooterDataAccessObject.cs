@@ -502,15 +502,14 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandle
 					// After a failed save, the file is reread to bring the in-memory list back in
 					// line with what is on disk.
 					instance.ReadHeaderFooterCustomSettingsFile();
-					// This rethrow lands in the catch below. The caller therefore receives
-					// CDtInvalidHeaderFooterCustomSettingsFileException wrapping the save
-					// exception, or the reload exception if the reload failed.
-					throw;
 				}
 				catch (Exception ex2)
 				{
 					throw new CDtInvalidHeaderFooterCustomSettingsFileException("ヘッダーフッターのお気に入りの設定の変更確定(ファイル保存)に失敗し、復旧にも失敗しました.", ex2, "MBL", 999);
 				}
+				// The reload worked, so the save exception itself reaches the caller. Only a
+				// failed reload is reported as CDtInvalidHeaderFooterCustomSettingsFileException.
+				throw;
 			}
 		}
 
