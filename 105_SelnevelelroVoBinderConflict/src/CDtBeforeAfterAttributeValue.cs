@@ -146,13 +146,13 @@ namespace Selnevel.elroVo.Binder.Conflict
                     this.AttributeID = backup.AttributeID;
                     this.BeforeValue = backup.BeforeValue;
                     this.AfterValue = backup.AfterValue;
-
-                    throw;
                 }
                 catch (Exception restoreEx)
                 {
                     throw new CDtRestoreImpossibleException("属性の変更前後の更新処理に失敗し、更にリカバリーにも失敗しました.", restoreEx, "BCF", 999);
                 }
+
+                throw;
             }
             finally
             {
