@@ -92,7 +92,7 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                     int stapleNumber = (int)io_documentPrintSettings.GetValue(DtAttribute.StaplePosition);
                     int holePunch = (int)io_documentPrintSettings.GetValue(DtAttribute.HolePunch);
 
-                    // Stays 0 when no default paper source is set (value 0). The stored number is
+                    // Stays 0 when no paper size is set (value 0). The stored number is
                     // then cleared instead of keeping a count worked out for earlier paper.
                     uint holePunchNumber = 0;
                     if (paperSize != 0)
