@@ -954,6 +954,21 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                             }
                         }
                         break;
+                    case DtAttribute.PrintStyle:
+                        {
+                            ReadOnlyCollection<DT_PAPERSIZE> paperSizeAlternative = this.CurrentDevice.GetOutputPaperAlternative();
+                            foreach (DT_PAPERSIZE paperSize in paperSizeAlternative)
+                            {
+                                bool available = this.isAvailablePrintStyle(paperSize.PaperSizeID, i_documentPrintSettings);
+                                if (available)
+                                {
+                                    roundPaperSize = paperSize.PaperSizeID;
+                                    isDone = true;
+                                    break;
+                                }
+                            }
+                        }
+                        break;
                     default:
                         {
                             isDone = true;
