@@ -151,9 +151,17 @@ namespace Selnevel.elroVo.Binder.Conflict.Command
                             paperOrientation = i_documentPrintSettings.GetValue(DtAttribute.PaperOrient);
                         }
 
+                        // A mixed paper ID is computed for its fixed small paper ID, as for the
+                        // document.
+                        int targetPaperSizeId = paperSizeId;
+                        if (CDtMixedPaperInformation.IsMixedPaper(paperSizeId))
+                        {
+                            targetPaperSizeId = CDtConflictUtility.GetFixedPaperSizeID(CurrentDevice, paperSizeId, DtComponentMixedPaper.SmallPaper);
+                        }
+
                         int customPaperWidht = (int)io_chapterPrintSettings.GetValue(DtAttribute.PaperWidth);
                         int customPaperHeight = (int)io_chapterPrintSettings.GetValue(DtAttribute.PaperHeight);
-                        printableArea = this.getPrintableArea(paperSizeId, (DtPaperOrient)paperOrientation, customPaperWidht, customPaperHeight);
+                        printableArea = this.getPrintableArea(targetPaperSizeId, (DtPaperOrient)paperOrientation, customPaperWidht, customPaperHeight);
                     }
                     else
                     {
