@@ -190,6 +190,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         break;
                     }
 
+                    // シグナルをリセット
+                    waitHandle.Reset();
+
                     bool isChanged = false;
                     // DirectoryItemViewModel is read again here because it can change between
                     // checks. Locations are compared ignoring case.
@@ -203,12 +206,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     }
 
                     // isChanged is true on the first pass and after every folder switch. The
-                    // handle is reset afterwards, so the next pass waits for the completed handler
+                    // handle was reset before, so the next pass waits for the completed handler
                     // or ReStart to set it.
                     watchAllFolder(isChanged);
-
-                    // シグナルをリセット
-                    waitHandle.Reset();
                 }
             }
             finally

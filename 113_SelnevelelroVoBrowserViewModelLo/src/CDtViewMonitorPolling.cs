@@ -346,6 +346,9 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     {
                         return;
                     }
+                    // Reset before the worker is started; the worker's completed handler sets it
+                    // again for the next pass.
+                    m_waitHandle.Reset();
                     if(CDtUserSettings.SystemSettingXmlDocument.IsPollingMonitor)
                     {
                         bool isTimerWait = false;
@@ -361,9 +364,6 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         }
                         watchAllFolder(isTimerWait);
                     }
-                    // Reset after the worker is started; the worker's completed handler sets it
-                    // again for the next pass.
-                    m_waitHandle.Reset();
                 }
             }
             finally
