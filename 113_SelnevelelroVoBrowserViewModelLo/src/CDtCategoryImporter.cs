@@ -28,7 +28,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
         {
             // Static, so one delegate serves every importer and must be set before any call
             // reaches the check-in dialog. preExecute invokes it with owner info, file path,
-            // false, comment management, file-name visibility and restrict data, in that order.
+            // IsMultipleFile, comment management, file-name visibility and restrict data, in that
+            // order.
             get;
             set;
         }
@@ -485,7 +486,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                         (Delegate)ShowFileCheckInDialogDelegate,
                         OwnerWindowInfo,
                         i_sourceFilePath,
-                        false,
+                        this.IsMultipleFile,
                         Category.CheckinCommentManagement,
                         isVisibleFileName, Category.RestrictData) as IList<object>;
 
@@ -500,10 +501,11 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     }
                     else if (resultList[0].Equals(DtBrowserDialogResult.OK) || resultList[0].Equals(DtBrowserDialogResult.AllApply))
                     {
-                        // OK or AllApply marks the comment as answered, so the check-in dialog is
-                        // not shown again on this instance and the same comment is reused. Any
-                        // other result keeps the previous comment.
-                        this.IsSelectedAllYesFileCommentDialog = true;
+                        // AllApply marks the comment as answered, so the check-in dialog is not
+                        // shown again on this instance and the same comment is reused; OK takes
+                        // the comment for this file only. Any other result keeps the previous
+                        // comment.
+                        this.IsSelectedAllYesFileCommentDialog = resultList[0].Equals(DtBrowserDialogResult.AllApply);
                         this.CheckInComment = resultList[1] as string;
                     }
                 }
@@ -641,7 +643,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
             }
 
             // In other modes the category must allow the dialog, and it keeps appearing until
-            // answered with OK or AllApply.
+            // answered with AllApply.
             if (this.Category.CanShowCheckinCommentDialog)
             {
                 if (!this.IsSelectedAllYesFileCommentDialog)
