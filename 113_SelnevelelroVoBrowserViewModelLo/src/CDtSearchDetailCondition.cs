@@ -109,8 +109,8 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                 }
 
                 // Date criteria are widened to whole days. Equals on midnight of day D becomes
-                // "greater than D" And "less than D+1"; LessThanOrEquals D becomes "less than
-                // D+1".
+                // "greater than or equal to D" And "less than D+1"; LessThanOrEquals D becomes
+                // "less than D+1".
                 if (propertyList[i].Format.Equals(typeof(DateTime)))
                 {
                     DateTime time = CDtBrowserConvertUtility.
@@ -119,7 +119,7 @@ namespace Selnevel.elroVo.Browser.ViewModel.Logic
                     {
                         ///Condition of the same day of the selected month.
                         searchCondition.Add(propertyList[i], time,
-                            DtSearchOperator.GreaterThan);
+                            DtSearchOperator.GreaterThanOrEqual);
                         // The two bounds of one day are always And-joined, whatever the join flag
                         // says.
                         searchCondition = searchCondition.And;
