@@ -58,9 +58,9 @@ namespace Selnevel.elroVo.Common.FontCache
                         // 最初に読もうとした時に書こうとした場合、
                         // 2回目は強制的にみんなフォルダになるように設定
                         bool isRead = false;
-                        // isCopy allows one copy from the common folder and isWrite one forced
-                        // rebuild; a third failure is rethrown, so the retry loop cannot repeat
-                        // forever through this path.
+                        // isCopy allows one copy attempt from the common folder, made or not, and
+                        // isWrite one forced rebuild; a third failure is rethrown, so the retry
+                        // loop cannot repeat forever through this path.
                         bool isCopy = false;
                         bool isWrite = false;
 
@@ -106,8 +106,8 @@ namespace Selnevel.elroVo.Common.FontCache
                                     if (File.Exists(commonFilePath))
                                     {
                                         File.Copy(commonFilePath, writableFilePath);
-                                        isCopy = true;
                                     }
+                                    isCopy = true;
                                 }
                                 else
                                 {
