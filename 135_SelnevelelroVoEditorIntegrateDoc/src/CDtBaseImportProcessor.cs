@@ -551,8 +551,8 @@ namespace Selnevel.elroVo.Editor.Integrate.DocumentImport {
 				else {
 					throw new InvalidOperationException(" 不正なインポートファイル情報が設定されています ");
 				}
-				if (result != null && result.DialogResult == DtSortDialogResult.OK ||
-				    result.DialogResult == DtSortDialogResult.NotShow) {
+				if (result != null && (result.DialogResult == DtSortDialogResult.OK ||
+				    result.DialogResult == DtSortDialogResult.NotShow)) {
 					returnList = CDtBaseImportProcessor.ConvertImportDataList(result.SortDataList, originalImport);
 				}
 				// The no-files message appears when sorting returned nothing, or when nothing was
