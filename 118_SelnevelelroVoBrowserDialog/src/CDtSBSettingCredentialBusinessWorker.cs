@@ -355,6 +355,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 
                 if (!CDtCustomMenuButton.HasCustomMenuService(i_targetInfo))
                 {
+                    resultData.Result = DtResultType.Failure;
                     resultData.ErrorType = DtResultErrorType.Error;
                     resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0004", CDtBrowserErrorCodeManager.Instance.GetProperty("002"));
                 }
@@ -428,6 +429,7 @@ namespace Selnevel.elroVo.Browser.Dialog
 
                 if (!prepareResult)
                 {
+                    resultData.Result = DtResultType.Failure;
                     resultData.ErrorType = DtResultErrorType.Error;
                     resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0004", CDtBrowserErrorCodeManager.Instance.GetProperty("006"));
                 }
@@ -477,6 +479,7 @@ namespace Selnevel.elroVo.Browser.Dialog
                 m_deviceAuthTypes = m_registerInformation.CustomMenuButton.GetWLSPolicy();
                 if (null == m_deviceAuthTypes || 0 == m_deviceAuthTypes.Length)
                 {
+                    resultData.Result = DtResultType.Failure;
                     resultData.ErrorType = DtResultErrorType.Warning;
                     resultData.ErrorMessageData = CDtBrowserMessageBoxHelper.GetMessageData("MG_SND_0022", CDtBrowserErrorCodeManager.Instance.GetProperty("031"));
                 }
@@ -487,6 +490,7 @@ namespace Selnevel.elroVo.Browser.Dialog
             {
                 // Unlike the other helpers, this method handles WebException here and does not
                 // rethrow it, so the caller's WebException catch and m_errorCode are not involved.
+                resultData.Result = DtResultType.Failure;
                 resultData.ErrorType = DtResultErrorType.Error;
                 if (WebExceptionStatus.ConnectFailure == ex.Status)
                 {
@@ -509,6 +513,7 @@ namespace Selnevel.elroVo.Browser.Dialog
             catch (CIwException iwException)
             {
                 CDtDefines.Logger.LogErrorException(iwException);
+                resultData.Result = DtResultType.Failure;
 
                 // Error.When one of account that are contained disable Login Script.
                 if (2001 == iwException._ReturnCode)
