@@ -1144,12 +1144,12 @@ namespace Selnevel.elroVo.Browser.Dialog
             CreateToolBarItem();
 
             // 検索インデックス項目その他の初期設定
+            // IndexItemViewModelList is created before both branches, and the basic-item loop
+            // below appends to the same list.
+            IndexItemViewModelList = new List<CDtCategoryIndexItemViewModelBase>();
             // 拡張項目
             if (Category.ExtensionProperties != null)
             {
-                // IndexItemViewModelList is created only in this branch, and the basic-item loop
-                // below appends to the same list.
-                IndexItemViewModelList = new List<CDtCategoryIndexItemViewModelBase>();
                 foreach (CDtItemProperty categoryItem in Category.ExtensionProperties)
                 {
                     // A field is offered if it is either visible or searchable.
