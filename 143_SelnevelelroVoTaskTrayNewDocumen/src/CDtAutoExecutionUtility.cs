@@ -48,9 +48,13 @@ namespace Selnevel.elroVo.TaskTray.NewDocumentArrival.AutoExecutionFilesManager
         /// </summary>
         public static void UpdateAutoExecutionFiles(string i_folderPath)
         {
-            // With no delegate or a null result this list is empty, so every tracked entry for the
-            // folder is passed for deletion below.
+            // With no delegate or a null result the folder contents are unknown, so the tracked
+            // entries are left as they are.
             var fileNameList = getFileNameList(i_folderPath);
+            if (fileNameList is null)
+            {
+                return;
+            }
             var unifiedFilesInfo = CDtAutoExecutionFilesManager.Instance.GetAllFiles(i_folderPath);
             var notExistsFiles = new List<CDtAutoExecutionFileItem>();
             foreach (var fileName in fileNameList)
@@ -144,16 +148,12 @@ namespace Selnevel.elroVo.TaskTray.NewDocumentArrival.AutoExecutionFilesManager
         #region private method
 
         /// <summary>
-        /// 指定したフォルダ内のファイル名一覧を取得する（取得できない場合は空の一覧）
+        /// 指定したフォルダ内のファイル名一覧を取得する（取得できない場合はnull）
         /// </summary>
         private static IEnumerable<string> getFileNameList(string i_folderPath)
         {
-            var fileNameList = DelegateGetFileNameList?.Invoke(i_folderPath);
-            if (fileNameList is null)
-            {
-                return new List<string>();
-            }
-            return fileNameList;
+            // Returns null when no delegate is set or the listing failed.
+            return DelegateGetFileNameList?.Invoke(i_folderPath);
         }
 
         /// <summary>
