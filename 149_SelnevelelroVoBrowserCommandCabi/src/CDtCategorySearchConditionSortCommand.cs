@@ -312,7 +312,10 @@ namespace Selnevel.elroVo.Browser.Command.Cabinet
                     else
                     {
                         // Closes the dialog because of navigation has moved from the original item.
-                        this.m_oldSelectItem.DialogViewModel.IsWindowClose = true;
+                        if (this.m_oldSelectItem.DialogViewModel != null)
+                        {
+                            this.m_oldSelectItem.DialogViewModel.IsWindowClose = true;
+                        }
                     }
 
                     // Monitor targets are followed after the dialog has been updated or closed.
