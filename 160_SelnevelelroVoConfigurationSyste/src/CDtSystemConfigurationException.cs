@@ -127,6 +127,18 @@ namespace Selnevel.elroVo.Configuration.SystemSettingsCommon
         }
 
         /// <summary>
+        ///     Restores an exception written by GetObjectData, with its error code and key.
+        /// </summary>
+        /// <param name="info">SerializationInfo holding the serialized exception</param>
+        /// <param name="context">Information about the source of serialization</param>
+        protected CDtSystemConfigurationException(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+            ErrorCode = (DtKeyErrorCode)info.GetValue("ErrorCode", typeof(DtKeyErrorCode));
+            Key       = info.GetValue("Key", typeof(object));
+        }
+
+        /// <summary>
         ///     Error code
         /// </summary>
         public DtKeyErrorCode ErrorCode { get; set; }
@@ -148,10 +160,12 @@ namespace Selnevel.elroVo.Configuration.SystemSettingsCommon
         [SecurityPermission(SecurityAction.Demand, Flags = SecurityPermissionFlag.SerializationFormatter)]
         public override void GetObjectData(SerializationInfo info, StreamingContext context)
         {
-            // Only the base data is written here; ErrorCode and Key are not added to info by this
-            // override, so a deserialized copy carries them only if the base stores them. The
-            // attribute makes every caller hold SerializationFormatter permission.
+            // The base data is written first, then ErrorCode and Key, which the serialization
+            // constructor reads back. The attribute makes every caller hold SerializationFormatter
+            // permission.
             base.GetObjectData(info, context);
+            info.AddValue("ErrorCode", ErrorCode);
+            info.AddValue("Key", Key);
         }
 
         #endregion

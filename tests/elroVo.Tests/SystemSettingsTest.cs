@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 using Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.Model;
 using Selnevel.elroVo.Configuration.SystemSettingsCommon;
 using Xunit;
@@ -78,6 +79,23 @@ namespace Selnevel.elroVo.Tests
             var e = Assert.Throws<CDtSystemConfigurationException>(() => configuration.GetValue("PrintingAsImage", ref printingAsImage));
 
             Assert.Equal(CDtSystemConfigurationException.DtKeyErrorCode.ValueNotFound, e.ErrorCode);
+        }
+
+        [Fact]
+        public void ASettingsErrorKeepsItsCodeAndKeyAcrossSerialization()
+        {
+            var configuration = new CDtSystemConfiguration();
+            configuration.Open(false);
+            bool printingAsImage = false;
+            var e = Assert.Throws<CDtSystemConfigurationException>(() => configuration.GetValue("PrintingAsImage", ref printingAsImage));
+            var stream = new MemoryStream();
+            new BinaryFormatter().Serialize(stream, e);
+            stream.Position = 0;
+
+            var copy = (CDtSystemConfigurationException)new BinaryFormatter().Deserialize(stream);
+
+            Assert.Equal(CDtSystemConfigurationException.DtKeyErrorCode.ValueNotFound, copy.ErrorCode);
+            Assert.Equal("PrintingAsImage", copy.Key);
         }
 
         [Fact]
