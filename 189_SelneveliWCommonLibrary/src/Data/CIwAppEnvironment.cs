@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using Selnevel.iW.Common.Library.Log;
 using System.Text;
@@ -99,9 +100,9 @@ namespace Selnevel.iW.Common.Library.Data
         /// Holds the log keys of methods whose first call has already been logged. Nothing in this
         /// class removes entries, so a method's start and end are logged once per process. A key is
         /// added only in the end step, so a call that re-enters before the first one finishes logs
-        /// again.
+        /// again. Any thread may reach it, so it is a concurrent dictionary used as a set.
         /// </summary>
-        private static HashSet<string> s_calledMehodHashSet = new HashSet<string>();
+        private static ConcurrentDictionary<string, bool> s_calledMehodHashSet = new ConcurrentDictionary<string, bool>();
 
         #endregion
         /// <summary>
@@ -111,7 +112,7 @@ namespace Selnevel.iW.Common.Library.Data
         public static bool SetSelectedLanguage(string i_localeStr, string i_lcId)
         {
             string logMethod = CIwLogger.GetMethodName("SetSelectedLanguage");
-            bool isLogStart = !s_calledMehodHashSet.Contains(logMethod);
+            bool isLogStart = !s_calledMehodHashSet.ContainsKey(logMethod);
             if (isLogStart)
             {
                 logger.LogFunctionStart("CIwAppEnvironment." + logMethod);
@@ -190,7 +191,7 @@ namespace Selnevel.iW.Common.Library.Data
                 if (isLogStart)
                 {
                     logger.LogFunctionEnd("CIwAppEnvironment." + logMethod, "result={0}", makeResult.ToString());
-                    s_calledMehodHashSet.Add(logMethod);
+                    s_calledMehodHashSet.TryAdd(logMethod, true);
                 }
             }
 
@@ -204,7 +205,7 @@ namespace Selnevel.iW.Common.Library.Data
         public static bool SetTempSelectedLanguage(string i_localeStr, string i_lcId)
         {
             string logMethod = CIwLogger.GetMethodName("SetTempSelectedLanguage");
-            bool isLogStart = !s_calledMehodHashSet.Contains(logMethod);
+            bool isLogStart = !s_calledMehodHashSet.ContainsKey(logMethod);
             if (isLogStart)
             {
                 logger.LogFunctionStart("CIwAppEnvironment." + logMethod);
@@ -278,7 +279,7 @@ namespace Selnevel.iW.Common.Library.Data
                 if (isLogStart)
                 {
                     logger.LogFunctionEnd("CIwAppEnvironment." + logMethod, "result={0}", makeResult.ToString());
-                    s_calledMehodHashSet.Add(logMethod);
+                    s_calledMehodHashSet.TryAdd(logMethod, true);
                 }
             }
 
@@ -288,7 +289,7 @@ namespace Selnevel.iW.Common.Library.Data
         public static CIwLocaleData GetLocale(RegistryLocaleType i_localeType)
         {
             string logMethod = CIwLogger.GetMethodName("GetLocale");
-            bool isLogStart = !s_calledMehodHashSet.Contains(logMethod);
+            bool isLogStart = !s_calledMehodHashSet.ContainsKey(logMethod);
             if (isLogStart)
             {
                 logger.LogFunctionStart("CIwAppEnvironment." + logMethod);
@@ -350,7 +351,7 @@ namespace Selnevel.iW.Common.Library.Data
                 if (isLogStart)
                 {
                     logger.LogFunctionEnd("CIwAppEnvironment." + logMethod);
-                    s_calledMehodHashSet.Add(logMethod);
+                    s_calledMehodHashSet.TryAdd(logMethod, true);
                 }
             }
 
@@ -361,7 +362,7 @@ namespace Selnevel.iW.Common.Library.Data
         {
             
             string logMethod = CIwLogger.GetMethodName("GetLocaleList");
-            bool isLogStart = !s_calledMehodHashSet.Contains(logMethod);
+            bool isLogStart = !s_calledMehodHashSet.ContainsKey(logMethod);
             if (isLogStart)
             {
                 logger.LogFunctionStart("CIwAppEnvironment." + logMethod);
@@ -407,7 +408,7 @@ namespace Selnevel.iW.Common.Library.Data
                 if (isLogStart)
                 {
                     logger.LogFunctionEnd("CIwAppEnvironment." + logMethod);
-                    s_calledMehodHashSet.Add(logMethod);
+                    s_calledMehodHashSet.TryAdd(logMethod, true);
                 }
             }
 
@@ -420,7 +421,7 @@ namespace Selnevel.iW.Common.Library.Data
         {
 
             string logMethod = CIwLogger.GetMethodName("GetSelectedLanguageInstallPath");
-            bool isLogStart = !s_calledMehodHashSet.Contains(logMethod);
+            bool isLogStart = !s_calledMehodHashSet.ContainsKey(logMethod);
             if (isLogStart)
             {
                 logger.LogFunctionStart("CIwAppEnvironment." + logMethod);
@@ -447,7 +448,7 @@ namespace Selnevel.iW.Common.Library.Data
             if (isLogStart)
             {
                 logger.LogFunctionEnd("CIwAppEnvironment." + logMethod, s_selectLanguageInstallPath);
-                s_calledMehodHashSet.Add(logMethod);
+                s_calledMehodHashSet.TryAdd(logMethod, true);
             }
 
 
@@ -465,7 +466,7 @@ namespace Selnevel.iW.Common.Library.Data
             // The "#1" and "#2" suffixes give each overload its own key in s_calledMehodHashSet,
             // so each overload logs its own first call.
             string logMethod = CIwLogger.GetMethodName("GetInstallPath") + "#1";
-            bool isLogStart = !s_calledMehodHashSet.Contains(logMethod);
+            bool isLogStart = !s_calledMehodHashSet.ContainsKey(logMethod);
             if (isLogStart)
             {
                 logger.LogFunctionStart("CIwAppEnvironment." + logMethod);
@@ -495,7 +496,7 @@ namespace Selnevel.iW.Common.Library.Data
             if (isLogStart)
             {
                 logger.LogFunctionEnd("CIwAppEnvironment." + logMethod, s_installPath);
-                s_calledMehodHashSet.Add(logMethod);
+                s_calledMehodHashSet.TryAdd(logMethod, true);
             }
 
 
@@ -508,7 +509,7 @@ namespace Selnevel.iW.Common.Library.Data
         {
 
             string logMethod = CIwLogger.GetMethodName("GetInstallPath") + "#2";
-            bool isLogStart = !s_calledMehodHashSet.Contains(logMethod);
+            bool isLogStart = !s_calledMehodHashSet.ContainsKey(logMethod);
             if (isLogStart)
             {
                 logger.LogFunctionStart("CIwAppEnvironment." + logMethod, "Component={0}", szComponent);
@@ -521,7 +522,7 @@ namespace Selnevel.iW.Common.Library.Data
             if (isLogStart)
             {
                 logger.LogFunctionEnd("CIwAppEnvironment." + logMethod, szPath);
-                s_calledMehodHashSet.Add(logMethod);
+                s_calledMehodHashSet.TryAdd(logMethod, true);
             }
 
             return szPath;
@@ -541,7 +542,7 @@ namespace Selnevel.iW.Common.Library.Data
         {
 
             string logMethod = CIwLogger.GetMethodName("GetLocalTempPath") + "#1";
-            bool isLogStart = !s_calledMehodHashSet.Contains(logMethod);
+            bool isLogStart = !s_calledMehodHashSet.ContainsKey(logMethod);
             if (isLogStart)
             {
                 logger.LogFunctionStart("CIwAppEnvironment." + logMethod);
@@ -567,7 +568,7 @@ namespace Selnevel.iW.Common.Library.Data
             if (isLogStart)
             {
                 logger.LogFunctionEnd("CIwAppEnvironment." + logMethod, s_localTempPath);
-                s_calledMehodHashSet.Add(logMethod);
+                s_calledMehodHashSet.TryAdd(logMethod, true);
             }
 
 
@@ -583,7 +584,7 @@ namespace Selnevel.iW.Common.Library.Data
         {
 
             string logMethod = CIwLogger.GetMethodName("GetLocalTempPath") + "#2";
-            bool isLogStart = !s_calledMehodHashSet.Contains(logMethod);
+            bool isLogStart = !s_calledMehodHashSet.ContainsKey(logMethod);
             if (isLogStart)
             {
                 logger.LogFunctionStart("CIwAppEnvironment." + logMethod, "Component={0}", szComponent);
@@ -610,7 +611,7 @@ namespace Selnevel.iW.Common.Library.Data
             if (isLogStart)
             {
                 logger.LogFunctionEnd("CIwAppEnvironment." + logMethod, szPath);
-                s_calledMehodHashSet.Add(logMethod);
+                s_calledMehodHashSet.TryAdd(logMethod, true);
             }
 
 
@@ -632,7 +633,7 @@ namespace Selnevel.iW.Common.Library.Data
         {
 
             string logMethod = CIwLogger.GetMethodName("GetLocalAppDataPath") + "#1";
-            bool isLogStart = !s_calledMehodHashSet.Contains(logMethod);
+            bool isLogStart = !s_calledMehodHashSet.ContainsKey(logMethod);
             if (isLogStart)
             {
                 logger.LogFunctionStart("CIwAppEnvironment." + logMethod, "Component={0}", szComponent);
@@ -645,7 +646,7 @@ namespace Selnevel.iW.Common.Library.Data
             if (isLogStart)
             {
                 logger.LogFunctionEnd("CIwAppEnvironment." + logMethod, szPath);
-                s_calledMehodHashSet.Add(logMethod);
+                s_calledMehodHashSet.TryAdd(logMethod, true);
             }
 
 
@@ -659,7 +660,7 @@ namespace Selnevel.iW.Common.Library.Data
         {
 
             string logMethod = CIwLogger.GetMethodName("getLocalAppDataPath");
-            bool isLogStart = !s_calledMehodHashSet.Contains(logMethod);
+            bool isLogStart = !s_calledMehodHashSet.ContainsKey(logMethod);
             if (isLogStart)
             {
                 logger.LogFunctionStart("CIwAppEnvironment." + logMethod, "Component={0}", szComponent);
@@ -672,7 +673,7 @@ namespace Selnevel.iW.Common.Library.Data
             if (isLogStart)
             {
                 logger.LogFunctionEnd("CIwAppEnvironment." + logMethod, szPath);
-                s_calledMehodHashSet.Add(logMethod);
+                s_calledMehodHashSet.TryAdd(logMethod, true);
             }
 
 
@@ -687,7 +688,7 @@ namespace Selnevel.iW.Common.Library.Data
         public static String GetLocalAppDataPath(String szComponent, LocaleType localeType)
         {
             string logMethod = CIwLogger.GetMethodName("GetLocalAppDataPath") + "#2";
-            bool isLogStart = !s_calledMehodHashSet.Contains(logMethod);
+            bool isLogStart = !s_calledMehodHashSet.ContainsKey(logMethod);
             if (isLogStart)
             {
                 logger.LogFunctionStart("CIwAppEnvironment." + logMethod, "Component={0};LocaleType={1}", szComponent, localeType);
@@ -722,7 +723,7 @@ namespace Selnevel.iW.Common.Library.Data
                 if (isLogStart)
                 {
                     logger.LogFunctionEnd("CIwAppEnvironment." + logMethod, szPath);
-                    s_calledMehodHashSet.Add(logMethod);
+                    s_calledMehodHashSet.TryAdd(logMethod, true);
                 }
             }
         }
@@ -736,7 +737,7 @@ namespace Selnevel.iW.Common.Library.Data
         {
 
             string logMethod = CIwLogger.GetMethodName("GetLocalAppDataPath") + "#3";
-            bool isLogStart = !s_calledMehodHashSet.Contains(logMethod);
+            bool isLogStart = !s_calledMehodHashSet.ContainsKey(logMethod);
             if (isLogStart)
             {
                 logger.LogFunctionStart("CIwAppEnvironment." + logMethod, "Component={0};LocaleType={1};version={2}", szComponent, localeType, i_version);
@@ -768,7 +769,7 @@ namespace Selnevel.iW.Common.Library.Data
                 if (isLogStart)
                 {
                     logger.LogFunctionEnd("CIwAppEnvironment." + logMethod, szPath);
-                    s_calledMehodHashSet.Add(logMethod);
+                    s_calledMehodHashSet.TryAdd(logMethod, true);
                 }
             }
         }
@@ -782,7 +783,7 @@ namespace Selnevel.iW.Common.Library.Data
         {
 
             string logMethod = CIwLogger.GetMethodName("GetAppDataAllPath");
-            bool isLogStart = !s_calledMehodHashSet.Contains(logMethod);
+            bool isLogStart = !s_calledMehodHashSet.ContainsKey(logMethod);
             if (isLogStart)
             {
                 logger.LogFunctionStart("CIwAppEnvironment." + logMethod, "Component={0}", szComponent);
@@ -797,7 +798,7 @@ namespace Selnevel.iW.Common.Library.Data
             if (isLogStart)
             {
                 logger.LogFunctionEnd("CIwAppEnvironment." + logMethod, szPath);
-                s_calledMehodHashSet.Add(logMethod);
+                s_calledMehodHashSet.TryAdd(logMethod, true);
             }
 
             return szPath;
@@ -818,7 +819,7 @@ namespace Selnevel.iW.Common.Library.Data
         {
 
             string logMethod = CIwLogger.GetMethodName("GetCommonTempPath") + "#1";
-            bool isLogStart = !s_calledMehodHashSet.Contains(logMethod);
+            bool isLogStart = !s_calledMehodHashSet.ContainsKey(logMethod);
             if (isLogStart)
             {
                 logger.LogFunctionStart("CIwAppEnvironment." + logMethod);
@@ -844,7 +845,7 @@ namespace Selnevel.iW.Common.Library.Data
             if (isLogStart)
             {
                 logger.LogFunctionEnd("CIwAppEnvironment." + logMethod, s_commonTempPath);
-                s_calledMehodHashSet.Add(logMethod);
+                s_calledMehodHashSet.TryAdd(logMethod, true);
             }
 
 
@@ -860,7 +861,7 @@ namespace Selnevel.iW.Common.Library.Data
         {
 
             string logMethod = CIwLogger.GetMethodName("GetCommonTempPath") + "#2";
-            bool isLogStart = !s_calledMehodHashSet.Contains(logMethod);
+            bool isLogStart = !s_calledMehodHashSet.ContainsKey(logMethod);
             if (isLogStart)
             {
                 logger.LogFunctionStart("CIwAppEnvironment." + logMethod, "Component={0}", szComponent);
@@ -888,7 +889,7 @@ namespace Selnevel.iW.Common.Library.Data
             if (isLogStart)
             {
                 logger.LogFunctionEnd("CIwAppEnvironment." + logMethod, szPath);
-                s_calledMehodHashSet.Add(logMethod);
+                s_calledMehodHashSet.TryAdd(logMethod, true);
             }
 
 
@@ -904,7 +905,7 @@ namespace Selnevel.iW.Common.Library.Data
         {
 
             string logMethod = CIwLogger.GetMethodName("GetCommonAppDataPath") + "#1";
-            bool isLogStart = !s_calledMehodHashSet.Contains(logMethod);
+            bool isLogStart = !s_calledMehodHashSet.ContainsKey(logMethod);
             if (isLogStart)
             {
                 logger.LogFunctionStart("CIwAppEnvironment." + logMethod, "Component={0}", szComponent);
@@ -917,7 +918,7 @@ namespace Selnevel.iW.Common.Library.Data
             if (isLogStart)
             {
                 logger.LogFunctionEnd("CIwAppEnvironment." + logMethod, szPath);
-                s_calledMehodHashSet.Add(logMethod);
+                s_calledMehodHashSet.TryAdd(logMethod, true);
             }
 
             return szPath;
@@ -927,7 +928,7 @@ namespace Selnevel.iW.Common.Library.Data
         {
 
             string logMethod = CIwLogger.GetMethodName("getCommonAppDataPath");
-            bool isLogStart = !s_calledMehodHashSet.Contains(logMethod);
+            bool isLogStart = !s_calledMehodHashSet.ContainsKey(logMethod);
             if (isLogStart)
             {
                 logger.LogFunctionStart("CIwAppEnvironment." + logMethod, "Component={0}", szComponent);
@@ -940,7 +941,7 @@ namespace Selnevel.iW.Common.Library.Data
             if (isLogStart)
             {
                 logger.LogFunctionEnd("CIwAppEnvironment." + logMethod, szPath);
-                s_calledMehodHashSet.Add(logMethod);
+                s_calledMehodHashSet.TryAdd(logMethod, true);
             }
 
             return szPath;
@@ -955,7 +956,7 @@ namespace Selnevel.iW.Common.Library.Data
         {
 
             string logMethod = CIwLogger.GetMethodName("GetCommonAppDataPath") + "#2";
-            bool isLogStart = !s_calledMehodHashSet.Contains(logMethod);
+            bool isLogStart = !s_calledMehodHashSet.ContainsKey(logMethod);
             if (isLogStart)
             {
                 logger.LogFunctionStart("CIwAppEnvironment." + logMethod, "Component={0};LocaleType={1}", szComponent, localeType);
@@ -986,7 +987,7 @@ namespace Selnevel.iW.Common.Library.Data
                 if (isLogStart)
                 {
                     logger.LogFunctionEnd("CIwAppEnvironment." + logMethod, szPath);
-                    s_calledMehodHashSet.Add(logMethod);
+                    s_calledMehodHashSet.TryAdd(logMethod, true);
                 }
             }
         }
@@ -1000,7 +1001,7 @@ namespace Selnevel.iW.Common.Library.Data
         {
 
             string logMethod = CIwLogger.GetMethodName("GetCommonAppDataPath") + "#3";
-            bool isLogStart = !s_calledMehodHashSet.Contains(logMethod);
+            bool isLogStart = !s_calledMehodHashSet.ContainsKey(logMethod);
             if (isLogStart)
             {
                 logger.LogFunctionStart("CIwAppEnvironment." + logMethod, "Component={0};LocaleType={1};version={2}", szComponent, localeType, i_version);
@@ -1030,7 +1031,7 @@ namespace Selnevel.iW.Common.Library.Data
                 if (isLogStart)
                 {
                     logger.LogFunctionEnd("CIwAppEnvironment." + logMethod, szPath);
-                    s_calledMehodHashSet.Add(logMethod);
+                    s_calledMehodHashSet.TryAdd(logMethod, true);
                 }
             }
         }
@@ -1050,7 +1051,7 @@ namespace Selnevel.iW.Common.Library.Data
         {
 
             string logMethod = CIwLogger.GetMethodName("GetTempFileName");
-            bool isLogStart = !s_calledMehodHashSet.Contains(logMethod);
+            bool isLogStart = !s_calledMehodHashSet.ContainsKey(logMethod);
             if (isLogStart)
             {
                 logger.LogFunctionStart("CIwAppEnvironment." + logMethod, "Path={0};Prefix={1};Unique={2}", szFolder, szPrefix, unique);
@@ -1126,7 +1127,7 @@ namespace Selnevel.iW.Common.Library.Data
             if (isLogStart)
             {
                 logger.LogFunctionEnd("CIwAppEnvironment." + logMethod, szFullPath);
-                s_calledMehodHashSet.Add(logMethod);
+                s_calledMehodHashSet.TryAdd(logMethod, true);
             }
 
 
@@ -1140,7 +1141,7 @@ namespace Selnevel.iW.Common.Library.Data
         {
 
             string logMethod = CIwLogger.GetMethodName("GetTempFileStream");
-            bool isLogStart = !s_calledMehodHashSet.Contains(logMethod);
+            bool isLogStart = !s_calledMehodHashSet.ContainsKey(logMethod);
             if (isLogStart)
             {
                 logger.LogFunctionStart("CIwAppEnvironment." + logMethod, "Path={0};Prefix={1};Unique={2}", szFolder, szPrefix, unique);
@@ -1203,7 +1204,7 @@ namespace Selnevel.iW.Common.Library.Data
             if (isLogStart)
             {
                 logger.LogFunctionEnd("CIwAppEnvironment." + logMethod, szFullPath);
-                s_calledMehodHashSet.Add(logMethod);
+                s_calledMehodHashSet.TryAdd(logMethod, true);
             }
 
 
@@ -1235,7 +1236,7 @@ namespace Selnevel.iW.Common.Library.Data
             }
 
             string logMethod = CIwLogger.GetMethodName("GetProductInfo");
-            bool isLogStart = !s_calledMehodHashSet.Contains(logMethod);
+            bool isLogStart = !s_calledMehodHashSet.ContainsKey(logMethod);
             if (isLogStart)
             {
                 logger.LogFunctionStart("CIwAppEnvironment." + logMethod, null, null);
@@ -1308,7 +1309,7 @@ namespace Selnevel.iW.Common.Library.Data
             if (isLogStart)
             {
                 logger.LogFunctionEnd("CIwAppEnvironment." + logMethod, "result={0}", s_productInfo.ToString());
-                s_calledMehodHashSet.Add(logMethod);
+                s_calledMehodHashSet.TryAdd(logMethod, true);
             }
 
 
@@ -1363,7 +1364,7 @@ namespace Selnevel.iW.Common.Library.Data
         {
 
             string logMethod = CIwLogger.GetMethodName("GetPluginVersionStrings");
-            bool isLogStart = !s_calledMehodHashSet.Contains(logMethod);
+            bool isLogStart = !s_calledMehodHashSet.ContainsKey(logMethod);
             if (isLogStart)
             {
                 logger.LogFunctionStart("CIwAppEnvironment." + logMethod, null, null);
@@ -1376,7 +1377,7 @@ namespace Selnevel.iW.Common.Library.Data
             if (isLogStart)
             {
                 logger.LogFunctionEnd("CIwAppEnvironment." + logMethod, "result = {0}", arrayVersionStrings);
-                s_calledMehodHashSet.Add(logMethod);
+                s_calledMehodHashSet.TryAdd(logMethod, true);
             }
 
 
@@ -1395,7 +1396,7 @@ namespace Selnevel.iW.Common.Library.Data
         {
 
             string logMethod = CIwLogger.GetMethodName("GetLocalMyDocumentsPath");
-            bool isLogStart = !s_calledMehodHashSet.Contains(logMethod);
+            bool isLogStart = !s_calledMehodHashSet.ContainsKey(logMethod);
             if (isLogStart)
             {
                 logger.LogFunctionStart("CIwAppEnvironment." + logMethod, null, null);
@@ -1423,7 +1424,7 @@ namespace Selnevel.iW.Common.Library.Data
             if (isLogStart)
             {
                 logger.LogFunctionEnd("CIwAppEnvironment." + logMethod, "result = {0}", s_localMyDocumentsPath);
-                s_calledMehodHashSet.Add(logMethod);
+                s_calledMehodHashSet.TryAdd(logMethod, true);
             }
 
 
@@ -1453,7 +1454,7 @@ namespace Selnevel.iW.Common.Library.Data
         {
 
             string logMethod = CIwLogger.GetMethodName("GetPreviousVersion");
-            bool isLogStart = !s_calledMehodHashSet.Contains(logMethod);
+            bool isLogStart = !s_calledMehodHashSet.ContainsKey(logMethod);
             if (isLogStart)
             {
                 logger.LogFunctionStart("CIwAppEnvironment." + logMethod, null, null);
@@ -1551,7 +1552,7 @@ namespace Selnevel.iW.Common.Library.Data
                 if (isLogStart)
                 {
                     logger.LogFunctionEnd("CIwAppEnvironment." + logMethod, "result={0}", szPrevVer);
-                    s_calledMehodHashSet.Add(logMethod);
+                    s_calledMehodHashSet.TryAdd(logMethod, true);
                 }
             }
 
@@ -1561,7 +1562,7 @@ namespace Selnevel.iW.Common.Library.Data
         public static String GetResourcePath(String i_fileName, RegistryLocaleType i_localeType)
         {
             string logMethod = CIwLogger.GetMethodName("GetResourcePath");
-            bool isLogStart = !s_calledMehodHashSet.Contains(logMethod);
+            bool isLogStart = !s_calledMehodHashSet.ContainsKey(logMethod);
             if (isLogStart)
             {
                 logger.LogFunctionStart("CIwAppEnvironment." + logMethod, "FileName={0};RegistryLocaleType={1}", i_fileName, i_localeType);
@@ -1676,7 +1677,7 @@ namespace Selnevel.iW.Common.Library.Data
                 if (isLogStart)
                 {
                     logger.LogFunctionEnd("CIwAppEnvironment." + logMethod, "result={0}", szPath);
-                    s_calledMehodHashSet.Add(logMethod);
+                    s_calledMehodHashSet.TryAdd(logMethod, true);
                 }
             }
         }
@@ -1693,7 +1694,7 @@ namespace Selnevel.iW.Common.Library.Data
         {
 
             string logMethod = CIwLogger.GetMethodName("GetSupportedManualVersion");
-            bool isLogStart = !s_calledMehodHashSet.Contains(logMethod);
+            bool isLogStart = !s_calledMehodHashSet.ContainsKey(logMethod);
             if (isLogStart)
             {
                 logger.LogFunctionStart("CIwAppEnvironment." + logMethod);
@@ -1719,7 +1720,7 @@ namespace Selnevel.iW.Common.Library.Data
             if (isLogStart)
             {
                 logger.LogFunctionEnd("CIwAppEnvironment." + logMethod, szManualVersion);
-                s_calledMehodHashSet.Add(logMethod);
+                s_calledMehodHashSet.TryAdd(logMethod, true);
             }
 
 
@@ -1734,7 +1735,7 @@ namespace Selnevel.iW.Common.Library.Data
         {
 
             string logMethod = CIwLogger.GetMethodName("GetManualVersion");
-            bool isLogStart = !s_calledMehodHashSet.Contains(logMethod);
+            bool isLogStart = !s_calledMehodHashSet.ContainsKey(logMethod);
             if (isLogStart)
             {
                 logger.LogFunctionStart("CIwAppEnvironment." + logMethod);
@@ -1758,7 +1759,7 @@ namespace Selnevel.iW.Common.Library.Data
             if (isLogStart)
             {
                 logger.LogFunctionEnd("CIwAppEnvironment." + logMethod, szManualVersion);
-                s_calledMehodHashSet.Add(logMethod);
+                s_calledMehodHashSet.TryAdd(logMethod, true);
             }
 
 
@@ -1772,7 +1773,7 @@ namespace Selnevel.iW.Common.Library.Data
         {
 
             string logMethod = CIwLogger.GetMethodName("GetManualLanguage");
-            bool isLogStart = !s_calledMehodHashSet.Contains(logMethod);
+            bool isLogStart = !s_calledMehodHashSet.ContainsKey(logMethod);
             if (isLogStart)
             {
                 logger.LogFunctionStart("CIwAppEnvironment." + logMethod);
@@ -1796,7 +1797,7 @@ namespace Selnevel.iW.Common.Library.Data
             if (isLogStart)
             {
                 logger.LogFunctionEnd("CIwAppEnvironment." + logMethod, szManualLanguage);
-                s_calledMehodHashSet.Add(logMethod);
+                s_calledMehodHashSet.TryAdd(logMethod, true);
             }
 
 
@@ -1810,7 +1811,7 @@ namespace Selnevel.iW.Common.Library.Data
         {
 
             string logMethod = CIwLogger.GetMethodName("GetManualInstallPath");
-            bool isLogStart = !s_calledMehodHashSet.Contains(logMethod);
+            bool isLogStart = !s_calledMehodHashSet.ContainsKey(logMethod);
             if (isLogStart)
             {
                 logger.LogFunctionStart("CIwAppEnvironment." + logMethod);
@@ -1834,7 +1835,7 @@ namespace Selnevel.iW.Common.Library.Data
             if (isLogStart)
             {
                 logger.LogFunctionEnd("CIwAppEnvironment." + logMethod, szManualInstallPath);
-                s_calledMehodHashSet.Add(logMethod);
+                s_calledMehodHashSet.TryAdd(logMethod, true);
             }
 
 
@@ -1848,7 +1849,7 @@ namespace Selnevel.iW.Common.Library.Data
         {
 
             string logMethod = CIwLogger.GetMethodName("GetLanguageManualInstallPath");
-            bool isLogStart = !s_calledMehodHashSet.Contains(logMethod);
+            bool isLogStart = !s_calledMehodHashSet.ContainsKey(logMethod);
             if (isLogStart)
             {
                 logger.LogFunctionStart("CIwAppEnvironment." + logMethod);
@@ -1894,7 +1895,7 @@ namespace Selnevel.iW.Common.Library.Data
             if (isLogStart)
             {
                 logger.LogFunctionEnd("CIwAppEnvironment." + logMethod, szLanguageManualInstallPath);
-                s_calledMehodHashSet.Add(logMethod);
+                s_calledMehodHashSet.TryAdd(logMethod, true);
             }
 
 
@@ -1904,7 +1905,7 @@ namespace Selnevel.iW.Common.Library.Data
         {
 
             string logMethod = CIwLogger.GetMethodName("GetLanguageManualVersion");
-            bool isLogStart = !s_calledMehodHashSet.Contains(logMethod);
+            bool isLogStart = !s_calledMehodHashSet.ContainsKey(logMethod);
             if (isLogStart)
             {
                 logger.LogFunctionStart("CIwAppEnvironment." + logMethod);
@@ -1946,7 +1947,7 @@ namespace Selnevel.iW.Common.Library.Data
             if (isLogStart)
             {
                 logger.LogFunctionEnd("CIwAppEnvironment." + logMethod, szLanguageManualVersion);
-                s_calledMehodHashSet.Add(logMethod);
+                s_calledMehodHashSet.TryAdd(logMethod, true);
             }
 
 
@@ -1966,7 +1967,7 @@ namespace Selnevel.iW.Common.Library.Data
         {
 
             string logMethod = CIwLogger.GetMethodName("GetLangPackInstallPath");
-            bool isLogStart = !s_calledMehodHashSet.Contains(logMethod);
+            bool isLogStart = !s_calledMehodHashSet.ContainsKey(logMethod);
             if (isLogStart)
             {
                 logger.LogFunctionStart("CIwAppEnvironment." + logMethod);
@@ -1993,7 +1994,7 @@ namespace Selnevel.iW.Common.Library.Data
             if (isLogStart)
             {
                 logger.LogFunctionEnd("CIwAppEnvironment." + logMethod);
-                s_calledMehodHashSet.Add(logMethod);
+                s_calledMehodHashSet.TryAdd(logMethod, true);
             }
 
 
@@ -2015,7 +2016,7 @@ namespace Selnevel.iW.Common.Library.Data
         {
 
             string logMethod = CIwLogger.GetMethodName("GetEdition");
-            bool isLogStart = !s_calledMehodHashSet.Contains(logMethod);
+            bool isLogStart = !s_calledMehodHashSet.ContainsKey(logMethod);
             if (isLogStart)
             {
                 logger.LogFunctionStart("CIwAppEnvironment." + logMethod);
@@ -2039,7 +2040,7 @@ namespace Selnevel.iW.Common.Library.Data
             if (isLogStart)
             {
                 logger.LogFunctionEnd("CIwAppEnvironment." + logMethod, szEdition);
-                s_calledMehodHashSet.Add(logMethod);
+                s_calledMehodHashSet.TryAdd(logMethod, true);
             }
 
 
@@ -2238,7 +2239,7 @@ namespace Selnevel.iW.Common.Library.Data
         public static String GetAppDataPluginPath(AppDataType appType, string i_version)
         {
             string logMethod = CIwLogger.GetMethodName("GetAppDataPluginPath");
-            bool isLogStart = !s_calledMehodHashSet.Contains(logMethod);
+            bool isLogStart = !s_calledMehodHashSet.ContainsKey(logMethod);
             if (isLogStart)
             {
                 logger.LogFunctionStart("CIwAppEnvironment." + logMethod, "i_version={0}", i_version);
@@ -2269,7 +2270,7 @@ namespace Selnevel.iW.Common.Library.Data
             if (isLogStart)
             {
                 logger.LogFunctionEnd("CIwAppEnvironment." + logMethod, szRetPath);
-                s_calledMehodHashSet.Add(logMethod);
+                s_calledMehodHashSet.TryAdd(logMethod, true);
             }
 
 
@@ -2386,7 +2387,7 @@ namespace Selnevel.iW.Common.Library.Data
         {
 
             string logMethod = CIwLogger.GetMethodName("GetSupportedPluginVersions");
-            bool isLogStart = !s_calledMehodHashSet.Contains(logMethod);
+            bool isLogStart = !s_calledMehodHashSet.ContainsKey(logMethod);
             if (isLogStart)
             {
                 logger.LogFunctionStart("CIwAppEnvironment." + logMethod);
@@ -2417,7 +2418,7 @@ namespace Selnevel.iW.Common.Library.Data
             if (isLogStart)
             {
                 logger.LogFunctionEnd("CIwAppEnvironment." + logMethod, "result={0}", makeResult);
-                s_calledMehodHashSet.Add(logMethod);
+                s_calledMehodHashSet.TryAdd(logMethod, true);
             }
 
 
