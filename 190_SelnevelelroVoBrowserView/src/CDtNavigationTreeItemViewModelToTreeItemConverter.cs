@@ -40,11 +40,11 @@ namespace Selnevel.elroVo.Browser.View
 				return System.Windows.Data.Binding.DoNothing;
 			}
 
-			// キーボードのContextMenu命令
-			if (contextData.TriggerType == DtContextTriggerType.Key)
+			// マウスのContextMenu命令
+			if (contextData.TriggerType == DtContextTriggerType.Mouse)
 			{
-				// For a keyboard trigger the placement mode is switched and a null target is
-				// returned.
+				// For a mouse trigger the menu opens at the pointer, so a null target is
+				// returned. The menu key places it at the selected node below.
 				CDtViewUtility.SetContextMenuPlacementOffset(userControl, PlacementMode.MousePoint, 0, 0);
 				return null;
 			}
