@@ -399,8 +399,8 @@ namespace Selnevel.elroVo.Browser.View
         /// <param name="e">イベント引数</param>
         private void userControlIsVisibleChangedHandler(object sender, DependencyPropertyChangedEventArgs e)
         {
-            // CloseShortcutKeyTip acts only while this control's own Visibility is Visible. Here
-            // it still runs when the bar is hidden through an ancestor.
+            // The tips are closed whether the bar is hidden through its own Visibility or an
+            // ancestor's.
             if (false == (bool)e.NewValue)
             {
                 CloseShortcutKeyTip();
@@ -475,12 +475,6 @@ namespace Selnevel.elroVo.Browser.View
             try
             {
                 CDtDefines.Logger.LogFunctionStart(this.GetType().Name + "." + CIwLogger.GetMethodName(), null);
-
-                // Returns early unless this control's own Visibility is Visible.
-                if (this.Visibility != Visibility.Visible)
-                {
-                    return;
-                }
 
                 foreach (object item in m_outputButtonItemsControl.Items)
                 {
