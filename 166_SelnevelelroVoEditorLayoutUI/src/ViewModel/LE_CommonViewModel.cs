@@ -2622,6 +2622,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
             {
                 LE_Defines.LogFunctionStart(MethodBase.GetCurrentMethod().Name);
                 SearchData.SearchDirection = PdfSearchDirection.Next;
+                exceptionResult = null;
                 SearchTextObject();
 
                 // Errors that search callbacks stored in exceptionResult are raised here, after
@@ -2653,6 +2654,7 @@ namespace Selnevel.elroVo.Editor.Layout.UI.ViewModel
             {
                 LE_Defines.LogFunctionStart(MethodBase.GetCurrentMethod().Name);
                 SearchData.SearchDirection = PdfSearchDirection.Previous;
+                exceptionResult = null;
                 SearchTextObject();
                 if (exceptionResult != null)
                 {
