@@ -97,20 +97,20 @@ namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings
                 
 
                 CDtBasicSystemSettingManager.Save();
+                GeneralDisplayModel.NeedSave = false;
             }
             catch (Exception excep)
             {
                 // The failure is logged, shown to the user and recorded in
                 // IsWriteSystemConfigFile, but not rethrown, so callers of Write see no exception.
+                // NeedSave is set, so the values are still reported as pending and ForceWrite fails.
                 CDtDefines.Logger.LogErrorException(excep);
                 CDtShowMessageBox.ShowMessageBox("MG_SSD_0003", new string[] { "SSG12005", "SystemConfiguration.xml" });
                 CDtBasicSystemSettingManager.IsWriteSystemConfigFile = false;
+                GeneralDisplayModel.NeedSave = true;
             }
             finally
             {
-                // Cleared on both paths, so after Write the page reports no pending change whether
-                // or not Save succeeded.
-                GeneralDisplayModel.NeedSave = false;
                 CDtDefines.Logger.LogFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
             }
         }
