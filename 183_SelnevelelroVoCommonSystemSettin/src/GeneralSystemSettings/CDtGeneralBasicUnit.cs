@@ -123,8 +123,7 @@ namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings
         /// </summary>
         public override void Write()
         {
-            // Requires a non-null GeneralBasicModel. The finally block dereferences it even when
-            // the try block fails.
+            // Requires a non-null GeneralBasicModel.
             try
             {
                 // 関数の開始ログを出力
@@ -140,6 +139,7 @@ namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings
 
                 // 基本設定を保存
                 CDtBasicSystemSettingManager.Save();
+                GeneralBasicModel.NeedSave = false;
             }
             catch (Exception ex)
             {
@@ -151,19 +151,17 @@ namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings
                                  "SystemConfiguration.xml" };
 
                 // The message carries the error code and the file name. Clearing
-                // IsWriteSystemConfigFile afterwards records that the config file write failed.
+                // IsWriteSystemConfigFile afterwards records that the config file write failed,
+                // and NeedSave is set, so the values stay pending and ForceWrite fails.
                 CDtShowMessageBox.ShowMessageBox("MG_SSD_0003", arr);
 
                 // 書込み処理フラグをOFF
                 CDtBasicSystemSettingManager.IsWriteSystemConfigFile = false;
+                GeneralBasicModel.NeedSave = true;
                 return;
             }
             finally
             {
-                // NeedSave is cleared whether or not Save succeeded, so NeedWrite returns false
-                // after either outcome.
-                GeneralBasicModel.NeedSave = false;
-            
                 // 関数の終了ログを出力
                 CDtDefines.Logger.LogFunctionEnd(MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name);
             }
