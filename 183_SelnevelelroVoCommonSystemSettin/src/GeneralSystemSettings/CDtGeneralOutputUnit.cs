@@ -481,11 +481,16 @@ namespace Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings
 
         /// <summary>
         /// Overwrites every model value with what the managers hold now, discarding any unsaved
-        /// edits. Cancel and Import both rely on this to bring the model back in line with the
-        /// stored settings.
+        /// edits, and creates the model when there is none. Cancel, Import and ForceWrite rely on
+        /// this to bring the model back in line with the stored settings.
         /// </summary>
         private void initializeGeneralOutputModel()
         {
+            if (GeneralOutputModel == null)
+            {
+                GeneralOutputModel = new CDtGeneralOutputModel();
+            }
+
             // 印刷ダイアログの常に表示の設定値をセット
             GeneralOutputModel.AlwaysShowPrintDialog = CDtOutputSystemSettingsManager.AlwaysShowPrintDialog;
 
