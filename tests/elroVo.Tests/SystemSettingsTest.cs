@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
+using System.Threading;
+using Selnevel.elroVo.Common.SystemSettings.Common;
 using Selnevel.elroVo.Common.SystemSettings.GeneralSystemSettings.Model;
 using Selnevel.elroVo.Configuration.SystemSettingsCommon;
 using Xunit;
@@ -107,6 +110,32 @@ namespace Selnevel.elroVo.Tests
             model.SelectedBrowserWindowColor = "Blue";
 
             Assert.Equal("Blue", model.SelectedBrowserWindowColor);
+        }
+
+        [Fact]
+        public void AFailedPropertyWriteLetsTheNextWriterIn()
+        {
+            // Another writer holds the same named mutex, as the editor's settings do.
+            using (var otherWriter = new Mutex(false, "Selnevel.elroVo.Common.SystemSettings.Common.CDtPropertySettings.setPropertyValues"))
+            {
+                string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "Settings.xml");
+                var values = new SortedList<string, string> { { "isExtension", "true" } };
+                Assert.ThrowsAny<IOException>(() => CDtPropertySettings.SetPropertyValues(path, values, true, new CDtPropertySettingsVersionInfo(), false));
+
+                bool entered = false;
+                var thread = new Thread(() =>
+                {
+                    entered = otherWriter.WaitOne(2000);
+                    if (entered)
+                    {
+                        otherWriter.ReleaseMutex();
+                    }
+                });
+                thread.Start();
+                thread.Join();
+
+                Assert.True(entered);
+            }
         }
     }
 }

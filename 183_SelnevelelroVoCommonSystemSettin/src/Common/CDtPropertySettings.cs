@@ -173,10 +173,10 @@ namespace Selnevel.elroVo.Common.SystemSettings.Common
                                 memoryStream.Dispose();
                                 memoryStream = null;
                             }
+
+                            mutex.ReleaseMutex();
                         }
                     }
-
-                    mutex.ReleaseMutex();
                 }
             }
             catch (Exception ex)
@@ -401,10 +401,10 @@ namespace Selnevel.elroVo.Common.SystemSettings.Common
                             {
                                 xmlDocument = null;
                             }
+
+                            mutex.ReleaseMutex();
                         }
                     }
-
-                    mutex.ReleaseMutex();
                 }
             }
             catch (Exception ex)
