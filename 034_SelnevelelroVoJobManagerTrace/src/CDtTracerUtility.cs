@@ -278,6 +278,8 @@ namespace Selnevel.elroVo.JobManager.Trace
             catch (Exception exception)
             {
                 CDtTracerConstants.Logger.LogErrorException(exception);
+                // A check that could not run does not count as a supported driver.
+                result = DtDriverResult.NotAccept;
             }
             finally
             {

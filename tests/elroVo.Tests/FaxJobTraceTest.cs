@@ -18,5 +18,12 @@ namespace Selnevel.elroVo.Tests
             Assert.True(CDtTracerUtility.CompareDialData("Fax@Example.jp", "fax@example.jp", DtFaxNumberType.URI));
             Assert.False(CDtTracerUtility.CompareDialData("0312345678", null, DtFaxNumberType.NUMBER));
         }
+
+        [Fact]
+        public void APrinterWhoseDriverCheckCannotRunIsNotSupported()
+        {
+            // The driver check library (DtTU.dll) does not load here, so the check cannot run.
+            Assert.NotEqual(DtDriverResult.DR_Success, CDtTracerUtility.CheckPrinterSupported("Office Printer"));
+        }
     }
 }
