@@ -136,9 +136,9 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtDefines.Logger.LogLocalFunctionStart(this.GetType().Name + "." + CIwLogger.GetMethodName("PrepareControlPdf"));
                 CDtResultData resultData = this.CheckPreviewViewer();
 
-                // Only a Success result goes on to the base preparation. Failure or Continue from
-                // the preview check is handed back unchanged.
-                if (!DtResultType.Success.Equals(resultData.Result))
+                // Success, or Continue after the preview was reset to normal, goes on to the base
+                // preparation. Any other result from the preview check is handed back unchanged.
+                if (!DtResultType.Success.Equals(resultData.Result) && !DtResultType.Continue.Equals(resultData.Result))
                 {
                     return resultData;
                 }
@@ -429,8 +429,8 @@ namespace Selnevel.elroVo.Browser.Command.Output
                     // プレビューを標準表示の変更が成功
                     if (DtResultType.Success.Equals(resultData.Result))
                     {
-                        // Continue is not Success, so PrepareControlPdf returns this result as is
-                        // and base.PrepareControlPdf does not run after the preview was reset.
+                        // PrepareControlPdf goes on to base.PrepareControlPdf after the preview was
+                        // reset.
                         resultData.Result = DtResultType.Continue; // 後続処理へ継続
                     }
                     else if (DtResultType.Failure.Equals(resultData.Result))
@@ -457,7 +457,7 @@ namespace Selnevel.elroVo.Browser.Command.Output
             }
 
             // Returned as constructed when no reset was needed. PrepareControlPdf goes on only if
-            // that value reads as Success.
+            // that value reads as Success or Continue.
             return resultData;
         }
 

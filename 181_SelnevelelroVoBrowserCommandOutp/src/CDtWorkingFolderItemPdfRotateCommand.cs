@@ -95,9 +95,10 @@ namespace Selnevel.elroVo.Browser.Command.Output
                 CDtDefines.Logger.LogFunctionStart(this.GetType().Name + "." + CIwLogger.GetMethodName());
 
                 // Checks run in order: preview viewer, then lock file. Either failure returns
-                // before the queue is cleared or a temp folder is created.
+                // before the queue is cleared or a temp folder is created. Continue from the
+                // preview check means the preview was reset to normal and goes on.
                 CDtResultData result = this.CheckPreviewViewer();
-                if (!DtResultType.Success.Equals(result.Result))
+                if (!DtResultType.Success.Equals(result.Result) && !DtResultType.Continue.Equals(result.Result))
                 {
                     return result;
                 }
