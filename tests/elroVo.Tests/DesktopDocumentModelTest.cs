@@ -2,9 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Runtime.Serialization;
 using Selnevel.elroVo.Binder.Conflict;
+using Selnevel.elroVo.DocumentModel.Common;
 using Selnevel.elroVo.DocumentModel.DesktopDocumentModel;
 using Selnevel.elroVo.DocumentModel.DesktopDocumentModel.BinderLibraryHandler.Extra.Element;
+using Selnevel.elroVo.DocumentModel.PDFModel;
 using Selnevel.iW.Common.Library.Data;
 using Xunit;
 
@@ -86,6 +89,37 @@ namespace Selnevel.elroVo.Tests
             {
                 Directory.Delete(settings);
                 Directory.Delete(exported, true);
+            }
+        }
+
+        [Fact]
+        public void AFirstChapterInsertWhosePageFailsTakesItsNewChapterBackOut()
+        {
+            // One chapter of one page; two pages go in as a new first chapter, and the second page's insert is refused.
+            CDtDocumentCompositionEditor document = new CDtDocumentCompositionEditor();
+            document.InsertNewChapter(0, "Chapter 1");
+            document.InsertNewPage(new CDtCompositionPlace(0, 0));
+            bool refused = false;
+            document.CanEdit += e => { if (!refused && document.GetTotalPageCount() == 2) { refused = true; e.CanExecute = false; } };
+            string file = Path.GetTempFileName();
+            try
+            {
+                Type editorType = typeof(CDtDesktopDocumentModel).Assembly.GetType(
+                    "Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEdit.CDtInsertClonePagesEditor");
+                object editor = Activator.CreateInstance(editorType, BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] {
+                    new CDtCompositionPlace(-1, 0), file, new List<CDtPageComposition> { new CDtPageComposition(), new CDtPageComposition() },
+                    false, document, FormatterServices.GetUninitializedObject(typeof(CDtPdfPageEditIF)) }, null);
+
+                var e = Assert.Throws<TargetInvocationException>(() => editorType.GetMethod("EditDocument", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(editor, null));
+                Assert.IsType<InvalidOperationException>(e.InnerException);
+                editorType.GetMethod("RestoreException").Invoke(editor, null);
+
+                Assert.Equal(1, document.GetChapterCount());
+                Assert.Equal(1, document.GetTotalPageCount());
+            }
+            finally
+            {
+                File.Delete(file);
             }
         }
     }

@@ -400,6 +400,13 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEd
                     {
                         DocumentDataAccessObject.DeletePage(m_insertedPagePositionList[i]);
                     }
+
+                    // The list exists only once the new chapter 0 was created, so in first-chapter
+                    // mode that chapter goes as well.
+                    if (m_insertFirstChapter)
+                    {
+                        DocumentDataAccessObject.DeleteChapter(0);
+                    }
                 }
 
                 // The PDF is rolled back only when EditState carries the EditedPdf flag. A failure
