@@ -122,5 +122,27 @@ namespace Selnevel.elroVo.Tests
                 File.Delete(file);
             }
         }
+
+        [Fact]
+        public void RedoingAMoveOfTwoChaptersReportsEachPageMoveOnce()
+        {
+            // Chapters of two pages and one page are moved behind two empty chapters: three page moves.
+            CDtDocumentCompositionEditor document = new CDtDocumentCompositionEditor();
+            for (int chapter = 0; chapter < 4; chapter++)
+            {
+                document.InsertNewChapter(chapter, "Chapter " + chapter);
+            }
+            document.InsertNewPage(new CDtCompositionPlace(0, 0));
+            document.InsertNewPage(new CDtCompositionPlace(0, 1));
+            document.InsertNewPage(new CDtCompositionPlace(1, 0));
+            Type commandType = typeof(CDtDesktopDocumentModel).Assembly.GetType(
+                "Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEdit.UndoRedo.CDtMoveChaptersUndoRedoCommand");
+            object command = Activator.CreateInstance(commandType, new object[] {
+                new List<int> { 0, 1 }, new List<int> { 2, 3 }, FormatterServices.GetUninitializedObject(typeof(CDtPdfPageEditIF)), document });
+
+            CDtChangeEventArgs changes = (CDtChangeEventArgs)commandType.GetMethod("Redo").Invoke(command, null);
+
+            Assert.Equal(3, changes.PageSettingsList.Count);
+        }
     }
 }

@@ -249,15 +249,15 @@ namespace Selnevel.elroVo.DocumentModel.DesktopDocumentModel.Internal.DocumentEd
                     tmpChapChangeSettings.OldChapterIndex = i_oldChapterIndexList[i1];
                     tmpChapChangeSettings.NewChapterIndex = i_newChapterIndexList[i1];
                     tmpReturnParam.ChapterSettingsList.Add(tmpChapChangeSettings);
-                    // ページ配置設定通知リスト
-                    for (int i2 = 0; i2 < oldPageIndexList.Count; i2++)
-                    {
-                        CDtPageChangeSettings tmpPageChangeSettings = new CDtPageChangeSettings();
-                        tmpPageChangeSettings.Kind = CDtPageChangeSettings.DtKind.Move;
-                        tmpPageChangeSettings.OldPageIndex = oldPageIndexList[i2];
-                        tmpPageChangeSettings.NewPageIndex = newPageIndexList[i2];
-                        tmpReturnParam.PageSettingsList.Add(tmpPageChangeSettings);
-                    }
+                }
+                // ページ配置設定通知リスト
+                for (int i2 = 0; i2 < oldPageIndexList.Count; i2++)
+                {
+                    CDtPageChangeSettings tmpPageChangeSettings = new CDtPageChangeSettings();
+                    tmpPageChangeSettings.Kind = CDtPageChangeSettings.DtKind.Move;
+                    tmpPageChangeSettings.OldPageIndex = oldPageIndexList[i2];
+                    tmpPageChangeSettings.NewPageIndex = newPageIndexList[i2];
+                    tmpReturnParam.PageSettingsList.Add(tmpPageChangeSettings);
                 }
                 return_param = tmpReturnParam;
             }
