@@ -1,7 +1,9 @@
 using System;
 using System.IO;
 using System.Reflection;
+using Selnevel.elroVo.DocumentModel.Common;
 using Selnevel.elroVo.DocumentModel.ImageEdit;
+using Selnevel.elroVo.DocumentModel.ImageModel;
 using Selnevel.elroVo.Editor.Integrate.Editor.Configuration;
 using Selnevel.iW.Common.Library.Data;
 using Xunit;
@@ -86,6 +88,27 @@ namespace Selnevel.elroVo.Tests
             // Rows of 10 pixels take 32 bytes, so 3 rows hold 96 bytes; the file is 14 + 40 + 96 bytes long.
             Assert.Equal(96u, BitConverter.ToUInt32(clone, 34));
             Assert.Equal(150u, BitConverter.ToUInt32(clone, 2));
+        }
+
+        [Fact]
+        public void ACorrectionWhoseBeginFailsEndsTheCacheItBegan()
+        {
+            // The correction of an image model (an internal class) whose change listener runs out of memory while the
+            // begin passes the command's change on.
+            Type correctType = typeof(CDtImageCorrectParameter).Assembly.GetType("Selnevel.elroVo.DocumentModel.ImageModel.Internal.CDtImageCorrect");
+            object pages = Activator.CreateInstance(correctType.Assembly.GetType("Selnevel.elroVo.DocumentModel.ImageModel.Internal.ImagePage.CDtImagePageManager"), true);
+            object history = Activator.CreateInstance(correctType.Assembly.GetType("Selnevel.elroVo.DocumentModel.ImageModel.Internal.Command.CDtImageCommandManager"), true);
+            object correct = Activator.CreateInstance(correctType, pages, history);
+            int begun = 0, ended = 0;
+            correctType.GetEvent("BeginCacheEvent").AddEventHandler(correct, new EventHandler((s, e) => begun++));
+            correctType.GetEvent("EndCacheEvent").AddEventHandler(correct, new EventHandler((s, e) => ended++));
+            correctType.GetEvent("ChangeEventHandler").AddEventHandler(correct, new Action<CDtChangeEventArgs>(e => { throw new InsufficientMemoryException(); }));
+
+            object executor = correctType.GetMethod("BeginImageCorrect").Invoke(correct, new object[] { new CDtImageCorrectParameter() });
+
+            Assert.Null(executor);
+            Assert.Equal(1, begun);
+            Assert.Equal(1, ended);
         }
     }
 }

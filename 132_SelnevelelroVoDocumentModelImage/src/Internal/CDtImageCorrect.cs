@@ -69,6 +69,7 @@ namespace Selnevel.elroVo.DocumentModel.ImageModel.Internal
         public IDtImageCorrectExecutor BeginImageCorrect(CDtImageCorrectParameter i_imageCorrectParameter)
         {
             CDtImageCorrectExecutor executor = null;
+            bool isBeginCache = false;
             try
             {
                 CDtDefines.LOGGER.LogFunctionStart(LOG_CLASS_NAME + CIwLogger.GetMethodName(), "Argument1 = {0}",
@@ -85,10 +86,12 @@ namespace Selnevel.elroVo.DocumentModel.ImageModel.Internal
 
                 // BeginCacheEvent is raised before the command runs, so listeners are ready before
                 // the first change notification. EndImageCorrect raises the matching EndCacheEvent
-                // only when it ends without an exception.
+                // only when it ends without an exception; a failure below that leaves no executor
+                // raises it in the catch.
                 if (BeginCacheEvent != null)
                 {
                     BeginCacheEvent(this, null);
+                    isBeginCache = true;
                 }
 
                 executeCommand(command);
@@ -105,7 +108,12 @@ namespace Selnevel.elroVo.DocumentModel.ImageModel.Internal
             {
                 // Failures that do not convert to ThrowException are swallowed. The method then
                 // returns null if the executor was not yet built, or returns the executor if
-                // BeginCommand failed.
+                // BeginCommand failed. Without an executor EndImageCorrect cannot end the cache,
+                // so the cache begun above is ended here.
+                if (executor == null && isBeginCache && EndCacheEvent != null)
+                {
+                    EndCacheEvent(this, null);
+                }
                 if (CDtCorrectCommand.ConvertToCorrectResult(exception).Result == DtCorrectImageResult.ThrowException)
                 {
                     throw;
