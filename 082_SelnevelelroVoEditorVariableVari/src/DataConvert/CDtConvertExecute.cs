@@ -655,6 +655,7 @@ namespace Selnevel.elroVo.Editor.Variable.VariableLib.DataConvert
             {
                 if (dbConnector != null)
                 {
+                    dbConnector.Dispose();
                     dbConnector = null;
                 }
 
