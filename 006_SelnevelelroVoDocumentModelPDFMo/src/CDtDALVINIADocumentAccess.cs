@@ -929,17 +929,17 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
             }
             catch (CIwAPIException ex)
             {
-                // A readable engine code other than DalviniaErrorBlankSignature is taken as certified and
-                // returns true without being reported. DalviniaErrorBlankSignature, or an error without a
-                // readable code, goes to SupportCPDFLAPIException with returnValue still false.
+                // DalviniaErrorBlankSignature (the signature is blank) is taken as not certified and
+                // returns false without being reported. Any other engine error, or an error without a
+                // readable code, goes to SupportCPDFLAPIException.
                 bool isSupported = true;
 
                 IwErrorCode errorCode = 0;
                 if (GetCPDFLErrorCode(ex, ref errorCode))
                 {
-                    if (errorCode != IwErrorCode.DalviniaErrorBlankSignature)
+                    if (errorCode == IwErrorCode.DalviniaErrorBlankSignature)
                     {
-                        returnValue = true;
+                        returnValue = false;
                         isSupported = false;
                     }
                 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using Selnevel.iW.Common.Library.Data;
 using Selnevel.iW.Wrapper.CPDFL.Common;
 using Xunit;
@@ -124,6 +125,24 @@ namespace Selnevel.elroVo.Tests
                 CIwAPIException engineError = Assert.IsType<CIwAPIException>(failure.InnerException);
                 Assert.Equal(IwErrorCode.DalviniaErrorNoFileOrDirectory, engineError.ErrorCode);
             });
+        }
+
+        [Fact]
+        public void AnEngineErrorOfTheCertificationCheckIsNotTakenForACertifiedFile()
+        {
+            // The document model's (006) check, asked before any file is open: the engine's error is reported.
+            Type accessType = typeof(Selnevel.elroVo.DocumentModel.PDFModel.CDtPDFDocumentAccessor).Assembly
+                .GetType("Selnevel.elroVo.DocumentModel.PDFModel.CDtDALVINIADocumentAccess");
+            const BindingFlags ANY = BindingFlags.NonPublic | BindingFlags.Instance;
+            using (ThreadManaged.CIwSynchronousThread thread = new ThreadManaged.CIwSynchronousThread())
+            using (IDisposable access = (IDisposable)Activator.CreateInstance(accessType, true))
+            {
+                thread.Initialize(ThreadManaged.IwDispatchMode.CallThread);
+                accessType.GetMethod("StartCPDFL", ANY, null, new[] { typeof(ThreadManaged.CIwSynchronousThread) }, null).Invoke(access, new object[] { thread });
+                TargetInvocationException failure = Assert.Throws<TargetInvocationException>(
+                    () => accessType.GetMethod("IsCertificateFile", ANY).Invoke(access, null));
+                Assert.Equal(IwErrorCode.DalviniaErrorDocumentNotOpened, Assert.IsType<CIwAPIException>(failure.InnerException).ErrorCode);
+            }
         }
     }
 }
