@@ -970,6 +970,7 @@ namespace Selnevel.elroVo.DocumentModel.PDFModel
                     if (type == AnnotationTypes.FormField || type == AnnotationTypes.FileAttachment)
                     {
                         l_out.Add(i);
+                        continue;
                     }
                     else
                     {
