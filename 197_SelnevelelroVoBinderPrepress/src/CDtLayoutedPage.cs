@@ -692,8 +692,8 @@ namespace Selnevel.elroVo.Binder.Prepress
                     case DtPageLayoutOrder.None:
                         offsetX = 0;
                         offsetY = 0;
-                        addX = 0;
-                        addY = 0;
+                        addX = 1;
+                        addY = 1;
                         isRowPriority = true;
                         break;
 

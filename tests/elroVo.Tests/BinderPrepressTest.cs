@@ -28,5 +28,29 @@ namespace Selnevel.elroVo.Tests
 
             Assert.True(moved.IsInvalid);
         }
+
+        [Fact]
+        public void PagesImposedOnATwoCellSheetWithoutLayoutOrderGoToTheirOwnCells()
+        {
+            // A sheet of two cells side by side whose page layout order is None.
+            Assembly core = typeof(CDtLayoutedPage).Assembly;
+            object properties = Activator.CreateInstance(core.GetType("Selnevel.elroVo.Binder.Prepress.CDtLayoutedPageProperties"));
+            properties.GetType().GetProperty("Width").SetValue(properties, 2000);
+            properties.GetType().GetProperty("Height").SetValue(properties, 1000);
+            properties.GetType().GetProperty("DivisionX").SetValue(properties, 2);
+            properties.GetType().GetProperty("DivisionY").SetValue(properties, 1);
+            properties.GetType().GetProperty("LayoutOrder").SetValue(properties, DtPageLayoutOrder.None);
+            properties.GetType().GetProperty("LayoutArea").SetValue(properties, new System.Drawing.Rectangle(0, 0, 2000, 1000));
+            properties.GetType().GetProperty("ClipArea").SetValue(properties, new System.Drawing.Rectangle(0, 0, 2000, 1000));
+            var page = (CDtLayoutedPage)Activator.CreateInstance(typeof(CDtLayoutedPage), BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { properties }, null);
+            object imposition = Activator.CreateInstance(core.GetType("Selnevel.elroVo.Binder.Prepress.CDtLayoutImposition"));
+            MethodInfo imposePage = typeof(CDtLayoutedPage).GetMethod("ImposePage", BindingFlags.Instance | BindingFlags.NonPublic);
+
+            imposePage.Invoke(page, new object[] { new CDtTreePosition(0, 0), 1, 1u, new System.Drawing.Size(1000, 1000), imposition, 1.0 });
+            imposePage.Invoke(page, new object[] { new CDtTreePosition(0, 1), 2, 2u, new System.Drawing.Size(1000, 1000), imposition, 1.0 });
+
+            Assert.Equal(0, page.LayoutList[0].X);
+            Assert.Equal(1000, page.LayoutList[1].X);
+        }
     }
 }
