@@ -468,11 +468,11 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.ViewModel.WorkPane
                     returnValue = true;
                 }
 
-                // The tab settings count only when printing is on. A missing value, or one that is
-                // not a CDtTabPrintSettings, leaves the result false.
-                if (!returnValue && (Boolean)i_agent.GetDocumentValue(DtAttribute.AttachedOnLeft_IsPrint))
+                // The tab settings count only when tab paper is inserted. A missing value, or one
+                // that is not a CDtTabPrintSettings, leaves the result false.
+                if (!returnValue && (Boolean)i_agent.GetDocumentValue(DtAttribute.TabPaper))
                 {
-                    var l_tabSettings = i_agent.GetDocumentValue(DtAttribute.AttachedOnLeft_PageNoTarget) as CDtTabPrintSettings;
+                    var l_tabSettings = i_agent.GetDocumentValue(DtAttribute.TabPrintSettings) as CDtTabPrintSettings;
                     if (l_tabSettings != null)
                     {
                         returnValue = l_tabSettings.IsPrint;
