@@ -893,7 +893,7 @@ namespace Selnevel.elroVo.Editor.Binder.Editor.FacadeAgent.Facade.Utility
             {
                 CDtDefines.Logger.LogLocalFunctionStart("CDtAlternativeResourceConvertor.optimizeChapterPrintSettings", "Argument1 = {0} : Argument2 = {1} : Argument3 = {2} : Argument4 = {3}", i_alternativeKind, i_alternativeItemId, i_optimizeSettings, io_condition);
 
-                if (i_alternativeKind != DtAlternativeKind.PageLayout)
+                if ((i_alternativeKind != DtAlternativeKind.PageLayout) && (i_alternativeKind != DtAlternativeKind.ChapterPageLayout))
                 {
                     return;
                 }
